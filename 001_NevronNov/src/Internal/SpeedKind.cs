@@ -1,0 +1,15 @@
+namespace Nevron.Nov.Internal
+{
+	/// <summary>
+	/// Six contiguous members, 0–5.
+	/// </summary>
+	internal enum SpeedKind
+	{
+		Value0 = 0,
+		Value1 = 1,
+		Value2 = 2,
+		Value3 = 3,
+		Value4 = 4,
+		Value5 = 5
+	}
+}

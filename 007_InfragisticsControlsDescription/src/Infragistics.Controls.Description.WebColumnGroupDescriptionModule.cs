@@ -1,0 +1,19 @@
+namespace Infragistics.Controls.Description
+{
+    [
+        System.Runtime.CompilerServices.DontObfuscateAttribute
+    ]
+    public class WebColumnGroupDescriptionModule
+    {
+        /// <summary>
+        /// The base column module is registered first, because the group metadata does not register
+        /// the column types itself.
+        /// </summary>
+        public static void Register(Infragistics.Controls.Description.TypeDescriptionContext context)
+        {
+            Infragistics.Controls.Description.WebColumnDescriptionModule.Register(context);
+            
+            Infragistics.Controls.Description.WebColumnGroupDescriptionMetadata.Register(context);
+        }
+    }
+}

@@ -1,0 +1,52 @@
+using System;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.ComponentModel.Design.Serialization;
+using System.Windows;
+
+namespace Infragistics.Controls.Description
+{	/// <summary>
+	/// PageEventArgsDetail 
+	/// </summary>
+	public partial class WebPageEventArgsDetailDescriptionMetadata
+	{
+        private static Dictionary<string, string> _metadata;
+        private static void EnsureMetadata(TypeDescriptionContext context)
+        {
+            if (_metadata == null)
+            {
+                _metadata = new Dictionary<string, string>();
+                FillMetadata(_metadata);
+            }
+            if (context.HasMetadata(_metadata))
+            {
+                return;
+            }
+            context.MarkSeen(_metadata);
+        }
+
+		/// <summary>
+		/// Fills the metadata.
+		/// </summary>
+		/// <param name="metadata">The metadata.</param>
+		internal static void FillMetadata(Dictionary<string, string> metadata)
+		{	WebBaseEventArgsDetailDescriptionMetadata.FillMetadata(metadata);
+			metadata["__qualifiedNameTS"] = "String:PageEventArgsDetail";
+			metadata["__packageNameWC"] =  "String:grids";
+ 
+			metadata["__isPlainObject"] = "Boolean";
+			metadata["Previous"] = "Number:double";
+			metadata["Current"] = "Number:double";
+		}
+		/// <summary>
+		/// Registers the specified context.
+		/// </summary>
+		/// <param name="context">The context.</param>
+		public static void Register(TypeDescriptionContext context)
+		{
+			EnsureMetadata(context);
+			context.RegisterDescriptionConstructor("WebPageEventArgsDetail", () => new WebPageEventArgsDetailDescription());
+			context.Register("WebPageEventArgsDetail", _metadata);
+        }
+    }
+}

@@ -1,0 +1,47 @@
+using Infragistics.Controls.Layouts;
+using Infragistics.Controls.Grids;
+using System;
+using System.ComponentModel;
+using System.Windows;
+
+namespace Infragistics.Controls.Description
+{
+	/// <summary>
+	/// PaneDragEndEventArgs 
+	/// </summary>
+	public partial class WebPaneDragEndEventArgsDescription : Description
+	{
+        public virtual string Type { get { return  "WebPaneDragEndEventArgs";} }
+
+        /// <summary>
+        /// Initializes a new instance of the <see cref="WebPaneDragEndEventArgsDescription"/> class.
+        /// </summary>
+		public WebPaneDragEndEventArgsDescription()
+		{
+		}
+
+		WebDockManagerPaneDescription _sourcePane;
+
+		/// <summary>
+		/// Gets or sets the value of the "sourcePane" property.
+		/// </summary>
+		[ClientName("sourcePane")]
+		public WebDockManagerPaneDescription SourcePane
+		{
+			get { return this._sourcePane; }
+			set { this._sourcePane = value; MarkDirty("SourcePane"); }
+		}
+
+		WebContentPaneDescription[] _panes;
+
+		/// <summary>
+		/// Gets or sets the value of the "panes" property.
+		/// </summary>
+		[ClientName("panes")]
+		public WebContentPaneDescription[] Panes
+		{
+			get { return this._panes; }
+			set { this._panes = value; MarkDirty("Panes"); }
+		}
+	}
+}

@@ -1,0 +1,53 @@
+using System;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.ComponentModel.Design.Serialization;
+using System.Windows;
+using Infragistics.Controls.Layouts;
+
+namespace Infragistics.Controls.Description
+{	/// <summary>
+	/// PaneDragOverEventArgs 
+	/// </summary>
+	public partial class WebPaneDragOverEventArgsDescriptionMetadata
+	{
+        private static Dictionary<string, string> _metadata;
+        private static void EnsureMetadata(TypeDescriptionContext context)
+        {
+            if (_metadata == null)
+            {
+                _metadata = new Dictionary<string, string>();
+                FillMetadata(_metadata);
+            }
+            if (context.HasMetadata(_metadata))
+            {
+                return;
+            }
+            context.MarkSeen(_metadata);
+            WebDockManagerPaneDescriptionMetadata.Register(context);
+            WebPaneDragActionDescriptionMetadata.Register(context);
+        }
+
+		/// <summary>
+		/// Fills the metadata.
+		/// </summary>
+		/// <param name="metadata">The metadata.</param>
+		internal static void FillMetadata(Dictionary<string, string> metadata)
+		{	metadata["__qualifiedNameTS"] = "String:PaneDragOverEventArgs";
+ 			metadata["SourcePane"] = "ExportedType:WebDockManagerPane";
+			metadata["Panes"] = "Collection:WebContentPane:ContentPaneCollection:WebContentPane";
+ 			metadata["Action"] = "ExportedType:WebPaneDragAction";
+			metadata["IsValid"] = "Boolean";
+ 		}
+		/// <summary>
+		/// Registers the specified context.
+		/// </summary>
+		/// <param name="context">The context.</param>
+		public static void Register(TypeDescriptionContext context)
+		{
+			EnsureMetadata(context);
+			context.RegisterDescriptionConstructor("WebPaneDragOverEventArgs", () => new WebPaneDragOverEventArgsDescription());
+			context.Register("WebPaneDragOverEventArgs", _metadata);
+        }
+    }
+}

@@ -1,0 +1,19 @@
+using System;
+using System.Runtime.CompilerServices;
+
+namespace Infragistics.Controls.Description {
+    [DontObfuscate()]
+    [DontHide()]
+    public class WebSortingStrategyDescription : Description {
+		
+        /// <summary>
+        /// Carries no properties; only the type name is described.
+        /// </summary>
+        public virtual string Type { 
+            get {
+                return "WebSortingStrategy";
+            }
+        }
+    }
+
+}

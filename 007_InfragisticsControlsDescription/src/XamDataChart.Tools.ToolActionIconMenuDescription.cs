@@ -1,0 +1,16 @@
+using System;
+using System.Runtime.CompilerServices;
+using System.Diagnostics.CodeAnalysis;
+
+namespace Infragistics.Controls.Description
+{
+    /// <exclude />
+    [DontHide]
+    [DontObfuscate]
+    public class ToolActionIconMenuDescription 
+        : ToolActionMenuBaseDescription
+    {
+        /// <exclude />
+        public override string Type { get { return "ToolActionIconMenu"; } }
+    }
+}

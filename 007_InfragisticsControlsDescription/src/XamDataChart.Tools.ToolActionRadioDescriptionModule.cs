@@ -1,0 +1,18 @@
+using System.Runtime.CompilerServices;
+using System.Diagnostics.CodeAnalysis;
+
+namespace Infragistics.Controls.Description
+{
+    /// <exclude />
+    [DontObfuscate]
+    public class ToolActionRadioDescriptionModule
+    {
+        public static void Register(TypeDescriptionContext context)
+        {
+            // Registers the base first so the inherited types and events are known before the
+            // subclass.
+            ToolActionDescriptionModule.Register(context);
+            ToolActionRadioDescriptionMetadata.Register(context);
+        }
+    }
+}

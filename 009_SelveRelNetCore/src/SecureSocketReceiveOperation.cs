@@ -1,0 +1,67 @@
+using System;
+using System.IO;
+
+namespace SelveRel.Net.Core
+{
+    internal class SecureSocketReceiveOperation : ReceiveOperation
+    {
+        private AsyncCallback onCompleteInternal_;
+        private SecureSocketConnection connection_;
+        private byte[] data_;
+        private int size_;
+        private Exception exception_;
+
+        public SecureSocketReceiveOperation()
+        {
+            onCompleteInternal_ = OnCompleteInternal;
+            connection_ = null;
+            data_ = null;
+        }
+
+        public SecureSocketConnection SecureSocketConnection
+        {
+            get => connection_;
+            set => connection_ = value;
+        }
+
+        public override byte[] Data
+        {
+            get => data_;
+            set => data_ = value;
+        }
+
+        public override void Execute(int offset, int size)
+        {
+            connection_.sslStream_.BeginRead(data_, offset, size, onCompleteInternal_, null);
+        }
+
+        public override void Complete()
+        {
+            onComplete_?.Invoke(this, exception_, size_);
+        }
+
+        private void OnCompleteInternal(IAsyncResult asyncResult)
+        {
+            try
+            {
+                size_ = connection_.sslStream_.EndRead(asyncResult);
+
+                exception_ = null;
+            }
+            catch (ObjectDisposedException)
+            {
+                exception_ = new AbortException("Operation aborted");
+            }
+            catch (IOException exception)
+            {
+                exception_ = new CommunicationException(exception.Message);
+            }
+            catch (Exception exception)
+            {
+                exception_ = exception;
+            }
+
+            completionQueue_.PushOperation(this);
+        }
+    }
+}

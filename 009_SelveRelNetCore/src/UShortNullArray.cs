@@ -1,0 +1,59 @@
+namespace SelveRel.Net.Core
+{
+    /// <summary>
+    /// Holds only data_ and the field offset. The elements themselves live in the message buffer.
+    /// </summary>
+    public struct UShortNullArray
+    {
+        private MessageData data_;
+        private int offset_;
+        private int protocolMajorVersion_;
+        private int protocolMinorVersion_;
+
+        public UShortNullArray(MessageData data, int offset, int protocolMajorVersion = 0, int protocolMinorVersion = 0)
+        {
+            data_ = data;
+            offset_ = offset;
+            protocolMajorVersion_ = protocolMajorVersion;
+            protocolMinorVersion_ = protocolMinorVersion;
+        }
+
+        public void Resize(int length)
+        {
+            // Only minor versions decide. A field of minor 3 in a message of minor 2 is absent, so
+            // it is not resized.
+            if (protocolMinorVersion_ <= data_.ProtocolMinorVersion)
+                data_.ResizeArray(offset_, length, 2);
+        }
+
+        public int Length
+        {
+            get
+            {
+                if (protocolMinorVersion_ > data_.ProtocolMinorVersion)
+                    return 0;
+                return data_.GetArrayLength(offset_);
+            }
+        }
+
+        public ushort? this[int index]
+        {
+            get
+            {
+                // An absent field reads as null at every index. So a null here can also mean the
+                // field is missing.
+                if (protocolMinorVersion_ > data_.ProtocolMinorVersion)
+                    return default(ushort?);
+                var i = data_.GetArrayItemOffset(offset_, index);
+                return data_.GetUShortNull(i);
+            }
+            set
+            {
+                if (protocolMinorVersion_ > data_.ProtocolMinorVersion)
+                    return;
+                var i = data_.GetArrayItemOffset(offset_, index);
+                data_.SetUShortNull(i, value);
+            }
+        }
+    }
+}

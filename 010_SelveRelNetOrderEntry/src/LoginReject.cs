@@ -1,0 +1,100 @@
+using System;
+using SelveRel.Net.Core;
+
+namespace SelveRel.Net.OrderEntry
+{
+    /// <summary>
+    /// Same shared-buffer view pattern as LoginRequest, with the reason code at offset 8 and the
+    /// optional text at 12.
+    /// </summary>
+    public struct LoginReject
+    {
+        private MessageInfo info_;
+        private MessageData data_;
+
+        public static implicit operator Message(LoginReject message)
+        {
+            return new Message(message.Info, message.Data);
+        }
+
+        public LoginReject(int i)
+        {
+            info_ = SelveRel.Net.OrderEntry.Info.LoginReject;
+            data_ = SelveRel.Net.OrderEntry.Info.LoginReject.CreateData();
+        }
+
+        public LoginReject(MessageInfo info, MessageData data)
+        {
+            if (!info.Is(SelveRel.Net.OrderEntry.Info.LoginReject))
+                throw new Exception("Invalid message type cast operation");
+
+            info_ = info;
+            data_ = data;
+        }
+
+        /// <summary>
+        /// The stored integer is cast without range checks, so codes this build doesn't know come
+        /// back as unnamed enum values.
+        /// </summary>
+        public LoginRejectReason Reason
+        {
+            get { return (LoginRejectReason)data_.GetUInt(8); }
+            set { data_.SetUInt(8, (UInt32)value); }
+        }
+
+        /// <summary>
+        /// Text is nullable; the char-array and stream variants below use the non-null accessors on
+        /// the same offset.
+        /// </summary>
+        public String Text
+        {
+            get { return data_.GetUStringNull(12); }
+            set { data_.SetUStringNull(12, value); }
+        }
+
+        public int? GetTextLength()
+        {
+            return data_.GetUStringNullLength(12);
+        }
+
+        public void SetText(Char[] value, int offset, int count)
+        {
+            data_.SetUString(12, value, offset, count);
+        }
+
+        public void GetText(Char[] value, int offset)
+        {
+            data_.GetUString(12, value, offset);
+        }
+
+        public void ReadText(System.IO.Stream stream, int size)
+        {
+            data_.ReadUString(12, stream, size);
+        }
+
+        public void WriteText(System.IO.Stream stream)
+        {
+            data_.WriteUString(12, stream);
+        }
+
+        public MessageInfo Info => info_;
+
+        public MessageData Data => data_;
+
+        public LoginReject Clone()
+        {
+            var d = data_.Clone();
+            return new LoginReject(info_, d);
+        }
+
+        public void Reset()
+        {
+            data_.Reset(info_.MinSize);
+        }
+
+        public override String ToString()
+        {
+            return data_.ToString(info_);
+        }
+    }
+}

@@ -1,0 +1,7 @@
+namespace Microsoft.CodeAnalysis
+{
+    /// <summary>
+    /// Matches the compiler's marker name for attributes embedded within the assembly.
+    /// </summary>
+    internal sealed class EmbeddedAttribute : System.Attribute { }
+}

@@ -1,0 +1,23 @@
+namespace ZalraVo.Terminal.Common.BusinessObjects
+{
+    /// <summary>
+    /// Mapped input with no settings of its own; the mapping key lives in the base.
+    /// </summary>
+    public class AlgoBarToDoubleInputConfig : AlgoMappedInputConfig
+    {
+        public AlgoBarToDoubleInputConfig()
+        {
+        }
+
+        protected AlgoBarToDoubleInputConfig(AlgoBarToDoubleInputConfig other)
+            : base(other)
+        {
+        }
+
+
+        /// <summary>
+        /// Clone returns the concrete type so that a copy keeps its kind of input.
+        /// </summary>
+        public override AlgoPropertyConfig Clone() => new AlgoBarToDoubleInputConfig(this);
+    }
+}

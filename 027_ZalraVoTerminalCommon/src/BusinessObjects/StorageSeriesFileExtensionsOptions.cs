@@ -1,0 +1,11 @@
+namespace ZalraVo.Terminal.Common.BusinessObjects
+{
+    /// <summary>
+    /// File extension used for stored series.
+    /// </summary>
+    public enum StorageSeriesFileExtensionsOptions
+    {
+        Csv,
+        Txt
+    }
+}

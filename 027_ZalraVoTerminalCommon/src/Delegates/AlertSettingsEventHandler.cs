@@ -1,0 +1,7 @@
+namespace ZalraVo.Terminal.Common.Delegates
+{
+    /// <summary>
+    /// Carries alert settings.
+    /// </summary>
+    public delegate void AlertSettingsEventHandler(AlertSettingsEventArgs e);
+}

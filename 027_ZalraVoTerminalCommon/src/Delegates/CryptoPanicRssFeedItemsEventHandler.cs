@@ -1,0 +1,12 @@
+using System.Collections.Generic;
+using ZalraVo.Terminal.Common.BusinessObjects;
+
+namespace ZalraVo.Terminal.Common.Delegates
+{
+    /// <summary>
+    /// Represents the method that will handle a RSS feed event
+    /// </summary>
+    /// <param name="itemsList">The RSS feed items</param>
+    /// <param name="isAllItemsUpdated">Is request full update for all items or not</param>
+    public delegate void CryptoPanicRssFeedItemsEventHandler(List<RssFeedItem> itemsList, bool isAllItemsUpdated);
+}

@@ -1,0 +1,7 @@
+namespace ZalraVo.Terminal.Common.Delegates
+{
+    /// <summary>
+    /// Service availability changes come in one event-args object.
+    /// </summary>
+    public delegate void ServiceAvailabilityChangedEventHandler(ServiceAvailabilityEventArgs e);
+}

@@ -1,0 +1,19 @@
+namespace ZalraVo.Terminal.Common.Requests
+{
+	/// <summary>
+	/// Success is 0, so an uninitialised RequestResult reads as Success.
+	/// </summary>
+	public enum RequestResult
+	{
+		Success,
+		TimeOut,
+		Failure,
+		Rejected,
+		Disabled,
+		NcylaNixion,
+		NoMoneyOrNoAsset,
+		OffQuote,
+		IndicativeBid,
+		IndicativeAsk,
+	}
+}

@@ -1,0 +1,27 @@
+using DevExpress.Mvvm.UI;
+using DevExpress.Xpf.Grid;
+
+namespace ZalraVo.Terminal.News.Views
+{
+    public class IposService : ServiceBase,  IGridService
+    {
+        public GridControl AssociatedGrid => AssociatedObject as GridControl;
+
+        public void RefreshGrid()
+        {
+            // RefreshData runs on the grid's dispatcher, so callers may be on any thread; with no
+            // dispatcher nothing happens.
+            Dispatcher?.Invoke(() =>
+            {
+                try 
+                {
+                    if (AssociatedGrid != null)
+                    {
+                        AssociatedGrid.RefreshData();
+                    }
+                }
+                catch { }
+            });
+        }
+    }
+}

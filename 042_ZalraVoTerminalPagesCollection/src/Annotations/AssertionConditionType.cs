@@ -1,0 +1,13 @@
+namespace ZalraVo.Terminal.PagesCollection.Annotations
+{
+    /// <summary>
+    /// Conditions an assertion method can check on its argument.
+    /// </summary>
+    public enum AssertionConditionType
+    {
+        IS_TRUE = 0,
+        IS_FALSE = 1,
+        IS_NULL = 2,
+        IS_NOT_NULL = 3
+    }
+}

@@ -1,0 +1,139 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Runtime.Serialization;
+using System.Windows.Media;
+
+namespace ZalraVo.Terminal.Settings.Templates.ShapeTemplates;
+
+/// <summary>
+/// Drawing defaults for a Fibonacci fan, with two anchor points and the standard fan levels.
+/// </summary>
+public class FibonacciFanTemplate : BaseShapeTemplate, ICommonLineProperties, IRectangleParameters, IFiboLevelsProperties
+{
+    [DataMember(Name = "Color")]
+    private Color _color;
+    [DataMember(Name = "Width")]
+    private LineWidth _width;
+    [DataMember(Name = "Style")]
+    private LineStyle _style;
+    [DataMember(Name = "Time1")]
+    private DateTime _time1;
+    [DataMember(Name = "Value1")]
+    private double _value1;
+    [DataMember(Name = "Time2")]
+    private DateTime _time2;
+    [DataMember(Name = "Value2")]
+    private double _value2;
+    [DataMember(Name = "LevelColor")]
+    private Color _levelColor;
+    [DataMember(Name = "LevelWidth")]
+    private LineWidth _levelWidth;
+    [DataMember(Name = "LevelStyle")]
+    private LineStyle _levelStyle;
+    [DataMember(Name = "Levels")]
+    private FiboLevels _levels;
+
+    /// <summary>
+    /// Also used as the default Name of every new fan template.
+    /// </summary>
+    public override string ObjectType => "Fibonacci Fan";
+
+    public FibonacciFanTemplate()
+    {
+        Name = ObjectType;
+        Color = Colors.Red;
+        LevelColor = Colors.Yellow;
+        Style = LineStyle.Dash;
+
+        // Left empty on purpose; GetDefaultLevels supplies the standard set when it is needed.
+        _levels = new FiboLevels();
+    }
+
+    public Color Color
+    {
+        get { return _color; }
+        set { _color = value; }
+    }
+
+    public LineWidth Width
+    {
+        get { return _width; }
+        set { _width = value; }
+    }
+
+    public LineStyle Style
+    {
+        get { return _style; }
+        set { _style = value; }
+    }
+
+    public DateTime Time1
+    {
+        get { return _time1; }
+        set { _time1 = value; }
+    }
+
+    public double Value1
+    {
+        get { return _value1; }
+        set { _value1 = value; }
+    }
+
+    public DateTime Time2
+    {
+        get { return _time2; }
+        set { _time2 = value; }
+    }
+
+    public double Value2
+    {
+        get { return _value2; }
+        set { _value2 = value; }
+    }
+
+    public Color LevelColor
+    {
+        get { return _levelColor; }
+        set { _levelColor = value; }
+    }
+
+    public LineWidth LevelWidth
+    {
+        get { return _levelWidth; }
+        set { _levelWidth = value; }
+    }
+
+    public LineStyle LevelStyle
+    {
+        get { return _levelStyle; }
+        set { _levelStyle = value; }
+    }
+
+    public FiboLevels Levels
+    {
+        get { return _levels; }
+        set { _levels = value; }
+    }
+
+    public List<FiboLevelTemplate> GetDefaultLevels()
+    {
+        // A new list is built on every call, so callers may change it without touching the
+        // defaults.
+        return GetDefaultFiboLevels().Select(l => new FiboLevelTemplate { Level = (double)l.Item1, Description = l.Item2 }).ToList();
+    }
+
+    /// <summary>
+    /// Three fan ratios; each label is the ratio times 100 with one decimal place, e.g. 0.382 gives
+    /// "38.2".
+    /// </summary>
+    public static List<Tuple<decimal, string>> GetDefaultFiboLevels()
+    {
+        return new List<Tuple<decimal, string>>
+        {
+            new(0.382m, "38.2"),
+            new(0.5m, "50.0"),
+            new(0.618m, "61.8"),
+        };
+    }
+}

@@ -1,0 +1,21 @@
+using System;
+
+namespace ZalraVo.Terminal.Settings.Templates.ShapeTemplates;
+
+/// <summary>
+/// Three corner points.
+/// </summary>
+public interface ITriangleParameters : IParameters
+{
+    DateTime Time1 { get; set; }
+		
+    double Value1 { get; set; }
+		
+    DateTime Time2 { get; set; }
+		
+    double Value2 { get; set; }
+		
+    DateTime Time3 { get; set; }
+		
+    double Value3 { get; set; }
+}

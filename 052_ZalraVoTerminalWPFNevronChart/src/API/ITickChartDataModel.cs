@@ -1,0 +1,10 @@
+namespace ZalraVo.Terminal.WPFNevronChart.API
+{
+    public interface ITickChartDataModel
+    {
+        /// <summary>
+        /// Zoom state for the tick chart.
+        /// </summary>
+        IZoomInfo ZoomInfo { get; }
+    }
+}

@@ -1,0 +1,5 @@
+using System;
+using System.Runtime.Versioning;
+
+
+[assembly: TargetFrameworkAttribute(".NETCoreApp,Version=v6.0")]

@@ -1,0 +1,7 @@
+namespace ZalraVo.Terminal.WPFNevronChart.Model
+{
+    /// <summary>
+    /// Raised with no arguments.
+    /// </summary>
+    public delegate void ObjectsUpdatedEventHandler();
+}

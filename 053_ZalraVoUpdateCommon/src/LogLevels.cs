@@ -1,0 +1,7 @@
+namespace ZalraVo.Update.Common
+{
+    public enum LogLevels
+    {
+        Debug, Info, Error
+    }
+}
