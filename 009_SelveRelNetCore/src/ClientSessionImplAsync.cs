@@ -465,9 +465,10 @@ namespace SelveRel.Net.Core
                     {
                         ChangeStateUnsafe(SessionBase.State.Inactive);
                         inactiveEvent_.Set();
-                        event_.type_ = EventType.Disconnect;
-                        event_.string_ = disconnectReason_.Text;
-                        event_.reason_ = disconnectReason_.Code;
+                        // An event already set by the cause of the disconnect (the server's
+                        // disconnect message, an error, a timeout) is kept.
+                        if (event_.type_ == EventType.Null)
+                            SetEventUnsafe(EventType.Disconnect, disconnectReason_.Code, disconnectReason_.Text);
                     }
                 }
 

@@ -109,7 +109,7 @@ namespace SelveRel.Net.Core
             }
             catch (SocketException ex)
             {
-                if (ex.ErrorCode == (int)SocketError.WouldBlock)
+                if (ex.SocketErrorCode == SocketError.WouldBlock)
                     return false;
                 throw new CommunicationException(ex.Message);
             }
@@ -264,7 +264,7 @@ namespace SelveRel.Net.Core
             {
                 // A would-block error on a non-blocking socket is reported as false rather than
                 // thrown.
-                if (ex.ErrorCode == (int)SocketError.WouldBlock)
+                if (ex.SocketErrorCode == SocketError.WouldBlock)
                     return false;
                 throw new CommunicationException(ex.Message);
             }

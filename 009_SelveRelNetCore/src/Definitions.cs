@@ -63,7 +63,8 @@ namespace SelveRel.Net.Core
 
     public enum ConnectionType {
         Socket       = 0x00000000,
-        SecureSocket = 0x00000001
+        SecureSocket = 0x00000001,
+        Plain        = Socket
     };
     
     public enum OptimizationType {

@@ -26,6 +26,11 @@ namespace SelveRel.Net.Core
 
         public MessageInfo FindMessageInfo(int id)
         {
+            if (id < 0 || id >= MessageInfoTable.Length)
+            {
+                return null;
+            }
+
             return MessageInfoTable[id];
         }
     }

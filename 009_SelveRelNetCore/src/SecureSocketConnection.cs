@@ -197,7 +197,7 @@ namespace SelveRel.Net.Core
             }
             catch (SocketException e)
             {
-                if (e.ErrorCode == 10035)
+                if (e.SocketErrorCode == SocketError.WouldBlock)
                 {
                     return false;
                 }
@@ -370,7 +370,7 @@ namespace SelveRel.Net.Core
             }
             catch (SocketException e)
             {
-                if (e.ErrorCode == 10035)
+                if (e.SocketErrorCode == SocketError.WouldBlock)
                 {
                     connection = null;
                     return false;

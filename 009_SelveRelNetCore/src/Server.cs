@@ -203,6 +203,7 @@ namespace SelveRel.Net.Core
                 {
                     log_.Close();
                     log_.Join();
+                    throw;
                 }
             }
 

@@ -100,7 +100,7 @@ namespace SelveRel.Net.Core {
 				return ret;
 			}
 			catch( SocketException ex ) {
-				if( ex.ErrorCode == WSAEWOULDBLOCK ) {
+				if( ex.SocketErrorCode == SocketError.WouldBlock ) {
 					return false;
 				} else {
 					throw new CommunicationException( ex.Message );
@@ -114,7 +114,7 @@ namespace SelveRel.Net.Core {
 				return true;
 			}
 			catch( SocketException ex ) {
-				if( ex.ErrorCode == WSAEWOULDBLOCK ) {
+				if( ex.SocketErrorCode == SocketError.WouldBlock ) {
 					return false;
 				} else {
 					throw new CommunicationException( ex.Message );
@@ -150,6 +150,7 @@ namespace SelveRel.Net.Core {
 
 		public override void Listen( int port ) {
 			try {
+				EnsureSocket( AddressFamily.InterNetwork );
 				socket_.Bind( new IPEndPoint( IPAddress.Any, port ) );
 				socket_.Listen( options_.ListenQueueSize );
 			} catch( SocketException ex ) {
@@ -159,7 +160,7 @@ namespace SelveRel.Net.Core {
 
 		/// <summary>
 		/// A socket that was accepted is closed if wrapping it fails, so it never leaks.
-		/// WSAEWOULDBLOCK means no connection is pending.
+		/// A would-block error means no connection is pending.
 		/// </summary>
 		public override bool Accept( out Connection connection ) {
 			try {
@@ -175,7 +176,7 @@ namespace SelveRel.Net.Core {
 				}
 			}
 			catch( SocketException ex ) {
-				if( ex.ErrorCode == WSAEWOULDBLOCK ) {
+				if( ex.SocketErrorCode == SocketError.WouldBlock ) {
 					connection = null;
 					return false;
 				} else {
@@ -208,7 +209,7 @@ namespace SelveRel.Net.Core {
 				return socket_.Send( buffer, offset, size, SocketFlags.None );
 			}
 			catch( SocketException ex ) {
-				if( ex.ErrorCode == WSAEWOULDBLOCK ) {
+				if( ex.SocketErrorCode == SocketError.WouldBlock ) {
 					return -1;
 				} else {
 					throw new CommunicationException( ex.Message );
@@ -241,7 +242,7 @@ namespace SelveRel.Net.Core {
                 return socket_.Receive( buffer, offset, size, SocketFlags.None );
 			}
 			catch( SocketException ex ) {
-				if( ex.ErrorCode == WSAEWOULDBLOCK ) {
+				if( ex.SocketErrorCode == SocketError.WouldBlock ) {
 					return -1;
 				} else {
 					throw new CommunicationException( ex.Message );
