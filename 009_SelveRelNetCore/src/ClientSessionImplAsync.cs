@@ -223,6 +223,19 @@ namespace SelveRel.Net.Core
             }
         }
 
+        public System.Net.IPEndPoint ServerEndPoint
+        {
+            get { lock (stateMutex_) { ThrowIfNotConnected(); return _socketWrapper.RemoteEndPoint; } }
+        }
+
+        /// <summary>
+        /// The send queue's fill level as a whole percentage, rounded down, as on the server.
+        /// </summary>
+        public int SendDataLevel
+        {
+            get { lock (stateMutex_) return (100 * _sendQueue.BytesPending) / options_.SendBufferSize; }
+        }
+
         #endregion
 
         #region Connect/Reconnect/Disconnect Methods

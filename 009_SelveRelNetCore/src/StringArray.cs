@@ -1,0 +1,58 @@
+using System;
+
+namespace SelveRel.Net.Core
+{
+    /// <summary>
+    /// Holds only data_ and the field offset. Each element is an eight-byte string slot, so Resize
+    /// passes 8, and each element can be assigned once.
+    /// </summary>
+    public struct StringArray
+    {
+        private MessageData data_;
+        private int offset_;
+        private int protocolMajorVersion_;
+        private int protocolMinorVersion_;
+
+        public StringArray(MessageData data, int offset, int protocolMajorVersion = 0, int protocolMinorVersion = 0)
+        {
+            data_ = data;
+            offset_ = offset;
+            protocolMajorVersion_ = protocolMajorVersion;
+            protocolMinorVersion_ = protocolMinorVersion;
+        }
+
+        public void Resize(int length)
+        {
+            if (protocolMinorVersion_ <= data_.ProtocolMinorVersion)
+                data_.ResizeArray(offset_, length, 8);
+        }
+
+        public int Length
+        {
+            get
+            {
+                if (protocolMinorVersion_ > data_.ProtocolMinorVersion)
+                    return 0;
+                return data_.GetArrayLength(offset_);
+            }
+        }
+
+        public string this[int index]
+        {
+            get
+            {
+                if (protocolMinorVersion_ > data_.ProtocolMinorVersion)
+                    throw new IndexOutOfRangeException("The array cannot be obtained due to protocol version.");
+                var i = data_.GetArrayItemOffset(offset_, index);
+                return data_.GetString(i);
+            }
+            set
+            {
+                if (protocolMinorVersion_ > data_.ProtocolMinorVersion)
+                    return;
+                var i = data_.GetArrayItemOffset(offset_, index);
+                data_.SetString(i, value);
+            }
+        }
+    }
+}
