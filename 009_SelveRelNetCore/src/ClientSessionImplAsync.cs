@@ -223,6 +223,19 @@ namespace SelveRel.Net.Core
             }
         }
 
+        public System.Net.IPEndPoint ServerEndPoint
+        {
+            get { lock (stateMutex_) { ThrowIfNotConnected(); return _socketWrapper.RemoteEndPoint; } }
+        }
+
+        /// <summary>
+        /// The send queue's fill level as a whole percentage, rounded down, as on the server.
+        /// </summary>
+        public int SendDataLevel
+        {
+            get { lock (stateMutex_) return (100 * _sendQueue.BytesPending) / options_.SendBufferSize; }
+        }
+
         #endregion
 
         #region Connect/Reconnect/Disconnect Methods
@@ -465,9 +478,10 @@ namespace SelveRel.Net.Core
                     {
                         ChangeStateUnsafe(SessionBase.State.Inactive);
                         inactiveEvent_.Set();
-                        event_.type_ = EventType.Disconnect;
-                        event_.string_ = disconnectReason_.Text;
-                        event_.reason_ = disconnectReason_.Code;
+                        // An event already set by the cause of the disconnect (the server's
+                        // disconnect message, an error, a timeout) is kept.
+                        if (event_.type_ == EventType.Null)
+                            SetEventUnsafe(EventType.Disconnect, disconnectReason_.Code, disconnectReason_.Text);
                     }
                 }
 
