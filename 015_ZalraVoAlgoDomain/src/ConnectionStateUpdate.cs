@@ -22,9 +22,9 @@ public sealed partial class ConnectionStateUpdate : pb::IMessage<ConnectionState
 
   [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
   public static pbr::MessageDescriptor Descriptor {
-    // Index 19 is this message's position in the file descriptor's message list, so reordering the
+    // Index 0 is this message's position in the file descriptor's message list, so reordering the
     // messages in that file shifts it.
-    get { return global::ZalraVo.Algo.Domain.RuntimeReflection.Descriptor.MessageTypes[19]; }
+    get { return global::ZalraVo.Algo.Domain.RuntimeReflection.Descriptor.MessageTypes[0]; }
   }
 
   [global::System.Diagnostics.DebuggerNonUserCodeAttribute]

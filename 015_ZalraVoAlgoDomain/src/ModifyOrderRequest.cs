@@ -126,10 +126,10 @@ namespace ZalraVo.Algo.Domain {
     /// <summary>Field number for the "Type" field.</summary>
     public const int TypeFieldNumber = 4;
     /// <summary>
-    /// The Unspecified default is never written, and a message without this field reads back as
-    /// Unspecified. Side follows the same rule.
+    /// The Market default (the zero value) is never written, and a message without this field
+    /// reads back as Market. Side follows the same rule with Buy.
     /// </summary>
-    private global::ZalraVo.Algo.Domain.OrderInfo.Types.Type type_ = global::ZalraVo.Algo.Domain.OrderInfo.Types.Type.Unspecified;
+    private global::ZalraVo.Algo.Domain.OrderInfo.Types.Type type_ = global::ZalraVo.Algo.Domain.OrderInfo.Types.Type.Market;
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     public global::ZalraVo.Algo.Domain.OrderInfo.Types.Type Type {
       get { return type_; }
@@ -140,7 +140,7 @@ namespace ZalraVo.Algo.Domain {
 
     /// <summary>Field number for the "Side" field.</summary>
     public const int SideFieldNumber = 5;
-    private global::ZalraVo.Algo.Domain.OrderInfo.Types.Side side_ = global::ZalraVo.Algo.Domain.OrderInfo.Types.Side.Unspecified;
+    private global::ZalraVo.Algo.Domain.OrderInfo.Types.Side side_ = global::ZalraVo.Algo.Domain.OrderInfo.Types.Side.Buy;
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     public global::ZalraVo.Algo.Domain.OrderInfo.Types.Side Side {
       get { return side_; }
@@ -429,8 +429,8 @@ namespace ZalraVo.Algo.Domain {
       if (OperationId.Length != 0) hash ^= OperationId.GetHashCode();
       if (OrderId.Length != 0) hash ^= OrderId.GetHashCode();
       if (Symbol.Length != 0) hash ^= Symbol.GetHashCode();
-      if (Type != global::ZalraVo.Algo.Domain.OrderInfo.Types.Type.Unspecified) hash ^= Type.GetHashCode();
-      if (Side != global::ZalraVo.Algo.Domain.OrderInfo.Types.Side.Unspecified) hash ^= Side.GetHashCode();
+      if (Type != global::ZalraVo.Algo.Domain.OrderInfo.Types.Type.Market) hash ^= Type.GetHashCode();
+      if (Side != global::ZalraVo.Algo.Domain.OrderInfo.Types.Side.Buy) hash ^= Side.GetHashCode();
       if (CurrentAmount != 0D) hash ^= pbc::ProtobufEqualityComparers.BitwiseDoubleEqualityComparer.GetHashCode(CurrentAmount);
       if (newAmount_ != null) hash ^= pbc::ProtobufEqualityComparers.BitwiseNullableDoubleEqualityComparer.GetHashCode(NewAmount);
       if (AmountChange != 0D) hash ^= pbc::ProtobufEqualityComparers.BitwiseDoubleEqualityComparer.GetHashCode(AmountChange);
@@ -484,11 +484,11 @@ namespace ZalraVo.Algo.Domain {
         output.WriteRawTag(26);
         output.WriteString(Symbol);
       }
-      if (Type != global::ZalraVo.Algo.Domain.OrderInfo.Types.Type.Unspecified) {
+      if (Type != global::ZalraVo.Algo.Domain.OrderInfo.Types.Type.Market) {
         output.WriteRawTag(32);
         output.WriteEnum((int) Type);
       }
-      if (Side != global::ZalraVo.Algo.Domain.OrderInfo.Types.Side.Unspecified) {
+      if (Side != global::ZalraVo.Algo.Domain.OrderInfo.Types.Side.Buy) {
         output.WriteRawTag(40);
         output.WriteEnum((int) Side);
       }
@@ -565,10 +565,10 @@ namespace ZalraVo.Algo.Domain {
       if (Symbol.Length != 0) {
         size += 1 + pb::CodedOutputStream.ComputeStringSize(Symbol);
       }
-      if (Type != global::ZalraVo.Algo.Domain.OrderInfo.Types.Type.Unspecified) {
+      if (Type != global::ZalraVo.Algo.Domain.OrderInfo.Types.Type.Market) {
         size += 1 + pb::CodedOutputStream.ComputeEnumSize((int) Type);
       }
-      if (Side != global::ZalraVo.Algo.Domain.OrderInfo.Types.Side.Unspecified) {
+      if (Side != global::ZalraVo.Algo.Domain.OrderInfo.Types.Side.Buy) {
         size += 1 + pb::CodedOutputStream.ComputeEnumSize((int) Side);
       }
       if (CurrentAmount != 0D) {
@@ -645,10 +645,10 @@ namespace ZalraVo.Algo.Domain {
       if (other.Symbol.Length != 0) {
         Symbol = other.Symbol;
       }
-      if (other.Type != global::ZalraVo.Algo.Domain.OrderInfo.Types.Type.Unspecified) {
+      if (other.Type != global::ZalraVo.Algo.Domain.OrderInfo.Types.Type.Market) {
         Type = other.Type;
       }
-      if (other.Side != global::ZalraVo.Algo.Domain.OrderInfo.Types.Side.Unspecified) {
+      if (other.Side != global::ZalraVo.Algo.Domain.OrderInfo.Types.Side.Buy) {
         Side = other.Side;
       }
       if (other.CurrentAmount != 0D) {

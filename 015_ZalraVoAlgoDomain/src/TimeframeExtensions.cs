@@ -23,7 +23,7 @@ namespace ZalraVo.Algo.Domain
                 case Feed.Types.Timeframe.H4: return time.AddHours(4);
                 case Feed.Types.Timeframe.D: return time.AddDays(1);
                 case Feed.Types.Timeframe.W: return time.AddDays(7);
-                case Feed.Types.Timeframe.MN: return time.AddMonths(1);
+                case Feed.Types.Timeframe.Mn: return time.AddMonths(1);
             }
             return time;
         }

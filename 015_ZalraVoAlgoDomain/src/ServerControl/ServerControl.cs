@@ -185,12 +185,12 @@ namespace ZalraVo.Algo.Domain.ServerControl {
 
     /// <summary>Field number for the "ExecResult" field.</summary>
     public const int ExecResultFieldNumber = 101;
-    private global::ZalraVo.Algo.Domain.RequestResult execResult_;
+    private global::ZalraVo.Algo.Domain.ServerControl.RequestResult execResult_;
     /// <summary>
     /// Generic request execution results
     /// </summary>
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
-    public global::ZalraVo.Algo.Domain.RequestResult ExecResult {
+    public global::ZalraVo.Algo.Domain.ServerControl.RequestResult ExecResult {
       get { return execResult_; }
       set {
         execResult_ = value;
@@ -291,7 +291,7 @@ namespace ZalraVo.Algo.Domain.ServerControl {
       }
       if (other.execResult_ != null) {
         if (execResult_ == null) {
-          ExecResult = new global::ZalraVo.Algo.Domain.RequestResult();
+          ExecResult = new global::ZalraVo.Algo.Domain.ServerControl.RequestResult();
         }
         ExecResult.MergeFrom(other.ExecResult);
       }
@@ -324,7 +324,7 @@ namespace ZalraVo.Algo.Domain.ServerControl {
           // bytes 170, 6.
           case 810: {
             if (execResult_ == null) {
-              ExecResult = new global::ZalraVo.Algo.Domain.RequestResult();
+              ExecResult = new global::ZalraVo.Algo.Domain.ServerControl.RequestResult();
             }
             input.ReadMessage(ExecResult);
             break;
@@ -500,12 +500,12 @@ namespace ZalraVo.Algo.Domain.ServerControl {
 
     /// <summary>Field number for the "ExecResult" field.</summary>
     public const int ExecResultFieldNumber = 101;
-    private global::ZalraVo.Algo.Domain.RequestResult execResult_;
+    private global::ZalraVo.Algo.Domain.ServerControl.RequestResult execResult_;
     /// <summary>
     /// Generic request execution results
     /// </summary>
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
-    public global::ZalraVo.Algo.Domain.RequestResult ExecResult {
+    public global::ZalraVo.Algo.Domain.ServerControl.RequestResult ExecResult {
       get { return execResult_; }
       set {
         execResult_ = value;
@@ -599,7 +599,7 @@ namespace ZalraVo.Algo.Domain.ServerControl {
       }
       if (other.execResult_ != null) {
         if (execResult_ == null) {
-          ExecResult = new global::ZalraVo.Algo.Domain.RequestResult();
+          ExecResult = new global::ZalraVo.Algo.Domain.ServerControl.RequestResult();
         }
         ExecResult.MergeFrom(other.ExecResult);
       }
@@ -629,7 +629,7 @@ namespace ZalraVo.Algo.Domain.ServerControl {
           }
           case 810: {
             if (execResult_ == null) {
-              ExecResult = new global::ZalraVo.Algo.Domain.RequestResult();
+              ExecResult = new global::ZalraVo.Algo.Domain.ServerControl.RequestResult();
             }
             input.ReadMessage(ExecResult);
             break;
@@ -711,12 +711,12 @@ namespace ZalraVo.Algo.Domain.ServerControl {
 
     /// <summary>Field number for the "ExecResult" field.</summary>
     public const int ExecResultFieldNumber = 101;
-    private global::ZalraVo.Algo.Domain.RequestResult execResult_;
+    private global::ZalraVo.Algo.Domain.ServerControl.RequestResult execResult_;
     /// <summary>
     /// Generic request execution results
     /// </summary>
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
-    public global::ZalraVo.Algo.Domain.RequestResult ExecResult {
+    public global::ZalraVo.Algo.Domain.ServerControl.RequestResult ExecResult {
       get { return execResult_; }
       set {
         execResult_ = value;
@@ -831,7 +831,7 @@ namespace ZalraVo.Algo.Domain.ServerControl {
       }
       if (other.execResult_ != null) {
         if (execResult_ == null) {
-          ExecResult = new global::ZalraVo.Algo.Domain.RequestResult();
+          ExecResult = new global::ZalraVo.Algo.Domain.ServerControl.RequestResult();
         }
         ExecResult.MergeFrom(other.ExecResult);
       }
@@ -870,7 +870,7 @@ namespace ZalraVo.Algo.Domain.ServerControl {
             // Tag 810 is field 101. Merging here keeps earlier parts of ExecResult that a later
             // record does not set.
             if (execResult_ == null) {
-              ExecResult = new global::ZalraVo.Algo.Domain.RequestResult();
+              ExecResult = new global::ZalraVo.Algo.Domain.ServerControl.RequestResult();
             }
             input.ReadMessage(ExecResult);
             break;
