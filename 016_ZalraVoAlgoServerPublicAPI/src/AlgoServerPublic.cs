@@ -10,7 +10,7 @@ using grpc = global::Grpc.Core;
 namespace ZalraVo.Algo.Server.PublicAPI {
   public static class AlgoServerPublic
   {
-    static readonly string __ServiceName = "zalravo.algo.server.publicApi.AlgoServerPublic";
+    static readonly string __ServiceName = Descriptor.FullName;
 
     static readonly grpc::Marshaller<global::ZalraVo.Algo.Server.PublicAPI.LoginRequest> __Marshaller_zalravo_algo_server_publicApi_LoginRequest = grpc::Marshallers.Create(__Helper_SerializeMessage, context => __Helper_DeserializeMessage(context, global::ZalraVo.Algo.Server.PublicAPI.LoginRequest.Parser));
     static readonly grpc::Marshaller<global::ZalraVo.Algo.Server.PublicAPI.LoginResponse> __Marshaller_zalravo_algo_server_publicApi_LoginResponse = grpc::Marshallers.Create(__Helper_SerializeMessage, context => __Helper_DeserializeMessage(context, global::ZalraVo.Algo.Server.PublicAPI.LoginResponse.Parser));
