@@ -9,7 +9,7 @@ using ZalraVo.Terminal.PagesCollection.ShapeDialog.Models;
 
 namespace ZalraVo.Terminal.PagesCollection.CharacterMap
 {
-    public class CharacterMapViewModel : ViewModelBase
+    public class CharacterMapViewModel : ZalraVo.Terminal.Misc.ViewModels.ViewModelBase
     {
         #region Model
 

@@ -14,7 +14,7 @@ using WPFLocalizeExtension.Engine;
 
 namespace ZalraVo.Terminal.PagesCollection.Algo.AlgoPackages
 {
-    public class UploadPackageDialogViewModel : ViewModelBase, IDataErrorInfo
+    public class UploadPackageDialogViewModel : ZalraVo.Terminal.Misc.ViewModels.ViewModelBase, IDataErrorInfo
     {
         private readonly IAlgoServerModel _serverModel;
         private string _packagePath;

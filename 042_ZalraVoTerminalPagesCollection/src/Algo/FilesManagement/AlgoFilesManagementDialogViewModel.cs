@@ -22,7 +22,7 @@ using ZalraVo.Terminal.Logger;
 
 namespace ZalraVo.Terminal.PagesCollection.Algo.FilesManagement
 {
-    public class AlgoFilesManagementDialogViewModel : ViewModelBase
+    public class AlgoFilesManagementDialogViewModel : ZalraVo.Terminal.Misc.ViewModels.ViewModelBase
     {
         #region members
         private readonly IController _controller;

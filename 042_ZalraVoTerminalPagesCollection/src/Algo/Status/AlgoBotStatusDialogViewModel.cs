@@ -13,7 +13,7 @@ using WPFLocalizeExtension.Engine;
 
 namespace ZalraVo.Terminal.PagesCollection.Algo.Status;
 
-public class AlgoBotStatusDialogViewModel : ViewModelBase
+public class AlgoBotStatusDialogViewModel : ZalraVo.Terminal.Misc.ViewModels.ViewModelBase
 {
     private readonly IAlgoServerModel _serverModel;
     private IAlgoBot _bot;

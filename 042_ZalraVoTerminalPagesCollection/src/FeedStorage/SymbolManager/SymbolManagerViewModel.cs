@@ -21,7 +21,7 @@ using WPFLocalizeExtension.Engine;
 
 namespace ZalraVo.Terminal.PagesCollection.FeedStorage.SymbolManager
 {
-    public class SymbolManagerViewModel : ViewModelBase
+    public class SymbolManagerViewModel : ZalraVo.Terminal.Misc.ViewModels.ViewModelBase
     {
         private readonly IController _controller;
         private readonly IFeedStorageCatalog _feedStorageCatalog;

@@ -21,7 +21,7 @@ namespace ZalraVo.Terminal.ControlsLibrary.OctPanel.ViewModels
     /// subscribed in the constructor must be removed in Reset, or the model keeps this instance
     /// alive.
     /// </summary>
-    public class OctViewModel : ViewModelBase
+    public class OctViewModel : ZalraVo.Terminal.Misc.ViewModels.ViewModelBase
     {
         public OctModel _dm;
         private bool _isArVolumeInitialising;
