@@ -69,32 +69,55 @@ namespace Microsoft.Xaml.Behaviors
         }
     }
 
-    /// <summary>Runs the actions, with the event's arguments, each time the element raises the event named EventName.</summary>
+    /// <summary>
+    /// Runs the actions, with the event's arguments, each time the element raises the event
+    /// named EventName (Loaded unless set).
+    /// </summary>
     public class EventTrigger : TriggerBase
     {
         private static readonly MethodInfo OnEventMethod = typeof(EventTrigger).GetMethod(nameof(OnEvent), BindingFlags.NonPublic | BindingFlags.Instance);
 
+        private string eventName = "Loaded";
         private EventInfo subscribedEvent;
         private Delegate handler;
 
-        public string EventName { get; set; }
+        public string EventName
+        {
+            get { return eventName; }
+            set
+            {
+                Unsubscribe();
+                eventName = value;
+                if (AssociatedObject != null)
+                    Subscribe();
+            }
+        }
 
         protected override void OnAttached()
         {
             base.OnAttached();
-            subscribedEvent = AssociatedObject.GetType().GetEvent(EventName ?? "Loaded");
-            if (subscribedEvent == null)
-                throw new ArgumentException($"{AssociatedObject.GetType().Name} has no event {EventName}.");
-            handler = Delegate.CreateDelegate(subscribedEvent.EventHandlerType, this, OnEventMethod);
-            subscribedEvent.AddEventHandler(AssociatedObject, handler);
+            Subscribe();
         }
 
         protected override void OnDetaching()
         {
+            Unsubscribe();
+            base.OnDetaching();
+        }
+
+        private void Subscribe()
+        {
+            subscribedEvent = AssociatedObject.GetType().GetEvent(eventName)
+                ?? throw new ArgumentException($"{AssociatedObject.GetType().Name} has no event {eventName}.");
+            handler = Delegate.CreateDelegate(subscribedEvent.EventHandlerType, this, OnEventMethod);
+            subscribedEvent.AddEventHandler(AssociatedObject, handler);
+        }
+
+        private void Unsubscribe()
+        {
             subscribedEvent?.RemoveEventHandler(AssociatedObject, handler);
             subscribedEvent = null;
             handler = null;
-            base.OnDetaching();
         }
 
         private void OnEvent(object sender, EventArgs eventArgs)
