@@ -11,7 +11,7 @@ namespace ZalraVo.Update.UpdateServiceContract
         [OperationContract]
         string GetLastVersion(string applicationType);
         
-        [Obsolete("Use StartLoadingApplicationFiles/GetLoadingApplicationFilesStatus/GetApplicationFiles")]
+        [Obsolete("Use StartPreparingUpdateFiles/GetPreparingUpdateStatus/GetApplicationFiles")]
         [OperationContract]
         List<FileDescriptor> GetApplicationFiles(string applicationType, string version);
 
