@@ -251,6 +251,8 @@ namespace ZalraVo.Update.UpdateAgent
                 asyncResult = _service.GetPreparingUpdateStatus(taskId);
                 complete = asyncResult.IsComplete || asyncResult.IsFailed;
                 OnFilePreparingStatusChanged(asyncResult.Status);
+                if (!complete)
+                    Thread.Sleep(_pause);
             }
             _service.ClearPreparingUpdateStatus(taskId);
 

@@ -18,7 +18,7 @@ namespace ZalraVo.Update.UpdateAgent
             get
             {
                 if (string.IsNullOrEmpty(_targetAppFolder))
-                    _targetAppFolder = Path.GetDirectoryName(AppDomain.CurrentDomain.BaseDirectory.TrimEnd('\\'));
+                    _targetAppFolder = Path.GetDirectoryName(AppDomain.CurrentDomain.BaseDirectory.TrimEnd(Path.DirectorySeparatorChar));
                 return _targetAppFolder;
             }
             set { _targetAppFolder = value; }
@@ -51,7 +51,7 @@ namespace ZalraVo.Update.UpdateAgent
             if (!fileInfo.Exists)
                 return null;
 
-            var relativePath = filePath.Substring(TargetAppFolder.Length).Trim('\\');
+            var relativePath = filePath.Substring(TargetAppFolder.Length).Trim(Path.DirectorySeparatorChar);
 
             long file_size;
             try
