@@ -344,8 +344,8 @@ public class AgentConnector
 
     /// <summary>
     /// Runs as async void on a thread-pool thread, so every exception is caught inside. One client
-    /// is reused for all polls. The loop ends on Success, Error or the first exception, and each
-    /// failure raises DownloadingFailed exactly once.
+    /// is reused for all polls. The loop ends on Success, Error, Ready or the first exception, and
+    /// each failure raises DownloadingFailed exactly once.
     /// </summary>
     private async void DownloadingMonitor(object state)
     {
@@ -360,7 +360,8 @@ public class AgentConnector
                         // return.
                         _downloadMonitoring = false;
                         OnDownloadingCompleted();
-                    } else if (statusResult == AgentStatus.Error) {
+                    } else if (statusResult == AgentStatus.Error || statusResult == AgentStatus.Ready) {
+                        // Ready again means the agent found nothing to download.
                         OnDownloadingFailed(UpdateReasons.DownloadFailed);
                         _downloadMonitoring = false;
                         // Skips the delay; the flag is already false, so the loop exits at once.
@@ -380,7 +381,7 @@ public class AgentConnector
                     break;
                 }
 
-                // Statuses other than Success and Error are polled again every 1000 ms.
+                // Statuses other than Success, Error and Ready are polled again every 1000 ms.
                 await Task.Delay(DownloadMonitoringPeriod).ConfigureAwait(false);
             }
         } catch (Exception error) {
