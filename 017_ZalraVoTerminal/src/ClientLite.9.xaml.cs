@@ -206,6 +206,8 @@ namespace ZalraVo.Terminal
             var settingsDialog = new SettingDialog(_controller) { Owner = owner ?? this };
             settingsDialog.HistoryDirectoryToDeleteChanged += OnHistoryDirectoryToDeleteWhileClosingChanged;
             settingsDialog.ApplyTemplateToAllAction += ApplyTemplateToAllCharts;
+            // "Update" in the version check downloads that version from the current login's server.
+            settingsDialog.NeedUpdateToVersion += version => _updater.ActivateAutoUpdate(_controller.GetCurrentLogin()?.Server?.Address, Config.Instance.Updates.UpdateFolder, version);
             settingsDialog.Initialize(Config.Instance, currentServerName, _updater.IsUpdateRunning, selectTab, selectSubtab);
             var dialogResult = settingsDialog.ShowDialog();
             // ShowDialog returns a nullable bool; only an explicit true counts as OK.

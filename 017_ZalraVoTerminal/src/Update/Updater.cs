@@ -80,7 +80,7 @@ namespace ZalraVo.Terminal.Update
             _doNotCheckUpdatesUntilNextStart = false;
             // Runs once per Updater; plugin logs go to the configured log directory with the
             // "Updater-" prefix at debug level.
-            UpdatePluginCore.SetupLogging(Config.LogDirectory, "Updater-", LogLevel.Debug);
+            UpdatePluginCore.SetupLogging(Config.LogDirectory, "Updater-", ZalraVo.Update.UpdatePlugin.LogLevel.Debug);
         }
 
         private void UpdatePlugin_VersionDownloaded(object sender, UpdateVersionEventArgs e)

@@ -116,6 +116,9 @@ namespace ZalraVo.Terminal.PagesCollection.Update
 
                     textBoxLog.Text += string.Format("\r\nChecking new version on server ({0})...", address);
 
+                    // The agent connector is shared with the terminal's updater, which must keep
+                    // its update folder.
+                    _updatePluginCore.UpdateFolder = Config.Instance.Updates.UpdateFolder;
                     // The timeout is 1e+6 ms, which is 1000 seconds.
                     _updatePluginCore.Initialize(UpdatesConfig.ApplicationType, false, TimeSpan.FromMilliseconds(1e+6), address, UpdateHelper.Version);
                 }
