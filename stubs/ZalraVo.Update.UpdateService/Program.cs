@@ -1,0 +1,28 @@
+// Stand-in for the ZalraVo update service, which is not part of this commit: it serves a folder of versions on 127.0.0.1 until Enter is pressed.
+using System;
+
+namespace ZalraVo.Update.UpdateService
+{
+    public static class Program
+    {
+        /// <summary>
+        /// ZalraVo.Update.UpdateService &lt;folder&gt; [port]: the folder holds
+        /// &lt;application type&gt;/&lt;version&gt;/files; the port defaults to the terminal's 5005.
+        /// </summary>
+        public static int Main(string[] args)
+        {
+            if (args.Length < 1)
+            {
+                Console.Error.WriteLine("Usage: ZalraVo.Update.UpdateService <folder> [port]");
+                return 1;
+            }
+            var port = args.Length > 1 ? int.Parse(args[1]) : 5005;
+            using (var host = new SoapHost(new UpdateService(args[0]), "127.0.0.1", port, "/ZalraVo/UpdateService"))
+            {
+                Console.WriteLine("Update service at " + host.Address + "; press Enter to stop.");
+                Console.ReadLine();
+            }
+            return 0;
+        }
+    }
+}
