@@ -1,0 +1,97 @@
+using System;
+using System.IO;
+using System.Reflection;
+using System.Threading.Tasks;
+using Xunit;
+using ZalraVo.Update.Common;
+using ZalraVo.Update.UpdateAgent;
+using ZalraVo.Update.UpdatePlugin;
+using ZalraVo.Update.UpdatePlugin.EventArgs;
+using ZalraVo.Update.UpdateService;
+
+namespace ZalraVo.Tests
+{
+    public class UpdateTests : IDisposable
+    {
+        private readonly string _root = Directory.CreateTempSubdirectory("zalravo-update-").FullName;
+
+        public void Dispose() => Directory.Delete(_root, true);
+
+        private string Write(string relativePath, string text)
+        {
+            var path = Path.Combine(_root, relativePath);
+            Directory.CreateDirectory(Path.GetDirectoryName(path));
+            File.WriteAllText(path, text);
+            return path;
+        }
+
+        private SoapHost StartService() =>
+            new SoapHost(new UpdateService(Path.Combine(_root, "server")), "127.0.0.1", 0, "/ZalraVo/UpdateService");
+
+        [Fact]
+        public async Task PluginHasTheAgentDownloadTheChangedFilesIntoTheUpdateFolder()
+        {
+            Write("server/Terminal/2.5.0/ZalraVo.Terminal.exe", "new");
+            Write("server/Terminal/2.5.0/Config/Default.xml", "same");
+            var exe = Write("app/ZalraVo.Terminal.exe", "new");
+            Write("app/Config/Default.xml", "same");
+            var updateFolder = Path.Combine(_root, "update");
+            using var service = StartService();
+            FileManager.TargetAppFolder = Path.Combine(_root, "app");
+
+            var plugin = new UpdatePluginCore { UpdateFolder = updateFolder };
+            plugin.Initialize("Terminal", false, TimeSpan.FromHours(1), service.Address, new Version(2, 4, 0));
+            TaskCompletionSource<UpdateReasons> ended = null;
+            plugin.VersionDownloaded += (sender, e) => ended.TrySetResult(e.Reason);
+            plugin.DownloadingFailed += (sender, e) => ended.TrySetResult(e.Reason);
+            async Task<UpdateReasons> Download()
+            {
+                ended = new TaskCompletionSource<UpdateReasons>();
+                await plugin.StartDownloadingAsync("2.5.0");
+                return await ended.Task.WaitAsync(TimeSpan.FromSeconds(60));
+            }
+
+            // The plugin would start the agent with its pipe id and this process id; here the
+            // agent runs inside the test.
+            var factory = (ServiceFactory)typeof(AgentConnector).GetField("_factory", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(AgentConnector.Instance);
+            var agent = new AgentHost();
+            agent.Start(new[] { factory.UID, Environment.ProcessId.ToString() });
+            try
+            {
+                // Nothing differs: the agent is ready again and the plugin stops waiting.
+                Assert.Equal(UpdateReasons.DownloadFailed, await Download());
+                Assert.False(Directory.Exists(updateFolder));
+
+                File.WriteAllText(exe, "old");
+                Assert.Equal(UpdateReasons.DownloadSuccess, await Download());
+                Assert.Equal(AgentStatus.Success, Model.Instance.Status);
+                Assert.Equal("new", File.ReadAllText(Path.Combine(updateFolder, "ZalraVo.Terminal.exe")));
+                // A file that the application already has in this form is not downloaded.
+                Assert.False(File.Exists(Path.Combine(updateFolder, "Config", "Default.xml")));
+                Assert.StartsWith("2.5.0", File.ReadAllText(Path.Combine(updateFolder, "updateInfo.txt")));
+            }
+            finally
+            {
+                plugin.StopDetecting();
+                Model.Instance.Shutdown();
+                await agent.Closed.WaitAsync(TimeSpan.FromSeconds(10));
+            }
+        }
+
+        [Fact]
+        public void OnlyANewerVersionIsReported()
+        {
+            Write("server/Terminal/2.9.0/ZalraVo.Terminal.exe", "2.9");
+            Write("server/Terminal/2.10.0/ZalraVo.Terminal.exe", "2.10");
+            using var service = StartService();
+
+            Assert.Equal(new Version(2, 10, 0), new UpdateChecker("Terminal", false, TimeSpan.Zero, service.Address, new Version(2, 9, 5)).GetLastVersion());
+            Assert.Null(new UpdateChecker("Terminal", false, TimeSpan.Zero, service.Address, new Version(2, 10, 0)).GetLastVersion());
+
+            // Versions given as one number pack major, minor and build; a build past 9999 widens
+            // the fields.
+            Assert.Equal(new Version(1, 2, 345), VersionExtensions.StringToVersion("10020345"));
+            Assert.Equal(new Version(1, 2, 10345), VersionExtensions.IntToVersion(new Version(1, 2, 10345).ToLegacyIntVersion()));
+        }
+    }
+}
