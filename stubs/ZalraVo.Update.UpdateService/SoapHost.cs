@@ -74,10 +74,14 @@ namespace ZalraVo.Update.UpdateService
                     response.StatusCode = 404;
                     return;
                 }
+                // The request is read to its end, or the connection could not serve the next one.
+                var request = new MemoryStream();
+                context.Request.InputStream.CopyTo(request);
+                request.Position = 0;
                 var body = new MemoryStream();
                 try
                 {
-                    Invoke(context.Request.InputStream, body);
+                    Invoke(request, body);
                 }
                 catch (Exception exception)
                 {
@@ -85,6 +89,9 @@ namespace ZalraVo.Update.UpdateService
                     WriteFault(body, (exception as TargetInvocationException)?.InnerException ?? exception);
                     response.StatusCode = 500;
                 }
+                // A connection per request: on kept-alive connections this listener now and then
+                // dropped a request unanswered.
+                response.KeepAlive = false;
                 response.ContentType = "text/xml; charset=utf-8";
                 response.ContentLength64 = body.Length;
                 body.Position = 0;
