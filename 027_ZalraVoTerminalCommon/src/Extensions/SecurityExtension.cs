@@ -19,7 +19,7 @@ namespace ZalraVo.Terminal.Common.Extensions
         /// </summary>
         private static readonly int KeysizeBytes = Keysize / 8;
 
-        public static string Protect(string str, bool localMachine = false)
+        public static string Protect(this string str, bool localMachine = false)
         {
             // Empty input returns an empty string, the same as a failure, so callers cannot tell
             // them apart.
@@ -42,7 +42,7 @@ namespace ZalraVo.Terminal.Common.Extensions
         /// Must match Protect in scope and encoding; a mismatch makes Unprotect throw and return
         /// "".
         /// </summary>
-        public static string Unprotect(string str, bool localMachine = false)
+        public static string Unprotect(this string str, bool localMachine = false)
         {
             if (string.IsNullOrEmpty(str))
                 return "";
@@ -62,7 +62,7 @@ namespace ZalraVo.Terminal.Common.Extensions
         /// UTF-16 variant. Its output is not compatible with Protect or Unprotect because both the
         /// data and the entropy bytes differ.
         /// </summary>
-        public static string UnicodeProtect(string str, bool localMachine = false)
+        public static string UnicodeProtect(this string str, bool localMachine = false)
         {
             if (string.IsNullOrEmpty(str))
                 return "";
@@ -77,7 +77,7 @@ namespace ZalraVo.Terminal.Common.Extensions
             return "";
         }
 
-        public static string UnicodeUnprotect(string str, bool localMachine = false)
+        public static string UnicodeUnprotect(this string str, bool localMachine = false)
         {
             if (string.IsNullOrEmpty(str))
                 return "";
