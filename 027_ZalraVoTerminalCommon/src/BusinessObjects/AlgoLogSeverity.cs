@@ -12,6 +12,13 @@ namespace ZalraVo.Terminal.Common.BusinessObjects
         TradeSuccess,
         TradeFail,
         Custom,
-        Alert
+        Alert,
+        Config,
+        Critical,
+        Debug,
+        Fatal,
+        Trace,
+        Warn,
+        Warning,
     }
 }
