@@ -1,4 +1,3 @@
-using BarStrategy;
 using System.Collections.Generic;
 using System.Text;
 

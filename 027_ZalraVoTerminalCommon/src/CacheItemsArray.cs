@@ -6,7 +6,6 @@ using System.Linq;
 using System.Threading;
 using ZalraVo.Terminal.Common.BusinessObjects;
 using ZalraVo.Terminal.Common.Interfaces;
-using ZalraVo.Terminal.Common.Lib;
 
 namespace ZalraVo.Terminal.Common
 {

@@ -1,5 +1,4 @@
 using System;
-using ZalraVo.Terminal.Common.Resources;
 
 namespace ZalraVo.Terminal.Common.BusinessObjects
 {

@@ -1,4 +1,3 @@
-using ZalraVo.Terminal.Common.Resources;
 
 namespace ZalraVo.Terminal.Common.BusinessObjects
 {

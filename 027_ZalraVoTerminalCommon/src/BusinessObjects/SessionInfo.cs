@@ -24,6 +24,8 @@ namespace ZalraVo.Terminal.Common.BusinessObjects
         public int ServerTimeZoneOffset { get; set; }
         public List<StatusGroupInfo> StatusGroups { get; set; }
 
+        public bool IsOpened => Status == SessionStatus.Open;
+
         public static string SessionStatusToString(SessionStatus status)
         {
             // Every status other than Open gets the Closed label.

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using WPFLocalizeExtension.Engine;
-using ZalraVo.Terminal.Common.Enums;
 using ZalraVo.Terminal.Common.Extensions;
 using ZalraVo.Terminal.Common.Interfaces;
 

@@ -1,4 +1,3 @@
-using ZalraVo.Terminal.Common.Enums;
 
 namespace ZalraVo.Terminal.Common.BusinessObjects
 {
