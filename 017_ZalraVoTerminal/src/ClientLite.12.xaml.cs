@@ -314,7 +314,7 @@ namespace ZalraVo.Terminal
             // returns false.
             if (dialog.IsOctSelected)
             {
-                _controller.UpdateOneClickTradingMode(OneClickTradingModes.OneClickTrading);
+                _controller.UpdateOneClickTradingMode(OneClickTradingModes.oneClickTrading);
                 octButtonHandled = true;
             }
             else if (dialog.IsDctSelected)

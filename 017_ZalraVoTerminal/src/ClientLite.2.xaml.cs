@@ -460,7 +460,7 @@ namespace ZalraVo.Terminal
 			var version = Assembly.GetExecutingAssembly();
 			// Logs the assembly name with its major, minor and build numbers, using localized
 			// labels.
-			LoggerClass.Instance.InfoFormat(LogSource.Wpf, "{0} {1} {2}.{3} {4} {5}", version.GetName().Name,
+			LoggerClass.Instance.InfoFormat(LogSource.WPF, "{0} {1} {2}.{3} {4} {5}", version.GetName().Name,
 				LocalizeDictionary.GetLocalizedString("Strings", "version"), version.GetName().Version.Major, version.GetName().Version.Minor,
 				LocalizeDictionary.GetLocalizedString("Strings", "build"), version.GetName().Version.Build);
 
@@ -468,7 +468,7 @@ namespace ZalraVo.Terminal
 			// started.
 			if (!Config.Instance.IsCheckCertificates)
 			{
-				LoggerClass.Instance.Info(LogSource.Wpf, "Terminal started without checking SSL certificates.");
+				LoggerClass.Instance.Info(LogSource.WPF, "Terminal started without checking SSL certificates.");
 			}
 
 			_controller.LanguageChanged += OnController_LanguageChanged;

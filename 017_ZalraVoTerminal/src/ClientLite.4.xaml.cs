@@ -46,7 +46,7 @@ namespace ZalraVo.Terminal
         {
             string msg = null;
 
-            if (e.EventSource == ClientSide.Feed)
+            if (e.EventSource == ClientSide.Feeding)
             {
                 switch (e.State)
                 {
@@ -112,7 +112,7 @@ namespace ZalraVo.Terminal
                 // indicators and log below have been updated.
                 bool toSoon = false;
                 bool changePassword = false;
-                if (e.EventSource == ClientSide.Feed)
+                if (e.EventSource == ClientSide.Feeding)
                 {
                     bool change = false;
                     bool isDisconnect = false;

@@ -330,12 +330,12 @@ namespace ZalraVo.Terminal.AdvancedBook
                 }
                 switch (args.Action)
                 {
-                    case UpdateAction.Added:
-                    case UpdateAction.Updated:
+                    case UpdateAction.Add:
+                    case UpdateAction.Update:
                         foreach (var order in args.NewItems)
                             SetPendingOrder(order);
                         break;
-                    case UpdateAction.Removed:
+                    case UpdateAction.Remove:
                     case UpdateAction.Rejected:
                         foreach (var order in args.OldItems)
                             RemovePendingOrder(order);

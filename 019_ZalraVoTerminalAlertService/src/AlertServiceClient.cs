@@ -1212,7 +1212,7 @@ namespace ZalraVo.Terminal.AlertService
         /// </summary>
         private static void HandleExceptions(Exception e, Request request)
         {
-            request.Result = RequestResult.Failed;
+            request.Result = RequestResult.Failure;
             request.Message = e.Message;
             LogException(e);
         }
@@ -1238,7 +1238,7 @@ namespace ZalraVo.Terminal.AlertService
         {
             if (response == null)
             {
-                request.Result = RequestResult.Timeout;
+                request.Result = RequestResult.TimeOut;
                 LoggerClass.Instance.Info(LogSource.AlertService, request.ToString());
                 return;
             }
@@ -1250,7 +1250,7 @@ namespace ZalraVo.Terminal.AlertService
             }
             else
             {
-                request.Result = RequestResult.Failed;
+                request.Result = RequestResult.Failure;
                 LoggerClass.Instance.Warn(LogSource.AlertService, $"{request}. {response.StatusCode}");
             }
         }

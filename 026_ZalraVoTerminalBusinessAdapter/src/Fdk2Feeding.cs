@@ -307,7 +307,7 @@ namespace ZalraVo.Terminal.BusinessAdapter
                 {
                     switch (Config.Instance.Connection.ProxyType)
                     {
-                        case ProxyTypes.SOCKS_V5:
+                        case ProxyTypes.Socks5:
                             connBuilder.ProxyType = FDK.Extended.ProxyType.Socks5;
                             break;
 
@@ -521,7 +521,7 @@ namespace ZalraVo.Terminal.BusinessAdapter
         /// </summary>
         internal static void HandleExceptions(Exception e, Request request)
         {
-            request.Result = RequestResult.Failed;
+            request.Result = RequestResult.Failure;
             request.Message = e.Message;
             LogException(e);
         }

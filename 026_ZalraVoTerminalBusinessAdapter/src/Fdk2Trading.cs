@@ -224,7 +224,7 @@ namespace ZalraVo.Terminal.BusinessAdapter
             {
                 switch (Configs.Config.Instance.Connection.ProxyType)
                 {
-                    case ProxyTypes.HTTP:
+                    case ProxyTypes.Http:
                         connectionSb.ProxyType = FDK.Extended.ProxyType.Http;
                         break;
                     case ProxyTypes.HTTP_CONNECT:
@@ -400,7 +400,7 @@ namespace ZalraVo.Terminal.BusinessAdapter
                 FdkConverter.GetExecutionType(executionException.Report) == ExecutionType.Error)
                 request.Result = RequestResult.Rejected;
             else
-                request.Result = RequestResult.Failed;
+                request.Result = RequestResult.Failure;
 
             request.Message = e.Message;
 
@@ -438,7 +438,7 @@ namespace ZalraVo.Terminal.BusinessAdapter
                 _getOrdersTimer?.Stop();
             }
 
-            var args = new ConnectionStatusEventArgs(newState, ClientSide.Trade, message)
+            var args = new ConnectionStatusEventArgs(newState, ClientSide.Trading, message)
             {
                 OrderEntryVersion = _orderEntryVersion,
                 TradeCaptureVersion = _tradeCaptureVersion,
@@ -457,7 +457,7 @@ namespace ZalraVo.Terminal.BusinessAdapter
         {
             var args = new RequestStatusEventArgs()
             {
-                Side = ClientSide.Trade,
+                Side = ClientSide.Trading,
                 Status = status
             };
 
@@ -1158,7 +1158,7 @@ namespace ZalraVo.Terminal.BusinessAdapter
                     // A result with Sucess false is reported as Failed with no message, unlike
                     // thrown errors.
                     if (!isSucessed.Sucess)
-                        request.Result = RequestResult.Failed;
+                        request.Result = RequestResult.Failure;
                 }
                 catch (Exception e)
                 {
@@ -1192,7 +1192,7 @@ namespace ZalraVo.Terminal.BusinessAdapter
                     string byOrderIdStr = request.ByOrder.OrderId.ToString();
 
                     if (!_trader.Server.CloseByPositions(orderIdStr, byOrderIdStr))
-                        request.Result = RequestResult.Failed;
+                        request.Result = RequestResult.Failure;
                 }
                 catch (Exception e)
                 {
@@ -1462,7 +1462,7 @@ namespace ZalraVo.Terminal.BusinessAdapter
                     // the batch.
                     if (request.Result == RequestResult.Success && enumerator == null)
                     {
-                        request.Result = RequestResult.Failed;
+                        request.Result = RequestResult.Failure;
                         request.Message = "Received 0 TradeTransactionReports";
                     }
 
@@ -1661,7 +1661,7 @@ namespace ZalraVo.Terminal.BusinessAdapter
                 {
                     if (request.Result == RequestResult.Success && enumerator == null)
                     {
-                        request.Result = RequestResult.Failed;
+                        request.Result = RequestResult.Failure;
                         request.Message = "Received 0 ContingentOrderTriggerReports";
                     }
 
@@ -1770,7 +1770,7 @@ namespace ZalraVo.Terminal.BusinessAdapter
                 {
                     if (request.Result == RequestResult.Success && accountReports == null)
                     {
-                        request.Result = RequestResult.Failed;
+                        request.Result = RequestResult.Failure;
                         request.Message = "Received 0 DailyAccountSnapshots";
                     }
 

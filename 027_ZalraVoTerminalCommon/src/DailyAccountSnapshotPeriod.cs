@@ -29,6 +29,10 @@ namespace ZalraVo.Terminal.Common
         [Description("lastYear")]
         LastYear,
         [Description("customPeriod")]
-        SelectedPeriod
+        SelectedPeriod,
+        [Description("DailyAccountSnapshotPeriod_AllSessions")]
+        AllSessions,
+        [Description("DailyAccountSnapshotPeriod_CustomDate")]
+        CustomDate,
     }
 }

@@ -8,7 +8,13 @@ namespace ZalraVo.Terminal.Common
   public enum BarSubscriptionMode
   {
     Default,
-    HighLowUpdates
+    HighLowUpdates,
+    ClosedBar,
+    HighLowBarSubscription,
+    LastBarSubscription,
+    Pending,
+    Snapshots,
+    Updates,
   }
 
   public enum AccountInfoLevel
@@ -25,13 +31,31 @@ namespace ZalraVo.Terminal.Common
     Connected,
     Disconnecting,
     Disconnected,
-    Offline
+    Offline,
+    Canceled,
+    Closed,
+    Error,
+    Failed,
+    GoingOffline,
+    InvalidCredentials,
+    LoggedIn,
+    Online,
+    Reconnecting,
+    Unknown,
   }
 
   public enum ClientSide
   {
     Feeding,
-    Trading
+    Trading,
+    BackEnd,
+    Client,
+    Core,
+    DataFeed,
+    FrontEnd,
+    Server,
+    Service,
+    TradeServer,
   }
 
   /// <summary>
@@ -54,6 +78,13 @@ namespace ZalraVo.Terminal.Common
     /// UNDEF is zero, so it is what an unset BarPeriod holds.
     /// </summary>
     UNDEF = 0,
+    INVALID = 2678401,
+    IgnoreThis = 2678402,
+    MS1 = 2678403,
+    MS10 = 2678404,
+    None = 2678405,
+    TICK = 2678406,
+    TMP = 2678407,
   }
 
   /// <summary>

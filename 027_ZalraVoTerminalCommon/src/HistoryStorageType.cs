@@ -11,5 +11,16 @@ namespace ZalraVo.Terminal.Common
 		Ntfs,
 		[Obsolete]
 		SqLite,
+		AggregatedTicks,
+		Archive,
+		Bars,
+		Binary,
+		Mapped,
+		NET,
+		Nevron,
+		Normal,
+		Online,
+		PersistentCache,
+		Regular,
 	}
 }

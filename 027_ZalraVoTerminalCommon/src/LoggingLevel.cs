@@ -8,6 +8,10 @@ namespace ZalraVo.Terminal.Common
         Debug,
         Info,
         Warning,
-        Error
+        Error,
+        /// <summary>
+        /// Every severity, for writers that show the whole log.
+        /// </summary>
+        Full
     }
 }

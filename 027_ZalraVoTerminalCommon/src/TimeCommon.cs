@@ -145,7 +145,7 @@ namespace ZalraVo.Terminal.Common
             if (kind == TradeTimeKind.Local)
                 return DateTime.Today;
 
-            if (kind == TradeTimeKind.Utc)
+            if (kind == TradeTimeKind.UTC)
                 return DateTime.UtcNow.Date;
 
             if (kind == TradeTimeKind.Server)

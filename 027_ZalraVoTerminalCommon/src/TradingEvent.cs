@@ -15,7 +15,16 @@ public enum TradingEventType
 	TradingSuccess,
 	TradingFail,
 	Timeout,
-	EconomicCalendar
+	EconomicCalendar,
+	AccountUpdated,
+	EconomicCalendarChanged,
+	Error,
+	OrderFilled,
+	OrderUpdate,
+	Rollover,
+	SessionConnected,
+	SessionDisconnected,
+	TransactionCompleted,
 }
 
 public enum NotifyEventType
@@ -30,5 +39,18 @@ public enum UpdateAction
     Add,
 	Change,
 	Remove,
-	RemoveAll
+	RemoveAll,
+    Clear,
+    Closed,
+    Delete,
+    Initial,
+    Insert,
+    Rejected,
+    Replace,
+    Reset,
+    ResetAll,
+    Set,
+    StateChanged,
+    Update,
+    Upsert,
 }

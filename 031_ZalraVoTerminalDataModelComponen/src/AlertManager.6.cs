@@ -342,7 +342,7 @@ namespace ZalraVo.Terminal.DataModel.Components
                         {
                             case AlertOrderCondition.OrderNotPlaced:
                             case AlertOrderCondition.OrderModified:
-                                exReport.ExecType = ExecutionType.Replaced;
+                                exReport.ExecType = ExecutionType.Replace;
                                 exReport.Order.Status = OrderStatus.Replaced;
                                 break;
                             case AlertOrderCondition.OrderFilled:
@@ -405,7 +405,7 @@ namespace ZalraVo.Terminal.DataModel.Components
                     return null;
 
 
-                case AlertType.SymbolChange:
+                case AlertType.SymbolsChange:
                     switch(alert.AlertSymbolsChange)
                     {
                         case AlertSymbolsChange.TradingMode:

@@ -667,7 +667,7 @@ namespace ZalraVo.Terminal.DataModel.Components
         private void AlertExpired(Alert alert)
         {
             alert.Enable = false;
-            LoggerClass.Instance.Info(LogSource.Alerts, alert.ToExpiredString(Config.Instance.Trading.TradeTimeKind, Config.Instance.Trading.IsVolumeInLots));
+            LoggerClass.Instance.Info(LogSource.Alert, alert.ToExpiredString(Config.Instance.Trading.TradeTimeKind, Config.Instance.Trading.IsVolumeInLots));
         }
 
         private void AlertActivatedTimeoutFinished(Alert alert)

@@ -185,7 +185,7 @@ namespace ZalraVo.Terminal.DataModel.Components
                     Message = e.Message
                 };
 
-                if (connectionState.ClientSide == ClientSide.Feed)
+                if (connectionState.ClientSide == ClientSide.Feeding)
                 {
                     _tradeSession.Feed.ConnectionState = connectionState;
 
@@ -204,7 +204,7 @@ namespace ZalraVo.Terminal.DataModel.Components
                         _connectionsState &= ~StateFlags.FeedConnected;
                 }
 
-                if (connectionState.ClientSide == ClientSide.Trade)
+                if (connectionState.ClientSide == ClientSide.Trading)
                 {
                     _tradeSession.Trade.ConnectionState = connectionState;
 
@@ -378,7 +378,7 @@ namespace ZalraVo.Terminal.DataModel.Components
             else if (_currentLogin.Login == login.Login && _currentLogin.ServerName == login.ServerName)
                 reason = LogInReason.Reset;
             else
-                reason = LogInReason.NewLogin;
+                reason = LogInReason.NewLogIn;
 
             _lastLogInReason = reason;
 
@@ -459,7 +459,7 @@ namespace ZalraVo.Terminal.DataModel.Components
             if (_twoFaResumeTimer != null)
                 return;
 
-            if (state.ClientSide == ClientSide.Feed && state.State == ConnectionState.Connected)
+            if (state.ClientSide == ClientSide.Feeding && state.State == ConnectionState.Connected)
             {
                 var twoFaResumeIntervalInMinutes = Config.Instance.Connection.TwoFactorAuthResumeIntervalInMinutes;
                 InitTwoFaTimer(twoFaResumeIntervalInMinutes);

@@ -640,7 +640,7 @@ namespace ZalraVo.Terminal.FinancialDataService
         {
             // The result and message are written from whichever thread runs the request. When two
             // calls share one request, the last failure wins.
-            request.Result = RequestResult.Failed;
+            request.Result = RequestResult.Failure;
             request.Message = e.Message;
 
             LogException(e);

@@ -446,7 +446,7 @@ public class MobileHubServiceClient
         }
         else if (response.IsSuccessStatusCode)
         {
-            request.Result = RequestResult.OK;
+            request.Result = RequestResult.Ok;
             LoggerClass.Instance.Debug(LogSource.MobileHub, request.ToString());
         }
         else

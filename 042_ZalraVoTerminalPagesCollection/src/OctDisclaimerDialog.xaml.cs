@@ -66,7 +66,7 @@ namespace ZalraVo.Terminal.PagesCollection
                 if (_tradingMode == T.ClickAndTrade)
                     _isOctSelected = true;
 
-                else if (_tradingMode == T.DoubleClickTrading)
+                else if (_tradingMode == T.doubleClickTrading)
                     _isDctSelected = true;
             }
             this.Close();

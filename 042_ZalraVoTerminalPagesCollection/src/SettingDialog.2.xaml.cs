@@ -141,7 +141,7 @@ namespace ZalraVo.Terminal.PagesCollection
                         var tradeSessionInfo = _controller.GetTradeSessionInfo()?.LatestSessionInfo;
                         // The server offset is known only from an opened session. Otherwise the
                         // plain label is shown without an offset.
-                        if (tradeSessionInfo != null && tradeSessionInfo.Status == SessionStatus.Opened)
+                        if (tradeSessionInfo != null && tradeSessionInfo.Status == SessionStatus.Open)
                             str = string.Format(fmtStrTimeKindWithOffset, strTradeTimeKind, TimeCommon.OffsetToHhMmString(TimeSpan.FromHours(tradeSessionInfo.ServerTimeZoneOffset)));
                         else
                             str = strTradeTimeKind;
@@ -311,9 +311,9 @@ namespace ZalraVo.Terminal.PagesCollection
         private static OneClickTradingModes StringToOctMode(string str)
         {
             if (LocalizeDictionary.GetLocalizedString("Strings", "confirmTradeRequest") == str)
-                return OneClickTradingModes.ConfirmTradeRequest;
+                return OneClickTradingModes.confirmTradeRequest;
             if (LocalizeDictionary.GetLocalizedString("Strings", "oneClickTrading") == str)
-                return OneClickTradingModes.OneClickTrading;
+                return OneClickTradingModes.oneClickTrading;
             return OneClickTradingModes.Standard;
         }
         #endregion

@@ -221,9 +221,9 @@ public class SymbolPropertiesViewModel : ViewModelBase
             // Any kind other than Local, Custom or Utc falls back to the server time caption.
             string text = Settings.Configs.Config.Instance.Trading.TradeTimeKind == TradeTimeKind.Local
                 ? "LocalTime"
-                : (Settings.Configs.Config.Instance.Trading.TradeTimeKind == TradeTimeKind.Custom
+                : (Settings.Configs.Config.Instance.Trading.TradeTimeKind == TradeTimeKind.custom
                     ? "CustomTime"
-                    : (Settings.Configs.Config.Instance.Trading.TradeTimeKind == TradeTimeKind.Utc
+                    : (Settings.Configs.Config.Instance.Trading.TradeTimeKind == TradeTimeKind.UTC
                         ? "UTCTime"
                         : "ServerTime"));
 

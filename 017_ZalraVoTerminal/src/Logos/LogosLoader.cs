@@ -120,7 +120,7 @@ namespace ZalraVo.Terminal.Logos
             }
             catch (Exception ex)
             {
-                LoggerClass.Instance.Debug(LogSource.Ui, $"Unexpected error occurred: {ex}");
+                LoggerClass.Instance.Debug(LogSource.UI, $"Unexpected error occurred: {ex}");
             }
         }
 
@@ -176,16 +176,16 @@ namespace ZalraVo.Terminal.Logos
             try
             {
                 if (Config.Instance.MiscellaneousConfig.ShowAssetIcons)
-                    _assetLogosLoader.CheckVersionAndUpdateLogosAsync().ContinueWith(t => LoggerClass.Instance.Debug(LogSource.Ui, $"{_assetLogosLoader.ClientName}: Unexpected error occurred while updating logos to the latest version. Exception: {t?.Exception}"),
+                    _assetLogosLoader.CheckVersionAndUpdateLogosAsync().ContinueWith(t => LoggerClass.Instance.Debug(LogSource.UI, $"{_assetLogosLoader.ClientName}: Unexpected error occurred while updating logos to the latest version. Exception: {t?.Exception}"),
                         TaskContinuationOptions.OnlyOnFaulted);
 
                 if (Config.Instance.MiscellaneousConfig.ShowCountryFlags)
-                    _countryFlagsLoader.CheckVersionAndUpdateLogosAsync().ContinueWith(t => LoggerClass.Instance.Debug(LogSource.Ui, $"{_countryFlagsLoader.ClientName}: Unexpected error occurred while updating logos to the latest version. Exception: {t?.Exception}"),
+                    _countryFlagsLoader.CheckVersionAndUpdateLogosAsync().ContinueWith(t => LoggerClass.Instance.Debug(LogSource.UI, $"{_countryFlagsLoader.ClientName}: Unexpected error occurred while updating logos to the latest version. Exception: {t?.Exception}"),
                         TaskContinuationOptions.OnlyOnFaulted);
             }
             catch (Exception ex)
             {
-                LoggerClass.Instance.Debug(LogSource.Ui, $"Unexpected error occurred: {ex}");
+                LoggerClass.Instance.Debug(LogSource.UI, $"Unexpected error occurred: {ex}");
             }
         }
 
@@ -203,7 +203,7 @@ namespace ZalraVo.Terminal.Logos
             }
             catch (Exception ex)
             {
-                LoggerClass.Instance.Debug(LogSource.Ui, $"Unexpected error occurred: {ex}");
+                LoggerClass.Instance.Debug(LogSource.UI, $"Unexpected error occurred: {ex}");
             }
         }
 
@@ -222,7 +222,7 @@ namespace ZalraVo.Terminal.Logos
             }
             catch (Exception ex)
             {
-                LoggerClass.Instance.Debug(LogSource.Ui, $"Unexpected error occurred: {ex}");
+                LoggerClass.Instance.Debug(LogSource.UI, $"Unexpected error occurred: {ex}");
             }
         }
 
@@ -237,7 +237,7 @@ namespace ZalraVo.Terminal.Logos
             }
             catch (Exception ex)
             {
-                LoggerClass.Instance.Debug(LogSource.Ui, $"Unexpected error occurred: {ex}");
+                LoggerClass.Instance.Debug(LogSource.UI, $"Unexpected error occurred: {ex}");
             }
         }
 
@@ -253,7 +253,7 @@ namespace ZalraVo.Terminal.Logos
                 .SafeToDictionary(gr => gr.Key.ToLowerInvariant(),
                     gr => (IEnumerable<string>)gr.Select(c => c.Name.ToLowerInvariant()).ToList());
             _assetLogosLoader.InitAndLoadLogosAsync(asssetNamesByTypeName).ContinueWith(t =>
-                    LoggerClass.Instance.Debug(LogSource.Ui, $"{_assetLogosLoader.ClientName}: Unexpected error occured while loading logos. Exception: {t?.Exception}"),
+                    LoggerClass.Instance.Debug(LogSource.UI, $"{_assetLogosLoader.ClientName}: Unexpected error occured while loading logos. Exception: {t?.Exception}"),
                 TaskContinuationOptions.OnlyOnFaulted);
         }
 
@@ -273,7 +273,7 @@ namespace ZalraVo.Terminal.Logos
             }
 
             _countryFlagsLoader.LoadLogosAsync(countryFlagsNames).ContinueWith(t =>
-                    LoggerClass.Instance.Debug(LogSource.Ui, $"{_countryFlagsLoader.ClientName}: Unexpected error occured while loading logos. Exception: {t?.Exception}"),
+                    LoggerClass.Instance.Debug(LogSource.UI, $"{_countryFlagsLoader.ClientName}: Unexpected error occured while loading logos. Exception: {t?.Exception}"),
                 TaskContinuationOptions.OnlyOnFaulted);
         }
     }

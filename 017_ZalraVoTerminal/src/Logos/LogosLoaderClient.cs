@@ -96,7 +96,7 @@ namespace ZalraVo.Terminal.Logos
             }
             catch (Exception ex)
             {
-                LoggerClass.Instance.Debug(LogSource.Ui, $"{ClientName}. Error during logos update: {ex}");
+                LoggerClass.Instance.Debug(LogSource.UI, $"{ClientName}. Error during logos update: {ex}");
             }
         }
 
@@ -116,7 +116,7 @@ namespace ZalraVo.Terminal.Logos
             }
             catch (Exception ex)
             {
-                LoggerClass.Instance.Debug(LogSource.Ui, ex.ToString());
+                LoggerClass.Instance.Debug(LogSource.UI, ex.ToString());
             }
         }
 
@@ -235,7 +235,7 @@ namespace ZalraVo.Terminal.Logos
                     }
                     catch(Exception ex)
                     {
-                        LoggerClass.Instance.Debug(LogSource.Ui, ex.ToString());
+                        LoggerClass.Instance.Debug(LogSource.UI, ex.ToString());
                     }
                 }
 
@@ -243,7 +243,7 @@ namespace ZalraVo.Terminal.Logos
             }
             catch (Exception ex)
             {
-                LoggerClass.Instance.Debug(LogSource.Ui, $"{ClientName} failed to update logos: {ex}");
+                LoggerClass.Instance.Debug(LogSource.UI, $"{ClientName} failed to update logos: {ex}");
             }
         }
 
@@ -287,7 +287,7 @@ namespace ZalraVo.Terminal.Logos
             }
             catch (Exception ex)
             {
-                LoggerClass.Instance.Debug(LogSource.Ui, $"{ClientName} failed to get missing logos: {ex}");
+                LoggerClass.Instance.Debug(LogSource.UI, $"{ClientName} failed to get missing logos: {ex}");
             }
         }
     }

@@ -129,7 +129,7 @@ namespace ZalraVo.Terminal.AlgoCommon.Extensions
 
                 MarginCalculationMode.CFD => MarginInfo.Types.CalculationMode.Cfd,
 
-                MarginCalculationMode.CfdLeverage => MarginInfo.Types.CalculationMode.CfdLeverage,
+                MarginCalculationMode.CFD_Leverage => MarginInfo.Types.CalculationMode.CfdLeverage,
 
                 MarginCalculationMode.CfdForexLike => MarginInfo.Types.CalculationMode.CfdForex,
 
@@ -160,9 +160,9 @@ namespace ZalraVo.Terminal.AlgoCommon.Extensions
         {
             return timeframe switch
             {
-                AlgoTimeframe.MN => Feed.Types.Timeframe.Mn1,
-                AlgoTimeframe.W => Feed.Types.Timeframe.W1,
-                AlgoTimeframe.D => Feed.Types.Timeframe.D1,
+                AlgoTimeframe.MN1 => Feed.Types.Timeframe.Mn1,
+                AlgoTimeframe.W1 => Feed.Types.Timeframe.W1,
+                AlgoTimeframe.D1 => Feed.Types.Timeframe.D1,
                 AlgoTimeframe.H4 => Feed.Types.Timeframe.H4,
                 AlgoTimeframe.H1 => Feed.Types.Timeframe.H1,
                 AlgoTimeframe.M30 => Feed.Types.Timeframe.M30,
@@ -447,7 +447,7 @@ namespace ZalraVo.Terminal.AlgoCommon.Extensions
                     return OrderExecReport.Types.CmdResultCode.DealerTimeOut;
                 case OrderRejectReason.ReadOnlyAccount:
                     return OrderExecReport.Types.CmdResultCode.ReadOnly;
-                case OrderRejectReason.OrderLocked:
+                case OrderRejectReason.OrderIsLocked:
                     return OrderExecReport.Types.CmdResultCode.OrderLocked;
                 case OrderRejectReason.InvalidExpirationDate:
                     return OrderExecReport.Types.CmdResultCode.InvalidExpiration;
@@ -1371,7 +1371,7 @@ namespace ZalraVo.Terminal.AlgoCommon.Extensions
 
                 MarginInfo.Types.CalculationMode.Cfd => MarginCalculationMode.CFD,
 
-                MarginInfo.Types.CalculationMode.CfdLeverage => MarginCalculationMode.CfdLeverage,
+                MarginInfo.Types.CalculationMode.CfdLeverage => MarginCalculationMode.CFD_Leverage,
 
                 MarginInfo.Types.CalculationMode.CfdForex => MarginCalculationMode.CfdForexLike,
 
@@ -1442,9 +1442,9 @@ namespace ZalraVo.Terminal.AlgoCommon.Extensions
                 Feed.Types.Timeframe.M30 => AlgoTimeframe.M30,
                 Feed.Types.Timeframe.H1 => AlgoTimeframe.H1,
                 Feed.Types.Timeframe.H4 => AlgoTimeframe.H4,
-                Feed.Types.Timeframe.D1 => AlgoTimeframe.D,
-                Feed.Types.Timeframe.W1 => AlgoTimeframe.W,
-                Feed.Types.Timeframe.Mn1 => AlgoTimeframe.MN,
+                Feed.Types.Timeframe.D1 => AlgoTimeframe.D1,
+                Feed.Types.Timeframe.W1 => AlgoTimeframe.W1,
+                Feed.Types.Timeframe.Mn1 => AlgoTimeframe.MN1,
                 Feed.Types.Timeframe.Ticks => AlgoTimeframe.Ticks,
                 Feed.Types.Timeframe.TicksLevel2 => AlgoTimeframe.TicksLevel2,
                 Feed.Types.Timeframe.TicksVwap => AlgoTimeframe.TicksVwap,

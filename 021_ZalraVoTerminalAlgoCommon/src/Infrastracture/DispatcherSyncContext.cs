@@ -32,7 +32,7 @@ namespace ZalraVo.Terminal.AlgoCommon.Infrastracture
             {
                 // Only the exception message is logged, not the stack trace, and the caller never
                 // learns of the failure.
-                Logger_LoggerClass.Instance.DebugFormat(Logger_LogSource.ALGO, "Error in {0} Invoke method: {1}", nameof(DispatcherSyncContext), ex.Message);
+                Logger_LoggerClass.Instance.DebugFormat(Logger_LogSource.Algo, "Error in {0} Invoke method: {1}", nameof(DispatcherSyncContext), ex.Message);
             }
         }
 
@@ -51,7 +51,7 @@ namespace ZalraVo.Terminal.AlgoCommon.Infrastracture
             }
             catch (Exception ex)
             {
-                Logger_LoggerClass.Instance.DebugFormat(Logger_LogSource.ALGO, "Error in {0} Invoke method: {1}", nameof(DispatcherSyncContext), ex.Message);
+                Logger_LoggerClass.Instance.DebugFormat(Logger_LogSource.Algo, "Error in {0} Invoke method: {1}", nameof(DispatcherSyncContext), ex.Message);
             }
         }
 
@@ -68,7 +68,7 @@ namespace ZalraVo.Terminal.AlgoCommon.Infrastracture
             }
             catch (Exception ex)
             {
-                Logger_LoggerClass.Instance.DebugFormat(Logger_LogSource.ALGO, "Error in {0} Invoke method: {1}", nameof(DispatcherSyncContext), ex.Message);
+                Logger_LoggerClass.Instance.DebugFormat(Logger_LogSource.Algo, "Error in {0} Invoke method: {1}", nameof(DispatcherSyncContext), ex.Message);
                 // A failure returns default(T), which callers cannot tell apart from a real
                 // default result.
                 return default(T);
@@ -88,7 +88,7 @@ namespace ZalraVo.Terminal.AlgoCommon.Infrastracture
             }
             catch (Exception ex)
             {
-                Logger_LoggerClass.Instance.DebugFormat(Logger_LogSource.ALGO, "Error in {0} Invoke method: {1}", nameof(DispatcherSyncContext), ex.Message);
+                Logger_LoggerClass.Instance.DebugFormat(Logger_LogSource.Algo, "Error in {0} Invoke method: {1}", nameof(DispatcherSyncContext), ex.Message);
                 return default(TOut);
             }
         }
@@ -106,7 +106,7 @@ namespace ZalraVo.Terminal.AlgoCommon.Infrastracture
             }
             catch (Exception ex)
             {
-                Logger_LoggerClass.Instance.DebugFormat(Logger_LogSource.ALGO, "Error in {0} Send method: {1}", nameof(DispatcherSyncContext), ex.Message);
+                Logger_LoggerClass.Instance.DebugFormat(Logger_LogSource.Algo, "Error in {0} Send method: {1}", nameof(DispatcherSyncContext), ex.Message);
             }
         }
 

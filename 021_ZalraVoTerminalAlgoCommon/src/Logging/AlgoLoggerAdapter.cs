@@ -28,11 +28,11 @@ namespace ZalraVo.Terminal.AlgoCommon.Logging
 
         public void Debug(string msg)
         {
-            LoggerClass.Instance.Debug(LogSource.ALGO, LogMessage(msg));
+            LoggerClass.Instance.Debug(LogSource.Algo, LogMessage(msg));
         }
         public void Debug(string msgFormat, params object[] msgParams)
         {
-            LoggerClass.Instance.Debug(LogSource.ALGO, LogMessage(string.Format(msgFormat, msgParams)));
+            LoggerClass.Instance.Debug(LogSource.Algo, LogMessage(string.Format(msgFormat, msgParams)));
         }
 
         public void Error(string msg)
@@ -63,11 +63,11 @@ namespace ZalraVo.Terminal.AlgoCommon.Logging
         /// </summary>
         public void Info(string msg)
         {
-            LoggerClass.Instance.Debug(LogSource.ALGO, LogMessage(msg));
+            LoggerClass.Instance.Debug(LogSource.Algo, LogMessage(msg));
         }
         public void Info(string msgFormat, params object[] msgParams)
         {
-            LoggerClass.Instance.Debug(LogSource.ALGO, LogMessage(string.Format(msgFormat, msgParams)));
+            LoggerClass.Instance.Debug(LogSource.Algo, LogMessage(string.Format(msgFormat, msgParams)));
         }
 
         /// <summary>
@@ -78,11 +78,11 @@ namespace ZalraVo.Terminal.AlgoCommon.Logging
         {
             if (IsMapErrorToDebug())
             {
-                LoggerClass.Instance.Debug(LogSource.ALGO, logMessage);
+                LoggerClass.Instance.Debug(LogSource.Algo, logMessage);
             }
             else
             {
-                LoggerClass.Instance.Error(LogSource.ALGO, logMessage);
+                LoggerClass.Instance.Error(LogSource.Algo, logMessage);
             }
         }
 

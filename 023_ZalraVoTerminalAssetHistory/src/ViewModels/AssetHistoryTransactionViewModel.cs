@@ -222,7 +222,7 @@ namespace ZalraVo.Terminal.AssetHistory.ViewModels
         /// the leaves amount. Market orders in these states still show it.
         /// </summary>
         private bool IsExpairedCancelled => (_transaction.Type == TradeTransactionType.OrderExpired ||
-                                            _transaction.Type == TradeTransactionType.OrderCancelled) &&
+                                            _transaction.Type == TradeTransactionType.OrderCanceled) &&
                                             (_transaction.OrderType == OrderType.Stop ||
                                             _transaction.OrderType == OrderType.Limit ||
                                             _transaction.OrderType == OrderType.StopLimit);

@@ -289,7 +289,7 @@ namespace ZalraVo.Terminal.BusinessAdapter.FDKOfflineSource
             if (_connectionState != ConnectionState.Connected &&
                 _connectionState != ConnectionState.Offline)
             {
-                request.Result = RequestResult.Failed;
+                request.Result = RequestResult.Failure;
                 throw new Exception("The Request can not be executed due to no connection");
             }
         }

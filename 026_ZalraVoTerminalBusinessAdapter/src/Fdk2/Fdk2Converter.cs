@@ -66,7 +66,7 @@ namespace ZalraVo.Terminal.BusinessAdapter.Fdk2
                     // Depends on the shared trading config, so the result follows whatever custom
                     // zone is configured at call time.
                     return Config.Instance.Trading.ConvertCustomTimeZoneDateFromUtc(time);
-                case TradeTimeKind.Utc:
+                case TradeTimeKind.UTC:
                 default:
                     return time;
             }
@@ -89,7 +89,7 @@ namespace ZalraVo.Terminal.BusinessAdapter.Fdk2
                     return time - new TimeSpan(serverTimeOffset, 0, 0);
                 case TradeTimeKind.CustomTimeZone:
                     return Config.Instance.Trading.ConvertCustomTimeZoneDateToUtc(time);
-                case TradeTimeKind.Utc:
+                case TradeTimeKind.UTC:
                     // Keeps the ticks and only stamps the Kind as Utc, so a Local or Unspecified
                     // value is not shifted.
                     return new DateTime(time.Ticks, DateTimeKind.Utc);
@@ -190,9 +190,9 @@ namespace ZalraVo.Terminal.BusinessAdapter.Fdk2
             {
                 case MarginCalcMode.CFD: marginCalculationMode = MarginCalculationMode.CFD; break;
                 case MarginCalcMode.Forex: marginCalculationMode = MarginCalculationMode.Forex; break;
-                case MarginCalcMode.CFDLeverage: marginCalculationMode = MarginCalculationMode.CFDLeverage; break;
+                case MarginCalcMode.CFDLeverage: marginCalculationMode = MarginCalculationMode.CFD_Leverage; break;
                 case MarginCalcMode.Futures: marginCalculationMode = MarginCalculationMode.Futures; break;
-                case MarginCalcMode.CFDIndex: marginCalculationMode = MarginCalculationMode.CFDIndex; break;
+                case MarginCalcMode.CFDIndex: marginCalculationMode = MarginCalculationMode.CFD_Index; break;
                 default: marginCalculationMode = MarginCalculationMode.Forex; break;
             }
             return marginCalculationMode;
@@ -206,7 +206,7 @@ namespace ZalraVo.Terminal.BusinessAdapter.Fdk2
             {
                 case ProfitCalcMode.CFD: profitCalculationMode = ProfitCalculationMode.CFD; break;
                 case ProfitCalcMode.Forex: profitCalculationMode = ProfitCalculationMode.Forex; break;
-                case ProfitCalcMode.CFDIndex: profitCalculationMode = ProfitCalculationMode.CFDIndex; break;
+                case ProfitCalcMode.CFDIndex: profitCalculationMode = ProfitCalculationMode.CFD_Index; break;
                 case ProfitCalcMode.Futures: profitCalculationMode = ProfitCalculationMode.Futures; break;
                 case ProfitCalcMode.CFDUsStockOption: profitCalculationMode = ProfitCalculationMode.CFDUsStockOption; break;
                 default: profitCalculationMode = ProfitCalculationMode.Forex; break;

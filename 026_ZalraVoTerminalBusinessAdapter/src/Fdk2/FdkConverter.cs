@@ -485,7 +485,7 @@ namespace ZalraVo.Terminal.BusinessAdapter.Fdk2
                 case FDK.Common.ExecutionType.PartialFill: return ExecutionType.PartiallyFilled;
                 case FDK.Common.ExecutionType.Filled: return ExecutionType.Filled;
                 case FDK.Common.ExecutionType.Expired: return ExecutionType.Expired;
-                case FDK.Common.ExecutionType.Canceled: return ExecutionType.Cancelled;
+                case FDK.Common.ExecutionType.Canceled: return ExecutionType.Canceled;
                 case FDK.Common.ExecutionType.Replace: return ExecutionType.Replace;
                 case FDK.Common.ExecutionType.Rejected: return ExecutionType.Rejected;
 
@@ -508,7 +508,7 @@ namespace ZalraVo.Terminal.BusinessAdapter.Fdk2
                 case FDK.Common.OrderStatus.PartiallyFilled: return OrderStatus.PartiallyFilled;
                 case FDK.Common.OrderStatus.Filled: return OrderStatus.Filled;
                 case FDK.Common.OrderStatus.Expired: return OrderStatus.Expired;
-                case FDK.Common.OrderStatus.Canceled: return OrderStatus.Cancelled;
+                case FDK.Common.OrderStatus.Canceled: return OrderStatus.Canceled;
                 case FDK.Common.OrderStatus.Rejected: return OrderStatus.Rejected;
 
                 case FDK.Common.OrderStatus.Calculated: return OrderStatus.Calculated;
@@ -534,7 +534,7 @@ namespace ZalraVo.Terminal.BusinessAdapter.Fdk2
                 case FDK.Common.RejectReason.PriceNotInBid: return OrderRejectReason.PriceNotInBid;
                 case FDK.Common.RejectReason.PriceNotInAsk: return OrderRejectReason.PriceNotInAsk;
                 case FDK.Common.RejectReason.NoMoney: return OrderRejectReason.InsufficientMoney;
-                case FDK.Common.RejectReason.OrderExceedsLimit: return OrderRejectReason.OrderExceedsLimit;
+                case FDK.Common.RejectReason.OrderExceedsLimit: return OrderRejectReason.OrderExceedsLImit;
                 case FDK.Common.RejectReason.UnknownOrderId: return OrderRejectReason.UnknownOrder;
                 case FDK.Common.RejectReason.UnknownPosition: return OrderRejectReason.UnknownPosition;
                 case FDK.Common.RejectReason.PositionLocked: return OrderRejectReason.PositionLocked;

@@ -7,7 +7,9 @@ namespace ZalraVo.Terminal.Common.BusinessObjects
     {
         Gross,
         Net,
-        Cash
+        Cash,
+        CashAccount,
+        Otc,
     }
 
     public enum AccountStateCondition
@@ -21,7 +23,23 @@ namespace ZalraVo.Terminal.Common.BusinessObjects
         [Description("marginLevel")]
         MarginLevel,
         [Description("equity")]
-        Equity
+        Equity,
+        [Description("AccountStateCondition_CloseOutLevelHigherThan")]
+        CloseOutLevelHigherThan,
+        [Description("AccountStateCondition_EquityTreshold")]
+        EquityTreshold,
+        [Description("AccountStateCondition_Equity_LessOrEqual")]
+        Equity_LessOrEqual,
+        [Description("AccountStateCondition_MaginLevelHigherThan")]
+        MaginLevelHigherThan,
+        [Description("AccountStateCondition_Margin")]
+        Margin,
+        [Description("AccountStateCondition_MarginLevelOverrun")]
+        MarginLevelOverrun,
+        [Description("AccountStateCondition_MarginLevelUnderrun")]
+        MarginLevelUnderrun,
+        [Description("AccountStateCondition_MarginLevel_LessOrEqual")]
+        MarginLevel_LessOrEqual,
     }
 
     /// <summary>
@@ -64,6 +82,18 @@ namespace ZalraVo.Terminal.Common.BusinessObjects
         Leverage,
         [Description("AlertAccountChange_NoTradingOperation")]
         NoTradingOperation,
+        [Description("AlertAccountChange_Balance")]
+        Balance,
+        [Description("AlertAccountChange_DepositChanged")]
+        DepositChanged,
+        [Description("AlertAccountChange_LeverageChanged")]
+        LeverageChanged,
+        [Description("AlertAccountChange_Registration")]
+        Registration,
+        [Description("AlertAccountChange_Restrictions")]
+        Restrictions,
+        [Description("AlertAccountChange_UserExpired")]
+        UserExpired,
     }
 
     /// <summary>
@@ -96,6 +126,96 @@ namespace ZalraVo.Terminal.Common.BusinessObjects
         SpreadEqualsOrLowerThan,
         [Description("AlertCondition_SpreadEqualsOrHigherThan")]
         SpreadEqualsOrHigherThan,
+        [Description("AlertCondition_AskAbove")]
+        AskAbove,
+        [Description("AlertCondition_AskBalanceDown")]
+        AskBalanceDown,
+        [Description("AlertCondition_AskBalanceUp")]
+        AskBalanceUp,
+        [Description("AlertCondition_AskBelow")]
+        AskBelow,
+        [Description("AlertCondition_AskDownBreakthrough")]
+        AskDownBreakthrough,
+        [Description("AlertCondition_AskEq")]
+        AskEq,
+        [Description("AlertCondition_AskEqForce")]
+        AskEqForce,
+        [Description("AlertCondition_AskHigher")]
+        AskHigher,
+        [Description("AlertCondition_AskLower")]
+        AskLower,
+        [Description("AlertCondition_AskUpBreakthrough")]
+        AskUpBreakthrough,
+        [Description("AlertCondition_BidAbove")]
+        BidAbove,
+        [Description("AlertCondition_BidBalanceDown")]
+        BidBalanceDown,
+        [Description("AlertCondition_BidBalanceUp")]
+        BidBalanceUp,
+        [Description("AlertCondition_BidBelow")]
+        BidBelow,
+        [Description("AlertCondition_BidEq")]
+        BidEq,
+        [Description("AlertCondition_BidEqForce")]
+        BidEqForce,
+        [Description("AlertCondition_Changes")]
+        Changes,
+        [Description("AlertCondition_Crosses")]
+        Crosses,
+        [Description("AlertCondition_CrossesDown")]
+        CrossesDown,
+        [Description("AlertCondition_CrossesUp")]
+        CrossesUp,
+        [Description("AlertCondition_DecreasesFromPctOfHigh")]
+        DecreasesFromPctOfHigh,
+        [Description("AlertCondition_DownBreakthrough")]
+        DownBreakthrough,
+        [Description("AlertCondition_Exceeds")]
+        Exceeds,
+        [Description("AlertCondition_Falls")]
+        Falls,
+        [Description("AlertCondition_Goes_above")]
+        Goes_above,
+        [Description("AlertCondition_Goes_down_to")]
+        Goes_down_to,
+        [Description("AlertCondition_Goes_up_to")]
+        Goes_up_to,
+        [Description("AlertCondition_Higher")]
+        Higher,
+        [Description("AlertCondition_IncreasesFromPctOfLow")]
+        IncreasesFromPctOfLow,
+        [Description("AlertCondition_Lower")]
+        Lower,
+        [Description("AlertCondition_PriceHigherOrEqualsThan")]
+        PriceHigherOrEqualsThan,
+        [Description("AlertCondition_PriceHigherThan")]
+        PriceHigherThan,
+        [Description("AlertCondition_PriceLowerOrEqualsThan")]
+        PriceLowerOrEqualsThan,
+        [Description("AlertCondition_PriceLowerThan")]
+        PriceLowerThan,
+        [Description("AlertCondition_SpreadAbove")]
+        SpreadAbove,
+        [Description("AlertCondition_SpreadBelow")]
+        SpreadBelow,
+        [Description("AlertCondition_SpreadBigger")]
+        SpreadBigger,
+        [Description("AlertCondition_SpreadBiggerEqualOrLess")]
+        SpreadBiggerEqualOrLess,
+        [Description("AlertCondition_SpreadEq")]
+        SpreadEq,
+        [Description("AlertCondition_SpreadEqForce")]
+        SpreadEqForce,
+        [Description("AlertCondition_SpreadLess")]
+        SpreadLess,
+        [Description("AlertCondition_SpreadLessEqualOrBigger")]
+        SpreadLessEqualOrBigger,
+        [Description("AlertCondition_Touches")]
+        Touches,
+        [Description("AlertCondition_Undefined")]
+        Undefined,
+        [Description("AlertCondition_UpBreakthrough")]
+        UpBreakthrough,
     }
 
     /// <summary>
@@ -142,6 +262,30 @@ namespace ZalraVo.Terminal.Common.BusinessObjects
         OrderPositionModified,
         [Description("AlertOrderCondition_OrderPositionClosed")]
         OrderPositionClosed,
+        [Description("AlertOrderCondition_NetPositionBeyondEquity")]
+        NetPositionBeyondEquity,
+        [Description("AlertOrderCondition_NetPositionCross")]
+        NetPositionCross,
+        [Description("AlertOrderCondition_NetPositionPutEquity")]
+        NetPositionPutEquity,
+        [Description("AlertOrderCondition_OrderExecutedOnClose")]
+        OrderExecutedOnClose,
+        [Description("AlertOrderCondition_OrderExecutedOnModify")]
+        OrderExecutedOnModify,
+        [Description("AlertOrderCondition_OrderExecutedOnOpen")]
+        OrderExecutedOnOpen,
+        [Description("AlertOrderCondition_OrderExecutedOnPartiallyExecute")]
+        OrderExecutedOnPartiallyExecute,
+        [Description("AlertOrderCondition_OrderFilled")]
+        OrderFilled,
+        [Description("AlertOrderCondition_OrderModified")]
+        OrderModified,
+        [Description("AlertOrderCondition_OrderNotPlaced")]
+        OrderNotPlaced,
+        [Description("AlertOrderCondition_PendingOrderActivated")]
+        PendingOrderActivated,
+        [Description("AlertOrderCondition_StopLoss")]
+        StopLoss,
     }
 
     public enum AlertSymbolsChange
@@ -156,6 +300,30 @@ namespace ZalraVo.Terminal.Common.BusinessObjects
         TradingLimit,
         [Description("AlertSymbolsChange_Swap")]
         Swap,
+        [Description("AlertSymbolsChange_SwapChanged")]
+        SwapChanged,
+        [Description("AlertSymbolsChange_SwapSize")]
+        SwapSize,
+        [Description("AlertSymbolsChange_SymbolAdded")]
+        SymbolAdded,
+        [Description("AlertSymbolsChange_SymbolChanged")]
+        SymbolChanged,
+        [Description("AlertSymbolsChange_SymbolListChanged")]
+        SymbolListChanged,
+        [Description("AlertSymbolsChange_SymbolRemoved")]
+        SymbolRemoved,
+        [Description("AlertSymbolsChange_SymbolSuspended")]
+        SymbolSuspended,
+        [Description("AlertSymbolsChange_TradeAmount")]
+        TradeAmount,
+        [Description("AlertSymbolsChange_TradingComissionChanged")]
+        TradingComissionChanged,
+        [Description("AlertSymbolsChange_TradingLimitsChanged")]
+        TradingLimitsChanged,
+        [Description("AlertSymbolsChange_TradingModeChanged")]
+        TradingModeChanged,
+        [Description("AlertSymbolsChange_TradingScheduleChanged")]
+        TradingScheduleChanged,
     }
 
     /// <summary>
@@ -206,6 +374,64 @@ namespace ZalraVo.Terminal.Common.BusinessObjects
         AccountChange,
         [Description("AlertType_ChartIndicatorChange")]
         ChartIndicatorChange,
+        [Description("AlertType_Account")]
+        Account,
+        [Description("AlertType_Calendar")]
+        Calendar,
+        [Description("AlertType_Chart")]
+        Chart,
+        [Description("AlertType_ChartInstantIndicatorChange")]
+        ChartInstantIndicatorChange,
+        [Description("AlertType_DailyPriceChange")]
+        DailyPriceChange,
+        [Description("AlertType_EconomicCalendar")]
+        EconomicCalendar,
+        [Description("AlertType_ExecuteOrder")]
+        ExecuteOrder,
+        [Description("AlertType_Indicator")]
+        Indicator,
+        [Description("AlertType_IndicatorBase")]
+        IndicatorBase,
+        [Description("AlertType_Instant")]
+        Instant,
+        [Description("AlertType_MarketStateChange")]
+        MarketStateChange,
+        [Description("AlertType_Network")]
+        Network,
+        [Description("AlertType_Order")]
+        Order,
+        [Description("AlertType_OrderAlert")]
+        OrderAlert,
+        [Description("AlertType_OrderExecuted")]
+        OrderExecuted,
+        [Description("AlertType_Orders")]
+        Orders,
+        [Description("AlertType_PercentPriceChange")]
+        PercentPriceChange,
+        [Description("AlertType_PluginIsWorkingChange")]
+        PluginIsWorkingChange,
+        [Description("AlertType_Price")]
+        Price,
+        [Description("AlertType_PriceChangeOutOfRange")]
+        PriceChangeOutOfRange,
+        [Description("AlertType_PriceMovement")]
+        PriceMovement,
+        [Description("AlertType_QuoteAsk")]
+        QuoteAsk,
+        [Description("AlertType_QuoteBid")]
+        QuoteBid,
+        [Description("AlertType_SessionStateChange")]
+        SessionStateChange,
+        [Description("AlertType_Symbol")]
+        Symbol,
+        [Description("AlertType_SymbolChangedAlert")]
+        SymbolChangedAlert,
+        [Description("AlertType_SymbolPriceChange")]
+        SymbolPriceChange,
+        [Description("AlertType_Test")]
+        Test,
+        [Description("AlertType_Time")]
+        Time,
     }
 
     public enum AlgoAlertSource
@@ -213,6 +439,7 @@ namespace ZalraVo.Terminal.Common.BusinessObjects
         AlgoServer,
         AlgoIndicatorPlugin,
         AlgoIndicatorHost,
+        Server,
     }
 
     public enum AlgcylaNixionState
@@ -225,6 +452,10 @@ namespace ZalraVo.Terminal.Common.BusinessObjects
         Online,
         [Description("disconnectingStatus")]
         Disconnecting,
+        [Description("AlgcylaNixionState_Disconnected")]
+        Disconnected,
+        [Description("AlgcylaNixionState_EstablishingSession")]
+        EstablishingSession,
     }
 
     /// <summary>
@@ -268,6 +499,36 @@ namespace ZalraVo.Terminal.Common.BusinessObjects
         /// </summary>
         [Description("algoServerNotSupportTfaLogins")]
         TwoFactorNotSupported = 101,
+        [Description("ConnectionStateReason_AccessForbidden")]
+        AccessForbidden,
+        [Description("ConnectionStateReason_AccountBlocked")]
+        AccountBlocked,
+        [Description("ConnectionStateReason_AccountChanged")]
+        AccountChanged,
+        [Description("ConnectionStateReason_AlreadyConnected")]
+        AlreadyConnected,
+        [Description("ConnectionStateReason_ConnectionFailed")]
+        ConnectionFailed,
+        [Description("ConnectionStateReason_CustomError")]
+        CustomError,
+        [Description("ConnectionStateReason_InvalidClientApp")]
+        InvalidClientApp,
+        [Description("ConnectionStateReason_InvalidInvestorPassword")]
+        InvalidInvestorPassword,
+        [Description("ConnectionStateReason_InvalidProtocol")]
+        InvalidProtocol,
+        [Description("ConnectionStateReason_LimitReached")]
+        LimitReached,
+        [Description("ConnectionStateReason_NoAccessToTradeServer")]
+        NoAccessToTradeServer,
+        [Description("ConnectionStateReason_NoError")]
+        NoError,
+        [Description("ConnectionStateReason_None")]
+        None,
+        [Description("ConnectionStateReason_Other")]
+        Other,
+        [Description("ConnectionStateReason_Unknown")]
+        Unknown,
     }
 
     public enum AlgoServerLoginError
@@ -294,6 +555,10 @@ namespace ZalraVo.Terminal.Common.BusinessObjects
         Connecting,
         [Description("connectedStatus")]
         Connected,
+        [Description("AlgoServerStates_None")]
+        None,
+        [Description("AlgoServerStates_Offline")]
+        Offline,
     }
 
     /// <summary>
@@ -303,7 +568,10 @@ namespace ZalraVo.Terminal.Common.BusinessObjects
     public enum ChartKind // set ijnt values for compatibility
     {
         Bars = 0,
-        Ticks = 1
+        Ticks = 1,
+        Bar = 2,
+        Tick = 3,
+        TimeFrame = 4,
     }
 
     public enum ChartPriceType // set ijnt values for compatibility
@@ -318,7 +586,17 @@ namespace ZalraVo.Terminal.Common.BusinessObjects
         /// BidAsk is labelled with the "all" resource key.
         /// </summary>
         [Description("all")]
-        BidAsk = 3
+        BidAsk = 3,
+        [Description("ChartPriceType_Both")]
+        Both = 4,
+        [Description("ChartPriceType_Last")]
+        Last = 5,
+        [Description("ChartPriceType_Median")]
+        Median = 6,
+        [Description("ChartPriceType_Mid")]
+        Mid = 7,
+        [Description("ChartPriceType_Typical")]
+        Typical = 8,
     }
 
     public enum ChartShowVolumes
@@ -328,7 +606,35 @@ namespace ZalraVo.Terminal.Common.BusinessObjects
         [Description("showTradeVolumes")]
         ShowTradeVolumes,
         [Description("showNoVolumes")]
-        ShowNoVolumes
+        ShowNoVolumes,
+        [Description("ChartShowVolumes_BidVolume")]
+        BidVolume,
+        [Description("ChartShowVolumes_Hidden")]
+        Hidden,
+        [Description("ChartShowVolumes_Hide")]
+        Hide,
+        [Description("ChartShowVolumes_None")]
+        None,
+        [Description("ChartShowVolumes_NotShow")]
+        NotShow,
+        [Description("ChartShowVolumes_Separated")]
+        Separated,
+        [Description("ChartShowVolumes_TickHistory")]
+        TickHistory,
+        [Description("ChartShowVolumes_TickVolume")]
+        TickVolume,
+        [Description("ChartShowVolumes_Ticks")]
+        Ticks,
+        [Description("ChartShowVolumes_Trade")]
+        Trade,
+        [Description("ChartShowVolumes_TradeHistory")]
+        TradeHistory,
+        [Description("ChartShowVolumes_TradeVolume")]
+        TradeVolume,
+        [Description("ChartShowVolumes_Trades")]
+        Trades,
+        [Description("ChartShowVolumes_Visible")]
+        Visible,
     }
 
     public enum ChartType // set ijnt values for compatibility
@@ -336,7 +642,8 @@ namespace ZalraVo.Terminal.Common.BusinessObjects
         Bar = 0,
         Candle = 1,
         Line = 2,
-        Area = 3
+        Area = 3,
+        Candlestick = 4,
     }
 
     public enum ChartVolumeModes // set ijnt values for compatibility
@@ -344,14 +651,23 @@ namespace ZalraVo.Terminal.Common.BusinessObjects
         [Description("volumeMode_Stacking")]
         Stacking = 0,
         [Description("volumeMode_BarType")]
-        BarType = 1
+        BarType = 1,
+        [Description("volumeMode_Ticks")]
+        Ticks = 2,
     }
 
     public enum AlertOrderType
     {
         PendingOrder,
         Position,
-        NetPosition
+        NetPosition,
+        AnyType,
+        ClientOrder,
+        OpenExistingOnly,
+        Order,
+        Pending,
+        SharedOrder,
+        Symbol,
     }
 
     public enum AlgoMetadataErrorCode
@@ -368,6 +684,32 @@ namespace ZalraVo.Terminal.Common.BusinessObjects
         IncompatibleApiNewerVersion,
         [Description("AlgoMetadataErrorCode_IncompatibleApiOlderVersion")]
         IncompatibleApiOlderVersion,
+        [Description("AlgoMetadataErrorCode_InvalidCtorSignature")]
+        InvalidCtorSignature,
+        [Description("AlgoMetadataErrorCode_InvalidDataSeriesBaseType")]
+        InvalidDataSeriesBaseType,
+        [Description("AlgoMetadataErrorCode_InvalidIndicatorType")]
+        InvalidIndicatorType,
+        [Description("AlgoMetadataErrorCode_InvalidOutputType")]
+        InvalidOutputType,
+        [Description("AlgoMetadataErrorCode_InvalidProperty")]
+        InvalidProperty,
+        [Description("AlgoMetadataErrorCode_MetadataGenerationFailed")]
+        MetadataGenerationFailed,
+        [Description("AlgoMetadataErrorCode_NoDefaultCtor")]
+        NoDefaultCtor,
+        [Description("AlgoMetadataErrorCode_NoError")]
+        NoError,
+        [Description("AlgoMetadataErrorCode_None")]
+        None,
+        [Description("AlgoMetadataErrorCode_Unknown")]
+        Unknown,
+        [Description("AlgoMetadataErrorCode_UnknownApi")]
+        UnknownApi,
+        [Description("AlgoMetadataErrorCode_UnresolvedImports")]
+        UnresolvedImports,
+        [Description("AlgoMetadataErrorCode_VersionRequirementsFailed")]
+        VersionRequirementsFailed,
     }
 
     public enum AlgoLineStyle // set ijnt values for compatibility
@@ -382,7 +724,22 @@ namespace ZalraVo.Terminal.Common.BusinessObjects
         DotsRare = 3,
         DotsVeryRare = 4,
         LinesDots = 5,
-        Lines = 6
+        Lines = 6,
+        Arrows = 7,
+        Cross = 8,
+        Dash = 9,
+        DashDot = 10,
+        DashDotDot = 11,
+        Dashed = 12,
+        Dot = 13,
+        Histogram = 14,
+        Hyphens = 15,
+        HyphensSpaced = 16,
+        HyphensWithDots = 17,
+        HyphensWithDotsSpaced = 18,
+        HyphensWithTwoDots = 19,
+        Pipe = 20,
+        Points = 21,
     }
 
     public enum AlgoMarkerInconType // set ijnt values for compatibility
@@ -393,7 +750,19 @@ namespace ZalraVo.Terminal.Common.BusinessObjects
         UpTriangle = 3,
         DownTriangle = 4,
         Diamond = 5,
-        Square = 6
+        Square = 6,
+        ArrowDown = 7,
+        ArrowUp = 8,
+        CheckedBox = 9,
+        FlagBlue = 10,
+        Rectangle = 11,
+        Smile = 12,
+        SquareMark = 13,
+        ThumbsDown = 14,
+        ThumbsUp = 15,
+        TriangleDown = 16,
+        TriangleUp = 17,
+        XCross = 18,
     }
 
     public enum AlgoMarkerSize // set ijnt values for compatibility
@@ -401,7 +770,11 @@ namespace ZalraVo.Terminal.Common.BusinessObjects
         UnknownMarkerSize = 0,
         Large = 1,
         Medium = 2,
-        Small = 3
+        Small = 3,
+        Big = 4,
+        Normal = 5,
+        VeryBig = 6,
+        VeryLarge = 7,
     }
 
     public enum AlgoOutputTarget // set ijnt values for compatibility
@@ -411,7 +784,27 @@ namespace ZalraVo.Terminal.Common.BusinessObjects
         Window1 = 2,
         Window2 = 3,
         Window3 = 4,
-        Window4 = 5
+        Window4 = 5,
+        CloseLabel = 6,
+        Countinue = 7,
+        CursorLabel = 8,
+        Input = 9,
+        MainPane = 10,
+        MainPaneNormalized = 11,
+        Output1 = 12,
+        Output2 = 13,
+        Output3 = 14,
+        Output4 = 15,
+        Output5 = 16,
+        OwnScaleWindow = 17,
+        Primary = 18,
+        Secondary = 19,
+        SeparatePane = 20,
+        SeparatePaneZeroLine = 21,
+        StairStepWindow = 22,
+        Volume = 23,
+        Window = 24,
+        Workspace = 25,
     }
 
     public enum AlgoPlotType // set ijnt values for compatibility
@@ -420,13 +813,24 @@ namespace ZalraVo.Terminal.Common.BusinessObjects
         Line = 1,
         Histogram = 2,
         Points = 3,
-        DiscontinuousLine = 4
+        DiscontinuousLine = 4,
+        Area = 5,
+        Column = 6,
+        Dots = 7,
+        Markers = 8,
+        None = 9,
     }
 
     public enum AlgoPluginFolderId
     {
         AlgoData,
         BotLogs,
+        BotFiles,
+        Bots,
+        Data,
+        Plugins,
+        Worker,
+        WorkingFolder,
     }
 
 	/// <summary>
@@ -449,13 +853,23 @@ namespace ZalraVo.Terminal.Common.BusinessObjects
 		Broken = 5,
         [Description("AlgoPluginState_Reconnecting")]
         Reconnecting = 6,
+		[Description("AlgoPluginState_Restoring")]
+		Restoring = 7,
+		[Description("AlgoPluginState_UpgradeFaulted")]
+		UpgradeFaulted = 8,
+		[Description("AlgoPluginState_WaitingReconnect")]
+		WaitingReconnect = 9,
 	}
 
     public enum AlgoPluginType // set ijnt values for compatibility
     {
         UnknownPluginType = 0,
         Indicator = 1,
-        TradeBot = 2
+        TradeBot = 2,
+        Agent = 3,
+        Copybot = 4,
+        Robot = 5,
+        Unknown = 6,
     }
     
     public enum AlgoPropertyErrorCode
@@ -476,6 +890,40 @@ namespace ZalraVo.Terminal.Common.BusinessObjects
         OutputIsNotDataSeries,
         [Description("AlgoPropertyErrorCode_EmptyEnum")]
         EmptyEnum,
+        [Description("AlgoPropertyErrorCode_IncompatibleType")]
+        IncompatibleType,
+        [Description("AlgoPropertyErrorCode_InvalidDataType")]
+        InvalidDataType,
+        [Description("AlgoPropertyErrorCode_InvalidPluginApi")]
+        InvalidPluginApi,
+        [Description("AlgoPropertyErrorCode_InvalidPluginApiVersion")]
+        InvalidPluginApiVersion,
+        [Description("AlgoPropertyErrorCode_MultipleDefinitions")]
+        MultipleDefinitions,
+        [Description("AlgoPropertyErrorCode_NoError")]
+        NoError,
+        [Description("AlgoPropertyErrorCode_None")]
+        None,
+        [Description("AlgoPropertyErrorCode_PropertyIsNotPublic")]
+        PropertyIsNotPublic,
+        [Description("AlgoPropertyErrorCode_PropertyIsReadonly")]
+        PropertyIsReadonly,
+        [Description("AlgoPropertyErrorCode_PropertyIsWriteOnly")]
+        PropertyIsWriteOnly,
+        [Description("AlgoPropertyErrorCode_PropertyMustBeDataSeries")]
+        PropertyMustBeDataSeries,
+        [Description("AlgoPropertyErrorCode_PropertyMustBePrimitive")]
+        PropertyMustBePrimitive,
+        [Description("AlgoPropertyErrorCode_PropertyMustBeSeriesOfPrimitives")]
+        PropertyMustBeSeriesOfPrimitives,
+        [Description("AlgoPropertyErrorCode_TypeNotMatchDefaultValueType")]
+        TypeNotMatchDefaultValueType,
+        [Description("AlgoPropertyErrorCode_Unknown")]
+        Unknown,
+        [Description("AlgoPropertyErrorCode_UnknownError")]
+        UnknownError,
+        [Description("AlgoPropertyErrorCode_UnsupportedType")]
+        UnsupportedType,
     }
 
     public enum AlgoReductionType // set ijnt values for compatibility
@@ -485,7 +933,18 @@ namespace ZalraVo.Terminal.Common.BusinessObjects
         FullBarToDouble = 2,
         FullBarToBar = 3,
         QuoteToDouble = 4,
-        QuoteToBar = 5
+        QuoteToBar = 5,
+        Custom = 6,
+        Equity = 7,
+        FittedTimeFrame = 8,
+        LineSeriesMapping = 9,
+        MarginBalance = 10,
+        NetBalance = 11,
+        SameTimeFrame = 12,
+        SingleTick = 13,
+        Time = 14,
+        Unidirectional = 15,
+        ZigZagTrade = 16,
     }
 
     public enum AlgoSymbolOrigin
@@ -496,6 +955,16 @@ namespace ZalraVo.Terminal.Common.BusinessObjects
         Custom,
         [Description("token")]
         Token,
+        [Description("AlgoSymbolOrigin_Algo")]
+        Algo,
+        [Description("AlgoSymbolOrigin_Cache")]
+        Cache,
+        [Description("AlgoSymbolOrigin_OfflineCustomSetting")]
+        OfflineCustomSetting,
+        [Description("AlgoSymbolOrigin_OfflineDefaultSetting")]
+        OfflineDefaultSetting,
+        [Description("AlgoSymbolOrigin_Unknown")]
+        Unknown,
     }
 
     /// <summary>
@@ -517,7 +986,8 @@ namespace ZalraVo.Terminal.Common.BusinessObjects
         H4 = 7,
         D1 = 8,
         W1 = 9,
-        MN1 = 10
+        MN1 = 10,
+        NotDefined = 11,
     }
 
     public enum AlgoWarmupUnitTypes
@@ -530,6 +1000,8 @@ namespace ZalraVo.Terminal.Common.BusinessObjects
         Days,
         [Description("hours")]
         Hours,
+        [Description("AlgoWarmupUnitTypes_Minutes")]
+        Minutes,
     }
 
     /// <summary>
@@ -547,6 +1019,13 @@ namespace ZalraVo.Terminal.Common.BusinessObjects
         WriteOrderModifications = 0b0000_0000_1000_0000,
         WriteAlert = 0b0000_0001_0000_0000,
         Default = Enabled | WriteInfo | WriteCustom | WriteTrade | WriteAlert,
+        None = 0b0000_0000_0000_0000,
+        CollectExecutionLog = 0b0000_0010_0000_0000,
+        CollectResults = 0b0000_0100_0000_0000,
+        PrintOpenOrders = 0b0000_1000_0000_0000,
+        PrintStats = 0b0001_0000_0000_0000,
+        PrintTrades = 0b0010_0000_0000_0000,
+        PrintTradingOperations = 0b0100_0000_0000_0000,
     }
 
     public enum AlgoBacktesterMode
@@ -556,7 +1035,13 @@ namespace ZalraVo.Terminal.Common.BusinessObjects
         [Description("optimization")]
         Optimization,
         [Description("visualization")]
-        Visualization
+        Visualization,
+        [Description("AlgoBacktesterMode_File")]
+        File,
+        [Description("AlgoBacktesterMode_Server")]
+        Server,
+        [Description("AlgoBacktesterMode_ShortHistory")]
+        ShortHistory,
     }
 
     /// <summary>
@@ -569,5 +1054,8 @@ namespace ZalraVo.Terminal.Common.BusinessObjects
         Running,
         Paused,
         Stopping,
+        Idle,
+        Interrupted,
+        Starting,
     }
 }

@@ -14,6 +14,8 @@ namespace ZalraVo.Terminal.Common.BusinessObjects
         [Description("moderateVolatility")]
         Moderate = 2,
         [Description("highVolatility")]
-        High = 3
+        High = 3,
+        [Description("EconomicCalendarVolatility_All")]
+        All = 4,
     }
 }

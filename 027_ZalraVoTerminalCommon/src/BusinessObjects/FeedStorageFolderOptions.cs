@@ -7,6 +7,9 @@ namespace ZalraVo.Terminal.Common.BusinessObjects
     {
         NoHierarchy,
         ServerHierarchy,
-        ServerClientHierarchy
+        ServerClientHierarchy,
+        SingleFolder,
+        Year,
+        YearMonth,
     }
 }

@@ -6,6 +6,12 @@ namespace ZalraVo.Terminal.Common.BusinessObjects
     public enum HeatMapColoringMode
     {
         Disabled,
-        Enabled
+        Enabled,
+        Bar,
+        BidAsk,
+        By24hChange,
+        DependsOnTrend,
+        InDepthOfBook,
+        Off,
     }
 }

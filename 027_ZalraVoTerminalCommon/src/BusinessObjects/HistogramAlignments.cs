@@ -7,5 +7,7 @@ namespace ZalraVo.Terminal.Common.BusinessObjects
     {
         HistogramAlignToBorders,
         HistogramAlignToCenter,
+        Center,
+        Left,
     }
 }

@@ -7,6 +7,10 @@ namespace ZalraVo.Terminal.Common.BusinessObjects
     {
         HistogramNo,
         HistogramNonAggregated,
-        HistogramAggregated
+        HistogramAggregated,
+        Fast,
+        NoHisto,
+        Total,
+        Volume,
     }
 }

@@ -8,6 +8,8 @@ namespace ZalraVo.Terminal.Common.BusinessObjects
         None,
         Regular,
         Iceberg,
-        Hidden
+        Hidden,
+        Filled,
+        Opened,
     }
 }

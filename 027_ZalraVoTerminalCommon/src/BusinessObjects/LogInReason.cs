@@ -5,6 +5,9 @@ namespace ZalraVo.Terminal.Common.BusinessObjects
     /// </summary>
     public enum LogInReason
     {
-        FirstLogIn, NewLogIn, ReLogIn
+        FirstLogIn, NewLogIn, ReLogIn,
+        Initial,
+        Login,
+        Reset,
     }
 }

@@ -9,6 +9,9 @@ namespace ZalraVo.Terminal.Common.BusinessObjects
         CFD,
         Futures,
         CFD_Index,
-        CFD_Leverage
+        CFD_Leverage,
+        CfdForexLike,
+        ForexNoLeverage,
+        Leverage,
     }
 }

@@ -19,6 +19,22 @@ namespace ZalraVo.Terminal.Common.BusinessObjects
         [Description("quotesAlert")]
         QuotesAlert = 4,
         [Description("symbolProperties")]
-        SymbolProperties = 5
+        SymbolProperties = 5,
+        [Description("MarketWatchAction_AddSymbol")]
+        AddSymbol = 6,
+        [Description("MarketWatchAction_OpenAlertsDialog")]
+        OpenAlertsDialog = 7,
+        [Description("MarketWatchAction_OpenNewChart")]
+        OpenNewChart = 8,
+        [Description("MarketWatchAction_OpenOrder")]
+        OpenOrder = 9,
+        [Description("MarketWatchAction_OpenTicksTable")]
+        OpenTicksTable = 10,
+        [Description("MarketWatchAction_OpenTnSTable")]
+        OpenTnSTable = 11,
+        [Description("MarketWatchAction_ShowNewOrderDialog")]
+        ShowNewOrderDialog = 12,
+        [Description("MarketWatchAction_ShowTabProperties")]
+        ShowTabProperties = 13,
     }
 }

@@ -9,6 +9,7 @@ namespace ZalraVo.Terminal.Common.BusinessObjects
         MostTraded,
         TopRisers,
         TopFallers,
-        MostVolatile
+        MostVolatile,
+        All,
     }
 }

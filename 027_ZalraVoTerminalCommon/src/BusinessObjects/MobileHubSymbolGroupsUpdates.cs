@@ -10,6 +10,11 @@ namespace ZalraVo.Terminal.Common.BusinessObjects
         MostTraded,
         TopRisers,
         TopFallers,
-        MostVolatile
+        MostVolatile,
+        Fallers,
+        None,
+        Risers,
+        TradingVolume,
+        Volatilities,
     }
 }

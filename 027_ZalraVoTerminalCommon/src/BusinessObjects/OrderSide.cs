@@ -10,6 +10,8 @@ namespace ZalraVo.Terminal.Common.BusinessObjects
         [Description("buy")]
         Buy = 0,
         [Description("sell")]
-        Sell = 1
+        Sell = 1,
+        [Description("OrderSide_None")]
+        None = 2,
     }
 }

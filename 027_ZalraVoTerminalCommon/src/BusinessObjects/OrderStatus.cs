@@ -18,6 +18,16 @@ namespace ZalraVo.Terminal.Common.BusinessObjects
         Done = 9, //market order has been done
         PendingClose = 10, //position is pending close request
         Activated = 11, //pending order has been activated
-        Executing = 12 //order or position is going to be changed
+        Executing = 12, //order or position is going to be changed
+        Accepted = 13,
+        DoneForDay = 14,
+        GtcRenewed = 15,
+        Initiated = 16,
+        PendingActivated = 17,
+        PendingExecution = 18,
+        PendingNew = 19,
+        RejectedByDealer = 20,
+        Replaced = 21,
+        Stopped = 22,
     }
 }

@@ -17,6 +17,11 @@ namespace ZalraVo.Terminal.Common.BusinessObjects
         Position = 3,
         IoC = 4,
         [Description("Stop Limit")]
-        StopLimit = 5
+        StopLimit = 5,
+        MarketIfTouched = 6,
+        MarketWithSlippage = 7,
+        Pending = 8,
+        Quote = 9,
+        Unknown = 10,
     }
 }

@@ -11,5 +11,7 @@ namespace ZalraVo.Terminal.Common.BusinessObjects
         Portrait,
         [Description("landscape")]
         Landscape,
+        [Description("PaperLayout_PdfLandscape")]
+        PdfLandscape,
     }
 }

@@ -9,6 +9,7 @@ namespace ZalraVo.Terminal.Common.BusinessObjects
         CFD,
         Futures,
         CFD_Index,
-        CFD_Leverage
+        CFD_Leverage,
+        CFDUsStockOption,
     }
 }

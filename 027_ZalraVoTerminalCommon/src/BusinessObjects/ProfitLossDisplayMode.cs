@@ -14,6 +14,30 @@ namespace ZalraVo.Terminal.Common.BusinessObjects
         [Description("InPoints")]
         InPoints,
         [Description("InPercent")]
-        InPercent
+        InPercent,
+        [Description("Amount")]
+        Amount,
+        [Description("BalanceCurrency")]
+        BalanceCurrency,
+        [Description("Currency")]
+        Currency,
+        [Description("Money")]
+        Money,
+        [Description("MoneyInProfitCurrency")]
+        MoneyInProfitCurrency,
+        [Description("PL_IN_POINTS")]
+        PL_IN_POINTS,
+        [Description("Percent")]
+        Percent,
+        [Description("Percentage")]
+        Percentage,
+        [Description("Pips")]
+        Pips,
+        [Description("Points")]
+        Points,
+        [Description("ProfitCurrency")]
+        ProfitCurrency,
+        [Description("ProfitLoss")]
+        ProfitLoss,
     }
 }

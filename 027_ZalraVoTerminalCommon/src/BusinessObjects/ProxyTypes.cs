@@ -5,6 +5,7 @@ namespace ZalraVo.Terminal.Common.BusinessObjects
     /// </summary>
     public enum ProxyTypes
     {
-        Socks5, Socks4, Http
+        Socks5, Socks4, Http,
+        HTTP_CONNECT,
     }
 }

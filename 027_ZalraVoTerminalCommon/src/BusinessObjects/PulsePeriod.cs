@@ -12,6 +12,8 @@ namespace ZalraVo.Terminal.Common.BusinessObjects
         [Description("PercentChange_Daily")]
         D1,
         [Description("PercentChange_Week")]
-        W1
+        W1,
+        [Description("PulsePeriod__1Min")]
+        _1Min,
     }
 }

@@ -8,5 +8,8 @@ namespace ZalraVo.Terminal.Common.BusinessObjects
         WithoutCompression = 0,
         Snappy = 1,
         Unknown = 100,
+        Compact = 101,
+        Default = 102,
+        None = 103,
     }
 }

@@ -5,6 +5,18 @@ namespace ZalraVo.Terminal.Common.BusinessObjects
     /// </summary>
     public enum SlippageType
     {
-        InPips, InPercent
+        InPips, InPercent,
+        Absolute,
+        Fixed,
+        InPoints,
+        Money,
+        None,
+        Percentage,
+        Percents,
+        Points,
+        RegularVolumePercentagePrice,
+        RegularVolumePips,
+        Relative,
+        Undefined,
     }
 }

@@ -8,5 +8,12 @@ namespace ZalraVo.Terminal.Common.BusinessObjects
         InPrice,
         InPoints,
         InProfit,
+        Absolute,
+        Pips,
+        Point,
+        Points,
+        Price,
+        ProfitInCurrency,
+        Relative,
     }
 }

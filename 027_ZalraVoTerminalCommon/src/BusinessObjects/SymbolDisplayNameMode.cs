@@ -11,6 +11,10 @@ namespace ZalraVo.Terminal.Common.BusinessObjects
         ExtendedName,
 
         [Description("ticker")]
-        Name
+        Name,
+        [Description("SymbolDisplayNameMode_OriginalName")]
+        OriginalName,
+        [Description("SymbolDisplayNameMode_Symbol")]
+        Symbol,
     }
 }

@@ -7,6 +7,11 @@ namespace ZalraVo.Terminal.Common.BusinessObjects
     {
         Automatic,
         LastUsed,
-        ByDefault
+        ByDefault,
+        Auto,
+        Default,
+        DisplayName,
+        JustSelect,
+        Selected,
     }
 }

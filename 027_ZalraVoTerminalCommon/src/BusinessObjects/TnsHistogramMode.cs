@@ -7,6 +7,9 @@ namespace ZalraVo.Terminal.Common.BusinessObjects
     {
         None,
         AlignedToLeft,
-        AlignedToRight
+        AlignedToRight,
+        Classic,
+        Hide,
+        Right,
     }
 }

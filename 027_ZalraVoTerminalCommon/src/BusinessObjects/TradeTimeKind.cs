@@ -8,6 +8,13 @@ namespace ZalraVo.Terminal.Common.BusinessObjects
         UTC,
         Server,
         Local,
-        custom
+        custom,
+        ByCustomTimeZone,
+        Client,
+        ClientTime,
+        CustomTime,
+        CustomTimeZone,
+        LocalTime,
+        ServerTime,
     }
 }

@@ -5,6 +5,14 @@ namespace ZalraVo.Terminal.Common.BusinessObjects
     /// </summary>
     public enum TradingMode
     {
-        Enabled, Disabled, CloseOnly, BuyOnly, LongOnly, SellOnly, ShortOnly
+        Enabled, Disabled, CloseOnly, BuyOnly, LongOnly, SellOnly, ShortOnly,
+        CloseOnlyCancelPending,
+        Full,
+        FullAccess,
+        FullForceClosePosition,
+        LimitSLTPDisCancelPending,
+        OpenOnly,
+        UnableToOpenDisOpenPostponedOrders,
+        UnableToOpenOCODisabled,
     }
 }

@@ -5,6 +5,7 @@ namespace ZalraVo.Terminal.Common.BusinessObjects
     /// </summary>
     public enum TradingState
     {
-        Online, Offline, NotReady
+        Online, Offline, NotReady,
+        PartiallyOnline,
     }
 }

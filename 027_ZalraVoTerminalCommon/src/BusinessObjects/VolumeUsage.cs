@@ -6,6 +6,9 @@ namespace ZalraVo.Terminal.Common.BusinessObjects
     public enum VolumeUsage
     {
         LastUsed,
-        ByDefault
+        ByDefault,
+        Default,
+        FullVolume,
+        Lots,
     }
 }

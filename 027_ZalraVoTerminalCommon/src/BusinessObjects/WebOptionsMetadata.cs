@@ -32,7 +32,28 @@ namespace ZalraVo.Terminal.Common.BusinessObjects
         DailyAccountSnapshots,
         Configuration,
         Trade,
-        UnknownMethod = 999
+        UnknownMethod = 999,
+        ClosePosition,
+        CountPerTwoSeconds,
+        GetDailyAccountSnapshots,
+        GetTradeTransactionHistory,
+        MaxCountThrottlingMethods,
+        MovePositionToBook,
+        NewOrder,
+        OpenPosition,
+        RemoveOrder,
+        RemovePosition,
+        ReplaceOrder,
+        RequestAccountInfo,
+        RequestAssets,
+        RequestClientSetting,
+        RequestOrderById,
+        RequestOrders,
+        RequestPositionById,
+        RequestPositions,
+        RequestTickTrades,
+        SubscribeToTrades,
+        UpdateClientSettiongs,
     }
     /// <summary>
     /// Values are pinned for compatibility; the member picks the rate by the sign of the amount
@@ -41,7 +62,10 @@ namespace ZalraVo.Terminal.Common.BusinessObjects
     public enum ConversionRateType // set ijnt values for compatibility
     {
         PositiveAmountConversion = 0,
-        NegativeAmountConversion = 1
+        NegativeAmountConversion = 1,
+        BidAsk = 2,
+        Mid = 3,
+        RealTime = 4,
     }
 
     #region client side
@@ -54,6 +78,22 @@ namespace ZalraVo.Terminal.Common.BusinessObjects
         OnPendingOrderPartiallyFilled,
         [Description("ContingentOrderTriggerType_OnTime")]
         OnTime,
+        [Description("ContingentOrderTriggerType_ContingentOcoLeg2")]
+        ContingentOcoLeg2,
+        [Description("ContingentOrderTriggerType_ContingentOrder")]
+        ContingentOrder,
+        [Description("ContingentOrderTriggerType_OnCancel")]
+        OnCancel,
+        [Description("ContingentOrderTriggerType_OnClose")]
+        OnClose,
+        [Description("ContingentOrderTriggerType_OnFill")]
+        OnFill,
+        [Description("ContingentOrderTriggerType_OnOpen")]
+        OnOpen,
+        [Description("ContingentOrderTriggerType_OnPartialClose")]
+        OnPartialClose,
+        [Description("ContingentOrderTriggerType_OnPartialFill")]
+        OnPartialFill,
     }
 
     /// <summary>
@@ -71,6 +111,8 @@ namespace ZalraVo.Terminal.Common.BusinessObjects
     {
         PerTrade,
         PerLot,
+        LotsOnly,
+        MinAndFract,
     }
 
     /// <summary>
@@ -90,6 +132,32 @@ namespace ZalraVo.Terminal.Common.BusinessObjects
         PercentageWaivedEnhanced,
         [Description("ClientCommissionType_PerBond")]
         PerBond,
+        [Description("ClientCommissionType_ByPip")]
+        ByPip,
+        [Description("ClientCommissionType_FixedPerTrade")]
+        FixedPerTrade,
+        [Description("ClientCommissionType_Markup")]
+        Markup,
+        [Description("ClientCommissionType_MoneyPerLot")]
+        MoneyPerLot,
+        [Description("ClientCommissionType_MoneyPerLotPerSide")]
+        MoneyPerLotPerSide,
+        [Description("ClientCommissionType_Notional")]
+        Notional,
+        [Description("ClientCommissionType_PerConversion")]
+        PerConversion,
+        [Description("ClientCommissionType_PerLot")]
+        PerLot,
+        [Description("ClientCommissionType_PerMillion")]
+        PerMillion,
+        [Description("ClientCommissionType_PerUsViolationLot")]
+        PerUsViolationLot,
+        [Description("ClientCommissionType_Relative")]
+        Relative,
+        [Description("ClientCommissionType_Spread")]
+        Spread,
+        [Description("ClientCommissionType_ValuePerLot")]
+        ValuePerLot,
     }
 
     public enum ClientSwapType
@@ -98,6 +166,12 @@ namespace ZalraVo.Terminal.Common.BusinessObjects
         Points,
         [Description("ClientSwapType_PercentPerYear")]
         PercentPerYear,
+        [Description("ClientSwapType_Money")]
+        Money,
+        [Description("ClientSwapType_Percentage")]
+        Percentage,
+        [Description("ClientSwapType_Pips")]
+        Pips,
     }
 
     #endregion

@@ -20,6 +20,8 @@ namespace ZalraVo.Terminal.Common.Miscellaneous
 		UpcomingIpos,
 		RecentIpos,
 		UpcomingEarnings,
-		RecentEarnings
+		RecentEarnings,
+		CorporateActions,
+		MergerAndAcquisitions,
 	}
 }

@@ -8,5 +8,8 @@ namespace ZalraVo.Terminal.Common.Miscellaneous
 		Total,
 		Locked,
 		Available,
+		PerGroup,
+		PerGroupAndAvailable,
+		PerGroupAndLocked,
 	}
 }

@@ -19,6 +19,17 @@ namespace ZalraVo.Terminal.Common.Requests
 		TnS,
 		Pulse,
 		Orders,
-		DefaultSubscription
+		DefaultSubscription,
+		Alert,
+		Calculator,
+		Chart,
+		Charts,
+		Indicator,
+		NewOrderView,
+		OCT,
+		SellMultipleAssetsWindow,
+		SymbolsStorage,
+		TnsList,
+		TrailingStopsGrid,
 	}
 }

@@ -9,6 +9,7 @@ namespace ZalraVo.Terminal.Common.Requests
 		Oco,
 		Ladder,
 		Ota,
-		SellMultipleAssets
+		SellMultipleAssets,
+		ExchangeSellCryptocurrency,
 	}
 }

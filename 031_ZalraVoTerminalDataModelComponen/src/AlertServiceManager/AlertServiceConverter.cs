@@ -265,7 +265,7 @@ namespace ZalraVo.Terminal.DataModel.Components.AlertServiceManager
                             clientAlert.AlertActions |= AlertActions.TelegramNotification;
                             clientAlert.TelegramNotificationSource = notification.Message;
                             continue;
-                        case ZalraVo.Terminal.Common.AlertService.AlertNotifications.EMail:
+                        case ZalraVo.Terminal.Common.AlertService.AlertNotifications.Email:
                             clientAlert.AlertActions |= AlertActions.MailNotification;
                             clientAlert.MailNotificationSource = notification.Message;
                             continue;
@@ -517,7 +517,7 @@ namespace ZalraVo.Terminal.DataModel.Components.AlertServiceManager
             {
                 notifications.Add(new Notifications()
                 {
-                    Notification = ZalraVo.Terminal.Common.AlertService.AlertNotifications.EMail.ToString(),
+                    Notification = ZalraVo.Terminal.Common.AlertService.AlertNotifications.Email.ToString(),
                     Message = clientAlert.MailNotificationSource,
                 });
             }

@@ -9,6 +9,7 @@ using ZalraVo.Terminal.Common.BusinessObjects;
 using ZalraVo.Terminal.Common.Delegates;
 using ZalraVo.Terminal.Common.Storages;
 using ZalraVo.Terminal.Settings.Configs;
+using AlertConditions = ZalraVo.Terminal.Common.AlertService.AlertConditions;
 
 namespace ZalraVo.Terminal.DataModel.Components.AlertServiceManager
 {

@@ -1049,7 +1049,7 @@ namespace ZalraVo.Terminal.News.ViewModels
                 recentIposToShow = _recentIpos.Where(item => symbolNames.Any(s => s == item.Symbol.UniqueName)).ToList();
 
             RecentIposViewModel.UpdateItems(recentIposToShow, isItemsLoaded);
-            CorpActionsViewModel.UpdateItems(CorpActionTypes.RecentIpos, recentIposToShow);
+            CorpActionsViewModel.UpdateItems(CorpActionTypes.RecentIpo, recentIposToShow);
         }
 
         #endregion
@@ -1094,7 +1094,7 @@ namespace ZalraVo.Terminal.News.ViewModels
                 upcomingEarningsToShow = _upcomingEarnings.Where(item => symbolNames.Any(s => s == item.Symbol.UniqueName)).ToList();
 
             UpcomingEarningsViewModel.UpdateItems(upcomingEarningsToShow, isItemsLoaded);
-            CorpActionsViewModel.UpdateItems(CorpActionTypes.UpcomingEarnings, upcomingEarningsToShow);
+            CorpActionsViewModel.UpdateItems(CorpActionTypes.UpcomingEarning, upcomingEarningsToShow);
         }
 
         #endregion
@@ -1139,7 +1139,7 @@ namespace ZalraVo.Terminal.News.ViewModels
                 recentEarningsToShow = _recentEarnings.Where(item => symbolNames.Any(s => s == item.Symbol.UniqueName)).ToList();
 
             RecentEarningsViewModel.UpdateItems(recentEarningsToShow, isItemsLoaded);
-            CorpActionsViewModel.UpdateItems(CorpActionTypes.RecentEarnings, recentEarningsToShow);
+            CorpActionsViewModel.UpdateItems(CorpActionTypes.RecentEarning, recentEarningsToShow);
         }
 
         #endregion

@@ -80,11 +80,11 @@ namespace ZalraVo.Terminal.News.Views
                 }
                 else if (tabItemRecentMergersAndAcquisitions.IsSelected)
                 {
-                    NewsSelectionChangedEvent?.Invoke(Common.Miscellaneous.NewsType.RecentMergersAndAcquisitions);
+                    NewsSelectionChangedEvent?.Invoke(Common.Miscellaneous.NewsType.RecentMergerAndAcquisitions);
                 }
                 else if (tabItemUpcomingMergersAndAcquisitions.IsSelected)
                 {
-                    NewsSelectionChangedEvent?.Invoke(Common.Miscellaneous.NewsType.UpcomingMergersAndAcquisitions);
+                    NewsSelectionChangedEvent?.Invoke(Common.Miscellaneous.NewsType.UpcomingMergerAndAcquisitions);
                 }
                 else if (tabItemRecentIpos.IsSelected)
                 {
@@ -117,19 +117,19 @@ namespace ZalraVo.Terminal.News.Views
             // Unknown action types fall through to the default case and do nothing.
             switch (e.Type)
             {
-                case CorpActionTypes.RecentDividends:
+                case CorpActionTypes.RecentDividend:
                     tabItemRecentDividends.IsSelected = true;
                     RecentDividendsGrid.SelectItemAndScrollTo(e.LinkToAction);
                     break;
-                case CorpActionTypes.UpcomingDividends:
+                case CorpActionTypes.UpcomingDividend:
                     tabItemUpcomingDividends.IsSelected = true;
                     UpcomingDividendsGrid.SelectItemAndScrollTo(e.LinkToAction);
                     break;
-                case CorpActionTypes.RecentSplits:
+                case CorpActionTypes.RecentSplit:
                     tabItemRecentSplits.IsSelected = true;
                     RecentSplitsGrid.SelectItemAndScrollTo(e.LinkToAction);
                     break;
-                case CorpActionTypes.UpcomingSplits:
+                case CorpActionTypes.UpcomingSplit:
                     tabItemUpcomingSplits.IsSelected = true;
                     UpcomingSplitsGrid.SelectItemAndScrollTo(e.LinkToAction);
                     break;
@@ -143,17 +143,17 @@ namespace ZalraVo.Terminal.News.Views
                     break;
                 // IPOs open their item details instead of switching tabs, so the IPO cases leave
                 // the current tab selected.
-                case CorpActionTypes.RecentIpos:
+                case CorpActionTypes.RecentIpo:
                     RecentIposGrid.ShowItemDetails(e.LinkToAction);
                     break;
-                case CorpActionTypes.UpcomingIpos:
+                case CorpActionTypes.UpcomingIpo:
                     UpcomingIposGrid.ShowItemDetails(e.LinkToAction);
                     break;
-                case CorpActionTypes.RecentEarnings:
+                case CorpActionTypes.RecentEarning:
                     tabItemRecentEarnings.IsSelected = true;
                     RecentEarningsGrid.SelectItemAndScrollTo(e.LinkToAction);
                     break;
-                case CorpActionTypes.UpcomingEarnings:
+                case CorpActionTypes.UpcomingEarning:
                     tabItemUpcomingEarnings.IsSelected = true;
                     UpcomingEarningsGrid.SelectItemAndScrollTo(e.LinkToAction);
                     break;

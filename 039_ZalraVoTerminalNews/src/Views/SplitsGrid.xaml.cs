@@ -113,7 +113,7 @@ namespace ZalraVo.Terminal.News.Views
             }
             catch (Exception ex)
             {
-                LoggerClass.Instance.Debug(LogSource.Ui, ex.ToString());
+                LoggerClass.Instance.Debug(LogSource.UI, ex.ToString());
             }
         }
 

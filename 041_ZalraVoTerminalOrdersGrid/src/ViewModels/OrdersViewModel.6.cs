@@ -396,19 +396,19 @@ namespace ZalraVo.Terminal.OrdersGrid.ViewModels
                 {
                     switch (e.Action)
                     {
-                        case UpdateAction.Added:
+                        case UpdateAction.Add:
                             foreach (var p in e.NewItems)
                                 AddNetPosition(p);
                             break;
-                        case UpdateAction.Updated:
+                        case UpdateAction.Update:
                             foreach (var p in e.NewItems)
                                 ModifyNetPosition(p);
                             break;
-                        case UpdateAction.Removed:
+                        case UpdateAction.Remove:
                             foreach (var p in e.OldItems)
                                 DeleteNetPosition(p);
                             break;
-                        case UpdateAction.Cleared:
+                        case UpdateAction.Clear:
                             // Cleared removes every row through ClearOrders, pending orders
                             // included, not just net positions.
                             RemoveAllNetPositions();
@@ -440,7 +440,7 @@ namespace ZalraVo.Terminal.OrdersGrid.ViewModels
 
             switch (e.Action)
             {
-                case UpdateAction.Added:
+                case UpdateAction.Add:
                     foreach (var order in e.NewItems)
                     {
                         if (order.IsPending || order.IsObd || order.IsOta)
@@ -450,7 +450,7 @@ namespace ZalraVo.Terminal.OrdersGrid.ViewModels
                     }
                     break;
 
-                case UpdateAction.Updated:
+                case UpdateAction.Update:
                     foreach (var order in e.NewItems)
                     {
                         if (order.IsPending || order.IsObd || order.IsOta)
@@ -460,8 +460,8 @@ namespace ZalraVo.Terminal.OrdersGrid.ViewModels
                     }
                     break;
 
-                case UpdateAction.Removed:
-                case UpdateAction.Cleared:
+                case UpdateAction.Remove:
+                case UpdateAction.Clear:
                     foreach (var order in e.OldItems)
                     {
                         Order item = order;

@@ -444,7 +444,7 @@ namespace ZalraVo.Terminal.PagesCollection.Indicators
                 }
                 catch (Exception e)
                 {
-                    LoggerClass.Instance.Debug(LogSource.Indicators, e.ToString());
+                    LoggerClass.Instance.Debug(LogSource.Indicator, e.ToString());
                 }
             }
         }

@@ -867,16 +867,16 @@ namespace ZalraVo.Terminal.PagesCollection.Shared
 				{
 					switch (args.Action)
 					{
-						case UpdateAction.Added:
-						case UpdateAction.Replaced:
+						case UpdateAction.Add:
+						case UpdateAction.Replace:
 							if (args.NewItems != null)
 							{
 								foreach (Order ord in args.NewItems.Where(o => o.Symbol?.UniqueName == UniqueSymbolName))
 									UpdateOrderInfo(ord);
 							}
 							break;
-						case UpdateAction.Removed:
-						case UpdateAction.Cleared:
+						case UpdateAction.Remove:
+						case UpdateAction.Clear:
 
 							if (args.OldItems != null)
 							{
@@ -901,8 +901,8 @@ namespace ZalraVo.Terminal.PagesCollection.Shared
 			{
 				switch (args.Action)
 				{
-					case UpdateAction.Added:
-					case UpdateAction.Replaced:
+					case UpdateAction.Add:
+					case UpdateAction.Replace:
 						foreach (NetPosition ord in args.NewItems)
 						{
 							if (ord.Symbol.UniqueName != UniqueSymbolName)
@@ -913,7 +913,7 @@ namespace ZalraVo.Terminal.PagesCollection.Shared
 						}
 						break;
 
-					case UpdateAction.Removed:
+					case UpdateAction.Remove:
 						foreach (NetPosition ord in args.OldItems)
 						{
 							if (ord.Symbol.UniqueName != UniqueSymbolName)
@@ -926,7 +926,7 @@ namespace ZalraVo.Terminal.PagesCollection.Shared
 
 					// Cleared carries no items to filter, so the net lines are dropped without
 					// checking the symbol.
-					case UpdateAction.Cleared:
+					case UpdateAction.Clear:
 						RemoveOrderInfo(NetPositionOrderId);
 						isUpdated = true;
 						break;
@@ -1214,7 +1214,7 @@ namespace ZalraVo.Terminal.PagesCollection.Shared
 			// connections are ignored.
 			Dispatcher.BeginInvoke(new Action(() =>
 				{
-					if (e.State == ConnectionState.Connected && e.EventSource == ClientSide.TradeSever)
+					if (e.State == ConnectionState.Connected && e.EventSource == ClientSide.TradeServer)
 					{
 						SetTradingParameters();
 					}

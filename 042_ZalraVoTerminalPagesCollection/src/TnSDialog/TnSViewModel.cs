@@ -957,7 +957,7 @@ namespace ZalraVo.Terminal.PagesCollection.TnSDialog
             // no partial list is built in the other mode.
             if (IsMyDataLoading || _isMyItemsLoaded)
             {
-                if (e?.Transaction != null && e.Action == UpdateAction.Added)
+                if (e?.Transaction != null && e.Action == UpdateAction.Add)
                     ProcessHistoryTransactions(new List<TradeTransaction>() { e.Transaction }, MyTradesFromTime);
             }
         }

@@ -64,9 +64,9 @@ namespace ZalraVo.Terminal.PagesCollection.Update
         private void UpdatePluginCore_DebugNotification(object sender, NotificationEventArgs e)
         {
             if (e.ErrorException != null)
-                LoggerClass.Instance.DebugFormat(LogSource.Update, "{0}: {1}\n{2}", sender, e.Message, e.ErrorException);
+                LoggerClass.Instance.DebugFormat(LogSource.Updater, "{0}: {1}\n{2}", sender, e.Message, e.ErrorException);
             else
-                LoggerClass.Instance.DebugFormat(LogSource.Update, "{0}: {1}", sender, e.Message);
+                LoggerClass.Instance.DebugFormat(LogSource.Updater, "{0}: {1}", sender, e.Message);
         }
 
         /// <summary>
@@ -81,7 +81,7 @@ namespace ZalraVo.Terminal.PagesCollection.Update
                 textBoxLog.ScrollToEnd();
 
                 if (e.ErrorException != null)
-                    LoggerClass.Instance.ErrorFormat(LogSource.Update, "{0}\n{1}", e.Message, e.ErrorException);
+                    LoggerClass.Instance.ErrorFormat(LogSource.Updater, "{0}\n{1}", e.Message, e.ErrorException);
             }));
         }
 
@@ -173,7 +173,7 @@ namespace ZalraVo.Terminal.PagesCollection.Update
             }
             catch (Exception ex)
             {
-                LoggerClass.Instance.ErrorFormat(LogSource.Update, "{0}\n{1}", ex.Message, ex);
+                LoggerClass.Instance.ErrorFormat(LogSource.Updater, "{0}\n{1}", ex.Message, ex);
             }
             finally
             {

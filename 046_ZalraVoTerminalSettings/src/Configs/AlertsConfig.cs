@@ -238,7 +238,7 @@ namespace ZalraVo.Terminal.Settings.Configs
             }
             catch (Exception exp)
             {
-                LoggerClass.Instance.Debug(LogSource.Configs, exp.ToString());
+                LoggerClass.Instance.Debug(LogSource.Config, exp.ToString());
             }
         }
 
@@ -278,7 +278,7 @@ namespace ZalraVo.Terminal.Settings.Configs
                 }
                 catch (Exception exp)
                 {
-                    LoggerClass.Instance.Debug(LogSource.Configs, exp.ToString());
+                    LoggerClass.Instance.Debug(LogSource.Config, exp.ToString());
                 }
             }
         }

@@ -18,8 +18,8 @@ namespace ZalraVo.Terminal.Settings.Configs
         /// </summary>
         private static Dictionary<TradingEventType, string> _defaultSounds = new Dictionary<TradingEventType, string>
         {
-            {TradingEventType.Connected, "connect.wav"},
-            {TradingEventType.Disconnected, "disconnect.wav"},
+            {TradingEventType.Connect, "connect.wav"},
+            {TradingEventType.Disconnect, "disconnect.wav"},
             {TradingEventType.TransactionCompleted, "ok.wav"},
             {TradingEventType.Error, "error.wav"},
             {TradingEventType.Timeout, "timeout.wav"},

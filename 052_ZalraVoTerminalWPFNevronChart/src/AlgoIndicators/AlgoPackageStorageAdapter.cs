@@ -88,7 +88,7 @@ namespace ZalraVo.Terminal.WPFNevronChart.AlgoIndicators
 						case ZalraVo.Algo.Domain.Update.Types.Action.Added:
 							var addedP = update.Package.ToTerminal();
 							_packages[update.Id] = addedP;
-							AlgoPackageUpdated?.Invoke(new ItemsUpdatedEventArgs<AlgoPackageInfo>(UpdateAction.Added, new List<AlgoPackageInfo> { addedP }));
+							AlgoPackageUpdated?.Invoke(new ItemsUpdatedEventArgs<AlgoPackageInfo>(UpdateAction.Add, new List<AlgoPackageInfo> { addedP }));
 							// Package event fires before plugin events, so listeners see the
 							// package before its plugins change.
 							MergePlugins(oldPackage, addedP);
@@ -96,14 +96,14 @@ namespace ZalraVo.Terminal.WPFNevronChart.AlgoIndicators
 						case ZalraVo.Algo.Domain.Update.Types.Action.Updated:
 							var updatedP = update.Package.ToTerminal();
 							_packages[update.Id] = updatedP;
-							AlgoPackageUpdated?.Invoke(new ItemsUpdatedEventArgs<AlgoPackageInfo>(UpdateAction.Updated, new List<AlgoPackageInfo> { updatedP }));
+							AlgoPackageUpdated?.Invoke(new ItemsUpdatedEventArgs<AlgoPackageInfo>(UpdateAction.Update, new List<AlgoPackageInfo> { updatedP }));
 							MergePlugins(oldPackage, updatedP);
 							break;
 						case ZalraVo.Algo.Domain.Update.Types.Action.Removed:
 							if (_packages.TryGetValue(update.Id, out var removedP))
 							{
 								_packages.Remove(update.Id);
-								AlgoPackageUpdated?.Invoke(new ItemsUpdatedEventArgs<AlgoPackageInfo>(UpdateAction.Removed, new List<AlgoPackageInfo> { removedP }));
+								AlgoPackageUpdated?.Invoke(new ItemsUpdatedEventArgs<AlgoPackageInfo>(UpdateAction.Remove, new List<AlgoPackageInfo> { removedP }));
 								// An empty package with the same id makes MergePlugins treat every
 								// old plugin as removed.
 								MergePlugins(oldPackage, new AlgoPackageInfo() { PackageId = update.Id });
@@ -190,11 +190,11 @@ namespace ZalraVo.Terminal.WPFNevronChart.AlgoIndicators
 			}
 
 			if (addedPlugins != null)
-				AlgoPluginUpdated?.Invoke(new ItemsUpdatedEventArgs<AlgoPluginInfo>(UpdateAction.Added, addedPlugins));
+				AlgoPluginUpdated?.Invoke(new ItemsUpdatedEventArgs<AlgoPluginInfo>(UpdateAction.Add, addedPlugins));
 			if (updatedPlugins != null)
-				AlgoPluginUpdated?.Invoke(new ItemsUpdatedEventArgs<AlgoPluginInfo>(UpdateAction.Updated, updatedPlugins));
+				AlgoPluginUpdated?.Invoke(new ItemsUpdatedEventArgs<AlgoPluginInfo>(UpdateAction.Update, updatedPlugins));
 			if (removedPlugins != null)
-				AlgoPluginUpdated?.Invoke(new ItemsUpdatedEventArgs<AlgoPluginInfo>(UpdateAction.Removed, removedPlugins));
+				AlgoPluginUpdated?.Invoke(new ItemsUpdatedEventArgs<AlgoPluginInfo>(UpdateAction.Remove, removedPlugins));
 		}
 	}
 }

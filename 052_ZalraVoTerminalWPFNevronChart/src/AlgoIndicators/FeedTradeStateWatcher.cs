@@ -37,7 +37,7 @@ namespace ZalraVo.Terminal.WPFNevronChart.AlgoIndicators
                 if (ConnectionStateInfo.IsConnected(state))
                 {
                     var prevState = _state;
-                    if (clientSide == ClientSide.Trade)
+                    if (clientSide == ClientSide.Trading)
                         _state |= StateFlags.TradeConnected;
                     else
                         _state |= StateFlags.FeedConnected;
@@ -48,7 +48,7 @@ namespace ZalraVo.Terminal.WPFNevronChart.AlgoIndicators
                 else if (ConnectionStateInfo.IsDisconnected(state))
                 {
                     var prevState = _state;
-                    if (clientSide == ClientSide.Trade)
+                    if (clientSide == ClientSide.Trading)
                         _state &= ~(StateFlags.TradeConnected | StateFlags.AccountInfoArrived);
                     else
                         _state &= ~(StateFlags.FeedConnected | StateFlags.SymbolsArrived | StateFlags.QuoteSubscriptionRestored);

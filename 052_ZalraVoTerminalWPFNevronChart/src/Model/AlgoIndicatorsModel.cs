@@ -456,7 +456,7 @@ namespace ZalraVo.Terminal.WPFNevronChart.Model
             switch (e.Action)
             {
                 case UpdateAction.Initial:
-                case UpdateAction.Updated:
+                case UpdateAction.Update:
                     if (e.Value == null)
                         return;
 

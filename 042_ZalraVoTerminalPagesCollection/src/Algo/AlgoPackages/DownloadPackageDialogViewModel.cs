@@ -89,8 +89,8 @@ namespace ZalraVo.Terminal.PagesCollection.Algo.AlgoPackages
 		{
 			switch (e.Action)
 			{
-				case UpdateAction.Added:
-				case UpdateAction.Updated:
+				case UpdateAction.Add:
+				case UpdateAction.Update:
 					if (e.NewItems != null)
 					{
 						foreach (var package in e.NewItems)
@@ -108,7 +108,7 @@ namespace ZalraVo.Terminal.PagesCollection.Algo.AlgoPackages
 						}
 					}
 					break;
-				case UpdateAction.Removed:
+				case UpdateAction.Remove:
 					if (e.OldItems != null)
 					{
 						foreach (var package in e.OldItems)

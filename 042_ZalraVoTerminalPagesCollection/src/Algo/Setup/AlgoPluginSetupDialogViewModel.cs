@@ -632,19 +632,19 @@ namespace ZalraVo.Terminal.PagesCollection.Algo.Setup
 				return;
 			}
 			bool selectedReplaced = false;
-			if (e.Action == UpdateAction.Replaced)
+			if (e.Action == UpdateAction.Replace)
 			{
 				IEnumerable<AlgoPluginInfo> oldItems = e.OldItems;
 				// A replace counts only if the selected plugin's key is among the old items.
 				selectedReplaced = oldItems != null && oldItems.Any((AlgoPluginInfo p) => p.Key.Equals(SelectedPlugin.Key));
 			}
-			if (selectedReplaced || e.Action == UpdateAction.Removed)
+			if (selectedReplaced || e.Action == UpdateAction.Remove)
 			{
 				// Removal of any plugin closes the dialog, not only removal of the selected one.
 				this.CloseEvent?.Invoke(this, EventArgs.Empty);
 				return;
 			}
-			if (e.Action != UpdateAction.Added)
+			if (e.Action != UpdateAction.Add)
 			{
 				return;
 			}

@@ -27,7 +27,7 @@ namespace ZalraVo.Terminal.PagesCollection.FeedStorage.LoadingSeries
         /// </summary>
         private CancellationTokenSource _importSrc;
 
-        private StorageSeriesFileExtensionsOptions _exportedFormat = StorageSeriesFileExtensionsOptions.csv;
+        private StorageSeriesFileExtensionsOptions _exportedFormat = StorageSeriesFileExtensionsOptions.Csv;
         private bool _isSkipHeader;
         private string _folderPath;
         private string _fileName;
@@ -63,9 +63,9 @@ namespace ZalraVo.Terminal.PagesCollection.FeedStorage.LoadingSeries
             {
                 switch (ExportedFormat)
                 {
-                    case StorageSeriesFileExtensionsOptions.csv:
+                    case StorageSeriesFileExtensionsOptions.Csv:
                         return LocalizeDictionary.GetLocalizedString("Strings", "csvFilter", (CultureInfo)null);
-                    case StorageSeriesFileExtensionsOptions.txt:
+                    case StorageSeriesFileExtensionsOptions.Txt:
                         return LocalizeDictionary.GetLocalizedString("Strings", "txtFilter", (CultureInfo)null);
                     default:
                         return LocalizeDictionary.GetLocalizedString("Strings", "allFilesFilter", (CultureInfo)null);
@@ -160,12 +160,12 @@ namespace ZalraVo.Terminal.PagesCollection.FeedStorage.LoadingSeries
         {
             switch (format)
             {
-                case StorageSeriesFileExtensionsOptions.csv:
+                case StorageSeriesFileExtensionsOptions.Csv:
                     // CSV defaults to skipping a header line and text to not skipping; any other
                     // format keeps the user's current choice.
                     IsSkipHeader = true;
                     break;
-                case StorageSeriesFileExtensionsOptions.txt:
+                case StorageSeriesFileExtensionsOptions.Txt:
                     IsSkipHeader = false;
                     break;
             }

@@ -943,7 +943,7 @@ namespace ZalraVo.Terminal.PagesCollection.SellMultipleAssets.ViewModels
             }
             catch(Exception ex)
             {
-                LoggerClass.Instance.ErrorFormat(LogSource.Gui, "Error in close event: {0}", ex);
+                LoggerClass.Instance.ErrorFormat(LogSource.GUI, "Error in close event: {0}", ex);
             }
         }
 

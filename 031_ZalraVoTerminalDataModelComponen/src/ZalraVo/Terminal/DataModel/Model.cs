@@ -674,7 +674,7 @@ namespace ZalraVo.Terminal.DataModel
         private void OnSessionManager_FeedSessionEvent(object sender, SessionInfoEventArgs e)
         {
             LoggerClass.Instance.DebugFormat(LogSource.FeedAdapter, "Feed Session: {0}", e);
-            if (e.Info.Status == SessionStatus.Opened)
+            if (e.Info.Status == SessionStatus.Open)
             {
                 // The server time-zone offset is taken from whichever session opens, so the last
                 // session opened sets the shared value.
@@ -687,7 +687,7 @@ namespace ZalraVo.Terminal.DataModel
         private void OnSessionManager_TradeSessionEvent(object sender, SessionInfoEventArgs e)
         {
             LoggerClass.Instance.DebugFormat(LogSource.TradeAdapter, "Trade Session: {0}", e);
-            if (e.Info.Status == SessionStatus.Opened)
+            if (e.Info.Status == SessionStatus.Open)
             {
                 TimeCommon.ServerTimeZone = e.Info.ServerTimeZoneOffset;
                 _tradeSessionIsOpened.Set();
@@ -757,7 +757,7 @@ namespace ZalraVo.Terminal.DataModel
                     CreateJournalMessage(message, e.EventSource, e.Login, e.ServerName, e.ServerAddress, e.TradeCapturePort, e.TradeCaptureVersion,
                     LocalizeDictionary.GetLocalizedString("Strings", "fmtStrTradeCaptureVersion", null), isConnected));
             }
-            else if (e.EventSource == ClientSide.Feed)
+            else if (e.EventSource == ClientSide.Feeding)
             {
                 LoggerClass.Instance.Info(LogSource.FixAdapter,
                     CreateJournalMessage(message, e.EventSource, e.Login, e.ServerName, e.ServerAddress, e.QuoteFeedPort, e.QuoteFeedVersion,
@@ -768,7 +768,7 @@ namespace ZalraVo.Terminal.DataModel
                     LocalizeDictionary.GetLocalizedString("Strings", "fmtStrQuoteStoreVersion", null), isConnected));
             }
 
-            if (e.EventSource == ClientSide.Feed)
+            if (e.EventSource == ClientSide.Feeding)
             {
                 if (e.State == ConnectionState.Connected)
                 {

@@ -33,7 +33,7 @@ namespace ZalraVo.Terminal.DataModel.Extensions
                 case ExecutionReportStatus.PositionModifyingRejected:
                 case ExecutionReportStatus.PositionClosed:
                 case ExecutionReportStatus.PositionPartialClose:
-                case ExecutionReportStatus.PositionClosedPartially:
+                case ExecutionReportStatus.PositionClosedPartialy:
                 case ExecutionReportStatus.PositionClosingPartiallyRejected:
                 case ExecutionReportStatus.PositionCanceled:
                 case ExecutionReportStatus.PositionSwapCharged:
@@ -126,7 +126,7 @@ namespace ZalraVo.Terminal.DataModel.Extensions
                 str = string.Format(fmtStrPositionModifyingRejected, er.Order.ToLocalizedStringLong()) + string.Format("\n({0})", ExecutionReport.GetRejectReasonDescription(er));
             }
 
-            else if (er.Status == ExecutionReportStatus.PositionClosedPartially)
+            else if (er.Status == ExecutionReportStatus.PositionClosedPartialy)
             {
                 string fmtStrPositionClosedPartialy3 = WPFLocalizeExtension.Engine.LocalizeDictionary.GetLocalizedString("Strings", "fmtStrPositionClosedPartialy3");
                 // The server may not send TradeAmount. In that case ExecutedVolume stands in as
@@ -216,7 +216,7 @@ namespace ZalraVo.Terminal.DataModel.Extensions
                 string fmtStrPendingOrderTriggered = WPFLocalizeExtension.Engine.LocalizeDictionary.GetLocalizedString("Strings", "fmtStrPendingOrderTriggered");
                 str = string.Format(fmtStrPendingOrderTriggered, er.Order.ToLocalizedStringLong(), er.Order.GetLastTradePriceFormatString());
             }
-            else if (er.Status == ExecutionReportStatus.PendingOrderTriggeredPartially || er.Status == ExecutionReportStatus.NewOrderPartiallyFilled)
+            else if (er.Status == ExecutionReportStatus.PendingOrderTriggeredPartialy || er.Status == ExecutionReportStatus.NewOrderPartiallyFilled)
             {
                 string fmtStrPendingOrderTriggeredPartialy = WPFLocalizeExtension.Engine.LocalizeDictionary.GetLocalizedString("Strings", "fmtStrPendingOrderTriggeredPartialy");
                 // TradeAmount, when present, is the quantity of this fill. Otherwise the
@@ -609,9 +609,9 @@ namespace ZalraVo.Terminal.DataModel.Extensions
             {
                 case RequestResult.Success:
                     return WPFLocalizeExtension.Engine.LocalizeDictionary.GetLocalizedString("Strings", "requestResultSuccess");
-                case RequestResult.Timeout:
+                case RequestResult.TimeOut:
                     return WPFLocalizeExtension.Engine.LocalizeDictionary.GetLocalizedString("Strings", "requestResultTimeOut");
-                case RequestResult.Failed:
+                case RequestResult.Failure:
                     string res = WPFLocalizeExtension.Engine.LocalizeDictionary.GetLocalizedString("Strings", "requestResultFailure");
 
                     if (!string.IsNullOrEmpty(request.Message))
@@ -651,9 +651,9 @@ namespace ZalraVo.Terminal.DataModel.Extensions
             {
                 case RequestResult.Success:
                     return WPFLocalizeExtension.Engine.LocalizeDictionary.GetLocalizedString("Strings", "requestResultSuccess");
-                case RequestResult.Timeout:
+                case RequestResult.TimeOut:
                     return WPFLocalizeExtension.Engine.LocalizeDictionary.GetLocalizedString("Strings", "requestResultTimeOut");
-                case RequestResult.Failed:
+                case RequestResult.Failure:
                     return WPFLocalizeExtension.Engine.LocalizeDictionary.GetLocalizedString("Strings", "requestResultFailure");
                 case RequestResult.Rejected:
                     return WPFLocalizeExtension.Engine.LocalizeDictionary.GetLocalizedString("Strings", "requestResultRejected");
@@ -909,7 +909,7 @@ namespace ZalraVo.Terminal.DataModel.Extensions
                     case ExecutionReportStatus.PendingOrderTriggered: //Pending order execution
                         return string.Format(WPFLocalizeExtension.Engine.LocalizeDictionary.GetLocalizedString("Strings", "fmtStrOrderFilledAlertName"), symbol);
                     case ExecutionReportStatus.NewOrderPartiallyFilled: //Order opening execution in instant execution or market with limit ioc mode 
-                    case ExecutionReportStatus.PendingOrderTriggeredPartially: //Pending order execution
+                    case ExecutionReportStatus.PendingOrderTriggeredPartialy: //Pending order execution
                         return string.Format(WPFLocalizeExtension.Engine.LocalizeDictionary.GetLocalizedString("Strings", "fmtStrOrderFilledPartiallyAlertName"), symbol);
                     case ExecutionReportStatus.PendingOrderDone: //Market order accepted but we didn`t receive execution of order
                         return string.Format(WPFLocalizeExtension.Engine.LocalizeDictionary.GetLocalizedString("Strings", "fmtStrOrderPlacedAlertName"), symbol);
@@ -932,7 +932,7 @@ namespace ZalraVo.Terminal.DataModel.Extensions
                     case ExecutionReportStatus.PositionCanceled:
                         return string.Format(WPFLocalizeExtension.Engine.LocalizeDictionary.GetLocalizedString("Strings", "fmtStrPositionClosedAlertName"), symbol);
                     case ExecutionReportStatus.PositionPartialClose: //Partial closing of a position
-                    case ExecutionReportStatus.PositionClosedPartially:
+                    case ExecutionReportStatus.PositionClosedPartialy:
                         return string.Format(WPFLocalizeExtension.Engine.LocalizeDictionary.GetLocalizedString("Strings", "fmtStrPositionClosedPartiallyAlertName"), symbol);
                     case ExecutionReportStatus.PositionSwapCharged: //Swap charged
                         return string.Format(WPFLocalizeExtension.Engine.LocalizeDictionary.GetLocalizedString("Strings", "fmtStrPositionSwapChargedAlertName"), symbol);
@@ -973,7 +973,7 @@ namespace ZalraVo.Terminal.DataModel.Extensions
                             er.Order.Symbol.VolumeToLotQtyFormatStringWithUnit((double)(er.Order.TradeAmount ?? er.Order.ExecutedVolume)), 
                             er.Order.GetLastTradePriceFormatString());
                     case ExecutionReportStatus.NewOrderPartiallyFilled: //Order opening execution in instant execution or market with limit ioc mode 
-                    case ExecutionReportStatus.PendingOrderTriggeredPartially: //Pending order execution
+                    case ExecutionReportStatus.PendingOrderTriggeredPartialy: //Pending order execution
                         return string.Format(WPFLocalizeExtension.Engine.LocalizeDictionary.GetLocalizedString("Strings", "fmtStrOrderFilledAlertDescription"), GetTypeUpperCaseString(er.Order), 
                             GetUpperCaseString(er.Order.Side), 
                             er.Order.Symbol.VolumeToLotQtyFormatStringWithUnit((double)er.Order.InitialAmount), 
@@ -1056,7 +1056,7 @@ namespace ZalraVo.Terminal.DataModel.Extensions
                                 GetPriceFormatStringByType(er.Order));
                         }
                     case ExecutionReportStatus.PositionPartialClose:
-                    case ExecutionReportStatus.PositionClosedPartially:
+                    case ExecutionReportStatus.PositionClosedPartialy:
                         // Volume closed in this report. ExecutedVolume is used when TradeAmount is
                         // absent.
                         decimal volume1 = er.Order.TradeAmount ?? er.Order.ExecutedVolume;
@@ -1106,7 +1106,7 @@ namespace ZalraVo.Terminal.DataModel.Extensions
                     case ExecutionReportStatus.PendingOrderTriggered: //Pending order execution
                         return WPFLocalizeExtension.Engine.LocalizeDictionary.GetLocalizedString("Strings", "doNotForgetToCheckTheOrder");
                     case ExecutionReportStatus.NewOrderPartiallyFilled: //Order opening execution in instant execution or market with limit ioc mode 
-                    case ExecutionReportStatus.PendingOrderTriggeredPartially: //Pending order execution
+                    case ExecutionReportStatus.PendingOrderTriggeredPartialy: //Pending order execution
                         return WPFLocalizeExtension.Engine.LocalizeDictionary.GetLocalizedString("Strings", "doNotForgetToCheckTheOrder");
                     case ExecutionReportStatus.PendingOrderDone: //Market order accepted but we didn`t receive execution of order
                         return WPFLocalizeExtension.Engine.LocalizeDictionary.GetLocalizedString("Strings", "doNotForgetToControlTheOrder");
@@ -1129,7 +1129,7 @@ namespace ZalraVo.Terminal.DataModel.Extensions
                     case ExecutionReportStatus.PositionCanceled:
                         return WPFLocalizeExtension.Engine.LocalizeDictionary.GetLocalizedString("Strings", "doNotForgetToCheckThePosition");
                     case ExecutionReportStatus.PositionPartialClose: //Partial closing of a position
-                    case ExecutionReportStatus.PositionClosedPartially:
+                    case ExecutionReportStatus.PositionClosedPartialy:
                         return WPFLocalizeExtension.Engine.LocalizeDictionary.GetLocalizedString("Strings", "doNotForgetToCheckThePosition");
                     case ExecutionReportStatus.PositionSwapCharged: //Swap charged
                         return WPFLocalizeExtension.Engine.LocalizeDictionary.GetLocalizedString("Strings", "doNotForgetToCheckThePosition");
@@ -1171,7 +1171,7 @@ namespace ZalraVo.Terminal.DataModel.Extensions
                     case ExecutionReportStatus.PendingOrderTriggered:
                         return new PushNotificationEventInfo(PushNotificationEventType.OpenOrder, positionId);
                     case ExecutionReportStatus.NewOrderPartiallyFilled: //Order opening execution in instant execution or market with limit ioc mode 
-                    case ExecutionReportStatus.PendingOrderTriggeredPartially:
+                    case ExecutionReportStatus.PendingOrderTriggeredPartialy:
                         return new PushNotificationEventInfo(PushNotificationEventType.PartiallyFilled, positionId);
                     case ExecutionReportStatus.PendingOrderExpired: //Pending order is expired
                         return new PushNotificationEventInfo(PushNotificationEventType.Expired, positionId);
@@ -1182,7 +1182,7 @@ namespace ZalraVo.Terminal.DataModel.Extensions
                     case ExecutionReportStatus.PendingOrderCanceled:
                         return new PushNotificationEventInfo(PushNotificationEventType.CloseOrCancel, positionId);
                     case ExecutionReportStatus.PositionPartialClose:
-                    case ExecutionReportStatus.PositionClosedPartially:
+                    case ExecutionReportStatus.PositionClosedPartialy:
                         return new PushNotificationEventInfo(PushNotificationEventType.PartialClosePositionOrCancelOrder, positionId);
                     case ExecutionReportStatus.PositionModified:
                     case ExecutionReportStatus.PositionSwapCharged:
@@ -1210,7 +1210,7 @@ namespace ZalraVo.Terminal.DataModel.Extensions
                 case ExecutionReportStatus.PendingOrderTriggered:
                     return er.Order?.Filled ?? er.Order?.Modified;
                 case ExecutionReportStatus.NewOrderPartiallyFilled:
-                case ExecutionReportStatus.PendingOrderTriggeredPartially:
+                case ExecutionReportStatus.PendingOrderTriggeredPartialy:
                     return er.Order?.Filled ?? er.Order?.Modified;
                 case ExecutionReportStatus.PendingOrderDone:
                     return er.Order?.Modified ?? er.Order?.Created;
@@ -1232,7 +1232,7 @@ namespace ZalraVo.Terminal.DataModel.Extensions
                 case ExecutionReportStatus.PositionCanceled:
                     return er.Order?.Modified;
                 case ExecutionReportStatus.PositionPartialClose:
-                case ExecutionReportStatus.PositionClosedPartially:
+                case ExecutionReportStatus.PositionClosedPartialy:
                     return er.Order?.Modified;
                 case ExecutionReportStatus.PositionSwapCharged:
                     return er.Order?.Modified;

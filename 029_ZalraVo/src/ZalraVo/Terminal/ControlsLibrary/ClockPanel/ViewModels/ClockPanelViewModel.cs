@@ -69,7 +69,7 @@ namespace ZalraVo.Terminal.ControlsLibrary.ClockPanel.ViewModels
             {
                 // Only a trade-side disconnect turns the session flag off; feed disconnects leave
                 // it as it was.
-                if (e.EventSource == ClientSide.Trade && e.State == ConnectionState.Offline)
+                if (e.EventSource == ClientSide.Trading && e.State == ConnectionState.Offline)
                 {
                     lock (_locker)
                     {

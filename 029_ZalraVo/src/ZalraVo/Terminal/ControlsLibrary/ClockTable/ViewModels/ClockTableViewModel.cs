@@ -299,7 +299,7 @@ namespace ZalraVo.Terminal.ControlsLibrary.ClockTable.ViewModels
 
                 if (tmpTimeKind == TradeTimeKind.CustomTime)
                     tmpString = Config.Instance.Trading.CustomTimeZoneInfo?.DisplayName;
-                else if (tmpTimeKind != TradeTimeKind.Utc)
+                else if (tmpTimeKind != TradeTimeKind.UTC)
                     tmpString = string.Format(tmpStrToBind, tmpString, TimeCommon.OffsetToHhMmString(tmpSpan));
 
                 tmpKindItems.Add(new TradeTimeKindItem(){TimeKind = tmpTimeKind, DisplayString = tmpString});
@@ -377,7 +377,7 @@ namespace ZalraVo.Terminal.ControlsLibrary.ClockTable.ViewModels
             {
                 case TradeTimeKind.ServerTime:
                     SessionInfo info = _controller.GetTradeSessionInfo().Trade.Session;
-                    if (info == null || info.Status != SessionStatus.Opened)
+                    if (info == null || info.Status != SessionStatus.Open)
                         goto default;
                     return TimeSpan.FromHours(info.ServerTimeZoneOffset);
                 case TradeTimeKind.LocalTime:
@@ -388,7 +388,7 @@ namespace ZalraVo.Terminal.ControlsLibrary.ClockTable.ViewModels
                     if (TimeCommon.CustomTimeZoneInfo == null)
                         goto default;
                     return Config.Instance.Trading.GetCustomTimeZoneToUtcOffset();
-                case TradeTimeKind.Utc:
+                case TradeTimeKind.UTC:
                 default:
                     return TimeSpan.Zero;
             }
