@@ -3,7 +3,7 @@ namespace ZalraVo.Terminal.Logger
     using System;
     using System.Configuration;
 
-    public class Constants
+    internal class Constants
     {
         private const string TerminalLogLevelKey = "TerminalLogLevel";
         private const LogLevel _terminalLogLevelDefault = LogLevel.Network;

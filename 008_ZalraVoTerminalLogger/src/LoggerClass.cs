@@ -30,15 +30,16 @@ namespace ZalraVo.Terminal.Logger
         }
 
         /// <summary>
-        /// Levels are cumulative: a writer gets its chosen severity and every higher one. Debug has
-        /// no case here, so subscribing at Debug adds nothing. Subscribing the same writer twice
-        /// makes it receive each message twice.
+        /// Levels are cumulative: a writer gets its chosen severity and every higher one; Full is
+        /// the same as Debug. Subscribing the same writer twice makes it receive each message
+        /// twice.
         /// </summary>
         public void SubscribeLogEvent(LoggingLevel level, ILogWriter logWriter)
         {
             switch (level)
             {
-                case LoggingLevel.All:
+                case LoggingLevel.Full:
+                case LoggingLevel.Debug:
                     DebugLogEvent += logWriter.WriteToLog;
                     InfoLogEvent += logWriter.WriteToLog;
                     WarningLogEvent += logWriter.WriteToLog;

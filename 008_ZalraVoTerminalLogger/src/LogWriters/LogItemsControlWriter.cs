@@ -27,15 +27,17 @@ namespace ZalraVo.Terminal.Logger.LogWriters
         /// </summary>
         public void SetIncludedSources(int input)
         {
-            _includedSources = 0;
+            var includedSources = new HashSet<LogSource>();
 
-            foreach(int i in Enum.GetValues(typeof(LogSource)))
+            foreach(LogSource i in Enum.GetValues(typeof(LogSource)))
             {
-                if ((input & i) == i)
+                if (IsInMask(input, i))
                 {
-                    _includedSources = _includedSources | i;
+                    includedSources.Add(i);
                 }   
             }
+
+            _includedSources = includedSources;
         }
 
         /// <summary>
@@ -44,15 +46,27 @@ namespace ZalraVo.Terminal.Logger.LogWriters
         /// </summary>
         public void SetExcludedSources(int input)
         {
-            _includedSources = 0;
+            var includedSources = new HashSet<LogSource>();
 
-            foreach (int i in Enum.GetValues(typeof(LogSource)))
+            foreach (LogSource i in Enum.GetValues(typeof(LogSource)))
             {
-                if ((input & i) != i)
+                if (!IsInMask(input, i))
                 {
-                    _includedSources = _includedSources | i;
+                    includedSources.Add(i);
                 }
             }
+
+            _includedSources = includedSources;
+        }
+
+        /// <summary>
+        /// The low nine bits of the mask are the first sources, one bit each; the number above
+        /// them names one later source (see LogSource).
+        /// </summary>
+        private static bool IsInMask(int mask, LogSource source)
+        {
+            var value = (int)source;
+            return value < (int)LogSource.API ? (mask & value) == value : (mask & -(int)LogSource.API) == value;
         }
 
         #region class Item
@@ -111,18 +125,13 @@ namespace ZalraVo.Terminal.Logger.LogWriters
             IncludeAllSources();
 
             _itemsUpdateTimer = new System.Windows.Threading.DispatcherTimer(System.Windows.Threading.DispatcherPriority.Normal, _dispatcher);
-            _itemsUpdateTimer.Interval = TimeSpan.FromMilliseconds(Constants.JournalUpdateIntervalInMilliseconds);
+            _itemsUpdateTimer.Interval = TimeSpan.FromMilliseconds(Common.Constants.JournalUpdateIntervalInMilliseconds);
             _itemsUpdateTimer.Tick += ItemsUpdateTimer_Tick;
         }
 
         private void IncludeAllSources()
         {
-            _includedSources = 0;
-            
-            foreach (int i in Enum.GetValues(typeof(LogSource)))
-            {
-                _includedSources = _includedSources | i;
-            }
+            _includedSources = new HashSet<LogSource>((LogSource[])Enum.GetValues(typeof(LogSource)));
         }
 
         #endregion construction
@@ -186,13 +195,17 @@ namespace ZalraVo.Terminal.Logger.LogWriters
 
         private readonly TradeTimeKind _tradeTimeKind;
         private readonly string _dateTimeFormat;
-        private int _includedSources;
+        /// <summary>
+        /// Replaced as a whole, never changed in place, so writers on other threads read a
+        /// complete set.
+        /// </summary>
+        private HashSet<LogSource> _includedSources;
         private readonly System.Windows.Threading.Dispatcher _dispatcher;
 
         public void WriteToLog(LogSource level, LoggingLevel severityLevel, string format, params object[] args)
         {
             // A message is dropped unless its source bit is currently included.
-            if ((_includedSources & (int)level) != (int)level)
+            if (!_includedSources.Contains(level))
                 return;
 
             // Formatting happens on the caller's thread, so a bad format string throws to the
