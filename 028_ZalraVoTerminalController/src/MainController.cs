@@ -553,6 +553,16 @@ namespace ZalraVo.Terminal.Controller
             _model.SessionManager.SessionInfoUpdatedEvent -= handler;
         }
 
+        public void SubscribeOnFeedSessionUpdate(EventHandler<SessionInfoEventArgs> handler)
+        {
+            _model.SessionManager.FeedSessionEvent += handler;
+        }
+
+        public void UnsubscribeOnFeedSessionUpdate(EventHandler<SessionInfoEventArgs> handler)
+        {
+            _model.SessionManager.FeedSessionEvent -= handler;
+        }
+
         public void SubscribeOnLogInNotification(EventHandler<LogInNotificationEventArgs> handler)
         {
             _model.SessionManager.LogInNotificationEvent += handler;
@@ -703,6 +713,11 @@ namespace ZalraVo.Terminal.Controller
         {
             // A new list on each call; changing it does not touch the storage.
             return _model.SymbolsDS.Items.ToList();
+        }
+
+        public List<Symbol> GetCachedSymbols()
+        {
+            return _model.SymbolsDS.Values.OfType<Symbol>().ToList();
         }
 
         public List<string> GetLastSymbolsList()

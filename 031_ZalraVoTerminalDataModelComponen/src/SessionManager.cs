@@ -52,7 +52,7 @@ namespace ZalraVo.Terminal.DataModel.Components
         public event EventHandler<TwoFactorAuthStateEventArgs> TwoFactorAuthEvent = delegate { };
         public event EventHandler<TrafficUpdatedEventArgs> TrafficUpdatedEvent = delegate { };
         public event EventHandler<RequestStatusEventArgs> RequestStatusEvent = delegate { };
-        internal event EventHandler<SessionInfoEventArgs> FeedSessionEvent = delegate { };
+        public event EventHandler<SessionInfoEventArgs> FeedSessionEvent = delegate { };
         internal event EventHandler<SessionInfoEventArgs> TradeSessionEvent = delegate { };
         public event EventHandler<SessionInfoEventArgs> SessionInfoUpdatedEvent = delegate { };
         public event EventHandler<LogInNotificationEventArgs> LogInNotificationEvent = delegate { };
