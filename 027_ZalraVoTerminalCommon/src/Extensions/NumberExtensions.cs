@@ -47,7 +47,8 @@ namespace ZalraVo.Terminal.Common.Extensions
         }
 
         /// <summary>
-        /// Null, NaN and infinities, which a decimal cannot hold, give 0.
+        /// Null, NaN, infinities and values past the decimal range, which a decimal cannot hold,
+        /// give 0.
         /// </summary>
         public static decimal GetDecimalOrDefault(this double? value)
         {
@@ -56,7 +57,7 @@ namespace ZalraVo.Terminal.Common.Extensions
 
         public static decimal GetDecimalOrDefault(this double value)
         {
-            if (double.IsNaN(value) || double.IsInfinity(value))
+            if (double.IsNaN(value) || double.IsInfinity(value) || Math.Abs(value) >= (double)decimal.MaxValue)
                 return 0m;
 
             return (decimal)value;
