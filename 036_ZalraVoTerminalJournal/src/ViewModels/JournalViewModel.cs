@@ -49,7 +49,7 @@ namespace ZalraVo.Terminal.Journal.ViewModels
         public JournalViewModel(Common.Interfaces.IController controller)
         {
             // initialization
-            _logGuiWriter = new LogItemsControlWriter(numberOfItemsToKeep: 1024, Config.Instance.Trading.TradeTimeKind, "dd.MM.yyyy HH:mm:ss.fff", Application.Current.Dispatcher);
+            _logGuiWriter = new LogItemsControlWriter(maxItems: 1024, Config.Instance.Trading.TradeTimeKind, "dd.MM.yyyy HH:mm:ss.fff", Application.Current.Dispatcher);
             // Messages from the Exchange source never appear in this list.
             _logGuiWriter.SetExcludedSources((int)LogSource.Exchange);
 

@@ -1512,7 +1512,7 @@ namespace ZalraVo.Terminal.DataModel.Extensions
         /// <summary>
         /// With no order, the message starts with a newline followed only by the ladder warnings.
         /// </summary>
-        public static string SureDeleteLadderByOrderMessage(Order order = null)
+        public static string SureDeleteLadderByOrderMessage(this Order order)
         {
             string SureDeleteLadder = string.Empty;
             if (order != null)
@@ -1547,7 +1547,7 @@ namespace ZalraVo.Terminal.DataModel.Extensions
         /// Collects every order the controller knows about that IsSlTpOrderByNetPosition accepts
         /// for this net position.
         /// </summary>
-        public static List<Order> GetSlTpOrdersByNetPosition(Order netPosition, ZalraVo.Terminal.Common.Interfaces.IController controller)
+        public static List<Order> GetSlTpOrdersByNetPosition(this Order netPosition, ZalraVo.Terminal.Common.Interfaces.IController controller)
         {
             if (controller != null && netPosition != null)
             {
