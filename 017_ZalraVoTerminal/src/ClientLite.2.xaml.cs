@@ -1,5 +1,4 @@
 using Infragistics.Windows.DockManager;
-using Infragistics.Windows.DockManager.Adorners;
 using Infragistics.Windows.DockManager.Events;
 using Infragistics.Windows.DockManager.Serialization;
 using Nevron.System.Resources;

@@ -18,7 +18,6 @@ using ZalraVo.Terminal.Settings.Profiles;
 using ZalraVo.Terminal.Settings.Configs;
 using Infragistics.Windows.DockManager;
 using Infragistics.Windows.DockManager.Events;
-using Infragistics.Windows.DockManager.PaneTransitions;
 using ZalraVo.Terminal.Navigator;
 using ZalraVo.Terminal.Logger;
 using System.ComponentModel;

@@ -43,7 +43,6 @@ using WPFLocalizeExtension.Engine;
 
 #region Dialogs
 
-using Infragistics.Windows.DataPresenter;
 using Microsoft.Win32;
 using ZalraVo.Terminal.AssetHistory.ViewModels;
 using ZalraVo.Terminal.AlgoServers.ViewModels;

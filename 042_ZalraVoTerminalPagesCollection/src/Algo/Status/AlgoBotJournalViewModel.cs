@@ -3,7 +3,6 @@ using DevExpress.Mvvm;
 using Infragistics.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using Infragistics.Controls.Grids;
 using System.Collections.Specialized;
 using ZalraVo.Terminal.Common;
 using ZalraVo.Terminal.Common.BusinessObjects;
