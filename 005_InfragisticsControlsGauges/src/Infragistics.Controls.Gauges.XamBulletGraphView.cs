@@ -1,5 +1,4 @@
 using Infragistics.Controls.Gauges.VisualData;
-using Infragistics.Framework.Serialization;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -11,12 +10,10 @@ using System.Windows.Media;
 using System.Windows.Media.Animation;
 using System.Windows.Shapes;
 using System.Windows.Threading;
-using Infragistics.Shared;
 using Infragistics.Controls;
 using System.Windows.Markup;
 using System.Xaml;
 using System.Resources;
-using Infragistics.Framework;
 using Infragistics;
 
 namespace Infragistics.Controls.Gauges

@@ -7,7 +7,6 @@ using System.Windows.Controls;
 using System.Windows.Input;
 using System.Windows.Media;
 using System.Windows.Shapes;
-using Infragistics.Windows.DataVisualization.Primitives;
 using Infragistics.Controls.Gauges.VisualData;
 
 namespace Infragistics.Controls.Gauges
