@@ -1,7 +1,6 @@
 using Infragistics.Windows.DockManager;
 using Infragistics.Windows.DockManager.Events;
 using Infragistics.Windows.DockManager.Serialization;
-using Nevron.System.Resources;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;

@@ -1,5 +1,3 @@
-using Nevron.Chart.Labels;
-using Nevron.Chart.Series;
 using System.Collections;
 using System.Collections.Generic;
 using ZalraVo.Terminal.Common;
