@@ -271,7 +271,7 @@ namespace Infragistics.Controls.Gauges
         public double NeedleStrokeThickness { get; set; }
         public double NeedleAngle { get; set; }
         public double NeedleValue { get; set; }
-        public LinearScaleOrientation Orientation { get; set; }
+        internal LinearScaleOrientation Orientation { get; set; }
 
         internal List<Point> Outline { get; private set; }
 

@@ -39,7 +39,6 @@ namespace Nevron.Chart
 
     public enum BoundsMode
     {
-        None,
         Stretch,
     }
 
