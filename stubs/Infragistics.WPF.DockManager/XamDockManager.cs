@@ -138,7 +138,9 @@ namespace Infragistics.Windows.DockManager
 
         public IEnumerable<ContentPane> GetPanes(PaneNavigationOrder order)
         {
-            return DockLayout.ContentPanes(this).OrderBy(p =>
+            var panes = DockLayout.ContentPanes(this).ToList();
+            _activation.RemoveAll(p => !panes.Contains(p));
+            return panes.OrderBy(p =>
             {
                 int index = _activation.IndexOf(p);
                 return index < 0 ? int.MaxValue : index;
