@@ -1,0 +1,13 @@
+// Stand-in for DevExpress WPF, which no registry serves: the digital gauge as a plain control.
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Markup;
+
+[assembly: XmlnsDefinition("http://schemas.devexpress.com/winfx/2008/xaml/gauges", "DevExpress.Xpf.Gauges")]
+
+namespace DevExpress.Xpf.Gauges
+{
+    public class DigitalGaugeControl : Control
+    {
+    }
+}

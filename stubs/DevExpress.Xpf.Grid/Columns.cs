@@ -1,0 +1,186 @@
+// Stand-in for DevExpress WPF, which no registry serves: grid columns and summary items as plain elements that keep what markup and code set on them.
+using System;
+using System.Collections.ObjectModel;
+using System.ComponentModel;
+using System.Globalization;
+using System.Linq;
+using System.Windows;
+using DevExpress.Data;
+using DevExpress.Xpf.Editors.Settings;
+
+namespace DevExpress.Xpf.Grid
+{
+    /// <summary>
+    /// A column width in pixels; markup gives it as a number.
+    /// </summary>
+    [TypeConverter(typeof(GridColumnWidthConverter))]
+    public struct GridColumnWidth
+    {
+        public GridColumnWidth(double value)
+        {
+            Value = value;
+        }
+
+        public double Value { get; }
+
+        /// <summary>
+        /// Widths here are always in pixels.
+        /// </summary>
+        public bool IsStar => false;
+
+        public static implicit operator GridColumnWidth(double value)
+        {
+            return new GridColumnWidth(value);
+        }
+    }
+
+    public class GridColumnWidthConverter : TypeConverter
+    {
+        public override bool CanConvertFrom(ITypeDescriptorContext context, Type sourceType)
+        {
+            return sourceType == typeof(string) || base.CanConvertFrom(context, sourceType);
+        }
+
+        public override object ConvertFrom(ITypeDescriptorContext context, CultureInfo culture, object value)
+        {
+            if (value is string text)
+                return new GridColumnWidth(double.Parse(text, CultureInfo.InvariantCulture));
+            return base.ConvertFrom(context, culture, value);
+        }
+    }
+
+    public enum ColumnSortMode
+    {
+        Default,
+        Custom
+    }
+
+    public enum ColumnFilterMode
+    {
+        Value,
+        DisplayText,
+        ColumnHeader
+    }
+
+    public enum ColumnSearchMode
+    {
+        AllInWord,
+        BeginWith,
+        OnlyWhatTyped
+    }
+
+    public class ColumnBase : FrameworkContentElement
+    {
+        public static readonly DependencyProperty FieldNameProperty =
+            DependencyProperty.Register("FieldName", typeof(string), typeof(ColumnBase), new PropertyMetadata(null));
+
+        public static readonly DependencyProperty HeaderProperty =
+            DependencyProperty.Register("Header", typeof(object), typeof(ColumnBase), new PropertyMetadata(null));
+
+        public static readonly DependencyProperty VisibleProperty =
+            DependencyProperty.Register("Visible", typeof(bool), typeof(ColumnBase), new PropertyMetadata(true));
+
+        public static readonly DependencyProperty WidthProperty =
+            DependencyProperty.Register("Width", typeof(GridColumnWidth), typeof(ColumnBase), new PropertyMetadata(new GridColumnWidth(double.NaN)));
+
+        public static readonly DependencyProperty EditSettingsProperty =
+            DependencyProperty.Register("EditSettings", typeof(BaseEditSettings), typeof(ColumnBase), new PropertyMetadata(null));
+
+        public string FieldName
+        {
+            get { return (string)GetValue(FieldNameProperty); }
+            set { SetValue(FieldNameProperty, value); }
+        }
+
+        public object Header
+        {
+            get { return GetValue(HeaderProperty); }
+            set { SetValue(HeaderProperty, value); }
+        }
+
+        public bool Visible
+        {
+            get { return (bool)GetValue(VisibleProperty); }
+            set { SetValue(VisibleProperty, value); }
+        }
+
+        public GridColumnWidth Width
+        {
+            get { return (GridColumnWidth)GetValue(WidthProperty); }
+            set { SetValue(WidthProperty, value); }
+        }
+
+        /// <summary>
+        /// Nothing is laid out here, so the rendered width is the width set.
+        /// </summary>
+        public double ActualWidth => double.IsNaN(Width.Value) ? 0d : Width.Value;
+
+        public BaseEditSettings EditSettings
+        {
+            get { return (BaseEditSettings)GetValue(EditSettingsProperty); }
+            set { SetValue(EditSettingsProperty, value); }
+        }
+
+        public ColumnSortMode SortMode { get; set; }
+
+        public ColumnSortOrder SortOrder { get; set; }
+
+        public int GroupIndex { get; set; } = -1;
+
+        public bool ShowInColumnChooser { get; set; } = true;
+
+        public bool AllowSorting { get; set; } = true;
+
+        public bool AllowSearch { get; set; } = true;
+
+        public bool AllowAutoFilter { get; set; } = true;
+
+        public bool AutoHeaderHeight { get; set; }
+
+        public ColumnFilterMode FilterMode { get; set; }
+
+        public ColumnSearchMode SearchMode { get; set; }
+
+        public ColumnSearchMode AllowedSearchModes { get; set; }
+
+        public Style PrintCellStyle { get; set; }
+    }
+
+    public class GridColumn : ColumnBase
+    {
+        public bool IsGrouped => GroupIndex >= 0;
+    }
+
+    public class GridColumnCollection : ObservableCollection<GridColumn>
+    {
+        public GridColumn GetColumnByFieldName(string fieldName)
+        {
+            return this.FirstOrDefault(c => c.FieldName == fieldName);
+        }
+    }
+
+    public class GridSummaryItem : DependencyObject
+    {
+        public string FieldName { get; set; }
+
+        public SummaryItemType SummaryType { get; set; }
+
+        public object Tag { get; set; }
+    }
+
+    /// <summary>
+    /// One summary value of a group row.
+    /// </summary>
+    public class GridGroupSummaryData
+    {
+        public GridSummaryItem SummaryItem { get; set; }
+
+        public object SummaryValue { get; set; }
+
+        public bool IsLast { get; set; }
+    }
+
+    public class GridSummaryItemCollection : ObservableCollection<GridSummaryItem>
+    {
+    }
+}
