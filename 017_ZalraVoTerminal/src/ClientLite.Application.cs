@@ -86,27 +86,27 @@ namespace ZalraVo.Terminal
                     _activeWindowWithToolBarcontrol.CursorMode = WPFNevronChart.API.CursorModes.ValueMarker;
                     _toolBarManager.DrawHorizontalLineButtonIsChecked = true;
                     break;
-                case Settings.Templates.ShapeTemplates.ShapeType.Trendline:
+                case Settings.Templates.ShapeTemplates.ShapeType.TrendLine:
                     _activeWindowWithToolBarcontrol.CursorMode = WPFNevronChart.API.CursorModes.TrendLine;
                     _toolBarManager.DrawTrendlineButtonIsChecked = true;
                     break;
-                case Settings.Templates.ShapeTemplates.ShapeType.TrendlineByAngle:
+                case Settings.Templates.ShapeTemplates.ShapeType.TrendLineByAngle:
                     _activeWindowWithToolBarcontrol.CursorMode = WPFNevronChart.API.CursorModes.TrendLineByAngle;
                     _toolBarManager.DrawTrendlineByAngleButtonIsChecked = true;
                     break;
-                case Settings.Templates.ShapeTemplates.ShapeType.Fibonacci:
+                case Settings.Templates.ShapeTemplates.ShapeType.FibonacciChannel:
                     _activeWindowWithToolBarcontrol.CursorMode = WPFNevronChart.API.CursorModes.Fibonacci;
                     _toolBarManager.DrawFibonacciButtonIsChecked = true;
                     break;
-                case Settings.Templates.ShapeTemplates.ShapeType.LinearRegression:
+                case Settings.Templates.ShapeTemplates.ShapeType.LinearRegressionChannel:
                     _activeWindowWithToolBarcontrol.CursorMode = WPFNevronChart.API.CursorModes.LinearRegression;
                     _toolBarManager.DrawLinearRegressionButtonIsChecked = true;
                     break;
-                case Settings.Templates.ShapeTemplates.ShapeType.Equidistant:
+                case Settings.Templates.ShapeTemplates.ShapeType.EquidistantChannel:
                     _activeWindowWithToolBarcontrol.CursorMode = WPFNevronChart.API.CursorModes.EquidistantChannel;
                     _toolBarManager.DrawEquidistantButtonIsChecked = true;
                     break;
-                case Settings.Templates.ShapeTemplates.ShapeType.StandardDeviation:
+                case Settings.Templates.ShapeTemplates.ShapeType.StandardDeviationChannel:
                     _activeWindowWithToolBarcontrol.CursorMode = WPFNevronChart.API.CursorModes.StandardDeviationChannel;
                     _toolBarManager.DrawStandardDeviationButtonIsChecked = true;
                     break;

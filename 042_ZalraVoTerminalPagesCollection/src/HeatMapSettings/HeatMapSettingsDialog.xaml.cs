@@ -46,7 +46,7 @@ namespace ZalraVo.Terminal.PagesCollection.HeatMapSettings
             get
             {
                 if (RbtnBidAndAsk.IsChecked.Value)
-                    return CompactModePrices.BidAsk;
+                    return CompactModePrices.BidAndAsk;
 
                 if (RbtnBid.IsChecked.Value)
                     return CompactModePrices.Bid;
@@ -138,7 +138,7 @@ namespace ZalraVo.Terminal.PagesCollection.HeatMapSettings
             // Values outside the four cases leave every radio button as the XAML defines it.
             switch (compactModePrice)
             {
-                case CompactModePrices.BidAsk:
+                case CompactModePrices.BidAndAsk:
                     RbtnBidAndAsk.IsChecked = true;
                     break;
 

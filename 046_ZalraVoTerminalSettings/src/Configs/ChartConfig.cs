@@ -177,7 +177,7 @@ namespace ZalraVo.Terminal.Settings.Configs
             _maxBarsInChart = _defaultMaxBarsInChart;
             _defaultTemplate = new ChartTemplate(false);
             _startStepOfInitialDataRequest = 1;
-            _priceTypeBar = PriceType.Rices;
+            _priceTypeBar = PriceType.Bid;
             _saveDeletedChartsToReopen = true;
         }
 

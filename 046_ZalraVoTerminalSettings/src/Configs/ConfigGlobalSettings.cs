@@ -759,9 +759,9 @@ namespace ZalraVo.Terminal.Settings.Configs
                 // Set before the message box so a failure reached while the box is open does not
                 // show another.
                 _exitInstantiated = true;
-                LoggerClass.Instance.Error(source: LogSource.FileSystem, message: msg);
+                LoggerClass.Instance.Error(logSource: LogSource.FileSystem, text: msg);
                 if (ex != null)
-                    LoggerClass.Instance.Error(source: LogSource.FileSystem, message: ex.ToString());
+                    LoggerClass.Instance.Error(logSource: LogSource.FileSystem, text: ex.ToString());
                 System.Windows.MessageBox.Show(messageBoxText: msg, caption: ApplicationTitle, button: MessageBoxButton.OK, icon: MessageBoxImage.Error);
 
                 // Kill ends the process at once; no shutdown handlers or saves run.

@@ -1,6 +1,7 @@
 using System;
 using System.Runtime.Serialization;
 using ZalraVo.Terminal.Common;
+using Miscellaneous = ZalraVo.Terminal.Common.Miscellaneous;
 
 namespace ZalraVo.Terminal.Settings.Configs
 {

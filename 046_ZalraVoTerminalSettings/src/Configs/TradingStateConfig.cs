@@ -44,7 +44,7 @@ namespace ZalraVo.Terminal.Settings.Configs
                 _lastUsedSymbol = value;
                 // Every assignment saves the whole configuration at once, even when the value is
                 // unchanged.
-                base.Config.Save();
+                Config.Save();
             }
         }
         public string SelectedSymbol
@@ -62,7 +62,7 @@ namespace ZalraVo.Terminal.Settings.Configs
             set
             {
                 _selectedSymbol = value;
-                base.Config.Save();
+                Config.Save();
             }
         }
         public IReadOnlyList<string> LastGotSymbols => _lastGotSymbols;

@@ -9,6 +9,8 @@ namespace ZalraVo.Terminal.Settings.Templates
         LocalRepository,
         LocalExtensions,
         CommonRepository,
-        CommonExtensions
+        CommonExtensions,
+        Bin,
+        Indicators
     }
 }

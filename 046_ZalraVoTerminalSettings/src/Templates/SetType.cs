@@ -16,6 +16,12 @@ namespace ZalraVo.Terminal.Settings.Templates
         [Description("IndicatorLineType_DiscontinuousLine")]
         DiscontinuousLine,
         [Description("IndicatorLineType_None")]
-        None
+        None,
+        [Description("IndicatorLineType_NonSync")]
+        NonSync,
+        [Description("IndicatorLineType_Collorize")]
+        Collorize,
+        [Description("IndicatorLineType_DoNotShow")]
+        DoNotShow
     }
 }
