@@ -108,7 +108,7 @@ namespace ZalraVo.Terminal.AlgoCommon.Extensions
                 case AlgoTimeframe.H4: return Feed.Types.Timeframe.H4;
                 case AlgoTimeframe.D1: return Feed.Types.Timeframe.D;
                 case AlgoTimeframe.W1: return Feed.Types.Timeframe.W;
-                case AlgoTimeframe.MN1: return Feed.Types.Timeframe.MN;
+                case AlgoTimeframe.MN1: return Feed.Types.Timeframe.Mn;
                 default: return Feed.Types.Timeframe.TicksVwap;
             }
         }
@@ -743,7 +743,7 @@ namespace ZalraVo.Terminal.AlgoCommon.Extensions
                 case Feed.Types.Timeframe.H4: return AlgoTimeframe.H4;
                 case Feed.Types.Timeframe.D: return AlgoTimeframe.D1;
                 case Feed.Types.Timeframe.W: return AlgoTimeframe.W1;
-                case Feed.Types.Timeframe.MN: return AlgoTimeframe.MN1;
+                case Feed.Types.Timeframe.Mn: return AlgoTimeframe.MN1;
                 case Feed.Types.Timeframe.TicksVwap: return AlgoTimeframe.TicksVwap;
                 case Feed.Types.Timeframe.Ticks: return AlgoTimeframe.Ticks;
                 case Feed.Types.Timeframe.TicksLevel2: return AlgoTimeframe.TicksLevel2;
@@ -828,13 +828,13 @@ namespace ZalraVo.Terminal.AlgoCommon.Extensions
         {
             switch (severity)
             {
-                case LogRecordInfo.Types.LogSeverity.Critical: return AlgoLogSeverity.Critical;
+                case LogRecordInfo.Types.LogSeverity.Alert: return AlgoLogSeverity.Alert;
                 case LogRecordInfo.Types.LogSeverity.Error: return AlgoLogSeverity.Error;
-                case LogRecordInfo.Types.LogSeverity.Warning: return AlgoLogSeverity.Warning;
+                case LogRecordInfo.Types.LogSeverity.Trade: return AlgoLogSeverity.Trade;
                 case LogRecordInfo.Types.LogSeverity.Info: return AlgoLogSeverity.Info;
-                case LogRecordInfo.Types.LogSeverity.Config: return AlgoLogSeverity.Config;
-                case LogRecordInfo.Types.LogSeverity.Debug: return AlgoLogSeverity.Debug;
-                case LogRecordInfo.Types.LogSeverity.Trace: return AlgoLogSeverity.Trace;
+                case LogRecordInfo.Types.LogSeverity.TradeSuccess: return AlgoLogSeverity.TradeSuccess;
+                case LogRecordInfo.Types.LogSeverity.TradeFail: return AlgoLogSeverity.TradeFail;
+                case LogRecordInfo.Types.LogSeverity.Custom: return AlgoLogSeverity.Custom;
 
                 default: return AlgoLogSeverity.Debug;
             }
