@@ -68,7 +68,7 @@ namespace ZalraVo.Terminal.Common
         /// Except for MN1, the numeric value of the period is taken as its length in seconds;
         /// months vary in length, so MN1 goes through DateAdd.
         /// </summary>
-        public static long GetPeriodEndTimeInTicks(BarPeriod period, long periodStartTimeInTicks)
+        public static long GetPeriodEndTimeInTicks(this BarPeriod period, long periodStartTimeInTicks)
         {
             if (period == BarPeriod.MN1)
             {

@@ -13,6 +13,7 @@ using ZalraVo.Terminal.Common.Interfaces;
 using ZalraVo.Terminal.Common.Reports;
 using ZalraVo.Terminal.Settings.Configs;
 using AccountInfo = ZalraVo.Algo.Domain.AccountInfo;
+using BarUpdate = ZalraVo.Algo.Domain.BarUpdate;
 using BusinessObjects = ZalraVo.Terminal.Common.BusinessObjects;
 
 namespace ZalraVo.Terminal.AlgoCommon.Extensions
@@ -93,9 +94,9 @@ namespace ZalraVo.Terminal.AlgoCommon.Extensions
         {
             return type switch
             {
-                SlippageType.Fixed => SlippageInfo.Types.Type.Fixed,
+                SlippageType.Fixed => SlippageInfo.Types.Type.Pips,
 
-                SlippageType.None => SlippageInfo.Types.Type.None,
+                SlippageType.Percentage => SlippageInfo.Types.Type.Percent,
 
                 _ => throw new NotImplementedException(),
             };
@@ -105,15 +106,15 @@ namespace ZalraVo.Terminal.AlgoCommon.Extensions
         {
             return type switch
             {
-                ClientCommissionType.Absolute => CommissonInfo.Types.ValueType.Absolute,
+                ClientCommissionType.Absolute => CommissonInfo.Types.ValueType.Money,
 
-                ClientCommissionType.ByPip => CommissonInfo.Types.ValueType.ByPip,
+                ClientCommissionType.ByPip => CommissonInfo.Types.ValueType.Points,
 
-                ClientCommissionType.MoneyPerLot => CommissonInfo.Types.ValueType.MoneyPerLot,
+                ClientCommissionType.MoneyPerLot => CommissonInfo.Types.ValueType.Money,
 
-                ClientCommissionType.MoneyPerLotPerSide => CommissonInfo.Types.ValueType.MoneyPerLot,
-                ClientCommissionType.Notional => CommissonInfo.Types.ValueType.MoneyPerLot,
-                ClientCommissionType.Spread => CommissonInfo.Types.ValueType.MoneyPerLot,
+                ClientCommissionType.MoneyPerLotPerSide => CommissonInfo.Types.ValueType.Money,
+                ClientCommissionType.Notional => CommissonInfo.Types.ValueType.Percentage,
+                ClientCommissionType.Spread => CommissonInfo.Types.ValueType.Points,
 
                 _ => throw new NotImplementedException(),
             };
@@ -125,13 +126,13 @@ namespace ZalraVo.Terminal.AlgoCommon.Extensions
             {
                 MarginCalculationMode.Forex => MarginInfo.Types.CalculationMode.Forex,
 
-                MarginCalculationMode.ForexNoLeverage => MarginInfo.Types.CalculationMode.ForexNoLeverage,
+                MarginCalculationMode.Futures => MarginInfo.Types.CalculationMode.Futures,
 
                 MarginCalculationMode.CFD => MarginInfo.Types.CalculationMode.Cfd,
 
                 MarginCalculationMode.CFD_Leverage => MarginInfo.Types.CalculationMode.CfdLeverage,
 
-                MarginCalculationMode.CfdForexLike => MarginInfo.Types.CalculationMode.CfdForex,
+                MarginCalculationMode.CFD_Index => MarginInfo.Types.CalculationMode.CfdIndex,
 
                 _ => throw new NotImplementedException(),
             };
@@ -140,9 +141,9 @@ namespace ZalraVo.Terminal.AlgoCommon.Extensions
         private static SwapInfo.Types.Type ToAlgo(this ClientSwapType type)
         {
             if (type == ClientSwapType.Pips)
-                return SwapInfo.Types.Type.Pips;
+                return SwapInfo.Types.Type.Points;
             if (type == ClientSwapType.Percentage)
-                return SwapInfo.Types.Type.Percentage;
+                return SwapInfo.Types.Type.PercentPerYear;
             throw new NotImplementedException();
         }
 
@@ -151,8 +152,8 @@ namespace ZalraVo.Terminal.AlgoCommon.Extensions
             return origin switch
             {
                 AlgoSymbolOrigin.Online => SymbolConfig.Types.SymbolOrigin.Online,
-                AlgoSymbolOrigin.OfflineDefaultSetting => SymbolConfig.Types.SymbolOrigin.OfflineDefaultSetting,
-                AlgoSymbolOrigin.OfflineCustomSetting => SymbolConfig.Types.SymbolOrigin.OfflineCustomSetting,
+                AlgoSymbolOrigin.Token => SymbolConfig.Types.SymbolOrigin.Token,
+                AlgoSymbolOrigin.Custom => SymbolConfig.Types.SymbolOrigin.Custom,
                 _ => throw new ArgumentException($"Unsupported {nameof(AlgoSymbolOrigin)} {origin}")
             };
         }
@@ -160,9 +161,9 @@ namespace ZalraVo.Terminal.AlgoCommon.Extensions
         {
             return timeframe switch
             {
-                AlgoTimeframe.MN1 => Feed.Types.Timeframe.Mn1,
-                AlgoTimeframe.W1 => Feed.Types.Timeframe.W1,
-                AlgoTimeframe.D1 => Feed.Types.Timeframe.D1,
+                AlgoTimeframe.MN1 => Feed.Types.Timeframe.Mn,
+                AlgoTimeframe.W1 => Feed.Types.Timeframe.W,
+                AlgoTimeframe.D1 => Feed.Types.Timeframe.D,
                 AlgoTimeframe.H4 => Feed.Types.Timeframe.H4,
                 AlgoTimeframe.H1 => Feed.Types.Timeframe.H1,
                 AlgoTimeframe.M30 => Feed.Types.Timeframe.M30,
@@ -190,9 +191,9 @@ namespace ZalraVo.Terminal.AlgoCommon.Extensions
                 BarPeriod.M30 => Feed.Types.Timeframe.M30,
                 BarPeriod.H1 => Feed.Types.Timeframe.H1,
                 BarPeriod.H4 => Feed.Types.Timeframe.H4,
-                BarPeriod.D1 => Feed.Types.Timeframe.D1,
-                BarPeriod.W1 => Feed.Types.Timeframe.W1,
-                BarPeriod.MN1 => Feed.Types.Timeframe.Mn1,
+                BarPeriod.D1 => Feed.Types.Timeframe.D,
+                BarPeriod.W1 => Feed.Types.Timeframe.W,
+                BarPeriod.MN1 => Feed.Types.Timeframe.Mn,
                 _ => Feed.Types.Timeframe.S1
             };
         }
@@ -432,63 +433,63 @@ namespace ZalraVo.Terminal.AlgoCommon.Extensions
                 case OrderRejectReason.NotEnoughMoney:
                     return OrderExecReport.Types.CmdResultCode.NotEnoughMoney;
                 case OrderRejectReason.TimeOut:
-                    return OrderExecReport.Types.CmdResultCode.TradeTimeOut;
+                    return OrderExecReport.Types.CmdResultCode.Timeout;
                 case OrderRejectReason.UnknownOrder:
                     return OrderExecReport.Types.CmdResultCode.OrderNotFound;
                 case OrderRejectReason.NoQuotes:
                     return OrderExecReport.Types.CmdResultCode.OffQuotes;
                 case OrderRejectReason.AccountOnThrottling:
-                    return OrderExecReport.Types.CmdResultCode.ThrottlingRejected;
+                    return OrderExecReport.Types.CmdResultCode.ThrottlingError;
                 case OrderRejectReason.CloseOnly:
-                    return OrderExecReport.Types.CmdResultCode.CloseOnlyModeOn;
+                    return OrderExecReport.Types.CmdResultCode.CloseOnlyTrading;
                 case OrderRejectReason.AccountBlocked:
-                    return OrderExecReport.Types.CmdResultCode.AccountBlocked;
+                    return OrderExecReport.Types.CmdResultCode.TradeNotAllowed;
                 case OrderRejectReason.DealerTimeout:
-                    return OrderExecReport.Types.CmdResultCode.DealerTimeOut;
+                    return OrderExecReport.Types.CmdResultCode.DealingTimeout;
                 case OrderRejectReason.ReadOnlyAccount:
-                    return OrderExecReport.Types.CmdResultCode.ReadOnly;
+                    return OrderExecReport.Types.CmdResultCode.ReadOnlyAccount;
                 case OrderRejectReason.OrderIsLocked:
                     return OrderExecReport.Types.CmdResultCode.OrderLocked;
                 case OrderRejectReason.InvalidExpirationDate:
-                    return OrderExecReport.Types.CmdResultCode.InvalidExpiration;
+                    return OrderExecReport.Types.CmdResultCode.IncorrectExpiration;
                 case OrderRejectReason.InvalidPrice:
-                    return OrderExecReport.Types.CmdResultCode.InvalidPrice;
+                    return OrderExecReport.Types.CmdResultCode.IncorrectPrice;
                 case OrderRejectReason.MaximumOrders:
-                    return OrderExecReport.Types.CmdResultCode.MaximumOrders;
+                    return OrderExecReport.Types.CmdResultCode.ExceededOrderLimit;
                 case OrderRejectReason.OffQuotes:
                     return OrderExecReport.Types.CmdResultCode.OffQuotes;
                 case OrderRejectReason.OcoSymbolMismatch:
-                    return OrderExecReport.Types.CmdResultCode.InvalidOcoSymbol;
+                    return OrderExecReport.Types.CmdResultCode.IncorrectSymbol;
                 case OrderRejectReason.PositionsSameSide:
-                    return OrderExecReport.Types.CmdResultCode.MergeSamePositionSide;
+                    return OrderExecReport.Types.CmdResultCode.IncorrectSide;
                 case OrderRejectReason.InvalidRequest:
-                    return OrderExecReport.Types.CmdResultCode.InvalidRequest;
+                    return OrderExecReport.Types.CmdResultCode.Unsupported;
                 case OrderRejectReason.OcoRelatedToItself:
-                    return OrderExecReport.Types.CmdResultCode.OcoTargetIsSameOrder;
+                    return OrderExecReport.Types.CmdResultCode.OcoIncorrectRelatedId;
                 case OrderRejectReason.OcoIsNotSupported:
-                    return OrderExecReport.Types.CmdResultCode.OcoNotAllowed;
+                    return OrderExecReport.Types.CmdResultCode.Unsupported;
                 case OrderRejectReason.NettingNoSupportForOcoOrders:
-                    return OrderExecReport.Types.CmdResultCode.OcoNotAllowed;
+                    return OrderExecReport.Types.CmdResultCode.Unsupported;
                 case OrderRejectReason.ContingentOrderNotAllowed:
-                    return OrderExecReport.Types.CmdResultCode.ContingentOrderNotAllowed;
+                    return OrderExecReport.Types.CmdResultCode.IncorrectConditionsForTrigger;
                 case OrderRejectReason.InvalidTriggerTime:
-                    return OrderExecReport.Types.CmdResultCode.InvalidTriggerTime;
+                    return OrderExecReport.Types.CmdResultCode.IncorrectTriggerTime;
                 case OrderRejectReason.UnknownTriggerOrder:
-                    return OrderExecReport.Types.CmdResultCode.UnknownTriggerOrder;
+                    return OrderExecReport.Types.CmdResultCode.IncorrectTriggerOrderId;
                 case OrderRejectReason.ContingentIsNotSupported:
-                    return OrderExecReport.Types.CmdResultCode.ContingentOrderNotAllowed;
+                    return OrderExecReport.Types.CmdResultCode.IncorrectConditionsForTrigger;
                 case OrderRejectReason.NettingNoSupportForContingentOrders:
-                    return OrderExecReport.Types.CmdResultCode.ContingentOrderNotAllowed;
+                    return OrderExecReport.Types.CmdResultCode.IncorrectConditionsForTrigger;
                 case OrderRejectReason.TriggerTypeIsNotSupported:
-                    return OrderExecReport.Types.CmdResultCode.ContingentOrderNotAllowed;
+                    return OrderExecReport.Types.CmdResultCode.IncorrectConditionsForTrigger;
                 case OrderRejectReason.ContingentForOcoIsNotSupported:
-                    return OrderExecReport.Types.CmdResultCode.ContingentOrderNotAllowed;
+                    return OrderExecReport.Types.CmdResultCode.IncorrectConditionsForTrigger;
                 case OrderRejectReason.AmendIsNotSupported:
-                    return OrderExecReport.Types.CmdResultCode.InvalidRequest;
+                    return OrderExecReport.Types.CmdResultCode.Unsupported;
                 case OrderRejectReason.MaxVisibleAmountIsNotSupported:
-                    return OrderExecReport.Types.CmdResultCode.InvalidRequest;
+                    return OrderExecReport.Types.CmdResultCode.Unsupported;
                 case OrderRejectReason.CannotModifyAmount:
-                    return OrderExecReport.Types.CmdResultCode.InvalidRequest;
+                    return OrderExecReport.Types.CmdResultCode.Unsupported;
                 case OrderRejectReason.OtherPending:
                     break;
                 default:
@@ -503,7 +504,7 @@ namespace ZalraVo.Terminal.AlgoCommon.Extensions
                 // NOTE: This is done as a temporary solution until the order errors are agreed upon and error message text normalized
 
                 if (message == "Trade Not Allowed" || message == "Trade is not allowed!")
-                    return OrderExecReport.Types.CmdResultCode.TradingForAccountDisabled;
+                    return OrderExecReport.Types.CmdResultCode.TradeNotAllowed;
 
                 if (message.StartsWith("Not Enough Money"))
                     return OrderExecReport.Types.CmdResultCode.NotEnoughMoney;
@@ -512,23 +513,23 @@ namespace ZalraVo.Terminal.AlgoCommon.Extensions
                     return OrderExecReport.Types.CmdResultCode.DealerReject;
 
                 if (message.StartsWith("Dealer") && message.EndsWith("did not respond."))
-                    return OrderExecReport.Types.CmdResultCode.DealerTimeOut;
+                    return OrderExecReport.Types.CmdResultCode.DealingTimeout;
 
                 if (message.Contains("locked by another operation"))
                     return OrderExecReport.Types.CmdResultCode.OrderLocked;
 
                 if (message.Contains("Invalid expiration"))
-                    return OrderExecReport.Types.CmdResultCode.InvalidExpiration;
+                    return OrderExecReport.Types.CmdResultCode.IncorrectExpiration;
 
                 if (message.StartsWith("Price precision"))
-                    return OrderExecReport.Types.CmdResultCode.InvalidPricePrecision;
+                    return OrderExecReport.Types.CmdResultCode.IncorrectPricePrecision;
 
                 if (message.EndsWith("because close-only mode on"))
-                    return OrderExecReport.Types.CmdResultCode.CloseOnlyModeOn;
+                    return OrderExecReport.Types.CmdResultCode.CloseOnlyTrading;
 
                 if (message.StartsWith("Max visible amount is not valid for") ||
                     message.StartsWith("Max visible amount is valid only for"))
-                    return OrderExecReport.Types.CmdResultCode.InvalidMaxVisibleAmount;
+                    return OrderExecReport.Types.CmdResultCode.IncorrectMaxVisibleVolume;
 
                 if (message.StartsWith("Order Not Found") || message.EndsWith("was not found."))
                     return OrderExecReport.Types.CmdResultCode.OrderNotFound;
@@ -537,69 +538,69 @@ namespace ZalraVo.Terminal.AlgoCommon.Extensions
                     message.Contains("is not supported") ||
                     (message.StartsWith("Option") && message.Contains("cannot be used")) ||
                     message.StartsWith("OCO flag is used only for"))
-                    return OrderExecReport.Types.CmdResultCode.InvalidRequest;
+                    return OrderExecReport.Types.CmdResultCode.Unsupported;
 
                 if (message.StartsWith("Invalid AmountChange") ||
                     message == "Cannot modify amount.")
-                    return OrderExecReport.Types.CmdResultCode.InvalidVolume;
+                    return OrderExecReport.Types.CmdResultCode.InvalidAmountChange;
 
                 if (message == "Account Is Readonly")
-                    return OrderExecReport.Types.CmdResultCode.ReadOnly;
+                    return OrderExecReport.Types.CmdResultCode.ReadOnlyAccount;
 
                 if (message == "Internal server error")
-                    return OrderExecReport.Types.CmdResultCode.ServerError;
+                    return OrderExecReport.Types.CmdResultCode.InternalError;
 
                 if (message.StartsWith("Only Limit, Stop and StopLimit orders can be canceled."))
-                    return OrderExecReport.Types.CmdResultCode.CannotBeCanceled;
+                    return OrderExecReport.Types.CmdResultCode.IncorrectType;
 
                 if (message.Contains("was called too frequently"))
-                    return OrderExecReport.Types.CmdResultCode.ThrottlingRejected;
+                    return OrderExecReport.Types.CmdResultCode.ThrottlingError;
 
                 if (message.StartsWith("OCO flag requires to specify"))
-                    return OrderExecReport.Types.CmdResultCode.InvalidOcoFlag;
+                    return OrderExecReport.Types.CmdResultCode.OcoRelatedIdNotFound;
 
                 if (message.EndsWith("already has OCO flag!"))
-                    return OrderExecReport.Types.CmdResultCode.OrderAlreadyHasOco;
+                    return OrderExecReport.Types.CmdResultCode.OcoAlreadyExists;
 
                 if (message.StartsWith("Buy price must be less than"))
-                    return OrderExecReport.Types.CmdResultCode.InvalidPrice;
+                    return OrderExecReport.Types.CmdResultCode.IncorrectPrice;
 
                 if (message.Contains("has different Symbol"))
-                    return OrderExecReport.Types.CmdResultCode.InvalidOcoSymbol;
+                    return OrderExecReport.Types.CmdResultCode.IncorrectSymbol;
 
                 if (message.EndsWith("Remove OCO relation first.") ||
                     (message.StartsWith("Related order") && message.EndsWith("already has OCO flag.")))
-                    return OrderExecReport.Types.CmdResultCode.AnotherOcoOrderFilled;
+                    return OrderExecReport.Types.CmdResultCode.OcoRelatedOrderAlreadyExists;
 
                 if (message.StartsWith("No Dealer"))
                     return OrderExecReport.Types.CmdResultCode.DealerReject;
 
                 if (message.StartsWith("Trigger time cannot") || message.Contains("must have the same trigger time"))
-                    return OrderExecReport.Types.CmdResultCode.InvalidTriggerTime;
+                    return OrderExecReport.Types.CmdResultCode.IncorrectTriggerTime;
 
                 if (message.StartsWith("Trigger Order Id"))
-                    return OrderExecReport.Types.CmdResultCode.UnknownTriggerOrder;
+                    return OrderExecReport.Types.CmdResultCode.IncorrectTriggerOrderId;
 
                 // The && operators bind tighter than ||, so each line here is its own alternative.
                 if (message.Contains("Trigger Order") && message.Contains("Type must be") ||
                     message.StartsWith("Contingent orders with type") && message.EndsWith("are not supported.") ||
                     message.Contains("must have the same trigger type"))
-                    return OrderExecReport.Types.CmdResultCode.InvalidTriggerType;
+                    return OrderExecReport.Types.CmdResultCode.IncorrectTriggerOrderType;
 
                 if (message.Contains("Trigger Order") && message.Contains("Expired"))
-                    return OrderExecReport.Types.CmdResultCode.InvalidExpiration;
+                    return OrderExecReport.Types.CmdResultCode.IncorrectExpiration;
 
                 if (message.EndsWith("cannot be Contingent order"))
-                    return OrderExecReport.Types.CmdResultCode.ContingentOrderNotAllowed;
+                    return OrderExecReport.Types.CmdResultCode.IncorrectConditionsForTrigger;
 
                 if (message.StartsWith("Cannot create OCO relation between"))
-                    return OrderExecReport.Types.CmdResultCode.OcoNotAllowed;
+                    return OrderExecReport.Types.CmdResultCode.Unsupported;
 
                 if (message.StartsWith("OCO order cannot be related to itself"))
-                    return OrderExecReport.Types.CmdResultCode.OcoTargetIsSameOrder;
+                    return OrderExecReport.Types.CmdResultCode.OcoIncorrectRelatedId;
 
                 if (message == "Positions have the same side.")
-                    return OrderExecReport.Types.CmdResultCode.MergeSamePositionSide;
+                    return OrderExecReport.Types.CmdResultCode.IncorrectSide;
             }
 
             return OrderExecReport.Types.CmdResultCode.UnknownError;
@@ -703,9 +704,9 @@ namespace ZalraVo.Terminal.AlgoCommon.Extensions
         {
             switch (type)
             {
-                case ContingentOrderTriggerType.OnFill: return ContingentOrderTrigger.Types.TriggerType.OnFill;
-                case ContingentOrderTriggerType.OnPartialFill: return ContingentOrderTrigger.Types.TriggerType.OnPartialFill;
-                case ContingentOrderTriggerType.OnCancel: return ContingentOrderTrigger.Types.TriggerType.OnCancel;
+                case ContingentOrderTriggerType.OnPendingOrderExpired: return ContingentOrderTrigger.Types.TriggerType.OnPendingOrderExpired;
+                case ContingentOrderTriggerType.OnPendingOrderPartiallyFilled: return ContingentOrderTrigger.Types.TriggerType.OnPendingOrderPartiallyFilled;
+                case ContingentOrderTriggerType.OnTime: return ContingentOrderTrigger.Types.TriggerType.OnTime;
                 default: throw new ArgumentException("Unsupported trigger type: " + type);
             }
         }
@@ -775,7 +776,7 @@ namespace ZalraVo.Terminal.AlgoCommon.Extensions
                 PosReportType.Canceled => OrderExecReport.Types.ExecAction.Canceled,
                 PosReportType.Close => OrderExecReport.Types.ExecAction.Closed,
                 PosReportType.Split => OrderExecReport.Types.ExecAction.Splitted,
-                _ => OrderExecReport.Types.ExecAction.NoAction,
+                _ => OrderExecReport.Types.ExecAction.None,
             };
         }
 
@@ -796,9 +797,9 @@ namespace ZalraVo.Terminal.AlgoCommon.Extensions
         {
             return type switch
             {
-                BalanceTransactionType.Deposit => BalanceOperation.Types.Type.Deposit,
-                BalanceTransactionType.Withdrawal => BalanceOperation.Types.Type.Withdrawal,
-                _ => BalanceOperation.Types.Type.Undefined,
+                BalanceTransactionType.Deposit => BalanceOperation.Types.Type.DepositWithdrawal,
+                BalanceTransactionType.Dividend => BalanceOperation.Types.Type.Dividend,
+                _ => BalanceOperation.Types.Type.DepositWithdrawal,
             };
         }
 
@@ -904,17 +905,17 @@ namespace ZalraVo.Terminal.AlgoCommon.Extensions
                 case TradeTransactionType.OrderExpired:
                     return TradeReportInfo.Types.ReportType.OrderExpired;
                 case TradeTransactionType.OrderModified:
-                    return TradeReportInfo.Types.ReportType.OrderModified;
+                    return TradeReportInfo.Types.ReportType.TradeModified;
                 case TradeTransactionType.BalanceTransaction:
                     return TradeReportInfo.Types.ReportType.BalanceTransaction;
                 case TradeTransactionType.SwapApplied:
-                    return TradeReportInfo.Types.ReportType.SwapApplied;
+                    return TradeReportInfo.Types.ReportType.TradeModified;
                 case TradeTransactionType.TradeActivated:
-                    return TradeReportInfo.Types.ReportType.TradeActivated;
+                    return TradeReportInfo.Types.ReportType.PositionOpened;
                 case TradeTransactionType.TradeCanceled:
-                    return TradeReportInfo.Types.ReportType.TradeCanceled;
+                    return TradeReportInfo.Types.ReportType.OrderCanceled;
                 default:
-                    return TradeReportInfo.Types.ReportType.Unspecified;
+                    return TradeReportInfo.Types.ReportType.NoType;
             }
         }
 
@@ -924,16 +925,16 @@ namespace ZalraVo.Terminal.AlgoCommon.Extensions
             {
                 case TradeTransactionReason.DoneByClient: return TradeReportInfo.Types.Reason.ClientRequest;
                 case TradeTransactionReason.DoneByDealer: return TradeReportInfo.Types.Reason.DealerDecision;
-                case TradeTransactionReason.DoneByAdmin: return TradeReportInfo.Types.Reason.AdminRequest;
-                case TradeTransactionReason.Stopped: return TradeReportInfo.Types.Reason.Stopped;
-                case TradeTransactionReason.TakeValueModified: return TradeReportInfo.Types.Reason.TakeValueModified;
-                case TradeTransactionReason.StopLossValueModified: return TradeReportInfo.Types.Reason.StopLossValueModified;
-                case TradeTransactionReason.CalculationOverBalance: return TradeReportInfo.Types.Reason.CalculationOverBalance;
-                case TradeTransactionReason.ExpirationActivation: return TradeReportInfo.Types.Reason.ExpirationActivation;
-                case TradeTransactionReason.IocCancelation: return TradeReportInfo.Types.Reason.ImmediateCancelation;
-                case TradeTransactionReason.ExpirationCancelation: return TradeReportInfo.Types.Reason.ExpirationCancelation;
-                case TradeTransactionReason.ClientCloseOut: return TradeReportInfo.Types.Reason.ClientCloseOut;
-                default: return TradeReportInfo.Types.Reason.Unspecified;
+                case TradeTransactionReason.DoneByAdmin: return TradeReportInfo.Types.Reason.DealerDecision;
+                case TradeTransactionReason.Stopped: return TradeReportInfo.Types.Reason.StopOut;
+                case TradeTransactionReason.TakeValueModified: return TradeReportInfo.Types.Reason.TakeProfitActivation;
+                case TradeTransactionReason.StopLossValueModified: return TradeReportInfo.Types.Reason.StopLossActivation;
+                case TradeTransactionReason.CalculationOverBalance: return TradeReportInfo.Types.Reason.StopOut;
+                case TradeTransactionReason.ExpirationActivation: return TradeReportInfo.Types.Reason.PendingOrderActivation;
+                case TradeTransactionReason.IocCancelation: return TradeReportInfo.Types.Reason.Expired;
+                case TradeTransactionReason.ExpirationCancelation: return TradeReportInfo.Types.Reason.Expired;
+                case TradeTransactionReason.ClientCloseOut: return TradeReportInfo.Types.Reason.ClientRequest;
+                default: return TradeReportInfo.Types.Reason.NoReason;
             }
         }
 
@@ -989,12 +990,12 @@ namespace ZalraVo.Terminal.AlgoCommon.Extensions
         {
             switch (triggerResultState)
             {
-                case TriggerResultState.New:
-                    return TriggerReportInfo.Types.TriggerResultState.New;
+                case TriggerResultState.Successful:
+                    return TriggerReportInfo.Types.TriggerResultState.Successful;
                 case TriggerResultState.Done:
-                    return TriggerReportInfo.Types.TriggerResultState.Done;
+                    return TriggerReportInfo.Types.TriggerResultState.Successful;
                 default:
-                    return TriggerReportInfo.Types.TriggerResultState.Unspecified;
+                    return TriggerReportInfo.Types.TriggerResultState.Failed;
             }
         }
 
@@ -1002,12 +1003,12 @@ namespace ZalraVo.Terminal.AlgoCommon.Extensions
         {
             switch (triggerType)
             {
-                case ContingentOrderTriggerType.OnFill:
-                    return ContingentOrderTrigger.Types.TriggerType.OnFill;
-                case ContingentOrderTriggerType.OnPartialFill:
-                    return ContingentOrderTrigger.Types.TriggerType.OnPartialFill;
-                case ContingentOrderTriggerType.OnCancel:
-                    return ContingentOrderTrigger.Types.TriggerType.OnCancel;
+                case ContingentOrderTriggerType.OnPendingOrderExpired:
+                    return ContingentOrderTrigger.Types.TriggerType.OnPendingOrderExpired;
+                case ContingentOrderTriggerType.OnPendingOrderPartiallyFilled:
+                    return ContingentOrderTrigger.Types.TriggerType.OnPendingOrderPartiallyFilled;
+                case ContingentOrderTriggerType.OnTime:
+                    return ContingentOrderTrigger.Types.TriggerType.OnTime;
                 default:
                     throw new NotImplementedException();
             }
@@ -1064,12 +1065,12 @@ namespace ZalraVo.Terminal.AlgoCommon.Extensions
             return style switch
             {
                 AlgoLineStyle.Solid => Metadata.Types.LineStyle.Solid,
-                AlgoLineStyle.Dots => Metadata.Types.LineStyle.Dot,
-                AlgoLineStyle.Hyphens => Metadata.Types.LineStyle.Dash,
-                AlgoLineStyle.HyphensWithDots => Metadata.Types.LineStyle.DashDot,
-                AlgoLineStyle.HyphensWithTwoDots => Metadata.Types.LineStyle.DashDotDot,
-                AlgoLineStyle.HyphensSpaced => Metadata.Types.LineStyle.LongDash,
-                AlgoLineStyle.HyphensWithDotsSpaced => Metadata.Types.LineStyle.LongDashDot,
+                AlgoLineStyle.Dots => Metadata.Types.LineStyle.Dots,
+                AlgoLineStyle.Hyphens => Metadata.Types.LineStyle.Lines,
+                AlgoLineStyle.HyphensWithDots => Metadata.Types.LineStyle.LinesDots,
+                AlgoLineStyle.HyphensWithTwoDots => Metadata.Types.LineStyle.LinesDots,
+                AlgoLineStyle.HyphensSpaced => Metadata.Types.LineStyle.Lines,
+                AlgoLineStyle.HyphensWithDotsSpaced => Metadata.Types.LineStyle.LinesDots,
                 _ => Metadata.Types.LineStyle.Solid,
             };
         }
@@ -1079,10 +1080,10 @@ namespace ZalraVo.Terminal.AlgoCommon.Extensions
             return markerSize switch
             {
                 AlgoMarkerSize.Small => Metadata.Types.MarkerSize.Small,
-                AlgoMarkerSize.Normal => Metadata.Types.MarkerSize.Normal,
+                AlgoMarkerSize.Normal => Metadata.Types.MarkerSize.Medium,
                 AlgoMarkerSize.Large => Metadata.Types.MarkerSize.Large,
-                AlgoMarkerSize.VeryLarge => Metadata.Types.MarkerSize.VeryLarge,
-                _ => Metadata.Types.MarkerSize.Normal,
+                AlgoMarkerSize.VeryLarge => Metadata.Types.MarkerSize.Large,
+                _ => Metadata.Types.MarkerSize.Medium,
             };
         }
 
@@ -1339,9 +1340,9 @@ namespace ZalraVo.Terminal.AlgoCommon.Extensions
         {
             return type switch
             {
-                SlippageInfo.Types.Type.Fixed => SlippageType.Fixed,
+                SlippageInfo.Types.Type.Pips => SlippageType.Fixed,
 
-                SlippageInfo.Types.Type.None => SlippageType.None,
+                SlippageInfo.Types.Type.Percent => SlippageType.Percentage,
 
                 _ => throw new NotImplementedException(),
             };
@@ -1351,11 +1352,11 @@ namespace ZalraVo.Terminal.AlgoCommon.Extensions
         {
             return type switch
             {
-                CommissonInfo.Types.ValueType.Absolute => ClientCommissionType.Absolute,
+                CommissonInfo.Types.ValueType.Money => ClientCommissionType.Absolute,
 
-                CommissonInfo.Types.ValueType.ByPip => ClientCommissionType.ByPip,
+                CommissonInfo.Types.ValueType.Points => ClientCommissionType.ByPip,
 
-                CommissonInfo.Types.ValueType.MoneyPerLot => ClientCommissionType.MoneyPerLot,
+                CommissonInfo.Types.ValueType.Percentage => ClientCommissionType.Percent,
 
                 _ => throw new NotImplementedException(),
             };
@@ -1367,13 +1368,13 @@ namespace ZalraVo.Terminal.AlgoCommon.Extensions
             {
                 MarginInfo.Types.CalculationMode.Forex => MarginCalculationMode.Forex,
 
-                MarginInfo.Types.CalculationMode.ForexNoLeverage => MarginCalculationMode.ForexNoLeverage,
+                MarginInfo.Types.CalculationMode.Futures => MarginCalculationMode.Futures,
 
                 MarginInfo.Types.CalculationMode.Cfd => MarginCalculationMode.CFD,
 
                 MarginInfo.Types.CalculationMode.CfdLeverage => MarginCalculationMode.CFD_Leverage,
 
-                MarginInfo.Types.CalculationMode.CfdForex => MarginCalculationMode.CfdForexLike,
+                MarginInfo.Types.CalculationMode.CfdIndex => MarginCalculationMode.CFD_Index,
 
                 _ => throw new NotImplementedException(),
             };
@@ -1381,9 +1382,9 @@ namespace ZalraVo.Terminal.AlgoCommon.Extensions
 
         static ClientSwapType ToTerminal(this SwapInfo.Types.Type type)
         {
-            if (type == SwapInfo.Types.Type.Pips)
+            if (type == SwapInfo.Types.Type.Points)
                 return ClientSwapType.Pips;
-            if (type == SwapInfo.Types.Type.Percentage)
+            if (type == SwapInfo.Types.Type.PercentPerYear)
                 return ClientSwapType.Percentage;
             throw new NotImplementedException();
         }
@@ -1412,9 +1413,9 @@ namespace ZalraVo.Terminal.AlgoCommon.Extensions
                 Feed.Types.Timeframe.M30=> BarPeriod.M30,
                 Feed.Types.Timeframe.H1 => BarPeriod.H1,
                 Feed.Types.Timeframe.H4 => BarPeriod.H4,
-                Feed.Types.Timeframe.D1 => BarPeriod.D1,
-                Feed.Types.Timeframe.W1 => BarPeriod.W1,
-                Feed.Types.Timeframe.Mn1 => BarPeriod.MN1,
+                Feed.Types.Timeframe.D => BarPeriod.D1,
+                Feed.Types.Timeframe.W => BarPeriod.W1,
+                Feed.Types.Timeframe.Mn => BarPeriod.MN1,
                 _ => throw new NotSupportedException($"Timeframe {timeframe} cannot be converted to {typeof(BarPeriod)}"),
             };
         }
@@ -1424,8 +1425,8 @@ namespace ZalraVo.Terminal.AlgoCommon.Extensions
             return origin switch
             {
                 SymbolConfig.Types.SymbolOrigin.Online => AlgoSymbolOrigin.Online,
-                SymbolConfig.Types.SymbolOrigin.OfflineDefaultSetting => AlgoSymbolOrigin.OfflineDefaultSetting,
-                SymbolConfig.Types.SymbolOrigin.OfflineCustomSetting => AlgoSymbolOrigin.OfflineCustomSetting,
+                SymbolConfig.Types.SymbolOrigin.Token => AlgoSymbolOrigin.Token,
+                SymbolConfig.Types.SymbolOrigin.Custom => AlgoSymbolOrigin.Custom,
                 _ => throw new ArgumentException($"Unsupported {nameof(SymbolConfig.Types.SymbolOrigin)} {origin}"),
             };
         }
@@ -1442,9 +1443,9 @@ namespace ZalraVo.Terminal.AlgoCommon.Extensions
                 Feed.Types.Timeframe.M30 => AlgoTimeframe.M30,
                 Feed.Types.Timeframe.H1 => AlgoTimeframe.H1,
                 Feed.Types.Timeframe.H4 => AlgoTimeframe.H4,
-                Feed.Types.Timeframe.D1 => AlgoTimeframe.D1,
-                Feed.Types.Timeframe.W1 => AlgoTimeframe.W1,
-                Feed.Types.Timeframe.Mn1 => AlgoTimeframe.MN1,
+                Feed.Types.Timeframe.D => AlgoTimeframe.D1,
+                Feed.Types.Timeframe.W => AlgoTimeframe.W1,
+                Feed.Types.Timeframe.Mn => AlgoTimeframe.MN1,
                 Feed.Types.Timeframe.Ticks => AlgoTimeframe.Ticks,
                 Feed.Types.Timeframe.TicksLevel2 => AlgoTimeframe.TicksLevel2,
                 Feed.Types.Timeframe.TicksVwap => AlgoTimeframe.TicksVwap,
@@ -1556,18 +1557,18 @@ namespace ZalraVo.Terminal.AlgoCommon.Extensions
         {
             switch (type)
             {
-                case Metadata.Types.ReductionType.Equity:
-                    return AlgoReductionType.Equity;
-                case Metadata.Types.ReductionType.LineSeriesMapping:
-                    return AlgoReductionType.LineSeriesMapping;
-                case Metadata.Types.ReductionType.MarginBalance:
-                    return AlgoReductionType.MarginBalance;
-                case Metadata.Types.ReductionType.NetBalance:
-                    return AlgoReductionType.NetBalance;
-                case Metadata.Types.ReductionType.Time:
-                    return AlgoReductionType.Time;
-                case Metadata.Types.ReductionType.ZigZagTrade:
-                    return AlgoReductionType.ZigZagTrade;
+                case Metadata.Types.ReductionType.BarToDouble:
+                    return AlgoReductionType.BarToDouble;
+                case Metadata.Types.ReductionType.FullBarToDouble:
+                    return AlgoReductionType.FullBarToDouble;
+                case Metadata.Types.ReductionType.FullBarToBar:
+                    return AlgoReductionType.FullBarToBar;
+                case Metadata.Types.ReductionType.QuoteToDouble:
+                    return AlgoReductionType.QuoteToDouble;
+                case Metadata.Types.ReductionType.QuoteToBar:
+                    return AlgoReductionType.QuoteToBar;
+                case Metadata.Types.ReductionType.UnknownReductionType:
+                    return AlgoReductionType.UnknownReductionType;
                 default:
                     return AlgoReductionType.Unidirectional;
             }
@@ -1681,8 +1682,8 @@ namespace ZalraVo.Terminal.AlgoCommon.Extensions
                     return AlgoPluginType.Indicator;
                 case Metadata.Types.PluginType.TradeBot:
                     return AlgoPluginType.TradeBot;
-                case Metadata.Types.PluginType.Copybot:
-                    return AlgoPluginType.Copybot;
+                case Metadata.Types.PluginType.UnknownPluginType:
+                    return AlgoPluginType.UnknownPluginType;
                 default:
                     return AlgoPluginType.Unknown;
             }
@@ -1692,18 +1693,18 @@ namespace ZalraVo.Terminal.AlgoCommon.Extensions
         {
             switch (code)
             {
-                case Metadata.Types.MetadataErrorCode.NoError:
-                    return AlgoMetadataErrorCode.NoError;
-                case Metadata.Types.MetadataErrorCode.UnknownApi:
-                    return AlgoMetadataErrorCode.UnknownApi;
-                case Metadata.Types.MetadataErrorCode.VersionRequirementsFailed:
-                    return AlgoMetadataErrorCode.VersionRequirementsFailed;
-                case Metadata.Types.MetadataErrorCode.InvalidOutputType:
-                    return AlgoMetadataErrorCode.InvalidOutputType;
-                case Metadata.Types.MetadataErrorCode.InvalidDataSeriesBaseType:
-                    return AlgoMetadataErrorCode.InvalidDataSeriesBaseType;
-                case Metadata.Types.MetadataErrorCode.InvalidIndicatorType:
-                    return AlgoMetadataErrorCode.InvalidIndicatorType;
+                case Metadata.Types.MetadataErrorCode.NoMetadataError:
+                    return AlgoMetadataErrorCode.NoMetadataError;
+                case Metadata.Types.MetadataErrorCode.UnknownMetadataError:
+                    return AlgoMetadataErrorCode.UnknownMetadataError;
+                case Metadata.Types.MetadataErrorCode.HasInvalidProperties:
+                    return AlgoMetadataErrorCode.HasInvalidProperties;
+                case Metadata.Types.MetadataErrorCode.UnknownBaseType:
+                    return AlgoMetadataErrorCode.UnknownBaseType;
+                case Metadata.Types.MetadataErrorCode.IncompatibleApiNewerVersion:
+                    return AlgoMetadataErrorCode.IncompatibleApiNewerVersion;
+                case Metadata.Types.MetadataErrorCode.IncompatibleApiOlderVersion:
+                    return AlgoMetadataErrorCode.IncompatibleApiOlderVersion;
                 default:
                     return AlgoMetadataErrorCode.MetadataGenerationFailed;
             }
@@ -1765,22 +1766,22 @@ namespace ZalraVo.Terminal.AlgoCommon.Extensions
         {
             switch (code)
             {
-                case Metadata.Types.PropertyErrorCode.NoError:
-                    return AlgoPropertyErrorCode.NoError;
-                case Metadata.Types.PropertyErrorCode.UnsupportedType:
-                    return AlgoPropertyErrorCode.UnsupportedType;
-                case Metadata.Types.PropertyErrorCode.PropertyIsNotPublic:
-                    return AlgoPropertyErrorCode.PropertyIsNotPublic;
-                case Metadata.Types.PropertyErrorCode.PropertyIsWriteOnly:
-                    return AlgoPropertyErrorCode.PropertyIsWriteOnly;
-                case Metadata.Types.PropertyErrorCode.PropertyIsReadonly:
-                    return AlgoPropertyErrorCode.PropertyIsReadonly;
-                case Metadata.Types.PropertyErrorCode.PropertyMustBePrimitive:
-                    return AlgoPropertyErrorCode.PropertyMustBePrimitive;
-                case Metadata.Types.PropertyErrorCode.PropertyMustBeDataSeries:
-                    return AlgoPropertyErrorCode.PropertyMustBeDataSeries;
-                case Metadata.Types.PropertyErrorCode.PropertyMustBeSeriesOfPrimitives:
-                    return AlgoPropertyErrorCode.PropertyMustBeSeriesOfPrimitives;
+                case Metadata.Types.PropertyErrorCode.NoPropertyError:
+                    return AlgoPropertyErrorCode.NoPropertyError;
+                case Metadata.Types.PropertyErrorCode.UnknownPropertyError:
+                    return AlgoPropertyErrorCode.UnknownPropertyError;
+                case Metadata.Types.PropertyErrorCode.SetIsNotPublic:
+                    return AlgoPropertyErrorCode.SetIsNotPublic;
+                case Metadata.Types.PropertyErrorCode.GetIsNotPublic:
+                    return AlgoPropertyErrorCode.GetIsNotPublic;
+                case Metadata.Types.PropertyErrorCode.MultipleAttributes:
+                    return AlgoPropertyErrorCode.MultipleAttributes;
+                case Metadata.Types.PropertyErrorCode.InputIsNotDataSeries:
+                    return AlgoPropertyErrorCode.InputIsNotDataSeries;
+                case Metadata.Types.PropertyErrorCode.OutputIsNotDataSeries:
+                    return AlgoPropertyErrorCode.OutputIsNotDataSeries;
+                case Metadata.Types.PropertyErrorCode.EmptyEnum:
+                    return AlgoPropertyErrorCode.EmptyEnum;
                 default:
                     return AlgoPropertyErrorCode.UnknownError;
             }
@@ -1802,12 +1803,12 @@ namespace ZalraVo.Terminal.AlgoCommon.Extensions
             return style switch
             {
                 Metadata.Types.LineStyle.Solid => AlgoLineStyle.Solid,
-                Metadata.Types.LineStyle.Dot => AlgoLineStyle.Dots,
-                Metadata.Types.LineStyle.Dash => AlgoLineStyle.Hyphens,
-                Metadata.Types.LineStyle.DashDot => AlgoLineStyle.HyphensWithDots,
-                Metadata.Types.LineStyle.DashDotDot => AlgoLineStyle.HyphensWithTwoDots,
-                Metadata.Types.LineStyle.LongDash => AlgoLineStyle.HyphensSpaced,
-                Metadata.Types.LineStyle.LongDashDot => AlgoLineStyle.HyphensWithDotsSpaced,
+                Metadata.Types.LineStyle.Dots => AlgoLineStyle.Dots,
+                Metadata.Types.LineStyle.Lines => AlgoLineStyle.Hyphens,
+                Metadata.Types.LineStyle.LinesDots => AlgoLineStyle.HyphensWithDots,
+                Metadata.Types.LineStyle.DotsRare => AlgoLineStyle.DotsRare,
+                Metadata.Types.LineStyle.DotsVeryRare => AlgoLineStyle.DotsVeryRare,
+                Metadata.Types.LineStyle.UnknownLineStyle => AlgoLineStyle.UnknownLineStyle,
                 _ => AlgoLineStyle.Solid,
             };
         }
@@ -1819,8 +1820,8 @@ namespace ZalraVo.Terminal.AlgoCommon.Extensions
                 Metadata.Types.PlotType.Line => AlgoPlotType.Line,
                 Metadata.Types.PlotType.Histogram => AlgoPlotType.Histogram,
                 Metadata.Types.PlotType.Points => AlgoPlotType.Points,
-                Metadata.Types.PlotType.Area => AlgoPlotType.Area,
-                Metadata.Types.PlotType.Markers => AlgoPlotType.Markers,
+                Metadata.Types.PlotType.DiscontinuousLine => AlgoPlotType.DiscontinuousLine,
+                Metadata.Types.PlotType.UnknownPlotType => AlgoPlotType.UnknownPlotType,
                 _ => AlgoPlotType.Line,
             };
         }
@@ -1829,12 +1830,12 @@ namespace ZalraVo.Terminal.AlgoCommon.Extensions
         {
             return target switch
             {
-                Metadata.Types.OutputTarget.MainPane => AlgoOutputTarget.MainPane,
-                Metadata.Types.OutputTarget.SeparatePane => AlgoOutputTarget.SeparatePane,
-                Metadata.Types.OutputTarget.MainPaneWithNormalizedValues => AlgoOutputTarget.MainPaneNormalized,
-                Metadata.Types.OutputTarget.SeparatePaneWithDefaultZeroLine => AlgoOutputTarget.SeparatePaneZeroLine,
-                Metadata.Types.OutputTarget.SeparatePaneWithAutoRange => AlgoOutputTarget.OwnScaleWindow,
-                Metadata.Types.OutputTarget.SeparatePaneWithIntegerValues => AlgoOutputTarget.StairStepWindow,
+                Metadata.Types.OutputTarget.Overlay => AlgoOutputTarget.Overlay,
+                Metadata.Types.OutputTarget.Window1 => AlgoOutputTarget.Window1,
+                Metadata.Types.OutputTarget.Window2 => AlgoOutputTarget.Window2,
+                Metadata.Types.OutputTarget.Window3 => AlgoOutputTarget.Window3,
+                Metadata.Types.OutputTarget.Window4 => AlgoOutputTarget.Window4,
+                Metadata.Types.OutputTarget.UnknownOutputTarget => AlgoOutputTarget.UnknownOutputTarget,
                 _ => AlgoOutputTarget.MainPane,
             };
         }
@@ -1844,9 +1845,9 @@ namespace ZalraVo.Terminal.AlgoCommon.Extensions
             return markerSize switch
             {
                 Metadata.Types.MarkerSize.Small => AlgoMarkerSize.Small,
-                Metadata.Types.MarkerSize.Normal => AlgoMarkerSize.Normal,
+                Metadata.Types.MarkerSize.Medium => AlgoMarkerSize.Normal,
                 Metadata.Types.MarkerSize.Large => AlgoMarkerSize.Large,
-                Metadata.Types.MarkerSize.VeryLarge => AlgoMarkerSize.VeryLarge,
+                Metadata.Types.MarkerSize.UnknownMarkerSize => AlgoMarkerSize.UnknownMarkerSize,
                 _ => AlgoMarkerSize.Normal,
             };
         }
@@ -1875,11 +1876,11 @@ namespace ZalraVo.Terminal.AlgoCommon.Extensions
             return icon switch
             {
                 MarkerInfo.Types.IconType.Circle => AlgoMarkerInconType.Circle,
-                MarkerInfo.Types.IconType.ArrowUp => AlgoMarkerInconType.ArrowUp,
-                MarkerInfo.Types.IconType.ArrowDown => AlgoMarkerInconType.ArrowDown,
-                MarkerInfo.Types.IconType.SquareMark => AlgoMarkerInconType.SquareMark,
-                MarkerInfo.Types.IconType.TriangleUp => AlgoMarkerInconType.TriangleUp,
-                MarkerInfo.Types.IconType.TriangleDown => AlgoMarkerInconType.TriangleDown,
+                MarkerInfo.Types.IconType.UpArrow => AlgoMarkerInconType.ArrowUp,
+                MarkerInfo.Types.IconType.DownArrow => AlgoMarkerInconType.ArrowDown,
+                MarkerInfo.Types.IconType.Square => AlgoMarkerInconType.SquareMark,
+                MarkerInfo.Types.IconType.UpTriangle => AlgoMarkerInconType.TriangleUp,
+                MarkerInfo.Types.IconType.DownTriangle => AlgoMarkerInconType.TriangleDown,
                 MarkerInfo.Types.IconType.Diamond => AlgoMarkerInconType.Diamond,
                 _ => AlgoMarkerInconType.Circle,
             };
@@ -1902,12 +1903,12 @@ namespace ZalraVo.Terminal.AlgoCommon.Extensions
         {
             return severity switch
             {
-                PluginLogRecord.Types.LogSeverity.Trace => AlgoLogSeverity.Trace,
-                PluginLogRecord.Types.LogSeverity.Debug => AlgoLogSeverity.Debug,
+                PluginLogRecord.Types.LogSeverity.Trade => AlgoLogSeverity.Trade,
+                PluginLogRecord.Types.LogSeverity.TradeSuccess => AlgoLogSeverity.TradeSuccess,
                 PluginLogRecord.Types.LogSeverity.Info => AlgoLogSeverity.Info,
-                PluginLogRecord.Types.LogSeverity.Warn => AlgoLogSeverity.Warn,
+                PluginLogRecord.Types.LogSeverity.TradeFail => AlgoLogSeverity.TradeFail,
                 PluginLogRecord.Types.LogSeverity.Error => AlgoLogSeverity.Error,
-                PluginLogRecord.Types.LogSeverity.Fatal => AlgoLogSeverity.Fatal,
+                PluginLogRecord.Types.LogSeverity.Alert => AlgoLogSeverity.Alert,
                 _ => AlgoLogSeverity.Info,
             };
         }
@@ -2031,7 +2032,7 @@ namespace ZalraVo.Terminal.AlgoCommon.Extensions
                 TransactionCurrencyFormat = Currency.GetFormatByPrecision(precision),
 
                 OrderId = report.OrderId,
-                Amount = report.Quantity.GetValueOrDefault(),
+                Amount = report.OpenQuantity.GetValueOrDefault(),
                 LeavesAmount = GetLeavesAmount(report),
                 Price = GetPrice(report),
                 StopPrice = report.StopPrice.GetValueOrDefault(),
@@ -2046,7 +2047,7 @@ namespace ZalraVo.Terminal.AlgoCommon.Extensions
 
                 Symbol = getSymbolByName(report.Symbol),
 
-                OrderCreated = report.OpenTime?.ToDateTime().UtcToTimeKind(timeKind) ?? DateTime.MinValue,
+                OrderCreated = report.OrderOpened?.ToDateTime().UtcToTimeKind(timeKind) ?? DateTime.MinValue,
                 OrderModified = report.OrderModified?.ToDateTime().UtcToTimeKind(timeKind) ?? DateTime.MinValue,
                 Expiration = report.Expiration?.ToDateTime().UtcToTimeKind(timeKind),
 
@@ -2110,24 +2111,24 @@ namespace ZalraVo.Terminal.AlgoCommon.Extensions
         {
             // For opened or activated orders, the whole quantity is still outstanding.
             return report.ReportType == TradeReportInfo.Types.ReportType.OrderOpened || report.ReportType == TradeReportInfo.Types.ReportType.OrderActivated
-                ? report.Quantity.GetValueOrDefault() : report.RemainingQuantity.GetValueOrDefault();
+                ? report.OpenQuantity.GetValueOrDefault() : report.RemainingQuantity.GetValueOrDefault();
         }
 
         static double GetPrice(TradeReportInfo report)
         {
-            // When the price is present, the report is not PositionExtended, or the order is a
+            // When the price is present, the report is not PositionOpened, or the order is a
             // Stop, the reported price is used. Otherwise it falls back to the open price, then to
             // the fill price.
-            if (!double.IsNaN(report.Price) || report.ReportType != TradeReportInfo.Types.ReportType.PositionExtended || report.OrderType == OrderInfo.Types.Type.Stop)
+            if (!double.IsNaN(report.Price) || report.ReportType != TradeReportInfo.Types.ReportType.PositionOpened || report.OrderType == OrderInfo.Types.Type.Stop)
                 return report.Price.GetValueOrDefault();
 
-            return !double.IsNaN(report.OpenPrice) ? report.OpenPrice.GetValueOrDefault() : report.OrderFillPrice.GetValueOrDefault();
+            return !double.IsNaN(report.PositionOpenPrice) ? report.PositionOpenPrice.GetValueOrDefault() : report.OrderFillPrice.GetValueOrDefault();
         }
 
         static double? GetReqOpenQuantity(TradeReportInfo report)
         {
             if (report.ReportType == TradeReportInfo.Types.ReportType.OrderOpened || report.ReportType == TradeReportInfo.Types.ReportType.OrderActivated)
-                return report.Quantity.GetValueOrDefault();
+                return report.OpenQuantity.GetValueOrDefault();
             else
                 return report.RequestedOpenQuantity?.GetValueOrDefault();
         }
@@ -2158,18 +2159,16 @@ namespace ZalraVo.Terminal.AlgoCommon.Extensions
                     return TradeTransactionType.OrderCanceled;
                 case TradeReportInfo.Types.ReportType.OrderExpired:
                     return TradeTransactionType.OrderExpired;
-                case TradeReportInfo.Types.ReportType.PositionExtended:
-                    // PositionExtended has no terminal type of its own and is recorded as
-                    // SwapApplied.
-                    return TradeTransactionType.SwapApplied;
-                case TradeReportInfo.Types.ReportType.SwapApplied:
-                    return TradeTransactionType.SwapApplied;
-                case TradeReportInfo.Types.ReportType.OrderModified:
-                    return TradeTransactionType.OrderModified;
-                case TradeReportInfo.Types.ReportType.TradeActivated:
-                    return TradeTransactionType.TradeActivated;
-                case TradeReportInfo.Types.ReportType.TradeCanceled:
-                    return TradeTransactionType.TradeCanceled;
+                case TradeReportInfo.Types.ReportType.PositionOpened:
+                    return TradeTransactionType.PositionOpened;
+                case TradeReportInfo.Types.ReportType.PositionClosed:
+                    return TradeTransactionType.PositionClosed;
+                case TradeReportInfo.Types.ReportType.TradeModified:
+                    return TradeTransactionType.TradeModified;
+                case TradeReportInfo.Types.ReportType.Credit:
+                    return TradeTransactionType.Credit;
+                case TradeReportInfo.Types.ReportType.TriggerActivated:
+                    return TradeTransactionType.ContingentOrderTrigger;
                 default:
                     return TradeTransactionType.Unknown;
             }
@@ -2181,15 +2180,15 @@ namespace ZalraVo.Terminal.AlgoCommon.Extensions
             {
                 case TradeReportInfo.Types.Reason.ClientRequest: return TradeTransactionReason.DoneByClient;
                 case TradeReportInfo.Types.Reason.DealerDecision: return TradeTransactionReason.DoneByDealer;
-                case TradeReportInfo.Types.Reason.AdminRequest: return TradeTransactionReason.DoneByAdmin;
-                case TradeReportInfo.Types.Reason.Stopped: return TradeTransactionReason.Stopped;
-                case TradeReportInfo.Types.Reason.TakeValueModified: return TradeTransactionReason.TakeValueModified;
-                case TradeReportInfo.Types.Reason.StopLossValueModified: return TradeTransactionReason.StopLossValueModified;
-                case TradeReportInfo.Types.Reason.CalculationOverBalance: return TradeTransactionReason.CalculationOverBalance;
-                case TradeReportInfo.Types.Reason.ExpirationActivation: return TradeTransactionReason.ExpirationActivation;
-                case TradeReportInfo.Types.Reason.ImmediateCancelation: return TradeTransactionReason.IocCancelation;
-                case TradeReportInfo.Types.Reason.ExpirationCancelation: return TradeTransactionReason.ExpirationCancelation;
-                case TradeReportInfo.Types.Reason.ClientCloseOut: return TradeTransactionReason.ClientCloseOut;
+                case TradeReportInfo.Types.Reason.DeleteAccount: return TradeTransactionReason.DeleteAccount;
+                case TradeReportInfo.Types.Reason.StopOut: return TradeTransactionReason.Stopped;
+                case TradeReportInfo.Types.Reason.TakeProfitActivation: return TradeTransactionReason.TakeValueModified;
+                case TradeReportInfo.Types.Reason.StopLossActivation: return TradeTransactionReason.StopLossValueModified;
+                case TradeReportInfo.Types.Reason.Rollover: return TradeTransactionReason.Rollover;
+                case TradeReportInfo.Types.Reason.PendingOrderActivation: return TradeTransactionReason.ExpirationActivation;
+                case TradeReportInfo.Types.Reason.OneCancelsTheOther: return TradeTransactionReason.OneCancelsTheOther;
+                case TradeReportInfo.Types.Reason.Expired: return TradeTransactionReason.ExpirationCancelation;
+                case TradeReportInfo.Types.Reason.TransferMoney: return TradeTransactionReason.TransferMoney;
                 default: return TradeTransactionReason.Unknown;
             }
         }
