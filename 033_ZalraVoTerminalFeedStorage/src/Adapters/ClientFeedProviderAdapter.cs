@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 using ZalraVo.Algo.Domain;
-using ZalraVo.Algo.Domain.Feed.Types;
+using static ZalraVo.Algo.Domain.Feed.Types;
 using ZalraVo.Terminal.AlgoCommon.Extensions;
 using ZalraVo.Terminal.Common;
 using ZalraVo.Terminal.FeedStorage.Extensions;

@@ -1,5 +1,5 @@
 using System;
-using ZalraVo.Algo.Domain.SymbolConfig.Types;
+using static ZalraVo.Algo.Domain.SymbolConfig.Types;
 using ZalraVo.FeedStorage.Api;
 using ZalraVo.Terminal.AlgoCommon.Extensions;
 using ZalraVo.Terminal.Common.Interfaces.FeedStorage;

@@ -1,4 +1,4 @@
-using ZalraVo.Algo.Domain.Feed.Types;
+using static ZalraVo.Algo.Domain.Feed.Types;
 
 namespace ZalraVo.Terminal.FeedStorage.Extensions
 {
@@ -8,6 +8,6 @@ namespace ZalraVo.Terminal.FeedStorage.Extensions
         /// Covers all three tick timeframes; every other timeframe counts as bars.
         /// </summary>
         public static bool IsTicks(this Timeframe timeFrame)
-            => timeFrame == Timeframe.Ticks || timeFrame == Timeframe.TicksLevel2 || timeFrame == Timeframe.TicksTradeOnly;
+            => timeFrame == Timeframe.Ticks || timeFrame == Timeframe.TicksLevel2 || timeFrame == Timeframe.TicksVwap;
     }
 }

@@ -1,7 +1,7 @@
 using System;
 using ZalraVo.Algo.Domain;
-using ZalraVo.Algo.Domain.Feed.Types;
-using ZalraVo.Algo.Domain.SymbolConfig.Types;
+using static ZalraVo.Algo.Domain.Feed.Types;
+using static ZalraVo.Algo.Domain.SymbolConfig.Types;
 using ZalraVo.Terminal.AlgoCommon.Extensions;
 using ZalraVo.Terminal.Common;
 using ZalraVo.Terminal.Common.BusinessObjects;
@@ -96,7 +96,7 @@ namespace ZalraVo.Terminal.FeedStorage.Extensions
             string symbol = seriesKey.Symbol;
             AlgoTimeframe timeFrame = seriesKey.TimeFrame.ToTerminal();
             PriceType? marketSide = seriesKey.MarketSide != null ? seriesKey.MarketSide.Value.ToTerminal() : (PriceType?)null;
-            SymbolOrigin algoOrigin = seriesKey.Origin.ToTerminal();
+            AlgoSymbolOrigin algoOrigin = seriesKey.Origin.ToTerminal();
             return new FeedSeriesKey(symbol, timeFrame, marketSide, algoOrigin);
         }
     }
