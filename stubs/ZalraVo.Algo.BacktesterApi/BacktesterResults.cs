@@ -1,0 +1,92 @@
+// Stand-in for the ZalraVo algo engine (ZalraVo.Algo.BacktesterApi), which is not part of this commit: the results folder of a run, read back (its config and execution status; the series the engine's host would write stay empty).
+using System;
+using System.Collections.Generic;
+using System.IO;
+using Newtonsoft.Json;
+using ZalraVo.Algo.Domain;
+
+namespace ZalraVo.Algo.BacktesterApi
+{
+    public class ExecutionStatus
+    {
+        public bool HasError { get; set; }
+        public bool ResultsNotCorrupted { get; set; }
+        public string[] Details { get; set; } = Array.Empty<string>();
+    }
+
+    public class TestingStatistics
+    {
+        public long BarsCount { get; set; }
+        public long TicksCount { get; set; }
+        public long OrdersOpened { get; set; }
+        public long OrdersRejected { get; set; }
+        public long OrderModifications { get; set; }
+        public long OrderModificationRejected { get; set; }
+        public long ElapsedMs { get; set; }
+        public double GrossProfit { get; set; }
+        public double GrossLoss { get; set; }
+        public double InitialBalance { get; set; }
+        public double FinalBalance { get; set; }
+        public double TotalComission { get; set; }
+        public double TotalSwap { get; set; }
+        public int AccBalanceDigits { get; set; }
+        public double[] ProfitByHours { get; set; }
+        public double[] LossByHours { get; set; }
+        public double[] ProfitByWeekDays { get; set; }
+        public double[] LossByWeekDays { get; set; }
+    }
+
+    public class BacktesterResults
+    {
+        internal const string ConfigFileName = "config.json";
+        internal const string StatusFileName = "status.json";
+
+        private readonly string _path;
+        private readonly List<string> _readErrors = new List<string>();
+
+        private BacktesterResults(string path)
+        {
+            _path = path;
+        }
+
+        public ExecutionStatus ExecStatus { get; private set; }
+        public TestingStatistics Stats { get; } = new TestingStatistics();
+        public PluginDescriptor PluginInfo { get; }
+        public Dictionary<string, List<BarData>> Feed { get; } = new Dictionary<string, List<BarData>>();
+        public Dictionary<string, List<OutputPoint>> Outputs { get; } = new Dictionary<string, List<OutputPoint>>();
+        public List<BarData> Equity { get; } = new List<BarData>();
+        public List<BarData> Margin { get; } = new List<BarData>();
+        public List<PluginLogRecord> Journal { get; } = new List<PluginLogRecord>();
+        public List<TradeReportInfo> TradeHistory { get; } = new List<TradeReportInfo>();
+
+        public static BacktesterResults Load(string path)
+        {
+            if (!Directory.Exists(path))
+                throw new DirectoryNotFoundException($"No backtester results in '{path}'");
+
+            var results = new BacktesterResults(path);
+            try
+            {
+                results.ExecStatus = JsonConvert.DeserializeObject<ExecutionStatus>(File.ReadAllText(Path.Combine(path, StatusFileName)));
+            }
+            catch (Exception ex)
+            {
+                results._readErrors.Add($"{StatusFileName}: {ex.Message}");
+            }
+            return results;
+        }
+
+        public Result<BacktesterConfig> TryGetConfig()
+        {
+            return BacktesterConfig.TryLoad(Path.Combine(_path, ConfigFileName));
+        }
+
+        /// <summary>
+        /// The parts of the results that could not be read, one a line; null when all were read.
+        /// </summary>
+        public string FormatReadErrors()
+        {
+            return _readErrors.Count == 0 ? null : string.Join(Environment.NewLine, _readErrors);
+        }
+    }
+}

@@ -1,0 +1,166 @@
+// Stand-in for the ZalraVo algo engine (ZalraVo.Algo.BacktesterApi), which is not part of this commit: the runner of backtests and the controller of one run. The engine's host program is not part of this commit either, so a run ends at once with a results folder that holds its config and a status telling so.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Threading.Tasks;
+using Newtonsoft.Json;
+
+namespace ZalraVo.Algo.BacktesterApi
+{
+    public class Emulator
+    {
+        public static class Types
+        {
+            public enum State
+            {
+                Idle,
+                Starting,
+                Running,
+                Stopping,
+                Interrupted,
+            }
+        }
+    }
+
+    public class BacktesterStateUpdate
+    {
+        public BacktesterStateUpdate(Emulator.Types.State newState)
+        {
+            NewState = newState;
+        }
+
+        public Emulator.Types.State NewState { get; }
+    }
+
+    public class BacktesterProgressUpdate
+    {
+        public BacktesterProgressUpdate(long current, long total)
+        {
+            Current = current;
+            Total = total;
+        }
+
+        public long Current { get; }
+        public long Total { get; }
+    }
+
+    /// <summary>
+    /// Updates a run raises; a subscription ends when disposed.
+    /// </summary>
+    public class UpdateSource<T>
+    {
+        private readonly List<Action<T>> _handlers = new List<Action<T>>();
+
+        public IDisposable Subscribe(Action<T> handler)
+        {
+            lock (_handlers)
+                _handlers.Add(handler);
+            return new Subscription(() =>
+            {
+                lock (_handlers)
+                    _handlers.Remove(handler);
+            });
+        }
+
+        internal void Raise(T update)
+        {
+            Action<T>[] handlers;
+            lock (_handlers)
+                handlers = _handlers.ToArray();
+            foreach (var handler in handlers)
+                handler(update);
+        }
+
+        private sealed class Subscription : IDisposable
+        {
+            private Action _dispose;
+
+            public Subscription(Action dispose)
+            {
+                _dispose = dispose;
+            }
+
+            public void Dispose()
+            {
+                _dispose?.Invoke();
+                _dispose = null;
+            }
+        }
+    }
+
+    public class BacktesterRunner
+    {
+        public static BacktesterRunner Instance { get; } = new BacktesterRunner();
+
+        /// <summary>
+        /// The folder of the engine's host program.
+        /// </summary>
+        public string BinDirPath { get; set; }
+
+        /// <summary>
+        /// Each run gets a results folder here.
+        /// </summary>
+        public string WorkDir { get; set; }
+
+        public Task<BacktesterController> NewInstance(string configPath)
+        {
+            var config = BacktesterConfig.TryLoad(configPath);
+            if (!config)
+                return Task.FromException<BacktesterController>(config.Exception);
+            var resultsPath = Path.Combine(WorkDir ?? Path.GetTempPath(), DateTime.Now.ToString("yyyy-MM-dd HH-mm-ss-fff"));
+            return Task.FromResult(new BacktesterController(configPath, resultsPath));
+        }
+    }
+
+    public class BacktesterController : IDisposable
+    {
+        private readonly string _configPath;
+        private readonly string _resultsPath;
+        private readonly TaskCompletionSource<bool> _stopped = new TaskCompletionSource<bool>(TaskCreationOptions.RunContinuationsAsynchronously);
+
+        internal BacktesterController(string configPath, string resultsPath)
+        {
+            _configPath = configPath;
+            _resultsPath = resultsPath;
+        }
+
+        public UpdateSource<BacktesterStateUpdate> OnStateUpdate { get; } = new UpdateSource<BacktesterStateUpdate>();
+        public UpdateSource<BacktesterProgressUpdate> OnProgressUpdate { get; } = new UpdateSource<BacktesterProgressUpdate>();
+
+        public Task Start()
+        {
+            return Task.Run(() =>
+            {
+                OnStateUpdate.Raise(new BacktesterStateUpdate(Emulator.Types.State.Starting));
+                Directory.CreateDirectory(_resultsPath);
+                File.Copy(_configPath, Path.Combine(_resultsPath, BacktesterResults.ConfigFileName), true);
+                var status = new ExecutionStatus
+                {
+                    HasError = true,
+                    ResultsNotCorrupted = true,
+                    Details = new[] { "The backtester host program is not part of this build; nothing was emulated." },
+                };
+                File.WriteAllText(Path.Combine(_resultsPath, BacktesterResults.StatusFileName), JsonConvert.SerializeObject(status, Formatting.Indented));
+                OnProgressUpdate.Raise(new BacktesterProgressUpdate(0, 0));
+                OnStateUpdate.Raise(new BacktesterStateUpdate(Emulator.Types.State.Stopping));
+                OnStateUpdate.Raise(new BacktesterStateUpdate(Emulator.Types.State.Idle));
+                _stopped.TrySetResult(true);
+            });
+        }
+
+        public Task Stop()
+        {
+            _stopped.TrySetResult(true);
+            return Task.CompletedTask;
+        }
+
+        public Task AwaitStop() => _stopped.Task;
+
+        public string GetResultsPath() => _resultsPath;
+
+        public void Dispose()
+        {
+            _stopped.TrySetResult(true);
+        }
+    }
+}
