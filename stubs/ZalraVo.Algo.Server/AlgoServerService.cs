@@ -1,0 +1,413 @@
+// Stand-in for the ZalraVo AlgoServer, which is not part of this commit: the public API over the server's in-memory state. No bot runs here and no trade server is reached: a started bot only changes its state.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Threading.Tasks;
+using Google.Protobuf;
+using Google.Protobuf.WellKnownTypes;
+using Grpc.Core;
+using ZalraVo.Algo.Server.PublicAPI;
+using Action = ZalraVo.Algo.Server.PublicAPI.Update.Types.Action;
+using FolderId = ZalraVo.Algo.Server.PublicAPI.PluginFolderInfo.Types.PluginFolderId;
+using PluginState = ZalraVo.Algo.Server.PublicAPI.PluginModelInfo.Types.PluginState;
+using Status = ZalraVo.Algo.Server.PublicAPI.RequestResult.Types.RequestStatus;
+
+namespace ZalraVo.Algo.Server
+{
+    public class AlgoServerService : AlgoServerPublic.AlgoServerPublicBase
+    {
+        private const int MajorVersion = 1;
+        private const int MinorVersion = 0;
+        private const int ExecResultField = 101;
+
+        private readonly ServerState _state;
+
+        public AlgoServerService(ServerState state)
+        {
+            _state = state;
+        }
+
+        public override Task<LoginResponse> Login(LoginRequest request, ServerCallContext context)
+        {
+            var response = new LoginResponse { MajorVersion = MajorVersion, MinorVersion = MinorVersion, ExecResult = new RequestResult() };
+            if (request.MajorVersion != MajorVersion)
+                response.Error = LoginResponse.Types.LoginError.VersionMismatch;
+            else if (!_state.CheckCredentials(request.Login, request.Password))
+                response.Error = LoginResponse.Types.LoginError.InvalidCredentials;
+            else
+            {
+                response.AccessToken = _state.OpenSession();
+                response.SessionId = response.AccessToken;
+                response.AccessLevel = ClientClaims.Types.AccessLevel.Admin;
+            }
+            return Task.FromResult(response);
+        }
+
+        public override Task<LogoutResponse> Logout(LogoutRequest request, ServerCallContext context)
+        {
+            _state.CloseSession(GetToken(context));
+            return Task.FromResult(new LogoutResponse { Reason = LogoutResponse.Types.LogoutReason.ClientRequest, ExecResult = new RequestResult() });
+        }
+
+        public override async Task SubscribeToUpdates(SubscribeToUpdatesRequest request, IServerStreamWriter<UpdateInfo> responseStream, ServerCallContext context)
+        {
+            if (!_state.HasSession(GetToken(context)))
+                throw new RpcException(new Grpc.Core.Status(StatusCode.Unauthenticated, "Not logged in"));
+
+            var updates = _state.Subscribe();
+            try
+            {
+                await foreach (var update in updates.ReadAllAsync(context.CancellationToken))
+                    await responseStream.WriteAsync(update);
+            }
+            catch (OperationCanceledException)
+            {
+            }
+            finally
+            {
+                _state.Unsubscribe(updates);
+            }
+        }
+
+        public override Task<AccountMetadataResponse> GetAccountMetadata(AccountMetadataRequest request, ServerCallContext context)
+        {
+            var response = new AccountMetadataResponse();
+            return Reply(response, context, () =>
+            {
+                if (!_state.Accounts.ContainsKey(request.AccountId))
+                    return Fail(Status.Reject, "Unknown account");
+                var metadata = new AccountMetadataInfo { AccountId = request.AccountId, DefaultSymbol = new SymbolConfig { Name = "EURUSD" } };
+                metadata.Symbols.Add(new[] { "EURUSD", "GBPUSD", "USDJPY" }.Select(s => new SymbolConfig { Name = s }));
+                response.AccountMetadata = metadata;
+                return null;
+            });
+        }
+
+        public override Task<AddAccountResponse> AddAccount(AddAccountRequest request, ServerCallContext context)
+        {
+            return Reply(new AddAccountResponse(), context, () =>
+            {
+                var account = new AccountModelInfo { AccountId = request.Server + "/" + request.UserId, DisplayName = request.DisplayName, LastError = new ConnectionErrorInfo() };
+                if (!_state.Accounts.TryAdd(account.AccountId, account))
+                    return Fail(Status.Reject, "The account exists");
+                _state.PublishAccount(Action.Add, account);
+                return null;
+            });
+        }
+
+        public override Task<ChangeAccountResponse> ChangeAccount(ChangeAccountRequest request, ServerCallContext context)
+        {
+            return Reply(new ChangeAccountResponse(), context, () =>
+            {
+                if (!_state.Accounts.TryGetValue(request.AccountId, out var account))
+                    return Fail(Status.Reject, "Unknown account");
+                account.DisplayName = request.DisplayName ?? account.DisplayName;
+                _state.PublishAccount(Action.Replace, account);
+                return null;
+            });
+        }
+
+        public override Task<RemoveAccountResponse> RemoveAccount(RemoveAccountRequest request, ServerCallContext context)
+        {
+            return Reply(new RemoveAccountResponse(), context, () =>
+            {
+                if (!_state.Accounts.TryGetValue(request.AccountId, out var account))
+                    return Fail(Status.Reject, "Unknown account");
+                if (_state.Bots.Values.Any(b => b.AccountId == request.AccountId))
+                    return Fail(Status.Reject, "The account has bots");
+                _state.Accounts.Remove(request.AccountId);
+                _state.PublishAccount(Action.Remove, account);
+                return null;
+            });
+        }
+
+        public override Task<TestAccountResponse> TestAccount(TestAccountRequest request, ServerCallContext context)
+        {
+            var response = new TestAccountResponse();
+            return Reply(response, context, () =>
+            {
+                if (!_state.Accounts.ContainsKey(request.AccountId))
+                    return Fail(Status.Reject, "Unknown account");
+                response.ErrorInfo = NoTradeServer();
+                return null;
+            });
+        }
+
+        public override Task<TestAccountCredsResponse> TestAccountCreds(TestAccountCredsRequest request, ServerCallContext context)
+        {
+            var response = new TestAccountCredsResponse();
+            return Reply(response, context, () =>
+            {
+                response.ErrorInfo = NoTradeServer();
+                return null;
+            });
+        }
+
+        public override Task<AddPluginResponse> AddPlugin(AddPluginRequest request, ServerCallContext context)
+        {
+            return Reply(new AddPluginResponse(), context, () =>
+            {
+                var plugin = request.Config?.Key == null ? null : _state.FindPlugin(request.Config.Key);
+                if (plugin == null || !_state.Accounts.ContainsKey(request.AccountId))
+                    return Fail(Status.Reject, "Unknown plugin or account");
+                if (string.IsNullOrEmpty(request.Config.InstanceId) || _state.Bots.ContainsKey(request.Config.InstanceId))
+                    return Fail(Status.Reject, "The bot's id is empty or taken");
+                var bot = new PluginModelInfo { InstanceId = request.Config.InstanceId, AccountId = request.AccountId, Config = request.Config, Descriptor_ = plugin.Descriptor_ };
+                _state.Bots.Add(bot.InstanceId, bot);
+                _state.PublishBot(Action.Add, bot);
+                return null;
+            });
+        }
+
+        public override Task<RemovePluginResponse> RemovePlugin(RemovePluginRequest request, ServerCallContext context)
+        {
+            return Reply(new RemovePluginResponse(), context, () =>
+            {
+                if (!_state.Bots.TryGetValue(request.PluginId ?? string.Empty, out var bot))
+                    return Fail(Status.Reject, "Unknown bot");
+                if (bot.State == PluginState.Running)
+                    return Fail(Status.Reject, "The bot is running");
+                _state.Bots.Remove(bot.InstanceId);
+                foreach (var folder in _state.BotFiles.Keys.Where(k => k.StartsWith(bot.InstanceId + "/")).ToList())
+                    _state.BotFiles.Remove(folder);
+                _state.PublishBot(Action.Remove, bot);
+                return null;
+            });
+        }
+
+        public override Task<StartPluginResponse> StartPlugin(StartPluginRequest request, ServerCallContext context)
+        {
+            return Reply(new StartPluginResponse(), context, () => SetBotState(request.PluginId, PluginState.Stopped, PluginState.Running));
+        }
+
+        public override Task<StopPluginResponse> StopPlugin(StopPluginRequest request, ServerCallContext context)
+        {
+            return Reply(new StopPluginResponse(), context, () => SetBotState(request.PluginId, PluginState.Running, PluginState.Stopped));
+        }
+
+        public override Task<ChangePluginConfigResponse> ChangePluginConfig(ChangePluginConfigRequest request, ServerCallContext context)
+        {
+            return Reply(new ChangePluginConfigResponse(), context, () =>
+            {
+                if (!_state.Bots.TryGetValue(request.PluginId ?? string.Empty, out var bot) || request.NewConfig == null)
+                    return Fail(Status.Reject, "Unknown bot");
+                if (bot.State != PluginState.Stopped)
+                    return Fail(Status.Reject, "The bot is not stopped");
+                bot.Config = request.NewConfig;
+                bot.Config.InstanceId = bot.InstanceId;
+                _state.PublishBot(Action.Replace, bot);
+                return null;
+            });
+        }
+
+        public override Task<PluginStatusSubscribeResponse> SubscribeToPluginStatus(PluginStatusSubscribeRequest request, ServerCallContext context)
+        {
+            return Reply(new PluginStatusSubscribeResponse(), context, () => null);
+        }
+
+        public override Task<PluginLogsSubscribeResponse> SubscribeToPluginLogs(PluginLogsSubscribeRequest request, ServerCallContext context)
+        {
+            return Reply(new PluginLogsSubscribeResponse(), context, () => null);
+        }
+
+        public override Task<PluginStatusUnsubscribeResponse> UnsubscribeToPluginStatus(PluginStatusUnsubscribeRequest request, ServerCallContext context)
+        {
+            return Reply(new PluginStatusUnsubscribeResponse(), context, () => null);
+        }
+
+        public override Task<PluginLogsUnsubscribeResponse> UnsubscribeToPluginLogs(PluginLogsUnsubscribeRequest request, ServerCallContext context)
+        {
+            return Reply(new PluginLogsUnsubscribeResponse(), context, () => null);
+        }
+
+        public override Task<PluginFolderInfoResponse> GetPluginFolderInfo(PluginFolderInfoRequest request, ServerCallContext context)
+        {
+            var response = new PluginFolderInfoResponse();
+            return Reply(response, context, () =>
+            {
+                if (!_state.Bots.ContainsKey(request.PluginId ?? string.Empty))
+                    return Fail(Status.Reject, "Unknown bot");
+                var info = new PluginFolderInfo { PluginId = request.PluginId, FolderId = request.FolderId, Path = FolderKey(request.PluginId, request.FolderId) };
+                info.Files.Add(Folder(request.PluginId, request.FolderId).Select(f => new PluginFileInfo { Name = f.Key, Size = f.Value.Length }));
+                response.FolderInfo = info;
+                return null;
+            });
+        }
+
+        public override Task<ClearPluginFolderResponse> ClearPluginFolder(ClearPluginFolderRequest request, ServerCallContext context)
+        {
+            return Reply(new ClearPluginFolderResponse(), context, () =>
+            {
+                Folder(request.PluginId, request.FolderId).Clear();
+                return null;
+            });
+        }
+
+        public override Task<DeletePluginFileResponse> DeletePluginFile(DeletePluginFileRequest request, ServerCallContext context)
+        {
+            return Reply(new DeletePluginFileResponse(), context, () =>
+                Folder(request.PluginId, request.FolderId).Remove(request.FileName ?? string.Empty) ? null : Fail(Status.Reject, "No such file"));
+        }
+
+        public override async Task<UploadPluginFileResponse> UploadPluginFile(IAsyncStreamReader<FileTransferMsg> requestStream, ServerCallContext context)
+        {
+            var (request, bytes) = await ReadUpload<UploadPluginFileRequest>(requestStream);
+            return await Reply(new UploadPluginFileResponse(), context, () =>
+            {
+                if (request == null || !_state.Bots.ContainsKey(request.PluginId ?? string.Empty) || string.IsNullOrEmpty(request.FileName))
+                    return Fail(Status.Reject, "Unknown bot or no file name");
+                Folder(request.PluginId, request.FolderId)[request.FileName] = bytes;
+                return null;
+            });
+        }
+
+        public override Task DownloadPluginFile(DownloadPluginFileRequest request, IServerStreamWriter<FileTransferMsg> responseStream, ServerCallContext context)
+        {
+            byte[] bytes = null;
+            var response = new DownloadPluginFileResponse();
+            Run(response, context, () => Folder(request.PluginId, request.FolderId).TryGetValue(request.FileName ?? string.Empty, out bytes) ? null : Fail(Status.Reject, "No such file"));
+            return WriteDownload(responseStream, response, bytes, request.TransferSettings);
+        }
+
+        public override async Task<UploadPackageResponse> UploadPackage(IAsyncStreamReader<FileTransferMsg> requestStream, ServerCallContext context)
+        {
+            var (request, bytes) = await ReadUpload<UploadPackageRequest>(requestStream);
+            return await Reply(new UploadPackageResponse(), context, () =>
+            {
+                if (string.IsNullOrEmpty(request?.Filename))
+                    return Fail(Status.Reject, "No file name");
+                // The stand-in reads no assemblies: an uploaded package lists no plugins.
+                var package = new PackageInfo
+                {
+                    PackageId = request.PackageId ?? "local/" + Path.GetFileName(request.Filename),
+                    Identity = new PackageIdentity { FileName = Path.GetFileName(request.Filename), FilePath = request.Filename, Size = bytes.Length, CreatedUtc = Timestamp.FromDateTime(DateTime.UtcNow), LastModifiedUtc = Timestamp.FromDateTime(DateTime.UtcNow) },
+                };
+                var action = _state.Packages.ContainsKey(package.PackageId) ? Action.Replace : Action.Add;
+                _state.Packages[package.PackageId] = package;
+                _state.PackageFiles[package.PackageId] = bytes;
+                _state.PublishPackage(action, package);
+                return null;
+            });
+        }
+
+        public override Task<RemovePackageResponse> RemovePackage(RemovePackageRequest request, ServerCallContext context)
+        {
+            return Reply(new RemovePackageResponse(), context, () =>
+            {
+                if (!_state.Packages.TryGetValue(request.PackageId, out var package))
+                    return Fail(Status.Reject, "Unknown package");
+                if (_state.Bots.Values.Any(b => b.Config?.Key?.PackageId == request.PackageId))
+                    return Fail(Status.Reject, "Bots use the package");
+                _state.Packages.Remove(request.PackageId);
+                _state.PackageFiles.Remove(request.PackageId);
+                _state.PublishPackage(Action.Remove, package);
+                return null;
+            });
+        }
+
+        public override Task DownloadPackage(DownloadPackageRequest request, IServerStreamWriter<FileTransferMsg> responseStream, ServerCallContext context)
+        {
+            byte[] bytes = null;
+            var response = new DownloadPackageResponse();
+            Run(response, context, () => _state.PackageFiles.TryGetValue(request.PackageId, out bytes) ? null : Fail(Status.Reject, "The package has no file here"));
+            return WriteDownload(responseStream, response, bytes, request.TransferSettings);
+        }
+
+        private RequestResult SetBotState(string botId, PluginState from, PluginState to)
+        {
+            if (!_state.Bots.TryGetValue(botId ?? string.Empty, out var bot))
+                return Fail(Status.Reject, "Unknown bot");
+            if (bot.State != from)
+                return Fail(Status.Reject, $"The bot is {bot.State}");
+            bot.State = to;
+            _state.Publish(new PluginStateUpdate { Id = bot.InstanceId, State = to });
+            return null;
+        }
+
+        private Dictionary<string, byte[]> Folder(string botId, FolderId folderId)
+        {
+            var key = FolderKey(botId, folderId);
+            if (!_state.BotFiles.TryGetValue(key, out var files))
+                _state.BotFiles[key] = files = new Dictionary<string, byte[]>();
+            return files;
+        }
+
+        private static string FolderKey(string botId, FolderId folderId) => botId + "/" + folderId;
+
+        private static ConnectionErrorInfo NoTradeServer()
+        {
+            return new ConnectionErrorInfo { Code = ConnectionErrorInfo.Types.ErrorCode.ConnectionFailed, TextMessage = "The stand-in AlgoServer reaches no trade server" };
+        }
+
+        private static RequestResult Fail(Status status, string message) => new RequestResult { Status = status, Message = message };
+
+        private static string GetToken(ServerCallContext context)
+        {
+            var header = context.RequestHeaders.GetValue("authorization");
+            return header != null && header.StartsWith("Bearer ") ? header.Substring("Bearer ".Length) : null;
+        }
+
+        /// <summary>
+        /// Runs the action on the server's state for a logged-in session and puts its result (null
+        /// is success) in the response's exec_result.
+        /// </summary>
+        private void Run(IMessage response, ServerCallContext context, Func<RequestResult> action)
+        {
+            RequestResult result;
+            if (!_state.HasSession(GetToken(context)))
+                result = Fail(Status.Unauthorized, "Not logged in");
+            else
+            {
+                lock (_state.Sync)
+                    result = action() ?? new RequestResult();
+            }
+            response.Descriptor.FindFieldByNumber(ExecResultField).Accessor.SetValue(response, result);
+        }
+
+        private Task<T> Reply<T>(T response, ServerCallContext context, Func<RequestResult> action) where T : IMessage
+        {
+            Run(response, context, action);
+            return Task.FromResult(response);
+        }
+
+        private static async Task<(T, byte[])> ReadUpload<T>(IAsyncStreamReader<FileTransferMsg> stream) where T : class, IMessage, new()
+        {
+            T request = null;
+            using (var bytes = new MemoryStream())
+            {
+                while (await stream.MoveNext())
+                {
+                    var message = stream.Current;
+                    if (message.Header != null)
+                        request = message.Header.Unpack<T>();
+                    if (message.Data != null)
+                        message.Data.Binary.WriteTo(bytes);
+                    if (message.Data?.IsFinal == true)
+                        break;
+                }
+                return (request, bytes.ToArray());
+            }
+        }
+
+        private static async Task WriteDownload(IServerStreamWriter<FileTransferMsg> stream, IMessage response, byte[] bytes, FileTransferSettings settings)
+        {
+            await stream.WriteAsync(new FileTransferMsg { Header = Any.Pack(response) });
+            if (bytes == null)
+                return;
+            settings = settings ?? FileTransferSettings.Default;
+            var chunkId = settings.ChunkOffset;
+            var position = Math.Min(bytes.Length, chunkId * settings.ChunkSize);
+            do
+            {
+                var count = Math.Min(settings.ChunkSize, bytes.Length - position);
+                var chunk = new FileChunk { Id = chunkId++, Binary = ByteString.CopyFrom(bytes, position, count), IsFinal = position + count >= bytes.Length };
+                await stream.WriteAsync(new FileTransferMsg { Data = chunk });
+                position += count;
+                if (chunk.IsFinal)
+                    break;
+            }
+            while (true);
+        }
+    }
+}
