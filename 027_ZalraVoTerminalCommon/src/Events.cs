@@ -394,6 +394,14 @@ namespace ZalraVo.Terminal.Common
         public List<T> OldItems { get; private set; } = new List<T>();
 
         /// <summary>
+        /// A change that carries no items, such as Clear; both lists are empty.
+        /// </summary>
+        public ItemsUpdatedEventArgs(UpdateAction action)
+        {
+            Action = action;
+        }
+
+        /// <summary>
         /// With this overload OldItems and NewItems point to the same list instance, so changing
         /// one also changes the other.
         /// </summary>
