@@ -2,7 +2,9 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
+using ZalraVo.Algo.PkgLoader;
 using ZalraVo.Terminal.AlgoCommon.Infrastracture;
+using ZalraVo.Terminal.AlgoCommon.Logging;
 using ZalraVo.Terminal.Common;
 using ZalraVo.Terminal.Common.BusinessObjects;
 using ZalraVo.Terminal.Common.Delegates;
@@ -34,6 +36,16 @@ namespace ZalraVo.Terminal.DataModel.Components.AlgoServer
         public GetAlgoServerTwoFaCodeCallBackHandler GetAlgoServerTwoFaCodeCallBack;
 
         #region Construction
+
+        /// <summary>
+        /// The algo engine logs to the terminal log and loads packages the default way from before
+        /// the first server model is made; the data model makes this manager first of its algo parts.
+        /// </summary>
+        static AlgoServerManager()
+        {
+            AlgoLoggerFactory.Initialize();
+            PkgLoader.InitDefaults();
+        }
 
         public AlgoServerManager()
         {
