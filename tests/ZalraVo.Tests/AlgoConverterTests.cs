@@ -1,0 +1,82 @@
+using System;
+using Xunit;
+using ZalraVo.Algo.Domain;
+using ZalraVo.Terminal.AlgoCommon.Extensions;
+using ZalraVo.Terminal.Common.BusinessObjects;
+using ZalraVo.Terminal.Common.Interfaces;
+using PublicApi = ZalraVo.Algo.Server.PublicAPI;
+
+namespace ZalraVo.Tests
+{
+    public class AlgoConverterTests
+    {
+        [Fact]
+        public void PluginConfig_GoesToTheServerMessageAndBack()
+        {
+            var config = new AlgoPluginConfig
+            {
+                Key = new AlgoPluginKey { PackageId = "local/Bots.dll", DescriptorId = "Bots.Trend" },
+                InstanceId = "Trend 1",
+                Timeframe = AlgoTimeframe.D1,
+                ModelTimeframe = AlgoTimeframe.M1,
+                MainSymbol = new AlgoSymbolConfig { Name = "EURUSD", Origin = AlgoSymbolOrigin.Online },
+                Permissions = new AlgoPluginPermissions { TradeAllowed = true },
+            };
+
+            var message = config.ToPluginConfig();
+            var back = PublicApi.PluginConfig.Parser.ParseFrom(Google.Protobuf.MessageExtensions.ToByteArray(message)).ToAlgoPluginConfig();
+
+            Assert.Equal(PublicApi.Feed.Types.Timeframe.D, message.Timeframe);
+            Assert.Equal(config.Key, back.Key);
+            Assert.Equal(AlgoTimeframe.D1, back.Timeframe);
+            Assert.Equal(AlgoSymbolOrigin.Online, back.MainSymbol.Origin);
+            Assert.True(back.Permissions.TradeAllowed);
+            Assert.Equal("Trend 1", back.InstanceId);
+        }
+
+        [Fact]
+        public void SymbolOriginTheServerDoesNotKnow_IsRefused()
+        {
+            Assert.Throws<ArgumentException>(() => AlgoSymbolOrigin.Algo.ToSymbolOrigin());
+        }
+
+        [Fact]
+        public void Symbol_GoesToTheEngineAndBack_VolumesInLots()
+        {
+            var symbol = new Symbol
+            {
+                UniqueName = "XAUUSD",
+                MarginCurrency = "XAU",
+                ProfitCurrency = "USD",
+                Precision = 2,
+                ContractSize = 100,
+                MinTradeVolume = 1,
+                MaxTradeVolume = 50000,
+                TradeAmountStep = 1,
+                SlippageType = SlippageType.Percentage,
+                CommissionType = ClientCommissionType.ByPip,
+                MarginMode = MarginCalculationMode.Futures,
+                SwapType = ClientSwapType.Pips,
+            };
+
+            var info = symbol.ToAlgo();
+            var back = ((ISymbolInfo)info).ToTerminal(new NoCurrencies());
+
+            Assert.Equal(0.01, info.MinTradeVolume, 10);
+            Assert.Equal(MarginInfo.Types.CalculationMode.Futures, info.Margin.Mode);
+            Assert.Equal(SwapInfo.Types.Type.Points, info.Swap.Type);
+            Assert.Equal("XAUUSD", back.UniqueName);
+            Assert.Equal(1, back.MinTradeVolume, 10);
+            Assert.Equal(50000, back.MaxTradeVolume, 10);
+            Assert.Equal(SlippageType.Percentage, back.SlippageType);
+            Assert.Equal(ClientCommissionType.ByPip, back.CommissionType);
+            Assert.Equal(MarginCalculationMode.Futures, back.MarginMode);
+            Assert.Equal(ClientSwapType.Pips, back.SwapType);
+        }
+
+        private sealed class NoCurrencies : ICurrencyProvider
+        {
+            public Currency GetCurrencyOrNull(string currencyName) => null;
+        }
+    }
+}
