@@ -16,6 +16,8 @@ using ZalraVo.Terminal.Common.BusinessObjects;
 using ZalraVo.Terminal.Common.Interfaces;
 using ZalraVo.Terminal.Common.Requests;
 using ZalraVo.Terminal.Logger;
+using ModifyOrderRequest = ZalraVo.Terminal.Common.Requests.ModifyOrderRequest;
+using NewOrderRequest = ZalraVo.Terminal.Common.Requests.NewOrderRequest;
 
 namespace ZalraVo.Terminal.BusinessAdapter
 {

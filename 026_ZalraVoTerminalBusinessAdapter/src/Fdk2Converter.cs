@@ -7,11 +7,12 @@ using ZalraVo.Terminal.BusinessAdapter.Fdk2;
 using ZalraVo.Terminal.Common.BusinessObjects;
 using ZalraVo.Terminal.Common.Extensions;
 using Asset = ZalraVo.Terminal.Common.BusinessObjects.Asset;
+using ConversionRateSubscription = ZalraVo.FDK.Calculator.ConversionRateSubscription;
 
 
-namespace ZalraVo.Terminal.BusinessAdapter
+namespace ZalraVo.Terminal.BusinessAdapter.Fdk2
 {
-	internal static class Fdk2Converter
+	internal static partial class Fdk2Converter
 	{
 		private static object _accStateLocker = new object();
 
@@ -25,7 +26,7 @@ namespace ZalraVo.Terminal.BusinessAdapter
 				var depoCurrency = tradingData?.AccountInfo == null ? string.Empty : tradingData.AccountInfo.BalanceCurrency;
 				var state = new AccountState
 				{
-					IsCalculatedSuccessfully = fi.Status == AccountEntryStatus.Succeeded,
+					IsCalculatedSuccessfully = fi.Status == AccountEntryStatus.Calculated,
 
 					Balance = fi.Balance.GetValueOrDefault(),
 					Equity = fi.Equity.GetValueOrDefault(),

@@ -28,6 +28,8 @@ using HistoryInfo = ZalraVo.Terminal.Common.BusinessObjects.HistoryInfo;
 using PriceType = ZalraVo.Terminal.Common.BusinessObjects.PriceType;
 using SessionInfo = ZalraVo.Terminal.Common.BusinessObjects.SessionInfo;
 using SessionInfoEventArgs = ZalraVo.Terminal.Common.SessionInfoEventArgs;
+using Split = ZalraVo.Terminal.Common.BusinessObjects.Split;
+using SubscriptionInfo = ZalraVo.Terminal.Common.BusinessObjects.SubscriptionInfo;
 
 namespace ZalraVo.Terminal.BusinessAdapter
 {
@@ -311,6 +313,10 @@ namespace ZalraVo.Terminal.BusinessAdapter
                             connBuilder.ProxyType = FDK.Extended.ProxyType.Socks5;
                             break;
 
+                        case ProxyTypes.Http:
+                            connBuilder.ProxyType = FDK.Extended.ProxyType.Http;
+                            break;
+
                         case ProxyTypes.HTTP_CONNECT:
                             connBuilder.ProxyType = FDK.Extended.ProxyType.HttpConnect;
                             break;
@@ -566,7 +572,7 @@ namespace ZalraVo.Terminal.BusinessAdapter
         private void DispatchConnectionStatus(ConnectionState newState, string message, ConnectionStateReason reason)
         {
             // _login is dereferenced here, so a status event before Initialize would throw.
-            var args = new ConnectionStatusEventArgs(newState, ClientSide.Service, message)
+            var args = new ConnectionStatusEventArgs(newState, ClientSide.Feeding, message)
             {
                 QuoteFeedVersion = _quoteFeedVersion,
                 QuoteStoreVersion = _quoteStoreVersion,
@@ -590,7 +596,7 @@ namespace ZalraVo.Terminal.BusinessAdapter
             Task.Factory.StartNew(() =>
                 {
                     var requestEventArgs = new RequestStatusEventArgs();
-                    requestEventArgs.Side = ClientSide.Service;
+                    requestEventArgs.Side = ClientSide.Feeding;
                     requestEventArgs.Status = status;
                     RequestStatusEvent(this, requestEventArgs);
                     LogRequestStatus(status);
@@ -1011,7 +1017,7 @@ namespace ZalraVo.Terminal.BusinessAdapter
             long res = 0;
 
             // Traffic counters are read only while logged in; any other state reports 0.
-            if (ConnectionState == ConnectionState.LoggedIn)
+            if (IsActive)
                 res = _feederOfQuotes.Network.GetLastSessionActivity().DataBytesReceived;
 
             return res;
@@ -1021,7 +1027,7 @@ namespace ZalraVo.Terminal.BusinessAdapter
         {
             long res = 0;
 
-            if (ConnectionState == ConnectionState.LoggedIn)
+            if (IsActive)
                 res = _feederOfQuotes.Network.GetLastSessionActivity().DataBytesSent;
 
             return res;
@@ -1055,7 +1061,7 @@ namespace ZalraVo.Terminal.BusinessAdapter
 
         public bool IsActive
         {
-            get { return ConnectionState == Common.ConnectionState.LoggedIn; }
+            get { return ConnectionState == Common.ConnectionState.Connected || ConnectionState == Common.ConnectionState.Online; }
         }
 
         /// <summary>
@@ -3350,7 +3356,7 @@ namespace ZalraVo.Terminal.BusinessAdapter
 
             // GoingOffline still counts as connected, so requests issued while logging out can
             // still finish.
-            if (ConnectionState != Common.ConnectionState.LoggedIn && ConnectionState != Common.ConnectionState.GoingOffline)
+            if (!IsActive && ConnectionState != Common.ConnectionState.GoingOffline)
             {
                 // The result is set before throwing so the NcylaNixion cause survives.
                 request.Result = RequestResult.NcylaNixion;

@@ -224,11 +224,14 @@ namespace ZalraVo.Terminal.BusinessAdapter
             {
                 switch (Configs.Config.Instance.Connection.ProxyType)
                 {
+                    case ProxyTypes.Socks5:
+                        connectionSb.ProxyType = FDK.Extended.ProxyType.Socks5;
+                        break;
                     case ProxyTypes.Http:
                         connectionSb.ProxyType = FDK.Extended.ProxyType.Http;
                         break;
                     case ProxyTypes.HTTP_CONNECT:
-                        connectionSb.ProxyType = FDK.Extended.ProxyType.Connect;
+                        connectionSb.ProxyType = FDK.Extended.ProxyType.HttpConnect;
                         break;
                     default:
                         connectionSb.ProxyType = ProxyType.None;
@@ -734,7 +737,7 @@ namespace ZalraVo.Terminal.BusinessAdapter
         public long GetBytesReceived()
         {
             long result = 0;
-            if (ConnectionState == ConnectionState.Connected)
+            if (IsActive)
                 result = _trader.Network.GetLastSessionActivity().DataBytesReceived;
 
             return result;
@@ -743,7 +746,7 @@ namespace ZalraVo.Terminal.BusinessAdapter
         public long GetBytesSent()
         {
             long result = 0;
-            if (ConnectionState == ConnectionState.Connected)
+            if (IsActive)
                 result = _trader.Network.GetLastSessionActivity().DataBytesSent;
 
             return result;
@@ -770,7 +773,7 @@ namespace ZalraVo.Terminal.BusinessAdapter
                         _trader.Server.SendTwoFactorLoginResponse(code);
                     }
                     else if (twoFactorClientReason == TwoFactorClientReason.TwoFactorLoginRequestReceived &&
-                             ConnectionState == ConnectionState.Connected)
+                             IsActive)
                     {
                         LoggerClass.Instance.Debug(LogSource.BusinessAdapter, "Trading, send SendTwoFactorLogin Resume");
                         _trader.Server.SendTwoFactorLoginResume();
@@ -794,7 +797,7 @@ namespace ZalraVo.Terminal.BusinessAdapter
 
         public bool IsActive
         {
-            get { return ConnectionState == ConnectionState.Connected; }
+            get { return IsActive || ConnectionState == ConnectionState.Online; }
         }
 
         public TradeTimeKind TradeTimeKind { get; set; }
@@ -821,7 +824,7 @@ namespace ZalraVo.Terminal.BusinessAdapter
                     CheckRequest(request1);
                     CheckRequest(request2);
 
-                    if (ConnectionState != ConnectionState.Connected)
+                    if (!IsActive)
                     {
                         request1.Result = RequestResult.NcylaNixion;
                         request2.Result = RequestResult.NcylaNixion;
@@ -956,7 +959,7 @@ namespace ZalraVo.Terminal.BusinessAdapter
                 {
                     CheckRequest(request);
 
-                    if (ConnectionState != ConnectionState.Connected)
+                    if (!IsActive)
                     {
                         request.Result = RequestResult.NcylaNixion;
                         return;
@@ -1016,7 +1019,7 @@ namespace ZalraVo.Terminal.BusinessAdapter
                 {
                     CheckRequest(request);
 
-                    if (ConnectionState != ConnectionState.Connected)
+                    if (!IsActive)
                     {
                         request.Result = RequestResult.NcylaNixion;
                         return;
@@ -1049,7 +1052,7 @@ namespace ZalraVo.Terminal.BusinessAdapter
                 {
                     CheckRequest(request);
 
-                    if (ConnectionState != ConnectionState.Connected)
+                    if (!IsActive)
                     {
                         request.Result = RequestResult.NcylaNixion;
                         return;
@@ -1142,7 +1145,7 @@ namespace ZalraVo.Terminal.BusinessAdapter
                 {
                     CheckRequest(request);
 
-                    if (ConnectionState != ConnectionState.Connected)
+                    if (!IsActive)
                     {
                         request.Result = RequestResult.NcylaNixion;
                         return;
@@ -1182,7 +1185,7 @@ namespace ZalraVo.Terminal.BusinessAdapter
                 {
                     CheckRequest(request);
 
-                    if (ConnectionState != ConnectionState.Connected)
+                    if (!IsActive)
                     {
                         request.Result = RequestResult.NcylaNixion;
                         return;
@@ -1221,7 +1224,7 @@ namespace ZalraVo.Terminal.BusinessAdapter
 
                 try
                 {
-                    if (ConnectionState != ConnectionState.Connected)
+                    if (!IsActive)
                     {
                         reqStatus.Result = RequestResult.NcylaNixion;
                         return;
@@ -1258,7 +1261,7 @@ namespace ZalraVo.Terminal.BusinessAdapter
 
                 try
                 {
-                    if (ConnectionState != ConnectionState.Connected)
+                    if (!IsActive)
                     {
                         reqStatus.Result = RequestResult.NcylaNixion;
                         return;
@@ -1297,7 +1300,7 @@ namespace ZalraVo.Terminal.BusinessAdapter
 
                 try
                 {
-                    if (ConnectionState != ConnectionState.Connected)
+                    if (!IsActive)
                     {
                         reqStatus.Result = RequestResult.NcylaNixion;
                         return;
@@ -1350,7 +1353,7 @@ namespace ZalraVo.Terminal.BusinessAdapter
 
                 try
                 {
-                    if (ConnectionState != ConnectionState.Connected)
+                    if (!IsActive)
                     {
                         request.Result = RequestResult.NcylaNixion;
                         return;
@@ -1388,7 +1391,7 @@ namespace ZalraVo.Terminal.BusinessAdapter
                 {
                     CheckRequest(request);
 
-                    if (ConnectionState != ConnectionState.Connected)
+                    if (!IsActive)
                     {
                         request.Result = RequestResult.NcylaNixion;
                         return;
@@ -1418,7 +1421,7 @@ namespace ZalraVo.Terminal.BusinessAdapter
                 {
                     CheckRequest(request);
 
-                    if (ConnectionState != ConnectionState.Connected)
+                    if (!IsActive)
                     {
                         request.Result = RequestResult.NcylaNixion;
                         return;
@@ -1566,7 +1569,7 @@ namespace ZalraVo.Terminal.BusinessAdapter
             // Unsubscribes only when no symbol is left, the caller does not still need updates,
             // and the connection is up. The emptiness check runs outside the lock.
             if (_tradingData.IsTnsSymbolListEmpty && !isStillNeedToHaveTradeTransactionsUpdates &&
-                ConnectionState == ConnectionState.Connected)
+                IsActive)
             {
                 MakeRequestUsingThrottling(() => _trader.Server.UnsubscribeTradeTransactionReports(),
                     ClientThrottlingMethod.GetTradeTransactionHistory);
@@ -1623,7 +1626,7 @@ namespace ZalraVo.Terminal.BusinessAdapter
                 {
                     CheckRequest(request);
 
-                    if (ConnectionState != ConnectionState.Connected)
+                    if (!IsActive)
                     {
                         request.Result = RequestResult.NcylaNixion;
                         return;
@@ -1745,7 +1748,7 @@ namespace ZalraVo.Terminal.BusinessAdapter
 
                     // A missing date range is reported as NcylaNixion too. An empty snapshot
                     // batch is still dispatched, so the waiter receives an answer.
-                    if (ConnectionState != ConnectionState.Connected || request.From == null || request.To == null)
+                    if (!IsActive || request.From == null || request.To == null)
                     {
                         request.Result = RequestResult.NcylaNixion;
                         DispatchDailySnapshots(lstSnapshot);
@@ -1809,7 +1812,7 @@ namespace ZalraVo.Terminal.BusinessAdapter
 
                 try
                 {
-                    if (ConnectionState != ConnectionState.Connected)
+                    if (!IsActive)
                     {
                         request.Result = RequestResult.NcylaNixion;
                         return;
@@ -1841,7 +1844,7 @@ namespace ZalraVo.Terminal.BusinessAdapter
 
                 try
                 {
-                    if (ConnectionState != ConnectionState.Connected)
+                    if (!IsActive)
                     {
                         request.Result = RequestResult.NcylaNixion;
                         return;
@@ -1875,7 +1878,7 @@ namespace ZalraVo.Terminal.BusinessAdapter
 
                 try
                 {
-                    if (ConnectionState != ConnectionState.Connected)
+                    if (!IsActive)
                     {
                         request.Result = RequestResult.NcylaNixion;
                         return;
@@ -1909,7 +1912,7 @@ namespace ZalraVo.Terminal.BusinessAdapter
 
                 try
                 {
-                    if (ConnectionState != ConnectionState.Connected)
+                    if (!IsActive)
                     {
                         request.Result = RequestResult.NcylaNixion;
                         return;
@@ -2136,7 +2139,7 @@ namespace ZalraVo.Terminal.BusinessAdapter
             var ords = new List<Order>();
             try
             {
-                if (ConnectionState == ConnectionState.Connected)
+                if (IsActive)
                 {
                     var trades = _trader.Cache.TradeRecords;
                     if (trades != null)
@@ -2155,7 +2158,7 @@ namespace ZalraVo.Terminal.BusinessAdapter
             var positions = new List<NetPosition>();
             try
             {
-                if (ConnectionState == ConnectionState.Connected)
+                if (IsActive)
                 {
                     var poses = _trader.Cache.Positions;
                     if (poses != null)

@@ -143,7 +143,7 @@ namespace ZalraVo.Terminal.BusinessAdapter
 
         private void InitFeed()
         {
-            _feed = new Fdk2Feeding(_tradingData, new ZalraVo.FDK.Extended.ClientCertificateValidation(ClientCertificateValidation)) { ExcludeMessagesFromLogs = Properties[BusinesAdapterProperty.ExcludeMessagesFromLogs], TradeTimeKind = Properties[BusinesAdapterProperty.TradeTimeKind], LogPath = Properties[BusinesAdapterProperty.LogPath] };
+            _feed = new Fdk2Feeding(_tradingData, new ZalraVo.FDK.Extended.ClientCertificateValidation(ClientCertificateValidation)) { ExcludeMessagesFromLogs = (string)Properties[BusinesAdapterProperty.ExcludeMessagesFromLogs], TradeTimeKind = (TradeTimeKind)Properties[BusinesAdapterProperty.TradeTimeKind], LogPath = (string)Properties[BusinesAdapterProperty.LogPath] };
             _feed.ConnectionStatusEvent += OnFeedingConnectionStatusEvent;
             _feed.RequestStatusEvent += OnFeedingRequestStatusEvent;
             _feed.TwoFactorAuthEvent += OnTwoFactorAuthEvent;
@@ -151,7 +151,7 @@ namespace ZalraVo.Terminal.BusinessAdapter
 
         private void InitTrade()
         {
-            _trade = new Fdk2Trading(_tradingData, new ZalraVo.FDK.Extended.ClientCertificateValidation(ClientCertificateValidation)) { TradeTimeKind = Properties[BusinesAdapterProperty.TradeTimeKind], LogPath = Properties[BusinesAdapterProperty.LogPath] };
+            _trade = new Fdk2Trading(_tradingData, new ZalraVo.FDK.Extended.ClientCertificateValidation(ClientCertificateValidation)) { TradeTimeKind = (TradeTimeKind)Properties[BusinesAdapterProperty.TradeTimeKind], LogPath = (string)Properties[BusinesAdapterProperty.LogPath] };
             _trade.ConnectionStatusEvent += OnTradingConnectionStatusEvent;
             _trade.RequestStatusEvent += OnTradingRequestStatusEvent;
             _trade.TwoFactorAuthEvent += OnTwoFactorAuthEvent;
@@ -179,6 +179,7 @@ namespace ZalraVo.Terminal.BusinessAdapter
 
         private void DispatchConnectionStatus(ConnectionStatusEventArgs e)
         {
+            _connectionState = e.State;
             ConnectionStatusEvent(this, e);
         }
 

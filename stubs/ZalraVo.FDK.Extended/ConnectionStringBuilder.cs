@@ -16,8 +16,7 @@ namespace ZalraVo.FDK.Extended
         None,
         Socks5,
         HttpConnect,
-        Http,
-        Connect
+        Http
     }
 
     public enum OptimizationType

@@ -26,11 +26,11 @@ namespace ZalraVo.Terminal.BusinessAdapter.FDKOfflineSource
 
         private void InitFeed()
         {
-            _feed = new FdkLocalStorageFeeding() {LogPath = Properties[BusinesAdapterProperty.LogPath]};
+            _feed = new FdkLocalStorageFeeding() {LogPath = (string)Properties[BusinesAdapterProperty.LogPath]};
             // The last argument asks the storage not to be created anew, so existing history at
             // the storage path is opened.
-            _feed.InitFeedStorage(Properties[BusinesAdapterProperty.StoragePath],
-                Properties[BusinesAdapterProperty.StorageType], false);
+            _feed.InitFeedStorage((string)Properties[BusinesAdapterProperty.StoragePath],
+                (HistoryStorageType)Properties[BusinesAdapterProperty.StorageType], false);
             // Subscribing here means every status notice from the feed is re-raised by this
             // adapter with the adapter as sender.
             _feed.RequestStatusEvent += OnFeedingRequestStatusEvent;

@@ -8,6 +8,10 @@ using ZalraVo.Terminal.Common;
 using ZalraVo.Terminal.Common.BusinessObjects;
 using ZalraVo.Terminal.Common.Reports;
 using ZalraVo.Terminal.Common.Requests;
+using HistoryInfo = ZalraVo.Terminal.Common.BusinessObjects.HistoryInfo;
+using SessionInfo = ZalraVo.Terminal.Common.BusinessObjects.SessionInfo;
+using Split = ZalraVo.Terminal.Common.BusinessObjects.Split;
+using SubscriptionInfo = ZalraVo.Terminal.Common.BusinessObjects.SubscriptionInfo;
 
 namespace ZalraVo.Terminal.BusinessAdapter.FDKOfflineSource
 {

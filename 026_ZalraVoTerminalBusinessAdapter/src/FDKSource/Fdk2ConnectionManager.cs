@@ -84,7 +84,7 @@ namespace ZalraVo.Terminal.BusinessAdapter.FDKSource
 
                         taskSrc.SetResult(false);
                     }
-                });
+                }, null);
             }
 
             return taskSrc.Task;
@@ -120,7 +120,7 @@ namespace ZalraVo.Terminal.BusinessAdapter.FDKSource
 
                             taskSrc.SetResult(false);
                         }
-                    });
+                    }, null);
                 }
                 else
                 {
@@ -201,7 +201,7 @@ namespace ZalraVo.Terminal.BusinessAdapter.FDKSource
                             {
                                 _stateContoller.Stop();
                                 _pendingLogout = false;
-                            });
+                            }, null);
                         }
                         break;
                 }
@@ -267,7 +267,7 @@ namespace ZalraVo.Terminal.BusinessAdapter.FDKSource
                                     _reconnectTimer?.Start();
                                 }
                             }
-                        });
+                        }, null);
                     }
                 }
             }
@@ -287,7 +287,7 @@ namespace ZalraVo.Terminal.BusinessAdapter.FDKSource
             _taskSequencer.Enqueue(backgroundTask =>
             {
                 ConnectionStatusEvent(this, eventArgs);
-            });
+            }, null);
         }
     }
 }

@@ -25,6 +25,7 @@ using BarPeriod = ZalraVo.FDK.Common.BarPeriod;
 using BarParameters = ZalraVo.FDK.Common.BarParameters;
 using BarUpdate = ZalraVo.FDK.Common.BarUpdate;
 using BarSubscriptionMode = ZalraVo.FDK.Common.BarSubscriptionMode;
+using TimeInterval = ZalraVo.FDK.Common.Time.TimeInterval;
 
 namespace ZalraVo.Terminal.BusinessAdapter.Fdk2
 {
@@ -33,7 +34,7 @@ namespace ZalraVo.Terminal.BusinessAdapter.Fdk2
     /// back to a fixed value for unknown input; only ToFdkBarPeriod and
     /// ToClientNotificationSeverity throw.
     /// </summary>
-    static class Fdk2Converter
+    static partial class Fdk2Converter
     {
         /// <summary>
         /// Adjust DateTime.FromFileTimeUtc

@@ -144,7 +144,7 @@ namespace ZalraVo.Terminal.BusinessAdapter.Fdk2
         /// An expiration date wins over the immediate-or-cancel flag. With no expiration and a null
         /// flag the result is null. A false flag means good-till-cancel.
         /// </summary>
-        public static FDK.Common.OrderTimeInForce? GetFdkOrderTimeInForce(System.DateTime? expiration, bool? immediateOrCancel)
+        public static FDK.Common.OrderTimeInForce? GetFdkOrderTimeInForce(this System.DateTime? expiration, bool? immediateOrCancel)
         {
             if (expiration.HasValue)
                 return FDK.Common.OrderTimeInForce.GoodTillDate;

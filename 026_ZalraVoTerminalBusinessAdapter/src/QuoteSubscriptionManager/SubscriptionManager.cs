@@ -312,7 +312,7 @@ namespace ZalraVo.Terminal.BusinessAdapter.QuoteSubscriptionManager
         private void InitTickUpdateTimer()
         {
             InitTickStorage();
-            _tickUpdateTimer = new Timer(Constants.TickUpdateIntervalInMilliseconds);
+            _tickUpdateTimer = new Timer(Common.Constants.TickUpdateIntervalInMilliseconds);
             _tickUpdateTimer.Elapsed += TickUpdateTimerOnElapsed;
             _tickUpdateTimer.Start();
         }
