@@ -376,7 +376,7 @@ namespace ZalraVo.Terminal.BusinessAdapter.FDKOfflineSource
             throw new NotImplementedException();
         }
 
-        public ConnectionState ConnectionState { get; }
+        public ConnectionState ConnectionState => _connectionState;
         public event EventHandler<ConnectionStatusEventArgs> ConnectionStatusEvent;
         public event EventHandler<TwoFactorAuthStateEventArgs> TwoFactorAuthEvent;
 
