@@ -178,7 +178,7 @@ namespace ZalraVo.FDK.Extended
                         _log.Message(_name + " << " + line);
                     var message = JObject.Parse(line);
                     if (message["event"] != null)
-                        Event((string)message["event"], message);
+                        RaiseEvent((string)message["event"], message);
                     else if (_pending.TryGetValue((long)message["id"], out var answer))
                         answer.TrySetResult(message);
                 }
@@ -188,6 +188,19 @@ namespace ZalraVo.FDK.Extended
                 reason = e.Message;
             }
             Close(reason);
+        }
+
+        /// <summary>A subscriber that throws is logged; the connection goes on reading.</summary>
+        private void RaiseEvent(string name, JObject message)
+        {
+            try
+            {
+                Event(name, message);
+            }
+            catch (Exception e)
+            {
+                _log.Error($"{_name} {name}: a subscriber failed: {e}");
+            }
         }
     }
 
@@ -295,6 +308,8 @@ namespace ZalraVo.FDK.Extended
         }
 
         public void Message(string text) => Write("MSG", text);
+
+        public void Error(string text) => Write("ERR", text);
 
         public void Event(string text)
         {
