@@ -797,7 +797,7 @@ namespace ZalraVo.Terminal.BusinessAdapter
 
         public bool IsActive
         {
-            get { return IsActive || ConnectionState == ConnectionState.Online; }
+            get { return ConnectionState == ConnectionState.Connected || ConnectionState == ConnectionState.Online; }
         }
 
         public TradeTimeKind TradeTimeKind { get; set; }

@@ -16,6 +16,7 @@ namespace ZalraVo.FDK.Extended
         private ConnectionStringBuilder _settings;
         private int _generation;
         private bool _started;
+        private bool _stopRequested;
 
         /// <summary>Raised once per start when the session ends, for whatever reason.</summary>
         public event Action<LogoutReason, string> LoggedOut = delegate { };
@@ -79,6 +80,7 @@ namespace ZalraVo.FDK.Extended
                 if (_started)
                     return;
                 _started = true;
+                _stopRequested = false;
                 generation = ++_generation;
                 _connections.Clear();
             }
@@ -148,6 +150,7 @@ namespace ZalraVo.FDK.Extended
                     return;
                 first = _connections.FirstOrDefault();
                 generation = _generation;
+                _stopRequested = true;
             }
             try
             {
@@ -156,7 +159,7 @@ namespace ZalraVo.FDK.Extended
             catch (Exception)
             {
             }
-            End(generation, LogoutReason.ApplicationRequested, "Logout requested by the client");
+            End(generation, LogoutReason.ApplicationRequested, null);
         }
 
         private void End(int generation, LogoutReason reason, string text)
@@ -168,6 +171,10 @@ namespace ZalraVo.FDK.Extended
                     return;
                 _started = false;
                 connections = _connections.ToArray();
+                // The server closes the connections when it answers the logout; that is still
+                // the client's logout.
+                if (_stopRequested)
+                    (reason, text) = (LogoutReason.ApplicationRequested, "Logout requested by the client");
             }
             foreach (var connection in connections)
                 connection.Close(text);
