@@ -17,7 +17,7 @@ namespace ZalraVo.Tests
     /// </summary>
     public class DownloadBarsClientTests : IDisposable
     {
-        private readonly TradeServer.TradeServer _server = new TradeServer.TradeServer(Path.Combine(AppContext.BaseDirectory, "TradeServer.json"));
+        private readonly TradingServer.TradingServer _server = new TradingServer.TradingServer(Path.Combine(AppContext.BaseDirectory, "TradingServer.json"));
         private readonly DownloadBarsClient _client = new DownloadBarsClient();
 
         public DownloadBarsClientTests()

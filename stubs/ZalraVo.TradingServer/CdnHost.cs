@@ -9,7 +9,7 @@ using System.Threading.Tasks;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 
-namespace ZalraVo.TradeServer
+namespace ZalraVo.TradingServer
 {
     internal sealed class CdnHost : IDisposable
     {

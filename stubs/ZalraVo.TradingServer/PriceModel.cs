@@ -3,7 +3,7 @@ using System;
 using System.Collections.Generic;
 using Newtonsoft.Json.Linq;
 
-namespace ZalraVo.TradeServer
+namespace ZalraVo.TradingServer
 {
     /// <summary>
     /// The mid price moves around the data file's quote as a sum of waves plus a noise fixed

@@ -5,7 +5,7 @@ using System.Globalization;
 using System.Linq;
 using Newtonsoft.Json.Linq;
 
-namespace ZalraVo.TradeServer
+namespace ZalraVo.TradingServer
 {
     /// <summary>A refusal; the client throws it as a RejectException, or with the report as an ExecutionException.</summary>
     internal sealed class ServerError : Exception
@@ -263,9 +263,9 @@ namespace ZalraVo.TradeServer
             return info;
         }
 
-        public static JObject Record(OrderRecord order) => JObject.FromObject(order, TradeServer.Json);
+        public static JObject Record(OrderRecord order) => JObject.FromObject(order, TradingServer.Json);
 
-        public static JObject Position(NetPosition position) => JObject.FromObject(position, TradeServer.Json);
+        public static JObject Position(NetPosition position) => JObject.FromObject(position, TradingServer.Json);
 
         private OrderRecord ReadOrder(TradingAccount account, string symbolName, JObject args, DateTime now)
         {

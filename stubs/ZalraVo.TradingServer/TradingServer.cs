@@ -13,14 +13,14 @@ using Newtonsoft.Json;
 using Newtonsoft.Json.Converters;
 using Newtonsoft.Json.Linq;
 
-namespace ZalraVo.TradeServer
+namespace ZalraVo.TradingServer
 {
     /// <summary>
     /// One line of JSON per message each way: requests {"id","op",...} are answered with
     /// {"id","result"} or {"id","error":{"reason","text"}}; events {"event",...} are pushed.
     /// Every port serves every request; the client logs in on each with the role it uses it for.
     /// </summary>
-    public sealed class TradeServer : IDisposable
+    public sealed class TradingServer : IDisposable
     {
         internal static readonly JsonSerializer Json = JsonSerializer.Create(new JsonSerializerSettings
         {
@@ -44,7 +44,7 @@ namespace ZalraVo.TradeServer
         private Timer _timer;
 
         /// <summary>Loads the data file (accounts, currencies, symbols with their quotes).</summary>
-        public TradeServer(string dataFile)
+        public TradingServer(string dataFile)
         {
             _data = JObject.Parse(File.ReadAllText(dataFile));
             _symbols = _data["Symbols"].Cast<JObject>().ToDictionary(s => (string)s["Name"]);
