@@ -25,10 +25,10 @@ namespace ZalraVo.Terminal.AlertService
     public class AlertServiceClient
     {
         /// <summary>
-        /// Shared by every instance of this class. BaseAddress and the Authorization header set by
-        /// one instance apply to requests made by all of them.
+        /// One per instance, so the BaseAddress and the Authorization header of one client never
+        /// reach the requests of another.
         /// </summary>
-        private static readonly HttpClient HttpClient = new HttpClient();
+        private readonly HttpClient HttpClient = new HttpClient();
         /// <summary>
         /// Dates in every response are read as UTC, to match the UTC times this class keeps.
         /// </summary>

@@ -20,7 +20,7 @@ namespace ZalraVo.Terminal.FinancialDataService
         /// </summary>
         public CryptoDataServiceClient(string serviceAddress)
         {
-            // An empty address leaves the shared base address as it already was.
+            // An empty address leaves the base address null, so requests return empty lists.
             if (string.IsNullOrEmpty(serviceAddress))
             {
                 LoggerClass.Instance.Debug(LogSource.FinancialDataServiceClient, "Empty crypto data service address");
@@ -29,8 +29,6 @@ namespace ZalraVo.Terminal.FinancialDataService
 
             try
             {
-                // HttpClient is static, so every instance shares this base address and the last
-                // one constructed decides where all requests go.
                 HttpClient.BaseAddress = new Uri(serviceAddress);
             }
             catch (Exception e)
@@ -107,7 +105,7 @@ namespace ZalraVo.Terminal.FinancialDataService
 
         #region Private fields
 
-        private static readonly HttpClient HttpClient = new HttpClient(HttpClientExtensions.CreatePooledConnectionHandler());
+        private readonly HttpClient HttpClient = new HttpClient(HttpClientExtensions.CreatePooledConnectionHandler());
         /// <summary>
         /// Dates in the response are converted to UTC.
         /// </summary>

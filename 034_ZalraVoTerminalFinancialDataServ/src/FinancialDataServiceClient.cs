@@ -36,12 +36,9 @@ namespace ZalraVo.Terminal.FinancialDataService
         public event EventHandler<FdsInsiderSummariesEventArgs> InsiderSummaryBySymbolEvent = (sender, args) => { };
         public event EventHandler<FdsCompaniesEventArgs> SymbolIndustriesEvent = (sender, args) => { };
         /// <summary>
-        /// The HttpClient is static, so every instance shares one BaseAddress. Constructing a
-        /// second client with another address replaces it for all instances, and setting
-        /// BaseAddress after the first request has been sent throws, which the catch below turns
-        /// into a null BaseAddress.
+        /// One per instance, so each client keeps the BaseAddress it was constructed with.
         /// </summary>
-        private static readonly HttpClient HttpClient = new HttpClient(HttpClientExtensions.CreatePooledConnectionHandler());
+        private readonly HttpClient HttpClient = new HttpClient(HttpClientExtensions.CreatePooledConnectionHandler());
         private static readonly JsonSerializerSettings DateTimeSerializerSettings = new() { DateTimeZoneHandling = DateTimeZoneHandling.Utc };
         private static string MergerAndAcquisitionsUrlPath = "/api/mergers-and-acquisitions";
         private static string UpcomingIposUrlPath = "/api/v2/upcoming-ipos";
@@ -77,8 +74,7 @@ namespace ZalraVo.Terminal.FinancialDataService
 
         public FinancialDataServiceClient(string serviceAddress)
         {
-            // With an empty address the shared BaseAddress is left as it is. On a first instance
-            // it stays null, so all requests return empty results.
+            // With an empty address BaseAddress stays null, so all requests return empty results.
             if (string.IsNullOrEmpty(serviceAddress))
             {
                 LoggerClass.Instance.Debug(LogSource.FinancialDataService, "Empty economic data service address");
