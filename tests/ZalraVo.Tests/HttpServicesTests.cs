@@ -1,0 +1,141 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Threading.Tasks;
+using Xunit;
+using ZalraVo.Terminal.AlertService;
+using ZalraVo.Terminal.Common;
+using ZalraVo.Terminal.Common.AlertService;
+using ZalraVo.Terminal.Common.BusinessObjects;
+using AlertConditions = ZalraVo.Terminal.Common.AlertService.AlertConditions;
+using ZalraVo.Terminal.FinancialDataService;
+using ZalraVo.Terminal.FinancialDataService.BusinessObjects.CryptoData;
+using ZalraVo.Terminal.HttpServices;
+
+namespace ZalraVo.Tests
+{
+    public class HttpServicesTests : IDisposable
+    {
+        private static readonly TimeSpan Timeout = TimeSpan.FromSeconds(30);
+        private readonly string _root = Directory.CreateTempSubdirectory("zalravo-http-").FullName;
+
+        public void Dispose() => Directory.Delete(_root, true);
+
+        private static Task<HttpServicesHost> StartWithShippedData() =>
+            HttpServicesHost.StartAsync(Path.Combine(AppContext.BaseDirectory, "Data"), 0);
+
+        /// <summary>
+        /// The terminal seals a saved password with DPAPI, which Linux lacks, so here the client
+        /// sends an empty one: the account of the stand-in has none.
+        /// </summary>
+        private Task<HttpServicesHost> StartWithAccount(string login)
+        {
+            File.WriteAllText(Path.Combine(_root, "accounts.json"),
+                "{ \"accounts\": [ { \"Server\": \"127.0.0.1\", \"Login\": \"" + login + "\", \"Password\": \"\" } ] }");
+            return HttpServicesHost.StartAsync(_root, 0);
+        }
+
+        private static async Task<List<AlertDto>> StartAlertClient(AlertServiceClient client, string login)
+        {
+            var loginInfo = new LoginInfo { Login = login };
+            loginInfo.Server.Address = "127.0.0.1";
+            client.StoreLogin(loginInfo);
+            var alerts = new TaskCompletionSource<List<AlertDto>>();
+            client.AllAlertsEvent += (sender, e) => alerts.TrySetResult(e.Alerts);
+            client.Start();
+            return await alerts.Task.WaitAsync(Timeout);
+        }
+
+        [Fact]
+        public async Task AlertServiceClientLogsInAddsAnAlertAndListsIt()
+        {
+            await using var host = await StartWithAccount("100001");
+            var client = new AlertServiceClient(host.Address, 10);
+            try
+            {
+                Assert.Empty(await StartAlertClient(client, "100001"));
+                Assert.True(client.State.IsActive);
+
+                var added = new TaskCompletionSource<AlertDto>();
+                client.AlertAddedEvent += (sender, e) => added.TrySetResult(e.Alert);
+                client.AddAlert(new ServiceAlertToAdd
+                {
+                    IsEnabled = true, Condition = "PriceHigher", Symbol = "EURUSD", Value = 1.2,
+                    Notifications = new[] { new Notifications { Notification = "Push", Message = "EURUSD above 1.2" } }
+                }, "EURUSD > 1.2");
+                var alert = await added.Task.WaitAsync(Timeout);
+                Assert.Equal(AlertConditions.PriceHigher, alert.Condition);
+                Assert.Equal(AlertNotifications.Push, alert.Notifications.Single().Notification);
+
+                var all = new TaskCompletionSource<List<AlertDto>>();
+                client.AllAlertsEvent += (sender, e) => all.TrySetResult(e.Alerts);
+                client.RequestAllAlerts();
+                Assert.Equal(alert.Id, (await all.Task.WaitAsync(Timeout)).Single().Id);
+            }
+            finally
+            {
+                client.Reset();
+            }
+        }
+
+        [Fact]
+        public async Task AlertServiceClientStaysInactiveWhenTheLoginIsRefused()
+        {
+            await using var host = await StartWithAccount("100001");
+            var client = new AlertServiceClient(host.Address, 10);
+            try
+            {
+                Assert.Empty(await StartAlertClient(client, "100002"));
+                Assert.False(client.State.IsActive);
+            }
+            finally
+            {
+                client.Reset();
+            }
+        }
+
+        [Fact]
+        public async Task FinancialDataClientGetsUpcomingEarningsWithTheirSymbols()
+        {
+            await using var host = await StartWithShippedData();
+            var client = new FinancialDataServiceClient(host.Address);
+            var earnings = new TaskCompletionSource<FdsUpcomingEarningsEventArgs>();
+            client.UpcomingEarningEvent += (sender, e) => earnings.TrySetResult(e);
+
+            client.GetUpcomingEarningsBySymbols(new List<string> { "AAPL" });
+
+            var result = await earnings.Task.WaitAsync(Timeout);
+            Assert.Equal("AAPL", result.FdsUpcomingEarnings.Single().Symbol);
+            Assert.Equal("Apple Inc", result.FdsSymbols.Single().Name);
+        }
+
+        [Fact]
+        public async Task CryptoDataClientFindsTheAssetsByName()
+        {
+            await using var host = await StartWithShippedData();
+            var client = new CryptoDataServiceClient(host.Address);
+
+            var asset = (await client.GetAssetsAsync(new CdsMultiAssetSearch { AssetNames = new List<string> { "BTC" } })).Single();
+
+            Assert.Equal("Bitcoin", asset.ExtendedName);
+            Assert.Equal(62000.5, asset.Stats.Quotes["USD"].Price);
+        }
+
+        [Fact]
+        public async Task MobileHubClientReadsEachDefaultSettingAsItsValueType()
+        {
+            await using var host = await StartWithShippedData();
+            var client = new MobileHubServiceClient();
+            var configurations = new TaskCompletionSource<MobileHubConfigurations>();
+            client.DefaultConfigurationsEvent += (sender, e) => configurations.TrySetResult(e.Configurations);
+            client.Init(host.Address);
+
+            client.RequestDefaultConfigurations("Default", "Stand-in", 100001, AccountingType.Gross, new List<string> { "DefaultSymbol", "MarketWatchSymbols" });
+
+            var settings = (await configurations.Task.WaitAsync(Timeout)).Settings;
+            Assert.Equal("EURUSD", Assert.IsType<StringMobileHubSetting>(settings[0]).Value);
+            Assert.Equal(4, Assert.IsType<StringListMobileHubSetting>(settings[1]).Value.Count);
+        }
+    }
+}
