@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 
 namespace ZalraVo.Terminal.Common.Extensions
 {
@@ -102,6 +103,17 @@ namespace ZalraVo.Terminal.Common.Extensions
         public static decimal ToDecimalWithTrailingZeros(this double value, int digits, bool isRound = false)
         {
             return value.GetDecimalOrDefault().ToDecimalWithTrailingZeros(digits, isRound);
+        }
+
+        /// <summary>
+        /// Text with exactly the given digits, rounded up by default (a locked amount is never
+        /// understated) or down (a balance is never overstated): 1.2341 with 2 gives "1.24" or
+        /// "1.23".
+        /// </summary>
+        public static string ToFormattedString(this decimal value, int digits, bool isRoundUp = true)
+        {
+            var rounded = isRoundUp ? value.Ceil(digits) : value.Floor(digits);
+            return rounded.ToString("F" + Math.Max(digits, 0), CultureInfo.InvariantCulture);
         }
 
         private static decimal Pow10(int power)

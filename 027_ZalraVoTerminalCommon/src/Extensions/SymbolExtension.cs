@@ -122,7 +122,7 @@ namespace ZalraVo.Terminal.Common.Extensions
                 : price.Floor(_defaultSymbolPrecision);
         }
 
-        public static string NetOpenPriceToFormatString(this Symbol symbol, double? price, bool isRoundUp)
+        public static string NetOpenPriceToFormatString(this Symbol symbol, double? price, bool isRoundUp = false)
         {
             if (!price.HasValue)
                 return String.Empty;
@@ -200,7 +200,7 @@ namespace ZalraVo.Terminal.Common.Extensions
         /// -0.0123 gives -0.02. The 10-place pre-round keeps 0.0100000000001 at 0.01 rather than
         /// 0.02.
         /// </summary>
-        public static decimal RoundCommissionUp(decimal input, int precision)
+        public static decimal RoundCommissionUp(this decimal input, int precision)
         {
             //round because of float ugly rounding
             input = Math.Round(input, 10);

@@ -65,7 +65,7 @@ namespace ZalraVo.Terminal.Common.Extensions
         /// Scales with a suffix: 2,500,000 gives "2.50 M", 15,300,000 gives "15.3 M" and 12,345
         /// gives "12 K". Values below 1000 go through SpecialCutVolume; NaN gives an empty string.
         /// </summary>
-        public static string VolumeInQtyToSpectialStr(double vol)
+        public static string VolumeInQtyToSpectialStr(this double vol)
         {
             string volumeStr;
             if (Double.IsNaN(vol)) volumeStr = string.Empty;

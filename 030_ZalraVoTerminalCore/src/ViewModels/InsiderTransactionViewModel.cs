@@ -3,7 +3,6 @@ using ZalraVo.Terminal.Common;
 using ZalraVo.Terminal.Common.BusinessObjects;
 using ZalraVo.Terminal.Common.Interfaces;
 using ZalraVo.Terminal.Core.Interfaces;
-using ZalraVo.Terminal.DataModel.Interfaces.ViewModels;
 using ZalraVo.Terminal.Misc.ViewModels;
 using WPFLocalizeExtension.Engine;
 namespace ZalraVo.Terminal.Core.ViewModels

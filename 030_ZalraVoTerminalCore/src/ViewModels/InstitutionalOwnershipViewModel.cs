@@ -3,7 +3,6 @@ using System.Text;
 using ZalraVo.Terminal.Common;
 using ZalraVo.Terminal.Common.BusinessObjects;
 using ZalraVo.Terminal.Core.Interfaces;
-using ZalraVo.Terminal.DataModel.Interfaces.ViewModels;
 using ZalraVo.Terminal.Misc.ViewModels;
 
 namespace ZalraVo.Terminal.Core.ViewModels
