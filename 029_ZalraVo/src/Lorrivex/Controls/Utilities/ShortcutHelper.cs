@@ -1,10 +1,5 @@
 using System.IO;
 
-using Vanara.PInvoke;
-using Vanara.Windows.Shell;
-
-using Shell32 = Vanara.PInvoke.Shell32;
-
 namespace Lorrivex.Controls.Utilities
 {
     internal static class ShortcutHelper
@@ -20,18 +15,11 @@ namespace Lorrivex.Controls.Utilities
                 return false;
             }
 
-            string directory = Path.GetDirectoryName(path);
-            string fileName = Path.GetFileName(path);
-
             try
             {
-                Shell32.IShellDispatch shell = (Shell32.IShellDispatch)new Shell32.Shell();
-                Shell32.Folder folder = shell.NameSpace(directory);
-                Shell32.FolderItem folderItem = folder.ParseName(fileName);
-
-                if (folderItem != null)
+                using (new ShellLink(path, LinkResolution.NoUI))
                 {
-                    return folderItem.IsLink;
+                    return true;
                 }
             }
             catch

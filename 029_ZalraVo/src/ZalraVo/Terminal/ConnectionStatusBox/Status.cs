@@ -15,6 +15,10 @@ namespace ZalraVo.Terminal.ConnectionStatusBox
         [Description("disconnectedStatus")]
         Disconnected,
         [Description("disconnectingStatus")]
-        Disconnecting
+        Disconnecting,
+        [Description("warningStatus")]
+        Warning,
+        [Description("limitStatus")]
+        Limit
     }
 }

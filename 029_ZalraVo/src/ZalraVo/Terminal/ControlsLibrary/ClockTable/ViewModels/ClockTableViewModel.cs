@@ -376,7 +376,7 @@ namespace ZalraVo.Terminal.ControlsLibrary.ClockTable.ViewModels
             switch (timeKind)
             {
                 case TradeTimeKind.ServerTime:
-                    SessionInfo info = _controller.GetTradeSessionInfo().Trade.Session;
+                    SessionInfo info = _controller.GetTradeSessionInfo().LatestSessionInfo;
                     if (info == null || info.Status != SessionStatus.Open)
                         goto default;
                     return TimeSpan.FromHours(info.ServerTimeZoneOffset);
