@@ -6,7 +6,7 @@ namespace ZalraVo.Terminal.Misc.Reports
 {
     public enum ExportTo
     {
-        Pdf, Html, Xls, XlsxText, XlsxValue, Csv
+        Pdf, Html, Xls, XlsxText, XlsxValue, Csv, Excel, pdfByValue
     }
 
     /// <summary>
