@@ -3126,7 +3126,7 @@ namespace ZalraVo.Terminal.ViewModels
                         };
                     }
 
-                    if (exportTo == ExportTo.pdf)
+                    if (exportTo == ExportTo.Pdf)
                     {
                         // Thin margins and the configured paper size apply only to plain pdf
                         // export.
@@ -3180,7 +3180,7 @@ namespace ZalraVo.Terminal.ViewModels
                 {
                     // Switches to the triggers history tab before the link is requested, in the
                     // same way as the asset history export above.
-                    SelectTradingWindowTabCallBack?.Invoke(TradingWindowTabs.TriggersHistory);
+                    SelectTradingWindowTabCallBack?.Invoke(TradingWindowTabs.TriggerHistory);
                     htmlLink = GetTriggerHistoryPrintableControlLinkCallBack(accountInfo.AccountingType, exportTo, out int rowCount);
 
                     if (exportTo == ExportTo.pdfByValue)
@@ -3200,7 +3200,7 @@ namespace ZalraVo.Terminal.ViewModels
                         };
                     }
 
-                    if (exportTo == ExportTo.pdf)
+                    if (exportTo == ExportTo.Pdf)
                     {
                         htmlLink.Margins = new System.Drawing.Printing.Margins(1, 1, 1, 1);
                         htmlLink.PaperKind = PaperSizeToPaperKind(Config.Instance.MiscellaneousConfig.PaperSize);

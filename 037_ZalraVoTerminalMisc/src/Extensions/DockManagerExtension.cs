@@ -300,7 +300,7 @@ namespace ZalraVo.Terminal.Misc.Extensions
         /// pt must be in the coordinate space of the tab groups' visual root. The first group whose
         /// bounds contain it wins, or null if none does.
         /// </summary>
-        public static TabGroupPane GetTabPaneByPt(XamDockManager dockingManager, System.Windows.Point pt)
+        public static TabGroupPane GetTabPaneByPt(this XamDockManager dockingManager, System.Windows.Point pt)
         {
             foreach (var pane in dockingManager.GetTabGroupPanes())
             {
