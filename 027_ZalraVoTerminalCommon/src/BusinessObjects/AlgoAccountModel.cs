@@ -16,5 +16,11 @@ namespace ZalraVo.Terminal.Common.BusinessObjects
         public AlgcylaNixionState ConnectionState { get; set; }
 
         public AlgoAccountConnectionError LastError { get; set; }
+
+        /// <summary>
+        /// The credentials to change the account with; the server keeps the password, so it stays empty.
+        /// </summary>
+        public AlgoAccountCredentials GetCredentials()
+            => new AlgoAccountCredentials { Server = Server, Login = Login, DisplayName = DisplayName };
     }
 }
