@@ -39,14 +39,14 @@ namespace ZalraVo.Algo.IndicatorHost
             return Task.CompletedTask;
         }
 
-        public Task AddIndicator(PluginConfig config) => SetIndicator(config, Update.Types.Action.Added);
+        public Task AddIndicator(PluginConfig config) => SetIndicator(config, Update.Types.Action.StateSetted);
 
-        public Task UpdateIndicator(PluginConfig config) => SetIndicator(config, Update.Types.Action.Updated);
+        public Task UpdateIndicator(PluginConfig config) => SetIndicator(config, Update.Types.Action.StateUpdated);
 
         public Task RemoveIndicator(string pluginId)
         {
             if (_indicators.Remove(pluginId, out var config))
-                Notify(new PluginModelUpdate { Id = pluginId, Action = Update.Types.Action.Removed, Plugin = new PluginModelInfo { InstanceId = pluginId, Config = config } });
+                Notify(new PluginModelUpdate { Id = pluginId, Action = Update.Types.Action.StateCleared, Plugin = new PluginModelInfo { InstanceId = pluginId, Config = config } });
             return Task.CompletedTask;
         }
 

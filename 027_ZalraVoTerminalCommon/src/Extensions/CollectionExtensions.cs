@@ -64,6 +64,20 @@ namespace ZalraVo.Terminal.Common.Extensions
         }
 
         /// <summary>
+        /// The index of the last item that matches, or -1.
+        /// </summary>
+        public static int LastIndexOf<T>(this IList<T> source, Func<T, bool> predicate)
+        {
+            for (var index = source.Count - 1; index >= 0; index--)
+            {
+                if (predicate(source[index]))
+                    return index;
+            }
+
+            return -1;
+        }
+
+        /// <summary>
         /// True when every item of the source is among the given items.
         /// </summary>
         public static bool ContainsOnly<T>(this IEnumerable<T> source, IEnumerable<T> items)

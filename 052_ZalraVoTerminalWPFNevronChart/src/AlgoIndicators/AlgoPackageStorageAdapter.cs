@@ -10,7 +10,6 @@ using ZalraVo.Terminal.Common.BusinessObjects;
 using ZalraVo.Terminal.Common.Delegates;
 using ZalraVo.Terminal.Common.Interfaces;
 using ZalraVo.Terminal.AlgoCommon.Extensions;
-using ZalraVo.Terminal.Common.BusinessObjects.Trade;
 using ZalraVo.Terminal.AlgoCommon.Infrastracture;
 using ZalraVo.Algo.Core.Subscriptions;
 using System.Timers;

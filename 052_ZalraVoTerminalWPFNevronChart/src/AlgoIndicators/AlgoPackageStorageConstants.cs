@@ -1,10 +1,6 @@
-using ZalraVo.Algo.Api;
-using ZalraVo.Algo.Core.Metadata;
 using ZalraVo.Algo.Package;
-using ZalraVo.Algo.Indicators;
 using ZalraVo.Algo.PkgLoader;
 using System.Security.Cryptography;
-using ZalraVo.Algo.Domain.Metadata;
 
 namespace ZalraVo.Terminal.WPFNevronChart.AlgoIndicators
 {

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using ZalraVo.Terminal.Common;
 using ZalraVo.Algo.Domain;
+using BarUpdate = ZalraVo.Algo.Domain.BarUpdate;
 
 namespace ZalraVo.Terminal.WPFNevronChart.AlgoIndicators.BarSubscription
 {

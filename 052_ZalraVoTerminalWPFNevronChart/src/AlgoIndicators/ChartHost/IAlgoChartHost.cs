@@ -3,7 +3,6 @@ using System.Threading.Tasks;
 using ZalraVo.Algo.Domain;
 using ZalraVo.Terminal.Common;
 using ZalraVo.Terminal.Common.BusinessObjects;
-using ZalraVo.Terminal.Common.Utility;
 
 namespace ZalraVo.Terminal.WPFNevronChart.AlgoIndicators.ChartHost
 {

@@ -4,6 +4,7 @@ using System.Linq;
 using System.Threading;
 using ZalraVo.Algo.Core;
 using ZalraVo.Algo.Domain;
+using AccountInfo = ZalraVo.Algo.Domain.AccountInfo;
 using ZalraVo.Terminal.AlgoCommon.Extensions;
 using ZalraVo.Terminal.Common;
 using ZalraVo.Terminal.Common.BusinessObjects;

@@ -6,6 +6,7 @@ using System.Threading.Tasks;
 using ZalraVo.Algo.Core;
 using ZalraVo.Algo.Core.Subscriptions;
 using ZalraVo.Algo.Domain;
+using BarUpdate = ZalraVo.Algo.Domain.BarUpdate;
 using ZalraVo.Terminal.AlgoCommon.Extensions;
 using ZalraVo.Terminal.Common;
 using ZalraVo.Terminal.Common.BusinessObjects;
@@ -420,7 +421,7 @@ namespace ZalraVo.Terminal.WPFNevronChart.AlgoIndicators.Providers
                                 var symbolsToSubscribe = chunk.ToArray();
                                 var depth = chunk.Key;
 
-                                _controller.SubscribeToQuotes(symbolsToSubscribe, new ModuleQuoteSubscribeRequest(this, depth)
+                                _controller.SubscribeToQuotes(symbolsToSubscribe, new ModuleQuoteSubscribeRequest(this, depth, true)
                                 {
                                     ModuleName = ModuleNameEnum.Indicator
                                 });

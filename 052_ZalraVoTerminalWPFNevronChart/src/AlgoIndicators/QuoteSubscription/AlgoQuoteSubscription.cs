@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using ZalraVo.Algo.Async;
 using ZalraVo.Algo.Core;
-using ZalraVo.Algo.Core.Repository;
 using ZalraVo.Algo.Core.Subscriptions;
 using ZalraVo.Algo.Domain;
 using ZalraVo.Terminal.Common.Extensions;
