@@ -67,7 +67,7 @@ namespace ZalraVo.Terminal.PagesCollection
             Text = text;
             Caption = caption;
             if (icon != null)
-                IconSource = Extensions.GetImageSource(icon);
+                IconSource = Misc.Extensions.IconExtension.GetImageSource(icon);
 
             // Only a supplied dimension is set, so the other one keeps the sizing from the markup.
             if (width.HasValue)

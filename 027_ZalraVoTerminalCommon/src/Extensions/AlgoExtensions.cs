@@ -97,7 +97,7 @@ namespace ZalraVo.Terminal.Common.Extensions
         /// <param name="source">Source of the alert</param>
         /// <param name="sourceName"></param>
         /// <returns></returns>
-        public static string GetAlgoAlertTitle(AlgoAlertSource source, string sourceName)
+        public static string GetAlgoAlertTitle(this AlgoAlertSource source, string sourceName)
         {
             if (source == AlgoAlertSource.AlgoServer)
             {

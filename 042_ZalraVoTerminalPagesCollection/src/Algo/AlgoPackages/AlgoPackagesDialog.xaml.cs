@@ -8,7 +8,6 @@ using ZalraVo.Terminal.Common.Delegates;
 using ZalraVo.Terminal.Common.Interfaces;
 using ZalraVo.Terminal.Logger;
 using ZalraVo.Terminal.Misc;
-using ZalraVo.Terminal.Misc.Resources;
 using ZalraVo.Terminal.PagesCollection.Algo.AlgoPackages;
 using ZalraVo.Terminal.Settings.Configs;
 using WPFLocalizeExtension.Engine;

@@ -1,5 +1,4 @@
 using ZalraVo.Terminal.Common.BusinessObjects;
-using ZalraVo.Terminal.Common.Enums;
 using ZalraVo.Terminal.Misc.ViewModels;
 
 namespace ZalraVo.Terminal.PagesCollection.Algo.FilesManagement

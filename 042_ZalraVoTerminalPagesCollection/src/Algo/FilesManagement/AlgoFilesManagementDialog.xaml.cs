@@ -4,7 +4,6 @@ using DevExpress.Xpf.Grid;
 using ZalraVo.Terminal.Common.BusinessObjects;
 using ZalraVo.Terminal.Common.Interfaces;
 using ZalraVo.Terminal.ControlsLibrary.ExtendedControls;
-using ZalraVo.Terminal.Core.ObjectsViewModels;
 using ZalraVo.Terminal.PagesCollection.Algo.Common;
 
 namespace ZalraVo.Terminal.PagesCollection.Algo.FilesManagement

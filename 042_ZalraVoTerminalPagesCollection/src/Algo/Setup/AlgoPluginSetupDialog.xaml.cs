@@ -9,7 +9,6 @@ using ZalraVo.Terminal.Common.BusinessObjects;
 using ZalraVo.Terminal.Common.Delegates;
 using ZalraVo.Terminal.Common.Interfaces;
 using ZalraVo.Terminal.PagesCollection.Algo.Common;
-using ZalraVo.Terminal.PagesCollection.Main;
 
 namespace ZalraVo.Terminal.PagesCollection.Algo.Setup
 {

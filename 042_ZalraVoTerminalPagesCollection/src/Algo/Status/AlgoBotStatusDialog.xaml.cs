@@ -5,7 +5,6 @@ using System.Windows.Controls;
 using ZalraVo.Terminal.Common;
 using ZalraVo.Terminal.Common.Delegates;
 using ZalraVo.Terminal.Common.Interfaces;
-using ZalraVo.Terminal.Control;
 
 namespace ZalraVo.Terminal.PagesCollection.Algo.Status
 {

@@ -3,7 +3,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
 using ZalraVo.Terminal.Common.Interfaces;
-using ZalraVo.Terminal.Common.UiHelpers;
 using ZalraVo.Terminal.PagesCollection.Algo.Common;
 using GridColumn = DevExpress.Xpf.Grid.GridColumn;
 

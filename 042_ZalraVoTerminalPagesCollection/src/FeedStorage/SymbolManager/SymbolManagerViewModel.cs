@@ -12,6 +12,7 @@ using ZalraVo.Terminal.Common.BusinessObjects;
 using ZalraVo.Terminal.Common.Extensions;
 using ZalraVo.Terminal.Common.Interfaces;
 using ZalraVo.Terminal.Common.Interfaces.FeedStorage;
+using Delegates = ZalraVo.Terminal.Common.Delegates;
 using ZalraVo.Terminal.Logger;
 using ZalraVo.Terminal.Misc.ViewModels;
 using ZalraVo.Terminal.PagesCollection.Algo.Common;
