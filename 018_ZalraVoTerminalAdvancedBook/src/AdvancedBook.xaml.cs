@@ -393,7 +393,7 @@ namespace ZalraVo.Terminal.AdvancedBook
                 {
                     if (order.IsPending)
                     {
-                        if (order.Status == OrderStatus.PendingExecution || order.Status == OrderStatus.PendingCancel)
+                        if (order.Status == OrderStatus.Calculated || order.Status == OrderStatus.PendingCancel)
                         {
                             lock (_pendingOrders)
                             {
@@ -422,7 +422,7 @@ namespace ZalraVo.Terminal.AdvancedBook
                     // Final states drop the order from the pending map.
                     if (order.IsPending)
                     {
-                        if (order.Status == OrderStatus.Filled || order.Status == OrderStatus.Canceled || order.Status == OrderStatus.Rejected || order.Status == OrderStatus.Calculated)
+                        if (order.Status == OrderStatus.Filled || order.Status == OrderStatus.Canceled || order.Status == OrderStatus.Rejected)
                         {
                             lock (_pendingOrders)
                             {
@@ -449,7 +449,7 @@ namespace ZalraVo.Terminal.AdvancedBook
 
                     if (order.IsPosition)
                     {
-                        if (order.Status == OrderStatus.PendingExecution || order.Status == OrderStatus.PendingCancel)
+                        if (order.Status == OrderStatus.Calculated || order.Status == OrderStatus.PendingCancel)
                         {
                             lock (_takeProfitOrders)
                             {
@@ -476,7 +476,7 @@ namespace ZalraVo.Terminal.AdvancedBook
 
                     if (order.IsPosition)
                     {
-                        if (order.Status == OrderStatus.Filled || order.Status == OrderStatus.Canceled || order.Status == OrderStatus.Rejected || order.Status == OrderStatus.Calculated)
+                        if (order.Status == OrderStatus.Filled || order.Status == OrderStatus.Canceled || order.Status == OrderStatus.Rejected)
                         {
                             lock (_takeProfitOrders)
                             {

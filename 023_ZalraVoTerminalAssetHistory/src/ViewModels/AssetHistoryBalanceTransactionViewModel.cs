@@ -4,7 +4,7 @@ using ZalraVo.Terminal.Common;
 using ZalraVo.Terminal.Common.Extensions;
 using ZalraVo.Terminal.Common.Reports;
 using ZalraVo.Terminal.DataModel;
-using ZalraVo.Terminal.Resources;
+using StringsResources;
 using ZalraVo.Terminal.Settings.Configs;
 
 namespace ZalraVo.Terminal.AssetHistory.ViewModels

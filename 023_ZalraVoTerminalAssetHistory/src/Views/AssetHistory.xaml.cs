@@ -34,7 +34,7 @@ namespace ZalraVo.Terminal.AssetHistory.Views
         private Point? _initialDragPos;
         private AssetHistoryTransactionViewModel _initialDragViewModel;
 
-        public event Delegates.StartDragAndDropHandler StartDragAndDrop;
+        public event Common.Delegates.StartDragAndDropHandler StartDragAndDrop;
 
         public AssetHistory()
         {

@@ -9,7 +9,7 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using ZalraVo.Terminal.Common;
-using ZalraVo.Terminal.Resources;
+using StringsResources;
 
 namespace ZalraVo.Terminal.AssetHistory.Views
 {

@@ -3,7 +3,7 @@ using System;
 using System.Globalization;
 using System.Windows.Data;
 using System.Windows.Markup;
-using ZalraVo.Terminal.Resources;
+using StringsResources;
 
 namespace ZalraVo.Terminal.AssetHistory.Views
 {

@@ -11,7 +11,6 @@ using ZalraVo.Terminal.Common.Interfaces;
 using ZalraVo.Terminal.DataModel.Extensions;
 using ZalraVo.Terminal.Misc.ViewModels;
 using ZalraVo.Terminal.Settings.Configs;
-using ZalraVo.Terminal.Settings.Interfaces;
 
 namespace ZalraVo.Terminal.HeatMap.ViewModels
 {
