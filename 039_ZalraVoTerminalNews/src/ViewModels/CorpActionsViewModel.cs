@@ -10,6 +10,7 @@ namespace ZalraVo.Terminal.News.ViewModels
     using ZalraVo.Terminal.Common.Extensions;
     using ZalraVo.Terminal.Common.Interfaces;
     using ZalraVo.Terminal.Core.ViewModels;
+    using ZalraVo.Terminal.Misc.ViewModels;
     using ZalraVo.Terminal.Settings.Configs;
     using WPFLocalizeExtension.Engine;
 

@@ -977,9 +977,9 @@ namespace ZalraVo.Terminal.News.ViewModels
             }));
         }
 
-        private void OnUpcomingIposEvent(List<Ipo> upcomingIpos)
+        private void OnUpcomingIposEvent(List<IpoV2> upcomingIpos)
         {
-            List<Ipo> upcomingIposCopy = upcomingIpos?.Select(ipo => (Ipo)ipo.Clone()).ToList() ?? new List<Ipo>();
+            List<IpoV2> upcomingIposCopy = upcomingIpos?.Select(ipo => (IpoV2)ipo.Clone()).ToList() ?? new List<IpoV2>();
             Application.Current?.Dispatcher?.BeginInvoke(new Action(() =>
             {
                 lock (_lockerUpdate)
@@ -995,7 +995,7 @@ namespace ZalraVo.Terminal.News.ViewModels
         private void UpdateUpcomingIpos(bool isItemsLoaded)
         {
             HashSet<string> symbolNames;
-            List<Ipo> upcomingIposToShow;
+            List<IpoV2> upcomingIposToShow;
             if (GetSymbolsToShow(out symbolNames))
                 upcomingIposToShow = _upcomingIpos;
             else
@@ -1024,9 +1024,9 @@ namespace ZalraVo.Terminal.News.ViewModels
             }));
         }
 
-        private void OnRecentIposEvent(List<Ipo> recentIpos)
+        private void OnRecentIposEvent(List<IpoV2> recentIpos)
         {
-            List<Ipo> recentIposCopy = recentIpos?.Select(ipo => (Ipo)ipo.Clone()).ToList() ?? new List<Ipo>();
+            List<IpoV2> recentIposCopy = recentIpos?.Select(ipo => (IpoV2)ipo.Clone()).ToList() ?? new List<IpoV2>();
             Application.Current?.Dispatcher?.BeginInvoke(new Action(() =>
             {
                 lock (_lockerUpdate)
@@ -1042,7 +1042,7 @@ namespace ZalraVo.Terminal.News.ViewModels
         private void UpdateRecentIpos(bool isItemsLoaded)
         {
             HashSet<string> symbolNames;
-            List<Ipo> recentIposToShow;
+            List<IpoV2> recentIposToShow;
             if (GetSymbolsToShow(out symbolNames))
                 recentIposToShow = _recentIpos;
             else
@@ -1353,8 +1353,8 @@ namespace ZalraVo.Terminal.News.ViewModels
         private List<Split> _splits = new List<Split>();
         private List<Dividend> _dividends = new List<Dividend>();
         private List<MergerAndAcquisition> _mergerAndAcquisitions = new List<MergerAndAcquisition>();
-        private List<Ipo> _upcomingIpos = new List<Ipo>();
-        private List<Ipo> _recentIpos = new List<Ipo>();
+        private List<IpoV2> _upcomingIpos = new List<IpoV2>();
+        private List<IpoV2> _recentIpos = new List<IpoV2>();
         private List<UpcomingEarning> _upcomingEarnings = new List<UpcomingEarning>();
         private List<RecentEarning> _recentEarnings = new List<RecentEarning>();
 

@@ -7,8 +7,6 @@ using System;
 using ZalraVo.Terminal.Common.BusinessObjects;
 using ZalraVo.Terminal.Common.Delegates;
 using ZalraVo.Terminal.Common.Interfaces;
-using ZalraVo.Terminal.Common.Models;
-using ZalraVo.Terminal.Common.Misc;
 using ZalraVo.Terminal.Core.ViewModels;
 using ZalraVo.Terminal.Settings.Configs;
 using WPFLocalizeExtension.Engine;
@@ -30,7 +28,7 @@ namespace ZalraVo.Terminal.News.ViewModels
             : this(controller, Config.Instance.ToolBox.UpcomingIpos)
         { }
 
-        public event EventHandler<IpoViewModel> RequestOpenUpcomingIpoDetailsWindow = delegate { };
+        public event EventHandler<IpoViewModel> RequestOpenIpoDetailsWindow = delegate { };
 
         public UpcomingIposViewModel(IController controller, ToolboxDevExpressGridConfig toolboxGridConfig) : base(controller, toolboxGridConfig)
         {
@@ -51,7 +49,7 @@ namespace ZalraVo.Terminal.News.ViewModels
         /// Replaces the whole list but reuses the existing row view model for any offering that
         /// still matches, so rows present before and after a refresh keep their instance.
         /// </summary>
-        public void UpdateItems(IEnumerable<Ipo> newItems, bool isItemsLoaded)
+        public void UpdateItems(IEnumerable<IpoV2> newItems, bool isItemsLoaded)
         {
             // Skips the refresh only when nothing is shown, nothing arrived and loading is
             // unfinished; an empty result after loading still clears the list and sets the loaded
@@ -164,7 +162,7 @@ namespace ZalraVo.Terminal.News.ViewModels
                 windowName = LocalizeDictionary.GetLocalizedString("Strings", "upcomingIPO", (CultureInfo)null);
             }
 
-            RequestOpenUpcomingIpoDetailsWindow?.Invoke(windowName, vm);
+            RequestOpenIpoDetailsWindow?.Invoke(windowName, vm);
         }
 
         /// <summary>
