@@ -18,5 +18,9 @@ namespace ZalraVo.Terminal.BusinessAdapter
         /// Validation should be retried once the missing data has arrived.
         /// </summary>
         NotReady, //not all data for validation are updated yet
+        InvalidSide,
+        InvalidSymbol,
+        SendingError,
+        ModifyingNotAllowed,
     }
 }

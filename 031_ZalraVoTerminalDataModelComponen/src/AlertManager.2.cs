@@ -7,7 +7,6 @@ using System.Net.Mail;
 using System.Threading.Tasks;
 using WPFLocalizeExtension.Engine;
 using ZalraVo.Terminal.Common;
-using static ZalraVo.Terminal.Common.LoginProcessorModel;
 using ZalraVo.Terminal.Common.BusinessObjects;
 using ZalraVo.Terminal.Common.Extensions;
 using ZalraVo.Terminal.Common.Interfaces;
@@ -15,11 +14,8 @@ using ZalraVo.Terminal.Common.Storages;
 using ZalraVo.Terminal.AlertService;
 using ZalraVo.Terminal.Logger;
 using ZalraVo.Terminal.Settings.Configs;
-using ZalraVo.Terminal.Settings.ViewModel;
 using Telegram.Bot;
 using Telegram.Bot.Types.Enums;
-using ZalraVo.Terminal.AlertService.Broker;
-using ZalraVo.Terminal.Common.BusinessObjects.AlertCondition;
 
 namespace ZalraVo.Terminal.DataModel.Components
 {
@@ -172,7 +168,7 @@ namespace ZalraVo.Terminal.DataModel.Components
 
         public void SendEmailWithLoginInfo(EmailConfig emailCfg, TriggeredAlertInfo triggeredAlertInfo)
         {
-            var emailSubject = triggeredAlertInfo.GetNotificationTitle();
+            var emailSubject = triggeredAlertInfo.GetNotificationTitle(false);
             // Null user text is passed because the title is sent as the mail subject.
             var emailBody = triggeredAlertInfo.GetNotificationBody(_loginInfo, null, true); // title comes in subject field
             SendEmail(emailCfg, emailSubject, emailBody);
@@ -251,7 +247,7 @@ namespace ZalraVo.Terminal.DataModel.Components
                 var tclient = new TelegramBotClient(token);
                 // Only the latest update is used. The chat ID is therefore the chat that most
                 // recently messaged the bot.
-                var result = tclient.GetUpdatesAsync().Result;
+                var result = tclient.GetUpdates().Result;
                 if (result?.Length > 0)
                 {
                     if (result.Last()?.Message?.Chat?.Id != null)
@@ -288,7 +284,7 @@ namespace ZalraVo.Terminal.DataModel.Components
                 foreach (var desc in triggeredAlertInfo.TelegramNotificationDescriptions)
                 {
                     var tgTitle = triggeredAlertInfo.GetNotificationTitle(isTestAlert);
-                    var tgBody = triggeredAlertInfo.GetNotificationBody(desc, triggeredAlertInfo.Notification, _loginInfo, userNotification);
+                    var tgBody = BusinessObjectsExtensions.GetNotificationBody(desc, triggeredAlertInfo.Notification, _loginInfo, userNotification);
                     SendTelegramMessage(telegramConfig, tgTitle, tgBody);
                 }
             }
@@ -321,14 +317,14 @@ namespace ZalraVo.Terminal.DataModel.Components
                         // SplitStringByCharOrCount and are sent as several messages, in order.
                         if (messageEnc.Length < TelegramMsgMaxCount)
                         {
-                            await botClient.SendTextMessageAsync(telegramConfig.TokenLong, headerEnc + Environment.NewLine + messageEnc, ParseMode.Html);
+                            await botClient.SendMessage(telegramConfig.TokenLong, headerEnc + Environment.NewLine + messageEnc, ParseMode.Html);
                         }
                         else
                         {
                             var strList = SplitStringByCharOrCount(headerEnc + Environment.NewLine + messageEnc);
                             foreach (var str in strList)
                             {
-                                await botClient.SendTextMessageAsync(telegramConfig.TokenLong, str, ParseMode.Html);
+                                await botClient.SendMessage(telegramConfig.TokenLong, str, ParseMode.Html);
                             }
                         }
 
@@ -436,12 +432,12 @@ namespace ZalraVo.Terminal.DataModel.Components
                 // Requests go through the sequencer, so this unsubscribe is issued before the
                 // subscribe enqueued below. The arrays are captured, so later map changes do not
                 // alter them.
-                _subscriptionTaskSequencer.Enqueue(_ => UnsubscribeOfSymbolsQuotesRequestEvent?.Invoke(unsubscribeList, this));
+                _subscriptionTaskSequencer.Enqueue(_ => UnsubscribeOfSymbolsQuotesRequestEvent?.Invoke(unsubscribeList, this), null);
             }
             var subscribeList = _quoteAlertsBySymbol.Keys.Where(s => !oldSymbols.Contains(s)).ToArray();
             if (subscribeList.Length > 0)
             {
-                _subscriptionTaskSequencer.Enqueue(_ => SubscribeToSymbolsQuotesRequestEvent?.Invoke(subscribeList, _moduleQuoteSubscribeRequest));
+                _subscriptionTaskSequencer.Enqueue(_ => SubscribeToSymbolsQuotesRequestEvent?.Invoke(subscribeList, _moduleQuoteSubscribeRequest), null);
             }
         }
 
@@ -454,7 +450,7 @@ namespace ZalraVo.Terminal.DataModel.Components
                 var symbols = _quoteAlertsBySymbol.Keys.ToArray();
                 _quoteAlertsBySymbol.Clear();
                 _subscriptionTaskSequencer.Enqueue(_ => 
-                    UnsubscribeOfSymbolsQuotesRequestEvent?.Invoke(symbols, this));
+                    UnsubscribeOfSymbolsQuotesRequestEvent?.Invoke(symbols, this), null);
             }
         }
 
@@ -477,7 +473,7 @@ namespace ZalraVo.Terminal.DataModel.Components
                 _quoteAlertsBySymbol[symbolName] = symbolAlerts;
                 // A feed is requested only when the first alert for a symbol appears. Further
                 // alerts on that symbol reuse it.
-                _subscriptionTaskSequencer.Enqueue(_ => SubscribeToSymbolQuotesRequestEvent?.Invoke(symbolName, _moduleQuoteSubscribeRequest));
+                _subscriptionTaskSequencer.Enqueue(_ => SubscribeToSymbolQuotesRequestEvent?.Invoke(symbolName, _moduleQuoteSubscribeRequest), null);
             }
         }
 
@@ -544,7 +540,7 @@ namespace ZalraVo.Terminal.DataModel.Components
                 if (symbolAlerts.Count == 0)
                 {
                     _quoteAlertsBySymbol.Remove(symbolName);
-                    _subscriptionTaskSequencer.Enqueue(_ => UnsubscribeOfSymbolQuotesRequestEvent?.Invoke(symbolName, this));
+                    _subscriptionTaskSequencer.Enqueue(_ => UnsubscribeOfSymbolQuotesRequestEvent?.Invoke(symbolName, this), null);
                 }
             }
         }

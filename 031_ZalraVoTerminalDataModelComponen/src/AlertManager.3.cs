@@ -6,7 +6,6 @@ using System.Threading.Tasks;
 using ZalraVo.Terminal.Common;
 using ZalraVo.Terminal.Common.BusinessObjects;
 using ZalraVo.Terminal.Common.Interfaces;
-using ZalraVo.Terminal.Common.Logger;
 using ZalraVo.Terminal.Common.Reports;
 using ZalraVo.Terminal.Common.Storages;
 using ZalraVo.Terminal.Settings.Configs;

@@ -8,10 +8,8 @@ using ZalraVo.Terminal.Common.Extensions;
 using ZalraVo.Terminal.Common.Interfaces;
 using ZalraVo.Terminal.Common.Reports;
 using ZalraVo.Terminal.Common.Storages;
-using ZalraVo.Terminal.DataModel.Models;
 using ZalraVo.Terminal.Settings;
 using ZalraVo.Terminal.Settings.Configs;
-using ZalraVo.Terminal.Settings.EventArgs;
 using ZalraVo.Terminal.Settings.Profiles;
 using WPFLocalizeExtension.Engine;
 

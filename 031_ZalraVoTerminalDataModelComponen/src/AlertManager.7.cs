@@ -2,12 +2,9 @@ using System;
 using System.Globalization;
 using ZalraVo.Terminal.Common;
 using ZalraVo.Terminal.Common.BusinessObjects;
-using ZalraVo.Terminal.Backtester.Common;
 using WPFLocalizeExtension.Engine;
 using ZalraVo.Terminal.Common.Interfaces;
 using ZalraVo.Terminal.Common.Extensions;
-using BacktesterBusinessCommon;
-using ZalraVo.Terminal.Common.DataDownloader;
 using ZalraVo.Terminal.DataModel;
 using ZalraVo.Terminal.DataModel.Extensions;
 using ZalraVo.Terminal.Settings.Configs;
@@ -229,9 +226,9 @@ namespace ZalraVo.Terminal.DataModel.Components
         {
 
             return new TriggeredAlertInfo(
-                string.Format(LocalizeDictionary.GetLocalizedString("Strings", "fmtStrEcomomicCalendarAlertName"), calendarEvent.Volatility.GetImpactString()),
+                string.Format(LocalizeDictionary.GetLocalizedString("Strings", "fmtStrEcomomicCalendarAlertName"), ((EconomicCalendarVolatility)calendarEvent.Volatility).GetImpactString()),
                 string.Format(LocalizeDictionary.GetLocalizedString("Strings", "fmtStrEcomomicCalendarAlertDescription"), calendarEvent.Event,
-                    calendarEvent.Volatility.GetImpactString(),
+                    ((EconomicCalendarVolatility)calendarEvent.Volatility).GetImpactString(),
                     calendarEvent.CountryCurrency
                     ),
                 LocalizeDictionary.GetLocalizedString("Strings", "ecomomicCalendarAlertNotification"),

@@ -278,7 +278,7 @@ namespace ZalraVo.Terminal.DataModel.Components.MobileHub
             // issue a duplicate per-group request before this response arrives.
             SetPendingUpdateFlagForAllSymbolGroups();
 
-            _mobileHubService.RequestAllSymbolGroupsAndSentiments(symbolGroupsUpdates: MobileHubSymbolGroupsUpdates.None, _serverName, maxSymbolsCountInOneGroup: Constants.MaxSymbolsCountInGroup);
+            _mobileHubService.RequestAllSymbolGroupsAndSentiments(requestType: MobileHubSymbolGroupsUpdates.None, _serverName, symbolCount: Constants.MaxSymbolsCountInGroup);
         }
 
         /// <summary>
@@ -321,7 +321,7 @@ namespace ZalraVo.Terminal.DataModel.Components.MobileHub
 
             _symbolGroupsTimer.Change(-1, -1);
 
-            _mobileHubService.RequestSymbolGroups(symbolGroupsUpdates: mobileHubGroupsUpdates, _serverName, maxSymbolsCountInOneGroup: Constants.MaxSymbolsCountInGroup);
+            _mobileHubService.RequestSymbolGroups(requestType: mobileHubGroupsUpdates, _serverName, symbolCount: Constants.MaxSymbolsCountInGroup);
         }
 
         #endregion

@@ -687,7 +687,7 @@ namespace ZalraVo.Terminal.DataModel.Components.Trading
             {
                 case ValidationResults.Ok:
                     return RequestResult.Ok;
-                case ValidationResults.NotEnoughMargin:
+                case ValidationResults.NotEnoughMoney:
                     return RequestResult.NotEnoughMargin;
                 case ValidationResults.InvalidSide:
                     return RequestResult.InvalidSide;

@@ -5,10 +5,8 @@ using ZalraVo.Terminal.Common;
 using ZalraVo.Terminal.Common.BusinessObjects;
 using ZalraVo.Terminal.Common.Interfaces;
 using ZalraVo.Terminal.Common.Interfaces.FeedStorage;
-using ZalraVo.Terminal.Common.RequestsToClient;
 using ZalraVo.Terminal.Common.Reports;
 using ZalraVo.Terminal.Common.Requests;
-using ZalraVo.Terminal.Common.HtmlParser;
 using ZalraVo.Terminal.DataModel.Components;
 using ZalraVo.Terminal.DataModel.Components.CryptoDataManager;
 using ZalraVo.Terminal.DataModel.Components.FeedingData;
@@ -27,7 +25,6 @@ using ZalraVo.Terminal.Common.Storages;
 using System.Linq;
 using ZalraVo.Terminal.DataModel.Components.FinancialDataManager;
 using ZalraVo.Terminal.DataModel.Components.MobileHub;
-using ZalraVo.Terminal.Common.Interfaces.FinancialDataService;
 using ZalraVo.Terminal.DataModel.Components.AlgoServer;
 using ZalraVo.Terminal.Common.Interfaces.AlgoBacktester;
 using ZalraVo.Terminal.Backtester;
@@ -301,17 +298,17 @@ namespace ZalraVo.Terminal.DataModel
                 _businessAdapter.Dispose();
             }
 
-            IProperties<BusinesAdapterProperty> fdkProperties = BusinessAdapterFactory.CreateDefaultProperties(BusinessAdapterType.FDK);
+            IProperties<BusinesAdapterProperty> fdkProperties = BusinessAdapterFactory.CreateDefaultProperties(BusinessAdapterType.Fdk);
 
             if (!string.IsNullOrEmpty(Config.LogDirectory))
-                fdkProperties[BusinesAdapterProperty.FdkWorkingDirectory] = System.IO.Path.Combine(Config.LogDirectory, "FDK");
+                fdkProperties[BusinesAdapterProperty.LogPath] = System.IO.Path.Combine(Config.LogDirectory, "FDK");
 
             fdkProperties[BusinesAdapterProperty.StorageType] = Config.Instance.History.StorageType;
-            fdkProperties[BusinesAdapterProperty.SecureConnect] = Config.Instance.Connection.SecureConnect;
+            fdkProperties[BusinesAdapterProperty.IsSecureConnection] = Config.Instance.Connection.SecureConnect;
             fdkProperties[BusinesAdapterProperty.ExcludeMessagesFromLogs] = Config.Instance.Connection.ExcludeMessagesFromLogs;
             fdkProperties[BusinesAdapterProperty.TradeTimeKind] = Config.Instance.Trading.TradeTimeKind;
-            fdkProperties[BusinesAdapterProperty.IsLevel2Save] = Config.Instance.History.IsLevel2Save;
-            _businessAdapter = BusinessAdapterFactory.CreateAdapter(BusinessAdapterType.FDK, fdkProperties, GetSolutionOnInvalidCertificateCallBack);
+            fdkProperties[BusinesAdapterProperty.IsSaveLevel2] = Config.Instance.History.IsLevel2Save;
+            _businessAdapter = BusinessAdapterFactory.CreateAdapter(BusinessAdapterType.Fdk, fdkProperties, GetSolutionOnInvalidCertificateCallBack);
             _businessAdapter.RequestStatusEvent += OnBusinessAdapter_RequestStatusEvent;
 
             _businessAdapter.Trade.OperationTimeout = Config.Instance.Trading.TradingTimeOut;
@@ -332,19 +329,19 @@ namespace ZalraVo.Terminal.DataModel
                 _businessAdapter.Dispose();
             }
 
-            IProperties<BusinesAdapterProperty> fdkProperties = BusinessAdapterFactory.CreateDefaultProperties(BusinessAdapterType.FDKOffline);
+            IProperties<BusinesAdapterProperty> fdkProperties = BusinessAdapterFactory.CreateDefaultProperties(BusinessAdapterType.FdkOffline);
 
             if (!string.IsNullOrEmpty(Config.LogDirectory))
-                fdkProperties[BusinesAdapterProperty.FdkWorkingDirectory] = System.IO.Path.Combine(Config.LogDirectory, "FDK");
+                fdkProperties[BusinesAdapterProperty.LogPath] = System.IO.Path.Combine(Config.LogDirectory, "FDK");
 
-            fdkProperties[BusinesAdapterProperty.LocalStorageDirectory] = localStoragePath;
+            fdkProperties[BusinesAdapterProperty.StoragePath] = localStoragePath;
             fdkProperties[BusinesAdapterProperty.StorageType] = localStorageType;
 
-            fdkProperties[BusinesAdapterProperty.SecureConnect] = Config.Instance.Connection.SecureConnect;
+            fdkProperties[BusinesAdapterProperty.IsSecureConnection] = Config.Instance.Connection.SecureConnect;
             fdkProperties[BusinesAdapterProperty.ExcludeMessagesFromLogs] = Config.Instance.Connection.ExcludeMessagesFromLogs;
             fdkProperties[BusinesAdapterProperty.TradeTimeKind] = Config.Instance.Trading.TradeTimeKind;
-            fdkProperties[BusinesAdapterProperty.IsLevel2Save] = Config.Instance.History.IsLevel2Save;
-            _businessAdapter = BusinessAdapterFactory.CreateAdapter(BusinessAdapterType.FDKOffline, fdkProperties, null);
+            fdkProperties[BusinesAdapterProperty.IsSaveLevel2] = Config.Instance.History.IsLevel2Save;
+            _businessAdapter = BusinessAdapterFactory.CreateAdapter(BusinessAdapterType.FdkOffline, fdkProperties, null);
             _businessAdapter.RequestStatusEvent += OnBusinessAdapter_RequestStatusEvent;
 
             _isUsedSimulator = false;
@@ -656,7 +653,7 @@ namespace ZalraVo.Terminal.DataModel
             {
                 foreach (var pushNotificationDescription in triggeredAlertInfo.PushNotificationDescriptions)
                     PushNotificationsManager.SendNotification(triggeredAlertInfo.GetNotificationTitle(isTestAlert),
-                        pushNotificationDescription.GetNotificationBody(triggeredAlertInfo.Notification, null, userNotification),
+                        BusinessObjectsExtensions.GetNotificationBody(pushNotificationDescription, triggeredAlertInfo.Notification, null, userNotification),
                         triggeredAlertInfo.EventInfo);
             }
             else

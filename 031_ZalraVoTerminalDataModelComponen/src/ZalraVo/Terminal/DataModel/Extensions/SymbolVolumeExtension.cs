@@ -102,7 +102,7 @@ namespace ZalraVo.Terminal.DataModel.Extensions
             return lotsUnitString;
         }
 
-        public static string VolumeToLotQtyFormatStringWithUnit(this Symbol symbol, double volume, bool isUnitUsing, bool isMaxTradeVolumeFormat = false)
+        public static string VolumeToLotQtyFormatStringWithUnit(this Symbol symbol, double volume, bool isUnitUsing = true, bool isMaxTradeVolumeFormat = false)
         {
             var amountInLots = symbol.VolumeToLotQty(volume);
 
@@ -681,12 +681,12 @@ namespace ZalraVo.Terminal.DataModel.Extensions
                         // value. IsDefaultSlippage records which source was used.
                         if (isDefaultSlippageForMarket || slippageForMarketValue == null)
                         {
-                            slippageDiff = nor.Symbol.SlippageDiff(defaultSlippage.ConvertSlippage(nor.Symbol, symbolSlippageType, SlippageType.Money, lastTick, nor.Side));
+                            slippageDiff = nor.Symbol.SlippageDiff(nor.Symbol.ConvertSlippage(defaultSlippage, symbolSlippageType, SlippageType.Money, lastTick, nor.Side));
                             nor.IsDefaultSlippage = true;
                         }
                         else
                         {
-                            slippageDiff = nor.Symbol.SlippageDiff(slippageForMarketValue.Value.ConvertSlippage(nor.Symbol, slippageType, SlippageType.Money, lastTick, nor.Side));
+                            slippageDiff = nor.Symbol.SlippageDiff(nor.Symbol.ConvertSlippage(slippageForMarketValue.Value, slippageType, SlippageType.Money, lastTick, nor.Side));
                             nor.IsDefaultSlippage = false;
                         }
 
@@ -705,12 +705,12 @@ namespace ZalraVo.Terminal.DataModel.Extensions
                 case SlippageType.Percentage:
                     if (isDefaultSlippageForMarket || slippageForMarketValue == null)
                     {
-                        nor.Slippage = defaultSlippage.ConvertSlippage(nor.Symbol, symbolSlippageType, SlippageType.Percentage, lastTick, nor.Side);
+                        nor.Slippage = nor.Symbol.ConvertSlippage(defaultSlippage, symbolSlippageType, SlippageType.Percentage, lastTick, nor.Side);
                         nor.IsDefaultSlippage = true;
                     }
                     else
                     {
-                        nor.Slippage = slippageForMarketValue.Value.ConvertSlippage(nor.Symbol, slippageType, SlippageType.Percentage, lastTick, nor.Side);
+                        nor.Slippage = nor.Symbol.ConvertSlippage(slippageForMarketValue.Value, slippageType, SlippageType.Percentage, lastTick, nor.Side);
                         nor.IsDefaultSlippage = false;
                     }
                     break;
@@ -737,12 +737,12 @@ namespace ZalraVo.Terminal.DataModel.Extensions
             {
                 // A stop order's slippage is always sent as a percentage. It is converted against
                 // the stop price rather than against a tick.
-                nor.Slippage = defaultSlippage.ConvertSlippage(nor.Symbol, symbolSlippageType, SlippageType.Percentage, nor.StopPrice);
+                nor.Slippage = nor.Symbol.ConvertSlippage(defaultSlippage, symbolSlippageType, SlippageType.Percentage, nor.StopPrice);
                 nor.IsDefaultSlippage = true;
             }
             else
             {
-                nor.Slippage = slippageForStopValue.Value.ConvertSlippage(nor.Symbol, slippageType, SlippageType.Percentage, nor.StopPrice);
+                nor.Slippage = nor.Symbol.ConvertSlippage(slippageForStopValue.Value, slippageType, SlippageType.Percentage, nor.StopPrice);
                 nor.IsDefaultSlippage = false;
             }
         }
@@ -772,8 +772,8 @@ namespace ZalraVo.Terminal.DataModel.Extensions
                     {
                         case SlippageType.Money:
                             var slippageDiff = isDefaultSlippageForMarket || slippageForMarketValue == null
-                                ? symbol.SlippageDiff(defaultSlippage.ConvertSlippage(symbol, symbolSlippageType, SlippageType.Money, lastTick, side))
-                                : symbol.SlippageDiff(slippageForMarketValue.Value.ConvertSlippage(symbol, slippageType, SlippageType.Money, lastTick, side));
+                                ? symbol.SlippageDiff(symbol.ConvertSlippage(defaultSlippage, symbolSlippageType, SlippageType.Money, lastTick, side))
+                                : symbol.SlippageDiff(symbol.ConvertSlippage(slippageForMarketValue.Value, slippageType, SlippageType.Money, lastTick, side));
 
                             // This mirrors the Money branch of DefineSlippageForMarket, so the
                             // locked-funds estimate matches the limit price actually sent.
@@ -782,8 +782,8 @@ namespace ZalraVo.Terminal.DataModel.Extensions
                             break;
                         case SlippageType.Percentage:
                             var slippage = isDefaultSlippageForMarket || slippageForMarketValue == null
-                                ? defaultSlippage.ConvertSlippage(symbol, symbolSlippageType, SlippageType.Percentage, lastTick, side)
-                                : slippageForMarketValue.Value.ConvertSlippage(symbol, slippageType, SlippageType.Percentage, lastTick, side);
+                                ? symbol.ConvertSlippage(defaultSlippage, symbolSlippageType, SlippageType.Percentage, lastTick, side)
+                                : symbol.ConvertSlippage(slippageForMarketValue.Value, slippageType, SlippageType.Percentage, lastTick, side);
 
                             priceForLockedVolumeCalc = priceForLockedVolumeCalc.Value.AdjustPriceForSlippage(slippage, side, symbol);
                             break;

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 
 namespace ZalraVo.Terminal.Common.Extensions
 {
-    internal static class SafeToDictionaryExtensions
+    public static class SafeToDictionaryExtensions
     {
         /// <summary>
         /// Like ToDictionary, but a key that comes again keeps its first element instead of
