@@ -185,9 +185,9 @@ namespace ZalraVo.Terminal.AssetHistory.ViewModels
             get
             {
                 // A StopLimit ExecOrder fills at its limit Price, so OrderFillPrice is ignored for
-                // it. A missing Price gives 0.
+                // it.
                 if (_transaction.OrderType == OrderType.StopLimit && _transaction.Type == TradeTransactionType.ExecOrder)
-                    return _transaction.Price.GetValueOrDefault();
+                    return _transaction.Price;
 
                 return _transaction.OrderFillPrice ?? 0;
             }

@@ -14,7 +14,7 @@ namespace ZalraVo.Terminal.AssetHistory.Views
             if (!(values[1] is List<string> expandedGroups) || !expandedGroups.Any())
                 return false;
 
-            var identifier = ViewModels.AssetHistory.FormViewGroupIdentifier(groupRow, null);
+            var identifier = AssetHistory.FormViewGroupIdentifier(groupRow, null);
             try
             {
                 // Only the text before the first space is compared. A group counts as expanded

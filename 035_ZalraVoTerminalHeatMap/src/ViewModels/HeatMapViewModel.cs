@@ -369,7 +369,7 @@ namespace ZalraVo.Terminal.HeatMap.ViewModels
                 UpdateItemTnSWithFeedTick(item, tick);
             }
 
-            var sessionInfo = _controller.GetTradeSessionInfo()?.Trade?.Session;
+            var sessionInfo = _controller.GetTradeSessionInfo()?.LatestSessionInfo;
             var symbolStatusGroupInfo = sessionInfo?.StatusGroups?.Find(g => g.StatusGroupId == symbol?.StatusGroupId);
             if (symbolStatusGroupInfo != null)
             {

@@ -1,0 +1,66 @@
+using System;
+using System.Linq;
+using Xunit;
+using ZalraVo.Terminal.AlertsGrid.ViewModels;
+using ZalraVo.Terminal.AssetHistory.ViewModels;
+using ZalraVo.Terminal.Common;
+using ZalraVo.Terminal.Common.BusinessObjects;
+using ZalraVo.Terminal.Common.Reports;
+using ZalraVo.Terminal.News.ViewModels;
+using ZalraVo.Terminal.Settings.Configs;
+
+namespace ZalraVo.Tests
+{
+    public class ViewsTests
+    {
+        [Fact]
+        public void AlertRow_IsShownOnlyInItsProfile_OrEverywhereWithoutOne()
+        {
+            var ofProfile = new AlertViewModel(new Alert { ProfileName = "Scalping" });
+            var ofNone = new AlertViewModel(new Alert());
+
+            ofProfile.СurrentProfileName = "Default";
+            ofNone.СurrentProfileName = "Default";
+            Assert.False(ofProfile.IsVisibleInCurrentProfile);
+            Assert.True(ofNone.IsVisibleInCurrentProfile);
+
+            ofProfile.СurrentProfileName = "Scalping";
+            Assert.True(ofProfile.IsVisibleInCurrentProfile);
+        }
+
+        [Fact]
+        public void AssetHistoryRow_BuyWithoutAssetMovement_SpendsTheQuoteAmountRoundedUp()
+        {
+            var symbol = new Symbol { MarginCurrency = "EUR", ProfitCurrency = "USD" };
+            var buy = new TradeTransaction
+            {
+                Type = TradeTransactionType.Trade,
+                OrderSide = OrderSide.Buy,
+                OrderType = OrderType.Market,
+                OrderLastFillAmount = 1.5,
+                OrderFillPrice = 1.23456,
+                Symbol = symbol
+            };
+
+            var row = new AssetHistoryTransactionViewModel(buy, "USD", 2, true);
+
+            Assert.Equal(-1.86m, row.Asset2DecimalValue);
+        }
+
+        [Fact]
+        public void CorporateActions_ReplaceOnlyTheGroupOfTheGivenKind()
+        {
+            var day = new DateTime(2024, 3, 5);
+            var actions = new CorpActionsViewModel(null, new ToolboxDevExpressGridConfig());
+
+            actions.UpdateItems(CorpActionTypes.DividendsAnnouncements, new object[] { new Dividend { Id = 1, Time = day.AddDays(7) } });
+            actions.UpdateItems(CorpActionTypes.Dividends, new object[] { new Dividend { Id = 2, Time = day } });
+            var latest = new Dividend { Id = 3, Time = day.AddDays(1) };
+            actions.UpdateItems(CorpActionTypes.Dividends, new object[] { latest, null, "no action" });
+
+            Assert.Equal(2, actions.Items.Count);
+            Assert.Same(latest, Assert.Single(actions.Items, a => a.Model.Type == CorpActionTypes.Dividends).Model.LinkToAction);
+            Assert.Equal(day.AddDays(7), Assert.Single(actions.Items, a => a.Model.Type == CorpActionTypes.DividendsAnnouncements).Date);
+        }
+    }
+}
