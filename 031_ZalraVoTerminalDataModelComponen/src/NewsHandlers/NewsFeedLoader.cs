@@ -43,6 +43,7 @@ namespace ZalraVo.Terminal.DataModel.Components.NewsHandlers
         private List<RssFeedItem> _cryptoPanicItems = new List<RssFeedItem>();
         private string _cryptoPanicUrl;
         private Timer _economicCalendarTimer;
+        private DateTime _lastEconomicCalendarCheckUtc;
 
         #region News
 
@@ -157,7 +158,11 @@ namespace ZalraVo.Terminal.DataModel.Components.NewsHandlers
             lock (_locker)
             {
                 if (_economicCalendarTimer == null)
+                {
+                    // Events that were over before the calendar was watched raise nothing.
+                    _lastEconomicCalendarCheckUtc = DateTime.UtcNow;
                     _economicCalendarTimer = new Timer(_ => CheckEconomicCalendarEvents(DateTime.UtcNow), null, EconomicCalendarCheckPeriod, EconomicCalendarCheckPeriod);
+                }
             }
         }
 
@@ -173,7 +178,7 @@ namespace ZalraVo.Terminal.DataModel.Components.NewsHandlers
             Task.Run(async () =>
             {
                 var html = await GetStringAsync(requestUrl);
-                var items = ParseEconomicCalendar(html, url.GetQueryParameter("columns"))
+                var items = ParseEconomicCalendar(html, url.GetQueryParameter("columns"), cultureInfo ?? CultureInfo.InvariantCulture)
                     .Where(i => codes == null || (i.CountryCode != null && codes.Contains(i.CountryCode)))
                     .Take(NewsConstants.MaxEconomicCalendarItemsCount)
                     .ToList();
@@ -217,14 +222,15 @@ namespace ZalraVo.Terminal.DataModel.Components.NewsHandlers
         }
 
         /// <summary>
-        /// Each held item whose time has come fires EconomicCalendarEvent once.
+        /// Each held item whose time came since the last check fires EconomicCalendarEvent once.
         /// </summary>
-        internal void CheckEconomicCalendarEvents(DateTime utcNow)
+        private void CheckEconomicCalendarEvents(DateTime utcNow)
         {
             List<EconomicCalendarItem> due;
             lock (_locker)
             {
-                due = _economicCalendarItems.Where(i => !i.IsAlertTriggered && i.DateTimeInUtc.HasValue && i.DateTimeInUtc.Value <= utcNow).ToList();
+                due = _economicCalendarItems.Where(i => !i.IsAlertTriggered && i.DateTimeInUtc > _lastEconomicCalendarCheckUtc && i.DateTimeInUtc <= utcNow).ToList();
+                _lastEconomicCalendarCheckUtc = utcNow;
                 foreach (var item in due)
                     item.IsAlertTriggered = true;
             }
@@ -233,13 +239,14 @@ namespace ZalraVo.Terminal.DataModel.Components.NewsHandlers
                 EconomicCalendarEvent?.Invoke((EconomicCalendarItem)item.Clone());
         }
 
-        internal static List<EconomicCalendarItem> ParseEconomicCalendar(string html, string columns)
+        private static List<EconomicCalendarItem> ParseEconomicCalendar(string html, string columns, CultureInfo cultureInfo)
         {
             var items = new List<EconomicCalendarItem>();
             if (string.IsNullOrEmpty(html) || string.IsNullOrEmpty(columns))
                 return items;
 
             var names = columns.Split(',').Select(c => c.Trim().ToLowerInvariant()).ToList();
+            string date = null;
             foreach (Match row in Regex.Matches(html, @"<tr[^>]*>(.*?)</tr>", RegexOptions.Singleline | RegexOptions.IgnoreCase))
             {
                 var cells = Regex.Matches(row.Groups[1].Value, @"<td[^>]*>(.*?)</td>", RegexOptions.Singleline | RegexOptions.IgnoreCase)
@@ -261,7 +268,10 @@ namespace ZalraVo.Terminal.DataModel.Components.NewsHandlers
                 };
                 if (int.TryParse(Cell("volatility"), NumberStyles.Integer, CultureInfo.InvariantCulture, out var volatility))
                     item.Volatility = volatility;
-                if (DateTime.TryParse($"{Cell("date")} {Cell("time")}", CultureInfo.InvariantCulture, DateTimeStyles.AssumeUniversal | DateTimeStyles.AdjustToUniversal, out var dateTime))
+                // The date is given on the first event of a day only; the table's time is UTC.
+                if (!string.IsNullOrEmpty(Cell("date")))
+                    date = Cell("date");
+                if (TryParseEventTime($"{date} {Cell("time")}", cultureInfo, out var dateTime))
                     item.DateTimeInUtc = dateTime;
                 var link = Regex.Match(row.Groups[1].Value, "href=[\"']([^\"']+)[\"']", RegexOptions.IgnoreCase);
                 if (link.Success)
@@ -272,6 +282,16 @@ namespace ZalraVo.Terminal.DataModel.Components.NewsHandlers
                     items.Add(item);
             }
             return items;
+        }
+
+        private static bool TryParseEventTime(string text, CultureInfo cultureInfo, out DateTime dateTime)
+        {
+            const DateTimeStyles styles = DateTimeStyles.AssumeUniversal | DateTimeStyles.AdjustToUniversal;
+            var formats = new[] { NewsConstants.DateFormat, NewsConstants.DateFormat2, NewsConstants.DateFormat3 }
+                .Select(f => f + " " + NewsConstants.TimeFormat).ToArray();
+            return DateTime.TryParseExact(text, formats, cultureInfo, styles, out dateTime)
+                || DateTime.TryParseExact(text, formats, CultureInfo.InvariantCulture, styles, out dateTime)
+                || DateTime.TryParse(text, CultureInfo.InvariantCulture, styles, out dateTime);
         }
 
         #endregion
