@@ -65,8 +65,8 @@ namespace ZalraVo.Terminal
             RestoreChartsLayout();
 
             var windowsManagerWindow = new WindowsManagerWindow(
-                     mainDockingManager: dockingManager,
-                     floatingWindowsDockingManager: mainDockingManager,
+                     chatDockingManager: dockingManager,
+                     mainDockingManager: mainDockingManager,
                      newsWindows: ViewModel.NewsWindows)
             {
                 Owner = this,
