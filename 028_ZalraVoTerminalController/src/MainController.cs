@@ -795,7 +795,7 @@ namespace ZalraVo.Terminal.Controller
             {
                 // One FeedTick per cached symbol, in the order the cache snapshot yields them. Any
                 // failure gives an empty list, never null.
-                return _model.HistoryTickItemsCache.GetSnapshot().Select(pair => GetFeedTickByEasyTick(pair.symbol, pair.easyTick)).ToList();
+                return _model.HistoryTickItemsCache.GetSnapshot().Select(pair => GetFeedTickByEasyTick(pair.Item1, pair.Item2)).ToList();
             }
             catch { return new List<FeedTick>(); }
         }
