@@ -25,7 +25,7 @@ using ZalraVo.Terminal.Settings.Configs;
 
 namespace ZalraVo.Terminal
 {
-public partial class ClientLite : Window, INotifyPropertyChanged, IQuoteSubscriber, IBarSubscriber, System.Windows.Markup.IComponentConnector, IStyleConnector
+public partial class ClientLite : Window, INotifyPropertyChanged, IQuoteSubscriber, IBarSubscriber
 {
     #region Drag and drop
         /// <summary>
