@@ -937,7 +937,7 @@ namespace ZalraVo.Terminal
                         {
                             algoServerConfig.Password = algoServerAppSettings.Credentials.AdminPassword.Trim();
                         }
-                        if (algoServerAppSettings.Protocol?.ListeningPort != null)
+                        if (algoServerAppSettings.Protocol?.ListeningPort > 0)
                         {
                             algoServerConfig.Port = algoServerAppSettings.Protocol.ListeningPort;
                         }

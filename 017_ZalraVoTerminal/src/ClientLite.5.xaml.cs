@@ -393,7 +393,6 @@ namespace ZalraVo.Terminal
                     HeatmapViewModel.ResetCloseBidValues(k => !marketWatchSymbols.Contains(k));
                     OctPanelsViewModel.ResetCloseBidValues(k => !marketWatchSymbols.Contains(k));
                     NewOrderContentPane?.ResetCloseBidValues(k => !marketWatchSymbols.Contains(k));
-                    ((ApplicationViewModel)ViewModel).LegacyViewModels.Select(t => t.Value).OfType<MarketWatchViewModel>().ForEach(t => t.ResetCloseBidValues(k => !marketWatchSymbols.Contains(k)));
                 }
                 // When there are no cached symbols, no request is sent. The pulse view is still
                 // reset so it does not keep showing the previous day's data.
