@@ -167,7 +167,7 @@ namespace ZalraVo.Terminal
             if (chartControl != null)
                 chartControl.IsClosedByUser = true;
 
-            ActiveChartPane.ExecuteCommand(ContentPaneCommands.Close);
+            contentPane.ExecuteCommand(ContentPaneCommands.Close);
         }
         public void AttachContentPane(object sender, RoutedEventArgs e)
         {
