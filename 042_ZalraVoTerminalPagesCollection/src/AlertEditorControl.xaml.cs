@@ -3,7 +3,6 @@ using DevExpress.Xpf.Core;
 using DevExpress.Xpf.Grid;
 using ZalraVo.Terminal.Common.Extensions;
 using ZalraVo.Terminal.Core.ViewModels;
-using static ZalraVo.Terminal.Core.TerminalEnums;
 
 namespace ZalraVo.Terminal.PagesCollection
 {

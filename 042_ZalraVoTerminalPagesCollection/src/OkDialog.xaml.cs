@@ -4,7 +4,7 @@ using System.ComponentModel;
 using System.Windows.Input;
 using System.Windows.Media;
 using System.Runtime.CompilerServices;
-using Extensions = ZalraVo.Terminal.Misc.Extensions.IconExtension;
+using IconExtension = ZalraVo.Terminal.Misc.Extensions.IconExtension;
 using ZalraVo.Terminal.PagesCollection.Annotations;
 
 namespace ZalraVo.Terminal.PagesCollection
@@ -67,7 +67,7 @@ namespace ZalraVo.Terminal.PagesCollection
             Text = text;
             Caption = caption;
             if (icon != null)
-                IconSource = Extensions.GetImageSource(icon);
+                IconSource = IconExtension.GetImageSource(icon);
 
             // Only a supplied dimension is set, so the other one keeps the sizing from the markup.
             if (width.HasValue)

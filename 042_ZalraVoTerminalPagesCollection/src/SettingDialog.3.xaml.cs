@@ -12,7 +12,6 @@ using System.Windows.Controls;
 using System.Windows.Input;
 using ZalraVo.Terminal.Common;
 using ZalraVo.Terminal.Common.BusinessObjects;
-using ZalraVo.Terminal.Data;
 using ZalraVo.Terminal.PagesCollection.ProxyDialog;
 using ZalraVo.Terminal.Settings.Configs;
 using WPFLocalizeExtension.Engine;

@@ -6,7 +6,6 @@ using ZalraVo.Terminal.Common.BusinessObjects;
 using ZalraVo.Terminal.Common.Extensions;
 using ZalraVo.Terminal.PagesCollection.Annotations;
 using ZalraVo.Terminal.Settings.Configs;
-using ZalraVo.Terminal.Settings.Configs.Models;
 using static System.Char;
 
 namespace ZalraVo.Terminal.PagesCollection.OrderDialog

@@ -1,6 +1,5 @@
 using ZalraVo.Terminal.Common;
 using ZalraVo.Terminal.Common.BusinessObjects;
-using ZalraVo.Terminal.Common.DataFeed.ThreadSafe;
 using ZalraVo.Terminal.Common.Extensions;
 using ZalraVo.Terminal.DataModel.Extensions;
 using ZalraVo.Terminal.Misc.Extensions;

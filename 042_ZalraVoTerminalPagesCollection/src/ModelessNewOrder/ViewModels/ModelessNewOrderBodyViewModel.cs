@@ -10,7 +10,6 @@ using ZalraVo.Terminal.Common.BusinessObjects;
 using WPFLocalizeExtension.Engine;
 using ZalraVo.Terminal.Settings.Configs;
 using System.Collections.Generic;
-using ZalraVo.Terminal.Misc.Resources;
 using ZalraVo.Terminal.DataModel.Components.Validation;
 using System.ComponentModel;
 using ZalraVo.Terminal.DataModel.Extensions;

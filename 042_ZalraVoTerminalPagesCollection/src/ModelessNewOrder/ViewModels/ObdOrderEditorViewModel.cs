@@ -2,7 +2,6 @@ using System;
 using System.Windows.Threading;
 using ZalraVo.Terminal.Common;
 using ZalraVo.Terminal.Common.BusinessObjects;
-using ZalraVo.Terminal.Common.BusinessObjects.Extensions;
 using ZalraVo.Terminal.Settings.Configs;
 
 namespace ZalraVo.Terminal.PagesCollection.ModelessNewOrder.ViewModels

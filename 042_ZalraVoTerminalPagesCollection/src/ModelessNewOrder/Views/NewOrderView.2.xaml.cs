@@ -18,8 +18,6 @@ using ZalraVo.Terminal.Settings.Configs;
 using WPFLocalizeExtension.Engine;
 using ZalraVo.Terminal.PagesCollection.Shared;
 using ZalraVo.Terminal.SymbolProperties;
-using IContainer = ZalraVo.Terminal.Shared.IoC.IContainer;
-using ZalraVo.Terminal.Common.Const;
 using ZalraVo.Terminal.PagesCollection.ModelessNewOrder.ViewModels;
 using ZalraVo.Terminal.PagesCollection.ModelessNewOrder.Models;
 using System.Text;

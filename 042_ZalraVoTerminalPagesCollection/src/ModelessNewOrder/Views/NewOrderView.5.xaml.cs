@@ -7,14 +7,12 @@ using ZalraVo.Terminal.BusinessAdapter;
 using ZalraVo.Terminal.Common;
 using ZalraVo.Terminal.Common.BusinessObjects;
 using ZalraVo.Terminal.Common.Delegates;
-using ZalraVo.Terminal.Common.Dtos;
 using ZalraVo.Terminal.Common.Interfaces;
 using ZalraVo.Terminal.Common.Requests;
 using ZalraVo.Terminal.DataModel;
 using ZalraVo.Terminal.Logger;
 using ZalraVo.Terminal.PagesCollection.ModelessNewOrder.Models;
 using ZalraVo.Terminal.PagesCollection.ModelessNewOrder.ViewModels;
-using ZalraVo.Terminal.PagesCollection.NewOrderViewPages;
 using ZalraVo.Terminal.Settings.Configs;
 using ZalraVo.Terminal.WPFNevronChart;
 

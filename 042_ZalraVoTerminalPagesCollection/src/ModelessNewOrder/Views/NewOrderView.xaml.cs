@@ -17,7 +17,6 @@ using ZalraVo.Terminal.Core;
 using ZalraVo.Terminal.DataModel;
 using ZalraVo.Terminal.DataModel.Components.Validation;
 using ZalraVo.Terminal.DataModel.Extensions;
-using ZalraVo.Terminal.ItemModels;
 using ZalraVo.Terminal.PagesCollection.ModelessNewOrder.Models;
 using ZalraVo.Terminal.PagesCollection.ModelessNewOrder.ViewModels;
 using ZalraVo.Terminal.Settings;

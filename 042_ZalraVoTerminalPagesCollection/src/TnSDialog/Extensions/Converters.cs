@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using ZalraVo.Terminal.Common;
 using ZalraVo.Terminal.Common.BusinessObjects;
-using ZalraVo.Terminal.Common.LocalAPI;
 using ZalraVo.Terminal.Common.Reports;
 using ZalraVo.Terminal.Settings.Configs;
 
