@@ -26,7 +26,7 @@ namespace ZalraVo.Terminal.Common.Extensions
             return feedTick.Level2.Where(t => t.Type == PriceType.Bid).OrderByDescending(tl2 => tl2.Price).ToList();
         }
 
-        public static List<FeedLevel2> GetAggregatedAsks(List<FeedLevel2> asks, int aggLevel, int digits)
+        public static List<FeedLevel2> GetAggregatedAsks(this List<FeedLevel2> asks, int aggLevel, int digits)
         {
             // A non-positive level, null or empty list returns the input unchanged, so callers may
             // get the very same list instance back.
@@ -36,7 +36,7 @@ namespace ZalraVo.Terminal.Common.Extensions
             return AggregateL2(aggLevel, digits, asks, true);
         }
 
-        public static List<FeedLevel2> GetAggregatedBids(List<FeedLevel2> bids, int aggLevel, int digits)
+        public static List<FeedLevel2> GetAggregatedBids(this List<FeedLevel2> bids, int aggLevel, int digits)
         {
             if (aggLevel <= 0 || bids == null || bids.Count < 1) 
                 return bids;

@@ -51,7 +51,7 @@ namespace ZalraVo.Terminal.Common.Extensions
             return dResult.ToString(strFormat, CultureInfo.InvariantCulture);
         }
 
-        public static string VolumeInLotsToSpectialStr(double volume, double lotSize)
+        public static string VolumeInLotsToSpectialStr(this double volume, double lotSize)
         {
             if (Double.IsNaN(volume)) return string.Empty;
             // A zero lot size gives "0" rather than infinity.

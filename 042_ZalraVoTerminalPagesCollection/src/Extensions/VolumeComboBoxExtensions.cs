@@ -5,7 +5,7 @@ namespace ZalraVo.Terminal.PagesCollection.Extensions
 {
 	public static class VolumeComboBoxExtensions
 	{
-        public static string[] GetStringArrayByDecimalArray(decimal[] arDecimal)
+        public static string[] GetStringArrayByDecimalArray(this decimal[] arDecimal)
         {
             if (arDecimal != null)
             {

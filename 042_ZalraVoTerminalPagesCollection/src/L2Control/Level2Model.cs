@@ -154,8 +154,7 @@ namespace ZalraVo.Terminal.PagesCollection.L2Control
         {
             if (symbol != null)
             {
-                // A missing contract size gives 0 here, not the default of 1 set by ResetSymbol.
-                _lotSize = symbol.ContractSize.GetValueOrDefault();
+                _lotSize = symbol.ContractSize;
                 _uniqueSymbolName = symbol.UniqueName;
             }
         }

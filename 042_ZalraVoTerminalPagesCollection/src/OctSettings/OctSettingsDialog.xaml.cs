@@ -30,7 +30,7 @@ namespace ZalraVo.Terminal.PagesCollection.OctSettings
         /// <summary>
         /// Callers get a copy, so edits to it never reach the profile held by this dialog.
         /// </summary>
-        public SymbolProfile SymbolProfile => _symbolProfile.Clone();
+        public SymbolProfile SymbolProfile => (SymbolProfile)_symbolProfile.Clone();
 
         private void scaleSlider_ValueChanged(object sender, RoutedPropertyChangedEventArgs<double> e)
         {

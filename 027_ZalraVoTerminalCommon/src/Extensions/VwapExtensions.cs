@@ -1,0 +1,25 @@
+using System;
+
+namespace ZalraVo.Terminal.Common.Extensions
+{
+    /// <summary>
+    /// Volume-weighted average price from running sums, rounded away from the trader as
+    /// PriceToStr.CalculateVWAPByArr does: up on the ask side, down on the bid side.
+    /// </summary>
+    public static class VwapExtensions
+    {
+        public static double GetVwap(this double priceTimesVolumeSum, double volumeSum, int digits, bool isAsk)
+        {
+            // No volume gives 0, as the book walk does, instead of a division by zero.
+            if (volumeSum == 0 || double.IsNaN(volumeSum))
+                return 0;
+
+            var vwap = priceTimesVolumeSum / volumeSum;
+            var denominator = Math.Pow(10, digits);
+
+            return isAsk
+                ? Math.Ceiling(vwap * denominator) / denominator
+                : Math.Floor(vwap * denominator) / denominator;
+        }
+    }
+}
