@@ -9,5 +9,12 @@ namespace ZalraVo.Terminal.DataModel.Components.Validation
         Activation,
         FillWithTakerFee,
         Invalid,
+        Value,
+        Entered,
+        NoError,
+        NotValidRelation,
+        InvalidPrice,
+        EqualsToBidPrice,
+        EqualsToAskPrice,
     }
 }

@@ -632,9 +632,9 @@ public class ModelessNewOrderBodyModel
     {
         // All three limits are converted to lots, and they all fall back to zero without a symbol.
         // With a zero MaxTradeVolume, the Volume setter clamps every value to 0.
-        MinTradeVolume = symbol?.VolumeToLotQty((decimal)symbol.MinTradeVolume.Value) ?? decimal.Zero;
-        MaxTradeVolume = symbol?.VolumeToLotQty((decimal)symbol.MaxTradeVolume.Value) ?? decimal.Zero;
-        TradeAmountStep = symbol?.VolumeToLotQty((decimal)symbol.TradeAmountStep.Value) ?? decimal.Zero;
+        MinTradeVolume = symbol?.VolumeToLotQty((decimal)symbol.MinTradeVolume) ?? decimal.Zero;
+        MaxTradeVolume = symbol?.VolumeToLotQty((decimal)symbol.MaxTradeVolume) ?? decimal.Zero;
+        TradeAmountStep = symbol?.VolumeToLotQty((decimal)symbol.TradeAmountStep) ?? decimal.Zero;
     }
 
     public void ResetSymbolProps()
@@ -737,7 +737,7 @@ public class ModelessNewOrderBodyModel
         {
             // Limit, stop and stop-limit clicks take their side from IsPendingOrderBuy, which
             // starts as buy.
-            var type = IsPendingOrderBuy ? ButtonClickType2.BuyLimit : ButtonClickType2.SellLimit;
+            var type = IsPendingOrderBuy ? ButtonClickType2.BuyLimitButton : ButtonClickType2.SellLimitButton;
             ButtonClick(type);
         }
     }
@@ -746,7 +746,7 @@ public class ModelessNewOrderBodyModel
     {
         if (ButtonClick != null)
         {
-            var type = IsPendingOrderBuy ? ButtonClickType2.BuyStop : ButtonClickType2.SellStop;
+            var type = IsPendingOrderBuy ? ButtonClickType2.BuyStopButton : ButtonClickType2.SellStopButton;
             ButtonClick(type);
         }
     }
@@ -755,7 +755,7 @@ public class ModelessNewOrderBodyModel
     {
         if (ButtonClick != null)
         {
-            var type = IsPendingOrderBuy ? ButtonClickType2.BuyStopLimit : ButtonClickType2.SellStopLimit;
+            var type = IsPendingOrderBuy ? ButtonClickType2.BuyStopLimitButton : ButtonClickType2.SellStopLimitButton;
             ButtonClick(type);
         }
     }

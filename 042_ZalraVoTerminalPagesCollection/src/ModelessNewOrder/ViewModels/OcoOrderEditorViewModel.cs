@@ -24,6 +24,7 @@ using ZalraVo.Terminal.PagesCollection.OrderDialog;
 using ZalraVo.Terminal.PagesCollection.Shared;
 using ZalraVo.Terminal.Settings;
 using ZalraVo.Terminal.Settings.Configs;
+using Configs = ZalraVo.Terminal.Settings.Configs;
 
 namespace ZalraVo.Terminal.PagesCollection.ModelessNewOrder.ViewModels
 {
