@@ -84,6 +84,11 @@ namespace DevExpress.Xpf.Editors
         public MaskType MaskType { get; set; }
 
         public bool MaskUseAsDisplayFormat { get; set; }
+
+        /// <summary>
+        /// The value as the editor shows it: its text in the invariant culture.
+        /// </summary>
+        public string DisplayText => System.Convert.ToString(EditValue, System.Globalization.CultureInfo.InvariantCulture) ?? string.Empty;
     }
 
 

@@ -6,7 +6,7 @@ namespace ZalraVo.Terminal.Common.Extensions
     /// Volume-weighted average price from running sums, rounded away from the trader as
     /// PriceToStr.CalculateVWAPByArr does: up on the ask side, down on the bid side.
     /// </summary>
-    public static class VwapExtensions
+    public static class CalculationExtensions
     {
         public static double GetVwap(this double priceTimesVolumeSum, double volumeSum, int digits, bool isAsk)
         {
@@ -20,6 +20,16 @@ namespace ZalraVo.Terminal.Common.Extensions
             return isAsk
                 ? Math.Ceiling(vwap * denominator) / denominator
                 : Math.Floor(vwap * denominator) / denominator;
+        }
+
+        public static decimal GetVwap(this decimal priceTimesVolumeSum, decimal volumeSum, int digits, bool isAsk)
+        {
+            if (volumeSum == 0)
+                return 0;
+
+            var vwap = priceTimesVolumeSum / volumeSum;
+
+            return isAsk ? vwap.Ceil(digits) : vwap.Floor(digits);
         }
     }
 }
