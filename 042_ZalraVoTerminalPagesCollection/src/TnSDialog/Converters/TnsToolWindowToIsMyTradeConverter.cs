@@ -23,7 +23,7 @@ namespace ZalraVo.Terminal.PagesCollection.TnSDialog.Converters
 
         public object[] ConvertBack(object value, Type[] targetTypes, object parameter, CultureInfo culture)
         {
-            throw new InvalidOperationException($"{nameof(TnsHeaderToIsMyTradeConverter)} can only be used OneWay.");
+            throw new InvalidOperationException($"{nameof(TnsToolWindowToIsMyTradeConverter)} can only be used OneWay.");
         }
 
         /// <summary>
