@@ -114,7 +114,7 @@ public class SymbolPropertiesViewModel : ViewModelBase
         // Assigned before the tab initialisers so they see the properties tab selected and only
         // reset their state. A tab that was already open reloads only when the user selects it
         // again. The setter does nothing if the index is already Properties.
-        TabControlSelectedIndex = (int)SymbolPropertyTabs.Properties;
+        TabControlSelectedIndex = (int)SymbolPropertyTabs.MainProperties;
 
         InitSessionInfoAndSchedule(tradeSessionInfo?.Trade?.Session);
         // Runs after Symbol and PrevSymbol are set; the cache check depends on both.
