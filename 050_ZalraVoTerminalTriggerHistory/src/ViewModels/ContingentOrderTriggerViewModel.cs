@@ -1,10 +1,10 @@
+using System;
 using System.ComponentModel;
 using System.Text;
 using ZalraVo.Terminal.Common.BusinessObjects;
 using ZalraVo.Terminal.Common.Extensions;
 using ZalraVo.Terminal.Common.Reports;
 using ZalraVo.Terminal.DataModel.Extensions;
-using ZalraVo.Terminal.DataModel.SortedEntriesJournal.ViewModels.Items;
 using ZalraVo.Terminal.Misc.ViewModels;
 using ZalraVo.Terminal.Settings.Configs;
 using WPFLocalizeExtension.Engine;

@@ -23,7 +23,7 @@ namespace ZalraVo.Terminal.TriggerHistory.Views
         private Point? _initialDragPos;
         private ContingentOrderTriggerViewModel _initialDragViewModel;
 
-        public event Delegates.StartDragAndDropHandler StartDragAndDrop;
+        public event Common.Delegates.StartDragAndDropHandler StartDragAndDrop;
 
         public TriggerHistoryGrid()
         {
