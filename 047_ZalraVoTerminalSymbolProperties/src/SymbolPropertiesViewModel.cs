@@ -116,7 +116,7 @@ public class SymbolPropertiesViewModel : ViewModelBase
         // again. The setter does nothing if the index is already Properties.
         TabControlSelectedIndex = (int)SymbolPropertyTabs.MainProperties;
 
-        InitSessionInfoAndSchedule(tradeSessionInfo?.Trade?.Session);
+        InitSessionInfoAndSchedule(tradeSessionInfo?.LatestSessionInfo);
         // Runs after Symbol and PrevSymbol are set; the cache check depends on both.
         InitStockProperties(Symbol);
         InitCryptoProperties(Symbol);
