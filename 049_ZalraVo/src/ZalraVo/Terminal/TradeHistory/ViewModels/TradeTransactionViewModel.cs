@@ -520,7 +520,7 @@ public class TradeTransactionViewModel : TransactionViewModel
             // A triggered market-if-touched order reports its order price as the fill rate, not
             // the fill price. A missing price gives 0.
             if (_transaction.OrderType == OrderType.MarketIfTouched && _transaction.Type == TradeTransactionType.MarketIfTouched)
-                return _transaction.Price.GetValueOrDefault();
+                return _transaction.Price;
             else
                 return _transaction.OrderFillPrice.GetValueOrDefault();
         }
