@@ -88,6 +88,12 @@ namespace ZalraVo.Terminal.Common.Extensions
             return SetScale(rounded.RemoveTrailingZeros(), digits);
         }
 
+        public static decimal ToDecimalDigitsMoreOrEqualDefinedRounded(this decimal value, int digits, bool isCeiling)
+        {
+            var rounded = isCeiling ? value.Ceil(digits) : value.Floor(digits);
+            return SetScale(rounded.RemoveTrailingZeros(), digits);
+        }
+
         /// <summary>
         /// Shown with the given digits; with isRound the value is rounded to them (half away from
         /// zero), otherwise digits beyond them are kept.

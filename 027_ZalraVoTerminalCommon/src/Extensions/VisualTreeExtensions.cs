@@ -33,7 +33,7 @@ namespace ZalraVo.Terminal.Common.Extensions
         /// Collects every match in the same depth-first order, including matches nested inside
         /// other matches. Never null; empty for a null root.
         /// </summary>
-        public static System.Collections.Generic.List<T> FindVisualChildren<T>(DependencyObject depObj) where T : System.Windows.DependencyObject
+        public static System.Collections.Generic.List<T> FindVisualChildren<T>(this DependencyObject depObj) where T : System.Windows.DependencyObject
         {
             var result = new System.Collections.Generic.List<T>();
 

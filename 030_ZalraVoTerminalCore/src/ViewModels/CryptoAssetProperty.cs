@@ -18,5 +18,8 @@ namespace ZalraVo.Terminal.Core.ViewModels
         public String Name { get; }
         public Object Value { get; }
         public CryptoAssetPropertyType Type { get; }
+
+        public bool IsLink => Type == CryptoAssetPropertyType.Link;
+        public bool IsSimpleText => !IsLink;
     }
 }

@@ -49,6 +49,10 @@ namespace ZalraVo.Terminal.Core.ViewModels
 
         public string CloseDateAsString => CloseDate == null ? null : CloseDate.Value.ToString(TimeCommon.DateTimeOutputFormat);
 
+        public DateTime? Updated => Model.Updated;
+
+        public string UpdatedAsString => Updated == null ? null : Updated.Value.ToString(TimeCommon.DateTimeOutputFormat);
+
         public double? PurchasePricePerShare => Model.PurchasePricePerShare;
 
         /// <summary>
