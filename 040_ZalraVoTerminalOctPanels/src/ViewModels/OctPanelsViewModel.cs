@@ -18,7 +18,6 @@ using ZalraVo.Terminal.Common.Interfaces;
 using ZalraVo.Terminal.ControlsLibrary.OctPanel.Models;
 using ZalraVo.Terminal.ControlsLibrary.OctPanel.ViewModels;
 using ZalraVo.Terminal.DataModel.Extensions;
-using ZalraVo.Terminal.DataModel.ViewModels.TradeWatch.Objects;
 using ZalraVo.Terminal.Settings.Configs;
 
 namespace ZalraVo.Terminal.OctPanels.ViewModels
@@ -523,7 +522,7 @@ namespace ZalraVo.Terminal.OctPanels.ViewModels
 
         private SessionInfo GetTradeSessionInfo()
         {
-            return _controller?.GetTradeSessionInfo().Trade?.Session;
+            return _controller?.GetTradeSessionInfo().LatestSessionInfo;
         }
 
         private void UpdateOctModel(OctModel octMdl)
@@ -592,7 +591,7 @@ namespace ZalraVo.Terminal.OctPanels.ViewModels
             var statusGroup = GetTradeSessionInfo()?.StatusGroups?.Find(g => g.StatusGroupId == octModel.Symbol?.StatusGroupId);
 
             if (statusGroup != null)
-                octModel.SessionStatus = (statusGroup?.DisabledFeatures).GetClientSymbolSessionStatus();
+                octModel.SessionStatus = (statusGroup?.DisabledFeatures).Value.GetClientSymbolSessionStatus();
         }
 
         public void ClearItems()
@@ -898,7 +897,7 @@ namespace ZalraVo.Terminal.OctPanels.ViewModels
                         // session info changed.
                         var statusGroup = e.Info?.StatusGroups?.Find(g => g.StatusGroupId == octPanel._dm.Symbol?.StatusGroupId);
                         if (statusGroup != null)
-                            octPanel._dm.SessionStatus = (statusGroup?.DisabledFeatures).GetClientSymbolSessionStatus();
+                            octPanel._dm.SessionStatus = (statusGroup?.DisabledFeatures).Value.GetClientSymbolSessionStatus();
 
                         octPanel.OnTradeSessionInfoUpdated();
                     }
