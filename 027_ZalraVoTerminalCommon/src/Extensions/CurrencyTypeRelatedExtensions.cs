@@ -65,5 +65,7 @@ namespace ZalraVo.Terminal.Common.Extensions
         public static bool GetIsShowISIN(this Symbol symbol) => symbol.IsStock() && !string.IsNullOrEmpty(symbol.ISIN);
 
         public static bool IsCryptoAsset(this Asset asset) => asset.MappedCurrencyType == nameof(CurrencyType.Crypto);
+
+        public static bool IsCrypto(this Currency currency) => currency?.MappedTypeId == nameof(CurrencyType.Crypto);
     }
 }
