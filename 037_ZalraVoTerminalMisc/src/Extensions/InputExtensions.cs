@@ -34,7 +34,7 @@ namespace ZalraVo.Terminal.Misc.Extensions
         /// result. Dead keys (-1) and keys with no character (0) give null. When several characters
         /// result, only the first is kept. Exceptions also give null.
         /// </summary>
-        public static char? GetCharFromKey(Key key)
+        public static char? GetCharFromKey(this Key key)
         {
             char? result = null;
             try

@@ -3078,7 +3078,7 @@ namespace ZalraVo.Terminal.SymbolsGrid.ViewModels
 
         internal Common.BusinessObjects.SessionInfo GetFeedSessionInfo()
         {
-            return _controller?.GetTradeSessionInfo().Feed?.Session;
+            return _controller?.GetTradeSessionInfo().LatestSessionInfo;
         }
 
         private void OnFeedTradeSessionUpdate(object sender, Common.SessionInfoEventArgs e)
