@@ -95,6 +95,8 @@ namespace Nevron.Chart
     {
         private readonly HashSet<ChartWallType> _walls = new HashSet<ChartWallType>();
 
+        public NStrokeStyle LineStyle { get; set; } = new NStrokeStyle();
+
         public void SetShowAtWall(ChartWallType wall, bool show)
         {
             if (show)
