@@ -7,9 +7,9 @@ using System.Globalization;
 using System.Linq;
 using System.Runtime.InteropServices;
 using ZalraVo.Algo.Domain;
-using ZalraVo.Algo.Domain.Drawable.Types;
-using ZalraVo.Algo.Domain.Feed.Types;
-using ZalraVo.Algo.Domain.Metadata.Types;
+using static ZalraVo.Algo.Domain.Drawable.Types;
+using static ZalraVo.Algo.Domain.Feed.Types;
+using static ZalraVo.Algo.Domain.Metadata.Types;
 using ZalraVo.Terminal.Common;
 using ZalraVo.Terminal.Common.BusinessObjects;
 using ZalraVo.Terminal.Common.Extensions;
@@ -19,6 +19,7 @@ using ZalraVo.Terminal.WPFNevronChart.Extensions;
 using ZalraVo.Terminal.WPFNevronChart.Model;
 using ZalraVo.Terminal.WPFNevronChart.Shapes;
 using LineStyle = ZalraVo.Terminal.Settings.Templates.LineStyle;
+using MarkerSize = ZalraVo.Terminal.Settings.Templates.MarkerSize;
 using DomainLineStyle = ZalraVo.Algo.Domain.Metadata.Types.LineStyle;
 
 namespace ZalraVo.Terminal.WPFNevronChart

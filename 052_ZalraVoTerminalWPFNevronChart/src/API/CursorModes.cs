@@ -38,6 +38,8 @@ namespace ZalraVo.Terminal.WPFNevronChart.API
         DrawFibonacciExpansion,
         DrawGannLine,
         DrawGannFan,
-        DrawGannGrid
+        DrawGannGrid,
+        SolidCross,
+        Point
     }
 }

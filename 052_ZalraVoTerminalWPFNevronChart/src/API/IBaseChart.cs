@@ -64,7 +64,7 @@ namespace ZalraVo.Terminal.WPFNevronChart.API
         /// Pushes a collection change into the data model. The optional flags also refill the chart
         /// up to the auto-scroll position and refresh the X-axis labels.
         /// </summary>
-        void UpdateDataModel(NotifyCollectionChangedEventArgs e, bool fillChartWithDataTillAutoScrollPos = false, bool isNeedToUpdateXLabels = false);
+        void UpdateDataModel(NotifyCollectionChangedEventArgs e = null, bool fillChartWithDataTillAutoScrollPos = false, bool isNeedToUpdateXLabels = false);
 
         ZalraVo.Terminal.Settings.Templates.ChartTemplate ChartPropps { get; set; }
 

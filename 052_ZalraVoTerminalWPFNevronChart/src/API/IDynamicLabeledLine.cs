@@ -7,8 +7,6 @@ using ZalraVo.Terminal.WPFNevronChart.Model;
 using Nevron.Chart;
 using ZalraVo.Terminal.WPFNevronChart.Shapes;
 using System.Windows;
-using ZalraVo.Terminal.Common.Utility;
-using ZalraVo.Terminal.WPFNevronChart.Utility;
 using ZalraVo.Terminal.WPFNevronChart.Chart;
 
 namespace ZalraVo.Terminal.WPFNevronChart.API

@@ -1,6 +1,5 @@
 using ZalraVo.Terminal.Common.BusinessObjects;
 using ZalraVo.Terminal.WPFNevronChart.Chart;
-using ZalraVo.Terminal.WPFNevronChart.Utility;
 
 namespace ZalraVo.Terminal.WPFNevronChart.API
 {

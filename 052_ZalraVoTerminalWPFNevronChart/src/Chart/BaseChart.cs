@@ -16,14 +16,12 @@ using Nevron.GraphicsCore;
 using Nevron.Dom;
 using ZalraVo.Terminal.WPFNevronChart.API;
 using ZalraVo.Terminal.WPFNevronChart.Model;
-using ZoomInfo = ZalraVo.Terminal.WPFNevronChart.Model.ZoomInfo;
 using ZalraVo.Terminal.WPFNevronChart.Extensions;
 using ZalraVo.Terminal.Common.Extensions;
 using ZalraVo.Terminal.Common.Interfaces;
 using ZalraVo.Terminal.Common.BusinessObjects;
 using ZalraVo.Terminal.Common;
 using ZalraVo.Terminal.Logger;
-using ZalraVo.Terminal.Common.SyncTools;
 using ZalraVo.Terminal.Settings.Templates;
 
 namespace ZalraVo.Terminal.WPFNevronChart.Chart
@@ -871,7 +869,7 @@ namespace ZalraVo.Terminal.WPFNevronChart.Chart
         /// <summary>
         /// Whenever new data arrives this function is called to append it to the bars array
         /// </summary>
-        public void UpdateDataModel(NotifyCollectionChangedEventArgs e, bool fillChartWithDataTillAutoScrollPos = false, bool isNeedToUpdateXLabels = false)
+        public void UpdateDataModel(NotifyCollectionChangedEventArgs e = null, bool fillChartWithDataTillAutoScrollPos = false, bool isNeedToUpdateXLabels = false)
         {
             int width = ChartClientWidth();
             // A Replace (an update to the last bar) keeps the X labels. Any other action, or a
@@ -1240,7 +1238,7 @@ namespace ZalraVo.Terminal.WPFNevronChart.Chart
                                 var iSeries = GetIndicatorLineSeries(indLine.SeriesName);
                                 if (iSeries == null)
                                     continue;
-                                if (indLine.DataType == IndicatorOutputDataType.DoubleSeries)
+                                if (indLine.DataType == IndicatorOutputDataType.Double)
                                 {
                                     _dm.GetIndicatorLineDataArrayToDraw(
                                         indLine.Points,

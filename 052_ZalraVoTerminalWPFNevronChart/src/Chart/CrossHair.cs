@@ -1,6 +1,5 @@
 using Nevron.Chart.WinForm;
 using System.Drawing;
-using ZalraVo.Terminal.WPFNevronChart.Misc;
 using System;
 using ZalraVo.Terminal.WPFNevronChart.Model;
 using Nevron.GraphicsCore;

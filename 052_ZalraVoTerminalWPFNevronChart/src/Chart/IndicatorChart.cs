@@ -4,6 +4,7 @@ using Nevron.Dom;
 using Nevron.GraphicsCore;
 using System;
 using System.Globalization;
+using System.Windows.Input;
 using ZalraVo.Terminal.Settings.Templates;
 using ZalraVo.Terminal.WPFNevronChart.Model;
 
@@ -28,7 +29,7 @@ namespace ZalraVo.Terminal.WPFNevronChart.Chart
         public override string YLabelFormat { get { return _yLabelFormat; } }
 
         public IndicatorChart(NChartControl chartControl, BaseDataModel dm, double screenEnlargeKoef, ChartTemplate chartProps) :
-            base(chartControl, screenEnlargeKoef, isMaxChart: false)
+            base(chartControl, screenEnlargeKoef, isEnableUpdateTimer: false)
         {
             _dm = dm;
             _isNormalizedXAxis = false;
@@ -110,6 +111,26 @@ namespace ZalraVo.Terminal.WPFNevronChart.Chart
             }
         }
 
+
+        // An indicator window follows the main chart, which takes the keys, scrolling and the
+        // jumps to either end for every window.
+        public override bool KeyPress(string strKey, KeyEventArgs e, bool isCtrlPressed, bool isAltPressed, bool isShiftPressed)
+        {
+            return false;
+        }
+
+        public override bool Scroll(int diffX, bool isAllowRequestData, bool isScrollPage = false)
+        {
+            return false;
+        }
+
+        public override void GoToHome()
+        {
+        }
+
+        public override void GoToEnd()
+        {
+        }
 
         private void SetDefaultYAxisMinMax()
         {

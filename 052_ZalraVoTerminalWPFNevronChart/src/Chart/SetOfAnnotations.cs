@@ -455,9 +455,9 @@ namespace ZalraVo.Terminal.WPFNevronChart.Chart
             {
                 var rect = stock.ActiveCandleRect;
 
-                // The active-candle frame is shown only in single-chart view and only when a
+                // The active-candle frame is shown only in the candle view and only when a
                 // candle rect is set.
-                if (!rect.IsEmpty && stock.ChartView == StockChartView.SingleCharts)
+                if (!rect.IsEmpty && stock.ChartView == ChartViewEnum.Stock)
                 {
                     using (var pen = new Pen(stock.ActiveCandleColor, 2))
                         g.DrawRectangle(pen, rect);

@@ -156,7 +156,7 @@ namespace ZalraVo.Terminal.WPFNevronChart.Chart
 
                 // Indicators are refreshed without reconfiguring their calculation, since only
                 // display settings changed.
-                StockDataMdl.UpdateIndicators(reconfigureCalc: false);
+                StockDataMdl.UpdateIndicators(isForceRestart: false);
             }
         }
 
@@ -621,7 +621,7 @@ namespace ZalraVo.Terminal.WPFNevronChart.Chart
         private const int _maxTickCountToUpdateAtOnce = 500;
 
         public StockChart(NChartControl chartControl, string yLabelFormat, int precision, BarPeriod periodicity, double screenEnlargeKoef)
-            : base(chartControl, screenEnlargeKoef, isBarChart: true)
+            : base(chartControl, screenEnlargeKoef, isEnableUpdateTimer: true)
         {
             // The X axis works with real positions, not normalized ones.
             _isNormalizedXAxis = false;
@@ -701,7 +701,7 @@ namespace ZalraVo.Terminal.WPFNevronChart.Chart
                 _dm.Indicators.IndicatorsRestarted -= OnIndicatorsRestarted;
                 // Handlers are detached before the indicators are cleared, so clearing raises
                 // nothing into this chart.
-                _dm.Indicators.Clear(clearRes: true);
+                _dm.Indicators.Clear(disposing: true);
                 _dm.RemoveBarsSourceFromCache();
             }
             base.Clear();
@@ -846,7 +846,7 @@ namespace ZalraVo.Terminal.WPFNevronChart.Chart
                     if (!isCtrlPressed)
                         break;
                     NeedToUpdateGridVisibility(!ChartSettings.GridVisible);
-                    UpdateDataModel(isUpdatePointsArray: false);
+                    UpdateDataModel();
                     break;
                 case "T":
                     if (!isAltPressed)
@@ -927,9 +927,9 @@ namespace ZalraVo.Terminal.WPFNevronChart.Chart
             // The view is rebuilt because Mid mode adds the ask series and other modes remove it.
             ApplyChartView(out _, out _, out _, out _);
             ApplyVolumeVisibility();
-            UpdateIndicators(reconfigureCalc: true);
+            UpdateIndicators(isForceRestart: true);
             if (isUpdateDataModel)
-                UpdateDataModel(isUpdatePointsArray: false);
+                UpdateDataModel();
         }
 
         /// <summary>

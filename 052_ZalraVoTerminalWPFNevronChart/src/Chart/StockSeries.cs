@@ -76,7 +76,7 @@ namespace ZalraVo.Terminal.WPFNevronChart.Chart
 
         public void ChangeView(ChartViewEnum chartView)
         {
-            if (chartView == ChartViewEnum.CandleStick)
+            if (chartView == ChartViewEnum.Stock)
             {
                 CandleStyle = CandleStyle.Candle;
                 UpStrokeStyle.Width = _upCandleWidth;

@@ -4,10 +4,8 @@ using ZalraVo.Terminal.Common;
 using ZalraVo.Terminal.Settings.Configs;
 using ZalraVo.Terminal.Settings.Templates;
 using ZalraVo.Terminal.Settings.Templates.ShapeTemplates;
-using ZalraVo.Terminal.Settings.Visual;
 using ZalraVo.Terminal.WPFNevronChart.API;
 using ZalraVo.Terminal.WPFNevronChart.Histogram;
-using ZalraVo.Terminal.WPFNevronChart.IndicatorPanels;
 using ZalraVo.Terminal.WPFNevronChart.Model;
 using ZalraVo.Terminal.WPFNevronChart.Shapes;
 using ICommonProperties = ZalraVo.Terminal.WPFNevronChart.Shapes.ICommonProperties;
@@ -481,7 +479,7 @@ namespace ZalraVo.Terminal.WPFNevronChart.Extensions
             template.XDistance = shape.X;
             template.YDistance = shape.Y;
             template.Angle = shape.Angle;
-            template.Anchor = shape.Anchor;
+            template.Anchor = (AnchorType)shape.Anchor;
 
             return template;
         }
@@ -509,7 +507,7 @@ namespace ZalraVo.Terminal.WPFNevronChart.Extensions
             template.Description = shape.Description;
             template.Time = shape.Time[0];
             template.Value = shape.Value[0];
-            template.MarkerPosition = shape.PriceAnchor;
+            template.MarkerPosition = (PriceLabelPosition)shape.PriceAnchor;
 
             return template;
         }
@@ -1072,7 +1070,7 @@ namespace ZalraVo.Terminal.WPFNevronChart.Extensions
             shape.X = template.XDistance;
             shape.Y = template.YDistance;
             shape.Angle = template.Angle;
-            shape.Anchor = template.Anchor;
+            shape.Anchor = (LabelAnchorEnum)template.Anchor;
 
             return shape;
         }
@@ -1100,7 +1098,7 @@ namespace ZalraVo.Terminal.WPFNevronChart.Extensions
 
             shape.Time[0] = template.Time;
             shape.Value[0] = template.Value;
-            shape.PriceAnchor = template.MarkerPosition;
+            shape.PriceAnchor = (PriceLabelAnchorEnum)template.MarkerPosition;
 
             return shape;
         }

@@ -64,7 +64,7 @@ namespace ZalraVo.Terminal.WPFNevronChart.Histogram
             // A configured maximum request volume, given in lots, overrides the observed maximum
             // as the full bar width.
             double maxRequestVolume = Props.MaxRequestVolume > 0 && chart.LotsToVolume != null
-                ? chart.LotsToVolume(Props.MaxRequestVolume)
+                ? (double)chart.LotsToVolume(Props.MaxRequestVolume)
                 : maxVolume;
             int histoRightCoord = GetHistoRightCoord(chartControl, chart, dm, gridRect);
             // Zero would divide by zero in the width factor below; this return leaves the grid
@@ -163,7 +163,7 @@ namespace ZalraVo.Terminal.WPFNevronChart.Histogram
                 return;
 
             System.Drawing.Point cur = CalcSubs.ConvertPtToView(chartControl, chart,
-                new NVector2DD(0, lstL2[0].Price));
+                new NVector2DD(0, (double)lstL2[0].Price));
 
             // Asks stack upward, so the first ask bar starts one thickness above its price.
             if (sign < 0)
@@ -246,7 +246,7 @@ namespace ZalraVo.Terminal.WPFNevronChart.Histogram
             foreach (var l2 in lstL2)
             {
                 Point pp = CalcSubs.ConvertPtToView(chartControl, chart,
-                    new NVector2DD(0, l2.Price));
+                    new NVector2DD(0, (double)l2.Price));
                 pp.X = (int)(l2.Volume * volumeK);
                 if (lstPt.Count > 0)
                 {

@@ -10,5 +10,6 @@ namespace ZalraVo.Terminal.WPFNevronChart.Model
         Dot = 2,
         DashDot = 3,
         DashDotDot = 4,
+        Subzero = 5,
     }
 }

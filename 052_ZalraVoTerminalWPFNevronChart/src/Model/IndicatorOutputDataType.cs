@@ -6,6 +6,7 @@ namespace ZalraVo.Terminal.WPFNevronChart.Model
     public enum IndicatorOutputDataType
     {
         Double,
-        Marker
+        Marker,
+        ColoredLine
     }
 }

@@ -8,7 +8,6 @@ using Nevron.Chart.WinForm;
 using Nevron.GraphicsCore;
 using ZalraVo.Terminal.Common;
 using ZalraVo.Terminal.WPFNevronChart.API;
-using ZalraVo.Terminal.WPFNevronChart.NChart.CoordinateOutrange;
 
 namespace ZalraVo.Terminal.WPFNevronChart.Model
 {

@@ -3,8 +3,6 @@ using Nevron.Chart.WinForm;
 using Nevron.GraphicsCore;
 using ZalraVo.Terminal.WPFNevronChart.Chart;
 using ZalraVo.Terminal.WPFNevronChart.Model;
-using ZalraVo.Terminal.WPFNevronChart.Utility;
-using ZalraVo.Terminal.WPFNevronChart.Converters;
 using System.Drawing.Drawing2D;
 
 namespace ZalraVo.Terminal.WPFNevronChart.Shapes

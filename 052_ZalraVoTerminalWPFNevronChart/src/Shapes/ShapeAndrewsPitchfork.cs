@@ -151,7 +151,7 @@ namespace ZalraVo.Terminal.WPFNevronChart.Shapes
                         {
                             // When the style is already solid the main pen is reused, so both
                             // using blocks dispose the same pen.
-                            var penSolid = Style == ZalraVo.Algo.Domain.LineStyles.Solid ? pen : new System.Drawing.Pen(CalcSubs.ConvertToSystemDrawingColor(Color)) { DashStyle = System.Drawing.Drawing2D.DashStyle.Solid, Width = (int)Width }; // Pen for active point
+                            var penSolid = Style == Model.IndicatorLineStyles.Solid ? pen : new System.Drawing.Pen(CalcSubs.ConvertToSystemDrawingColor(Color)) { DashStyle = System.Drawing.Drawing2D.DashStyle.Solid, Width = (int)Width }; // Pen for active point
                             using (penSolid)
                             {
                                 using (var brush = new System.Drawing.SolidBrush(CalcSubs.ConvertToSystemDrawingColor(chart.BackChartColor)))

@@ -106,10 +106,10 @@ namespace ZalraVo.Terminal.WPFNevronChart.Shapes
                         interiorPen.DashStyle = System.Drawing.Drawing2D.DashStyle.Solid;
                         interiorPen.Width = (int)Width;
                     }
-                    using (Brush brush = new SolidBrush(CalcSubs.ConvertToSystemDrawingColor(chart.BackChartColor, 255)))
+                    using (SolidBrush brush = new SolidBrush(CalcSubs.ConvertToSystemDrawingColor(chart.BackChartColor, 255)))
                     {
                         Brush fontBrush = string.IsNullOrEmpty(label) ? null : new SolidBrush(CalcSubs.ConvertToSystemDrawingColor(chart.ForeColor, 255));
-                        ChartLabel.DrawTrendline(exteriorPen, interiorPen, g, ArViewMain, gridRect, IsSelected, brush, fontBrush, label, pId, chart.AxisLabelFont, onlyLines: true, drawWithCross: true);
+                        ChartLabel.DrawTrendline(exteriorPen, interiorPen, g, ArViewMain, gridRect, IsSelected, brush, fontBrush, label, pId, chart.AxisLabelFont, isDrawSecondPointRectange: true, isDrawMiddlePointRectangle: true);
                         if (exteriorPen != null) exteriorPen.Dispose();
                         if (Style != IndicatorLineStyles.Subzero) if (interiorPen != null) interiorPen.Dispose();
                         if (fontBrush != null) fontBrush.Dispose();

@@ -256,7 +256,7 @@ namespace ZalraVo.Terminal.WPFNevronChart.Shapes
                             pen.Width = (int)Width;
                         }
                         {
-                            using (Brush brushHandler = IsSelected ? new SolidBrush(CalcSubs.ConvertToSystemDrawingColor(chart.BackChartColor, 255)) : null)
+                            using (SolidBrush brushHandler = IsSelected ? new SolidBrush(CalcSubs.ConvertToSystemDrawingColor(chart.BackChartColor, 255)) : null)
                             {
                                 Pen penHandler = IsSelected ? new Pen(CalcSubs.ConvertToSystemDrawingColor(Color, 255)) : null;
                                 if (IsSelected)

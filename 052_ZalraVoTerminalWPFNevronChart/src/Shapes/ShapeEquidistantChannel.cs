@@ -131,11 +131,11 @@ namespace ZalraVo.Terminal.WPFNevronChart.Shapes
 
          for(var i = 0; i < 2; i ++)
          {
-            var xCoord = dm.GetXCoordinateByTime(Time[i].Ticks, isRaw: true);
+            var xCoord = dm.GetXCoordinateByTime(Time[i].Ticks, isCalcOutrange: true);
             arr2DD[i] = new NVector2DD(xCoord, _value[i]);
          }
 
-         var coordXSecond = dm.GetXCoordinateByTime(Time[2].Ticks, isRaw: true);
+         var coordXSecond = dm.GetXCoordinateByTime(Time[2].Ticks, isCalcOutrange: true);
          arr2DDSecond[0] = new NVector2DD(coordXSecond, _value[2]);
          // The second line's end is the anchor plus the main line's vector, which keeps the two
          // lines parallel and of equal length.
@@ -303,7 +303,7 @@ namespace ZalraVo.Terminal.WPFNevronChart.Shapes
       {
          var coords2D = CalcSubs.ConvertPtToScale2D(chartControl, chart, pt);
 
-         if (chart.DataMdl.GetTimeByPosOnXAxis(coords2D.X, out var newTime, isRaw: true))
+         if (chart.DataMdl.GetTimeByPosOnXAxis(coords2D.X, out var newTime, isCalcOutrange: true))
          {
             Time[2] = newTime;
             // Rounded to the chart's Y label format, so the stored price matches the displayed

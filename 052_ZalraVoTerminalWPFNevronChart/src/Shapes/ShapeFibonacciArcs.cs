@@ -98,7 +98,7 @@ namespace ZalraVo.Terminal.WPFNevronChart.Shapes
 
       private static List<FiboLevel> InitDefaultLevels()
       {
-         return ShapeTemplates.FibonacciArcsTemplate.GetDefaultFiboLevels().Select(l =>
+         return FibonacciArcsTemplate.GetDefaultFiboLevels().Select(l =>
             new FiboLevel
             {
                Level = l.Item1,

@@ -63,7 +63,7 @@ namespace ZalraVo.Terminal.WPFNevronChart.Shapes
 
       private static List<FiboLevel> InitDefaultLevels()
       {
-         return ShapeTemplates.FibonacciChannelTemplate.GetDefaultFiboLevels().Select(l =>
+         return FibonacciChannelTemplate.GetDefaultFiboLevels().Select(l =>
             new FiboLevel
             {
                Level = l.Item1,
@@ -120,7 +120,7 @@ namespace ZalraVo.Terminal.WPFNevronChart.Shapes
                lstArViewLevels.Add(arView);
             }
 
-            ChartLabel.DrawRotatedTrendLinesWithLabel(shapePen, chart.AxisLabelFont, labelBrush, g, lstArViewLevels, lstFiboLabels, gridRect, isHasSecondLine: true);
+            ChartLabel.DrawRotatedTrendLinesWithLabel(shapePen, chart.AxisLabelFont, labelBrush, g, lstArViewLevels, lstFiboLabels, gridRect, isRotateLabel: true);
          }
       }
 

@@ -7,7 +7,6 @@ using System;
 using Nevron.GraphicsCore;
 using ZalraVo.Terminal.WPFNevronChart.Chart;
 using ZalraVo.Terminal.WPFNevronChart.Model;
-using ZalraVo.Terminal.AlgoEngine.Api.Shapes;
 
 namespace ZalraVo.Terminal.WPFNevronChart.Shapes
 {
@@ -198,7 +197,7 @@ namespace ZalraVo.Terminal.WPFNevronChart.Shapes
                         penLine = null;
                     using (var pen = penLine)
                     {
-                        Brush selectedBrush = IsSelected
+                        SolidBrush selectedBrush = IsSelected
                                                   ? new SolidBrush(CalcSubs.ConvertToSystemDrawingColor(chart.BackChartColor))
                                                   : null;
                         using (selectedBrush)

@@ -2,7 +2,6 @@ using Nevron.Chart.WinForm;
 using System.Drawing;
 using ZalraVo.Terminal.WPFNevronChart.Chart;
 using ZalraVo.Terminal.WPFNevronChart.Model;
-using ZalraVo.Terminal.AlgoEngine.Api.Shapes;
 
 namespace ZalraVo.Terminal.WPFNevronChart.Shapes
 {

@@ -133,7 +133,7 @@ namespace ZalraVo.Terminal.WPFNevronChart.Shapes
             NVector2DD[] arModel = new NVector2DD[1];
             // Converts the anchor's time and price into view pixels in ArViewMain;
             // GetTextRectangle depends on this having been done.
-            double x = dm.GetXCoordinateByTime(Time[0].Ticks, isCoordsInRenderUnit: true);
+            double x = dm.GetXCoordinateByTime(Time[0].Ticks, isCalcOutrange: true);
             arModel[0] = new NVector2DD(x, Value[0]);
             CalcSubs.ConvertCoordsToView(chartControl, chart, arModel, out ArViewMain);
 

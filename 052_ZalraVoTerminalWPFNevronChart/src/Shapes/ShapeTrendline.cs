@@ -119,7 +119,7 @@ namespace ZalraVo.Terminal.WPFNevronChart.Shapes
 			{
 				var pos = CalcSubs.ConvertPtToScale2D(chartControl, charts[WindowId], pt);
 				// меняем Value и Time
-				if (charts.DataMdl.GetTimeByPosOnXAxis(pos.X, out DateTime dt, useTruePos:true, useTrueTime:false))
+				if (charts.DataMdl.GetTimeByPosOnXAxis(pos.X, out DateTime dt, isCalcOutrange: true, isRoundToBorder: false))
 				{
 					// pos.Y is rounded to the window's label format, so stored prices match what
 					// the axis shows.
@@ -157,7 +157,7 @@ namespace ZalraVo.Terminal.WPFNevronChart.Shapes
 				// меняем Value и Time
 				for (int i = 0; i < ar2D.Length; i++)
 				{
-					if (charts.DataMdl.GetTimeByPosOnXAxis(ar2D[i].X, out DateTime dt, useTruePos:true, useTrueTime:false))
+					if (charts.DataMdl.GetTimeByPosOnXAxis(ar2D[i].X, out DateTime dt, isCalcOutrange: true, isRoundToBorder: false))
 					{
 						_time[i] = dt;
 						_value[i] = GetRoundedDouble(ar2D[i].Y, charts[WindowId].YLabelFormat);

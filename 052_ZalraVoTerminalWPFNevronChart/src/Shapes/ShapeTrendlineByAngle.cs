@@ -302,7 +302,7 @@ namespace ZalraVo.Terminal.WPFNevronChart.Shapes
                             {
                                 using (System.Drawing.Brush b = string.IsNullOrEmpty(label) ? null : new SolidBrush(CalcSubs.ConvertToSystemDrawingColor(chart.ForeColor, System.Windows.Media.Colors.Black.A)))
                                 {
-                                    ChartLabel.DrawTrendline(myPen, myPenEditing, g, ArViewMain, gridRect, IsSelected, sb, b, label, idxEditingPt, chart.AxisLabelFont, drawHorizontalRawToRightSide: true, drawVerticalRawToBottomSide: true);
+                                    ChartLabel.DrawTrendline(myPen, myPenEditing, g, ArViewMain, gridRect, IsSelected, sb, b, label, idxEditingPt, chart.AxisLabelFont, isDrawSecondPointRectange: true, isDrawMiddlePointRectangle: true);
 
                                     if (isNewShape)
                                     {

@@ -97,7 +97,7 @@ namespace ZalraVo.Terminal.WPFNevronChart.Shapes
             for (int i = 0; i < charts.VisibleChartsCount; i++)
             {
                 var viewPort = charts.GetVisibleChartByIndex(i);
-                chartRects[i] = viewPort.GetGridRectViewPort(chartControl, false);
+                chartRects[i] = CalcSubs.GetGridRectViewPort(chartControl, viewPort, false);
                 windowItems[i] = viewPort.WindowId;
             }
 
