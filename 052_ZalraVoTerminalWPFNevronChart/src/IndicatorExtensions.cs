@@ -60,7 +60,7 @@ namespace ZalraVo.Terminal.WPFNevronChart
 				result.UiDisplayName = indicator.UiDisplayName;
 				result.Error = indicator.Error;
 				result.ShowInSeparateWindow = indicator.ShowInSeparateWindow;
-				result.UpdateIndicatorType = indicator.UpdateIndicatorType;
+				result.UpdateIndicatorType = (UpdateIndicatorTypes)indicator.UpdateIndicatorType;
 				result.WindowId = indicator.WindowId;
 				result.Parameters = ToSettings(indicator.Parameters);
 				result.Inputs = ToSettings(indicator.Inputs);
@@ -320,7 +320,7 @@ namespace ZalraVo.Terminal.WPFNevronChart
 			result.UiDisplayName = indicator.UiDisplayName;
 			result.Error = indicator.Error;
 			result.ShowInSeparateWindow = indicator.ShowInSeparateWindow;
-			result.UpdateIndicatorType = indicator.UpdateIndicatorType;
+			result.UpdateIndicatorType = (AlgoUpdateIndicatorTypes)indicator.UpdateIndicatorType;
 			result.WindowId = indicator.WindowId;
 			result.Parameters = ToChartMdl(indicator.Parameters);
 			result.Inputs = ToChartMdl(indicator.Inputs);
@@ -463,7 +463,7 @@ namespace ZalraVo.Terminal.WPFNevronChart
 			if (sMappings == null)
 				return null;
 
-			return sMappings.SafeToDictionary(m => m.DefaultWindowId, m => new DrawablesWindowIdMapping(m.TargetWindowId));
+			return sMappings.SafeToDictionary(m => m.DefaultWindowId, m => new DrawablesWindowIdMapping(m.TargetWindowId, false));
 		}
 
 		/// <summary>

@@ -891,7 +891,7 @@ namespace ZalraVo.Terminal.WPFNevronChart
             var stockChart = _charts[0] as StockChart;
 
             var pt = new Drawing.Point(e.X, e.Y);
-            var point = pt.ConvertPtToScale2D(_wfChartHostCtrl._nChartCtrl, Charts.MainChart);
+            var point = CalcSubs.ConvertPtToScale2D(_wfChartHostCtrl._nChartCtrl, Charts.MainChart, pt);
             _charts.DataMdl.SetNearestPtByCursor(point);
             
             int chartId = Charts.GetChartIdByCursorPos(_wfChartHostCtrl._nChartCtrl, pt);
@@ -1395,7 +1395,7 @@ namespace ZalraVo.Terminal.WPFNevronChart
                     AlgoIndicatorLine indLine = null;
                     if (stockChart != null && stockChart.StockDataMdl != null)
                     {
-                        resVector = pt.ConvertPtToScale2D(_wfChartHostCtrl._nChartCtrl, stockChart);
+                        resVector = CalcSubs.ConvertPtToScale2D(_wfChartHostCtrl._nChartCtrl, stockChart, pt);
                         line = stockChart.Annotations.GetLineUnderCursor(Model.BaseDataModel.CreateRectAroundPt(pt), stockChart.DataMdl);
                         activeShape = stockChart.DataMdl.GetShapeUnderCursor(pt, _wfChartHostCtrl._nChartCtrl, _charts);
                         if (activeShape != null && !activeShape.IsSelected)
@@ -1422,7 +1422,7 @@ namespace ZalraVo.Terminal.WPFNevronChart
         /// </summary>
         private Point GetMouseCoordinates()
         {
-            var pos = Cursor.Position;
+            var pos = System.Windows.Forms.Cursor.Position;
 
             float dpiX;
             float dpiY;

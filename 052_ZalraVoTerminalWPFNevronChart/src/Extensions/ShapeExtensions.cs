@@ -1251,7 +1251,7 @@ namespace ZalraVo.Terminal.WPFNevronChart.Extensions
         /// exists, the ?. passes null to the shape constructor. Cursor modes that are not drawing
         /// tools return null, so callers must check the result.
         /// </summary>
-        public static ShapeBase CreateShapeByCursorMode(CursorModes cursorMode)
+        public static ShapeBase CreateShapeByCursorMode(this CursorModes cursorMode)
         {
             switch (cursorMode)
             {
@@ -1331,7 +1331,7 @@ namespace ZalraVo.Terminal.WPFNevronChart.Extensions
         /// carry are copied. Lists such as Fibonacci levels are rebuilt, so the copy does not share
         /// them with the source.
         /// </summary>
-        public static ShapeBase CreateCopyByShape(ShapeBase inputShape)
+        public static ShapeBase CreateCopyByShape(this ShapeBase inputShape)
         {
             var outputShape = inputShape.ToSettings().ToChartMdl();
 

@@ -503,7 +503,7 @@ namespace ZalraVo.Terminal.WPFNevronChart.Model
                     using (indicator.GetReadLock())
                     {
                         if (indicator.HasNewOutputs ?
-                            indicator.OutputLines.Any(line => line.WindowId == windowId && line.Type != LineType.None) :
+                            indicator.OutputLines.Any(line => line.WindowId == windowId && line.Type != IndicatorLineTypes.None) :
                             indicator.WindowId == windowId || indicator.DrawableObjects.HasMappingToWindowId(windowId))
                             return true;
                     }

@@ -7,5 +7,6 @@ namespace ZalraVo.Terminal.WPFNevronChart.Model
     {
         RealTick,
         PerBarClosing,
+        PerBar,
     }
 }

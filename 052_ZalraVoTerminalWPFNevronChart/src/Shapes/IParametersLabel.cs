@@ -14,7 +14,9 @@ namespace ZalraVo.Terminal.WPFNevronChart.Shapes
     public enum PriceLabelAnchorEnum
     {
         Left  = 0,
-        Right = 1
+        Right = 1,
+        Bottom = 2,
+        Top = 3
     }
 
     /// <summary>
