@@ -1,7 +1,7 @@
 using System.Collections.ObjectModel;
 using ZalraVo.Terminal.PagesCollection.ShapeDialog.ViewModels.TabViewModels;
 using ZalraVo.Terminal.Settings.Templates.ShapeTemplates;
-using Strings = StringsResources;
+using Strings = StringsResources.Strings;
 
 namespace ZalraVo.Terminal.PagesCollection.ShapeDialog.ViewModels
 {

@@ -38,10 +38,10 @@ namespace ZalraVo.Terminal.PagesCollection.ShapeDialog.ViewModels.TabViewModels
 
         public AnchorCorner SelectedAnchor
         {
-            get => Properties.Anchor;
+            get => (AnchorCorner)Properties.Anchor;
             set
             {
-                Properties.Anchor = value;
+                Properties.Anchor = (AnchorType)value;
                 RaisePropertyChanged(nameof(SelectedAnchor));
             }
         }

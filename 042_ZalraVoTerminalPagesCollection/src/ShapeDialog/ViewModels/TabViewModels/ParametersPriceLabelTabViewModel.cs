@@ -56,10 +56,10 @@ namespace ZalraVo.Terminal.PagesCollection.ShapeDialog.ViewModels.TabViewModels
 
         public PriceLabelMarker SelectedMarker
         {
-            get => Properties.MarkerPosition;
+            get => (PriceLabelMarker)Properties.MarkerPosition;
             set
             {
-                Properties.MarkerPosition = value;
+                Properties.MarkerPosition = (PriceLabelPosition)value;
                 RaisePropertyChanged(nameof(SelectedMarker));
             }
         }
