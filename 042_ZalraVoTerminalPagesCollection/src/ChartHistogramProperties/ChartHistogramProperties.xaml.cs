@@ -5,7 +5,6 @@ using System.Windows.Documents;
 using System.Windows.Media;
 using ZalraVo.Terminal.Common.BusinessObjects;
 using WpfLocalizeExtensionEngine = WPFLocalizeExtension.Engine.LocalizeDictionary;
-using stringsResources = StringsResources.Properties.Resources;
 namespace ZalraVo.Terminal.PagesCollection.ChartHistogramProperties
 {
     /// <summary>
