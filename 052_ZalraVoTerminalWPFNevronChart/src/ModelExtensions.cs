@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using System.Globalization;
 using ZalraVo.Terminal.WPFNevronChart.Model;
 
@@ -51,17 +50,6 @@ namespace ZalraVo.Terminal.WPFNevronChart
         public static IndicatorLineWidths ToChartLineWidths(this int thickness)
         {
             return ((double)thickness).ToChartLineWidths();
-        }
-
-        /// <summary>
-        /// Like ToDictionary, but a repeated key keeps its first value instead of throwing.
-        /// </summary>
-        public static Dictionary<TKey, TValue> SafeToDictionary<TSource, TKey, TValue>(this IEnumerable<TSource> source, Func<TSource, TKey> keySelector, Func<TSource, TValue> valueSelector)
-        {
-            var result = new Dictionary<TKey, TValue>();
-            foreach (var item in source)
-                result.TryAdd(keySelector(item), valueSelector(item));
-            return result;
         }
     }
 }
