@@ -164,7 +164,7 @@ namespace ZalraVo.Terminal.PagesCollection.ChartHistogramProperties
         public double MaxRequestVolume
         {
             get => _symbol != null
-                ? _symbol.LotsToLotQtyVolume((decimal)HistogramProps.MaxRequestVolume)
+                ? (double)_symbol.LotsToLotQtyVolume((decimal)HistogramProps.MaxRequestVolume)
                 : HistogramProps.MaxRequestVolume;
             set
             {
