@@ -7,9 +7,9 @@ using System.Globalization;
 using System.Linq;
 using System.Runtime.InteropServices;
 using ZalraVo.Algo.Domain;
-using ZalraVo.Algo.Domain.Drawable.Types;
-using ZalraVo.Algo.Domain.Feed.Types;
-using ZalraVo.Algo.Domain.Metadata.Types;
+using static ZalraVo.Algo.Domain.Drawable.Types;
+using static ZalraVo.Algo.Domain.Feed.Types;
+using static ZalraVo.Algo.Domain.Metadata.Types;
 using ZalraVo.Terminal.Common;
 using ZalraVo.Terminal.Common.BusinessObjects;
 using ZalraVo.Terminal.Common.Extensions;
@@ -19,6 +19,7 @@ using ZalraVo.Terminal.WPFNevronChart.Extensions;
 using ZalraVo.Terminal.WPFNevronChart.Model;
 using ZalraVo.Terminal.WPFNevronChart.Shapes;
 using LineStyle = ZalraVo.Terminal.Settings.Templates.LineStyle;
+using MarkerSize = ZalraVo.Terminal.Settings.Templates.MarkerSize;
 using DomainLineStyle = ZalraVo.Algo.Domain.Metadata.Types.LineStyle;
 
 namespace ZalraVo.Terminal.WPFNevronChart
@@ -59,7 +60,7 @@ namespace ZalraVo.Terminal.WPFNevronChart
 				result.UiDisplayName = indicator.UiDisplayName;
 				result.Error = indicator.Error;
 				result.ShowInSeparateWindow = indicator.ShowInSeparateWindow;
-				result.UpdateIndicatorType = indicator.UpdateIndicatorType;
+				result.UpdateIndicatorType = (UpdateIndicatorTypes)indicator.UpdateIndicatorType;
 				result.WindowId = indicator.WindowId;
 				result.Parameters = ToSettings(indicator.Parameters);
 				result.Inputs = ToSettings(indicator.Inputs);
@@ -319,7 +320,7 @@ namespace ZalraVo.Terminal.WPFNevronChart
 			result.UiDisplayName = indicator.UiDisplayName;
 			result.Error = indicator.Error;
 			result.ShowInSeparateWindow = indicator.ShowInSeparateWindow;
-			result.UpdateIndicatorType = indicator.UpdateIndicatorType;
+			result.UpdateIndicatorType = (AlgoUpdateIndicatorTypes)indicator.UpdateIndicatorType;
 			result.WindowId = indicator.WindowId;
 			result.Parameters = ToChartMdl(indicator.Parameters);
 			result.Inputs = ToChartMdl(indicator.Inputs);
@@ -462,7 +463,7 @@ namespace ZalraVo.Terminal.WPFNevronChart
 			if (sMappings == null)
 				return null;
 
-			return sMappings.SafeToDictionary(m => m.DefaultWindowId, m => new DrawablesWindowIdMapping(m.TargetWindowId));
+			return sMappings.SafeToDictionary(m => m.DefaultWindowId, m => new DrawablesWindowIdMapping(m.TargetWindowId, false));
 		}
 
 		/// <summary>
