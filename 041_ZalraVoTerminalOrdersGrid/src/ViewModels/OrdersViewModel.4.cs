@@ -14,7 +14,6 @@ using ZalraVo.Terminal.Core;
 using ZalraVo.Terminal.Core.Interfaces;
 using ZalraVo.Terminal.Core.ViewModels;
 using ZalraVo.Terminal.Logger;
-using ZalraVo.Terminal.Misc.Services;
 using ZalraVo.Terminal.Misc.ViewModels;
 using VmExtensions = ZalraVo.Terminal.Misc.ViewModels.ViewModelExtensions;
 

@@ -164,7 +164,8 @@ namespace ZalraVo.Terminal.OrdersGrid.ViewModels
                 var trailingStopWindow = new TrailingStopWindow();
                 trailingStopWindow.Owner = Application.Current.MainWindow;
                 trailingStopWindow.Description = string.Format(LocalizeDictionary.GetLocalizedString("Strings", "trailingStop_DescriptionTemplate"),
-                    selectedOrderVM.Symbol?.DisplayName, MinTrailingStopLevel);
+                    selectedOrderVM.Symbol?.DisplayName, selectedOrderVM.Amount, selectedOrderVM.PriceAsString, selectedOrderVM.TypeAsString,
+                    selectedOrderVM.StopLossAsString, MinTrailingStopLevel);
                 trailingStopWindow.MinTrailingStopValue = MinTrailingStopLevel;
                 // The dialog opens with the current level only when a stop is active and that
                 // level is at least the minimum. Otherwise it opens with MinTrailingStopLevel.

@@ -17,13 +17,10 @@ using DevExpress.Mvvm;
 using DevExpress.Xpf.Grid.Printing;
 using System.Windows.Forms;
 using ZalraVo.Terminal.Settings.Configs;
-using ZalraVo.Terminal.DataModel.Converters;
 using ZalraVo.Terminal.Common.BusinessObjects;
 using ZalraVo.Terminal.Common;
-using ZalraVo.Terminal.OrdersGrid.Behaviors;
 using ZalraVo.Terminal.Common.Delegates;
 using System.Windows.Media.Media3D;
-using StringsResources = ZalraVo.Terminal.OrdersGrid.Resources.StringsResources;
 
 namespace ZalraVo.Terminal.OrdersGrid.ViewModels
 {

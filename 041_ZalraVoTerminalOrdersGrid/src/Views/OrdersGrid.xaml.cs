@@ -12,7 +12,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using ZalraVo.Terminal.Common.BusinessObjects;
-using ZalraVo.Terminal.Common.Utility;
 using ZalraVo.Terminal.Core.ViewModels;
 using ZalraVo.Terminal.DataModel.Extensions;
 using ZalraVo.Terminal.Misc;
