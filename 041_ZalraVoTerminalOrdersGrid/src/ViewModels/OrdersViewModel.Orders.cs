@@ -272,6 +272,24 @@ namespace ZalraVo.Terminal.OrdersGrid.ViewModels
 
         #endregion
 
+        #region Theme
+
+        /// <summary>
+        /// Cell colours come from the theme's resources, so the grid repaints and every row works
+        /// out its colour indexes again.
+        /// </summary>
+        public void UpdateTheme()
+        {
+            lock (_ordersItemsLockObj)
+            {
+                RefreshGrid();
+                foreach (var item in _ordersItems.OfType<OrderViewModel>())
+                    item.UpdateSlTpPriceColors();
+            }
+        }
+
+        #endregion
+
         #region Collapse and Expand All
 
         private void CollapseAllGroups()
