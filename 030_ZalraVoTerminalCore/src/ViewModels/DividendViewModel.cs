@@ -28,6 +28,8 @@ namespace ZalraVo.Terminal.Core.ViewModels
         public string GrossRateAsString => FormatAmount(GrossRate);
         public double Fee => Model.Fee;
         public string FeeAsString => FormatAmount(Fee);
+        // The dividend carries no tax, so its text is empty, as in the clipboard row.
+        public string TaxAsString => string.Empty;
 
         private string FormatAmount(double value)
         {
