@@ -15,7 +15,6 @@ namespace ZalraVo.Terminal.SymbolsGrid
     using ZalraVo.Terminal.Common.Extensions;
     using ZalraVo.Terminal.SymbolsGrid.ViewModels;
     using ZalraVo.Terminal.SymbolsGrid;
-    using Terminal.Misc.Constants;
     using Settings.Configs;
 
     /// <summary>

@@ -1,8 +1,10 @@
 using System;
+using System.ComponentModel;
 using System.Linq;
 using System.Reflection;
 using System.Text.RegularExpressions;
 using ZalraVo.Terminal.Common.BusinessObjects;
+using WPFLocalizeExtension.Engine;
 
 namespace ZalraVo.Terminal.Common.Extensions
 {
@@ -67,5 +69,18 @@ namespace ZalraVo.Terminal.Common.Extensions
         public static bool IsCryptoAsset(this Asset asset) => asset.MappedCurrencyType == nameof(CurrencyType.Crypto);
 
         public static bool IsCrypto(this Currency currency) => currency?.MappedTypeId == nameof(CurrencyType.Crypto);
+
+        /// <summary>
+        /// The text of an asset type group for menus and lists: a CurrencyType member name gives
+        /// its resource text, any other name shows as it is.
+        /// </summary>
+        public static string GetSymbolGroupTypeLocalizedString(this string groupType)
+        {
+            if (string.IsNullOrEmpty(groupType) || !Enum.IsDefined(typeof(CurrencyType), groupType))
+                return groupType;
+
+            var type = (CurrencyType)Enum.Parse(typeof(CurrencyType), groupType);
+            return LocalizeDictionary.GetLocalizedString("Strings", type.GetAttributeOfType<DescriptionAttribute>().Description, null);
+        }
     }
 }
