@@ -32,6 +32,10 @@ namespace Infragistics.Windows.Editors
         public static readonly DependencyProperty ValueConstraintProperty =
             DependencyProperty.Register("ValueConstraint", typeof(ValueConstraint), typeof(XamDateTimeEditor));
 
+        public static readonly DependencyProperty FormatProperty =
+            DependencyProperty.Register("Format", typeof(string), typeof(XamDateTimeEditor),
+                new FrameworkPropertyMetadata(null, (d, e) => ((XamDateTimeEditor)d).ShowValue()));
+
         public static readonly RoutedEvent ValueChangedEvent =
             EventManager.RegisterRoutedEvent("ValueChanged", RoutingStrategy.Bubble,
                 typeof(RoutedPropertyChangedEventHandler<object>), typeof(XamDateTimeEditor));
@@ -46,6 +50,12 @@ namespace Infragistics.Windows.Editors
         {
             get { return (ValueConstraint)GetValue(ValueConstraintProperty); }
             set { SetValue(ValueConstraintProperty, value); }
+        }
+
+        public string Format
+        {
+            get { return (string)GetValue(FormatProperty); }
+            set { SetValue(FormatProperty, value); }
         }
 
         public event RoutedPropertyChangedEventHandler<object> ValueChanged
@@ -63,7 +73,7 @@ namespace Infragistics.Windows.Editors
 
         private void ShowValue()
         {
-            Text = Value is DateTime date ? date.ToString("g") : Value?.ToString() ?? string.Empty;
+            Text = Value is DateTime date ? date.ToString(Format ?? "g") : Value?.ToString() ?? string.Empty;
         }
 
         protected override void OnLostFocus(RoutedEventArgs e)

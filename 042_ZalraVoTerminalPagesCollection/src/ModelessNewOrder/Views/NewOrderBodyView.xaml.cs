@@ -40,7 +40,7 @@ namespace ZalraVo.Terminal.PagesCollection.ModelessNewOrder.Views
 
             InitializeComponent();
 
-            expirationTime.Value = TimeCommon.DateTimeOutputFormat;
+            expirationTime.Format = TimeCommon.DateTimeOutputFormat;
 
             // The stop level type is copied from config once at construction, and the spin
             // handlers use this copy.

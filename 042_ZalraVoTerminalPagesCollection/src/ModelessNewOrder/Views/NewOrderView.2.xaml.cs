@@ -142,7 +142,7 @@ namespace ZalraVo.Terminal.PagesCollection.ModelessNewOrder.Views
                 return;
             // Market-order flags are fixed here. Close-only mode depends on the current type, side
             // and amount.
-            if (CheckTraderAvailabilityCallBack != null && !CheckTraderAvailabilityCallBack(_symbol.UniqueName, isMarketOrder: true, isPendingOrder: false, isTrailingStopDistanceSet: true, isSlNotSet: true, isTpNotSet: true, isExpirationNotSet: true, isSlippageNotSet: true, isCloseOnly: CheckIsCloseOnly()))
+            if (CheckTraderAvailabilityCallBack != null && !CheckTraderAvailabilityCallBack(_symbol.UniqueName, true, false, true, true, true, true, true, CheckIsCloseOnly()))
                 return;
 
             if (!CheckVolume())
