@@ -14,16 +14,11 @@ using ZalraVo.Terminal.AdvancedBook;
 using ZalraVo.Terminal.Common;
 using ZalraVo.Terminal.Common.Interfaces;
 using ZalraVo.Terminal.Controller;
-using ZalraVo.Terminal.Core.Indicators;
 using ZalraVo.Terminal.DataModel;
 using ZalraVo.Terminal.Misc;
 using ZalraVo.Terminal.Misc.Extensions;
 using ZalraVo.Terminal.Misc.Helpers;
 using ZalraVo.Terminal.PagesCollection;
-using ZalraVo.Terminal.PagesCollection.GraphObjects;
-using ZalraVo.Terminal.PagesCollection.IndicatorsDialog;
-using ZalraVo.Terminal.PagesCollection.NevronChartLib;
-using ZalraVo.Terminal.PagesCollection.NevronChartLib.ViewModel.Helpers;
 using ZalraVo.Terminal.PagesCollection.Shared;
 using ZalraVo.Terminal.PagesCollection.TnSDialog;
 using ZalraVo.Terminal.Settings;
@@ -38,7 +33,6 @@ using static Lorrivex.Controls.OpenDialogViewModelBase;
 using WPFLocalizeExtension.Engine;
 using DevExpress.Mvvm;
 using ZalraVo.Terminal.Navigator;
-using ZalraVo.Terminal.Navigator.Views;
 
 namespace ZalraVo.Terminal
 {

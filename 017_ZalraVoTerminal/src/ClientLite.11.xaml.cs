@@ -210,7 +210,7 @@ namespace ZalraVo.Terminal
 		{
 			switch (e.Operation)
 			{
-				case AdvancedBook.BookOperation.None: AdvancedBook_NewOrder(e.TradingData, e.IsOneClick, e.IsDoubleClick); break;
+				case AdvancedBook.BookOperation.Trade: AdvancedBook_NewOrder(e.TradingData, e.IsOneClick, e.IsDoubleClick); break;
 				case AdvancedBook.BookOperation.Buy: break;
 				case AdvancedBook.BookOperation.Sell: break;
 				case AdvancedBook.BookOperation.OrderModify: break;

@@ -28,7 +28,6 @@ using ZalraVo.Terminal.ControlsLibrary;
 using ZalraVo.Terminal.ControlsLibrary.AutomationPeers;
 using ZalraVo.Terminal.ControlsLibrary.ClockTable.Views;
 using ZalraVo.Terminal.ControlsLibrary.ExtendedControls;
-using ZalraVo.Terminal.Controls;
 using ZalraVo.Terminal.Core;
 using ZalraVo.Terminal.Logger;
 using ZalraVo.Terminal.Misc.Converters;
@@ -37,7 +36,6 @@ using ZalraVo.Terminal.PagesCollection;
 using ZalraVo.Terminal.PagesCollection.WelcomeScreen;
 using ZalraVo.Terminal.Settings.Configs;
 using ZalraVo.Terminal.ViewModels;
-using ZalraVo.Terminal.Widgets;
 using Point = System.Windows.Point;
 using Rectangle = System.Windows.Shapes.Rectangle;
 

@@ -20,14 +20,12 @@ using ZalraVo.Terminal.Common.BusinessObjects;
 using ZalraVo.Terminal.Common.Interfaces;
 using ZalraVo.Terminal.PagesCollection.Shared;
 using ZalraVo.Terminal.PagesCollection.ServiceWizardDialogs.Models;
-using ZalraVo.Terminal.PagesCollection.ServiceWizardDialogs.ViewModels;
 using ZalraVo.Update.Common;
 using ZalraVo.Update.UpdatePlugin;
 using ZalraVo.Terminal.Settings.Profiles;
 using ZalraVo.Terminal.Logger;
 using ZalraVo.Terminal.PagesCollection;
 using ZalraVo.Terminal.PagesCollection.TnSDialog;
-using ZalraVo.Terminal.PagesCollection.ServiceWizardDialogs.ViewModels.Live;
 using ZalraVo.Terminal.Common;
 using WPFLocalizeExtension.Engine;
 

@@ -9,42 +9,22 @@ using System.Windows.Input;
 using System.Windows.Media;
 using Infragistics.Windows.DockManager;
 using WPFLocalizeExtension.Engine;
-using ZalraVo.Terminal.Catalog;
-using ZalraVo.Terminal.Charting;
 using ZalraVo.Terminal.Common;
 using ZalraVo.Terminal.Common.BusinessObjects;
 using ZalraVo.Terminal.Common.Interfaces;
 using ZalraVo.Terminal.Common.Requests;
-using ZalraVo.Terminal.Common.Schedule;
-using ZalraVo.Terminal.DataModel.Common.OrmPersistance;
 using ZalraVo.Terminal.DataModel.Extensions;
-using ZalraVo.Terminal.DataModel.Extensions.Actions;
-using ZalraVo.Terminal.DataModel.Gui;
-using ZalraVo.Terminal.DataModel.GUI;
-using ZalraVo.Terminal.DataModel.GUI.DOM.FullDepth;
-using ZalraVo.Terminal.DataModel.GUI.DOM.MarketDepth;
 using ZalraVo.Terminal.HeatMap.ViewModels;
-using ZalraVo.Terminal.Import;
 using ZalraVo.Terminal.Misc.Extensions;
-using ZalraVo.Terminal.Misc.WPFNevronChart;
-using ZalraVo.Terminal.MultipleMarketWatch.Shared;
 using ZalraVo.Terminal.OctPanels.ViewModels;
 using ZalraVo.Terminal.PagesCollection;
-using ZalraVo.Terminal.PagesCollection.Charting;
 using ZalraVo.Terminal.PagesCollection.OctManager;
 using ZalraVo.Terminal.PagesCollection.OrderDialog;
-using ZalraVo.Terminal.PagesCollection.Predefined_pan;
 using ZalraVo.Terminal.PagesCollection.Shared;
 using ZalraVo.Terminal.PagesCollection.SymbolsInfoDialog;
-using ZalraVo.Terminal.PagesCollection.SystemLog;
-using ZalraVo.Terminal.PagesCollection.Toolbar;
 using ZalraVo.Terminal.PulseTreeMap.ViewModels;
-using ZalraVo.Terminal.Services;
-using ZalraVo.Terminal.Settings.Common;
 using ZalraVo.Terminal.Settings.Configs;
-using ZalraVo.Terminal.Settings.Plugins;
 using ZalraVo.Terminal.Settings.Profiles;
-using ZalraVo.Terminal.SymbolsGrid.EventArgs;
 using ZalraVo.Terminal.SymbolsGrid.ViewModels;
 using ZalraVo.Terminal.ViewModels;
 using ZalraVo.Terminal.WPFNevronChart.API;
@@ -173,9 +153,9 @@ namespace ZalraVo.Terminal
             // isSwitched travels with the list to every module, so all three get the same flag.
             var symbols = GetVisibleSymbolsForOtherMarketWatchModules(out bool isSwitched);
 
-            HeatmapViewModelUpdateSymbols(symbols, isSwitched);
-            PulseTreeMapViewModelUpdateSymbols(symbols, isSwitched);
-            OctPanelsViewModelUpdateSymbols(symbols, isSwitched);
+            HeatmapViewModel.UpdateSymbols(symbols, isSwitched);
+            PulseViewModel.UpdateSymbols(symbols, isSwitched);
+            OctPanelsViewModel.UpdateSymbols(symbols, isSwitched);
 
             UpdateSymbols(true);
         }
@@ -247,9 +227,9 @@ namespace ZalraVo.Terminal
         {
             var symbols = GetVisibleSymbolsForOtherMarketWatchModules(out bool isSwitched);
 
-            HeatmapViewModelUpdateSymbols(symbols, isSwitched);
-            PulseTreeMapViewModelUpdateSymbols(symbols, isSwitched);
-            OctPanelsViewModelUpdateSymbols(symbols, isSwitched);
+            HeatmapViewModel.UpdateSymbols(symbols, isSwitched);
+            PulseViewModel.UpdateSymbols(symbols, isSwitched);
+            OctPanelsViewModel.UpdateSymbols(symbols, isSwitched);
         }
 
         void heatMap_UpdateItemPosition(string itemName, string prevItemName)
@@ -281,7 +261,7 @@ namespace ZalraVo.Terminal
             if (OctPanelsViewModel != null)
             {
                 var symbols = GetVisibleSymbolsForOtherMarketWatchModules(out bool isSwitched);
-                OctPanelsViewModelUpdateSymbols(symbols, isSwitched);
+                OctPanelsViewModel.UpdateSymbols(symbols, isSwitched);
             }
         }
 
@@ -310,7 +290,7 @@ namespace ZalraVo.Terminal
             if (HeatmapViewModel != null)
             {
                 var symbols = GetVisibleSymbolsForOtherMarketWatchModules(out bool isSwitched);
-                HeatmapViewModelUpdateSymbols(symbols, isSwitched);
+                HeatmapViewModel.UpdateSymbols(symbols, isSwitched);
             }
         }
 

@@ -12,7 +12,6 @@ namespace ZalraVo.Terminal
     using ZalraVo.Terminal.Common;
     using ZalraVo.Terminal.Common.BusinessObjects;
     using ZalraVo.Terminal.Common.Extensions;
-    using ZalraVo.Terminal.Common.Helpers;
     using ZalraVo.Terminal.Common.Interfaces;
     using ZalraVo.Terminal.Misc.Extensions;
     using ZalraVo.Terminal.PagesCollection;

@@ -12,14 +12,12 @@ using ZalraVo.Terminal.Common.Delegates;
 using ZalraVo.Terminal.ControlsLibrary.OctPanel.Models;
 using ZalraVo.Terminal.Common;
 using ZalraVo.Terminal.Common.Comparers;
-using ZalraVo.Terminal.Core.Utility;
 using ZalraVo.Terminal.Core.ViewModels;
 using ZalraVo.Terminal.DataModel.Extensions;
 using ZalraVo.Terminal.Misc;
 using ZalraVo.Terminal.Misc.Converters;
 using ZalraVo.Terminal.Misc.Extensions;
 using ZalraVo.Terminal.Misc.Helpers;
-using ZalraVo.Terminal.Misc.ToolBar;
 using ZalraVo.Terminal.PagesCollection;
 using ZalraVo.Terminal.PagesCollection.Shared;
 using ZalraVo.Terminal.Settings;
@@ -27,13 +25,8 @@ using ZalraVo.Terminal.Settings.Configs;
 using ZalraVo.Terminal.Settings.Profiles;
 using ZalraVo.Terminal.Settings.Templates;
 using ZalraVo.Terminal.Settings.Templates.ShapeTemplates;
-using ZalraVo.Terminal.WindowsManager.Models;
 using ZalraVo.Terminal.WPFNevronChart;
-using ZalraVo.Terminal.WPFNevronChart.Base;
-using ZalraVo.Terminal.WPFNevronChart.BusinessObjects;
 using ZalraVo.Terminal.WPFNevronChart.API;
-using ZalraVo.Terminal.WPFNevronChart.PageControl;
-using ZalraVo.Terminal.WPFNevronChart.Utility;
 
 namespace ZalraVo.Terminal
 {

@@ -13,7 +13,6 @@ using ZalraVo.Terminal.Common;
 using ZalraVo.Terminal.Common.Interfaces;
 using ZalraVo.Terminal.SymbolsGrid;
 using ZalraVo.Terminal.WindowsManager;
-using ZalraVo.Terminal.Trade;
 using ZalraVo.Terminal.Settings.Profiles;
 using ZalraVo.Terminal.Settings.Configs;
 using Infragistics.Windows.DockManager;
@@ -23,15 +22,12 @@ using ZalraVo.Terminal.Logger;
 using System.ComponentModel;
 using ZalraVo.Terminal.PagesCollection;
 using ZalraVo.Terminal.PagesCollection.Shared;
-using WpfNevronChart;
 using ZalraVo.Terminal.WPFNevronChart.API;
 using System.Windows.Controls.Primitives;
-using ZalraVo.Terminal.ViewModels.Utility;
 using System.IO;
 using ZalraVo.Terminal.DataModel;
 using ZalraVo.Terminal.DataModel.Extensions;
 using ZalraVo.Terminal.PagesCollection.OctManager;
-using ZalraVo.Terminal.PagesCollection.OMlpSlBuild;
 using ZalraVo.Terminal.PagesCollection.SymbolsInfoDialog;
 using ZalraVo.Terminal.Common.BusinessObjects;
 using ZalraVo.Terminal.Common.Extensions;
@@ -39,7 +35,6 @@ using ZalraVo.Terminal.SymbolProperties;
 using ZalraVo.Terminal.Misc.Extensions;
 using WPFLocalizeExtension.Engine;
 
-using ZalraVo.Terminal.Core.Extensions;
 
 namespace ZalraVo.Terminal
 {

@@ -129,7 +129,7 @@ namespace WpfApplication1
                 var parent = button.Tag as PaneToolWindow;
                 // Uses the first ContentPane found in the tool window's visual tree, not the
                 // SplitPane list used by the symbol buttons.
-                var content = parent?.GetChildOfType<ContentPane>();
+                var content = parent?.GetFirstVisualChild<ContentPane>();
                 var context = button.DataContext as ClientLite;
                 if (content != null && context != null)
                 {
@@ -189,7 +189,7 @@ namespace WpfApplication1
             if (sender is Button button)
             {
                 var parent = button.Tag as PaneToolWindow;
-                var content = parent?.GetChildOfType<ContentPane>();
+                var content = parent?.GetFirstVisualChild<ContentPane>();
                 var context = button.DataContext as ClientLite;
                 if (content != null && context != null)
                 {

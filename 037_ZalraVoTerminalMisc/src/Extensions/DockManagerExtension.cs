@@ -42,7 +42,7 @@ namespace ZalraVo.Terminal.Misc.Extensions
         /// Walks nested split and tab group panes depth-first, adding content panes in item order
         /// to the caller's list.
         /// </summary>
-        public static void GetContentPanes(SplitPane splitPane, ref IList<ContentPane> result)
+        public static void GetContentPanes(this SplitPane splitPane, ref IList<ContentPane> result)
         {
             if (splitPane == null)
                 throw new ArgumentNullException(nameof(splitPane));

@@ -11,7 +11,8 @@ namespace ZalraVo.Terminal.PagesCollection.Update
         {
             Restart,
             Later,
-            Cancel
+            Cancel,
+            RestartOnClose
         }
 
         /// <summary>
