@@ -9,7 +9,12 @@ namespace ZalraVo.Terminal.PagesCollection
         Server,
         Trade,
         Alerts,
-        Miscellaneous
+        Miscellaneous,
+        General,
+        TracingAlerts,
+        Plugins,
+        TradingSettings,
+        InterfaceSettings
     }
 
     /// <summary>
@@ -19,6 +24,12 @@ namespace ZalraVo.Terminal.PagesCollection
     {
         None,
         LocalAlerts,
-        ServerAlerts
+        ServerAlerts,
+        General,
+        LocalTracing,
+        Sounds,
+        ConnectionTabs,
+        PluginFDS_Settings,
+        Default
     }
 }
