@@ -740,7 +740,7 @@ namespace ZalraVo.Terminal.WPFNevronChart
 		/// Joins the bar mapping name and the reduction with a dot. For example, (Ask, "Close")
 		/// gives "Ask.Close".
 		/// </summary>
-		public static string GetBarToDoubleMappingName(ChartPriceType priceType, string secondaryReductionName)
+		public static string GetBarToDoubleMappingName(this ChartPriceType priceType, string secondaryReductionName)
 		{
 			return $"{GetBarToBarMappingName(priceType)}.{secondaryReductionName}";
 		}
@@ -749,7 +749,7 @@ namespace ZalraVo.Terminal.WPFNevronChart
 		/// Returns the trimmed text after the first dot. "Ask.Close" gives "Close", "A.B.C" gives
 		/// "B", and "Ask" or an empty input gives "".
 		/// </summary>
-		public static string GetSecondaryReductionName(string mappingName)
+		public static string GetSecondaryReductionName(this string mappingName)
 		{
 			if (string.IsNullOrEmpty(mappingName))
 				return string.Empty;
@@ -873,7 +873,7 @@ namespace ZalraVo.Terminal.WPFNevronChart
 		/// A null or empty string counts as success with a null value. Text that is not a number
 		/// returns false with null.
 		/// </summary>
-		public static bool TryParseNullableInt(string strValue, out int? value)
+		public static bool TryParseNullableInt(this string strValue, out int? value)
 		{
 			if (string.IsNullOrEmpty(strValue))
 			{
@@ -898,7 +898,7 @@ namespace ZalraVo.Terminal.WPFNevronChart
 		/// current culture is tried only when the invariant parse fails. A null or empty string is
 		/// a success with a null value.
 		/// </summary>
-		public static bool TryParseNullableDouble(string strValue, out double? value)
+		public static bool TryParseNullableDouble(this string strValue, out double? value)
 		{
 			if (string.IsNullOrEmpty(strValue))
 			{
@@ -1105,7 +1105,7 @@ namespace ZalraVo.Terminal.WPFNevronChart
 		/// 1 and 7.0 becomes 5. The cast to the enum assumes its members are numbered by pixel
 		/// count.
 		/// </summary>
-		public static IndicatorLineWidths ToChartLineWidths(double algoThickness)
+		public static IndicatorLineWidths ToChartLineWidths(this double algoThickness)
 		{
 			var width = (int)algoThickness;
 			if (width < 1)
@@ -1257,7 +1257,7 @@ namespace ZalraVo.Terminal.WPFNevronChart
 						if (algoShape.Anchors.Count > 0)
 							((ShapeHorizontalLine)resultShape).Value = algoShape.Anchors[0].Price;
 						break;
-					case ObjectType.Trendline:
+					case ObjectType.TrendLine:
 						// A given angle selects the angle-driven trendline. Without one, a
 						// two-point trendline is built. IsRaw is true for every RayMode except
 						// Ray.
@@ -1388,7 +1388,7 @@ namespace ZalraVo.Terminal.WPFNevronChart
 							((ShapeTriangle)resultShape).Value[2] = algoShape.Anchors[2].Price;
 						}
 						break;
-					case ObjectType.LinearRegressionChannel:
+					case ObjectType.LinRegChannel:
 						resultShape = new ShapeLinearRegressionChannel
 						{
 							Color = ToShapeColor(algoShape.LineProps.ColorArgb),
@@ -1408,7 +1408,7 @@ namespace ZalraVo.Terminal.WPFNevronChart
 							((ShapeLinearRegressionChannel)resultShape).Recalculate(stockChartDataModel);
 						}
 						break;
-					case ObjectType.StandardDeviationChannel:
+					case ObjectType.StdDevChannel:
 						resultShape = new ShapeStandardDeviationChannel
 						{
 							Color = ToShapeColor(algoShape.LineProps.ColorArgb),
@@ -1522,7 +1522,7 @@ namespace ZalraVo.Terminal.WPFNevronChart
 							((ShapeGannGrid)resultShape).Scale = algoShape.SpecialProps.Scale ?? ShapeGannLine.DefaultScale;
 						}
 						break;
-					case ObjectType.FiboRetr:
+					case ObjectType.FiboRetracement:
 						resultShape = new ShapeFibonacciRetracement
 						{
 							Color = ToShapeColor(algoShape.LineProps.ColorArgb),
@@ -1539,7 +1539,7 @@ namespace ZalraVo.Terminal.WPFNevronChart
 						}
 						CopyLevelsToChartShape(algoShape.Levels, (ShapeFibonacciRetracement)resultShape);
 						break;
-					case ObjectType.FiboTimeZone:
+					case ObjectType.FiboTimeZones:
 						resultShape = new ShapeFibonacciTimeZones
 						{
 							Color = ToShapeColor(algoShape.LineProps.ColorArgb),
@@ -1571,7 +1571,7 @@ namespace ZalraVo.Terminal.WPFNevronChart
 						}
 						CopyLevelsToChartShape(algoShape.Levels, (ShapeFibonacciFan)resultShape);
 						break;
-					case ObjectType.FiboArc:
+					case ObjectType.FiboArcs:
 						resultShape = new ShapeFibonacciArcs
 						{
 							Color = ToShapeColor(algoShape.LineProps.ColorArgb),
@@ -1832,17 +1832,17 @@ namespace ZalraVo.Terminal.WPFNevronChart
 		/// </summary>
 		public static void CopyVisibilityByPeriodToChartShape(DrawableObjectInfo algoShape, ShapeBase chartShape)
 		{
-			chartShape.IsS1Selected = ((int)ShapeVisibilityByPeriod.S1 & (int)algoShape.Visibility) == (int)ShapeVisibilityByPeriod.S1;
-			chartShape.IsS10Selected = ((int)ShapeVisibilityByPeriod.S10 & (int)algoShape.Visibility) == (int)ShapeVisibilityByPeriod.S10;
-			chartShape.IsM1Selected = ((int)ShapeVisibilityByPeriod.M1 & (int)algoShape.Visibility) == (int)ShapeVisibilityByPeriod.M1;
-			chartShape.IsM5Selected = ((int)ShapeVisibilityByPeriod.M5 & (int)algoShape.Visibility) == (int)ShapeVisibilityByPeriod.M5;
-			chartShape.IsM15Selected = ((int)ShapeVisibilityByPeriod.M15 & (int)algoShape.Visibility) == (int)ShapeVisibilityByPeriod.M15;
-			chartShape.IsM30Selected = ((int)ShapeVisibilityByPeriod.M30 & (int)algoShape.Visibility) == (int)ShapeVisibilityByPeriod.M30;
-			chartShape.IsH1Selected = ((int)ShapeVisibilityByPeriod.H1 & (int)algoShape.Visibility) == (int)ShapeVisibilityByPeriod.H1;
-			chartShape.IsH4Selected = ((int)ShapeVisibilityByPeriod.H4 & (int)algoShape.Visibility) == (int)ShapeVisibilityByPeriod.H4;
-			chartShape.IsDailySelected = ((int)ShapeVisibilityByPeriod.DAILY & (int)algoShape.Visibility) == (int)ShapeVisibilityByPeriod.DAILY;
-			chartShape.IsWeeklySelected = ((int)ShapeVisibilityByPeriod.WEEKLY & (int)algoShape.Visibility) == (int)ShapeVisibilityByPeriod.WEEKLY;
-			chartShape.IsMonthlySelected = ((int)ShapeVisibilityByPeriod.MONTHLY & (int)algoShape.Visibility) == (int)ShapeVisibilityByPeriod.MONTHLY;
+			chartShape.IsS1Selected = ((int)ShapeVisibilityByPeriod.S1 & (int)algoShape.VisibilityBitmask) == (int)ShapeVisibilityByPeriod.S1;
+			chartShape.IsS10Selected = ((int)ShapeVisibilityByPeriod.S10 & (int)algoShape.VisibilityBitmask) == (int)ShapeVisibilityByPeriod.S10;
+			chartShape.IsM1Selected = ((int)ShapeVisibilityByPeriod.M1 & (int)algoShape.VisibilityBitmask) == (int)ShapeVisibilityByPeriod.M1;
+			chartShape.IsM5Selected = ((int)ShapeVisibilityByPeriod.M5 & (int)algoShape.VisibilityBitmask) == (int)ShapeVisibilityByPeriod.M5;
+			chartShape.IsM15Selected = ((int)ShapeVisibilityByPeriod.M15 & (int)algoShape.VisibilityBitmask) == (int)ShapeVisibilityByPeriod.M15;
+			chartShape.IsM30Selected = ((int)ShapeVisibilityByPeriod.M30 & (int)algoShape.VisibilityBitmask) == (int)ShapeVisibilityByPeriod.M30;
+			chartShape.IsH1Selected = ((int)ShapeVisibilityByPeriod.H1 & (int)algoShape.VisibilityBitmask) == (int)ShapeVisibilityByPeriod.H1;
+			chartShape.IsH4Selected = ((int)ShapeVisibilityByPeriod.H4 & (int)algoShape.VisibilityBitmask) == (int)ShapeVisibilityByPeriod.H4;
+			chartShape.IsDailySelected = ((int)ShapeVisibilityByPeriod.DAILY & (int)algoShape.VisibilityBitmask) == (int)ShapeVisibilityByPeriod.DAILY;
+			chartShape.IsWeeklySelected = ((int)ShapeVisibilityByPeriod.WEEKLY & (int)algoShape.VisibilityBitmask) == (int)ShapeVisibilityByPeriod.WEEKLY;
+			chartShape.IsMonthlySelected = ((int)ShapeVisibilityByPeriod.MONTHLY & (int)algoShape.VisibilityBitmask) == (int)ShapeVisibilityByPeriod.MONTHLY;
 		}
 
 		/// <summary>
@@ -1994,9 +1994,9 @@ namespace ZalraVo.Terminal.WPFNevronChart
 				case PositionMode.CenterLeft: return ActivePointPositionEnum.CenterLeft;
 				case PositionMode.Center: return ActivePointPositionEnum.Center;
 				case PositionMode.CenterRight: return ActivePointPositionEnum.CenterRight;
-				case PositionMode.BoottomLeft: return ActivePointPositionEnum.BottomLeft;
-				case PositionMode.BoottomCenter: return ActivePointPositionEnum.BottomCenter;
-				case PositionMode.BoottomRight: return ActivePointPositionEnum.BottomRight;
+				case PositionMode.BottomLeft: return ActivePointPositionEnum.BottomLeft;
+				case PositionMode.BottomCenter: return ActivePointPositionEnum.BottomCenter;
+				case PositionMode.BottomRight: return ActivePointPositionEnum.BottomRight;
 				default: return ActivePointPositionEnum.TopLeft;
 			}
 		}

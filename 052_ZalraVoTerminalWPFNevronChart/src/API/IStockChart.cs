@@ -13,7 +13,7 @@ namespace ZalraVo.Terminal.WPFNevronChart.API
     /// Chart contract for price series with bid, ask or mid prices, volume bars, last-price lines
     /// and indicators on top of the base chart.
     /// </summary>
-    public interface IStockChart : IBaseChart
+    public partial interface IStockChart : IBaseChart
     {
         /// <summary>
         /// Raised when scrolling or zooming runs past the loaded history; the arguments are the

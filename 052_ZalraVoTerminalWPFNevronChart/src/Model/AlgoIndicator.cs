@@ -889,7 +889,7 @@ namespace ZalraVo.Terminal.WPFNevronChart.Model
             if (!outputConfig.IsEnabled)
                 line.Type = IndicatorLineTypes.None;
             line.Color = outputConfig.LineColor;
-            line.Width = outputConfig.LineThickness.ToChartLineWidths();
+            line.Width = IndicatorExtensions.ToChartLineWidths(outputConfig.LineThickness);
 
             if (outputConfig is AlgoColoredLineOutputConfig coloredLineOutputConfig)
             {
