@@ -15,7 +15,6 @@ using ZalraVo.Terminal.Common.Requests;
 using ZalraVo.Terminal.PagesCollection.Shared;
 using ZalraVo.Terminal.Settings.Configs;
 using ZalraVo.Terminal.WPFNevronChart.API;
-using ZalraVo.Terminal.WPFNevronChart.Implementation.Annotations;
 
 
 namespace ZalraVo.Terminal.PagesCollection.CacheControllers

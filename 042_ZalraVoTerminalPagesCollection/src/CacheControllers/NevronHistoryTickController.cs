@@ -14,7 +14,6 @@ using ZalraVo.Terminal.Common.BusinessObjects;
 using ZalraVo.Terminal.Common.Requests;
 using ZalraVo.Terminal.PagesCollection.Shared;
 using ZalraVo.Terminal.Common.Comparers;
-using ZalraVo.Terminal.PagesCollection.Shared.Settings;
 
 namespace ZalraVo.Terminal.PagesCollection.CacheControllers
 {
