@@ -645,7 +645,7 @@ namespace ZalraVo.Terminal.PagesCollection.CacheControllers
                     _quoteDepth = depth;
                     if (isQuoteSubscriptionRequire)
                     {
-                        _feeding.SubscribeToQuotes(symbol, new ModuleQuoteSubscribeRequest(this, depth) { ModuleName = ModuleNameEnum.Chart });
+                        _feeding.SubscribeToQuotes(symbol, new ModuleQuoteSubscribeRequest(this, depth, false) { ModuleName = ModuleNameEnum.Chart });
                     }
                     else
                     {

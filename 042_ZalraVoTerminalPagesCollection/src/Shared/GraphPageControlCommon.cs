@@ -1127,7 +1127,7 @@ namespace ZalraVo.Terminal.PagesCollection.Shared
 			}
 
 			if (_nevronOrderLines != null)
-				_nevronOrderLines.Activate();
+				_nevronOrderLines.Activate(null);
 
 			Console.WriteLine("Placed {0} orders", symbolOrders.Count());
 		}

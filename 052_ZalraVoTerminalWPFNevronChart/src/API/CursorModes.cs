@@ -40,6 +40,8 @@ namespace ZalraVo.Terminal.WPFNevronChart.API
         DrawGannFan,
         DrawGannGrid,
         SolidCross,
-        Point
+        Point,
+        Selection,
+        None
     }
 }

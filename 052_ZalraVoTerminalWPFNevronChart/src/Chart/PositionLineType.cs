@@ -7,6 +7,7 @@ namespace ZalraVo.Terminal.WPFNevronChart.Chart
     {
         None = 0,
         Vertical = 1,
-        Horizontal = 2
+        Horizontal = 2,
+        DynamicLabeledHLine = 3
     }
 }
