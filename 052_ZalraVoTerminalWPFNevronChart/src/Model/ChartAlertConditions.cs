@@ -31,6 +31,15 @@ namespace ZalraVo.Terminal.WPFNevronChart.Model
         /// The only condition that checks time instead of price.
         /// </summary>
         [Description("AlertCondition_TimeEquals")]
-        TimeEquals
+        TimeEquals,
+        Exceeds,
+        Falls,
+        CrossesUp,
+        CrossesDown,
+        Crosses,
+        IncreasesFromPctOfLow,
+        DecreasesFromPctOfHigh,
+        Changes,
+        Undefined
     }
 }
