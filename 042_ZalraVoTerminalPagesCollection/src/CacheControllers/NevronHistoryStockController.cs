@@ -15,7 +15,6 @@ using ZalraVo.Terminal.Common.Requests;
 using ZalraVo.Terminal.PagesCollection.Shared;
 using ZalraVo.Terminal.Settings.Configs;
 using ZalraVo.Terminal.WPFNevronChart.API;
-using ZalraVo.Terminal.WPFNevronChart.Implementation.Annotations;
 
 
 namespace ZalraVo.Terminal.PagesCollection.CacheControllers
@@ -646,7 +645,7 @@ namespace ZalraVo.Terminal.PagesCollection.CacheControllers
                     _quoteDepth = depth;
                     if (isQuoteSubscriptionRequire)
                     {
-                        _feeding.SubscribeToQuotes(symbol, new ModuleQuoteSubscribeRequest(this, depth) { ModuleName = ModuleNameEnum.Chart });
+                        _feeding.SubscribeToQuotes(symbol, new ModuleQuoteSubscribeRequest(this, depth, false) { ModuleName = ModuleNameEnum.Chart });
                     }
                     else
                     {
