@@ -19,6 +19,7 @@ using System.Windows.Forms;
 using ZalraVo.Terminal.Settings.Configs;
 using ZalraVo.Terminal.Common.BusinessObjects;
 using ZalraVo.Terminal.Common;
+using ZalraVo.Terminal.OrdersGrid.Behaviors;
 using ZalraVo.Terminal.Common.Delegates;
 using System.Windows.Media.Media3D;
 
