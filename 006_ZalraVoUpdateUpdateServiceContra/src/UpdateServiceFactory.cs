@@ -57,11 +57,6 @@ namespace ZalraVo.Update.UpdateServiceContract
         /// </summary>
         public static IUpdateService BuildHttpsClient(string address)
         {
-            // The https binding refuses a plain http address, such as that of a stand-in service
-            // on this machine; it gets SOAP without security instead.
-            if (address.StartsWith(Uri.UriSchemeHttp + ":", StringComparison.OrdinalIgnoreCase))
-                return new ChannelFactory<IUpdateService>(CreateHttpBinding(_timeout), new EndpointAddress(address)).CreateChannel();
-
             var factory = new ChannelFactory<IUpdateService>(CreateHttpsBinding(_timeout),  new EndpointAddress(address));
 
             factory.Credentials.ServiceCertificate.SslCertificateAuthentication = new X509ServiceCertificateAuthentication
@@ -78,20 +73,6 @@ namespace ZalraVo.Update.UpdateServiceContract
 
             return factory.CreateChannel();
 
-        }
-
-        private static Binding CreateHttpBinding(TimeSpan timeout)
-        {
-            return new BasicHttpBinding
-            {
-                ReceiveTimeout = timeout,
-                SendTimeout = timeout,
-                OpenTimeout = timeout,
-                MaxReceivedMessageSize = _maxSize,
-                MaxBufferSize = _maxSize,
-                MaxBufferPoolSize = _maxSize,
-                ReaderQuotas = { MaxArrayLength = _maxSize, MaxStringContentLength = _maxSize }
-            };
         }
 
         private static Binding CreateHttpsBinding(TimeSpan timeout)

@@ -35,7 +35,7 @@ namespace ZalraVo.Terminal.HttpServices
         /// A self-signed certificate for 127.0.0.1 and localhost, made on the first start and kept
         /// beside the program with its .cer, which a client can be told to trust.
         /// </summary>
-        private static X509Certificate2 LoadOrCreateCertificate(string pfxPath)
+        public static X509Certificate2 LoadOrCreateCertificate(string pfxPath)
         {
             if (!File.Exists(pfxPath))
             {

@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Reflection;
+using System.Security.Cryptography.X509Certificates;
 using System.Threading.Tasks;
 using Xunit;
 using ZalraVo.Update.Common;
@@ -15,7 +16,21 @@ namespace ZalraVo.Tests
     {
         private readonly string _root = Directory.CreateTempSubdirectory("zalravo-update-").FullName;
 
-        public void Dispose() => Directory.Delete(_root, true);
+        private X509Certificate2 _certificate;
+
+        public void Dispose()
+        {
+            if (_certificate != null)
+                Trust(store => store.Remove(_certificate));
+            Directory.Delete(_root, true);
+        }
+
+        private static void Trust(Action<X509Store> change)
+        {
+            using var store = new X509Store(StoreName.Root, StoreLocation.CurrentUser);
+            store.Open(OpenFlags.ReadWrite);
+            change(store);
+        }
 
         private string Write(string relativePath, string text)
         {
@@ -25,8 +40,16 @@ namespace ZalraVo.Tests
             return path;
         }
 
-        private SoapHost StartService() =>
-            new SoapHost(new UpdateService(Path.Combine(_root, "server")), "127.0.0.1", 0, "/ZalraVo/UpdateService");
+        /// <summary>
+        /// The client checks the service certificate's chain, so the stand-in's self-signed
+        /// certificate is trusted for the test's length.
+        /// </summary>
+        private SoapHost StartService()
+        {
+            _certificate = Terminal.HttpServices.Program.LoadOrCreateCertificate(Path.Combine(_root, "UpdateService.pfx"));
+            Trust(store => store.Add(_certificate));
+            return new SoapHost(new UpdateService(Path.Combine(_root, "server")), "127.0.0.1", 0, "/ZalraVo/UpdateService", _certificate);
+        }
 
         [Fact]
         public async Task PluginHasTheAgentDownloadTheChangedFilesIntoTheUpdateFolder()
