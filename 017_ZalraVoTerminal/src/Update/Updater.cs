@@ -119,6 +119,7 @@ namespace ZalraVo.Terminal.Update
                                     _waitingForRestart = false;
                                     isRestart = true;
                                     break;
+                                case NewUpdateRestartDialog.RestartDialogResult.Later:
                                 case NewUpdateRestartDialog.RestartDialogResult.RestartOnClose:
                                     _doNotKillUpdatePlugin = true;
                                     _updateAfterClose = true;
