@@ -222,7 +222,6 @@ namespace ZalraVo.Terminal.PagesCollection
             get { return _economicCalendarSettingsChanged; }
         }
 
-        private ICommand _openProxyConfigCommand;
         public ICommand OpenProxyConfigCommand
         {
             get

@@ -253,6 +253,7 @@ namespace ZalraVo.Terminal.PagesCollection
         private void InitializeComponent()
         {
             OptionsWindow = this;
+            Application.LoadComponent(this, new System.Uri("/ZalraVo.Terminal.PagesCollection;component/src/settingdialog.xaml", System.UriKind.Relative));
 
             tabControl1 = Find<TabControl>(nameof(tabControl1));
             tabItem1 = Find<TabItem>(nameof(tabItem1));
@@ -481,6 +482,7 @@ namespace ZalraVo.Terminal.PagesCollection
             OptionsWindow.Closing += SettingDialog_OnClosing;
             tabControl1.SelectionChanged += tabControl1_SelectionChanged;
             logins.SelectionChanged += logins_SelectionChanged;
+            passwordBox.PasswordChanged += passwordBox_PasswordChanged;
             button5.Click += ChangePasswordButtonClick;
             servers.TextInput += servers_TextInput;
             servers.SelectionChanged += servers_SelectionChanged;
