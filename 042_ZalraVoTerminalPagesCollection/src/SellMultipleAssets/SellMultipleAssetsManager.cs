@@ -141,7 +141,7 @@ namespace ZalraVo.Terminal.PagesCollection.SellMultipleAssets
             {
                 var clientOrderId = _sentOrders.Contains(er.Order.ClientOrderId) ? er.Order.ClientOrderId
                     : _sentOrders.Contains(er.Order.OrigClientOrderId ?? string.Empty) ? er.Order.OrigClientOrderId : null;
-                if (clientOrderId == null || !er.IsLastReportInRange())
+                if (clientOrderId == null || !IsFinal(er))
                     return;
 
                 _sentOrders.Remove(clientOrderId);
@@ -157,6 +157,15 @@ namespace ZalraVo.Terminal.PagesCollection.SellMultipleAssets
 
             if (isRequestDone)
                 SendNextRequest();
+        }
+
+        /// <summary>
+        /// A market order sent as an immediate-or-cancel limit ends filled, cancelled for the
+        /// rest, or rejected.
+        /// </summary>
+        private static bool IsFinal(ExecutionReport er)
+        {
+            return er.Order.Status == OrderStatus.Filled || IsNotFilled(er);
         }
 
         private static bool IsNotFilled(ExecutionReport er)
