@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using ZalraVo.Terminal.Common;
 using ZalraVo.Terminal.Common.BusinessObjects;
-using ZalraVo.Terminal.Common.Extensions;
 using ZalraVo.Terminal.Common.Interfaces;
 using ZalraVo.Terminal.Common.Requests;
 using ZalraVo.Terminal.DataModel.Extensions;
