@@ -23,6 +23,11 @@ namespace ZalraVo.Terminal.Core.ViewModels
         private string _netPriceAsString;
         private decimal? _buyCurrentPrice;
         private decimal? _sellCurrentPrice;
+        private double _settlementPrice;
+        private double? _currentBestPrice;
+        private DateTime? _posCreated;
+        private double? _profit;
+        private double? _margin;
 
         public NetPositionViewModel(Order model)
             : base(model)
@@ -51,6 +56,13 @@ namespace ZalraVo.Terminal.Core.ViewModels
             Swap = (decimal)position.Swap;
 
             Modified = position.PosModified;
+            // Kept as the server gave them, for the rows of a daily account snapshot. A buy
+            // position closes at the best bid, a sell position at the best ask.
+            _settlementPrice = position.SettlementPrice;
+            _currentBestPrice = position.Side == OrderSide.Buy ? position.CurrentBestBid : position.CurrentBestAsk;
+            _posCreated = position.PosCreated;
+            _profit = position.Profit;
+            _margin = position.Margin;
 
             long id;
             // OrderId keeps the 0 from the constructor when PosID is missing or not a whole
@@ -144,6 +156,24 @@ namespace ZalraVo.Terminal.Core.ViewModels
         public string SellPriceAsString => _sellPriceAsString;
         public string NetPriceAsString => _netPriceAsString;
         public bool IsSupportedNetPrice => true;
+
+        public double SettlementPrice => _settlementPrice;
+        public string SettlementPriceAsString => Symbol.PriceToFormatString(_settlementPrice);
+        public double? CurrentBestPrice => _currentBestPrice;
+        public string CurrentBestPriceAsString => Symbol.PriceToFormatString(_currentBestPrice);
+        public string AmountAsString => Symbol.VolumeToLotQtyFormatString((double)Amount);
+        public DateTime? PosCreated => _posCreated;
+        public string PosCreatedAsString => _posCreated != null && _posCreated > DateTime.MinValue ? _posCreated.Value.ToString(DateTimeFormat) : string.Empty;
+        public DateTime? PosModified => Modified;
+        public string PosModifiedAsString => ModifiedAsString;
+        public double? Profit => _profit;
+        public double? Margin => _margin;
+
+        /// <summary>
+        /// The position's profit with its commission and swap, as the snapshot's total P/L adds
+        /// them up for the account; no profit gives no value.
+        /// </summary>
+        public double? NetProfitLoss => _profit + (double)Commission.GetValueOrDefault() + (double)Swap.GetValueOrDefault();
         /// <summary>
         /// The stored flag is honoured only for limit types; the constructor sets Type to Position,
         /// so the getter returns false unless Type is changed later.

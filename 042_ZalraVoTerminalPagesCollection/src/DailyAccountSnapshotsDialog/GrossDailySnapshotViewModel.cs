@@ -1,5 +1,7 @@
 using System;
 using System.ComponentModel;
+using System.Globalization;
+using ZalraVo.Terminal.Common;
 using ZalraVo.Terminal.Common.Extensions;
 using ZalraVo.Terminal.Common.Reports;
 using ZalraVo.Terminal.Core.ViewModels;
@@ -51,6 +53,14 @@ namespace ZalraVo.Terminal.PagesCollection.DailyAccountSnapshotsDialog
         public decimal Margin => Model.Margin.ToDecimalWithTrailingZeros(_precision, true);
 
         public double MarginLevel => Model.MarginLevel;
+
+        /// <summary>
+        /// Shown as the account state shows it: the ratio as a percentage floored to two places,
+        /// 12.34567 as "1234.56"; an infinite level (no margin) is empty.
+        /// </summary>
+        public string MarginLevelAsString => double.IsInfinity(Model.MarginLevel)
+            ? string.Empty
+            : ((double)RoundingTools.Floor((decimal)(Model.MarginLevel * 100), 2)).ToString("F2", CultureInfo.InvariantCulture);
 
         /// <summary>
         /// The positions show their volumes in lots or in units, whichever the settings now ask.
