@@ -23,13 +23,28 @@ namespace ZalraVo.Terminal.PagesCollection.SymbolsInfoDialog
         private string _searchSymbolString;
         private FilterType _filter = FilterType.All;
         private SymbolItemViewModel _selectedSymbol;
+        private Action<IController, string, AccountInfo> _initSymbolProperties;
 
         public event Action UnsubscribeEvents;
         public event Action CloseWindow;
-        public event Action<IController, string, AccountInfo> InitSymbolProperties;
         public event Action<SymbolItemViewModel> SelectedItemChanged;
         public event Action<string> SymbolsCountLimitMessageEvent;
         public event Action<IEnumerable<string>> UpdateSymbolProperties;
+
+        /// <summary>
+        /// A handler added while a row is selected loads that row's details at once, so the
+        /// properties panel shows the selection the dialog opens with.
+        /// </summary>
+        public event Action<IController, string, AccountInfo> InitSymbolProperties
+        {
+            add
+            {
+                _initSymbolProperties += value;
+                if (SelectedSymbol != null)
+                    value?.Invoke(_controller, SelectedSymbol.UniqueSymbolName, _controller?.GetAccountInfo());
+            }
+            remove { _initSymbolProperties -= value; }
+        }
 
         public SymbolsInfoViewModel(IController controller, string searchSymbolString, string selectedUniqueSymbolName)
         {
@@ -58,7 +73,7 @@ namespace ZalraVo.Terminal.PagesCollection.SymbolsInfoDialog
         }
 
         /// <summary>
-        /// The rows the current tab and search text let through, in storage order.
+        /// The rows the current tab and search text let through, by symbol group, then by name.
         /// </summary>
         public ObservableCollection<SymbolItemViewModel> Symbols { get; }
 
@@ -98,11 +113,6 @@ namespace ZalraVo.Terminal.PagesCollection.SymbolsInfoDialog
         public bool IsPortfolioFilter { get => Filter == FilterType.Portfolio; set { if (value) Filter = FilterType.Portfolio; } }
 
         /// <summary>
-        /// True when no row passes the tab and search text, so the view shows its "not found" text.
-        /// </summary>
-        public bool IsNothingFound => Symbols.Count == 0;
-
-        /// <summary>
         /// A new selection is scrolled into view and its details are loaded into the properties
         /// panel.
         /// </summary>
@@ -119,7 +129,7 @@ namespace ZalraVo.Terminal.PagesCollection.SymbolsInfoDialog
                 SelectedItemChanged?.Invoke(value);
 
                 if (value != null)
-                    InitSymbolProperties?.Invoke(_controller, value.UniqueSymbolName, _controller?.GetAccountInfo());
+                    _initSymbolProperties?.Invoke(_controller, value.UniqueSymbolName, _controller?.GetAccountInfo());
             }
         }
 
@@ -135,7 +145,7 @@ namespace ZalraVo.Terminal.PagesCollection.SymbolsInfoDialog
         /// <summary>
         /// Unique names of the rows whose visibility differs from the storage's symbol.
         /// </summary>
-        public List<string> GetChangedSymbols()
+        private List<string> GetChangedSymbols()
         {
             var storage = _controller?.GetSymbolsDataStorage();
             return _allItems.Where(i => storage?.Get(i.UniqueSymbolName, false) is Symbol s && s.IsVisible != i.IsVisible)
@@ -212,7 +222,6 @@ namespace ZalraVo.Terminal.PagesCollection.SymbolsInfoDialog
                 Symbols.Add(item);
             }
 
-            RaisePropertyChanged(nameof(IsNothingFound));
             SelectedSymbol = Symbols.FirstOrDefault(i => i.UniqueSymbolName == selectedUniqueSymbolName) ?? Symbols.FirstOrDefault();
         }
 
