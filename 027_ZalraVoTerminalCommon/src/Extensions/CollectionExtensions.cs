@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Collections.ObjectModel;
 using System.Linq;
 
 namespace ZalraVo.Terminal.Common.Extensions
@@ -83,6 +84,34 @@ namespace ZalraVo.Terminal.Common.Extensions
         public static bool ContainsOnly<T>(this IEnumerable<T> source, IEnumerable<T> items)
         {
             return source.All(items.Contains);
+        }
+
+        /// <summary>
+        /// Moves the item one place towards the start; false when it is first or not in the
+        /// collection.
+        /// </summary>
+        public static bool UpElement<T>(this ObservableCollection<T> collection, T item)
+        {
+            var index = collection.IndexOf(item);
+            if (index <= 0)
+                return false;
+
+            collection.Move(index, index - 1);
+            return true;
+        }
+
+        /// <summary>
+        /// Moves the item one place towards the end; false when it is last or not in the
+        /// collection.
+        /// </summary>
+        public static bool DownElement<T>(this ObservableCollection<T> collection, T item)
+        {
+            var index = collection.IndexOf(item);
+            if (index < 0 || index >= collection.Count - 1)
+                return false;
+
+            collection.Move(index, index + 1);
+            return true;
         }
     }
 }
