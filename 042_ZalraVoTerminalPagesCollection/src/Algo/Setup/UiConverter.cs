@@ -7,7 +7,8 @@ namespace ZalraVo.Terminal.PagesCollection.Algo.Setup
 {
     /// <summary>
     /// Text of a property editor to its value and back. Parse always gives a value; text that
-    /// doesn't read gives the type's default with an error beside it.
+    /// doesn't read gives the type's default with an error beside it. Numbers are written in the
+    /// invariant culture, doubles in their shortest exact form (0.1, not 0.10000000000000001).
     /// </summary>
     public abstract class UiConverter<T>
     {
@@ -110,14 +111,14 @@ namespace ZalraVo.Terminal.PagesCollection.Algo.Setup
                 return ReadDouble(str, out error) ?? 0;
             }
 
-            public override string ToString(double value) => value.ConvertToString();
+            public override string ToString(double value) => value.ToString("R", CultureInfo.InvariantCulture);
         }
 
         private class NullableDoubleConverter : UiConverter<double?>
         {
             public override double? Parse(string str, out ErrorViewModel error) => ReadDouble(str, out error);
 
-            public override string ToString(double? value) => value?.ConvertToString();
+            public override string ToString(double? value) => value?.ToString("R", CultureInfo.InvariantCulture);
         }
 
         private class StringConverter : UiConverter<string>
