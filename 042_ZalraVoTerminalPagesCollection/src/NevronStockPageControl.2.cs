@@ -7,6 +7,7 @@ using ZalraVo.Terminal.DataModel;
 using ZalraVo.Terminal.PagesCollection.Shared;
 using ZalraVo.Terminal.Settings;
 using ZalraVo.Terminal.Settings.Templates;
+using ShapeTemplates = ZalraVo.Terminal.Settings.Templates.ShapeTemplates;
 using ZalraVo.Terminal.WPFNevronChart.API;
 using ZalraVo.Terminal.WPFNevronChart.Model;
 using ZalraVo.Terminal.WPFNevronChart.Shapes;

@@ -374,7 +374,7 @@ namespace ZalraVo.Terminal.PagesCollection
         {
             // Refresh rebuilds the chart with the same symbol, period and name. Passing the
             // current ChartProps keeps the user's display settings across the reset.
-            SetParameters(UniqueSymbolName, GraphPeriod, Name, resetChart: true, chartProps: ChartProps);
+            SetParameters(UniqueSymbolName, GraphPeriod, Name, reloadData: true, chartProps: ChartProps);
         }
 
         private void MiBidOnClick(object sender, RoutedEventArgs routedEventArgs)
@@ -383,7 +383,7 @@ namespace ZalraVo.Terminal.PagesCollection
             {
                 // Price-type changes redraw through updateChart and then refresh the model with no
                 // notification arguments. They do not raise properties changed.
-                _chart.ChangeChartPriceType(ChartPriceType.Bid, updateChart: true);
+                _chart.ChangeChartPriceType(ChartPriceType.Bid, isUpdateDataModel: true);
                 _chart.UpdateDataModel(null, false, false);
             }
         }
@@ -392,7 +392,7 @@ namespace ZalraVo.Terminal.PagesCollection
         {
             if (_chart != null)
             {
-                _chart.ChangeChartPriceType(ChartPriceType.Ask, updateChart: true);
+                _chart.ChangeChartPriceType(ChartPriceType.Ask, isUpdateDataModel: true);
                 _chart.UpdateDataModel(null, false, false);
             }
         }
@@ -401,7 +401,7 @@ namespace ZalraVo.Terminal.PagesCollection
         {
             if (_chart != null)
             {
-                _chart.ChangeChartPriceType(ChartPriceType.Average, updateChart: true);
+                _chart.ChangeChartPriceType(ChartPriceType.Average, isUpdateDataModel: true);
                 _chart.UpdateDataModel(null, false, false);
             }
         }
@@ -410,7 +410,7 @@ namespace ZalraVo.Terminal.PagesCollection
         {
             if (_chart != null)
             {
-                _chart.ChangeChartPriceType(ChartPriceType.BidAsk, updateChart: true);
+                _chart.ChangeChartPriceType(ChartPriceType.BidAsk, isUpdateDataModel: true);
                 _chart.UpdateDataModel(null, false, false);
             }
         }

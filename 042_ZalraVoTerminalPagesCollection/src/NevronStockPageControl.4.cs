@@ -20,7 +20,6 @@ using ZalraVo.Terminal.PagesCollection.ShapeDialog.Views;
 using ZalraVo.Terminal.PagesCollection.ShapeDialog.ViewModels;
 using ZalraVo.Terminal.Settings.Templates;
 using ZalraVo.Terminal.Settings.Templates.ShapeTemplates;
-using ZalraVo.Terminal.Common.Managers;
 using System.Collections.Generic;
 using WPFLocalizeExtension.Engine;
 
@@ -29,8 +28,6 @@ namespace ZalraVo.Terminal.PagesCollection
     public sealed partial class NevronStockPageControl : GraphPageControl<EasyPairBar, IStockChart>
     {
         #region Fields
-        private ContextMenu _tradeLineContextMenu;
-
         private string[] _arPeriodName = new string[] { "S1", "S10", "M1", "M5", "M15", "M30", "H1", "H4", "D1", "W1", "MN1" };
 
         #endregion
@@ -434,7 +431,7 @@ namespace ZalraVo.Terminal.PagesCollection
                 maxBarCountToRequest = _chart.MaxBarCountAtScreen;
             }
 
-            if (SymbolIsAvailable)
+            if (SymbolIsAvailable())
             {
                 // The screen capacity is capped by the configured bar limit, which is also the
                 // size of the bar cache created in SetParameters.
@@ -503,8 +500,8 @@ namespace ZalraVo.Terminal.PagesCollection
                 // controller and page state.
                 _chart.DataMdl.GetBestAsk = _hcCtl.GetBestAsk;
                 _chart.DataMdl.GetBestBid = _hcCtl.GetBestBid;
-                _chart.DataMdl.GetIsSymbolAvailable = () => { return SymbolIsAvailable; };
-                _chart.DataMdl.GetSymbolStatusToolTipRows = () => { return SymbolToolTipRows; };
+                _chart.DataMdl.GetIsSymbolAvailable = () => { return SymbolIsAvailable(); };
+                _chart.DataMdl.GetSymbolStatusToolTipRows = () => { return SymbolToolTipRows(); };
                 _chart.DataMdl.GetSlTpProfitCallBack = GetSlTpProfit;
             }
 
@@ -549,7 +546,7 @@ namespace ZalraVo.Terminal.PagesCollection
             }
 
             //Refresh data
-            if (reloadData && SymbolIsAvailable)
+            if (reloadData && SymbolIsAvailable())
             {
                 _hcCtl.InitialDataRequest((DateTime)_hcCtl.ScrollToOnReady, maxBarCountToRequest, OnlineMode);
                 ChangeSubscriptionDepth();

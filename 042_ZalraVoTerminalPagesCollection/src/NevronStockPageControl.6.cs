@@ -23,72 +23,6 @@ namespace ZalraVo.Terminal.PagesCollection
 {
     public sealed partial class NevronStockPageControl : Shared.GraphPageControl<EasyPairBar, IStockChart>
     {
-        private IDynamicLabeledLine _nevronViewtimeLine;
-        private bool _isAddViewLine;
-        private SelectItemWnd _selectLineToCloseWnd;
-        private MenuItem _miAreaChart;
-        private MenuItem _miLoadIndicator;
-        private MenuItem _miIndicatorsList;
-        private MenuItem _miAddLineObjects;
-        private MenuItem _miAddChannelsObjects;
-        private MenuItem _miAddArrowObjects;
-        private MenuItem _miAddTrendLineByAngle;
-        private MenuItem _miAddFibonacciChannel;
-        private MenuItem _miAddLinearRegressionChannel;
-        private MenuItem _miAddEquidistantChannel;
-        private MenuItem _miAddStandardDeviationChannel;
-        private MenuItem _miAddAndrewsPitchfork;
-        private MenuItem _miAddCycleLines;
-        private MenuItem _miAddText;
-        private MenuItem _miAddFibonacciRetracement;
-        private MenuItem _miAddFibonacciTimeZones;
-        private MenuItem _miAddFibonacciFan;
-        private MenuItem _miAddFibonacciArcs;
-        private MenuItem _miAddFibonacciExpansion;
-        private MenuItem _miAddGannLine;
-        private MenuItem _miAddGannFan;
-        private MenuItem _miAddGannGrid;
-        private MenuItem _miAddThumbsUp;
-        private MenuItem _miAddThumbsDown;
-        private MenuItem _miAddArrowUp;
-        private MenuItem _miAddArrowDown;
-        private MenuItem _miAddStopSign;
-        private MenuItem _miAddCheckSign;
-        private MenuItem _miDeleteAllArrows;
-        private MenuItem _miChartShift;
-        private MenuItem _miAutoScroll;
-        private MenuItem _miSaveAs;
-        private MenuItem _miLinkOcoOrder;
-        private MenuItem _miUnlinkOcoOrder;
-        private MenuItem _miUnlinkOcoAndDeleteOrder;
-        private MenuItem _miIndicatorProperties;
-        private MenuItem _miDeleteIndicator;
-        private MenuItem _miIndicatorsList2;
-
-        private ContextMenu _mainContextMenu;
-        private ContextMenu _shapeContextMenu;
-        private ContextMenu _alertContextMenu;
-        private ContextMenu _tradeLineContextMenu;
-        private ContextMenu _indicatorContextMenu;
-
-        private Dictionary<MenuItem, string> _menuIcons;
-
-        public BarPeriod GraphPeriod { get; set; }
-        public override bool OnlineMode { get; set; }
-        public bool IsAutoScroll { get; set; }
-
-        public bool IsObjectsExist
-        {
-            get
-            {
-                // Null-propagation makes objCount null when the chart or its model is missing, and
-                // a lifted comparison null > 0 is false, so a missing chart counts as having no
-                // objects.
-                var objCount = _chart?.StockDataMdl?.Shapes.Count;
-                return objCount > 0;
-            }
-        }
-
         private void ResetLineToCloseWnd()
         {
             if (_selectLineToCloseWnd != null)
@@ -252,7 +186,7 @@ namespace ZalraVo.Terminal.PagesCollection
             get
             {
                 if (_chart != null)
-                    return _chart.ChartView == ChartViewEnum.BarChart;
+                    return _chart.ChartView == ChartViewEnum.Bar;
                 else
                     return base.ToolBarStockChart;
             }
@@ -262,7 +196,7 @@ namespace ZalraVo.Terminal.PagesCollection
                 {
                     // The value assigned is ignored: any assignment selects this view, and
                     // assigning false does not switch it off.
-                    _chart.ChartView = ChartViewEnum.BarChart;
+                    _chart.ChartView = ChartViewEnum.Bar;
                     // A Reset notification makes the chart rebuild its series for the new view
                     // from the current data without reloading history.
                     _chart.UpdateDataModel(new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Reset), false, false);
@@ -275,7 +209,7 @@ namespace ZalraVo.Terminal.PagesCollection
             get
             {
                 if (_chart != null)
-                    return _chart.ChartView == ChartViewEnum.StockChart;
+                    return _chart.ChartView == ChartViewEnum.Stock;
                 else
                     return base.ToolBarStockChart;
             }
@@ -283,7 +217,7 @@ namespace ZalraVo.Terminal.PagesCollection
             {
                 if (_chart != null)
                 {
-                    _chart.ChartView = ChartViewEnum.StockChart;
+                    _chart.ChartView = ChartViewEnum.Stock;
                     _chart.UpdateDataModel(new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Reset), false, false);
                 }
             }
@@ -294,7 +228,7 @@ namespace ZalraVo.Terminal.PagesCollection
             get
             {
                 if (_chart != null)
-                    return _chart.ChartView == ChartViewEnum.LineChart;
+                    return _chart.ChartView == ChartViewEnum.Line;
                 else
                     return base.ToolBarStockChart;
             }
@@ -302,7 +236,7 @@ namespace ZalraVo.Terminal.PagesCollection
             {
                 if (_chart != null)
                 {
-                    _chart.ChartView = ChartViewEnum.LineChart;
+                    _chart.ChartView = ChartViewEnum.Line;
                     _chart.UpdateDataModel(new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Reset), false, false);
                 }
             }
@@ -313,7 +247,7 @@ namespace ZalraVo.Terminal.PagesCollection
             get
             {
                 if (_chart != null)
-                    return _chart.ChartView == ChartViewEnum.AreaChart;
+                    return _chart.ChartView == ChartViewEnum.Area;
                 else
                     return base.ToolBarStockChart;
             }
@@ -321,7 +255,7 @@ namespace ZalraVo.Terminal.PagesCollection
             {
                 if (_chart != null)
                 {
-                    _chart.ChartView = ChartViewEnum.AreaChart;
+                    _chart.ChartView = ChartViewEnum.Area;
                     _chart.UpdateDataModel(new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Reset), false, false);
                 }
             }
@@ -335,12 +269,12 @@ namespace ZalraVo.Terminal.PagesCollection
                 // no chart (every getter falling back to the same base value) the result depends
                 // only on that fallback.
                 if (ToolBarAreaChart)
-                    return ChartViewEnum.AreaChart;
+                    return ChartViewEnum.Area;
                 if (ToolBarLineChart)
-                    return ChartViewEnum.LineChart;
+                    return ChartViewEnum.Line;
                 if (ToolBarBarChart)
-                    return ChartViewEnum.BarChart;
-                return ChartViewEnum.StockChart;
+                    return ChartViewEnum.Bar;
+                return ChartViewEnum.Stock;
             }
             set
             {
@@ -348,16 +282,16 @@ namespace ZalraVo.Terminal.PagesCollection
                 // unchanged.
                 switch (value)
                 {
-                    case ChartViewEnum.StockChart:
+                    case ChartViewEnum.Stock:
                         ToolBarStockChart = true;
                         break;
-                    case ChartViewEnum.BarChart:
+                    case ChartViewEnum.Bar:
                         ToolBarBarChart = true;
                         break;
-                    case ChartViewEnum.LineChart:
+                    case ChartViewEnum.Line:
                         ToolBarLineChart = true;
                         break;
-                    case ChartViewEnum.AreaChart:
+                    case ChartViewEnum.Area:
                         ToolBarAreaChart = true;
                         break;
                 }

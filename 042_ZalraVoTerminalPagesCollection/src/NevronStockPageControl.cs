@@ -6,10 +6,8 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media;
 using System.Xml.Serialization;
-using ZalraVo.BusinessLogic;
 using ZalraVo.Terminal.Common;
 using ZalraVo.Terminal.Common.Delegates;
-using StringsResources=ZalraVo.Terminal.StringsResources;
 using ZalraVo.Terminal.Logger;
 using ZalraVo.Terminal.Misc;
 using ZalraVo.Terminal.PagesCollection.CacheControllers;
@@ -18,9 +16,7 @@ using ZalraVo.Terminal.PagesCollection.Shared;
 using ZalraVo.Terminal.Settings;
 using ZalraVo.Terminal.Settings.Templates.ShapeTemplates;
 using ZalraVo.Terminal.SymbolProperties;
-using ZalraVo.Terminal.TradeHistory.Model;
 using ZalraVo.Terminal.WPFNevronChart.Model;
-using ZalraVo.Terminal.WPFNevronChart.View;
 
 namespace ZalraVo.Terminal.PagesCollection
 {
@@ -260,7 +256,7 @@ namespace ZalraVo.Terminal.PagesCollection
                 {
                     if (_nevronViewtimeLine == null)
                     {
-                        _nevronViewtimeLine = new WPFNevronChart.Chart.DynamicLabeledLine(WPFNevronChart.Chart.PositionLineType.VerticalPos, 0, string.Empty, 0, false)
+                        _nevronViewtimeLine = new WPFNevronChart.Chart.DynamicLabeledLine(WPFNevronChart.Chart.PositionLineType.Vertical, 0, string.Empty, 0, false)
                         {
                             LineColor = System.Drawing.Color.Red,
                             TextFormat = TimeCommon.TickGraphTimeOutputFormat

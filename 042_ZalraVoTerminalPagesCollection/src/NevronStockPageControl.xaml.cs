@@ -9,17 +9,12 @@ using ZalraVo.Terminal.AlgoServers;
 using ZalraVo.Terminal.Common;
 using ZalraVo.Terminal.Common.BusinessObjects;
 using ZalraVo.Terminal.Common.Extensions;
-using ZalraVo.Terminal.Common.Helpers;
 using ZalraVo.Terminal.Common.Interfaces;
-using ZalraVo.Terminal.Common.Shapes;
 using ZalraVo.Terminal.Core;
-using ZalraVo.Terminal.DataModel.Charting;
 using ZalraVo.Terminal.DataModel.Extensions;
 using ZalraVo.Terminal.Logger;
-using ZalraVo.Terminal.Misc.Clipboard;
 using ZalraVo.Terminal.Misc.Extensions;
 using ZalraVo.Terminal.Misc.Helpers;
-using ZalraVo.Terminal.Misc.IO;
 using ZalraVo.Terminal.PagesCollection.CacheControllers;
 using ZalraVo.Terminal.PagesCollection.Shared;
 using ZalraVo.Terminal.Settings;
@@ -28,7 +23,6 @@ using ZalraVo.Terminal.Settings.Templates;
 using ZalraVo.Terminal.WPFNevronChart;
 using ZalraVo.Terminal.WPFNevronChart.API;
 using ZalraVo.Terminal.WPFNevronChart.AlgoIndicators;
-using ZalraVo.Terminal.WPFNevronChart.Controls;
 using ZalraVo.Terminal.WPFNevronChart.Model;
 using ZalraVo.Terminal.WPFNevronChart.Shapes;
 using ZalraVo.Update.UpdatePlugin;
@@ -38,104 +32,6 @@ namespace ZalraVo.Terminal.PagesCollection
 {
     public sealed partial class NevronStockPageControl : GraphPageControl<EasyPairBar, IStockChart>
     {
-        private NevronHistoryStockController _hcCtl;
-        private MenuItem _miMainTradeOperation, _miTrading,
-            _miLimitTradeOperation, _miStopTradeOperation,
-            _miAddAlertBid, _miAddAlertAsk,
-            _miСonfirmTradeRequest, _miOneClickTrading, _miDoubleClickTrading,
-            _miBarChart, _miCandleSticks, _miLineChart, _miAreaChart,
-            _miLoadIndicator, _miIndicatorsList, _miShapeUndoDelete2, _miObjectsList, _miShowHistogram,
-            _miBid, _miAsk, _miAverage, _miBidAsk,
-            _miChartShift, _miAutoScroll, _miShowOhlc, _miShowBidPriceLine, _miShowAskPriceLine, _miShowPeriodSeparators, _miGrid, _miShowTradeLevels,
-            _miZoomIn, _miZoomOut, _miShowToolBar, _miShowTickVolumes, _miShowTradeVolumes, _miShowNoVolumes,
-            _miVolumeMode_BarType, _miVolumeMode_Stacking, _miTemplates, _miSaveTemplate, _miLoadTemplate, _miRemoveTemplate, _miShapeProperties, _miShapeUndoDelete, _miIndicatorProperties, _miDeleteIndicatorWindow;
-        private Separator _miShowToolBarSeparator;
-        private MenuItem[] _arMiPeriod;
-
-        private ContextMenu _mainContextMenu, _shapeContextMenu, _alertContextMenu, _tradeLineContextMenu, _indicatorContextMenu;
-
-        private string[] _arPeriodName;
-
-        public BarPeriod GraphPeriod { get; set; }
-
-        public override bool OnlineMode { get; set; }
-        /// <summary>
-        /// Counts indicators attached to the control; used only to enable the indicators list item.
-        /// </summary>
-        public bool IsIndicatorsExist => _nevronChartControl.Indicators.Count > 0;
-        /// <summary>
-        /// True when any shape list holds at least one item or any alert line exists; a missing
-        /// shapes container counts as no objects.
-        /// </summary>
-        public bool IsObjectsExist
-        {
-            get
-            {
-                var chartObj = _nevronChartControl.Charts.Shapes;
-                return (chartObj != null &&
-                        (chartObj.PriceFibonacciProps.Count != 0 ||
-                         chartObj.PriceChannelProps.Count != 0 ||
-                         chartObj.HorizontalLineProps.Count != 0 ||
-                         chartObj.TrendLineProps.Count != 0 ||
-                         chartObj.PriceVolumeProps.Count != 0 ||
-                         chartObj.PriceRangeProps.Count != 0 ||
-                         chartObj.TimeRangeProps.Count != 0 ||
-                         chartObj.FibonacciArcProps.Count != 0 ||
-                         chartObj.ElliottImpulseWaveProps.Count != 0 ||
-                         chartObj.ElliottCorrectionWaveProps.Count != 0 ||
-                         chartObj.GannGridProps.Count != 0 ||
-                         chartObj.MedianProps.Count != 0 ||
-                         alertLines.Count != 0));
-            }
-        }
-
-        public override bool ToolBarAutoScroll
-        {
-            get { return _chart.ChartSettings.AutoScroll; }
-            set { _chart.ChartSettings.AutoScroll = value; }
-        }
-
-        public override bool ToolBarShiftChartFromRight
-        {
-            get { return _chart.ChartSettings.ScrollWithAddodingPoint; }
-            set { _chart.ChartSettings.ScrollWithAddodingPoint = value; }
-        }
-
-        /// <summary>
-        /// The chart type setters only act on true, so unchecking one type never leaves the chart
-        /// without a display mode.
-        /// </summary>
-        public override bool ToolBarBarChart
-        {
-            get { return _chart.ChartDisplayMode == IShapeCommon.DisplayMode.Bar; }
-            set { if (value) _chart.ChartDisplayMode = IShapeCommon.DisplayMode.Bar; }
-        }
-
-        public override bool ToolBarStockChart
-        {
-            get { return _chart.ChartDisplayMode == IShapeCommon.DisplayMode.CandleStick; }
-            set { if (value) _chart.ChartDisplayMode = IShapeCommon.DisplayMode.CandleStick; }
-        }
-
-        public override bool ToolBarLineChart
-        {
-            get { return _chart.ChartDisplayMode == IShapeCommon.DisplayMode.Line; }
-            set { if (value) _chart.ChartDisplayMode = IShapeCommon.DisplayMode.Line; }
-        }
-
-        public override bool ToolBarAreaChart
-        {
-            get { return _chart.ChartDisplayMode == IShapeCommon.DisplayMode.Area; }
-            set { if (value) _chart.ChartDisplayMode = IShapeCommon.DisplayMode.Area; }
-        }
-
-        /// <summary>
-        /// The zoom flags are false until the chart control exists.
-        /// </summary>
-        public override bool ToolBarPlusEnabled => _nevronChartControl?.ToolBarPlusEnabled ?? false;
-
-        public override bool ToolBarMinusEnabled => _nevronChartControl?.ToolBarMinusEnabled ?? false;
-
         /// <summary>
         /// The closed handlers clear the Tag so a later click handler cannot act on the object from
         /// an earlier opening.
@@ -247,7 +143,7 @@ namespace ZalraVo.Terminal.PagesCollection
             // Without an available symbol the trading items are hidden and depth of market is
             // disabled; the price-dependent headers below are then left as they were from the last
             // opening.
-            if (SymbolIsAvailable)
+            if (SymbolIsAvailable())
             {
                 _miDepthOfMarket.IsEnabled = true;
                 _miMainTradeOperation.Visibility = _miTrading.Visibility = Visibility.Visible;
@@ -260,7 +156,7 @@ namespace ZalraVo.Terminal.PagesCollection
 
 
             string displayKey;
-            if (SymbolIsAvailable)
+            if (SymbolIsAvailable())
             {
                 string key, key2 = string.Empty;
                 // The clicked Y value is rounded through the symbol's display format so the order,

@@ -462,7 +462,7 @@ namespace ZalraVo.Terminal.PagesCollection.Shared
 		/// With getLocalizedString true, strDictItem is a key in the "Strings" dictionary.
 		/// Otherwise it is used as the header text. The shared style is applied when one is set.
 		/// </summary>
-		protected static MenuItem CreateMenuItem(string strDictItem, BitmapSource bmpSrc, RoutedEventHandler onClickDelegate, bool isCheckable = false, string inputGestureText = null, bool getLocalizedString = true, string itemName = null, Style imageStyle = null)
+		protected static MenuItem CreateMenuItem(string strDictItem, BitmapSource bmpSrc = null, RoutedEventHandler onClickDelegate = null, bool isCheckable = false, string inputGestureText = null, bool getLocalizedString = true, string itemName = null, Style imageStyle = null)
 		{
 			var newMenuItem = new MenuItem { IsCheckable = isCheckable };
 
