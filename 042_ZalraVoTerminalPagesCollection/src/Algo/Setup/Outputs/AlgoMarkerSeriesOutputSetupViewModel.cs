@@ -3,7 +3,6 @@ using System.Linq;
 using ZalraVo.Terminal.Common.BusinessObjects;
 using ZalraVo.Terminal.Common.Extensions;
 using ZalraVo.Terminal.Misc.ViewModels;
-using ZalraVo.Terminal.WPFNevronChart;
 using ZalraVo.Terminal.WPFNevronChart.Model;
 
 namespace ZalraVo.Terminal.PagesCollection.Algo.Setup.Outputs
