@@ -50,5 +50,31 @@ namespace ZalraVo.Tests
             Assert.True(shift.IsValid);
             Assert.Null(Assert.IsType<AlgoNullableInt32ParameterConfig>(shift.Save()).Value);
         }
+
+        private sealed class TakenIds : ZalraVo.Terminal.Common.Interfaces.IAlgoPluginIdProvider
+        {
+            public string GeneratePluginId(AlgoPluginDescriptor descriptor) => descriptor.DisplayName + " 1";
+            public bool IsValidPluginId(string pluginId) => pluginId != "Taken";
+        }
+
+        [Fact]
+        public void PluginConfig_NewBotNeedsAFreeId_AndLoadKeepsWhatTheConfigLeavesOut()
+        {
+            var plugin = new AlgoPluginInfo { Key = new AlgoPluginKey { PackageId = "pkg", DescriptorId = "Bot" }, Descriptor = new AlgoPluginDescriptor { DisplayName = "Bot" } };
+            var metadata = new AlgoSetupMetadata(new AlgoApiMetadataInfo(), new AlgoMappingCollectionInfo(), new AlgoAccountMetadataInfo(), new AlgoSetupContextInfo { DefaultTimeFrame = AlgoTimeframe.H1 });
+            var setup = new AlgoPluginConfigViewModel(plugin, metadata, false, new TakenIds());
+            Assert.Equal("Bot 1", setup.InstanceId);
+            Assert.True(setup.IsValid);
+            setup.InstanceId = "Taken";
+            Assert.False(setup.IsValid);
+
+            setup.Load(new AlgoPluginConfig { InstanceId = "Mine", Timeframe = AlgoTimeframe.M5, Permissions = new AlgoPluginPermissions { TradeAllowed = false, Isolated = true } });
+            var saved = setup.Save();
+            Assert.True(setup.IsValid);
+            Assert.Equal(plugin.Key, saved.Key);
+            Assert.Equal(AlgoTimeframe.M5, saved.Timeframe);
+            Assert.False(saved.Permissions.TradeAllowed);
+            Assert.True(new AlgoPluginConfigViewModel(plugin, metadata, true, new TakenIds()) { InstanceId = "Taken" }.IsValid);
+        }
     }
 }

@@ -238,7 +238,17 @@ namespace ZalraVo.Terminal.PagesCollection.Algo.Backtester.SetupPage
             config.Env.FeedCachePath = Config.FeedCacheDirectory;
             config.Env.CustomFeedCachePath = Config.CustomFeedCacheDirectory;
             config.Env.WorkingFolderPath = Config.BacktestResultsDirectory;
-            config.SetPluginConfig(PluginSetup?.Config);
+
+            // The tested plugin runs on the page's symbol and timeframes, whatever its own
+            // settings were made with.
+            var pluginConfig = PluginSetup?.Config;
+            if (pluginConfig != null)
+            {
+                pluginConfig.MainSymbol = new AlgoSymbolConfig { Name = MainSymbol, Origin = AlgoSymbolOrigin.Online };
+                pluginConfig.Timeframe = MainTimeframe;
+                pluginConfig.ModelTimeframe = ModelTimeframe;
+            }
+            config.SetPluginConfig(pluginConfig);
         }
 
         /// <summary>
