@@ -332,7 +332,7 @@ namespace ZalraVo.Terminal.PagesCollection.Algo.Backtester.SetupPage
                     Thicknesses = new List<int> { 1, 2, 3, 4, 5 },
                     MarkerSizes = Enum.GetValues(typeof(AlgoMarkerSize)).Cast<AlgoMarkerSize>().ToList(),
                 };
-                _pluginSetup = new BacktesterPluginSetupViewModel(SelectedPlugin, new AlgoSetupMetadata(api, _mappings, account, context));
+                _pluginSetup = new BacktesterPluginSetupViewModel(SelectedPlugin, new AlgoSetupMetadata(api, _mappings ?? new AlgoMappingCollectionInfo(), account, context));
                 _pluginSetup.ConfigChanged += OnConfigChanged;
             }
 

@@ -23,11 +23,15 @@ namespace ZalraVo.Terminal.TradeHistory.ViewModels
         private AccountInfo _accountInfo;
         private bool _isHistoryUpdatingStopped;
 
-        public TradeHistoryViewModel(IController controller, Dispatcher dispatcher, ToolboxHistoryConfig config)
-            : base(controller)
+        public TradeHistoryViewModel(IController controller, Dispatcher dispatcher, ToolboxHistoryConfig config, bool isBacktesting = false)
+            : base(controller, isBacktesting)
         {
             _dispatcher = dispatcher;
             _toolboxConfigInfo = new HistoryConfigViewModel(config);
+
+            // A backtest's rows come from its results (LoadTransactions), not from the account.
+            if (isBacktesting)
+                return;
 
             _tradingData.SubscribeOnAccountInfo(OnAccountInfoUpdated);
             _tradingData.SubscribeOnTradeTransactions(OnTradeTransactionsUpdated);
@@ -99,6 +103,16 @@ namespace ZalraVo.Terminal.TradeHistory.ViewModels
                     .Where(t => (t.Symbol?.UniqueName ?? t.SymbolName) == uniqueSymbolName)
                     .ToList();
             }
+        }
+
+        /// <summary>
+        /// Replaces every row, e.g. with the trade history of a backtest.
+        /// </summary>
+        public void LoadTransactions(IEnumerable<TradeTransaction> transactions)
+        {
+            lock (_itemsLock)
+                Items.Clear();
+            AddTransactions(transactions);
         }
 
         /// <summary>
