@@ -16,7 +16,7 @@ namespace ZalraVo.Terminal.PagesCollection.Algo.Backtester.SetupPage
         private int _leverage = 100;
         private double _initialBalance = 10000;
 
-        public static IReadOnlyList<AccountingType> AvailableTypes { get; } = new[] { AccountingType.Gross, AccountingType.Net, AccountingType.Cash };
+        public IReadOnlyList<AccountingType> AvailableTypes { get; } = new[] { AccountingType.Gross, AccountingType.Net, AccountingType.Cash };
 
         public AccountingType Type
         {

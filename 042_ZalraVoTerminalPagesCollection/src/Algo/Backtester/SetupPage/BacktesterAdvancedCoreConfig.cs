@@ -15,7 +15,7 @@ namespace ZalraVo.Terminal.PagesCollection.Algo.Backtester.SetupPage
         private int _serverPingMs = 200;
         private AlgoBacktesterJournalOptions _journalFlags = AlgoBacktesterJournalOptions.Default;
 
-        public static IReadOnlyList<AlgoWarmupUnitTypes> AvailableWarmupUnits { get; } = new[]
+        public IReadOnlyList<AlgoWarmupUnitTypes> AvailableWarmupUnits { get; } = new[]
         {
             AlgoWarmupUnitTypes.Bars, AlgoWarmupUnitTypes.Ticks, AlgoWarmupUnitTypes.Days, AlgoWarmupUnitTypes.Hours, AlgoWarmupUnitTypes.Minutes
         };

@@ -109,18 +109,20 @@ namespace ZalraVo.Terminal.PagesCollection.Algo.Backtester.SetupPage
             set { _mainSymbol = value; RaisePropertyChanged(nameof(MainSymbol)); OnConfigChanged(); }
         }
 
-        public static IReadOnlyList<AlgoTimeframe> AvailableTimeFrames { get; } = new[]
+        private static readonly AlgoTimeframe[] _timeFrames =
         {
             AlgoTimeframe.S1, AlgoTimeframe.S10, AlgoTimeframe.M1, AlgoTimeframe.M5, AlgoTimeframe.M15, AlgoTimeframe.M30,
             AlgoTimeframe.H1, AlgoTimeframe.H4, AlgoTimeframe.D1, AlgoTimeframe.W1, AlgoTimeframe.MN1
         };
 
+        public IReadOnlyList<AlgoTimeframe> AvailableTimeFrames => _timeFrames;
+
         /// <summary>
         /// The model can also be emulated tick by tick.
         /// </summary>
-        public static IReadOnlyList<AlgoTimeframe> AvailableModelTimeFrames { get; } = new[] { AlgoTimeframe.Ticks }.Concat(AvailableTimeFrames).ToArray();
+        public IReadOnlyList<AlgoTimeframe> AvailableModelTimeFrames { get; } = new[] { AlgoTimeframe.Ticks }.Concat(_timeFrames).ToArray();
 
-        public static IReadOnlyList<AlgoBacktesterMode> AvailableModes { get; } = new[] { AlgoBacktesterMode.Server, AlgoBacktesterMode.File, AlgoBacktesterMode.ShortHistory };
+        public IReadOnlyList<AlgoBacktesterMode> AvailableModes { get; } = new[] { AlgoBacktesterMode.Server, AlgoBacktesterMode.File, AlgoBacktesterMode.ShortHistory };
 
         public AlgoTimeframe MainTimeframe
         {
