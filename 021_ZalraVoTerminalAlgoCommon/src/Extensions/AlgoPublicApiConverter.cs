@@ -461,7 +461,7 @@ namespace ZalraVo.Terminal.AlgoCommon.Extensions
         {
             switch (code)
             {
-                case PluginDescriptor.Types.PluginErrorCode.NoError: return AlgoMetadataErrorCode.None;
+                case PluginDescriptor.Types.PluginErrorCode.NoError: return AlgoMetadataErrorCode.NoMetadataError;
                 case PluginDescriptor.Types.PluginErrorCode.UnknownError: return AlgoMetadataErrorCode.Unknown;
                 case PluginDescriptor.Types.PluginErrorCode.NoDefaultCtor: return AlgoMetadataErrorCode.NoDefaultCtor;
                 case PluginDescriptor.Types.PluginErrorCode.InvalidCtorSignature: return AlgoMetadataErrorCode.InvalidCtorSignature;
@@ -498,7 +498,7 @@ namespace ZalraVo.Terminal.AlgoCommon.Extensions
         {
             switch (code)
             {
-                case ParameterDescriptor.Types.ParameterErrorCode.NoError: return AlgoPropertyErrorCode.None;
+                case ParameterDescriptor.Types.ParameterErrorCode.NoError: return AlgoPropertyErrorCode.NoPropertyError;
                 case ParameterDescriptor.Types.ParameterErrorCode.UnknownError: return AlgoPropertyErrorCode.Unknown;
                 case ParameterDescriptor.Types.ParameterErrorCode.InvalidPluginApi: return AlgoPropertyErrorCode.InvalidPluginApi;
                 case ParameterDescriptor.Types.ParameterErrorCode.InvalidDataType: return AlgoPropertyErrorCode.InvalidDataType;

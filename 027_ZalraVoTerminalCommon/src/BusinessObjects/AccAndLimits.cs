@@ -700,8 +700,6 @@ namespace ZalraVo.Terminal.Common.BusinessObjects
         NoDefaultCtor,
         [Description("AlgoMetadataErrorCode_NoError")]
         NoError,
-        [Description("AlgoMetadataErrorCode_None")]
-        None,
         [Description("AlgoMetadataErrorCode_Unknown")]
         Unknown,
         [Description("AlgoMetadataErrorCode_UnknownApi")]
@@ -902,8 +900,6 @@ namespace ZalraVo.Terminal.Common.BusinessObjects
         MultipleDefinitions,
         [Description("AlgoPropertyErrorCode_NoError")]
         NoError,
-        [Description("AlgoPropertyErrorCode_None")]
-        None,
         [Description("AlgoPropertyErrorCode_PropertyIsNotPublic")]
         PropertyIsNotPublic,
         [Description("AlgoPropertyErrorCode_PropertyIsReadonly")]

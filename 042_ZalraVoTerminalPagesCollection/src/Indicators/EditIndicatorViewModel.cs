@@ -151,7 +151,7 @@ namespace ZalraVo.Terminal.PagesCollection.Indicators
 
         public AlgoMetadataErrorCode MetadataError { get; }
 
-        public bool HasMetadataError => MetadataError != AlgoMetadataErrorCode.None;
+        public bool HasMetadataError => MetadataError != AlgoMetadataErrorCode.NoMetadataError;
 
         public string MetadataErrorStr => LocalizeDictionary.GetLocalizedString("Strings", EnumHelper.GetAttributeOfType<DescriptionAttribute>(MetadataError).Description, null);
 
@@ -514,7 +514,7 @@ namespace ZalraVo.Terminal.PagesCollection.Indicators
         /// </summary>
         private ParameterViewModel CreateParameterViewModel(IndicatorParameter parameter)
         {
-            if (parameter.MetadataError != AlgoPropertyErrorCode.None)
+            if (parameter.MetadataError != AlgoPropertyErrorCode.NoPropertyError)
                 return new IndicatorParameterViewModel.Invalid(parameter, parameter.MetadataError);
 
             if (parameter.IsEnum && parameter.DataType == "ZalraVo.Algo.Api.Colors")
@@ -552,7 +552,7 @@ namespace ZalraVo.Terminal.PagesCollection.Indicators
 
         private IndicatorInputViewModel CreateInputViewModel(IndicatorInput input)
         {
-            if (input.MetadataError != AlgoPropertyErrorCode.None)
+            if (input.MetadataError != AlgoPropertyErrorCode.NoPropertyError)
                 return new IndicatorInputViewModel.Invalid(input, input.MetadataError);
 
             // Double series inputs are edited by choosing one of the agent's bar-to-double

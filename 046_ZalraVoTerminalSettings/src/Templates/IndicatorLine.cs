@@ -182,7 +182,7 @@ namespace ZalraVo.Terminal.Settings.Templates
 
             IsMarkerLine = false;
             DefaultType = SetType.Line;
-            ErrorCode = AlgoPropertyErrorCode.None;
+            ErrorCode = AlgoPropertyErrorCode.NoPropertyError;
         }
 
         /// <summary>

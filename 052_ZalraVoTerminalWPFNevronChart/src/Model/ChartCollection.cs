@@ -933,7 +933,7 @@ namespace ZalraVo.Terminal.WPFNevronChart.Model
                     newIndicator = AlgoIndicator.Load(ind.PluginKeyV2?.ToChartMdl() ?? ind.PluginKey?.ToChartMdl(), ind.Name, ind.Guid);
 
                     if (newIndicator != null) {
-                        if (newIndicator.Descriptor.Error == AlgoMetadataErrorCode.None) {
+                        if (newIndicator.Descriptor.Error == AlgoMetadataErrorCode.NoMetadataError) {
                             newIndicator.CopyFrom(ind.ToChartMdl());
                             DataMdl.Indicators.Add(newIndicator);
 
