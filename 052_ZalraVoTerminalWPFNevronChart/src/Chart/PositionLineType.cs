@@ -8,6 +8,7 @@ namespace ZalraVo.Terminal.WPFNevronChart.Chart
         None = 0,
         Vertical = 1,
         Horizontal = 2,
-        DynamicLabeledHLine = 3
+        DynamicLabeledHLine = 3,
+        Executions = 4
     }
 }

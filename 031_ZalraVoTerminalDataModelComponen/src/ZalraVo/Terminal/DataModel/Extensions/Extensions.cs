@@ -784,7 +784,7 @@ namespace ZalraVo.Terminal.DataModel.Extensions
             return price.Value * order.Amount * order.StopOrderMarginReductionCoefficient() * order.HiddenLimitOrderMarginReductionCoefficient(isHidden: isHidden);
         }
 
-        public static decimal AdjustPriceForSlippage(decimal price, decimal? slippage)
+        public static decimal AdjustPriceForSlippage(this decimal price, decimal? slippage)
         {
             // A null slippage returns the price unchanged.
             if (slippage == null)
@@ -825,7 +825,7 @@ namespace ZalraVo.Terminal.DataModel.Extensions
             return 1.0m;
         }
 
-        public static decimal HiddenLimitOrderMarginReductionCoefficient(this Order order, bool? isHidden)
+        public static decimal HiddenLimitOrderMarginReductionCoefficient(this Order order, bool? isHidden = null)
         {
             // An explicit isHidden argument overrides the order's own flag. This lets callers
             // price an order as if it were hidden, or not hidden, before changing it.
