@@ -256,8 +256,8 @@ namespace ZalraVo.Terminal.PagesCollection.ModelessNewOrder.Views
 
         private void InitPortfolioSymbols()
         {
-            // The initial load passes updateLastRequest false, unlike the update handler above.
-            _newOrderBodyViewModel.UpdatePortfolioSymbols(_controller.GetPortfolioSymbols(), updateLastRequest: false);
+            // The initial load passes updateTradedSymbolsCollection false, unlike the update handler above.
+            _newOrderBodyViewModel.UpdatePortfolioSymbols(_controller.GetPortfolioSymbols(), updateTradedSymbolsCollection: false);
         }
     }
 }

@@ -23,6 +23,7 @@ using ZalraVo.Terminal.Settings;
 using ZalraVo.Terminal.SymbolProperties;
 using ZalraVo.Terminal.WPFNevronChart;
 using ZalraVo.Terminal.WPFNevronChart.API;
+using Configs = ZalraVo.Terminal.Settings.Configs;
 
 namespace ZalraVo.Terminal.PagesCollection.ModelessNewOrder.Views
 {
@@ -142,19 +143,19 @@ namespace ZalraVo.Terminal.PagesCollection.ModelessNewOrder.Views
             volume = (decimal)Math.Round((double)volume, _newOrder.Symbol.VolumeStepPrecision());
 
             _newOrderBodyModel.SetVolumes(volumeSteps, volume);
-            _newOrderBodyModel.SetIcebergVolumes(icebergVolumeSteps);
+            _newOrderBodyModel.SetIcebergVolumes(icebergVolumeSteps, true);
 
             //oco
-            _newOrderBodyViewModel.UpdateOcoVolumesBySymbol(symbol, volumeSteps, volume, icebergVolumeSteps);
+            _newOrderBodyViewModel.UpdateOcoVolumesBySymbol(symbol, volumeSteps, volume, icebergVolumeSteps, true, true);
 
             //ota
-            _newOrderBodyViewModel.UpdateOtaVolumesBySymbol(symbol, volumeSteps, volume, icebergVolumeSteps);
+            _newOrderBodyViewModel.UpdateOtaVolumesBySymbol(symbol, volumeSteps, volume, icebergVolumeSteps, true, true);
 
             //ladder
-            _newOrderBodyViewModel.UpdateLadderVolumesBySymbol(symbol, volumeSteps, volume, icebergVolumeSteps);
+            _newOrderBodyViewModel.UpdateLadderVolumesBySymbol(symbol, volumeSteps, volume, icebergVolumeSteps, true, true);
 
             //obd
-            _newOrderBodyViewModel.UpdateObdVolumesBySymbol(symbol, volumeSteps, volume, icebergVolumeSteps);
+            _newOrderBodyViewModel.UpdateObdVolumesBySymbol(symbol, volumeSteps, volume, icebergVolumeSteps, true, true);
 
             // A volume of 0 leaves the existing order amounts as they are. Only a positive volume
             // updates all four order templates together.
@@ -186,7 +187,7 @@ namespace ZalraVo.Terminal.PagesCollection.ModelessNewOrder.Views
             {
                 // A limit price that would cross the market still enables the button for IOC
                 // orders, because an IOC limit is meant to execute at once.
-                var isEnabled = e.State == OrderValidationState.Ok || e.State == OrderValidationState.LimitPricePassedIoc;
+                var isEnabled = e.State == OrderValidationState.OK || e.State == OrderValidationState.LimitPricePassedIoc;
                 _newOrderBodyModel.LimitButtonIsEnabled = isEnabled;
                 DefineIsLimitPriceCorrect(e.State);
             })), DispatcherPriority.Normal);
@@ -198,7 +199,7 @@ namespace ZalraVo.Terminal.PagesCollection.ModelessNewOrder.Views
             {
                 // A stop price not yet passed is a valid stop, so the button stays enabled in that
                 // state as well as in Ok.
-                var isEnabled = e.State == OrderValidationState.Ok || e.State == OrderValidationState.StopPriceNotPassed;
+                var isEnabled = e.State == OrderValidationState.OK || e.State == OrderValidationState.StopPriceNotPassed;
                 _newOrderBodyModel.StopButtonIsEnabled = isEnabled;
                 DefineIsStopPriceCorrect(e.State);
             })), DispatcherPriority.Normal);
@@ -584,7 +585,7 @@ namespace ZalraVo.Terminal.PagesCollection.ModelessNewOrder.Views
                     {
                         newOrderBody.InitializeStopLevelSpinBoxes(symbol, acc);
                         _newOrderBodyViewModel.UpdateStrategyStopLevelControls(symbol, acc, _tpBackgroundInProfit,
-                            _slBackgroundInProfit);
+                            _slBackgroundInProfit, false);
                     }
                 })), DispatcherPriority.Normal);
             }
