@@ -105,7 +105,7 @@ namespace ZalraVo.Terminal.PagesCollection.ModelessNewOrder
                 Config.Instance.Window.NewOrderDialogWidth = window.ActualWidth;
 
             _view.OnClosing();
-            _view.ResetTickHistory();
+            _view.OnPaneClosed();
             // Handlers are detached so the pane and the view do not keep each other alive after
             // the pane is removed.
             Closing -= Pane_Closing;

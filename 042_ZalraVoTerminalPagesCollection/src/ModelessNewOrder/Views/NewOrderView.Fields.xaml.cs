@@ -12,6 +12,7 @@ using ZalraVo.Terminal.Common.BusinessObjects;
 using ZalraVo.Terminal.Common.Delegates;
 using ZalraVo.Terminal.Common.Extensions;
 using ZalraVo.Terminal.Common.Interfaces;
+using ZalraVo.Terminal.Common.Reports;
 using ZalraVo.Terminal.Common.Requests;
 using ZalraVo.Terminal.DataModel.Components.Validation;
 using ZalraVo.Terminal.DataModel.Extensions;
@@ -137,6 +138,7 @@ namespace ZalraVo.Terminal.PagesCollection.ModelessNewOrder.Views
 
             SubscribeOnCotrollerEvents();
             SubscribeOnControlEvent();
+            _controller.SubscribeOnSymbolsUpdate(OnSymbolsListUpdated);
 
             InitMarketWatchSymbols();
             InitPortfolioSymbols();
@@ -229,8 +231,8 @@ namespace ZalraVo.Terminal.PagesCollection.ModelessNewOrder.Views
             newOrderBody.Symbol = symbol;
             newOrderBody.ResetLastTick();
             _newOrderBodyModel.UpdateSymbolProps(symbol, _lastTick);
-            _newOrderBodyModel.CurrentOrderType = orderType;
-            _newOrderBodyModel.IsPendingOrderBuy = side == OrderSide.Buy;
+            SetOrderType(orderType);
+            _newOrderBodyViewModel.IsPendingOrderBuy = side == OrderSide.Buy;
             _newOrderBodyModel.CloseBid = GetCloseBidCallBack?.Invoke(symbol.UniqueName) ?? double.NaN;
             ResetHighLow(_controller.GetSubscribedBarsSnapshot(BarPeriod.D1));
 
@@ -280,7 +282,6 @@ namespace ZalraVo.Terminal.PagesCollection.ModelessNewOrder.Views
             ClearTickChart();
             ResetTickHistory();
             ticksHistoryNevronChartControl.ChangePositionRequest -= TickChart_ChangeTradeLevel;
-            ticksHistoryNevronChartControl.Clear();
 
             _tickSource = new CacheItemsArray<EasyTick>(100000);
             _tickChart = ticksHistoryNevronChartControl.AddTickChart(symbol.UniqueName, symbol.DisplayName, _tickSource, symbol.PriceFormat, symbol.Precision, true, false);
@@ -292,10 +293,48 @@ namespace ZalraVo.Terminal.PagesCollection.ModelessNewOrder.Views
             _historyTickController.InitialDataStartReceive(TimeCommon.Now(Config.Instance.Trading.TradeTimeKind));
         }
 
-        internal void ResetTickHistory()
+        /// <summary>
+        /// The type is set through the view model, so the order-type buttons follow it; any other
+        /// type keeps the current one.
+        /// </summary>
+        private void SetOrderType(OrderType orderType)
+        {
+            switch (orderType)
+            {
+                case OrderType.Market:
+                    _newOrderBodyViewModel.IsMarketOrder = true;
+                    break;
+                case OrderType.Limit:
+                    _newOrderBodyViewModel.IsLimitOrder = true;
+                    break;
+                case OrderType.Stop:
+                    _newOrderBodyViewModel.IsStopOrder = true;
+                    break;
+                case OrderType.StopLimit:
+                    _newOrderBodyViewModel.IsStopLimitOrder = true;
+                    break;
+            }
+        }
+
+        private void ResetTickHistory()
         {
             _historyTickController?.Reset();
             _historyTickController = null;
+        }
+
+        /// <summary>
+        /// Releases what this piece took beyond the other pieces' subscriptions: the chart history
+        /// and the symbol-list updates. The pane calls it after OnClosing.
+        /// </summary>
+        internal void OnPaneClosed()
+        {
+            ResetTickHistory();
+            _controller.UnsubscribeOnSymbolsUpdate(OnSymbolsListUpdated);
+        }
+
+        private void OnSymbolsListUpdated(SymbolListReport symbolsListReport)
+        {
+            Dispatcher.BeginInvoke(new Action(OnSymbolsUpdated), DispatcherPriority.Normal);
         }
 
         private void SubscribeOnViewModelEvents()
@@ -448,6 +487,9 @@ namespace ZalraVo.Terminal.PagesCollection.ModelessNewOrder.Views
 
         private void NewOrderOnButtonClick(ButtonClickType2 clickType)
         {
+            if (_symbol == null)
+                return;
+
             switch (clickType)
             {
                 case ButtonClickType2.SellButton:
@@ -478,7 +520,7 @@ namespace ZalraVo.Terminal.PagesCollection.ModelessNewOrder.Views
                     _newOrder.StopPrice = newOrderBody.spinPending2.Value;
                     break;
             }
-            _newOrder.Amount = _newOrderBodyModel.Symbol.LotQtyToVolume(_newOrderBodyModel.Volume);
+            _newOrder.Amount = _symbol.LotQtyToVolume(_newOrderBodyModel.Volume);
             OrderOpen();
         }
 
@@ -587,7 +629,7 @@ namespace ZalraVo.Terminal.PagesCollection.ModelessNewOrder.Views
                 _newOrderBodyViewModel.SelectSymbol(_uniqueSymbolName);
                 return;
             }
-            Init(uniqueSymbolName, 0, _newOrderBodyModel.CurrentOrderType, PendingOrderSide);
+            Init(uniqueSymbolName, 0, _newOrderBodyModel.CurrentOrderType, PendingOrderSide, 0, false, _newOrderBodyViewModel.IsStrategies);
         }
 
         private void NewOrderBodyViewModelOnOnPendingValueChanged(double value)
@@ -837,20 +879,21 @@ namespace ZalraVo.Terminal.PagesCollection.ModelessNewOrder.Views
         {
             var limitOrder = nor.CreateLimitOrderRequestByTakeProfit();
             var stopOrder = nor.CreateStopOrderRequestByStopLoss();
+            // The levels now travel as the two closing orders, not on the position.
+            nor.StopLoss = null;
+            nor.TakeProfit = null;
             if (Config.OneClickTrading == OneClickTradingModes.Disabled || !string.IsNullOrEmpty(slTpWarning))
             {
                 if (!ConfirmOcoTradeRequest(new[] { nor.ToOrder(), limitOrder?.ToOrder(), stopOrder?.ToOrder() }, slTpWarning))
                     return;
             }
 
-            nor.StopLoss = null;
-            nor.TakeProfit = null;
             SendRequests(() => _controller.RequestNewNetPositionAnd2OcoOrders(nor, limitOrder, stopOrder), nor, limitOrder, stopOrder);
         }
 
         private void Open2OcoOrders()
         {
-            if (!CheckStrategySymbol(CheckIsCloseOnly()))
+            if (!CheckStrategySymbol())
                 return;
 
             var order1 = _newOrderBodyViewModel.OcoOrder1Vm.ToNewOrderRequest(_symbol);
@@ -871,7 +914,7 @@ namespace ZalraVo.Terminal.PagesCollection.ModelessNewOrder.Views
         /// </summary>
         private void Open2OtaOrders()
         {
-            if (!CheckStrategySymbol(false))
+            if (!CheckStrategySymbol())
                 return;
 
             var order1 = _newOrderBodyViewModel.OtaOrder1Vm.ToNewOrderRequest(_symbol, true);
@@ -893,7 +936,7 @@ namespace ZalraVo.Terminal.PagesCollection.ModelessNewOrder.Views
         /// </summary>
         private void OpenLadderOrders()
         {
-            if (!CheckStrategySymbol(false))
+            if (!CheckStrategySymbol())
                 return;
 
             var vm = _newOrderBodyViewModel.LadderOrderVm;
@@ -928,7 +971,7 @@ namespace ZalraVo.Terminal.PagesCollection.ModelessNewOrder.Views
         /// </summary>
         private void OpenObdOrder()
         {
-            if (!CheckStrategySymbol(false))
+            if (!CheckStrategySymbol())
                 return;
 
             var vm = _newOrderBodyViewModel.ObdOrderVm;
@@ -945,11 +988,11 @@ namespace ZalraVo.Terminal.PagesCollection.ModelessNewOrder.Views
             SendRequests(() => _controller.RequestNewOrder(order, true), order);
         }
 
-        private bool CheckStrategySymbol(bool isCloseOnly)
+        private bool CheckStrategySymbol()
         {
             if (_symbol == null)
                 return false;
-            return CheckTraderAvailabilityCallBack == null || CheckTraderAvailabilityCallBack(_symbol.UniqueName, true, false, true, true, true, true, true, isCloseOnly);
+            return CheckTraderAvailabilityCallBack == null || CheckTraderAvailabilityCallBack(_symbol.UniqueName, true, false, true, true, true, true, true, false);
         }
 
         private void SetStrategyStopLevels(NewOrderRequest request, OcoOrderEditorViewModel vm)
