@@ -87,9 +87,13 @@ namespace ZalraVo.Terminal.PagesCollection.ModelessNewOrder
             _view.UpdateMarketWatchSymbols(marketWatchSymbolNames);
         }
 
+        /// <summary>
+        /// Called when the symbol list has arrived; the view then rebuilds its symbol list and
+        /// shows the chosen or the default symbol again.
+        /// </summary>
         public void UpdateSymbolProperties()
         {
-            _view.UpdateSymbolProperties();
+            _view.OnSymbolsUpdated();
         }
 
         public void UpdateLanguage()

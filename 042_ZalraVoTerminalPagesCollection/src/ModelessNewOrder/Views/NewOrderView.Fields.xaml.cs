@@ -12,7 +12,6 @@ using ZalraVo.Terminal.Common.BusinessObjects;
 using ZalraVo.Terminal.Common.Delegates;
 using ZalraVo.Terminal.Common.Extensions;
 using ZalraVo.Terminal.Common.Interfaces;
-using ZalraVo.Terminal.Common.Reports;
 using ZalraVo.Terminal.Common.Requests;
 using ZalraVo.Terminal.DataModel.Components.Validation;
 using ZalraVo.Terminal.DataModel.Extensions;
@@ -79,8 +78,6 @@ namespace ZalraVo.Terminal.PagesCollection.ModelessNewOrder.Views
         private readonly List<IDynamicLabeledLine> _strategyLines = new List<IDynamicLabeledLine>();
 
         private readonly List<MenuItem> _contextMenuItems = new List<MenuItem>();
-        private Button _addFundsButton;
-        private TextBlock _localMessageText;
 
         #endregion
 
@@ -138,7 +135,6 @@ namespace ZalraVo.Terminal.PagesCollection.ModelessNewOrder.Views
 
             SubscribeOnCotrollerEvents();
             SubscribeOnControlEvent();
-            _controller.SubscribeOnSymbolsUpdate(OnSymbolsListUpdated);
 
             InitMarketWatchSymbols();
             InitPortfolioSymbols();
@@ -191,18 +187,16 @@ namespace ZalraVo.Terminal.PagesCollection.ModelessNewOrder.Views
 
         /// <summary>
         /// Shows the given symbol with the given order parameters. An unknown symbol leaves the
-        /// panel empty. The previous symbol's feeds are released before the new ones are taken.
+        /// panel empty. The previous symbol's feeds are released before the new ones are taken,
+        /// also when the symbol stays the same.
         /// </summary>
         public void Init(string uniqueSymbolName, decimal volume = 0, OrderType orderType = OrderType.Market, OrderSide side = OrderSide.Buy,
             decimal price = 0, bool instantExecute = false, bool openStrategies = false, bool initSymbolsList = false)
         {
             var symbol = string.IsNullOrEmpty(uniqueSymbolName) ? null : _controller.GetSymbolsDataStorage().Get(uniqueSymbolName, false);
 
-            if (!ReferenceEquals(symbol, _symbol))
-            {
-                UnsubscribeOfL2(_symbol);
-                UnsubscribeOfBarUpdates(_symbol);
-            }
+            UnsubscribeOfL2(_symbol);
+            UnsubscribeOfBarUpdates(_symbol);
 
             if (symbol == null)
             {
@@ -323,18 +317,12 @@ namespace ZalraVo.Terminal.PagesCollection.ModelessNewOrder.Views
         }
 
         /// <summary>
-        /// Releases what this piece took beyond the other pieces' subscriptions: the chart history
-        /// and the symbol-list updates. The pane calls it after OnClosing.
+        /// Releases the chart history, which OnClosing leaves to the pane. The pane calls it after
+        /// OnClosing.
         /// </summary>
         internal void OnPaneClosed()
         {
             ResetTickHistory();
-            _controller.UnsubscribeOnSymbolsUpdate(OnSymbolsListUpdated);
-        }
-
-        private void OnSymbolsListUpdated(SymbolListReport symbolsListReport)
-        {
-            Dispatcher.BeginInvoke(new Action(OnSymbolsUpdated), DispatcherPriority.Normal);
         }
 
         private void SubscribeOnViewModelEvents()
@@ -393,11 +381,6 @@ namespace ZalraVo.Terminal.PagesCollection.ModelessNewOrder.Views
                 _newOrderBodyModel.ClearCloseBid();
         }
 
-        public void UpdateSymbolProperties()
-        {
-            _newOrderBodyViewModel?.UpdateTradedSymbolsCollection(true);
-        }
-
         #endregion
 
         #region Context menu and local message
@@ -447,17 +430,19 @@ namespace ZalraVo.Terminal.PagesCollection.ModelessNewOrder.Views
 
         private void InitLocalMessageBox()
         {
-            _localMessageText = new TextBlock { TextWrapping = TextWrapping.Wrap };
-            _addFundsButton = new Button { Content = LocalizeDictionary.GetLocalizedString("Strings", "addFunds"), Margin = new Thickness(0, 4, 0, 0), HorizontalAlignment = HorizontalAlignment.Left };
-            _addFundsButton.Click += (s, e) => AddFundsCallBack?.Invoke(_controller.GetCurrentLogin());
-            var closeButton = new Button { Content = LocalizeDictionary.GetLocalizedString("Strings", "close"), Margin = new Thickness(0, 4, 0, 0), HorizontalAlignment = HorizontalAlignment.Right };
-            closeButton.Click += (s, e) => ShowLocalMessageBox(false, string.Empty);
+            localMessageScrollViewer.MaxHeight = LocalMessageBoxMaxHeight;
+            addFundsButton.Content = LocalizeDictionary.GetLocalizedString("Strings", "addFunds");
+            closeLocalMessageButton.Content = LocalizeDictionary.GetLocalizedString("Strings", "close");
+        }
 
-            var panel = new StackPanel();
-            panel.Children.Add(new ScrollViewer { Content = _localMessageText, MaxHeight = LocalMessageBoxMaxHeight, VerticalScrollBarVisibility = ScrollBarVisibility.Auto });
-            panel.Children.Add(_addFundsButton);
-            panel.Children.Add(closeButton);
-            localMessageBox.Child = panel;
+        private void AddFundsButton_Click(object sender, RoutedEventArgs e)
+        {
+            AddFundsCallBack?.Invoke(_controller.GetCurrentLogin());
+        }
+
+        private void CloseLocalMessageButton_Click(object sender, RoutedEventArgs e)
+        {
+            ShowLocalMessageBox(false, string.Empty);
         }
 
         /// <summary>
@@ -466,8 +451,8 @@ namespace ZalraVo.Terminal.PagesCollection.ModelessNewOrder.Views
         /// </summary>
         private void ShowLocalMessageBox(bool isVisible, string message, bool isNotEnoughMoney = false)
         {
-            _localMessageText.Text = message;
-            _addFundsButton.Visibility = isNotEnoughMoney && AddFundsCallBack != null ? Visibility.Visible : Visibility.Collapsed;
+            localMessageText.Text = message;
+            addFundsButton.Visibility = isNotEnoughMoney && AddFundsCallBack != null ? Visibility.Visible : Visibility.Collapsed;
             localMessageBox.Visibility = isVisible && !string.IsNullOrEmpty(message) ? Visibility.Visible : Visibility.Collapsed;
         }
 
@@ -527,7 +512,7 @@ namespace ZalraVo.Terminal.PagesCollection.ModelessNewOrder.Views
         private void PendingBodyOrderParameterPriceChanged(decimal price)
         {
             UpdatePendingOrders();
-            _orderValidationNotifierLimit?.UpdateQuotes(_lastTick, true);
+            UpdateLimitValidation();
             _orderValidationNotifierStop?.UpdateQuotes(_lastTick, true);
             CalculateLockedAvailableBalance();
             ChangeLinesByOrderType();
@@ -544,7 +529,7 @@ namespace ZalraVo.Terminal.PagesCollection.ModelessNewOrder.Views
         private void OnPendingOrderSideChanged()
         {
             UpdatePendingOrders();
-            _orderValidationNotifierLimit?.UpdateQuotes(_lastTick, true);
+            UpdateLimitValidation();
             _orderValidationNotifierStop?.UpdateQuotes(_lastTick, true);
             CalculateLockedAvailableBalance();
             ChangeLinesByOrderType();
@@ -552,7 +537,18 @@ namespace ZalraVo.Terminal.PagesCollection.ModelessNewOrder.Views
 
         private void OnPendingOrderTimeInForceChanged()
         {
-            _orderValidationNotifierLimit?.UpdateQuotes(_lastTick, true);
+            UpdateLimitValidation();
+        }
+
+        /// <summary>
+        /// An IOC limit is checked by the IOC rule, as OnTick does.
+        /// </summary>
+        private void UpdateLimitValidation()
+        {
+            if (_newOrderBodyViewModel != null && _newOrderBodyViewModel.IsPendingOrderIoc)
+                _orderValidationNotifierLimit?.UpdateQuotesIoc(_lastTick, true);
+            else
+                _orderValidationNotifierLimit?.UpdateQuotes(_lastTick, true);
         }
 
         private void NewOrderBodyOnOnTpSlChanged(double tp, double sl)
@@ -611,9 +607,8 @@ namespace ZalraVo.Terminal.PagesCollection.ModelessNewOrder.Views
 
         private void NewOrderBody_OnL2TooltipForSelectedItemOpening(Level2Item item)
         {
-            // Level 2 keeps its own tooltip rows; the panel only replays the last tick so the
-            // selected level shows current volumes.
-            _newOrderBodyModel.UpdateLastTick(_lastTick);
+            // The level under the tooltip, or null when that side is already selected.
+            _newOrderBodyModel.Level2Mdl.NonSelectedItemForL2Tooltip = item;
         }
 
         #endregion
