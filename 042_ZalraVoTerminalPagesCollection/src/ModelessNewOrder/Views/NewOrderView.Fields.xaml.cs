@@ -77,7 +77,8 @@ namespace ZalraVo.Terminal.PagesCollection.ModelessNewOrder.Views
         private IDynamicLabeledLine _stopLimitOrderLimitLine;
         private readonly List<IDynamicLabeledLine> _strategyLines = new List<IDynamicLabeledLine>();
 
-        private readonly List<MenuItem> _contextMenuItems = new List<MenuItem>();
+        // Menu items with the string keys of their headers.
+        private readonly Dictionary<MenuItem, string> _contextMenuItems = new Dictionary<MenuItem, string>();
 
         #endregion
 
@@ -131,6 +132,7 @@ namespace ZalraVo.Terminal.PagesCollection.ModelessNewOrder.Views
 
             InitLocalMessageBox();
             InitContextMenu();
+            Loaded += NewOrderView_OnLoaded;
             ticksHistoryNevronChartControl.ChangePositionRequest += TickChart_ChangeTradeLevel;
 
             SubscribeOnCotrollerEvents();
@@ -349,6 +351,18 @@ namespace ZalraVo.Terminal.PagesCollection.ModelessNewOrder.Views
 
         #endregion
 
+        /// <summary>
+        /// The fixed size from the XAML is the floating window's first size, which the host reads
+        /// before showing the pane. Once shown, the view fills its pane, so a narrow pane shows
+        /// only the order body and the chart column takes what is left.
+        /// </summary>
+        private void NewOrderView_OnLoaded(object sender, RoutedEventArgs e)
+        {
+            Loaded -= NewOrderView_OnLoaded;
+            Width = double.NaN;
+            Height = double.NaN;
+        }
+
         #region Calls from the pane
 
         public void ClearCloseBid()
@@ -388,21 +402,31 @@ namespace ZalraVo.Terminal.PagesCollection.ModelessNewOrder.Views
         private void InitContextMenu()
         {
             ContextMenu = new ContextMenu();
+            ContextMenu.Opened += ContextMenu_Opened;
             AddContextMenuItem("alert", () => CreateAlertCallBack);
             AddContextMenuItem("chart", () => OpenStockChartCallBack);
             AddContextMenuItem("tns", () => OpenTNSCallBack);
-            var settingsItem = new MenuItem { Header = LocalizeDictionary.GetLocalizedString("Strings", "tools") };
+            var settingsItem = new MenuItem();
             settingsItem.Click += SettingsMenuItem_Click;
             ContextMenu.Items.Add(settingsItem);
-            _contextMenuItems.Add(settingsItem);
+            _contextMenuItems.Add(settingsItem, "tools");
         }
 
         private void AddContextMenuItem(string header, Func<Action<string>> callBack)
         {
-            var item = new MenuItem { Header = LocalizeDictionary.GetLocalizedString("Strings", header), Tag = callBack };
+            var item = new MenuItem { Tag = callBack };
             item.Click += SymbolMenuItem_Click;
             ContextMenu.Items.Add(item);
-            _contextMenuItems.Add(item);
+            _contextMenuItems.Add(item, header);
+        }
+
+        /// <summary>
+        /// Headers are read at each opening, so they follow the current language.
+        /// </summary>
+        private void ContextMenu_Opened(object sender, RoutedEventArgs e)
+        {
+            foreach (var pair in _contextMenuItems)
+                pair.Key.Header = LocalizeDictionary.GetLocalizedString("Strings", pair.Value);
         }
 
         private void SymbolMenuItem_Click(object sender, RoutedEventArgs e)
@@ -418,12 +442,14 @@ namespace ZalraVo.Terminal.PagesCollection.ModelessNewOrder.Views
 
         private void ResetContextMenuItems()
         {
-            foreach (var item in _contextMenuItems)
+            foreach (var item in _contextMenuItems.Keys)
             {
                 item.Click -= SymbolMenuItem_Click;
                 item.Click -= SettingsMenuItem_Click;
             }
             _contextMenuItems.Clear();
+            if (ContextMenu != null)
+                ContextMenu.Opened -= ContextMenu_Opened;
             ContextMenu = null;
             CreateAlertCallBack = OpenStockChartCallBack = OpenTNSCallBack = null;
         }
