@@ -16,8 +16,6 @@ namespace ZalraVo.Terminal.PagesCollection.ModelessNewOrder
     {
         private readonly NewOrderView _view;
 
-        public NewOrderView View => _view;
-
         public Symbol Symbol => _view.Symbol;
 
         public Action<string> CreateAlertCallBack

@@ -150,8 +150,6 @@ namespace ZalraVo.Terminal.PagesCollection.ModelessNewOrder.Views
 
         public Symbol Symbol => _symbol;
 
-        public string UniqueSymbolName => _uniqueSymbolName;
-
         private AccountingType? AccountType => GetAccountInfo()?.AccountingType;
 
         private OrderSide PendingOrderSide => _newOrderBodyModel.IsPendingOrderBuy ? OrderSide.Buy : OrderSide.Sell;
