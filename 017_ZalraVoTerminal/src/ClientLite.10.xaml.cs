@@ -28,7 +28,6 @@ using ZalraVo.Terminal.Settings.Templates.ShapeTemplates;
 using ZalraVo.Terminal.Common.Xml;
 using ZalraVo.Terminal.WPFNevronChart.API;
 using ZalraVo.Update.Common;
-using static ZalraVo.Terminal.Settings.Configs.TabConfiguration;
 using static Lorrivex.Controls.OpenDialogViewModelBase;
 using WPFLocalizeExtension.Engine;
 using DevExpress.Mvvm;

@@ -50,75 +50,75 @@ namespace ZalraVo.Terminal
                 // Exactly one cursor or drawing button ends up checked: the one matching the
                 // chart's CursorMode. A mode with no button leaves all of them unchecked.
                 _toolBarManager.CrossHairButtonIsChecked = _activeWindowWithToolBarcontrol.CursorMode ==
-                                                           WPFNevronChart.API.CursorModes.crosshair;
+                                                           WPFNevronChart.API.CursorModes.CrossHair;
                 _toolBarManager.CursorButtonIsChecked = _activeWindowWithToolBarcontrol.CursorMode ==
-                                                        WPFNevronChart.API.CursorModes.cursor;
+                                                        WPFNevronChart.API.CursorModes.Cursor;
                 _toolBarManager.DrawVerticalLineButtonIsChecked = _activeWindowWithToolBarcontrol.CursorMode ==
-                                                                  WPFNevronChart.API.CursorModes.verticalLine;
+                                                                  WPFNevronChart.API.CursorModes.DrawVerticalLine;
                 _toolBarManager.DrawHorizontalLineButtonIsChecked = _activeWindowWithToolBarcontrol.CursorMode ==
-                                                                    WPFNevronChart.API.CursorModes.horizontalLine;
+                                                                    WPFNevronChart.API.CursorModes.DrawHorizontalLine;
                 _toolBarManager.DrawTrendlineButtonIsChecked = _activeWindowWithToolBarcontrol.CursorMode ==
-                                                               WPFNevronChart.API.CursorModes.trendlineBy2Points;
+                                                               WPFNevronChart.API.CursorModes.DrawTrendline;
                 _toolBarManager.DrawTrendlineByAngleButtonIsChecked = _activeWindowWithToolBarcontrol.CursorMode ==
-                                                                      WPFNevronChart.API.CursorModes.trendlineByAngle;
+                                                                      WPFNevronChart.API.CursorModes.DrawTrendlineByAngle;
                 _toolBarManager.DrawFibonacciButtonIsChecked = _activeWindowWithToolBarcontrol.CursorMode ==
-                                                               WPFNevronChart.API.CursorModes.fibonacci;
+                                                               WPFNevronChart.API.CursorModes.DrawFibonacciChannel;
                 _toolBarManager.DrawLinearRegressionButtonIsChecked =
                     _activeWindowWithToolBarcontrol.CursorMode == WPFNevronChart.API.CursorModes
-                        .linearRegressionChannel;
+                        .DrawLinearRegressionChannel;
                 _toolBarManager.DrawEquidistantButtonIsChecked = _activeWindowWithToolBarcontrol.CursorMode ==
-                                                                 WPFNevronChart.API.CursorModes.equidistantChannel;
+                                                                 WPFNevronChart.API.CursorModes.DrawEquidistantChannel;
                 _toolBarManager.DrawStandardDeviationButtonIsChecked =
                     _activeWindowWithToolBarcontrol.CursorMode ==
-                    WPFNevronChart.API.CursorModes.standardDeviationChannel;
+                    WPFNevronChart.API.CursorModes.DrawStandardDeviationChannel;
                 _toolBarManager.DrawGannLineButtonIsChecked = _activeWindowWithToolBarcontrol.CursorMode ==
-                                                              WPFNevronChart.API.CursorModes.gannLine;
+                                                              WPFNevronChart.API.CursorModes.DrawGannLine;
                 _toolBarManager.DrawGannFanButtonIsChecked = _activeWindowWithToolBarcontrol.CursorMode ==
-                                                             WPFNevronChart.API.CursorModes.gannFan;
+                                                             WPFNevronChart.API.CursorModes.DrawGannFan;
                 _toolBarManager.DrawGannGridButtonIsChecked = _activeWindowWithToolBarcontrol.CursorMode ==
-                                                              WPFNevronChart.API.CursorModes.gannGrid;
+                                                              WPFNevronChart.API.CursorModes.DrawGannGrid;
                 _toolBarManager.DrawFibonacciRetracementButtonIsChecked =
-                    _activeWindowWithToolBarcontrol.CursorMode == WPFNevronChart.API.CursorModes.fibonacciRetracement;
+                    _activeWindowWithToolBarcontrol.CursorMode == WPFNevronChart.API.CursorModes.DrawFibonacciRetracement;
                 _toolBarManager.DrawFibonacciTimeZonesButtonIsChecked =
-                    _activeWindowWithToolBarcontrol.CursorMode == WPFNevronChart.API.CursorModes.fibonacciTimeZones;
+                    _activeWindowWithToolBarcontrol.CursorMode == WPFNevronChart.API.CursorModes.DrawFibonacciTimeZones;
                 _toolBarManager.DrawFibonacciFanButtonIsChecked =
-                    _activeWindowWithToolBarcontrol.CursorMode == WPFNevronChart.API.CursorModes.fibonacciFan;
+                    _activeWindowWithToolBarcontrol.CursorMode == WPFNevronChart.API.CursorModes.DrawFibonacciFan;
                 _toolBarManager.DrawFibonacciArcsButtonIsChecked =
-                    _activeWindowWithToolBarcontrol.CursorMode == WPFNevronChart.API.CursorModes.fibonacciArcs;
+                    _activeWindowWithToolBarcontrol.CursorMode == WPFNevronChart.API.CursorModes.DrawFibonacciArcs;
                 _toolBarManager.DrawFibonacciExpansionButtonIsChecked =
-                    _activeWindowWithToolBarcontrol.CursorMode == WPFNevronChart.API.CursorModes.fibonacciExpansion;
+                    _activeWindowWithToolBarcontrol.CursorMode == WPFNevronChart.API.CursorModes.DrawFibonacciExpansion;
                 _toolBarManager.DrawRectangleButtonIsChecked = _activeWindowWithToolBarcontrol.CursorMode ==
-                                                               WPFNevronChart.API.CursorModes.shapeRectangle;
+                                                               WPFNevronChart.API.CursorModes.DrawRectangle;
                 _toolBarManager.DrawTriangleButtonIsChecked = _activeWindowWithToolBarcontrol.CursorMode ==
-                                                              WPFNevronChart.API.CursorModes.shapeTriangle;
+                                                              WPFNevronChart.API.CursorModes.DrawTriangle;
                 _toolBarManager.DrawEllipseButtonIsChecked = _activeWindowWithToolBarcontrol.CursorMode ==
-                                                             WPFNevronChart.API.CursorModes.shapeEllipse;
+                                                             WPFNevronChart.API.CursorModes.DrawEllipse;
                 _toolBarManager.DrawThumbsUpButtonIsChecked = _activeWindowWithToolBarcontrol.CursorMode ==
-                                                              WPFNevronChart.API.CursorModes.characterThumbsUp;
+                                                              WPFNevronChart.API.CursorModes.DrawThumbsUp;
                 _toolBarManager.DrawThumbsDownButtonIsChecked = _activeWindowWithToolBarcontrol.CursorMode ==
-                                                                WPFNevronChart.API.CursorModes.characterThumbsDown;
+                                                                WPFNevronChart.API.CursorModes.DrawThumbsDown;
                 _toolBarManager.DrawArrowUpButtonIsChecked = _activeWindowWithToolBarcontrol.CursorMode ==
-                                                             WPFNevronChart.API.CursorModes.characterArrowUp;
+                                                             WPFNevronChart.API.CursorModes.DrawArrowUp;
                 _toolBarManager.DrawArrowDownButtonIsChecked = _activeWindowWithToolBarcontrol.CursorMode ==
-                                                               WPFNevronChart.API.CursorModes.characterArrowDown;
+                                                               WPFNevronChart.API.CursorModes.DrawArrowDown;
                 _toolBarManager.DrawStopSignButtonIsChecked = _activeWindowWithToolBarcontrol.CursorMode ==
-                                                              WPFNevronChart.API.CursorModes.characterStopSign;
+                                                              WPFNevronChart.API.CursorModes.DrawStopSign;
                 _toolBarManager.DrawCheckSignButtonIsChecked = _activeWindowWithToolBarcontrol.CursorMode ==
-                                                               WPFNevronChart.API.CursorModes.characterCheckSign;
+                                                               WPFNevronChart.API.CursorModes.DrawCheckSign;
                 _toolBarManager.DrawLeftPriceLabelButtonIsChecked = _activeWindowWithToolBarcontrol.CursorMode ==
-                                                                    WPFNevronChart.API.CursorModes.characterLeftPriceLabel;
+                                                                    WPFNevronChart.API.CursorModes.DrawLeftPriceLabel;
                 _toolBarManager.DrawRightPriceLabelButtonIsChecked = _activeWindowWithToolBarcontrol.CursorMode ==
                                                                      WPFNevronChart.API.CursorModes
-                                                                         .characterRightPriceLabel;
+                                                                         .DrawRightPriceLabel;
                 _toolBarManager.DrawTextButtonIsChecked = _activeWindowWithToolBarcontrol.CursorMode ==
-                                                          WPFNevronChart.API.CursorModes.characterText;
+                                                          WPFNevronChart.API.CursorModes.DrawText;
                 _toolBarManager.DrawTextLabelButtonIsChecked = _activeWindowWithToolBarcontrol.CursorMode ==
-                                                               WPFNevronChart.API.CursorModes.characterTextLabel;
+                                                               WPFNevronChart.API.CursorModes.DrawTextLabel;
                 _toolBarManager.DrawCycleLinesButtonIsChecked = _activeWindowWithToolBarcontrol.CursorMode ==
-                                                                WPFNevronChart.API.CursorModes.cycleLines;
+                                                                WPFNevronChart.API.CursorModes.DrawCycleLines;
                 _toolBarManager.DrawAndrewsPitchforkButtonIsChecked = _activeWindowWithToolBarcontrol.CursorMode ==
                                                                       WPFNevronChart.API.CursorModes
-                                                                          .andrewsPitchfork;
+                                                                          .DrawAndrewsPitchfork;
 
                 // Each handler is removed before it is added, so calling this method again for the
                 // same chart never subscribes a handler twice. Removing a handler that was never

@@ -282,10 +282,10 @@ namespace ZalraVo.Terminal
                 case CursorModes.DrawTrendlineByAngle:
                     _toolBarManager.DrawTrendlineByAngleButtonIsChecked = true;
                     break;
-                case CursorModes.DrawFibonacci:
+                case CursorModes.DrawFibonacciChannel:
                     _toolBarManager.DrawFibonacciButtonIsChecked = true;
                     break;
-                case CursorModes.DrawLinearRegression:
+                case CursorModes.DrawLinearRegressionChannel:
                     _toolBarManager.DrawLinearRegressionButtonIsChecked = true;
                     break;
                 case CursorModes.DrawEquidistantChannel:

@@ -70,7 +70,7 @@ public partial class ClientLite : Window, INotifyPropertyChanged, IQuoteSubscrib
 
             return symbol.SymbolToolTipRows(_controller.GetAccountInfo(),
                 _controller.GetTradeSessionInfo().LatestSessionInfo,
-                showPl: true, showSwapOverWeekend: true, showCharacteristicRate: true);
+                true, true, true);
         }
 
         private void symbolsGrid_SymbolMouseDoubleClick(string symbolName)

@@ -523,13 +523,13 @@ namespace ZalraVo.Terminal
                 {
                     switch (dialog.SelectedAction.Value)
                     {
-                        case WelcomeScreenActions.Login:
+                        case WelcomeScreenActions.OpenLogin:
                             DisplayLoginDialog(_controller.GetCurrentLogin(), false);
                             break;
-                        case WelcomeScreenActions.DemoRegistration:
+                        case WelcomeScreenActions.OpenDemoAccount:
                             OpenRegistrationWizardDialog();
                             break;
-                        case WelcomeScreenActions.LiveRegistration:
+                        case WelcomeScreenActions.OpenLiveAccount:
                             OpenLiveRegistrationWizardDialog();
                             break;
                     }

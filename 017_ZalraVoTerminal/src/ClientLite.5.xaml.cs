@@ -115,9 +115,9 @@ namespace ZalraVo.Terminal
                 return;
             }
 
-            // The symbol is looked up with isRegexp true here, while other lookups in this class
-            // use false.
-            var symbol = _controller.GetSymbolsDataStorage().Get(uniqueSymbolName, isRegexp: true);
+            // Unlike the other lookups in this class, a missing symbol gives the default symbol
+            // here, not null.
+            var symbol = _controller.GetSymbolsDataStorage().Get(uniqueSymbolName, isReturnDefaultSymbolIfNotFound: true);
             var priceFormat = symbol.PriceFormat;
             var precision = symbol.Precision;
             var displayName = symbol.DisplayName;
@@ -152,7 +152,7 @@ namespace ZalraVo.Terminal
         {
             if (_tickChart != null)
             {
-                var symbol = _controller.GetSymbolsDataStorage().Get(_tickChart.DataMdl?.UniqueSymbolName, isRegexp: false);
+                var symbol = _controller.GetSymbolsDataStorage().Get(_tickChart.DataMdl?.UniqueSymbolName, isReturnDefaultSymbolIfNotFound: false);
                 if (symbol != null)
                 {
                     try
@@ -209,7 +209,7 @@ namespace ZalraVo.Terminal
                 // These fixed indexes depend on the context menu's XAML order plus the two
                 // inserted items. Reordering the menu breaks the checked states.
                 menuItem = (MenuItem)ticksHistoryNevronChartControl.ContextMenu.Items[4];
-                menuItem.IsChecked = _tickChart.ChartSettings.CursorMode == CursorModes.Normal;
+                menuItem.IsChecked = _tickChart.ChartSettings.CursorMode == CursorModes.CrossHair;
 
                 menuItem = (MenuItem)ticksHistoryNevronChartControl.ContextMenu.Items[5];
                 menuItem.IsChecked = _tickChart.ChartSettings.BidLineVisible;
@@ -238,7 +238,7 @@ namespace ZalraVo.Terminal
             {
                 if (chart?.DataMdl != null)
                 {
-                    var symbol = _controller.GetSymbolsDataStorage()?.Get(chart.DataMdl.UniqueSymbolName, isRegexp: false);
+                    var symbol = _controller.GetSymbolsDataStorage()?.Get(chart.DataMdl.UniqueSymbolName, isReturnDefaultSymbolIfNotFound: false);
                     if (symbol != null)
                     {
                         var latestSessionInfo = _controller.GetTradeSessionInfo()?.LatestSessionInfo;
@@ -380,10 +380,11 @@ namespace ZalraVo.Terminal
                     // Only symbols outside the full market watch list (allocated, not just
                     // filtered) lose their stored close bid. Symbols that are still shown keep
                     // their values until the new request replaces them.
-                    var marketWatchSymbols = SymbolsViewModel.AllocatedSymbols.Select(t => t.Symbol.UniqueName).ToList(); // all symbols, not only filtered ones
-                    SymbolsViewModel.ResetCloseBidValues(k => !marketWatchSymbols.Contains(k));
-                    HeatmapViewModel.ResetCloseBidValues(k => !marketWatchSymbols.Contains(k));
-                    OctPanelsViewModel.ResetCloseBidValues(k => !marketWatchSymbols.Contains(k));
+                    var marketWatchSymbols = new HashSet<string>(SymbolsViewModel.SymbolsSource.Where(t => t.Symbol != null && t.IsVisible).Select(t => t.Symbol.UniqueName)); // all symbols, not only filtered ones
+                    var hiddenSymbols = new HashSet<string>(symbols.Select(s => s.UniqueName).Where(k => !marketWatchSymbols.Contains(k)));
+                    SymbolsViewModel.ResetCloseValuesForHiddenSymbols(marketWatchSymbols);
+                    HeatmapViewModel.ClearCloseBidForSymbols(hiddenSymbols);
+                    OctPanelsViewModel.ClearCloseBidForSymbols(hiddenSymbols);
                     NewOrderContentPane?.ResetCloseBidValues(k => !marketWatchSymbols.Contains(k));
                 }
                 // When there are no cached symbols, no request is sent. The pulse view is still
@@ -632,7 +633,7 @@ namespace ZalraVo.Terminal
             var orderedMarketWatchSymbols = new List<Symbol>(orderedMarketWatchSymbolNames.Count);
             foreach (var d in orderedMarketWatchSymbolNames)
             {
-                var symbol = _controller.GetSymbolsDataStorage().Get(d, isRegexp: false);
+                var symbol = _controller.GetSymbolsDataStorage().Get(d, isReturnDefaultSymbolIfNotFound: false);
                 if (symbol != null)
                     orderedMarketWatchSymbols.Add(symbol);
             }

@@ -182,7 +182,7 @@ namespace ZalraVo.Terminal
                     {
                         // Each key selects a separate quote request for its group of symbols. Last
                         // ticks are filled only after that group has been subscribed.
-                        this._controller.SubscribeToQuotes(itemSet.Value, new ModuleQuoteSubscribeRequest(this, itemSet.Key) { ModuleName = ModuleNameEnum.MarketWatch });
+                        this._controller.SubscribeToQuotes(itemSet.Value, new ModuleQuoteSubscribeRequest(this, itemSet.Key, false) { ModuleName = ModuleNameEnum.MarketWatch });
                         this.SymbolsViewModel.UpdateLastTicksForSymbols(itemSet.Value);
                     }
                 }
@@ -480,7 +480,7 @@ namespace ZalraVo.Terminal
                     message = message + Environment.NewLine +
                         string.Format(order.IsPosition ?
                         LocalizeDictionary.GetLocalizedString("Strings", "fmtStrClosePosition", null) :
-                        LocalizeDictionary.GetLocalizedString("Strings", "fmtStrCancelOrder", null), order.ToLocalizedStringLong(showVolume: true));
+                        LocalizeDictionary.GetLocalizedString("Strings", "fmtStrCancelOrder", null), order.ToLocalizedStringLong());
 
                 var yesNoDlg = new YesNoDialog(LocalizeDictionary.GetLocalizedString("Strings", "closeReverseSelectedOrdersMessage", null) + Environment.NewLine + message, LocalizeDictionary.GetLocalizedString("Strings", "closeCancelSelectedItems", null), System.Drawing.SystemIcons.Question)
                 {
@@ -502,18 +502,18 @@ namespace ZalraVo.Terminal
                     if (order.IsOco)
                         text = string.Format(
                         LocalizeDictionary.GetLocalizedString("Strings", "fmtStrAreYouSureToDeleteStrategyOrder", null),
-                         order?.ToLocalizedStringLong(showVolume: true), Environment.NewLine, LocalizeDictionary.GetLocalizedString("Strings", "ocoPairAlsoDeleted", null));
+                         order?.ToLocalizedStringLong(), Environment.NewLine, LocalizeDictionary.GetLocalizedString("Strings", "ocoPairAlsoDeleted", null));
                     else if (order.IsOta)
                         text = string.Format(
                         LocalizeDictionary.GetLocalizedString("Strings", "fmtStrAreYouSureToDeleteStrategyOrder", null),
-                         order?.ToLocalizedStringLong(showVolume: true), Environment.NewLine, LocalizeDictionary.GetLocalizedString("Strings", "otaPairAlsoDeleted", null));
+                         order?.ToLocalizedStringLong(), Environment.NewLine, LocalizeDictionary.GetLocalizedString("Strings", "otaPairAlsoDeleted", null));
                     else
                     {
                         text = string.Format(
                             orders[0].IsPosition 
                                 ? LocalizeDictionary.GetLocalizedString("Strings", "fmtStrAreYouSureToClosePosition", null)
                                 : LocalizeDictionary.GetLocalizedString("Strings", "fmtStrAreYouSureToCancelOrder", null),
-                            order.ToLocalizedStringLong(showVolume: true));
+                            order.ToLocalizedStringLong());
 
                         // On net accounts the text notes the SL/TP orders tied to the net
                         // position. If IsNetAccount is null, the account is treated as not net.
@@ -533,7 +533,7 @@ namespace ZalraVo.Terminal
             // checked, so closing is allowed while the market is closed.
             foreach (var o in orders)
             {
-                if (CheckTraderAvailability(o.Symbol?.UniqueName, checkDepoMod: true, checkConn: true, checkTrAccAllowsTrad: true, checkMarketOpen: false))
+                if (CheckTraderAvailability(o.Symbol?.UniqueName, checkSymbolSession: false))
                 {
                     ordersList.Add(o);
                 }

@@ -453,9 +453,9 @@ namespace ZalraVo.Terminal
             var depth = e.SymbolProfile.IsL2Require ? Config.Instance.Trading.DepthOfBook : 1;
 
             if (e.IsApplyToAll)
-                _controller.SubscribeToQuotes(OctPanelsViewModel.GetSymbolNames(), new ModuleQuoteSubscribeRequest(this, depth) { ModuleName = ModuleNameEnum.OCT });
+                _controller.SubscribeToQuotes(OctPanelsViewModel.GetSymbolNames(), new ModuleQuoteSubscribeRequest(this, depth, false) { ModuleName = ModuleNameEnum.OCT });
             else
-                _controller.SubscribeToQuotes(e.SymbolProfile.UniqueSymbolName, new ModuleQuoteSubscribeRequest(this, depth) { ModuleName = ModuleNameEnum.OCT });
+                _controller.SubscribeToQuotes(e.SymbolProfile.UniqueSymbolName, new ModuleQuoteSubscribeRequest(this, depth, false) { ModuleName = ModuleNameEnum.OCT });
         }
 
 
@@ -467,7 +467,7 @@ namespace ZalraVo.Terminal
             // level-2 depth.
             var depth = Config.Instance.Trading.DepthOfBook;
 
-            _controller.SubscribeToQuotes(OctPanelsViewModel.GetVwapSymbolNames(), new ModuleQuoteSubscribeRequest(this, depth) { ModuleName = ModuleNameEnum.OCT });
+            _controller.SubscribeToQuotes(OctPanelsViewModel.GetVwapSymbolNames(), new ModuleQuoteSubscribeRequest(this, depth, false) { ModuleName = ModuleNameEnum.OCT });
         }
 
 

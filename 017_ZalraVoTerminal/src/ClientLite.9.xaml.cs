@@ -15,6 +15,7 @@ using ZalraVo.Terminal.PagesCollection;
 using ZalraVo.Terminal.PagesCollection.Shared;
 using ZalraVo.Terminal.Settings.Configs;
 using ZalraVo.Terminal.Settings.Profiles;
+using ZalraVo.Terminal.Settings;
 using ZalraVo.Terminal.PagesCollection.OctSettings;
 using ZalraVo.Terminal.PagesCollection.HeatMapSettings;
 using Config = ZalraVo.Terminal.Settings.Configs.Config;
@@ -531,7 +532,7 @@ namespace ZalraVo.Terminal
 
         private void MenuOrderNewOrder(object sender, RoutedEventArgs e)
         {
-            CreateNewOrder();
+            CreateNewOrder(null);
         }
 
         private void MenuAboutClick(object sender, RoutedEventArgs e)

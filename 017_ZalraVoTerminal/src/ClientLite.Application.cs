@@ -79,127 +79,127 @@ namespace ZalraVo.Terminal
             switch (shapeType)
             {
                 case Settings.Templates.ShapeTemplates.ShapeType.VerticalLine:
-                    _activeWindowWithToolBarcontrol.CursorMode = WPFNevronChart.API.CursorModes.TimeMarker;
+                    _activeWindowWithToolBarcontrol.CursorMode = WPFNevronChart.API.CursorModes.DrawVerticalLine;
                     _toolBarManager.DrawVerticalLineButtonIsChecked = true;
                     break;
                 case Settings.Templates.ShapeTemplates.ShapeType.HorizontalLine:
-                    _activeWindowWithToolBarcontrol.CursorMode = WPFNevronChart.API.CursorModes.ValueMarker;
+                    _activeWindowWithToolBarcontrol.CursorMode = WPFNevronChart.API.CursorModes.DrawHorizontalLine;
                     _toolBarManager.DrawHorizontalLineButtonIsChecked = true;
                     break;
                 case Settings.Templates.ShapeTemplates.ShapeType.TrendLine:
-                    _activeWindowWithToolBarcontrol.CursorMode = WPFNevronChart.API.CursorModes.TrendLine;
+                    _activeWindowWithToolBarcontrol.CursorMode = WPFNevronChart.API.CursorModes.DrawTrendline;
                     _toolBarManager.DrawTrendlineButtonIsChecked = true;
                     break;
                 case Settings.Templates.ShapeTemplates.ShapeType.TrendLineByAngle:
-                    _activeWindowWithToolBarcontrol.CursorMode = WPFNevronChart.API.CursorModes.TrendLineByAngle;
+                    _activeWindowWithToolBarcontrol.CursorMode = WPFNevronChart.API.CursorModes.DrawTrendlineByAngle;
                     _toolBarManager.DrawTrendlineByAngleButtonIsChecked = true;
                     break;
                 case Settings.Templates.ShapeTemplates.ShapeType.FibonacciChannel:
-                    _activeWindowWithToolBarcontrol.CursorMode = WPFNevronChart.API.CursorModes.Fibonacci;
+                    _activeWindowWithToolBarcontrol.CursorMode = WPFNevronChart.API.CursorModes.DrawFibonacciChannel;
                     _toolBarManager.DrawFibonacciButtonIsChecked = true;
                     break;
                 case Settings.Templates.ShapeTemplates.ShapeType.LinearRegressionChannel:
-                    _activeWindowWithToolBarcontrol.CursorMode = WPFNevronChart.API.CursorModes.LinearRegression;
+                    _activeWindowWithToolBarcontrol.CursorMode = WPFNevronChart.API.CursorModes.DrawLinearRegressionChannel;
                     _toolBarManager.DrawLinearRegressionButtonIsChecked = true;
                     break;
                 case Settings.Templates.ShapeTemplates.ShapeType.EquidistantChannel:
-                    _activeWindowWithToolBarcontrol.CursorMode = WPFNevronChart.API.CursorModes.EquidistantChannel;
+                    _activeWindowWithToolBarcontrol.CursorMode = WPFNevronChart.API.CursorModes.DrawEquidistantChannel;
                     _toolBarManager.DrawEquidistantButtonIsChecked = true;
                     break;
                 case Settings.Templates.ShapeTemplates.ShapeType.StandardDeviationChannel:
-                    _activeWindowWithToolBarcontrol.CursorMode = WPFNevronChart.API.CursorModes.StandardDeviationChannel;
+                    _activeWindowWithToolBarcontrol.CursorMode = WPFNevronChart.API.CursorModes.DrawStandardDeviationChannel;
                     _toolBarManager.DrawStandardDeviationButtonIsChecked = true;
                     break;
                 case Settings.Templates.ShapeTemplates.ShapeType.Rectangle:
-                    _activeWindowWithToolBarcontrol.CursorMode = WPFNevronChart.API.CursorModes.Rectangle;
+                    _activeWindowWithToolBarcontrol.CursorMode = WPFNevronChart.API.CursorModes.DrawRectangle;
                     _toolBarManager.DrawRectangleButtonIsChecked = true;
                     break;
                 case Settings.Templates.ShapeTemplates.ShapeType.Triangle:
-                    _activeWindowWithToolBarcontrol.CursorMode = WPFNevronChart.API.CursorModes.Triangle;
+                    _activeWindowWithToolBarcontrol.CursorMode = WPFNevronChart.API.CursorModes.DrawTriangle;
                     _toolBarManager.DrawTriangleButtonIsChecked = true;
                     break;
                 case Settings.Templates.ShapeTemplates.ShapeType.Ellipse:
-                    _activeWindowWithToolBarcontrol.CursorMode = WPFNevronChart.API.CursorModes.Ellipse;
+                    _activeWindowWithToolBarcontrol.CursorMode = WPFNevronChart.API.CursorModes.DrawEllipse;
                     _toolBarManager.DrawEllipseButtonIsChecked = true;
                     break;
                 case Settings.Templates.ShapeTemplates.ShapeType.ThumbsUp:
-                    _activeWindowWithToolBarcontrol.CursorMode = WPFNevronChart.API.CursorModes.ThumbsUp;
+                    _activeWindowWithToolBarcontrol.CursorMode = WPFNevronChart.API.CursorModes.DrawThumbsUp;
                     _toolBarManager.DrawThumbsUpButtonIsChecked = true;
                     break;
                 case Settings.Templates.ShapeTemplates.ShapeType.ThumbsDown:
-                    _activeWindowWithToolBarcontrol.CursorMode = WPFNevronChart.API.CursorModes.ThumbsDown;
+                    _activeWindowWithToolBarcontrol.CursorMode = WPFNevronChart.API.CursorModes.DrawThumbsDown;
                     _toolBarManager.DrawThumbsDownButtonIsChecked = true;
                     break;
                 case Settings.Templates.ShapeTemplates.ShapeType.ArrowUp:
-                    _activeWindowWithToolBarcontrol.CursorMode = WPFNevronChart.API.CursorModes.ArrowUp;
+                    _activeWindowWithToolBarcontrol.CursorMode = WPFNevronChart.API.CursorModes.DrawArrowUp;
                     _toolBarManager.DrawArrowUpButtonIsChecked = true;
                     break;
                 case Settings.Templates.ShapeTemplates.ShapeType.ArrowDown:
-                    _activeWindowWithToolBarcontrol.CursorMode = WPFNevronChart.API.CursorModes.ArrowDown;
+                    _activeWindowWithToolBarcontrol.CursorMode = WPFNevronChart.API.CursorModes.DrawArrowDown;
                     _toolBarManager.DrawArrowDownButtonIsChecked = true;
                     break;
                 case Settings.Templates.ShapeTemplates.ShapeType.StopSign:
-                    _activeWindowWithToolBarcontrol.CursorMode = WPFNevronChart.API.CursorModes.StopSign;
+                    _activeWindowWithToolBarcontrol.CursorMode = WPFNevronChart.API.CursorModes.DrawStopSign;
                     _toolBarManager.DrawStopSignButtonIsChecked = true;
                     break;
                 case Settings.Templates.ShapeTemplates.ShapeType.CheckSign:
-                    _activeWindowWithToolBarcontrol.CursorMode = WPFNevronChart.API.CursorModes.CheckSign;
+                    _activeWindowWithToolBarcontrol.CursorMode = WPFNevronChart.API.CursorModes.DrawCheckSign;
                     _toolBarManager.DrawCheckSignButtonIsChecked = true;
                     break;
                 case Settings.Templates.ShapeTemplates.ShapeType.LeftPriceLabel:
-                    _activeWindowWithToolBarcontrol.CursorMode = WPFNevronChart.API.CursorModes.LeftPriceLabel;
+                    _activeWindowWithToolBarcontrol.CursorMode = WPFNevronChart.API.CursorModes.DrawLeftPriceLabel;
                     _toolBarManager.DrawLeftPriceLabelButtonIsChecked = true;
                     break;
                 case Settings.Templates.ShapeTemplates.ShapeType.RightPriceLabel:
-                    _activeWindowWithToolBarcontrol.CursorMode = WPFNevronChart.API.CursorModes.RightPriceLabel;
+                    _activeWindowWithToolBarcontrol.CursorMode = WPFNevronChart.API.CursorModes.DrawRightPriceLabel;
                     _toolBarManager.DrawRightPriceLabelButtonIsChecked = true;
                     break;
                 case Settings.Templates.ShapeTemplates.ShapeType.AndrewsPitchfork:
-                    _activeWindowWithToolBarcontrol.CursorMode = WPFNevronChart.API.CursorModes.AndrewsPitchfork;
+                    _activeWindowWithToolBarcontrol.CursorMode = WPFNevronChart.API.CursorModes.DrawAndrewsPitchfork;
                     _toolBarManager.DrawAndrewsPitchforkButtonIsChecked = true;
                     break;
                 case Settings.Templates.ShapeTemplates.ShapeType.CycleLines:
-                    _activeWindowWithToolBarcontrol.CursorMode = WPFNevronChart.API.CursorModes.CycleLines;
+                    _activeWindowWithToolBarcontrol.CursorMode = WPFNevronChart.API.CursorModes.DrawCycleLines;
                     _toolBarManager.DrawCycleLinesButtonIsChecked = true;
                     break;
                 case Settings.Templates.ShapeTemplates.ShapeType.Text:
-                    _activeWindowWithToolBarcontrol.CursorMode = WPFNevronChart.API.CursorModes.Text;
+                    _activeWindowWithToolBarcontrol.CursorMode = WPFNevronChart.API.CursorModes.DrawText;
                     _toolBarManager.DrawTextButtonIsChecked = true;
                     break;
                 case Settings.Templates.ShapeTemplates.ShapeType.TextLabel:
-                    _activeWindowWithToolBarcontrol.CursorMode = WPFNevronChart.API.CursorModes.TextLabel;
+                    _activeWindowWithToolBarcontrol.CursorMode = WPFNevronChart.API.CursorModes.DrawTextLabel;
                     _toolBarManager.DrawTextLabelButtonIsChecked = true;
                     break;
                 case Settings.Templates.ShapeTemplates.ShapeType.FibonacciRetracement:
-                    _activeWindowWithToolBarcontrol.CursorMode = WPFNevronChart.API.CursorModes.FibonacciRetracement;
+                    _activeWindowWithToolBarcontrol.CursorMode = WPFNevronChart.API.CursorModes.DrawFibonacciRetracement;
                     _toolBarManager.DrawFibonacciRetracementButtonIsChecked = true;
                     break;
                 case Settings.Templates.ShapeTemplates.ShapeType.FibonacciTimeZones:
-                    _activeWindowWithToolBarcontrol.CursorMode = WPFNevronChart.API.CursorModes.FibonacciTimeZones;
+                    _activeWindowWithToolBarcontrol.CursorMode = WPFNevronChart.API.CursorModes.DrawFibonacciTimeZones;
                     _toolBarManager.DrawFibonacciTimeZonesButtonIsChecked = true;
                     break;
                 case Settings.Templates.ShapeTemplates.ShapeType.FibonacciFan:
-                    _activeWindowWithToolBarcontrol.CursorMode = WPFNevronChart.API.CursorModes.FibonacciFan;
+                    _activeWindowWithToolBarcontrol.CursorMode = WPFNevronChart.API.CursorModes.DrawFibonacciFan;
                     _toolBarManager.DrawFibonacciFanButtonIsChecked = true;
                     break;
                 case Settings.Templates.ShapeTemplates.ShapeType.FibonacciArcs:
-                    _activeWindowWithToolBarcontrol.CursorMode = WPFNevronChart.API.CursorModes.FibonacciArcs;
+                    _activeWindowWithToolBarcontrol.CursorMode = WPFNevronChart.API.CursorModes.DrawFibonacciArcs;
                     _toolBarManager.DrawFibonacciArcsButtonIsChecked = true;
                     break;
                 case Settings.Templates.ShapeTemplates.ShapeType.FibonacciExpansion:
-                    _activeWindowWithToolBarcontrol.CursorMode = WPFNevronChart.API.CursorModes.FibonacciExpansion;
+                    _activeWindowWithToolBarcontrol.CursorMode = WPFNevronChart.API.CursorModes.DrawFibonacciExpansion;
                     _toolBarManager.DrawFibonacciExpansionButtonIsChecked = true;
                     break;
                 case Settings.Templates.ShapeTemplates.ShapeType.GannLine:
-                    _activeWindowWithToolBarcontrol.CursorMode = WPFNevronChart.API.CursorModes.GannLine;
+                    _activeWindowWithToolBarcontrol.CursorMode = WPFNevronChart.API.CursorModes.DrawGannLine;
                     _toolBarManager.DrawGannLineButtonIsChecked = true;
                     break;
                 case Settings.Templates.ShapeTemplates.ShapeType.GannFan:
-                    _activeWindowWithToolBarcontrol.CursorMode = WPFNevronChart.API.CursorModes.GannFan;
+                    _activeWindowWithToolBarcontrol.CursorMode = WPFNevronChart.API.CursorModes.DrawGannFan;
                     _toolBarManager.DrawGannFanButtonIsChecked = true;
                     break;
                 case Settings.Templates.ShapeTemplates.ShapeType.GannGrid:
-                    _activeWindowWithToolBarcontrol.CursorMode = WPFNevronChart.API.CursorModes.GannGrid;
+                    _activeWindowWithToolBarcontrol.CursorMode = WPFNevronChart.API.CursorModes.DrawGannGrid;
                     _toolBarManager.DrawGannGridButtonIsChecked = true;
                     break;
             }
@@ -265,8 +265,8 @@ namespace ZalraVo.Terminal
                         // Availability is checked only after the user confirms, so the checks
                         // reflect the state at the moment of sending, not when the dialog was
                         // opened.
-                        if (!CheckTraderAvailability(uniqueSymbolName, true, false, isPending: true,
-                                                     checkForNews: true, isPendingOrder: true, checkForLimitations: true, checkForFirstDeposit: true, isSymbolClosedOnly: isSymbolCloseOnly))
+                        if (!CheckTraderAvailability(uniqueSymbolName, true, false,
+                                                     checkIsCloseOnly: isSymbolCloseOnly))
                             return;
 
                         _octManager.PendingOrderRequest(uniqueSymbolName, orderSide, orderType, price, volume);
@@ -274,8 +274,8 @@ namespace ZalraVo.Terminal
                     break;
                 default:
                     {
-                        if (!CheckTraderAvailability(uniqueSymbolName, true, false, isPending: true,
-                                                     checkForNews: true, isPendingOrder: true, checkForLimitations: true, checkForFirstDeposit: true, isSymbolClosedOnly: isSymbolCloseOnly))
+                        if (!CheckTraderAvailability(uniqueSymbolName, true, false,
+                                                     checkIsCloseOnly: isSymbolCloseOnly))
                             return;
 
                         _octManager.PendingOrderRequest(uniqueSymbolName, orderSide, orderType, price, volume);
@@ -355,11 +355,11 @@ namespace ZalraVo.Terminal
                 if (quoteHistoryDialog.DisplayAsBars)
                 {
                     OpenNewNumberedBarsChartPage(quoteHistoryDialog.UniqueSymbolName, now, false, (BarPeriod)Enum.Parse(typeof(BarPeriod), quoteHistoryDialog.Period),
-                        isCustomWorkSpace: true, localStoragePath: localStoragePath, localStorageType: localStorageType);
+                        localStoragePath: localStoragePath, localStorageType: localStorageType);
                 }
                 else
                 {
-                    OpenNewTickChartPage(quoteHistoryDialog.UniqueSymbolName, now, false, isCustomWorkSpace: true, localStoragePath, localStorageType: localStorageType);
+                    OpenNewTickChartPage(quoteHistoryDialog.UniqueSymbolName, now, false, localStoragePath: localStoragePath, localStorageType: localStorageType);
                 }
             }
 

@@ -179,17 +179,7 @@ namespace ZalraVo.Terminal
             // still go through.
             foreach (var position in selectedPositions)
             {
-                var traderAvailabilityStatus = CheckTraderAvailability(
-                    symbol: position.Symbol?.UniqueName,
-                    showMargin: true,
-                    showOneClickTrading: true,
-                    showOCO: true,
-                    showOSO: true,
-                    askForMargin: false,
-                    symbolCheck: true,
-                    positionSide: true,
-                    additionalSession:  true
-                );
+                var traderAvailabilityStatus = CheckTraderAvailability(position.Symbol?.UniqueName);
                 if (traderAvailabilityStatus)
                     confirmedOrders.Add(position);
             }
@@ -246,7 +236,7 @@ namespace ZalraVo.Terminal
                 // a half-emptied layout.
                 _profileManager.IsProfileSwitching = true;
 
-                CloseAllCharts(logout: false);
+                CloseAllCharts();
                 CloseAllDepthOfMarkets();
 
                 _profileManager.IsProfileSwitching = false;

@@ -48,12 +48,8 @@ using Microsoft.Win32;
 using ZalraVo.Terminal.Misc.Extensions;
 using ZalraVo.Terminal.Properties;
 using ZalraVo.Terminal.SymbolProperties;
-using ActivationState = ZalraVo.Terminal.Common.AccountPropertiesHelper.ActivationState;
-using LicenseState = ZalraVo.Terminal.Common.AccountPropertiesHelper.LicenseState;
-using SavedConnection = ZalraVo.Terminal.Data.SavedConnection;
 using ZalraVo.Terminal.OctPanels.ViewModels;
 using ZalraVo.Terminal.Misc.Helpers;
-using LogOut = ZalraVo.Terminal.Journal.LogOut;
 
 namespace ZalraVo.Terminal
 {

@@ -44,8 +44,6 @@ using System.Windows.Forms;
 
 using DataGrid = System.Windows.Controls.DataGrid;
 using MenuItem = System.Windows.Controls.MenuItem;
-using Settings = ZalraVo.Terminal.Settings.Configs.Settings;
-using SymbolInfo = ZalraVo.Algo.Common.Model.SymbolInfo;
 using Application = System.Windows.Application;
 using Window = System.Windows.Window;
 using MessageBox = System.Windows.MessageBox;

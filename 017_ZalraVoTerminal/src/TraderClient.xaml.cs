@@ -21,8 +21,6 @@ using ZalraVo.Terminal.Settings;
 using ZalraVo.Terminal.Settings.Configs;
 using ZalraVo.Terminal.ViewModels;
 using ZalraVo.Update.Common;
-using GridColumn = ZalraVo.Terminal.Settings.Configs.GridColumn;
-using TextBox = ZalraVo.Terminal.CommonControls.CustomTextBox;
 using System.Diagnostics;
 using Infragistics.Windows.DockManager;
 using WinFormsApp = System.Windows.Forms.Application;

@@ -463,7 +463,7 @@ namespace ZalraVo.Terminal
         /// </summary>
         private bool GetSolutionOnInvalidCertificate(string errorMessage)
         {
-            if (Constants.SupressSslCertificateWarnings)
+            if (Common.Validators.Constants.SupressSslCertificateWarnings)
             {
                 return true;
             }
@@ -473,7 +473,7 @@ namespace ZalraVo.Terminal
             // below.
             Dispatcher.Invoke(() =>
             {
-                // Once the user has chosen StopAndLogout in this check, later failures pass
+                // Once the user has chosen to proceed for all in this check, later failures pass
                 // without a dialog; CheckSslCertificates resets this flag at each login.
                 if (!Config.Instance.IsProceedAfterSslValidationFailed)
                 {
@@ -487,11 +487,11 @@ namespace ZalraVo.Terminal
                     var dlgResult = dlg.ShowDialog();
                     var dlgAction = dlg.SelectedAction;
 
-                    if (dlgAction == SslProblemActions.StopAndLogout || dlgAction == SslProblemActions.StopClient)
+                    if (dlgAction == SslProblemActions.ProceedForAllAlerts || dlgAction == SslProblemActions.Proceed)
                     {
                         result = true;
 
-                        Config.Instance.IsProceedAfterSslValidationFailed = dlgAction == SslProblemActions.StopAndLogout;
+                        Config.Instance.IsProceedAfterSslValidationFailed = dlgAction == SslProblemActions.ProceedForAllAlerts;
                         return;
                     }
 
@@ -707,7 +707,7 @@ namespace ZalraVo.Terminal
             var symbol = Config.GetSymbolNameByConfiguration();
             // Stops without opening the window when the symbol is not available for trading; the
             // user is notified.
-            if (!CheckTraderAvailability(symbol, notifyUnavailableSymbol: true))
+            if (!CheckTraderAvailability(symbol, showMessageIfError: true))
                 return;
 
             ActiveChartOnShowDepthOfMarketWnd(symbol);

@@ -1529,7 +1529,7 @@ namespace ZalraVo.Terminal.DataModel.Extensions
         /// The note about SL/TP orders is appended, after a blank line, only for net accounts when
         /// SL or TP orders exist. Otherwise msg is returned as is.
         /// </summary>
-        public static string AddNoteAboutClosingNetPositionWithSlTp(bool isNetAccount, string msg, bool isContainSlOrTp)
+        public static string AddNoteAboutClosingNetPositionWithSlTp(this bool isNetAccount, string msg, bool isContainSlOrTp)
         {
             if (isNetAccount && isContainSlOrTp)
             {
