@@ -367,7 +367,7 @@ namespace ZalraVo.Terminal
                     AddSymbolToFavorites(forUniqueSymbolName);
                     break;
                 case "SYMBOL_HIDE":
-                    HideSymbol(forUniqueSymbolName);
+                    SymbolsViewModel.HideSymbol(forUniqueSymbolName);
                     break;
                 case "SYMBOL_HIDE_ALL":
                     HideAllSymbols();

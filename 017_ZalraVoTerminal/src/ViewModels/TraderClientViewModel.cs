@@ -3215,7 +3215,153 @@ namespace ZalraVo.Terminal.ViewModels
                 TriggerHistoryRestoreLayoutCallBack?.Invoke();
             }
         }
-        
+
+        /// <summary>
+        /// The trade report: from the assets tab the assets grid (with the pie charts of long and
+        /// short assets saved beside the report), from the orders tab every grid the orders view
+        /// offers for the account type.
+        /// </summary>
+        private void OnTradeReportUsingDevexpress(object sender, TradesExportEventArgs e)
+        {
+            var tradeServerInfo = Controller.GetTradeServerInfo();
+            if (!GetInfoObjects(out AccountInfo accountInfo, out LoginInfo loginInfo, out AccountState accountState))
+                return;
+
+            var isAssets = sender is AssetsViewModel;
+            var title = LocalizeDictionary.GetLocalizedString("Strings", "tradeReportTitle");
+            DevExpress.Xpf.Printing.PrintableControlLink htmlLink = null;
+            try
+            {
+                var exportTo = (ExportTo)Enum.Parse(typeof(ExportTo), e.ExportTo);
+                var extension = ExportToExt.GetExtensionsByExportTo(exportTo, e.ExportTo);
+                var reportName = FileExtensions.GetReportUniqueFileName(isAssets ? "Report_Assets" : "Report_Trade", Config.ReportsDirectory, extension, accountInfo, loginInfo);
+                var fileName = DevExpressGridControlReport.GetFilePath(exportTo, reportName);
+                if (string.IsNullOrEmpty(fileName))
+                    return;
+
+                using (new WaitCursor())
+                {
+                    SelectOrdersOrAssetsTabCallBack?.Invoke(!isAssets);
+                    if (isAssets)
+                    {
+                        htmlLink = GetAssetsPrintableControlLinkCallBack(accountInfo.AccountingType, exportTo, out int rowCount);
+                        htmlLink.ReportHeaderData = new ReportHeaderData(exportTo, accountInfo, loginInfo, tradeServerInfo) { RowCount = rowCount.ToString(), ReportTitle = title };
+                        SetPageSettings(htmlLink, exportTo);
+                        DevExpressGridControlReport.ExportGridControl(exportTo, fileName, htmlLink);
+                        SavePieChartsToFile(accountInfo, accountState, fileName, out _, out _);
+                    }
+                    else
+                    {
+                        var environments = GetOrdersReportEnvironmentsCallBack?.Invoke(accountInfo.AccountingType, exportTo);
+                        ExportGridEnvironments(environments, exportTo, fileName, env => new ReportHeaderData(exportTo, accountInfo, loginInfo, tradeServerInfo)
+                        {
+                            RowCount = env.Grid.VisibleRowCount.ToString(),
+                            ReportTitle = title,
+                            IsPositionsExist = env.Grid.VisibleRowCount > 0
+                        });
+                    }
+                }
+            }
+            catch (Exception exception)
+            {
+                LoggerClass.Instance.Error(LogSource.General, exception.ToString());
+                System.Windows.Forms.MessageBox.Show(LocalizeDictionary.GetLocalizedString("Strings", "reportCreateError") + " " + exception.Message,
+                    LocalizeDictionary.GetLocalizedString("Strings", "appTitle"));
+            }
+            finally
+            {
+                htmlLink?.Dispose();
+            }
+        }
+
+        /// <summary>
+        /// The history report: every grid the history view offers, with the balance and period
+        /// of the history filter in the header; the grids' layout is restored afterwards.
+        /// </summary>
+        private void OnHistoryReportUsingDevexpress(object sender, TradesExportEventArgs e)
+        {
+            var tradeServerInfo = Controller.GetTradeServerInfo();
+            if (!GetInfoObjects(out AccountInfo accountInfo, out LoginInfo loginInfo, out AccountState accountState))
+                return;
+
+            var title = LocalizeDictionary.GetLocalizedString("Strings", "historyReportTitle");
+            ExportTo exportTo = ExportTo.Pdf;
+            try
+            {
+                exportTo = (ExportTo)Enum.Parse(typeof(ExportTo), e.ExportTo);
+                CollectionConverterDecorator.IsReportByValue = exportTo == ExportTo.pdfByValue;
+
+                var extension = ExportToExt.GetExtensionsByExportTo(exportTo, e.ExportTo);
+                var reportName = FileExtensions.GetReportUniqueFileName("Report_History", Config.ReportsDirectory, extension, accountInfo, loginInfo);
+                var fileName = DevExpressGridControlReport.GetFilePath(exportTo, reportName);
+                if (string.IsNullOrEmpty(fileName))
+                    return;
+
+                using (new WaitCursor())
+                {
+                    SelectTradingWindowTabCallBack?.Invoke(TradingWindowTabs.History);
+                    var environments = GetHistoryReportEnvironmentsCallBack?.Invoke(accountInfo.AccountingType, exportTo);
+                    var filter = Config.Instance.ToolBox.History.Filter;
+                    ExportGridEnvironments(environments, exportTo, fileName, env => exportTo == ExportTo.pdfByValue
+                        ? new HistoryReportHeaderDataAsDecimal(exportTo, accountInfo, loginInfo, accountState, tradeServerInfo, filter) { RowCount = env.Grid.VisibleRowCount.ToString(), ReportTitle = title }
+                        : new HistoryReportHeaderData(exportTo, accountInfo, loginInfo, accountState, tradeServerInfo, filter) { RowCount = env.Grid.VisibleRowCount.ToString(), ReportTitle = title });
+                }
+            }
+            catch (Exception exception)
+            {
+                LoggerClass.Instance.Error(LogSource.General, exception.ToString());
+                System.Windows.Forms.MessageBox.Show(LocalizeDictionary.GetLocalizedString("Strings", "reportCreateError") + " " + exception.Message,
+                    LocalizeDictionary.GetLocalizedString("Strings", "appTitle"));
+            }
+            finally
+            {
+                CollectionConverterDecorator.IsReportByValue = false;
+                if (GetInfoObjects(out accountInfo, out _, out _))
+                    HistoryRestoreGridLayoutCallBack?.Invoke(accountInfo.AccountingType, exportTo);
+            }
+        }
+
+        /// <summary>
+        /// One file per grid: the first takes the chosen name, the next ones the name with "_2",
+        /// "_3" and so on before the extension.
+        /// </summary>
+        private void ExportGridEnvironments(List<GridControlReportEnvironment> environments, ExportTo exportTo, string fileName, Func<GridControlReportEnvironment, ReportHeaderData> getHeaderData)
+        {
+            if (environments == null)
+                return;
+
+            for (int i = 0; i < environments.Count; i++)
+            {
+                var env = environments[i];
+                if (env?.Grid == null)
+                    continue;
+                if (env.CustomColumnDisplayCallback != null)
+                    env.Grid.CustomColumnDisplayText += env.CustomColumnDisplayCallback;
+
+                var path = i == 0 ? fileName : Path.Combine(Path.GetDirectoryName(fileName) ?? string.Empty, $"{Path.GetFileNameWithoutExtension(fileName)}_{i + 1}{Path.GetExtension(fileName)}");
+                using (var link = new DevExpress.Xpf.Printing.PrintableControlLink(env.Grid.View)
+                {
+                    ReportHeaderTemplate = env.ReportHeaderTemplate,
+                    ReportFooterTemplate = env.ReportFooterTemplate,
+                    ReportHeaderData = getHeaderData(env)
+                })
+                {
+                    SetPageSettings(link, exportTo);
+                    DevExpressGridControlReport.ExportGridControl(exportTo, path, link);
+                }
+            }
+        }
+
+        private static void SetPageSettings(DevExpress.Xpf.Printing.PrintableControlLink link, ExportTo exportTo)
+        {
+            if (exportTo == ExportTo.Pdf)
+            {
+                link.Margins = new System.Drawing.Printing.Margins(1, 1, 1, 1);
+                link.PaperKind = PaperSizeToPaperKind(Config.Instance.MiscellaneousConfig.PaperSize);
+            }
+            link.Landscape = Config.Instance.MiscellaneousConfig.PaperLayout == PaperLayout.Landscape;
+        }
+
         /// <summary>
         /// Only four sizes are mapped; any other value throws, and the report handlers catch it.
         /// </summary>
