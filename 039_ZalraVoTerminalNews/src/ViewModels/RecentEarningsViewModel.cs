@@ -1,8 +1,10 @@
 using System.Collections.Generic;
 using System.Linq;
 using System.Text;
+using DevExpress.Mvvm;
 using Infragistics.Collections;
 using ZalraVo.Terminal.Common.BusinessObjects;
+using ZalraVo.Terminal.Common.Delegates;
 using ZalraVo.Terminal.Common.Interfaces;
 using ZalraVo.Terminal.Core.ViewModels;
 using ZalraVo.Terminal.Settings.Configs;
@@ -15,10 +17,20 @@ namespace ZalraVo.Terminal.News.ViewModels
     /// </summary>
     public class RecentEarningsViewModel : StockEventsViewModel<RecentEarningViewModel>
     {
+        private DelegateCommand<string> _newOrderCommand;
+
         public RecentEarningsViewModel(IController controller)
             : base(controller, Config.Instance.ToolBox.RecentEarnings)
         {
         }
+
+        public event NewOrderPressedHandler NewOrderPressedEvent;
+
+        /// <summary>
+        /// The menu key travels with the selected row's symbol to NewOrderPressedEvent.
+        /// </summary>
+        public DelegateCommand<string> NewOrderCommand => _newOrderCommand ??= new DelegateCommand<string>(
+            parameter => NewOrderPressedEvent?.Invoke(SelectedItem?.Symbol?.UniqueName, parameter), _ => SelectedItem?.Symbol != null);
 
         /// <summary>
         /// Replaces the rows, keeping the row of an earning that was already shown; an empty first

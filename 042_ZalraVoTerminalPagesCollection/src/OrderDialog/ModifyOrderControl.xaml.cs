@@ -65,6 +65,18 @@ namespace ZalraVo.Terminal.PagesCollection.OrderDialog
             TitleChangedEvent?.Invoke(string.Format("{0} #{1}", LocalizeDictionary.GetLocalizedString("Strings", "modifyOrder"), order.OrderId));
         }
 
+        /// <summary>
+        /// The texts built in code follow a language change: the order line and the pane title.
+        /// </summary>
+        public void UpdateLanguage()
+        {
+            if (_order == null)
+                return;
+
+            orderText.Text = _order.ToLocalizedStringShort();
+            TitleChangedEvent?.Invoke(string.Format("{0} #{1}", LocalizeDictionary.GetLocalizedString("Strings", "modifyOrder"), _order.OrderId));
+        }
+
         private bool IsPendingOrder => _order != null && (_order.Type == OrderType.Limit || _order.Type == OrderType.Stop || _order.Type == OrderType.StopLimit);
 
         public void SetPendingPrice(decimal price)
