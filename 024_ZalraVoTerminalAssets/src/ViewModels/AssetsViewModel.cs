@@ -205,6 +205,25 @@ namespace ZalraVo.Terminal.Assets.ViewModels
             return requestCryptoInfo;
         }
 
+        /// <summary>
+        /// The currencies come with the symbols. Once they have arrived, the rows of a cash account
+        /// take their descriptions, precisions and types from them.
+        /// </summary>
+        public void UpdateCashCurrencies(bool symbolsArrived)
+        {
+            if (!symbolsArrived || _accountType != AccountingType.Cash)
+                return;
+
+            var accountState = _controller?.GetAccountState();
+            if (accountState?.Assets == null)
+                return;
+
+            var currencies = _controller.GetCurrenciesDataStorage();
+            if (currencies != null)
+                accountState.SetAssetsCurrencies(accountState.Assets.Keys.Where(c => currencies.Get(c, false) != null).ToDictionary(c => c, c => currencies.Get(c, false)));
+            UpdateAssets(accountState);
+        }
+
         private void OnCryptoAssets(List<CryptoAsset> cryptoAssets)
         {
             if (cryptoAssets == null)
