@@ -84,7 +84,7 @@ namespace ZalraVo.Terminal.News.ViewModels
                 return string.Empty;
 
             var strBuilder = new StringBuilder();
-            strBuilder.Append(LocalizeDictionary.GetLocalizedString("Strings", "startTime", null));
+            strBuilder.Append(LocalizeDictionary.GetLocalizedString("Strings", "date", null));
             strBuilder.Append("\t");
             strBuilder.Append(LocalizeDictionary.GetLocalizedString("Strings", "fromFactor", null));
             strBuilder.Append("\t");
@@ -92,7 +92,7 @@ namespace ZalraVo.Terminal.News.ViewModels
             strBuilder.Append("\t");
             strBuilder.Append(LocalizeDictionary.GetLocalizedString("Strings", "ratio", null));
             strBuilder.Append("\t");
-            strBuilder.Append(LocalizeDictionary.GetLocalizedString("Strings", "currencies", null));
+            strBuilder.Append(LocalizeDictionary.GetLocalizedString("Strings", "asset", null));
             strBuilder.Append("\t");
             strBuilder.Append(LocalizeDictionary.GetLocalizedString("Strings", "symbols", null));
             strBuilder.Append("\t");

@@ -96,7 +96,7 @@ namespace ZalraVo.Terminal.PagesCollection.Algo.Backtester
 
         public bool IsEmulating => LoadingState == BacktesterLoadingState.Emulating;
 
-        public string StartStopText => LocalizeDictionary.GetLocalizedString("Strings", IsEmulating ? "stop" : "start", null);
+        public string StartStopText => IsEmulating ? LocalizeDictionary.GetLocalizedString("Strings", "stop", null) : "Start";
 
         public long ProgressCurrent
         {
