@@ -15,11 +15,11 @@ namespace ZalraVo.Terminal.Common.BusinessObjects
         InPoints,
         [Description("InPercent")]
         InPercent,
-        [Description("Amount")]
+        [Description("amount")]
         Amount,
         [Description("BalanceCurrency")]
         BalanceCurrency,
-        [Description("Currency")]
+        [Description("currency")]
         Currency,
         [Description("Money")]
         Money,
@@ -31,11 +31,11 @@ namespace ZalraVo.Terminal.Common.BusinessObjects
         Percent,
         [Description("Percentage")]
         Percentage,
-        [Description("Pips")]
+        [Description("pips")]
         Pips,
-        [Description("Points")]
+        [Description("points")]
         Points,
-        [Description("ProfitCurrency")]
+        [Description("profitCurrency")]
         ProfitCurrency,
         [Description("ProfitLoss")]
         ProfitLoss,
