@@ -178,15 +178,15 @@ namespace ZalraVo.Terminal.SymbolProperties
 				sb.AppendFormat("\t{0}", LocalizeDictionary.GetLocalizedString("Strings", "changesInReceivables"));
 				sb.AppendFormat("\t{0}", LocalizeDictionary.GetLocalizedString("Strings", "changesInInventories"));
 				sb.AppendFormat("\t{0}", LocalizeDictionary.GetLocalizedString("Strings", "cashChange"));
-				sb.AppendFormat("\t{0}", LocalizeDictionary.GetLocalizedString("Strings", "CashFlow"));
-				sb.AppendFormat("\t{0}", LocalizeDictionary.GetLocalizedString("Strings", "CapitalExpenditures"));
-				sb.AppendFormat("\t{0}", LocalizeDictionary.GetLocalizedString("Strings", "Investments"));
-				sb.AppendFormat("\t{0}", LocalizeDictionary.GetLocalizedString("Strings", "InvestingActivityOther"));
-				sb.AppendFormat("\t{0}", LocalizeDictionary.GetLocalizedString("Strings", "TotalInvestingCashFlows"));
+				sb.AppendFormat("\t{0}", LocalizeDictionary.GetLocalizedString("Strings", "cashFlow"));
+				sb.AppendFormat("\t{0}", LocalizeDictionary.GetLocalizedString("Strings", "capitalExpenditures"));
+				sb.AppendFormat("\t{0}", LocalizeDictionary.GetLocalizedString("Strings", "investments"));
+				sb.AppendFormat("\t{0}", LocalizeDictionary.GetLocalizedString("Strings", "investingActivityOther"));
+				sb.AppendFormat("\t{0}", LocalizeDictionary.GetLocalizedString("Strings", "totalInvestingCashFlows"));
 				sb.AppendFormat("\t{0}", LocalizeDictionary.GetLocalizedString("Strings", "DividendsPaid"));
-				sb.AppendFormat("\t{0}", LocalizeDictionary.GetLocalizedString("Strings", "NetBorrowings"));
+				sb.AppendFormat("\t{0}", LocalizeDictionary.GetLocalizedString("Strings", "netBorrowings"));
 				sb.AppendFormat("\t{0}", LocalizeDictionary.GetLocalizedString("Strings", "OtherFinancingCashFlows"));
-				sb.AppendFormat("\t{0}", LocalizeDictionary.GetLocalizedString("Strings", "CashFlowFinancing"));
+				sb.AppendFormat("\t{0}", LocalizeDictionary.GetLocalizedString("Strings", "cashFlowFinancing"));
 				sb.AppendFormat("\t{0}", LocalizeDictionary.GetLocalizedString("Strings", "ExchangeRateEffect"));
 
 				foreach (var item in SelectedItems)

@@ -18,11 +18,11 @@ namespace ZalraVo.Tests
             Assert.True(period.IsValid);
 
             period.ValueStr = "fourteen";
-            Assert.Equal("The value is not an integer", period.Error.Message);
+            Assert.Equal("ErrorMessageCode_NotInteger", period.Error.Message);
             Assert.Equal("fourteen", parameter.Value);
 
             period.ValueStr = "99999999999";
-            Assert.Equal("The number is out of range", period.Error.Message);
+            Assert.Equal("ErrorMessageCode_NumberOverflow", period.Error.Message);
 
             period.ValueStr = "";
             Assert.Equal("ErrorMessageCode_RequiredButNotSet", period.Error.Message);
@@ -41,7 +41,7 @@ namespace ZalraVo.Tests
 
             shift.ValueStr = "1e400";
             Assert.Null(shift.Value);
-            Assert.Equal("The number is out of range", shift.Error.Message);
+            Assert.Equal("ErrorMessageCode_NumberOverflow", shift.Error.Message);
         }
     }
 }
