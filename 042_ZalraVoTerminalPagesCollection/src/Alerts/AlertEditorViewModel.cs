@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
+using System.Runtime.CompilerServices;
 using System.Windows;
 using DevExpress.Mvvm;
 using ZalraVo.Terminal.Common;
@@ -58,6 +59,14 @@ namespace ZalraVo.Terminal.PagesCollection.Alerts
             }
         }
 
+        // The action check boxes each switch one flag of the model's actions.
+        public bool IsSoundAction { get => Model.IsSoundAction; set => SetAction(AlertActions.Sound, value); }
+        public bool IsFileAction { get => Model.IsFileAction; set => SetAction(AlertActions.File, value); }
+        public bool IsNotificationAction { get => Model.IsNotificationAction; set => SetAction(AlertActions.Notification, value); }
+        public bool IsPushNotificationAction { get => Model.IsPushNotificationAction; set => SetAction(AlertActions.PushNotification, value); }
+        public bool IsTelegramNotificationAction { get => Model.IsTelegramNotificationAction; set => SetAction(AlertActions.TelegramNotification, value); }
+        public bool IsMailNotificationAction { get => Model.IsMailNotificationAction; set => SetAction(AlertActions.MailNotification, value); }
+
         public DelegateCommand OkCommand { get; }
 
         public DelegateCommand TestCommand { get; }
@@ -110,6 +119,12 @@ namespace ZalraVo.Terminal.PagesCollection.Alerts
         {
             AlertWnd = null;
             _stockCharts = new List<FrameworkElement>();
+        }
+
+        private void SetAction(AlertActions action, bool isSet, [CallerMemberName] string propertyName = null)
+        {
+            Model.AlertActions = isSet ? Model.AlertActions | action : Model.AlertActions & ~action;
+            RaisePropertyChanged(propertyName);
         }
 
         private void OnOkCommand()
