@@ -151,22 +151,22 @@ public partial class ClientLite : Window, INotifyPropertyChanged, IQuoteSubscrib
         {
             switch (action)
             {
-                case MarketWatchAction.ShowNewOrderDialog:
+                case MarketWatchAction.NewOrder:
                     SymbolsGridMenuClicked(SymbolsGridMenuKeys.NEW_ORDER.ToString(), symbolName);
                     break;
-                case MarketWatchAction.OpenNewChart:
+                case MarketWatchAction.Chart:
                     SymbolsGridMenuClicked(SymbolsGridMenuKeys.CHART.ToString(), symbolName);
                     break;
-                case MarketWatchAction.OpenTicksTable:
+                case MarketWatchAction.TickChart:
                     SymbolsGridMenuClicked(SymbolsGridMenuKeys.TICKS.ToString(), symbolName);
                     break;
-                case MarketWatchAction.OpenTnSTable:
+                case MarketWatchAction.TnS:
                     SymbolsGridMenuClicked(SymbolsGridMenuKeys.TNS.ToString(), symbolName);
                     break;
-                case MarketWatchAction.OpenAlertsDialog:
+                case MarketWatchAction.QuotesAlert:
                     SymbolsGridMenuClicked(SymbolsGridMenuKeys.Quotes_Alert.ToString(), symbolName);
                     break;
-                case MarketWatchAction.ShowTabProperties:
+                case MarketWatchAction.SymbolProperties:
                     SymbolsGridMenuClicked(SymbolsGridMenuKeys.SYMBOL_PROPERTIES.ToString(), symbolName);
                     break;
             }
@@ -180,35 +180,35 @@ public partial class ClientLite : Window, INotifyPropertyChanged, IQuoteSubscrib
         {
             switch (action)
             {
-                case TradeTabAction.ShowNewOrderDialog:
+                case TradeTabAction.NewOrder:
                     SymbolsGridMenuClicked(SymbolsGridMenuKeys.NEW_ORDER.ToString(), order.Symbol?.UniqueName);
                     break;
-                case TradeTabAction.OpenNewChart:
+                case TradeTabAction.Chart:
                     SymbolsGridMenuClicked(SymbolsGridMenuKeys.CHART.ToString(), order.Symbol?.UniqueName);
                     break;
-                case TradeTabAction.OpenTicksTable:
+                case TradeTabAction.TickChart:
                     SymbolsGridMenuClicked(SymbolsGridMenuKeys.TICKS.ToString(), order.Symbol?.UniqueName);
                     break;
-                case TradeTabAction.OpenTnSTable:
+                case TradeTabAction.TnS:
                     SymbolsGridMenuClicked(SymbolsGridMenuKeys.TNS.ToString(), order.Symbol?.UniqueName);
                     break;
-                case TradeTabAction.OpenAlertsDialog:
+                case TradeTabAction.QuotesAlert:
                     SymbolsGridMenuClicked(SymbolsGridMenuKeys.Quotes_Alert.ToString(), order.Symbol?.UniqueName);
                     break;
-                case TradeTabAction.ShowTabProperties:
+                case TradeTabAction.SymbolProperties:
                     SymbolsGridMenuClicked(SymbolsGridMenuKeys.SYMBOL_PROPERTIES.ToString(), order.Symbol?.UniqueName);
                     break;
-                case TradeTabAction.CreateAlertByOrder:
+                case TradeTabAction.OrderStatusAlert:
                     CreateAlertByOrderStatus(order);
                     break;
-                case TradeTabAction.ShowModifyOrderDialog:
+                case TradeTabAction.ModifyOrCancelItem:
                     OnOrdersGrid_ModifyOrderPressedEvent(order);
                     break;
-                case TradeTabAction.CloseOrder:
+                case TradeTabAction.CloseOrCancelItem:
                     // Close and reverse work on lists, so the single order is wrapped.
                     CloseOrders(new List<Order> { order });
                     break;
-                case TradeTabAction.PosReverse:
+                case TradeTabAction.ReversePosition:
                     OnOrdersGrid_ReverseSelectedOrdersPressedEvent(new List<Order> { order });
                     break;
             }

@@ -22,19 +22,5 @@ namespace ZalraVo.Terminal.Common.BusinessObjects
         SymbolProperties = 5,
         [Description("MarketWatchAction_AddSymbol")]
         AddSymbol = 6,
-        [Description("MarketWatchAction_OpenAlertsDialog")]
-        OpenAlertsDialog = 7,
-        [Description("MarketWatchAction_OpenNewChart")]
-        OpenNewChart = 8,
-        [Description("MarketWatchAction_OpenOrder")]
-        OpenOrder = 9,
-        [Description("MarketWatchAction_OpenTicksTable")]
-        OpenTicksTable = 10,
-        [Description("MarketWatchAction_OpenTnSTable")]
-        OpenTnSTable = 11,
-        [Description("MarketWatchAction_ShowNewOrderDialog")]
-        ShowNewOrderDialog = 12,
-        [Description("MarketWatchAction_ShowTabProperties")]
-        ShowTabProperties = 13,
     }
 }

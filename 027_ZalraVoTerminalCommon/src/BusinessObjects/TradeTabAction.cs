@@ -28,33 +28,11 @@ namespace ZalraVo.Terminal.Common.BusinessObjects
         ReversePosition,
         [Description("symbolProperties")]
         SymbolProperties,
-        [Description("TradeTabAction_CloseOrder")]
-        CloseOrder,
-        [Description("TradeTabAction_CreateAlertByOrder")]
-        CreateAlertByOrder,
-        [Description("TradeTabAction_Modify")]
-        Modify,
-        [Description("TradeTabAction_OpenAlertsDialog")]
-        OpenAlertsDialog,
-        [Description("TradeTabAction_OpenNewChart")]
-        OpenNewChart,
         [Description("TradeTabAction_OpenPosition")]
         OpenPosition,
         [Description("TradeTabAction_OpenPositionOrPlaceNewOrder")]
         OpenPositionOrPlaceNewOrder,
-        [Description("TradeTabAction_OpenTicksTable")]
-        OpenTicksTable,
-        [Description("TradeTabAction_OpenTnSTable")]
-        OpenTnSTable,
-        [Description("TradeTabAction_PosReverse")]
-        PosReverse,
         [Description("TradeTabAction_ShowDetails")]
         ShowDetails,
-        [Description("TradeTabAction_ShowModifyOrderDialog")]
-        ShowModifyOrderDialog,
-        [Description("TradeTabAction_ShowNewOrderDialog")]
-        ShowNewOrderDialog,
-        [Description("TradeTabAction_ShowTabProperties")]
-        ShowTabProperties,
     }
 }

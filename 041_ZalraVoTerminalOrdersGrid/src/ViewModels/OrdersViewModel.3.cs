@@ -392,7 +392,7 @@ namespace ZalraVo.Terminal.OrdersGrid.ViewModels
 
             // Enter modifies the row, except for a position on a net account, where it opens the
             // position trade tab.
-            TradeTabAction action = TradeTabAction.Modify;
+            TradeTabAction action = TradeTabAction.ModifyOrCancelItem;
             if (UseNetLogic && order.IsPosition)
                 action = TradeTabAction.OpenPosition;
             MouseDoubleClickEvent(action, order.Model);

@@ -18,13 +18,13 @@ namespace ZalraVo.Terminal.Settings.Configs
         public static PaperLayout DefaultPaperLayout = PaperLayout.PdfLandscape;
         public static PaperSize DefaultPaperSize = PaperSize.A4;
 
-        private static MarketWatchAction DefaultSymbolsDoubleClickAction = MarketWatchAction.OpenOrder;
+        private static MarketWatchAction DefaultSymbolsDoubleClickAction = MarketWatchAction.NewOrder;
         private static MarketWatchAction DefaultHeatMapDoubleClickAction = MarketWatchAction.AddSymbol;
         private static MarketWatchAction DefaultOctDoubleClickAction = MarketWatchAction.AddSymbol;
         private static MarketWatchAction DefaultPulseDoubleClickAction = MarketWatchAction.AddSymbol;
         private static TradeTabAction DefaultTradeDoubleClickAction = TradeTabAction.ShowDetails;
-        private static MarketWatchAction DefaultHistoryDoubleClickAction = MarketWatchAction.OpenOrder;
-        private static MarketWatchAction DefaultNewsDividendsDoubleClickAction = MarketWatchAction.OpenOrder;
+        private static MarketWatchAction DefaultHistoryDoubleClickAction = MarketWatchAction.NewOrder;
+        private static MarketWatchAction DefaultNewsDividendsDoubleClickAction = MarketWatchAction.NewOrder;
 
         #region Properties
 
