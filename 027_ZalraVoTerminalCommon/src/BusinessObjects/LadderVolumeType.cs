@@ -18,15 +18,5 @@ namespace ZalraVo.Terminal.Common.BusinessObjects
         GeometricProgression,
         [Description("LadderVolumeType_InvertedGeometricProgression")]
         InvertedGeometricProgression,
-        [Description("LadderVolumeType_Arithmetic")]
-        Arithmetic,
-        [Description("LadderVolumeType_Flat")]
-        Flat,
-        [Description("LadderVolumeType_Geometric")]
-        Geometric,
-        [Description("LadderVolumeType_ReverseArithmetic")]
-        ReverseArithmetic,
-        [Description("LadderVolumeType_ReverseGeometric")]
-        ReverseGeometric,
     }
 }

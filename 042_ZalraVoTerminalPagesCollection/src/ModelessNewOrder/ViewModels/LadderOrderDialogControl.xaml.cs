@@ -40,7 +40,7 @@ namespace ZalraVo.Terminal.PagesCollection.ModelessNewOrder.ViewModels
       OrderVolumeVM = new VolumeComboBoxViewModel(OrderVolumeMdl);
 
       IsLimitOrder = true;
-      LadderVolumeType = LadderVolumeType.Flat;
+      LadderVolumeType = LadderVolumeType.Equal;
       NumberOfOrders = 2;
 
       SubscribeToEvents();
@@ -496,13 +496,13 @@ namespace ZalraVo.Terminal.PagesCollection.ModelessNewOrder.ViewModels
     {
       switch (LadderVolumeType)
       {
-        case LadderVolumeType.Flat:
+        case LadderVolumeType.Equal:
 
           IsVolumeScaledSizeEnabled = false;
           VolumeScaledSize = null;
           break;
 
-        case LadderVolumeType.Arithmetic:
+        case LadderVolumeType.ArithmeticProgression:
 
           IsVolumeScaledSizeEnabled = true;
 
@@ -514,7 +514,7 @@ namespace ZalraVo.Terminal.PagesCollection.ModelessNewOrder.ViewModels
           VolumeScaledMask = TradeAmountStepMask;
           break;
 
-        case LadderVolumeType.ReverseArithmetic:
+        case LadderVolumeType.InvertedArithmeticProgression:
 
           IsVolumeScaledSizeEnabled = true;
 
@@ -526,7 +526,7 @@ namespace ZalraVo.Terminal.PagesCollection.ModelessNewOrder.ViewModels
           VolumeScaledMask = TradeAmountStepMask;
           break;
 
-        case LadderVolumeType.Geometric:
+        case LadderVolumeType.GeometricProgression:
 
           IsVolumeScaledSizeEnabled = true;
 
@@ -538,7 +538,7 @@ namespace ZalraVo.Terminal.PagesCollection.ModelessNewOrder.ViewModels
           VolumeScaledMask = GeometricVolumeScaledSizeFormat;
           break;
 
-        case LadderVolumeType.ReverseGeometric:
+        case LadderVolumeType.InvertedGeometricProgression:
 
           IsVolumeScaledSizeEnabled = true;
 
@@ -923,7 +923,7 @@ namespace ZalraVo.Terminal.PagesCollection.ModelessNewOrder.ViewModels
           {
             // Under Flat the scaled size is null, so no range applies and the flag is set to true
             // below.
-            if (LadderVolumeType == LadderVolumeType.Flat)
+            if (LadderVolumeType == LadderVolumeType.Equal)
               break;
       
             if (VolumeScaledSize < VolumeScaledSizeMinValue)

@@ -1095,18 +1095,18 @@ namespace ZalraVo.Terminal.PagesCollection.ModelessNewOrder.Views
             var volumes = new decimal[count];
             for (var i = 0; i < count; i++)
             {
-                var n = vm.LadderVolumeType == LadderVolumeType.ReverseArithmetic || vm.LadderVolumeType == LadderVolumeType.ReverseGeometric
+                var n = vm.LadderVolumeType == LadderVolumeType.InvertedArithmeticProgression || vm.LadderVolumeType == LadderVolumeType.InvertedGeometricProgression
                     ? count - 1 - i
                     : i;
                 decimal volume;
                 switch (vm.LadderVolumeType)
                 {
-                    case LadderVolumeType.Arithmetic:
-                    case LadderVolumeType.ReverseArithmetic:
+                    case LadderVolumeType.ArithmeticProgression:
+                    case LadderVolumeType.InvertedArithmeticProgression:
                         volume = baseVolume + scale * n;
                         break;
-                    case LadderVolumeType.Geometric:
-                    case LadderVolumeType.ReverseGeometric:
+                    case LadderVolumeType.GeometricProgression:
+                    case LadderVolumeType.InvertedGeometricProgression:
                         volume = baseVolume;
                         for (var k = 0; k < n; k++)
                             volume *= scale;
