@@ -14,30 +14,6 @@ namespace ZalraVo.Terminal.Common.BusinessObjects
         [Description("InPoints")]
         InPoints,
         [Description("InPercent")]
-        InPercent,
-        [Description("amount")]
-        Amount,
-        [Description("BalanceCurrency")]
-        BalanceCurrency,
-        [Description("currency")]
-        Currency,
-        [Description("Money")]
-        Money,
-        [Description("MoneyInProfitCurrency")]
-        MoneyInProfitCurrency,
-        [Description("PL_IN_POINTS")]
-        PL_IN_POINTS,
-        [Description("Percent")]
-        Percent,
-        [Description("Percentage")]
-        Percentage,
-        [Description("pips")]
-        Pips,
-        [Description("points")]
-        Points,
-        [Description("profitCurrency")]
-        ProfitCurrency,
-        [Description("ProfitLoss")]
-        ProfitLoss,
+        InPercent
     }
 }

@@ -132,7 +132,7 @@ namespace ZalraVo.Terminal.Core.ViewModels
                 RaisePropertyChanged(nameof(VolumeInProfitCurrency));
                 RaisePropertyChanged(nameof(VolumeInProfitCurrencyAsString));
                 // Displayed profit is recalculated only when the display mode is not ProfitLoss.
-                if (ProfitLossDisplayMode != ProfitLossDisplayMode.ProfitLoss)
+                if (ProfitLossDisplayMode != ProfitLossDisplayMode.InDepositCurrency)
                 {
                     UpdateCurrentProfitDisplayed();
                 }

@@ -281,7 +281,7 @@ namespace ZalraVo.Terminal.Core.ViewModels
                 RaisePropertyChanged(CashAccCommissionPropertyName);
                 // In profit-currency mode the displayed profit depends on Amount, so it is
                 // refreshed here.
-                if (ProfitLossDisplayMode == ProfitLossDisplayMode.MoneyInProfitCurrency)
+                if (ProfitLossDisplayMode == ProfitLossDisplayMode.InSymbolProfitCurrency)
                     UpdateCurrentProfitDisplayed();
             }
         }
@@ -620,7 +620,7 @@ namespace ZalraVo.Terminal.Core.ViewModels
                 RaisePropertyChanged(() => NetPLAsString);
                 // Only money mode shows Model.Profit directly; the other modes derive from prices
                 // and refresh on price change.
-                if (ProfitLossDisplayMode == ProfitLossDisplayMode.Money)
+                if (ProfitLossDisplayMode == ProfitLossDisplayMode.InDepositCurrency)
                     UpdateCurrentProfitDisplayed();
             }
         }
@@ -689,13 +689,13 @@ namespace ZalraVo.Terminal.Core.ViewModels
             {
                 switch (ProfitLossDisplayMode)
                 {
-                    case ProfitLossDisplayMode.Money:
+                    case ProfitLossDisplayMode.InDepositCurrency:
                         return CurrentProfit;
-                    case ProfitLossDisplayMode.MoneyInProfitCurrency:
+                    case ProfitLossDisplayMode.InSymbolProfitCurrency:
                         return CurrentProfitInProfitCurrency;
-                    case ProfitLossDisplayMode.Pips:
+                    case ProfitLossDisplayMode.InPoints:
                         return CurrentProfitInPoints;
-                    case ProfitLossDisplayMode.Percent:
+                    case ProfitLossDisplayMode.InPercent:
                         return CurrentProfitInPercent;
                     default:
                         return CurrentProfit;
@@ -709,15 +709,15 @@ namespace ZalraVo.Terminal.Core.ViewModels
             {
                 switch (ProfitLossDisplayMode)
                 {
-                    case ProfitLossDisplayMode.MoneyInProfitCurrency:
+                    case ProfitLossDisplayMode.InSymbolProfitCurrency:
                         return CurrentProfitInProfitCurrency is { } cprofit
                             ? $"{((double)cprofit).ToString(Symbol?.ProfitCurrencyFormat, CultureInfo.InvariantCulture)} {Symbol?.ProfitCurrency}"
                             : string.Empty;
-                    case ProfitLossDisplayMode.Pips:
+                    case ProfitLossDisplayMode.InPoints:
                         return CurrentProfitInPoints is { } pprofit
                             ? pprofit.ToString("F0", CultureInfo.InvariantCulture)
                             : string.Empty;
-                    case ProfitLossDisplayMode.Percent:
+                    case ProfitLossDisplayMode.InPercent:
                         return CurrentProfitInPercent is { } presult
                             ? presult.ToString("##0.##%", CultureInfo.InvariantCulture)
                             : string.Empty;
@@ -794,7 +794,7 @@ namespace ZalraVo.Terminal.Core.ViewModels
                 RaisePropertyChanged(() => CurrentPriceAsString);
                 UpdateSlTpPriceColors();
                 // Every mode but money depends on CurrentPrice, so those are refreshed here.
-                if (ProfitLossDisplayMode != ProfitLossDisplayMode.Money)
+                if (ProfitLossDisplayMode != ProfitLossDisplayMode.InDepositCurrency)
                     UpdateCurrentProfitDisplayed();
             }
         }

@@ -317,7 +317,7 @@ namespace ZalraVo.Terminal.OrdersGrid.ViewModels
 
         public string ProfitLossHeaderName =>
             LocalizeDictionary.GetLocalizedString("Strings",
-                Config.Instance.Trading.ProfitLossDisplayMode == ProfitLossDisplayMode.PL_IN_POINTS
+                Config.Instance.Trading.ProfitLossDisplayMode == ProfitLossDisplayMode.InPoints
                     ? "grossPLInPoints"
                     : "grossPL");
         #endregion ProfitLossDisplayMode

@@ -822,7 +822,7 @@ namespace ZalraVo.Terminal.OrdersGrid.Views
                                     // another.
                                     switch (OrderViewModel.ProfitLossDisplayMode)
                                     {
-                                        case ProfitLossDisplayMode.Currency:
+                                        case ProfitLossDisplayMode.InDepositCurrency:
 
                                             // The sum is seeded with 0 on the first non-null
                                             // profit, because adding a value to a null decimal?
@@ -838,7 +838,7 @@ namespace ZalraVo.Terminal.OrdersGrid.Views
                                             }
                                             break;
 
-                                        case ProfitLossDisplayMode.ProfitCurrency:
+                                        case ProfitLossDisplayMode.InSymbolProfitCurrency:
 
                                             if (!_currentProfit.HasValue && row.CurrentProfitInProfitCurrency != null)
                                             {
@@ -860,7 +860,7 @@ namespace ZalraVo.Terminal.OrdersGrid.Views
                                     string totalValue = null;
                                     switch (OrderViewModel.ProfitLossDisplayMode)
                                     {
-                                        case ProfitLossDisplayMode.Currency:
+                                        case ProfitLossDisplayMode.InDepositCurrency:
                                             if (_currentProfit.HasValue)
                                             {
                                                 totalValue =
@@ -869,7 +869,7 @@ namespace ZalraVo.Terminal.OrdersGrid.Views
                                             }
                                             break;
 
-                                        case ProfitLossDisplayMode.ProfitCurrency:
+                                        case ProfitLossDisplayMode.InSymbolProfitCurrency:
                                             // In profit-currency mode the total is formatted with
                                             // the profit-currency format of the group's symbol and
                                             // that currency is appended as a suffix. If the group

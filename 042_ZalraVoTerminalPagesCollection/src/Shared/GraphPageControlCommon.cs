@@ -578,7 +578,7 @@ namespace ZalraVo.Terminal.PagesCollection.Shared
 
 				switch (profitLossDisplayMode)
 				{
-					case ProfitLossDisplayMode.BalanceCurrency:
+					case ProfitLossDisplayMode.InDepositCurrency:
 						var assetRate = new AssetRate
 						{
 							UniqueSymbolName = ord.Symbol.UniqueName,
@@ -596,14 +596,14 @@ namespace ZalraVo.Terminal.PagesCollection.Shared
 						var balCur = $"{slTp.ToString(Currency.GetFormatByPrecision(acc.BalanceCurrencyPrecision), CultureInfo.InvariantCulture)} {acc.BalanceCurrency}";
 						slTpInfoData.InfoLines.Add($"{LocalizeDictionary.GetLocalizedString("Strings", "profit", null)}: {balCur}");
 						break;
-					case ProfitLossDisplayMode.Percentage:
+					case ProfitLossDisplayMode.InPercent:
 						// For a buy at 1.2000 with a target of 1.2120, this gives 0.01. Times 100
 						// and floored to 2 places, that is 1%.
 						var percent = ord.Side == OrderSide.Buy ? (slTpPrice / ord.Price.Value) - 1 : 1 - (slTpPrice / ord.Price.Value);
 						percent = RoundingTools.Floor(percent * 100, 2);
 						slTpInfoData.InfoLines.Add($"{LocalizeDictionary.GetLocalizedString("Strings", "profit", null)}: {percent}%");
 						break;
-					case ProfitLossDisplayMode.Points:
+					case ProfitLossDisplayMode.InPoints:
 						var profitInAsset = ord.Amount * priceDif;
 						var asset = $"{profitInAsset.ToString(Currency.GetFormatByPrecision(acc.BalanceCurrencyPrecision), CultureInfo.InvariantCulture)} {ord.Symbol.ProfitCurrency}";
 						slTpInfoData.InfoLines.Add($"{LocalizeDictionary.GetLocalizedString("Strings", "profit", null)}: {asset}");

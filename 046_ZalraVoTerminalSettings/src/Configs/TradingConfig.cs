@@ -686,7 +686,7 @@ namespace ZalraVo.Terminal.Settings.Configs
             _volumeUsage = VolumeUsage.FullVolume;
             _defaultVolumeInLots = DefaultVolumeInLotsValue;
             _stopLevelType = StopLevelType.Price;
-            _profitLossDisplayMode = ProfitLossDisplayMode.Amount;
+            _profitLossDisplayMode = ProfitLossDisplayMode.InDepositCurrency;
             _depthOfBook = DefaultDepthOfBook;
             _maxDepthOfBook = DefaultMaxDepthOfBook;
             _isTradingEnable = true;
