@@ -202,8 +202,8 @@ namespace ZalraVo.Terminal
 
         private void OnAlertEditor_AlertSettingsEvent(AlertSettingsEventArgs e)
         {
-            DisplayOptionsDialog(SettingTabEnum.TracingAlerts,
-                e.IsLocalAlertSettings ? SettingSubtabEnum.LocalTracing : SettingSubtabEnum.Sounds, e.Owner);
+            DisplayOptionsDialog(SettingTabEnum.Alerts,
+                e.IsLocalAlertSettings ? SettingSubtabEnum.LocalAlerts : SettingSubtabEnum.Sounds, e.Owner);
         }
 
         private void OnAlertEditor_TestAlert(AlertEventArgs e)

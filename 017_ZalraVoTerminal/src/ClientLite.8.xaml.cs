@@ -551,12 +551,12 @@ namespace ZalraVo.Terminal
 
         public void NewOrderOnOpenSettings()
         {
-            DisplayOptionsDialog(SettingTabEnum.TradingSettings, SettingSubtabEnum.Default, null);
+            DisplayOptionsDialog(SettingTabEnum.Trade, SettingSubtabEnum.None, null);
         }
 
         public void ClockPanelOnOpenSettings()
         {
-            DisplayOptionsDialog(SettingTabEnum.InterfaceSettings, SettingSubtabEnum.Default, null);
+            DisplayOptionsDialog(SettingTabEnum.Miscellaneous, SettingSubtabEnum.None, null);
         }
 
         private NewOrderView CreateNewOrderView()

@@ -430,7 +430,7 @@ namespace ZalraVo.Terminal
 
         private void LoginDialogOnOpenServerSettingsEvent(Window owner)
         {
-            DisplayOptionsDialog(SettingTabEnum.General, SettingSubtabEnum.ConnectionTabs, owner);
+            DisplayOptionsDialog(SettingTabEnum.Server, SettingSubtabEnum.ConnectionTabs, owner);
         }
 
         private void LoginDialogOnClosed(object sender, EventArgs e)

@@ -10,11 +10,7 @@ namespace ZalraVo.Terminal.PagesCollection
         Trade,
         Alerts,
         Miscellaneous,
-        General,
-        TracingAlerts,
-        Plugins,
-        TradingSettings,
-        InterfaceSettings
+        Plugins
     }
 
     /// <summary>
@@ -26,10 +22,8 @@ namespace ZalraVo.Terminal.PagesCollection
         LocalAlerts,
         ServerAlerts,
         General,
-        LocalTracing,
         Sounds,
         ConnectionTabs,
-        PluginFDS_Settings,
-        Default
+        PluginFDS_Settings
     }
 }
