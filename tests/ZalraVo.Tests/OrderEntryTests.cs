@@ -137,16 +137,16 @@ namespace ZalraVo.Tests
             Assert.Null(errors[nameof(vm.VolumeScaledSize)]);
             Assert.True(vm.IsVolumeScaledSizeInMinMaxRange);
 
-            vm.LadderVolumeType = LadderVolumeType.Geometric;
+            vm.LadderVolumeType = LadderVolumeType.GeometricProgression;
             Assert.Equal((true, (decimal?)1m, 0.01m), (vm.IsVolumeScaledSizeEnabled, vm.VolumeScaledSize, vm.VolumeScaledIncrement));
             vm.VolumeScaledSize = 0.99m;
             Assert.NotNull(errors[nameof(vm.VolumeScaledSize)]);
             Assert.False(vm.IsVolumeScaledSizeInMinMaxRange);
 
             // Another type drops the size entered for the last one.
-            vm.LadderVolumeType = LadderVolumeType.ReverseArithmetic;
+            vm.LadderVolumeType = LadderVolumeType.InvertedArithmeticProgression;
             Assert.Equal(("F0", (decimal?)0m), (vm.VolumeScaledMask, vm.VolumeScaledSize));
-            vm.LadderVolumeType = LadderVolumeType.Flat;
+            vm.LadderVolumeType = LadderVolumeType.Equal;
             Assert.Null(vm.VolumeScaledSize);
 
             vm.NumberOfOrders = 21;
