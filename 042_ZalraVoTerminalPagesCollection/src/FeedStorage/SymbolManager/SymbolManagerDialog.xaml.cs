@@ -60,6 +60,15 @@ namespace ZalraVo.Terminal.PagesCollection.FeedStorage.SymbolManager
                 symbolsDataGrid.ScrollIntoView(item);
         }
 
+        /// <summary>
+        /// TreeView.SelectedItem can't be bound, so the chosen category or asset-type group is
+        /// handed to the view model here.
+        /// </summary>
+        private void symbolsGroupsTreeView_SelectedItemChanged(object sender, RoutedPropertyChangedEventArgs<object> e)
+        {
+            _viewModel.SelectedCategory = e.NewValue;
+        }
+
         private void ViewModelOnDownloadSeriesEvent(ISymbolKey symbolKey)
         {
             DownloadSeriesEvent?.Invoke(symbolKey);
