@@ -40,6 +40,18 @@ namespace ZalraVo.Terminal.PagesCollection.FeedStorage.SymbolEditor
         }
 
         /// <summary>
+        /// Bindings that report their errors (NotifyOnValidationError) keep the view model's count
+        /// of view errors, which holds Submit back while any is shown.
+        /// </summary>
+        private void Window_ValidationError(object sender, ValidationErrorEventArgs e)
+        {
+            if (e.Action == ValidationErrorEventAction.Added)
+                _viewModel.ViewValidationErrorCount++;
+            else
+                _viewModel.ViewValidationErrorCount--;
+        }
+
+        /// <summary>
         /// Runs on every close, whether from the view model's close event or from Cancel.
         /// </summary>
         private void Window_Closing(object sender, CancelEventArgs e)
