@@ -9,5 +9,13 @@ namespace DevExpress.Xpf.Gauges
 {
     public class DigitalGaugeControl : Control
     {
+        public static readonly DependencyProperty TextProperty =
+            DependencyProperty.Register("Text", typeof(string), typeof(DigitalGaugeControl), new PropertyMetadata(null));
+
+        public string Text
+        {
+            get { return (string)GetValue(TextProperty); }
+            set { SetValue(TextProperty, value); }
+        }
     }
 }
