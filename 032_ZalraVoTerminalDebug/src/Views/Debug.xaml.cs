@@ -1,5 +1,7 @@
 using System.Windows.Controls;
 using System.Windows.Input;
+using ZalraVo.Terminal.Debug.ViewModels;
+using ZalraVo.Terminal.Logger.LogWriters;
 using ZalraVo.Terminal.Settings.Configs;
 
 namespace ZalraVo.Terminal.Debug.Views
@@ -9,6 +11,22 @@ namespace ZalraVo.Terminal.Debug.Views
         public Debug()
         {
             InitializeComponent();
+        }
+
+        /// <summary>
+        /// DataGrid.SelectedItems can't be bound, so the grid's selection is mirrored into the
+        /// view model's SelectedItems, which the copy command reads.
+        /// </summary>
+        private void debugDataGrid_SelectionChanged(object sender, SelectionChangedEventArgs e)
+        {
+            var viewModel = DataContext as DebugViewModel;
+            if (viewModel == null)
+                return;
+
+            foreach (LogItemsControlWriter.Item item in e.RemovedItems)
+                viewModel.SelectedItems.Remove(item);
+            foreach (LogItemsControlWriter.Item item in e.AddedItems)
+                viewModel.SelectedItems.Add(item);
         }
 
         private void Debug_OnKeyDown(object sender, KeyEventArgs e)
