@@ -61,11 +61,8 @@ namespace ZalraVo.Update.UpdateService
 
         private async Task Answer(HttpContext context)
         {
-            var request = new MemoryStream();
-            await context.Request.Body.CopyToAsync(request);
-            request.Position = 0;
-            var header = XDocument.Load(request).Root.Element(XName.Get("Header", SoapNamespace));
-            request.Position = 0;
+            var envelope = (await XDocument.LoadAsync(context.Request.Body, LoadOptions.None, context.RequestAborted)).Root;
+            var header = envelope.Element(XName.Get("Header", SoapNamespace));
             var action = header.Element(XName.Get("Action", AddressingNamespace)).Value;
             var messageId = header.Element(XName.Get("MessageID", AddressingNamespace))?.Value;
 
@@ -77,7 +74,7 @@ namespace ZalraVo.Update.UpdateService
                 else if (action == CancelAction)
                     body = Write(writer => WriteCancelled(writer, messageId));
                 else
-                    body = Write(writer => Invoke(request, writer, action, messageId));
+                    body = Write(writer => Invoke(envelope.Element(XName.Get("Body", SoapNamespace)).Elements().First(), writer, action, messageId));
             }
             catch (Exception exception)
             {
@@ -139,11 +136,9 @@ namespace ZalraVo.Update.UpdateService
             WriteEnd(writer);
         }
 
-        private void Invoke(Stream request, XmlDictionaryWriter writer, string action, string messageId)
+        private void Invoke(XElement call, XmlDictionaryWriter writer, string action, string messageId)
         {
-            using var reader = XmlDictionaryReader.CreateDictionaryReader(XmlReader.Create(request));
-            reader.ReadToFollowing("Body", SoapNamespace);
-            reader.ReadStartElement();
+            using var reader = XmlDictionaryReader.CreateDictionaryReader(call.CreateReader());
             reader.MoveToContent();
             var operation = typeof(IUpdateService).GetMethod(reader.LocalName)
                 ?? throw new InvalidOperationException("No operation " + reader.LocalName);
