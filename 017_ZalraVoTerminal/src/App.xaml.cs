@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using System.Threading.Tasks;
 using System.Windows;
 using ZalraVo.Terminal.Controller;
 using ZalraVo.Terminal.CustomThemes;
@@ -34,9 +35,14 @@ namespace ZalraVo.Terminal
 
             var mainWindow = new ClientLite(controller);
             MainWindow = mainWindow;
+            // The step after the load needs the window loaded: Show only queues the layout, and
+            // WPF raises Loaded once it has run.
+            var loaded = new TaskCompletionSource<bool>();
+            mainWindow.Loaded += (o, a) => loaded.TrySetResult(true);
             mainWindow.Show();
 
             await mainWindow.AwaitInit();
+            await loaded.Task;
             mainWindow.OnAfterWindowTraderClientLiteLoaded();
 
             if (IsStartAfterUpdate(e.Args))
