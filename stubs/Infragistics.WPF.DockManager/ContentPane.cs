@@ -1,4 +1,4 @@
-// Stand-in for Infragistics WPF, which no registry serves: a dockable pane; its commands close it, activate it and move it between docked, floating and document places of the layout.
+// Stand-in for Infragistics WPF, which no registry serves: a dockable pane; its commands close it, activate it and move it between docked, floating and document places of the layout; focus moved into it activates it.
 using System;
 using System.Linq;
 using System.Windows;
@@ -95,6 +95,15 @@ namespace Infragistics.Windows.DockManager
             manager.SetActivePane(this);
             Focus();
             return true;
+        }
+
+        // The pane the user moves the keyboard focus into (a click in it, its tab) becomes the
+        // active pane of its dock manager.
+        protected override void OnIsKeyboardFocusWithinChanged(DependencyPropertyChangedEventArgs e)
+        {
+            base.OnIsKeyboardFocusWithinChanged(e);
+            if ((bool)e.NewValue)
+                DockLayout.ManagerOf(this)?.SetActivePane(this);
         }
 
         // Raises ExecutingCommand (which may cancel it), runs the command and raises

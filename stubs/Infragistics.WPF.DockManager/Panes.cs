@@ -89,6 +89,13 @@ namespace Infragistics.Windows.DockManager
 
     public class PaneTabItem : TabItem
     {
+        // A click on the tab focuses it, and the pane it holds becomes the active pane.
+        protected override void OnIsKeyboardFocusWithinChanged(DependencyPropertyChangedEventArgs e)
+        {
+            base.OnIsKeyboardFocusWithinChanged(e);
+            if ((bool)e.NewValue && Content is ContentPane pane)
+                DockLayout.ManagerOf(pane)?.SetActivePane(pane);
+        }
     }
 
     public class ContentPanePlaceholder : FrameworkElement
