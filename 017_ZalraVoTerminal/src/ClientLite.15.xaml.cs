@@ -672,6 +672,11 @@ namespace ZalraVo.Terminal
 
                 ClockPanelOnDetachContentPane(contentPane);
             }
+            // The pane's context menu is no child of the pane; the pane is the menu's target.
+            else if (((sender as MenuItem)?.Parent as ContextMenu)?.PlacementTarget is ContentPane pane)
+            {
+                ClockPanelOnDetachContentPane(pane);
+            }
         }
 
         private void ClockPanelSettings_OnClick(object sender, RoutedEventArgs e)
