@@ -180,6 +180,8 @@ namespace ZalraVo.Terminal.PagesCollection
                 // are filled in.
                 case SettingTabEnum.Alerts: OpenAlertSettings(selectSubtab); break;
                 case SettingTabEnum.Miscellaneous: MiscellaneousTab.IsSelected = true; break;
+                // The financial data service's symbol filters sit on the Miscellaneous tab.
+                case SettingTabEnum.Plugins: MiscellaneousTab.IsSelected = true; break;
             }
         }
 
