@@ -21,8 +21,8 @@ namespace ZalraVo.Terminal.Settings.Configs
         [DataMember(Name = "IsNotifyButChooseWhenUpdate")]
         private bool _isNotifyButChooseWhenUpdate;
         /// <summary>
-        /// CheckingPeriod and CheckingPeriodInMinutes are stored separately; nothing here keeps
-        /// them in step.
+        /// CheckingPeriod, the user's choice in the settings dialog, sets the time between update
+        /// checks; CheckingPeriodInMinutes is stored beside it and sets nothing.
         /// </summary>
         [DataMember(Name = "CheckingPeriod")]
         private UpdatesCheckingPeriod _checkingPeriod;
@@ -70,7 +70,21 @@ namespace ZalraVo.Terminal.Settings.Configs
                 _checkingPeriodInMinutes = 60;
         }
 
-        public TimeSpan CheckingPeriodTime { get { return TimeSpan.FromMinutes(CheckingPeriodInMinutes); } }
+        public TimeSpan CheckingPeriodTime
+        {
+            get
+            {
+                switch (CheckingPeriod)
+                {
+                    case UpdatesCheckingPeriod.Every10Min:
+                        return TimeSpan.FromMinutes(10);
+                    case UpdatesCheckingPeriod.EveryDay:
+                        return TimeSpan.FromDays(1);
+                    default:
+                        return TimeSpan.FromHours(1);
+                }
+            }
+        }
 
         public string UpdateFolder { get { return _updateFolder; } }
 
