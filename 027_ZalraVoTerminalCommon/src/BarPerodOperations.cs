@@ -249,7 +249,7 @@ namespace ZalraVo.Terminal.Common
         }
 
         /// <summary>
-        /// Any pulse period other than D1 and W1 maps to H1.
+        /// Any pulse period other than D1, W1 and one minute maps to H1.
         /// </summary>
         public static BarPeriod ToBarPeriod(this BusinessObjects.PulsePeriod source)
         {
@@ -259,6 +259,8 @@ namespace ZalraVo.Terminal.Common
                     return BarPeriod.D1;
                 case BusinessObjects.PulsePeriod.W1:
                     return BarPeriod.W1;
+                case BusinessObjects.PulsePeriod._1Min:
+                    return BarPeriod.M1;
                 case BusinessObjects.PulsePeriod.H1:
                 default:
                     return BarPeriod.H1;

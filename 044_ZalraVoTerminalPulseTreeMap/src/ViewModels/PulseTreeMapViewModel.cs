@@ -41,6 +41,10 @@ namespace ZalraVo.Terminal.PulseTreeMap.ViewModels
         private bool _isFavoritesSymbolGroup = true;
         private double _positiveMaxChange;
         private double _negativeMaxChange;
+        // The close requests not answered yet, and the period each one asked for.
+        private readonly Dictionary<string, PulsePeriod> _closeRequests = new Dictionary<string, PulsePeriod>();
+        // The start of the bar in progress when the selected period's closes were last asked for.
+        private DateTime _closesRequestedFor;
 
         public event SymbolSelectedEventHandler SymbolSelectedChanged = (b, d) => { };
 
@@ -50,6 +54,7 @@ namespace ZalraVo.Terminal.PulseTreeMap.ViewModels
             // Created on the view's thread, where the colours must be repainted.
             _uiContext = SynchronizationContext.Current;
             _maxChangeUpdateHelper = new ThrottleActionHelper<object>(TimeSpan.FromMilliseconds(1000), DoMaxChangeUpdate);
+            _controller.SubscribeOnBarsHistoryBySymbolsEvent(OnBarsHistoryReceived);
         }
 
         #region Properties
@@ -102,6 +107,7 @@ namespace ZalraVo.Terminal.PulseTreeMap.ViewModels
                     }
                 }
                 UpdateMaxChange();
+                RequestCloseBids(true);
             }
         }
 
@@ -167,7 +173,7 @@ namespace ZalraVo.Terminal.PulseTreeMap.ViewModels
 
         /// <summary>
         /// Tiles of symbols still shown are kept with their values; new ones start from the last
-        /// tick and the daily close.
+        /// tick and the daily close, and the close of the selected period is asked for.
         /// </summary>
         public void UpdateSymbols(IReadOnlySet<string> uniqueSymbolNames, bool isAnySymbolHidden)
         {
@@ -189,6 +195,7 @@ namespace ZalraVo.Terminal.PulseTreeMap.ViewModels
             }
             IsAnySymbolHidden = isAnySymbolHidden;
             UpdateMaxChange();
+            RequestCloseBids(true);
         }
 
         public void OnNewTick(FeedTick tick)
@@ -208,6 +215,7 @@ namespace ZalraVo.Terminal.PulseTreeMap.ViewModels
                 }
             }
             UpdateMaxChange();
+            RequestCloseBids(false);
         }
 
         public void UpdateDailyCloseBidValues(IReadOnlyDictionary<string, EasyBar> closeBarsBySymbol)
@@ -254,6 +262,7 @@ namespace ZalraVo.Terminal.PulseTreeMap.ViewModels
                     LoadItem(item, item.Symbol?.UniqueName);
             }
             UpdateMaxChange();
+            RequestCloseBids(true);
         }
 
         public void Reset()
@@ -299,6 +308,69 @@ namespace ZalraVo.Terminal.PulseTreeMap.ViewModels
                 item.UpdateCloseBid(GetDailyCloseBidCallBack(uniqueSymbolName), (int)PulsePeriod.D1);
             item.RefreshSymbolProperties();
             item.RefreshChangeBid();
+        }
+
+        /// <summary>
+        /// Asks for the last closed bar of the selected period, for every tile, when the tiles or
+        /// the period changed or the bar in progress has moved on since the last request. The D1
+        /// closes come with the program's daily close request.
+        /// </summary>
+        private void RequestCloseBids(bool isTilesOrPeriodChanged)
+        {
+            if (_period == PulsePeriod.D1)
+                return;
+
+            var barPeriod = _period.ToBarPeriod();
+            var utcNow = DateTime.UtcNow;
+            var barStart = BarPerodOperations.GetPeriodStartTime(barPeriod, utcNow);
+            if (!isTilesOrPeriodChanged && barStart == _closesRequestedFor)
+                return;
+
+            List<string> symbols;
+            lock (_itemsLocker)
+                symbols = Items.Where(i => i.Symbol != null).Select(i => i.Symbol.UniqueName).ToList();
+            if (symbols.Count == 0)
+                return;
+
+            _closesRequestedFor = barStart;
+            var requestId = Guid.NewGuid().ToString();
+            // Stored before the request goes out, so the reply always finds it.
+            lock (_closeRequests)
+                _closeRequests[requestId] = _period;
+            // The last two bars up to now: the bar in progress, if there is one, and the one
+            // before it.
+            _controller.RequestBarsHistoryBySymbols(symbols, PriceType.Bid, barPeriod, utcNow, -2, requestId);
+        }
+
+        /// <summary>
+        /// Replies to other requests are left to their senders. Each tile takes the close of the
+        /// last bar that has ended; a bar still in progress has no close yet.
+        /// </summary>
+        private void OnBarsHistoryReceived(BarsHistoryBySymbolsEventArgs e)
+        {
+            PulsePeriod period;
+            lock (_closeRequests)
+            {
+                if (!_closeRequests.Remove(e.Report.Request.RequestId, out period))
+                    return;
+            }
+
+            var barPeriod = period.ToBarPeriod();
+            var utcNowTicks = DateTime.UtcNow.Ticks;
+            lock (_itemsLocker)
+            {
+                foreach (var item in Items)
+                {
+                    if (item.Symbol?.UniqueName == null || !e.Report.BarsBySymbols.TryGetValue(item.Symbol.UniqueName, out var bars) || bars == null)
+                        continue;
+                    var closedBar = bars.LastOrDefault(b => b != null && barPeriod.GetPeriodEndTimeInTicks(b.Time) <= utcNowTicks);
+                    if (closedBar == null)
+                        continue;
+                    item.UpdateCloseBid(closedBar, (int)period);
+                    item.RefreshChangeBid();
+                }
+            }
+            UpdateMaxChange();
         }
 
         private void UpdateMaxChange()
