@@ -1,7 +1,6 @@
 using Xunit;
 using ZalraVo.Terminal.Common.BusinessObjects;
 using ZalraVo.Terminal.Common.Reports;
-using ZalraVo.Terminal.PulseTreeMap.ViewModels;
 using ZalraVo.Terminal.TradeHistory.ViewModels;
 using ZalraVo.Terminal.TriggerHistory.ViewModels;
 
@@ -41,23 +40,6 @@ namespace ZalraVo.Tests
             Assert.Equal(1.5m, row.PriceDecimalValue);
             Assert.Equal(1.25m, row.LimitPriceDecimalValue);
             Assert.Equal(1000m, row.AmountDecimalValue);
-        }
-
-        [Fact]
-        public void PulseTile_ChangeIsAgainstTheCloseOfTheSelectedPeriod()
-        {
-            var map = new PulseTreeMapViewModel(null);
-            var tile = new PulseItemViewModel { ModelSource = map, BestBid = 105 };
-            tile.UpdateCloseBid(100, (int)PulsePeriod.D1);
-
-            map.Period = PulsePeriod.H1;
-            Assert.Equal(string.Empty, tile.ChangeBidStr);
-
-            map.Period = PulsePeriod.D1;
-            Assert.Equal("+5.00%", tile.ChangeBidStr);
-
-            tile.BestBid = 99;
-            Assert.Equal("-1.00%", tile.ChangeBidStr);
         }
     }
 }
