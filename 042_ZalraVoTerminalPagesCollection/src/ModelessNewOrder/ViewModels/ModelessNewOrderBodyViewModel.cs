@@ -1895,7 +1895,10 @@ namespace ZalraVo.Terminal.PagesCollection.ModelessNewOrder.ViewModels
         private void UpdateOrderTypeProperties()
         {
             RaisePropertyChanged(nameof(IsMarketOrderSlippageVisible));
+            RaisePropertyChanged(nameof(IsMarketOrder));
             RaisePropertyChanged(nameof(IsLimitOrder));
+            RaisePropertyChanged(nameof(IsStopOrder));
+            RaisePropertyChanged(nameof(IsStopLimitOrder));
             RaisePropertyChanged(nameof(IsStopOrderSlippageVisible));
             RaisePropertyChanged(nameof(IsIcebergGridVisible));
             RaisePropertyChanged(nameof(IsAllowSetTpSl));
