@@ -951,7 +951,8 @@ namespace ZalraVo.Terminal.PagesCollection.ModelessNewOrder.Views
 
         /// <summary>
         /// The ladder is a row of pending orders between the first and last price; the host
-        /// places them together.
+        /// places them together. Each order's tag names the ladder as {"lid":id}, the next id
+        /// after the account's ladders, which is how the orders are read back as one ladder.
         /// </summary>
         private void OpenLadderOrders()
         {
@@ -961,6 +962,10 @@ namespace ZalraVo.Terminal.PagesCollection.ModelessNewOrder.Views
             var vm = _newOrderBodyViewModel.LadderOrderVm;
             var prices = GetLadderPrices();
             var volumes = GetLadderVolumes();
+            _controller.GetLockRoot().ReadLock();
+            var ladderId = _controller.GetOrders().Where(o => o?.LadderId != null).Select(o => o.LadderId.Value).DefaultIfEmpty(0).Max() + 1;
+            _controller.GetLockRoot().ReadUnlock();
+            var tag = "{\"lid\":" + ladderId.ToString(CultureInfo.InvariantCulture) + "}";
             var requests = new List<NewOrderRequest>();
             for (var i = 0; i < prices.Length; i++)
             {
@@ -976,6 +981,7 @@ namespace ZalraVo.Terminal.PagesCollection.ModelessNewOrder.Views
                     Price = vm.OrderType == OrderType.Limit ? prices[i] : (decimal?)null,
                     StopPrice = vm.OrderType == OrderType.Stop ? prices[i] : (decimal?)null,
                     Expiration = vm.IsExpirationTimeEnabled ? vm.ExpirationTime : null,
+                    Tag = tag,
                     CliendOrderId = Guid.NewGuid().ToString()
                 });
             }
