@@ -86,6 +86,9 @@ namespace DevExpress.Xpf.Grid
         public static readonly DependencyProperty EditSettingsProperty =
             DependencyProperty.Register("EditSettings", typeof(BaseEditSettings), typeof(ColumnBase), new PropertyMetadata(null));
 
+        public static readonly DependencyProperty CellTemplateProperty =
+            DependencyProperty.Register("CellTemplate", typeof(DataTemplate), typeof(ColumnBase), new PropertyMetadata(null));
+
         public string FieldName
         {
             get { return (string)GetValue(FieldNameProperty); }
@@ -119,6 +122,15 @@ namespace DevExpress.Xpf.Grid
         {
             get { return (BaseEditSettings)GetValue(EditSettingsProperty); }
             set { SetValue(EditSettingsProperty, value); }
+        }
+
+        /// <summary>
+        /// The template of the column's cells; its data is the cell's EditGridCellData.
+        /// </summary>
+        public DataTemplate CellTemplate
+        {
+            get { return (DataTemplate)GetValue(CellTemplateProperty); }
+            set { SetValue(CellTemplateProperty, value); }
         }
 
         public ColumnSortMode SortMode { get; set; }
