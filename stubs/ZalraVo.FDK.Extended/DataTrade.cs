@@ -41,7 +41,7 @@ namespace ZalraVo.FDK.Extended
 
         public event EventHandler<TradeTransactionReportEventArgs> TradeTransactionReport = delegate { };
 
-        /// <summary>Raised when a contingent order triggers; the stand-in server keeps none.</summary>
+        /// <summary>Raised when a contingent order triggers, once its reports are subscribed.</summary>
         public event EventHandler<ContingentOrderTriggerReportEventArgs> ContingentOrderTriggerReport = delegate { };
 
         public event EventHandler<NotificationEventArgs> Notify = delegate { };
@@ -136,6 +136,9 @@ namespace ZalraVo.FDK.Extended
                     break;
                 case "tradeTransaction":
                     TradeTransactionReport(this, new TradeTransactionReportEventArgs { Report = data.ToObject<TradeTransactionReport>(json) });
+                    break;
+                case "trigger":
+                    ContingentOrderTriggerReport(this, new ContingentOrderTriggerReportEventArgs { Report = data.ToObject<ContingentOrderTriggerReport>(json) });
                     break;
                 case "session":
                     SessionInfo(this, new SessionInfoEventArgs { Information = data.ToObject<SessionInfo>(json) });

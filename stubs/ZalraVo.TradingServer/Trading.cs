@@ -1,8 +1,9 @@
-// Stand-in for the ZalraVo trading server, which is not part of this commit: accounts, their pending orders and positions, and how orders fill at the current price.
+// Stand-in for the ZalraVo trading server, which is not part of this commit: accounts, their pending and contingent orders and positions, how orders fill at the current price and when contingent orders trigger.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
+using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 
 namespace ZalraVo.TradingServer
@@ -47,6 +48,14 @@ namespace ZalraVo.TradingServer
         public bool ImmediateOrCancel { get; set; }
         public bool OneCancelsTheOtherFlag { get; set; }
         public long? RelatedOrderId { get; set; }
+        public bool ContingentOrderFlag { get; set; }
+        public string TriggerType { get; set; }
+        public DateTime? TriggerTime { get; set; }
+        public long? OrderIdTriggeredBy { get; set; }
+
+        /// <summary>A contingent order that waits for its trigger: it is listed but neither fills nor triggers its stop.</summary>
+        [JsonIgnore]
+        public bool Held { get; set; }
 
         public bool IsBuy => Side == "Buy";
 
@@ -85,6 +94,12 @@ namespace ZalraVo.TradingServer
         public Dictionary<string, OrderRecord> Orders { get; } = new Dictionary<string, OrderRecord>();
         public Dictionary<string, NetPosition> Positions { get; } = new Dictionary<string, NetPosition>();
         public List<JObject> Trades { get; } = new List<JObject>();
+
+        /// <summary>The triggers of contingent orders, as the client's ContingentOrderTriggerReport.</summary>
+        public List<JObject> Triggers { get; } = new List<JObject>();
+
+        /// <summary>How each pending order that left the book ended (Filled, Canceled, Expired, Rejected), by id.</summary>
+        public Dictionary<string, string> Ended { get; } = new Dictionary<string, string>();
     }
 
     /// <summary>
@@ -109,6 +124,12 @@ namespace ZalraVo.TradingServer
         {
             var order = ReadOrder(account, (string)args["symbol"], args, now);
             order.ImmediateOrCancel = (bool?)args["immediateOrCancel"] ?? false;
+            if (order.Held)
+            {
+                Place(account, order, now);
+                Arm(account, order, now);
+                return Record(order);
+            }
             if (order.Type == "Market")
             {
                 if (!Fill(account, order, MarketPrice(order, now), now))
@@ -138,6 +159,8 @@ namespace ZalraVo.TradingServer
             second.RelatedOrderId = long.Parse(first.OrderId);
             Place(account, first, now);
             Place(account, second, now);
+            if (second.Held)
+                Arm(account, second, now);
             return new JArray(Record(first), Record(second));
         }
 
@@ -202,7 +225,8 @@ namespace ZalraVo.TradingServer
 
         /// <summary>
         /// Runs on every price step: fills pending orders the price reached, closes positions at
-        /// their stop loss or take profit, and expires good-till-date orders.
+        /// their stop loss or take profit, expires good-till-date orders and places the contingent
+        /// orders whose time has come.
         /// </summary>
         public void OnPrices(IEnumerable<TradingAccount> accounts, DateTime now)
         {
@@ -217,6 +241,11 @@ namespace ZalraVo.TradingServer
                     {
                         if (order.Expiration.HasValue && order.Expiration.Value <= now)
                             Remove(account, order, "Expired", "Expired", now, null);
+                        else if (order.Held)
+                        {
+                            if (order.OrderIdTriggeredBy == null && order.TriggerTime <= now)
+                                Activate(account, order, now);
+                        }
                         else if (order.Type == "StopLimit" && Triggered(order, model, now))
                         {
                             order.Type = "Limit";
@@ -271,8 +300,6 @@ namespace ZalraVo.TradingServer
         {
             if (symbolName == null || !_symbols.TryGetValue(symbolName, out var symbol))
                 throw new ServerError("SymbolNotFound", $"Unknown symbol '{symbolName}'");
-            if (args["triggerType"]?.Type == JTokenType.String)
-                throw new ServerError("Other", "Contingent orders are not supported by this server");
             var volume = (double)args["volume"];
             var step = (double?)symbol["TradeVolumeStep"] ?? 0;
             if (volume <= 0 || volume < ((double?)symbol["MinTradeVolume"] ?? 0) || volume > ((double?)symbol["MaxTradeVolume"] ?? double.MaxValue)
@@ -296,9 +323,17 @@ namespace ZalraVo.TradingServer
                 TakeProfit = (double?)args["takeProfit"],
                 Comment = (string)args["comment"],
                 Tag = (string)args["tag"],
-                Slippage = (double?)args["slippage"]
+                Slippage = (double?)args["slippage"],
+                TriggerType = (string)args["triggerType"],
+                TriggerTime = Utc((DateTime?)args["triggerTime"]),
+                OrderIdTriggeredBy = (long?)args["orderIdTriggeredBy"]
             };
             order.InitialType = order.Type;
+            // An order that names the order or the time it waits for is held until then.
+            order.Held = order.ContingentOrderFlag = order.OrderIdTriggeredBy.HasValue || order.TriggerTime.HasValue;
+            var trigger = order.OrderIdTriggeredBy?.ToString(CultureInfo.InvariantCulture);
+            if (trigger != null && !account.Orders.ContainsKey(trigger) && !account.Ended.ContainsKey(trigger))
+                throw new ServerError("UnknownOrderId", $"No order #{trigger} to trigger the contingent order");
             if ((order.Type == "Limit" || order.Type == "StopLimit") && order.Price == null
                 || (order.Type == "Stop" || order.Type == "StopLimit") && order.StopPrice == null)
                 throw new ServerError("Other", $"A {order.Type} order needs its price");
@@ -382,6 +417,7 @@ namespace ZalraVo.TradingServer
             if (order.OneCancelsTheOtherFlag && order.RelatedOrderId.HasValue
                 && account.Orders.TryGetValue(order.RelatedOrderId.Value.ToString(CultureInfo.InvariantCulture), out var other) && other.IsPending)
                 Remove(account, other, "Canceled", "Canceled", now, $"The other order of the pair, #{order.OrderId}, was filled");
+            End(account, order, "Filled", now);
             return true;
         }
 
@@ -442,6 +478,76 @@ namespace ZalraVo.TradingServer
             account.Orders.Remove(order.OrderId);
             order.Modified = now;
             Report(account, order, execution, status, now, null, text: text);
+            End(account, order, status, now);
+        }
+
+        /// <summary>
+        /// Notes how the pending order left the book and releases the contingent orders that wait
+        /// for it: placed when that is their trigger (its fill; its expiry for
+        /// OnPendingOrderExpired), cancelled when their trigger can no longer come.
+        /// </summary>
+        private void End(TradingAccount account, OrderRecord order, string how, DateTime now)
+        {
+            account.Ended[order.OrderId] = how;
+            foreach (var held in account.Orders.Values.Where(o => o.Held && o.OrderIdTriggeredBy?.ToString(CultureInfo.InvariantCulture) == order.OrderId).ToList())
+                Release(account, held, how, now);
+        }
+
+        private void Release(TradingAccount account, OrderRecord held, string how, DateTime now)
+        {
+            if (how == (held.TriggerType == "OnPendingOrderExpired" ? "Expired" : "Filled"))
+                Activate(account, held, now);
+            else
+                Remove(account, held, "Canceled", "Canceled", now, $"Order #{held.OrderIdTriggeredBy}, which was to trigger it, was {how.ToLowerInvariant()} instead");
+        }
+
+        /// <summary>Places a held order at once when what it waits for has already happened.</summary>
+        private void Arm(TradingAccount account, OrderRecord order, DateTime now)
+        {
+            if (order.OrderIdTriggeredBy.HasValue)
+            {
+                if (account.Ended.TryGetValue(order.OrderIdTriggeredBy.Value.ToString(CultureInfo.InvariantCulture), out var how))
+                    Release(account, order, how, now);
+            }
+            else if (order.TriggerTime <= now)
+            {
+                Activate(account, order, now);
+            }
+        }
+
+        /// <summary>
+        /// The trigger: a held market order fills, any other becomes a working pending order; the
+        /// trigger is recorded, rolled back when the order could not be placed.
+        /// </summary>
+        private void Activate(TradingAccount account, OrderRecord order, DateTime now)
+        {
+            order.Held = false;
+            order.Modified = now;
+            var placed = true;
+            if (order.Type == "Market")
+                placed = Fill(account, order, MarketPrice(order, now), now);
+            else
+                Report(account, order, "Replace", "New", now, Record(order));
+
+            var trigger = Prune(new JObject
+            {
+                ["Id"] = $"{account.Login}-T{account.Triggers.Count + 1}",
+                ["ContingentOrderId"] = long.Parse(order.OrderId, CultureInfo.InvariantCulture),
+                ["TransactionTime"] = now,
+                ["TriggerType"] = order.TriggerType,
+                ["TriggerState"] = placed ? "Ok" : "RolledBack",
+                ["TriggerTime"] = order.TriggerTime,
+                ["OrderIdTriggeredBy"] = order.OrderIdTriggeredBy,
+                ["Symbol"] = order.Symbol,
+                ["Type"] = order.InitialType,
+                ["Side"] = order.Side,
+                ["Price"] = order.Price,
+                ["StopPrice"] = order.StopPrice,
+                ["Amount"] = order.InitialVolume,
+                ["RelatedOrderId"] = order.RelatedOrderId
+            });
+            account.Triggers.Add(trigger);
+            _publish(account, new JObject { ["event"] = "trigger", ["data"] = trigger });
         }
 
         private OrderRecord Find(TradingAccount account, string orderId)
@@ -488,6 +594,10 @@ namespace ZalraVo.TradingServer
                 ["ImmediateOrCancelFlag"] = order.ImmediateOrCancel,
                 ["OneCancelsTheOtherFlag"] = order.OneCancelsTheOtherFlag,
                 ["RelatedOrderId"] = order.RelatedOrderId,
+                ["ContingentOrderFlag"] = order.ContingentOrderFlag,
+                ["TriggerType"] = order.TriggerType,
+                ["TriggerTime"] = order.TriggerTime,
+                ["OrderIdTriggeredBy"] = order.OrderIdTriggeredBy,
                 ["Text"] = text
             };
             _publish(account, new JObject { ["event"] = "execution", ["data"] = Prune(report), ["record"] = record });

@@ -223,10 +223,18 @@ namespace ZalraVo.TradingServer
                     return true;
                 case "tradeHistory": return History(account.Trades, args);
                 case "subscribeTriggers":
+                    client.TriggersSubscribed = true;
+                    var since = Trading.Utc((DateTime?)args["from"]);
+                    var skipFailed = (bool?)args["skipFailed"] ?? false;
+                    return new JArray(account.Triggers.Where(t => (since == null || (DateTime)t["TransactionTime"] >= since) && !(skipFailed && (string)t["TriggerState"] == "RolledBack")));
+                case "unsubscribeTriggers":
+                    client.TriggersSubscribed = false;
+                    return true;
                 case "triggerHistory":
+                    var skip = (bool?)args["skip"] ?? false;
+                    return History(account.Triggers.Where(t => !(skip && (string)t["TriggerState"] == "RolledBack")).ToList(), args);
                 case "accountHistory":
                     return new JArray();
-                case "unsubscribeTriggers": return true;
                 case "splits": return _data["Splits"] ?? new JArray();
                 case "dividends": return _data["Dividends"] ?? new JArray();
                 case "mergers": return _data["Mergers"] ?? new JArray();
@@ -361,11 +369,11 @@ namespace ZalraVo.TradingServer
             return bars;
         }
 
-        private static JArray History(List<JObject> trades, JObject args)
+        private static JArray History(List<JObject> items, JObject args)
         {
             var from = Trading.Utc((DateTime?)args["from"]);
             var to = Trading.Utc((DateTime?)args["to"]);
-            var selected = trades.Where(t => (from == null || (DateTime)t["TransactionTime"] >= from) && (to == null || (DateTime)t["TransactionTime"] <= to));
+            var selected = items.Where(t => (from == null || (DateTime)t["TransactionTime"] >= from) && (to == null || (DateTime)t["TransactionTime"] <= to));
             return new JArray((string)args["direction"] == "Backward" ? selected.Reverse() : selected);
         }
 
@@ -417,13 +425,18 @@ namespace ZalraVo.TradingServer
             return update;
         }
 
-        /// <summary>Sends the event to the account's order entry connections, trade reports to its subscribed trade capture ones.</summary>
+        /// <summary>
+        /// Sends the event to the account's order entry connections, trade reports and triggers to
+        /// its trade capture ones subscribed to them.
+        /// </summary>
         private void Publish(TradingAccount account, JObject message)
         {
             var capture = message.Remove("capture");
+            var trigger = (string)message["event"] == "trigger";
             foreach (var client in _clients.Where(c => c.Account == account))
             {
-                if (capture ? client.Role == "TradeCapture" && client.TradesSubscribed : client.Role == "OrderEntry")
+                if (trigger ? client.Role == "TradeCapture" && client.TriggersSubscribed
+                    : capture ? client.Role == "TradeCapture" && client.TradesSubscribed : client.Role == "OrderEntry")
                     client.Send(message);
             }
         }
@@ -461,6 +474,8 @@ namespace ZalraVo.TradingServer
             public string Role { get; set; }
 
             public bool TradesSubscribed { get; set; }
+
+            public bool TriggersSubscribed { get; set; }
 
             /// <summary>Subscribed symbols with their depth.</summary>
             public Dictionary<string, int> Quotes { get; } = new Dictionary<string, int>();
