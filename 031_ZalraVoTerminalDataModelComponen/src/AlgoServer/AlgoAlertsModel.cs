@@ -8,7 +8,8 @@ namespace ZalraVo.Terminal.DataModel.Components.AlgoServer
 {
     /// <summary>
     /// Passes the alerts an algo server sends on to the alert views, tagged with the server's
-    /// name. Disposing it (on disconnect) drops the views' handlers.
+    /// name. The views stay subscribed across a reconnect: disposing it (on disconnect) keeps
+    /// their handlers.
     /// </summary>
     internal class AlgoAlertsModel : IAlgoAlertsModel, IDisposable
     {
@@ -30,7 +31,6 @@ namespace ZalraVo.Terminal.DataModel.Components.AlgoServer
 
         public void Dispose()
         {
-            AlgoAlertsUpdateEvent = null;
         }
     }
 }
