@@ -1,5 +1,6 @@
-using System.Collections.Generic;
 using Xunit;
+using ZalraVo.Algo.Package;
+using ZalraVo.Terminal.AlgoCommon.Extensions;
 using ZalraVo.Terminal.Common.BusinessObjects;
 using ZalraVo.Terminal.WPFNevronChart;
 
@@ -13,18 +14,14 @@ namespace ZalraVo.Tests
         [Fact]
         public void InputMappingFollowsThePriceTypeAndReadsBackItsReduction()
         {
-            var bidClose = new AlgoMappingKey(null, null);
-            var averageClose = new AlgoMappingKey(null, new AlgoReductionKey());
-            var mappings = new AlgoMappingCollectionInfo
-            {
-                BarToDoubleMappings = new List<AlgoMappingInfo> { new AlgoMappingInfo("Bid.Close", bidClose), new AlgoMappingInfo("Average.Close", averageClose) },
-                DefaultBarToDoubleMapping = new AlgoMappingInfo("Bid.Close", bidClose),
-            };
+            // The mappings as AlgoAgent takes them from the engine.
+            var mappings = new PackageStorage().Mappings.ToTerminal();
 
-            var key = mappings.GetBarToDoubleMappingKeyByNameOrDefault(ChartPriceType.Typical.GetBarToDoubleMappingName("Close"));
+            var key = mappings.GetBarToDoubleMappingKeyByNameOrDefault(ChartPriceType.Typical.GetBarToDoubleMappingName("High"));
 
-            Assert.Same(averageClose, key);
-            Assert.Equal("Close", mappings.GetBarToDoubleMappingInfo(key).DisplayName.GetSecondaryReductionName());
+            Assert.Equal("Average", key.PrimaryReduction.DescriptorId);
+            Assert.Equal("High", mappings.GetBarToDoubleMappingInfo(key).DisplayName.GetSecondaryReductionName());
+            Assert.Equal("Ask", mappings.GetBarToBarMappingKeyByNameOrDefault(ChartPriceType.Ask.GetBarToBarMappingName()).PrimaryReduction.DescriptorId);
         }
     }
 }
