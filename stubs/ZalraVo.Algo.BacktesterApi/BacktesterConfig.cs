@@ -91,11 +91,13 @@ namespace ZalraVo.Algo.BacktesterApi
             File.WriteAllText(filePath, JsonConvert.SerializeObject(this, Formatting.Indented));
         }
 
-        public static Result<BacktesterConfig> TryLoad(string filePath)
+        public static Result<BacktesterConfig> TryLoad(string filePath) => TryRead(() => File.ReadAllText(filePath));
+
+        internal static Result<BacktesterConfig> TryRead(Func<string> readJson)
         {
             try
             {
-                return new Result<BacktesterConfig>(JsonConvert.DeserializeObject<BacktesterConfig>(File.ReadAllText(filePath)));
+                return new Result<BacktesterConfig>(JsonConvert.DeserializeObject<BacktesterConfig>(readJson()));
             }
             catch (Exception ex)
             {

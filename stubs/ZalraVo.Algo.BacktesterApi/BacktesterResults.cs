@@ -1,7 +1,8 @@
-// Stand-in for the ZalraVo algo engine (ZalraVo.Algo.BacktesterApi), which is not part of this commit: the results folder of a run, read back (its config and execution status; the series the engine's host would write stay empty).
+// Stand-in for the ZalraVo algo engine (ZalraVo.Algo.BacktesterApi), which is not part of this commit: the results zip of a run, read back (its config and execution status; the series the engine's host would write stay empty).
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.IO.Compression;
 using Newtonsoft.Json;
 using ZalraVo.Algo.Domain;
 
@@ -41,12 +42,12 @@ namespace ZalraVo.Algo.BacktesterApi
         internal const string ConfigFileName = "config.json";
         internal const string StatusFileName = "status.json";
 
-        private readonly string _path;
+        private readonly Result<BacktesterConfig> _config;
         private readonly List<string> _readErrors = new List<string>();
 
-        private BacktesterResults(string path)
+        private BacktesterResults(Result<BacktesterConfig> config)
         {
-            _path = path;
+            _config = config;
         }
 
         public ExecutionStatus ExecStatus { get; private set; }
@@ -61,13 +62,11 @@ namespace ZalraVo.Algo.BacktesterApi
 
         public static BacktesterResults Load(string path)
         {
-            if (!Directory.Exists(path))
-                throw new DirectoryNotFoundException($"No backtester results in '{path}'");
-
-            var results = new BacktesterResults(path);
+            using var zip = ZipFile.OpenRead(path);
+            var results = new BacktesterResults(BacktesterConfig.TryRead(() => ReadEntry(zip, ConfigFileName)));
             try
             {
-                results.ExecStatus = JsonConvert.DeserializeObject<ExecutionStatus>(File.ReadAllText(Path.Combine(path, StatusFileName)));
+                results.ExecStatus = JsonConvert.DeserializeObject<ExecutionStatus>(ReadEntry(zip, StatusFileName));
             }
             catch (Exception ex)
             {
@@ -78,7 +77,7 @@ namespace ZalraVo.Algo.BacktesterApi
 
         public Result<BacktesterConfig> TryGetConfig()
         {
-            return BacktesterConfig.TryLoad(Path.Combine(_path, ConfigFileName));
+            return _config;
         }
 
         /// <summary>
@@ -87,6 +86,13 @@ namespace ZalraVo.Algo.BacktesterApi
         public string FormatReadErrors()
         {
             return _readErrors.Count == 0 ? null : string.Join(Environment.NewLine, _readErrors);
+        }
+
+        private static string ReadEntry(ZipArchive zip, string name)
+        {
+            var entry = zip.GetEntry(name) ?? throw new FileNotFoundException($"No {name} in the results", name);
+            using var reader = new StreamReader(entry.Open());
+            return reader.ReadToEnd();
         }
     }
 }

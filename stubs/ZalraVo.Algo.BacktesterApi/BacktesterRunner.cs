@@ -1,7 +1,8 @@
-// Stand-in for the ZalraVo algo engine (ZalraVo.Algo.BacktesterApi), which is not part of this commit: the runner of backtests and the controller of one run. The engine's host program is not part of this commit either, so a run ends at once with a results folder that holds its config and a status telling so.
+// Stand-in for the ZalraVo algo engine (ZalraVo.Algo.BacktesterApi), which is not part of this commit: the runner of backtests and the controller of one run. The engine's host program is not part of this commit either, so a run ends at once with a results zip that holds its config and a status telling so.
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.IO.Compression;
 using System.Threading.Tasks;
 using Newtonsoft.Json;
 
@@ -98,7 +99,7 @@ namespace ZalraVo.Algo.BacktesterApi
         public string BinDirPath { get; set; }
 
         /// <summary>
-        /// Each run gets a results folder here.
+        /// Each run gets a results zip here.
         /// </summary>
         public string WorkDir { get; set; }
 
@@ -107,7 +108,7 @@ namespace ZalraVo.Algo.BacktesterApi
             var config = BacktesterConfig.TryLoad(configPath);
             if (!config)
                 return Task.FromException<BacktesterController>(config.Exception);
-            var resultsPath = Path.Combine(WorkDir ?? Path.GetTempPath(), DateTime.Now.ToString("yyyy-MM-dd HH-mm-ss-fff"));
+            var resultsPath = Path.Combine(WorkDir ?? Path.GetTempPath(), DateTime.Now.ToString("yyyy-MM-dd HH-mm-ss-fff") + ".zip");
             return Task.FromResult(new BacktesterController(configPath, resultsPath));
         }
     }
@@ -132,15 +133,19 @@ namespace ZalraVo.Algo.BacktesterApi
             return Task.Run(() =>
             {
                 OnStateUpdate.Raise(new BacktesterStateUpdate(Emulator.Types.State.Starting));
-                Directory.CreateDirectory(_resultsPath);
-                File.Copy(_configPath, Path.Combine(_resultsPath, BacktesterResults.ConfigFileName), true);
+                Directory.CreateDirectory(Path.GetDirectoryName(_resultsPath));
                 var status = new ExecutionStatus
                 {
                     HasError = true,
                     ResultsNotCorrupted = true,
                     Details = new[] { "The backtester host program is not part of this build; nothing was emulated." },
                 };
-                File.WriteAllText(Path.Combine(_resultsPath, BacktesterResults.StatusFileName), JsonConvert.SerializeObject(status, Formatting.Indented));
+                using (var zip = ZipFile.Open(_resultsPath, ZipArchiveMode.Create))
+                {
+                    zip.CreateEntryFromFile(_configPath, BacktesterResults.ConfigFileName);
+                    using var writer = new StreamWriter(zip.CreateEntry(BacktesterResults.StatusFileName).Open());
+                    writer.Write(JsonConvert.SerializeObject(status, Formatting.Indented));
+                }
                 OnProgressUpdate.Raise(new BacktesterProgressUpdate(0, 0));
                 OnStateUpdate.Raise(new BacktesterStateUpdate(Emulator.Types.State.Stopping));
                 OnStateUpdate.Raise(new BacktesterStateUpdate(Emulator.Types.State.Idle));
