@@ -25,13 +25,13 @@ namespace ZalraVo.Algo.Server
 
         public int Port { get; }
 
-        public static async Task<AlgoServerHost> StartAsync(int port, string login, string password)
+        public static async Task<AlgoServerHost> StartAsync(int port, string login, string password, string oneTimeCode = null)
         {
             var builder = WebApplication.CreateSlimBuilder();
             builder.Logging.SetMinimumLevel(LogLevel.Warning);
             builder.WebHost.ConfigureKestrel(options => options.Listen(IPAddress.Loopback, port, listen => listen.Protocols = HttpProtocols.Http2));
             builder.Services.AddGrpc();
-            builder.Services.AddSingleton(new ServerState(login, password));
+            builder.Services.AddSingleton(new ServerState(login, password, oneTimeCode));
 
             var app = builder.Build();
             app.MapGrpcService<AlgoServerService>();

@@ -1,4 +1,4 @@
-// Stand-in for the ZalraVo AlgoServer, which is not part of this commit: the public API over the server's in-memory state. No bot runs here and no trade server is reached: a started bot only changes its state.
+// Stand-in for the ZalraVo AlgoServer, which is not part of this commit: the public API over the server's in-memory state. No bot runs here and no trade server is reached: a started bot only changes its state (its status and a log record tell so), and an account test checks the credentials the server holds.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -35,6 +35,8 @@ namespace ZalraVo.Algo.Server
                 response.Error = LoginResponse.Types.LoginError.VersionMismatch;
             else if (!_state.CheckCredentials(request.Login, request.Password))
                 response.Error = LoginResponse.Types.LoginError.InvalidCredentials;
+            else if (!_state.CheckOneTimeCode(request.OneTimePassword))
+                response.Error = LoginResponse.Types.LoginError.Invalid2FaCode;
             else
             {
                 response.AccessToken = _state.OpenSession();
@@ -55,7 +57,7 @@ namespace ZalraVo.Algo.Server
             if (!_state.HasSession(GetToken(context)))
                 throw new RpcException(new Grpc.Core.Status(StatusCode.Unauthenticated, "Not logged in"));
 
-            var updates = _state.Subscribe();
+            var updates = _state.Subscribe(GetToken(context));
             try
             {
                 await foreach (var update in updates.ReadAllAsync(context.CancellationToken))
@@ -91,6 +93,7 @@ namespace ZalraVo.Algo.Server
                 var account = new AccountModelInfo { AccountId = request.Server + "/" + request.UserId, DisplayName = request.DisplayName, LastError = new ConnectionErrorInfo() };
                 if (!_state.Accounts.TryAdd(account.AccountId, account))
                     return Fail(Status.Reject, "The account exists");
+                _state.AccountCreds[account.AccountId] = request.Creds;
                 _state.PublishAccount(Action.Add, account);
                 return null;
             });
@@ -103,6 +106,7 @@ namespace ZalraVo.Algo.Server
                 if (!_state.Accounts.TryGetValue(request.AccountId, out var account))
                     return Fail(Status.Reject, "Unknown account");
                 account.DisplayName = request.DisplayName ?? account.DisplayName;
+                _state.AccountCreds[account.AccountId] = request.Creds ?? _state.AccountCreds[account.AccountId];
                 _state.PublishAccount(Action.Replace, account);
                 return null;
             });
@@ -117,6 +121,7 @@ namespace ZalraVo.Algo.Server
                 if (_state.Bots.Values.Any(b => b.AccountId == request.AccountId))
                     return Fail(Status.Reject, "The account has bots");
                 _state.Accounts.Remove(request.AccountId);
+                _state.AccountCreds.Remove(request.AccountId);
                 _state.PublishAccount(Action.Remove, account);
                 return null;
             });
@@ -129,7 +134,7 @@ namespace ZalraVo.Algo.Server
             {
                 if (!_state.Accounts.ContainsKey(request.AccountId))
                     return Fail(Status.Reject, "Unknown account");
-                response.ErrorInfo = NoTradeServer();
+                response.ErrorInfo = new ConnectionErrorInfo();
                 return null;
             });
         }
@@ -139,7 +144,9 @@ namespace ZalraVo.Algo.Server
             var response = new TestAccountCredsResponse();
             return Reply(response, context, () =>
             {
-                response.ErrorInfo = NoTradeServer();
+                // Only the accounts the server holds are known, with the credentials it holds.
+                var known = _state.AccountCreds.TryGetValue(request.Server + "/" + request.UserId, out var creds) && creds.Equals(request.Creds);
+                response.ErrorInfo = new ConnectionErrorInfo { Code = known ? ConnectionErrorInfo.Types.ErrorCode.None : ConnectionErrorInfo.Types.ErrorCode.InvalidCredentials };
                 return null;
             });
         }
@@ -171,6 +178,9 @@ namespace ZalraVo.Algo.Server
                 _state.Bots.Remove(bot.InstanceId);
                 foreach (var folder in _state.BotFiles.Keys.Where(k => k.StartsWith(bot.InstanceId + "/")).ToList())
                     _state.BotFiles.Remove(folder);
+                _state.BotLogs.Remove(bot.InstanceId);
+                _state.StatusSubscribers.Remove(bot.InstanceId);
+                _state.LogSubscribers.Remove(bot.InstanceId);
                 _state.PublishBot(Action.Remove, bot);
                 return null;
             });
@@ -201,24 +211,30 @@ namespace ZalraVo.Algo.Server
             });
         }
 
+        /// <summary>
+        /// The session gets the bot's status now and on each change of its state.
+        /// </summary>
         public override Task<PluginStatusSubscribeResponse> SubscribeToPluginStatus(PluginStatusSubscribeRequest request, ServerCallContext context)
         {
-            return Reply(new PluginStatusSubscribeResponse(), context, () => null);
+            return Reply(new PluginStatusSubscribeResponse(), context, () => Subscribe(_state.StatusSubscribers, request.PluginId, context, bot => StatusOf(bot)));
         }
 
+        /// <summary>
+        /// The session gets the bot's log so far, then each new record.
+        /// </summary>
         public override Task<PluginLogsSubscribeResponse> SubscribeToPluginLogs(PluginLogsSubscribeRequest request, ServerCallContext context)
         {
-            return Reply(new PluginLogsSubscribeResponse(), context, () => null);
+            return Reply(new PluginLogsSubscribeResponse(), context, () => Subscribe(_state.LogSubscribers, request.PluginId, context, bot => LogOf(bot, _state.BotLogs.GetValueOrDefault(bot.InstanceId) ?? new List<LogRecordInfo>())));
         }
 
         public override Task<PluginStatusUnsubscribeResponse> UnsubscribeToPluginStatus(PluginStatusUnsubscribeRequest request, ServerCallContext context)
         {
-            return Reply(new PluginStatusUnsubscribeResponse(), context, () => null);
+            return Reply(new PluginStatusUnsubscribeResponse(), context, () => Unsubscribe(_state.StatusSubscribers, request.PluginId, context));
         }
 
         public override Task<PluginLogsUnsubscribeResponse> UnsubscribeToPluginLogs(PluginLogsUnsubscribeRequest request, ServerCallContext context)
         {
-            return Reply(new PluginLogsUnsubscribeResponse(), context, () => null);
+            return Reply(new PluginLogsUnsubscribeResponse(), context, () => Unsubscribe(_state.LogSubscribers, request.PluginId, context));
         }
 
         public override Task<PluginFolderInfoResponse> GetPluginFolderInfo(PluginFolderInfoRequest request, ServerCallContext context)
@@ -322,7 +338,40 @@ namespace ZalraVo.Algo.Server
                 return Fail(Status.Reject, $"The bot is {bot.State}");
             bot.State = to;
             _state.Publish(new PluginStateUpdate { Id = bot.InstanceId, State = to });
+            _state.PublishTo(_state.StatusSubscribers.GetValueOrDefault(bot.InstanceId), StatusOf(bot));
+
+            var record = new LogRecordInfo { TimeUtc = Timestamp.FromDateTime(DateTime.UtcNow), Severity = LogRecordInfo.Types.LogSeverity.Info, Message = to == PluginState.Running ? "Bot started" : "Bot stopped" };
+            if (!_state.BotLogs.TryGetValue(bot.InstanceId, out var log))
+                _state.BotLogs[bot.InstanceId] = log = new List<LogRecordInfo>();
+            log.Add(record);
+            _state.PublishTo(_state.LogSubscribers.GetValueOrDefault(bot.InstanceId), LogOf(bot, new[] { record }));
             return null;
+        }
+
+        private RequestResult Subscribe(Dictionary<string, HashSet<string>> subscribers, string botId, ServerCallContext context, Func<PluginModelInfo, IMessage> current)
+        {
+            if (!_state.Bots.TryGetValue(botId ?? string.Empty, out var bot))
+                return Fail(Status.Reject, "Unknown bot");
+            if (!subscribers.TryGetValue(bot.InstanceId, out var tokens))
+                subscribers[bot.InstanceId] = tokens = new HashSet<string>();
+            tokens.Add(GetToken(context));
+            _state.PublishTo(new[] { GetToken(context) }, current(bot));
+            return null;
+        }
+
+        private RequestResult Unsubscribe(Dictionary<string, HashSet<string>> subscribers, string botId, ServerCallContext context)
+        {
+            subscribers.GetValueOrDefault(botId ?? string.Empty)?.Remove(GetToken(context));
+            return null;
+        }
+
+        private static PluginStatusUpdate StatusOf(PluginModelInfo bot) => new PluginStatusUpdate { PluginId = bot.InstanceId, Message = bot.State.ToString() };
+
+        private static PluginLogUpdate LogOf(PluginModelInfo bot, IEnumerable<LogRecordInfo> records)
+        {
+            var update = new PluginLogUpdate { PluginId = bot.InstanceId };
+            update.Records.Add(records);
+            return update;
         }
 
         private Dictionary<string, byte[]> Folder(string botId, FolderId folderId)
@@ -334,11 +383,6 @@ namespace ZalraVo.Algo.Server
         }
 
         private static string FolderKey(string botId, FolderId folderId) => botId + "/" + folderId;
-
-        private static ConnectionErrorInfo NoTradeServer()
-        {
-            return new ConnectionErrorInfo { Code = ConnectionErrorInfo.Types.ErrorCode.ConnectionFailed, TextMessage = "The stand-in AlgoServer reaches no trade server" };
-        }
 
         private static RequestResult Fail(Status status, string message) => new RequestResult { Status = status, Message = message };
 

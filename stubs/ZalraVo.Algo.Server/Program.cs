@@ -8,7 +8,8 @@ namespace ZalraVo.Algo.Server
     public static class Program
     {
         /// <summary>
-        /// --port N (0 picks a free one) --login L --password P
+        /// --port N (0 picks a free one) --login L --password P [--otp C] (the login then asks for
+        /// the one-time code C too)
         /// </summary>
         public static async Task<int> Main(string[] args)
         {
@@ -18,11 +19,11 @@ namespace ZalraVo.Algo.Server
             var password = Arg("--password");
             if (string.IsNullOrEmpty(login) || string.IsNullOrEmpty(password) || !int.TryParse(Arg("--port") ?? "0", out var port))
             {
-                Console.Error.WriteLine("Usage: ZalraVo.Algo.Server --port <port> --login <login> --password <password>");
+                Console.Error.WriteLine("Usage: ZalraVo.Algo.Server --port <port> --login <login> --password <password> [--otp <code>]");
                 return 2;
             }
 
-            await using (var host = await AlgoServerHost.StartAsync(port, login, password))
+            await using (var host = await AlgoServerHost.StartAsync(port, login, password, Arg("--otp")))
             {
                 Console.WriteLine($"AlgoServer stand-in listening on 127.0.0.1:{host.Port}; Ctrl+C stops it");
                 var stop = new TaskCompletionSource<bool>();

@@ -1,7 +1,8 @@
-// Stand-in for the ZalraVo AlgoServer, which is not part of this commit: what the server holds, in memory (a sample package with two plugins, an account and a bot to start with), and the update streams of its sessions.
+// Stand-in for the ZalraVo AlgoServer, which is not part of this commit: what the server holds, in memory (a sample package with two plugins and its file, an account with its credentials and a bot to start with, the bots' logs), and the update streams of its sessions with what each session subscribed to.
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Text;
 using System.Threading.Channels;
 using Google.Protobuf;
 using Google.Protobuf.WellKnownTypes;
@@ -16,13 +17,18 @@ namespace ZalraVo.Algo.Server
 
         private readonly string _login;
         private readonly string _password;
+        private readonly string _oneTimeCode;
         private readonly HashSet<string> _sessions = new HashSet<string>();
-        private readonly List<Channel<UpdateInfo>> _subscribers = new List<Channel<UpdateInfo>>();
+        private readonly List<(string Token, Channel<UpdateInfo> Channel)> _subscribers = new List<(string, Channel<UpdateInfo>)>();
 
-        public ServerState(string login, string password)
+        /// <summary>
+        /// A login with a one-time code asks for it after its password.
+        /// </summary>
+        public ServerState(string login, string password, string oneTimeCode = null)
         {
             _login = login;
             _password = password;
+            _oneTimeCode = oneTimeCode;
 
             var package = new PackageInfo
             {
@@ -32,10 +38,14 @@ namespace ZalraVo.Algo.Server
             };
             package.Plugins.Add(Plugin("MovingAverageBot", "Moving Average Bot", PluginDescriptor.Types.PluginType.Robot));
             package.Plugins.Add(Plugin("BollingerBands", "Bollinger Bands", PluginDescriptor.Types.PluginType.Indicator));
+            // The stand-in reads no assemblies: the package's file is its description.
+            PackageFiles[package.PackageId] = Encoding.UTF8.GetBytes(JsonFormatter.Default.Format(package));
+            package.Identity.Size = PackageFiles[package.PackageId].Length;
             Packages[package.PackageId] = package;
 
             var account = new AccountModelInfo { AccountId = "localhost/100001", DisplayName = "Demo 100001", LastError = new ConnectionErrorInfo() };
             Accounts[account.AccountId] = account;
+            AccountCreds[account.AccountId] = new AccountCreds("demo");
 
             var bot = package.Plugins[0];
             var config = new PluginConfig
@@ -54,13 +64,25 @@ namespace ZalraVo.Algo.Server
         public Dictionary<string, PackageInfo> Packages { get; } = new Dictionary<string, PackageInfo>();
         public Dictionary<string, byte[]> PackageFiles { get; } = new Dictionary<string, byte[]>();
         public Dictionary<string, AccountModelInfo> Accounts { get; } = new Dictionary<string, AccountModelInfo>();
+        public Dictionary<string, AccountCreds> AccountCreds { get; } = new Dictionary<string, AccountCreds>();
         public Dictionary<string, PluginModelInfo> Bots { get; } = new Dictionary<string, PluginModelInfo>();
         /// <summary>
         /// Files of each bot folder, by "botId/folderId".
         /// </summary>
         public Dictionary<string, Dictionary<string, byte[]>> BotFiles { get; } = new Dictionary<string, Dictionary<string, byte[]>>();
+        /// <summary>
+        /// Each bot's log records, oldest first.
+        /// </summary>
+        public Dictionary<string, List<LogRecordInfo>> BotLogs { get; } = new Dictionary<string, List<LogRecordInfo>>();
+        /// <summary>
+        /// The sessions subscribed to each bot's status and to its logs, by bot id.
+        /// </summary>
+        public Dictionary<string, HashSet<string>> StatusSubscribers { get; } = new Dictionary<string, HashSet<string>>();
+        public Dictionary<string, HashSet<string>> LogSubscribers { get; } = new Dictionary<string, HashSet<string>>();
 
         public bool CheckCredentials(string login, string password) => login == _login && password == _password;
+
+        public bool CheckOneTimeCode(string code) => _oneTimeCode == null || code == _oneTimeCode;
 
         public string OpenSession()
         {
@@ -90,7 +112,7 @@ namespace ZalraVo.Algo.Server
         /// <summary>
         /// A new session's stream: the server's snapshots, then every update published after.
         /// </summary>
-        public ChannelReader<UpdateInfo> Subscribe()
+        public ChannelReader<UpdateInfo> Subscribe(string token)
         {
             var channel = Channel.CreateUnbounded<UpdateInfo>();
             lock (Sync)
@@ -105,7 +127,7 @@ namespace ZalraVo.Algo.Server
                 bots.Plugins.Add(Bots.Values);
                 foreach (var snapshot in new IMessage[] { ApiMetadata(), mappings, setupContext, packages, accounts, bots })
                     channel.Writer.TryWrite(new UpdateInfo { Payload = Any.Pack(snapshot) });
-                _subscribers.Add(channel);
+                _subscribers.Add((token, channel));
             }
             return channel.Reader;
         }
@@ -113,15 +135,22 @@ namespace ZalraVo.Algo.Server
         public void Unsubscribe(ChannelReader<UpdateInfo> reader)
         {
             lock (Sync)
-                _subscribers.RemoveAll(c => c.Reader == reader);
+                _subscribers.RemoveAll(s => s.Channel.Reader == reader);
         }
 
-        public void Publish(IMessage update)
+        public void Publish(IMessage update) => Publish(token => true, update);
+
+        /// <summary>
+        /// To the streams of the given sessions, if any.
+        /// </summary>
+        public void PublishTo(ICollection<string> tokens, IMessage update) => Publish(token => tokens?.Contains(token) == true, update);
+
+        private void Publish(Func<string, bool> toSession, IMessage update)
         {
             lock (Sync)
             {
-                foreach (var subscriber in _subscribers)
-                    subscriber.Writer.TryWrite(new UpdateInfo { Payload = Any.Pack(update) });
+                foreach (var subscriber in _subscribers.Where(s => toSession(s.Token)))
+                    subscriber.Channel.Writer.TryWrite(new UpdateInfo { Payload = Any.Pack(update) });
             }
         }
 

@@ -1,0 +1,72 @@
+using System;
+using System.Linq;
+using System.Threading.Tasks;
+using Xunit;
+using ZalraVo.Algo.Server;
+using ZalraVo.Algo.Server.PublicAPI;
+using ZalraVo.Terminal.Common;
+using ZalraVo.Terminal.Common.BusinessObjects;
+using ZalraVo.Terminal.DataModel.Components.AlgoServer;
+using Settings = ZalraVo.Tests.AlgoServerTests.Settings;
+
+namespace ZalraVo.Tests
+{
+    /// <summary>
+    /// A bot on the stand-in AlgoServer as 031's model sees it: its state, status and log, and the
+    /// second factor of a login.
+    /// </summary>
+    public class AlgoServerBotTests
+    {
+        private const string BotId = "Moving Average Bot 1";
+
+        [Fact]
+        public async Task StartedAndStoppedBot_ReachTheModelWithStatusAndLog()
+        {
+            await using var server = await AlgoServerHost.StartAsync(0, "trader", "secret");
+            var model = new AlgoServerModel(new AlgoServerConfig { Name = "local" }, new ImmediateSyncContext(), null);
+            var client = AlgoServerClient.Create(model);
+            client.Connect(new Settings("127.0.0.1", server.Port, "trader", "secret"));
+            await WaitFor(() => model.Bots.ContainsKey(BotId), client);
+            var bot = model.Bots[BotId];
+
+            await client.SubscribeToPluginStatus(new PluginStatusSubscribeRequest { PluginId = BotId });
+            await client.SubscribeToPluginLogs(new PluginLogsSubscribeRequest { PluginId = BotId });
+            await client.StartPlugin(new StartPluginRequest { PluginId = BotId });
+            await WaitFor(() => bot.Info.State == AlgoPluginState.Running && bot.Status == "Running" && bot.Logs.Any(l => l.Message == "Bot started"), client);
+
+            await client.UnsubscribeToPluginStatus(new PluginStatusUnsubscribeRequest { PluginId = BotId });
+            await client.StopPlugin(new StopPluginRequest { PluginId = BotId });
+            await WaitFor(() => bot.Info.State == AlgoPluginState.Stopped && bot.Logs.Any(l => l.Message == "Bot stopped"), client);
+            Assert.Equal("Running", bot.Status);
+            client.Disconnect();
+        }
+
+        [Theory]
+        [InlineData("246810", ClientStates.Online)]
+        [InlineData("135791", ClientStates.Offline)]
+        public async Task OneTimeCode_IsAskedThroughTheModelAndChecked(string code, ClientStates expected)
+        {
+            await using var server = await AlgoServerHost.StartAsync(0, "trader", "secret", "246810");
+            string askedFor = null;
+            var model = new AlgoServerModel(new AlgoServerConfig { Name = "local", Login = "trader" }, new ImmediateSyncContext(), (name, login) => { askedFor = login; return Task.FromResult(code); });
+            var client = AlgoServerClient.Create(model);
+            var settled = new TaskCompletionSource<ClientStates>(TaskCreationOptions.RunContinuationsAsynchronously);
+            client.ClientStateChanged += s => { if (s == ClientStates.Online || s == ClientStates.Offline) settled.TrySetResult(s); };
+
+            client.Connect(new Settings("127.0.0.1", server.Port, "trader", "secret"));
+
+            Assert.True(await Task.WhenAny(settled.Task, Task.Delay(10000)) == settled.Task);
+            Assert.Equal(expected, settled.Task.Result);
+            Assert.Equal("trader", askedFor);
+            Assert.Equal(expected == ClientStates.Offline, client.Only2FAFailed);
+            client.Disconnect();
+        }
+
+        private static async Task WaitFor(Func<bool> condition, IAlgoServerClient client)
+        {
+            for (var i = 0; i < 500 && !condition(); i++)
+                await Task.Delay(20);
+            Assert.True(condition(), client.LastError);
+        }
+    }
+}
