@@ -99,7 +99,7 @@ namespace ZalraVo.FeedStorage.Api
         DateTime? From { get; }
         DateTime? To { get; }
         /// <summary>
-        /// Megabytes on disk.
+        /// Bytes on disk.
         /// </summary>
         double Size { get; }
         event Action<IStorageSeries> SeriesUpdated;

@@ -179,7 +179,7 @@ namespace ZalraVo.FeedStorage.Api
             var records = storage.Read(_key.FullInfo);
             From = records.Count > 0 ? new DateTime(records[0].Key, DateTimeKind.Utc) : null;
             To = records.Count > 0 ? new DateTime(records[records.Count - 1].Key, DateTimeKind.Utc) : null;
-            Size = storage.GetSize(_key.FullInfo) / (1024.0 * 1024.0);
+            Size = storage.GetSize(_key.FullInfo);
             SeriesUpdated?.Invoke(this);
         }
 
