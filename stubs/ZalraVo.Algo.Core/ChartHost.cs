@@ -1,8 +1,7 @@
-// Stand-in for the ZalraVo algo engine (ZalraVo.Algo.Core), which is not part of this commit: the host of a chart's indicators and what it reports to the chart. No indicator runs here: the host keeps the configs it is given and tells in an alert of each indicator it is given that it does not run it.
+// Stand-in for the ZalraVo algo engine (ZalraVo.Algo.Core), which is not part of this commit: the host of a chart's indicators and what it reports to the chart. No indicator runs here: the host keeps the configs it is given.
 using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
-using Google.Protobuf.WellKnownTypes;
 using ZalraVo.Algo.Domain;
 
 namespace ZalraVo.Algo.IndicatorHost
@@ -19,11 +18,6 @@ namespace ZalraVo.Algo.IndicatorHost
     {
         private readonly List<IChartHostObserver> _observers = new List<IChartHostObserver>();
         private readonly Dictionary<string, PluginConfig> _indicators = new Dictionary<string, PluginConfig>();
-
-        /// <summary>
-        /// The host's and its plugins' alerts.
-        /// </summary>
-        public event Action<AlertRecordInfo> AlertReceived;
 
         public int BarsCount { get; private set; }
         public Feed.Types.Timeframe Timeframe { get; private set; }
@@ -45,11 +39,7 @@ namespace ZalraVo.Algo.IndicatorHost
             return Task.CompletedTask;
         }
 
-        public Task AddIndicator(PluginConfig config)
-        {
-            AlertReceived?.Invoke(new AlertRecordInfo { TimeUtc = Timestamp.FromDateTime(DateTime.UtcNow), PluginId = config.InstanceId, Type = AlertRecordInfo.Types.AlertType.Server, Message = $"{config.InstanceId} is not run: this host runs no indicators." });
-            return SetIndicator(config, Update.Types.Action.StateSetted);
-        }
+        public Task AddIndicator(PluginConfig config) => SetIndicator(config, Update.Types.Action.StateSetted);
 
         public Task UpdateIndicator(PluginConfig config) => SetIndicator(config, Update.Types.Action.StateUpdated);
 
@@ -64,7 +54,6 @@ namespace ZalraVo.Algo.IndicatorHost
         {
             _observers.Clear();
             _indicators.Clear();
-            AlertReceived = null;
             return ValueTask.CompletedTask;
         }
 

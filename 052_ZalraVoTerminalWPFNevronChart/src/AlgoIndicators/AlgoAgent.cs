@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
-using ZalraVo.Algo.Domain;
 using ZalraVo.Algo.IndicatorHost;
 using ZalraVo.Algo.Package;
 using ZalraVo.Terminal.AlgoCommon.Extensions;
@@ -162,7 +161,6 @@ namespace ZalraVo.Terminal.WPFNevronChart.AlgoIndicators
         public async Task<IAlgoChartHost> CreateAlgoChartHostAsync(AlgoChartParams chartParams)
         {
             var proxy = new ChartHostProxy();
-            proxy.AlertReceived += alert => OnChartHostAlert(alert, chartParams);
             await proxy.ChangeTimeframe(chartParams.Period.ToAlgo());
             await proxy.ChangeBoundaries(chartParams.BarsCount);
             return new AlgoChartHostAdapter(proxy, chartParams, _syncContext ?? new DispatcherSyncContext());
@@ -173,16 +171,6 @@ namespace ZalraVo.Terminal.WPFNevronChart.AlgoIndicators
 
         public void RemoveBarsCacheSource(CacheItemsArray<EasyPairBar> source, AlgoChartParams chartParams)
             => _feedProvider?.RemoveBarsCacheSource(source, chartParams);
-
-        /// <summary>
-        /// A plugin's alert is shown as its chart's, any other as the indicator host's.
-        /// </summary>
-        private void OnChartHostAlert(AlertRecordInfo alert, AlgoChartParams chartParams)
-        {
-            var source = alert.Type == AlertRecordInfo.Types.AlertType.Plugin ? AlgoAlertSource.AlgoIndicatorPlugin : AlgoAlertSource.AlgoIndicatorHost;
-            var updates = new[] { new AlgoAlertUpdate(source, $"{chartParams.Symbol}, {chartParams.Period}", alert.PluginId, alert.TimeUtc?.ToDateTime(), alert.Message) };
-            (_syncContext ?? new DispatcherSyncContext()).Send(() => AlgoAlertsUpdateEvent?.Invoke(updates));
-        }
 
         private void OnConnectionStatusUpdate(object sender, ConnectionStatusEventArgs e)
             => _stateWatcher.OnConnectionStatusUpdated(e.EventSource, e.State);
