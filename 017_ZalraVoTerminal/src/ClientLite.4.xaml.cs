@@ -52,7 +52,7 @@ namespace ZalraVo.Terminal
                 {
                     case ConnectionState.Connecting:
                         break;
-                    case ConnectionState.Error:
+                    case ConnectionState.ConnectionFailed:
                         msg = "Feeding Connection Failed";
                         if (!String.IsNullOrEmpty(e.Message))
                             msg += ". " + e.Message;
@@ -75,7 +75,7 @@ namespace ZalraVo.Terminal
                 }
             }
 
-            if (e.EventSource == ClientSide.TradeServer)
+            if (e.EventSource == ClientSide.Trading)
             {
                 switch (e.State)
                 {
@@ -91,7 +91,7 @@ namespace ZalraVo.Terminal
                     case ConnectionState.Disconnected:
 
                         break;
-                    case ConnectionState.Error:
+                    case ConnectionState.ConnectionFailed:
                         msg = "Trading Connection Failed";
                         if (!String.IsNullOrEmpty(e.Message))
                             msg += ". " + e.Message;
@@ -103,7 +103,7 @@ namespace ZalraVo.Terminal
             {
                 // The cursor is reset only on final states. Connecting and Reconnecting leave it
                 // as it is.
-                if (e.State == ConnectionState.Connected || e.State == ConnectionState.Disconnected || e.State == ConnectionState.Error)
+                if (e.State == ConnectionState.Connected || e.State == ConnectionState.Disconnected || e.State == ConnectionState.ConnectionFailed)
                 {
                     Cursor = Cursors.Arrow;
                 }
@@ -154,7 +154,7 @@ namespace ZalraVo.Terminal
                             change = true;
                             isDisconnect = true;
                             break;
-                        case ConnectionState.Error:
+                        case ConnectionState.ConnectionFailed:
                             // Only a feed event with InvalidCredentials leads to the re-login
                             // flow.
                             if (e.StateReason == ConnectionStateReason.InvalidCredentials)
@@ -169,7 +169,7 @@ namespace ZalraVo.Terminal
                             break;
                     }
 
-                    // Disconnected and Error both end here. Reconnecting sets only change, so
+                    // Disconnected and ConnectionFailed both end here. Reconnecting sets only change, so
                     // charts are told of the disconnect but the status stays Warning.
                     if (isDisconnect)
                     {
@@ -185,7 +185,7 @@ namespace ZalraVo.Terminal
                         FeedIsDisconnected();
                     }
                 }
-                else if (e.EventSource == ClientSide.TradeServer)
+                else if (e.EventSource == ClientSide.Trading)
                 {
                     // This is cleared for every trade event, so any state other than Connected
                     // leaves it false. On Connected, PropertyChanged is raised twice.
@@ -198,7 +198,7 @@ namespace ZalraVo.Terminal
                         case ConnectionState.Reconnecting:
                             connectionStatusControl.TradeStatus = Status.Warning;
                             break;
-                        case ConnectionState.Error:
+                        case ConnectionState.ConnectionFailed:
                         case ConnectionState.Disconnected:
                             connectionStatusControl.TradeStatus = Status.Limit;
                             UpdateCurrentLoginInNavigator();

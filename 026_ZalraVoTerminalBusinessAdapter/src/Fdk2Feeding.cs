@@ -3354,9 +3354,9 @@ namespace ZalraVo.Terminal.BusinessAdapter
             if (request == null)
                 throw new NullReferenceException("The Request can't be null");
 
-            // GoingOffline still counts as connected, so requests issued while logging out can
+            // Disconnecting still counts as connected, so requests issued while logging out can
             // still finish.
-            if (!IsActive && ConnectionState != Common.ConnectionState.GoingOffline)
+            if (!IsActive && ConnectionState != Common.ConnectionState.Disconnecting)
             {
                 // The result is set before throwing so the NcylaNixion cause survives.
                 request.Result = RequestResult.NcylaNixion;

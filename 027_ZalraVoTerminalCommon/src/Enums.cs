@@ -33,12 +33,6 @@ namespace ZalraVo.Terminal.Common
     Disconnected,
     Offline,
     Canceled,
-    Closed,
-    Error,
-    Failed,
-    GoingOffline,
-    InvalidCredentials,
-    LoggedIn,
     Online,
     Reconnecting,
     Unknown,
@@ -48,14 +42,6 @@ namespace ZalraVo.Terminal.Common
   {
     Feeding,
     Trading,
-    BackEnd,
-    Client,
-    Core,
-    DataFeed,
-    FrontEnd,
-    Server,
-    Service,
-    TradeServer,
   }
 
   /// <summary>

@@ -191,7 +191,7 @@ namespace ZalraVo.Terminal.DataModel.Components
 
                     // Errors raised after LogOut are the expected result of stopping, so they do
                     // not mark the channel as failed.
-                    if (!_isLogOut && e.State == ConnectionState.Error)
+                    if (!_isLogOut && e.State == ConnectionState.ConnectionFailed)
                         _feedConnectionFailed = true;
                     else if (e.State == ConnectionState.Connected)
                         _feedConnectionFailed = false;
@@ -208,7 +208,7 @@ namespace ZalraVo.Terminal.DataModel.Components
                 {
                     _tradeSession.Trade.ConnectionState = connectionState;
 
-                    if (!_isLogOut && e.State == ConnectionState.Error)
+                    if (!_isLogOut && e.State == ConnectionState.ConnectionFailed)
                         _tradeConnectionFailed = true;
                     else if (e.State == ConnectionState.Connected)
                         _tradeConnectionFailed = false;

@@ -175,7 +175,7 @@ namespace ZalraVo.Terminal.PagesCollection
             Dispatcher.BeginInvoke(() =>
             {
                 // Any of these states closes the dialog; other states leave it open.
-                if (e.State is ConnectionState.Reconnecting or ConnectionState.Offline or ConnectionState.InvalidCredentials)
+                if (e.State is ConnectionState.Reconnecting or ConnectionState.Offline or ConnectionState.ConnectionFailed)
                     Close();
             }, System.Windows.Threading.DispatcherPriority.Normal, null);
         }

@@ -41,7 +41,7 @@ namespace ZalraVo.Terminal.BusinessAdapter.BarSubscription
 
             // After the connection closes or is canceled, the next symbol list update resubscribes
             // everything instead of applying a diff.
-            if (e.State == ConnectionState.Closed || e.State == ConnectionState.Canceled)
+            if (e.State == ConnectionState.Disconnected || e.State == ConnectionState.Canceled)
             {
                 lock (_locker)
                 {

@@ -339,7 +339,7 @@ namespace ZalraVo.Terminal.BusinessAdapter.FDKOfflineSource
             {
                 var clientStatusReportArg = new RequestStatusEventArgs
                 {
-                    Side = ClientSide.DataFeed,
+                    Side = ClientSide.Feeding,
                     Status = status
                 };
 

@@ -76,8 +76,8 @@ namespace ZalraVo.Terminal.BusinessAdapter.FDKSource
                     {
                         lock (_connectionStateSync)
                         {
-                            DispatchConnectionStatusUnsafe(ConnectionState.Error, ex.Message);
-                            // Error is followed by Disconnected, so the reconnect timer's state
+                            DispatchConnectionStatusUnsafe(ConnectionState.ConnectionFailed, ex.Message);
+                            // ConnectionFailed is followed by Disconnected, so the reconnect timer's state
                             // check and the UI both see a settled state.
                             DispatchConnectionStatusUnsafe(ConnectionState.Disconnected);
                         }
@@ -181,10 +181,10 @@ namespace ZalraVo.Terminal.BusinessAdapter.FDKSource
 
                 var previousState = _connectionState;
 
-                // A logout during Connecting is a failed connection attempt, so Error is reported
+                // A logout during Connecting is a failed connection attempt, so ConnectionFailed is reported
                 // before Disconnected.
                 if (previousState == ConnectionState.Connecting)
-                    DispatchConnectionStatusUnsafe(ConnectionState.Error, e.Text, reason);
+                    DispatchConnectionStatusUnsafe(ConnectionState.ConnectionFailed, e.Text, reason);
                 DispatchConnectionStatusUnsafe(ConnectionState.Disconnected, e.Text, reason);
 
                 switch (previousState)
@@ -246,7 +246,7 @@ namespace ZalraVo.Terminal.BusinessAdapter.FDKSource
                 _reconnectTimer?.Stop();
 
                 if (_connectionState == ConnectionState.Disconnected
-                    || _connectionState == ConnectionState.Error)
+                    || _connectionState == ConnectionState.ConnectionFailed)
                 {
                     if (_isReconnectRequired)
                     {
@@ -262,7 +262,7 @@ namespace ZalraVo.Terminal.BusinessAdapter.FDKSource
                             {
                                 lock (_connectionStateSync)
                                 {
-                                    DispatchConnectionStatusUnsafe(ConnectionState.Error, ex.Message);
+                                    DispatchConnectionStatusUnsafe(ConnectionState.ConnectionFailed, ex.Message);
                                     DispatchConnectionStatusUnsafe(ConnectionState.Disconnected);
                                     _reconnectTimer?.Start();
                                 }

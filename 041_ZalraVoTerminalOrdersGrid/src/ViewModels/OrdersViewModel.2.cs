@@ -82,10 +82,10 @@ namespace ZalraVo.Terminal.OrdersGrid.ViewModels
 
         private void OnConnectionStatusUpdate(object sender, ConnectionStatusEventArgs e)
         {
-            if (e.EventSource == ClientSide.Core && e.State == ConnectionState.Connected)
+            if (e.EventSource == ClientSide.Trading && e.State == ConnectionState.Connected)
             {
                 // Filters are cleared only when the login or server name differs from the last
-                // core connection, so a reconnect to the same account keeps the user's grid
+                // trade connection, so a reconnect to the same account keeps the user's grid
                 // filters.
                 Application.Current?.Dispatcher?.BeginInvoke( new Action(() =>
                 {

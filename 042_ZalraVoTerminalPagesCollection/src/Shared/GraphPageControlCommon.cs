@@ -1214,7 +1214,7 @@ namespace ZalraVo.Terminal.PagesCollection.Shared
 			// connections are ignored.
 			Dispatcher.BeginInvoke(new Action(() =>
 				{
-					if (e.State == ConnectionState.Connected && e.EventSource == ClientSide.TradeServer)
+					if (e.State == ConnectionState.Connected && e.EventSource == ClientSide.Trading)
 					{
 						SetTradingParameters();
 					}

@@ -1393,9 +1393,9 @@ namespace ZalraVo.Terminal.SymbolsGrid.ViewModels
         {
             if (e.State == Common.ConnectionState.Offline)
             {
-                if (e.EventSource == Common.ClientSide.Server)
+                if (e.EventSource == Common.ClientSide.Feeding)
                     _symbolsArrived = false;
-                if (e.EventSource == Common.ClientSide.Client)
+                if (e.EventSource == Common.ClientSide.Trading)
                     _accountInfoArrived = false;
             }
         }

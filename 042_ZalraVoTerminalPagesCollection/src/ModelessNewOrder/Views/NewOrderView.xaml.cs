@@ -234,10 +234,10 @@ namespace ZalraVo.Terminal.PagesCollection.ModelessNewOrder.Views
                 switch (e.State)
                 {
                     case ConnectionState.Online:
-                        // A re-init happens only after the back end is online and the symbol list
+                        // A re-init happens only after the trade session is online and the symbol list
                         // has arrived. It keeps the chosen symbol if one was set, or else uses the
                         // default.
-                        if (e.EventSource == ClientSide.BackEnd && _isSymbolsArrived)
+                        if (e.EventSource == ClientSide.Trading && _isSymbolsArrived)
                         {
                             Init(_isSymbolInitialized ? _uniqueSymbolName : GetDefaultSymbolName());
                         }
@@ -245,14 +245,14 @@ namespace ZalraVo.Terminal.PagesCollection.ModelessNewOrder.Views
                     case ConnectionState.Connecting:
                     case ConnectionState.Reconnecting:
                     case ConnectionState.Disconnecting:
-                        // When the front end starts to reconnect, the symbols are marked as stale.
+                        // When the feed starts to reconnect, the symbols are marked as stale.
                         // OnSymbolsUpdated then clears the lists before the next init.
-                        if (e.EventSource == ClientSide.FrontEnd)
+                        if (e.EventSource == ClientSide.Feeding)
                         {
                             _isSymbolsArrived = false;
                         }
                         break;
-                    case ConnectionState.Error:
+                    case ConnectionState.ConnectionFailed:
                         break;
                     default:
                         break;

@@ -1230,7 +1230,7 @@ namespace ZalraVo.Terminal.PagesCollection.SellMultipleAssets.ViewModels
             {
                 // Losing the connection closes the dialog instead of leaving it showing stale
                 // balances and quotes.
-                if(e.State == ConnectionState.Disconnected || e.State == ConnectionState.Error || e.State == ConnectionState.Reconnecting)
+                if(e.State == ConnectionState.Disconnected || e.State == ConnectionState.ConnectionFailed || e.State == ConnectionState.Reconnecting)
                 {
                     CloseDialog();
                 }

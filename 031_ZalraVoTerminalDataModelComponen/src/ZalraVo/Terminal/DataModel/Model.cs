@@ -703,7 +703,7 @@ namespace ZalraVo.Terminal.DataModel
 
         /// <summary>
         /// Messages are format strings filled in later by CreateJournalMessage. Only Connected adds
-        /// the protocol version, and Disconnected and Failed add the reason as a suffix.
+        /// the protocol version, and Disconnected and ConnectionFailed add the reason as a suffix.
         /// </summary>
         private void OnSessionManager_ConnectionStatusEvent(object sender, ConnectionStatusEventArgs e)
         {
@@ -730,7 +730,7 @@ namespace ZalraVo.Terminal.DataModel
                 case ConnectionState.Disconnected:
                     message = LocalizeDictionary.GetLocalizedString("Strings", "userDisconnected", null) + AddLogoutDescription(e);
                     break;
-                case ConnectionState.Failed:
+                case ConnectionState.ConnectionFailed:
                     message = LocalizeDictionary.GetLocalizedString("Strings", "userConnectionFailed", null) + AddLogoutDescription(e);
                     break;
                 case ConnectionState.Offline:
