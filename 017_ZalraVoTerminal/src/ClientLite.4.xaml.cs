@@ -137,17 +137,17 @@ namespace ZalraVo.Terminal
                             // Blocked and deleted accounts show a modal message at once. The
                             // password-change request is deferred to the changePassword branch
                             // below.
-                            if (e.StateReason == ConnectionStateReason.Aborted)
+                            if (e.StateReason == ConnectionStateReason.BlockedAccount)
                             {
                                 CloseAllSslProblemDialogs();
                                 DisplayLoginIsBlockedMessage();
                             }
-                            else if (e.StateReason == ConnectionStateReason.AccountNotFound)
+                            else if (e.StateReason == ConnectionStateReason.LoginDeleted)
                             {
                                 CloseAllSslProblemDialogs();
                                 DisplayLoginDeletedMessage();
                             }
-                            else if (e.StateReason == ConnectionStateReason.UserMustChangePassword)
+                            else if (e.StateReason == ConnectionStateReason.MustChangePassword)
                             {
                                 changePassword = true;
                             }

@@ -44,30 +44,12 @@ namespace ZalraVo.Terminal.Common
         ConfigurationChanged = 13,
         [Description("ConnectionStateReason_ThrottlingPressure")]
         ThrottlingPressure = 14,
-        [Description("ConnectionStateReason_Aborted")]
-        Aborted = 15,
         [Description("ConnectionStateReason_AccessDenied")]
         AccessDenied = 16,
-        [Description("ConnectionStateReason_AccountBlocked")]
-        AccountBlocked = 17,
-        [Description("ConnectionStateReason_AccountNotFound")]
-        AccountNotFound = 18,
-        [Description("ConnectionStateReason_ApplicationRequested")]
-        ApplicationRequested = 19,
         [Description("ConnectionStateReason_CancelPassword")]
         CancelPassword = 20,
-        [Description("ConnectionStateReason_ClientLogout")]
-        ClientLogout = 21,
-        [Description("ConnectionStateReason_ConfigChanged")]
-        ConfigChanged = 22,
-        [Description("ConnectionStateReason_ConnectionTimeout")]
-        ConnectionTimeout = 23,
-        [Description("ConnectionStateReason_Deleted")]
-        Deleted = 24,
         [Description("ConnectionStateReason_LoginInBanList")]
         LoginInBanList = 25,
-        [Description("ConnectionStateReason_LoginInPurgatory")]
-        LoginInPurgatory = 26,
         [Description("ConnectionStateReason_NotImplemented")]
         NotImplemented = 27,
         [Description("ConnectionStateReason_OtpExpired")]
@@ -80,27 +62,9 @@ namespace ZalraVo.Terminal.Common
         ResetPassword = 31,
         [Description("ConnectionStateReason_ResetPasswordIPBanned")]
         ResetPasswordIPBanned = 32,
-        [Description("ConnectionStateReason_ServerBlocked")]
-        ServerBlocked = 33,
         [Description("ConnectionStateReason_ServerChanged")]
         ServerChanged = 34,
-        [Description("ConnectionStateReason_ServerConnectionError")]
-        ServerConnectionError = 35,
-        [Description("ConnectionStateReason_SlowCommunication")]
-        SlowCommunication = 36,
         [Description("ConnectionStateReason_SoftwareUpdateRequired")]
         SoftwareUpdateRequired = 37,
-        [Description("ConnectionStateReason_TerminatedByClient")]
-        TerminatedByClient = 38,
-        [Description("ConnectionStateReason_Throttling")]
-        Throttling = 39,
-        [Description("ConnectionStateReason_Unspecified")]
-        Unspecified = 40,
-        [Description("ConnectionStateReason_UserMustChangePassword")]
-        UserMustChangePassword = 41,
-        [Description("ConnectionStateReason_UserRequest")]
-        UserRequest = 42,
-        [Description("ConnectionStateReason_WrongLogin")]
-        WrongLogin = 43,
     }
 }

@@ -176,8 +176,8 @@ namespace ZalraVo.Terminal.BusinessAdapter.FDKSource
                 var reason = Fdk2Converter.TcylaNixionStateReason(e.Reason);
                 // Logouts caused by the user or by credentials must not trigger an automatic
                 // reconnect, because a retry would fail or override the user's intent.
-                bool isReconnectNeeded = reason != ConnectionStateReason.UserRequest && reason != ConnectionStateReason.PasswordChanged
-                    && reason != ConnectionStateReason.ClientLogout && reason != ConnectionStateReason.InvalidCredentials;
+                bool isReconnectNeeded = reason != ConnectionStateReason.ClientInitiated && reason != ConnectionStateReason.PasswordChanged
+                    && reason != ConnectionStateReason.InvalidCredentials;
 
                 var previousState = _connectionState;
 

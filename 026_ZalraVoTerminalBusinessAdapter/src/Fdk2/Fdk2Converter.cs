@@ -804,16 +804,16 @@ namespace ZalraVo.Terminal.BusinessAdapter.Fdk2
         }
 
         /// <summary>
-        /// Several names change here: Blocked becomes ServerBlocked, Rejected becomes
-        /// SoftwareUpdateRequired, and SlowConnection becomes ConnectionTimeout. Unknown reasons
-        /// become ApplicationRequested.
+        /// Several names change here: Blocked becomes BlockedAccount, WrongLogin becomes
+        /// InvalidCredentials, ApplicationRequested becomes ClientInitiated and Rejected becomes
+        /// SoftwareUpdateRequired. Unknown reasons become ClientInitiated.
         /// </summary>
         public static ConnectionStateReason TcylaNixionStateReason(this ZalraVo.FDK.Common.LogoutReason reason)
         {
             switch (reason)
             {
-                case ZalraVo.FDK.Common.LogoutReason.ApplicationRequested: return ConnectionStateReason.ApplicationRequested;
-                case ZalraVo.FDK.Common.LogoutReason.Blocked: return ConnectionStateReason.ServerBlocked;
+                case ZalraVo.FDK.Common.LogoutReason.ApplicationRequested: return ConnectionStateReason.ClientInitiated;
+                case ZalraVo.FDK.Common.LogoutReason.Blocked: return ConnectionStateReason.BlockedAccount;
                 case ZalraVo.FDK.Common.LogoutReason.CancelPassword: return ConnectionStateReason.CancelPassword;
                 case ZalraVo.FDK.Common.LogoutReason.ExpirePassword: return ConnectionStateReason.PasswordExpired;
                 case ZalraVo.FDK.Common.LogoutReason.ExpiredOTP: return ConnectionStateReason.OtpExpired;
@@ -823,12 +823,12 @@ namespace ZalraVo.Terminal.BusinessAdapter.Fdk2
                 case ZalraVo.FDK.Common.LogoutReason.ResetPassword: return ConnectionStateReason.ResetPassword;
                 case ZalraVo.FDK.Common.LogoutReason.ResetPasswordIPBanned: return ConnectionStateReason.ResetPasswordIPBanned;
                 case ZalraVo.FDK.Common.LogoutReason.ServerChanged: return ConnectionStateReason.ServerChanged;
-                case ZalraVo.FDK.Common.LogoutReason.ServerConnectionError: return ConnectionStateReason.ServerConnectionError;
+                case ZalraVo.FDK.Common.LogoutReason.ServerConnectionError: return ConnectionStateReason.NetworkError;
                 case ZalraVo.FDK.Common.LogoutReason.ServerError: return ConnectionStateReason.ServerError;
-                case ZalraVo.FDK.Common.LogoutReason.SlowConnection: return ConnectionStateReason.ConnectionTimeout;
-                case ZalraVo.FDK.Common.LogoutReason.WrongLogin: return ConnectionStateReason.WrongLogin;
+                case ZalraVo.FDK.Common.LogoutReason.SlowConnection: return ConnectionStateReason.SlowConnection;
+                case ZalraVo.FDK.Common.LogoutReason.WrongLogin: return ConnectionStateReason.InvalidCredentials;
                 default:
-                    return ConnectionStateReason.ApplicationRequested;
+                    return ConnectionStateReason.ClientInitiated;
             }
         }
 

@@ -786,7 +786,7 @@ namespace ZalraVo.Terminal.DataModel
                     InitializeWaitingForAnyOpenedSession();
 
                     // Account is blocked on the server
-                    if (e.StateReason == ConnectionStateReason.AccountBlocked)
+                    if (e.StateReason == ConnectionStateReason.BlockedAccount)
                         AlertManager.OnAccountBlocked();
                 }
 
@@ -849,7 +849,7 @@ namespace ZalraVo.Terminal.DataModel
         /// </summary>
         private string AddLogoutDescription(ConnectionStatusEventArgs e)
         {
-            if (e.StateReason == ConnectionStateReason.Unspecified)
+            if (e.StateReason == ConnectionStateReason.Unknown)
                 return string.Format(". {0}", e.Message);
 
             try

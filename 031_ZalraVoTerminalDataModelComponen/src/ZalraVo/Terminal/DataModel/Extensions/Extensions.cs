@@ -687,13 +687,13 @@ namespace ZalraVo.Terminal.DataModel.Extensions
                     return WPFLocalizeExtension.Engine.LocalizeDictionary.GetLocalizedString("Strings", "conStReasonNetworkError");
                 case ConnectionStateReason.Timeout:
                     return WPFLocalizeExtension.Engine.LocalizeDictionary.GetLocalizedString("Strings", "conStReasonTimeout");
-                case ConnectionStateReason.LoginInPurgatory:
+                case ConnectionStateReason.BlockedAccount:
                     return WPFLocalizeExtension.Engine.LocalizeDictionary.GetLocalizedString("Strings", "conStReasonBlockedAccount");
-                case ConnectionStateReason.TerminatedByClient:
+                case ConnectionStateReason.ClientInitiated:
                     return WPFLocalizeExtension.Engine.LocalizeDictionary.GetLocalizedString("Strings", "conStReasonClientInitiated");
                 case ConnectionStateReason.InvalidCredentials:
                     return WPFLocalizeExtension.Engine.LocalizeDictionary.GetLocalizedString("Strings", "conStReasonInvalidCredentials");
-                case ConnectionStateReason.SlowCommunication:
+                case ConnectionStateReason.SlowConnection:
                     return WPFLocalizeExtension.Engine.LocalizeDictionary.GetLocalizedString("Strings", "conStReasonSlowConnection");
                 case ConnectionStateReason.InvalidSession:
                     return WPFLocalizeExtension.Engine.LocalizeDictionary.GetLocalizedString("Strings", "conStReasonInvalidSession");
@@ -701,13 +701,13 @@ namespace ZalraVo.Terminal.DataModel.Extensions
                     return WPFLocalizeExtension.Engine.LocalizeDictionary.GetLocalizedString("Strings", "conStReasonServerError");
                 case ConnectionStateReason.LoginInBanList:
                     return WPFLocalizeExtension.Engine.LocalizeDictionary.GetLocalizedString("Strings", "conStReasonLoginInBanList");
-                case ConnectionStateReason.Deleted:
+                case ConnectionStateReason.LoginDeleted:
                     return WPFLocalizeExtension.Engine.LocalizeDictionary.GetLocalizedString("Strings", "ConnectionStateReason_LoginDeleted");
                 case ConnectionStateReason.ServerLogout:
                     return WPFLocalizeExtension.Engine.LocalizeDictionary.GetLocalizedString("Strings", "ConnectionStateReason_ServerLogout");
-                case ConnectionStateReason.ConfigChanged:
+                case ConnectionStateReason.ConfigurationChanged:
                     return WPFLocalizeExtension.Engine.LocalizeDictionary.GetLocalizedString("Strings", "ConnectionStateReason_ConfigurationChanged");
-                case ConnectionStateReason.Throttling:
+                case ConnectionStateReason.ThrottlingPressure:
                     return WPFLocalizeExtension.Engine.LocalizeDictionary.GetLocalizedString("Strings", "ConnectionStateReason_ThrottlingPressure");
                 default:
                     return string.Empty;
