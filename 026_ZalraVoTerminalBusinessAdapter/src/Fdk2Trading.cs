@@ -762,17 +762,17 @@ namespace ZalraVo.Terminal.BusinessAdapter
         {
             try
             {
-                // A code is sent only after the server reports a code was sent. A resume is sent
+                // A code is sent as the client's response to the server's request. A resume is sent
                 // only while connected. Any other reason does nothing. Errors are logged, never
                 // thrown.
                 if (_trader.IsStarted)
                 {
-                    if (twoFactorClientReason == TwoFactorClientReason.TwoFactorCodeSent)
+                    if (twoFactorClientReason == TwoFactorClientReason.ClientResponse)
                     {
                         LoggerClass.Instance.Debug(LogSource.BusinessAdapter, "Trading, send SendTwoFactorLogin Response");
                         _trader.Server.SendTwoFactorLoginResponse(code);
                     }
-                    else if (twoFactorClientReason == TwoFactorClientReason.TwoFactorLoginRequestReceived &&
+                    else if (twoFactorClientReason == TwoFactorClientReason.ClientResume &&
                              IsActive)
                     {
                         LoggerClass.Instance.Debug(LogSource.BusinessAdapter, "Trading, send SendTwoFactorLogin Resume");

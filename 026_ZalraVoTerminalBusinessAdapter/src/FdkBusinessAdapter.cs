@@ -190,7 +190,7 @@ namespace ZalraVo.Terminal.BusinessAdapter
 
         private void OnTwoFactorAuthEvent(object sender, TwoFactorAuthStateEventArgs e)
         {
-            if (e.Info.Reason == TwoFactorClientReason.WrongPin || (e.Info.Reason != _lasTwoFactorClientReason))
+            if (e.Info.Reason == TwoFactorClientReason.ServerError || (e.Info.Reason != _lasTwoFactorClientReason))
             {
                 _lasTwoFactorClientReason = e.Info.Reason;
                 DispatchTwoFactorAuthEvent(sender, e);

@@ -481,7 +481,7 @@ namespace ZalraVo.Terminal.DataModel.Components
         {
             // Sent with an empty code so the server keeps the two-factor session alive without
             // asking the user again.
-            _businessAdapter.TwoFactorAuthClientResponse(TwoFactorClientReason.SessionResume, string.Empty);
+            _businessAdapter.TwoFactorAuthClientResponse(TwoFactorClientReason.ClientResume, string.Empty);
         }
 
         private void ResetTwoFaTimer()

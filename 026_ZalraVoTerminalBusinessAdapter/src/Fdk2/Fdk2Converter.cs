@@ -843,17 +843,19 @@ namespace ZalraVo.Terminal.BusinessAdapter.Fdk2
         }
 
         /// <summary>
-        /// Unknown reasons become PhoneCall. The same fallback applies in the reverse direction.
+        /// Every way of asking for the code (QR, input field, email, phone call) is a request of
+        /// the server, and so are unknown reasons. In the reverse direction a request asks for the
+        /// input field and anything else becomes PhoneCall.
         /// </summary>
         public static TwoFactorClientReason ToClientTwoFactorReason(this TwoFactorReason twoFactorReason)
         {
             switch (twoFactorReason)
             {
-                case TwoFactorReason.QrField: return TwoFactorClientReason.QrField;
-                case TwoFactorReason.InputField: return TwoFactorClientReason.InputField;
-                case TwoFactorReason.Email: return TwoFactorClientReason.Email;
-                case TwoFactorReason.PhoneCall: return TwoFactorClientReason.PhoneCall;
-                default: return TwoFactorClientReason.PhoneCall;
+                case TwoFactorReason.QrField:
+                case TwoFactorReason.InputField:
+                case TwoFactorReason.Email:
+                case TwoFactorReason.PhoneCall:
+                default: return TwoFactorClientReason.ServerRequest;
             }
         }
 
@@ -861,10 +863,7 @@ namespace ZalraVo.Terminal.BusinessAdapter.Fdk2
         {
             switch (twoFactorClientReason)
             {
-                case TwoFactorClientReason.QrField: return TwoFactorReason.QrField;
-                case TwoFactorClientReason.InputField: return TwoFactorReason.InputField;
-                case TwoFactorClientReason.Email: return TwoFactorReason.Email;
-                case TwoFactorClientReason.PhoneCall: return TwoFactorReason.PhoneCall;
+                case TwoFactorClientReason.ServerRequest: return TwoFactorReason.InputField;
                 default: return TwoFactorReason.PhoneCall;
             }
         }

@@ -18,15 +18,5 @@ namespace ZalraVo.Terminal.Common.BusinessObjects
         ClientResponse = 4,
         [Obsolete("Needs to rename to ServerResume")]
         ClientResume = 5,
-        Email = 6,
-        InputField = 7,
-        Logon = 8,
-        NewSession = 9,
-        PhoneCall = 10,
-        QrField = 11,
-        SessionResume = 12,
-        TwoFactorCodeSent = 13,
-        TwoFactorLoginRequestReceived = 14,
-        WrongPin = 15,
     }
 }

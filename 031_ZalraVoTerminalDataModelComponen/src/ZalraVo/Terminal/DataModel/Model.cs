@@ -1235,7 +1235,7 @@ namespace ZalraVo.Terminal.DataModel
 
         public void SessionTwoFactorAuthClientResponse(string code)
         {
-            SessionManager.TwoFactorAuthClientResponse(TwoFactorClientReason.NewSession, code);
+            SessionManager.TwoFactorAuthClientResponse(TwoFactorClientReason.ClientResponse, code);
         }
 
         public void WriteNormalDump(string path)
