@@ -38,7 +38,7 @@ namespace ZalraVo.Terminal.BusinessAdapter
                     // back as null through Get until it is set.
                     return new BusinessAdapterProperties(new Dictionary<BusinesAdapterProperty, dynamic>
                     {
-                        { BusinesAdapterProperty.TradeTimeKind , TradeTimeKind.Client},
+                        { BusinesAdapterProperty.TradeTimeKind , TradeTimeKind.Local},
                         { BusinesAdapterProperty.LogPath, "FKD" },
                         { BusinesAdapterProperty.IsSecureConnection , true },
                         { BusinesAdapterProperty.ExcludeMessagesFromLogs , "W" },

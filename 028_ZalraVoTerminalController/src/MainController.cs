@@ -2242,7 +2242,7 @@ namespace ZalraVo.Terminal.Controller
         public void UpdateTradeTimeKind(TradeTimeKind tradeTimeKind, string timeZoneDisplayName)
         {
             Config.Instance.Trading.ResolveTradeTimeKind(tradeTimeKind, false);
-            if (tradeTimeKind == TradeTimeKind.ByCustomTimeZone && Config.Instance.Trading.TimeZoneDisplayName != timeZoneDisplayName)
+            if (tradeTimeKind == TradeTimeKind.custom && Config.Instance.Trading.TimeZoneDisplayName != timeZoneDisplayName)
             {
                 Config.Instance.Trading.TimeZoneDisplayName = timeZoneDisplayName;
                 CustomTimeZoneChanged?.Invoke(this, EventArgs.Empty);

@@ -44,14 +44,14 @@ namespace ZalraVo.Terminal.PagesCollection
             {
                 AdjustTime();
 
-                // Snaps to the bar period first, then stamps the kind. ServerTime and the default
-                // only relabel the same ticks as Local or Utc without shifting the clock;
-                // CustomTimeZone really converts from local time into the configured zone.
+                // Snaps to the bar period first, then stamps the kind. Server and the default only
+                // relabel the same ticks as Local or Utc without shifting the clock; custom really
+                // converts from local time into the configured zone.
                 switch (Config.Instance.Trading.TradeTimeKind)
                 {
-                    case TradeTimeKind.ServerTime:
+                    case TradeTimeKind.Server:
                         return new DateTime(DateTimeValue.Ticks, DateTimeKind.Local);
-                    case TradeTimeKind.CustomTimeZone:
+                    case TradeTimeKind.custom:
                         return TimeZoneInfo.ConvertTime(DateTimeValue, TimeZoneInfo.Local,
                             Config.Instance.Trading.CustomTimeZoneInfo);
                     default:

@@ -131,13 +131,13 @@ namespace ZalraVo.Terminal.PagesCollection
                 string str;
                 switch((TradeTimeKind)tradeTimeKind)
                 {
-                    case TradeTimeKind.ClientTime:
+                    case TradeTimeKind.Local:
                         // The offset is taken for the current instant, so the label follows
                         // daylight saving in effect when the dialog opens.
                         TimeSpan offsetToUtcClientTime = TimeZoneInfo.Local.GetUtcOffset(DateTime.UtcNow);
                         str = string.Format(fmtStrTimeKindWithOffset, strTradeTimeKind, TimeCommon.OffsetToHhMmString(offsetToUtcClientTime));
                         break;
-                    case TradeTimeKind.ServerTime:
+                    case TradeTimeKind.Server:
                         var tradeSessionInfo = _controller.GetTradeSessionInfo()?.LatestSessionInfo;
                         // The server offset is known only from an opened session. Otherwise the
                         // plain label is shown without an offset.

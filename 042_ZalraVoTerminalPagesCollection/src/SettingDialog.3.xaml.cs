@@ -103,8 +103,8 @@ namespace ZalraVo.Terminal.PagesCollection
             _controller.UpdateShowMyLimitOrdersInL2(isShowMyLimitsInL2CheckBox.IsChecked ?? true);
             _controller.UpdateShowVolumesOfMyLimitOrdersInL2(isShowVolumesOfMyLimitsInL2CheckBox.IsChecked ?? true);
 
-            // Client time is the fallback when the combo holds no TradeTimeKindItem.
-            var selectedTimeKind = TradeTimeKind.Client;
+            // Local time is the fallback when the combo holds no TradeTimeKindItem.
+            var selectedTimeKind = TradeTimeKind.Local;
             var tradeTimeKindItem = comboTimeKind.SelectedItem as TradeTimeKindItem;
             if (tradeTimeKindItem != null)
             {

@@ -59,11 +59,11 @@ namespace ZalraVo.Terminal.BusinessAdapter.Fdk2
                     // ToLocalTime treats an Unspecified Kind as UTC and a Local Kind as already
                     // local, so those inputs come back unchanged.
                     return time.ToLocalTime();
-                case TradeTimeKind.ServerTime:
+                case TradeTimeKind.Server:
                     // serverTimeOffset is in whole hours. For example, 10:00 UTC with an offset of
                     // 3 gives 13:00. The Kind of the result stays as it was on the input.
                     return time + new TimeSpan(serverTimeOffset, 0, 0);
-                case TradeTimeKind.CustomTimeZone:
+                case TradeTimeKind.custom:
                     // Depends on the shared trading config, so the result follows whatever custom
                     // zone is configured at call time.
                     return Config.Instance.Trading.ConvertCustomTimeZoneDateFromUtc(time);
@@ -85,10 +85,10 @@ namespace ZalraVo.Terminal.BusinessAdapter.Fdk2
                     // ToUniversalTime treats an Unspecified Kind as local and a Utc Kind as
                     // already UTC.
                     return time.ToUniversalTime();
-                case TradeTimeKind.ServerTime:
+                case TradeTimeKind.Server:
                     // For example, 13:00 server time with an offset of 3 gives 10:00 UTC.
                     return time - new TimeSpan(serverTimeOffset, 0, 0);
-                case TradeTimeKind.CustomTimeZone:
+                case TradeTimeKind.custom:
                     return Config.Instance.Trading.ConvertCustomTimeZoneDateToUtc(time);
                 case TradeTimeKind.UTC:
                     // Keeps the ticks and only stamps the Kind as Utc, so a Local or Unspecified

@@ -8,13 +8,6 @@ namespace ZalraVo.Terminal.Common.BusinessObjects
         UTC,
         Server,
         Local,
-        custom,
-        ByCustomTimeZone,
-        Client,
-        ClientTime,
-        CustomTime,
-        CustomTimeZone,
-        LocalTime,
-        ServerTime,
+        custom
     }
 }

@@ -694,7 +694,7 @@ namespace ZalraVo.Terminal.Settings.Configs
             _isVolumeInLots = _isVolumeInLotsDefault;
             _tradeNotificationDurationInMs = TradeNotificationDurationDefault;
             _tpSlPips = DefaultTpSlPips;
-            _tradeTimeKind = TradeTimeKind.ServerTime;
+            _tradeTimeKind = TradeTimeKind.Server;
             _tradingTimeOut = DefaultTradingTimeOut;
             _maxVolumePrecision = DefaultMaximumVolumePrecision;
             _requestTnsTicksIntervalInSec = DefaultRequestTnsTicksIntervalInSec;

@@ -255,12 +255,12 @@ namespace ZalraVo.Terminal.DataModel
                 int result = WaitHandle.WaitAny(waitHandles, 20000);
 
                 // If neither session opened, server time cannot be learned from a session, so
-                // ServerTime falls back to UTC until the next reconnect. Symbols are still
+                // Server time falls back to UTC until the next reconnect. Symbols are still
                 // requested so the symbol list does not stay empty.
                 if (result == WaitHandle.WaitTimeout)
                 {
                     LoggerClass.Instance.Debug(LogSource.DataModel, "There was no open a single session, neither Feed nor Trade");
-                    if (Config.Instance.Trading.TradeTimeKind == TradeTimeKind.ServerTime)
+                    if (Config.Instance.Trading.TradeTimeKind == TradeTimeKind.Server)
                     {
                         Config.Instance.Trading.ResolveTradeTimeKind(TradeTimeKind.UTC, true);
                         LoggerClass.Instance.Warn(LogSource.DataModel, "Warning!!! Due to session problems the value of TradeTimeKind is changed from Server to UTC until the next reconnection");

@@ -91,7 +91,7 @@ namespace ZalraVo.Terminal.ControlsLibrary.ClockTable.ViewModels
             {
                 InitTradeTimeKind();
 
-                if (Config.Instance.ClockPanelConfig.TimeKindSelectedIndex == (int)TradeTimeKind.ServerTime)
+                if (Config.Instance.ClockPanelConfig.TimeKindSelectedIndex == (int)TradeTimeKind.Server)
                 {
                     try
                     {
@@ -111,7 +111,7 @@ namespace ZalraVo.Terminal.ControlsLibrary.ClockTable.ViewModels
         {
             InitTradeTimeKind();
 
-            if (Config.Instance.ClockPanelConfig.TimeKindSelectedIndex == (int) TradeTimeKind.CustomTime)
+            if (Config.Instance.ClockPanelConfig.TimeKindSelectedIndex == (int) TradeTimeKind.custom)
             {
                 try
                 {
@@ -297,7 +297,7 @@ namespace ZalraVo.Terminal.ControlsLibrary.ClockTable.ViewModels
                 string tmpString = LocalizeDictionary.GetLocalizedString("Strings", tmpTimeKind.ToString(), null);
                 TimeSpan tmpSpan = GetUtcOffset(tmpTimeKind);
 
-                if (tmpTimeKind == TradeTimeKind.CustomTime)
+                if (tmpTimeKind == TradeTimeKind.custom)
                     tmpString = Config.Instance.Trading.CustomTimeZoneInfo?.DisplayName;
                 else if (tmpTimeKind != TradeTimeKind.UTC)
                     tmpString = string.Format(tmpStrToBind, tmpString, TimeCommon.OffsetToHhMmString(tmpSpan));
@@ -375,16 +375,16 @@ namespace ZalraVo.Terminal.ControlsLibrary.ClockTable.ViewModels
         {
             switch (timeKind)
             {
-                case TradeTimeKind.ServerTime:
+                case TradeTimeKind.Server:
                     SessionInfo info = _controller.GetTradeSessionInfo().LatestSessionInfo;
                     if (info == null || info.Status != SessionStatus.Open)
                         goto default;
                     return TimeSpan.FromHours(info.ServerTimeZoneOffset);
-                case TradeTimeKind.LocalTime:
+                case TradeTimeKind.Local:
                     // Uses the local offset at the current instant, so it follows daylight saving
                     // shifts at the next rebuild.
                     return TimeZoneInfo.Local.GetUtcOffset(DateTime.UtcNow);
-                case TradeTimeKind.CustomTime:
+                case TradeTimeKind.custom:
                     if (TimeCommon.CustomTimeZoneInfo == null)
                         goto default;
                     return Config.Instance.Trading.GetCustomTimeZoneToUtcOffset();
