@@ -1241,10 +1241,10 @@ namespace ZalraVo.Terminal.BusinessAdapter
                     CheckRequest(request);
                     LoggerClass.Instance.DebugFormat(LogSource.BusinessAdapter, "Fdk2Feeding. Subscribe to Quotes Request: {0}", new object[] { request.ToString() });
 
-                    // Subscription calls count against the CountPerTwoSeconds budget and block
+                    // Subscription calls count against the FeedSubscribe budget and block
                     // this queue until the budget allows the call.
                     MakeRequestUsingThrottling(() => _feederOfQuotes.Server.SubscribeToFreqQuotes(request.Symbols, request.Depth, request.FrequencyPriority),
-                        ClientThrottlingMethod.CountPerTwoSeconds);
+                        ClientThrottlingMethod.FeedSubscribe);
                     // Depth is recorded only after the server accepted the subscription, because a
                     // throw skips this line.
                     SaveSymbolsSubscriptionDepth(request);
@@ -1279,7 +1279,7 @@ namespace ZalraVo.Terminal.BusinessAdapter
                         CheckRequest(request);
                         LoggerClass.Instance.DebugFormat(LogSource.BusinessAdapter, "Fdk2Feeding. Unsubscribe from Quotes Request: {0}", new object[] { request.ToString() });
 
-                        MakeRequestUsingThrottling(() => _feederOfQuotes.Server.UnsubscribeQuotes(request.Symbols), ClientThrottlingMethod.CountPerTwoSeconds);
+                        MakeRequestUsingThrottling(() => _feederOfQuotes.Server.UnsubscribeQuotes(request.Symbols), ClientThrottlingMethod.FeedSubscribe);
                         SaveSymbolsSubscriptionDepth(request);
                     }
                     catch (Exception e)
@@ -1301,7 +1301,7 @@ namespace ZalraVo.Terminal.BusinessAdapter
                     CheckRequest(request);
                     LoggerClass.Instance.DebugFormat(LogSource.BusinessAdapter, "Fdk2Feeding. Subscribe to Bars Request: {0}", new object[] { request.ToString() });
                     
-                    MakeRequestUsingThrottling(() => _feederOfQuotes.Server.SubscribeToBars(Fdk2Converter.ToFdkBarSubscription(request)), ClientThrottlingMethod.CountPerTwoSeconds);
+                    MakeRequestUsingThrottling(() => _feederOfQuotes.Server.SubscribeToBars(Fdk2Converter.ToFdkBarSubscription(request)), ClientThrottlingMethod.FeedSubscribe);
                 }
                 catch (Exception e)
                 {
@@ -1334,7 +1334,7 @@ namespace ZalraVo.Terminal.BusinessAdapter
                     CheckRequest(request);
                     LoggerClass.Instance.DebugFormat(LogSource.BusinessAdapter, "Fdk2Feeding. Unsubscribe from Bars Request: {0}", new object[] { request.ToString() });
 
-                    MakeRequestUsingThrottling(() => _feederOfQuotes.Server.UnsubscribeBars(request.Symbols), ClientThrottlingMethod.CountPerTwoSeconds);
+                    MakeRequestUsingThrottling(() => _feederOfQuotes.Server.UnsubscribeBars(request.Symbols), ClientThrottlingMethod.FeedSubscribe);
                 }
                 catch (Exception e)
                 {

@@ -1435,7 +1435,7 @@ namespace ZalraVo.Terminal.BusinessAdapter
                         var from = request.From != null ? Fdk2Converter.AdjustTimeToUTC((DateTime)request.From, TradeTimeKind, _sessionInfo.ServerTimeZoneOffset) : (DateTime?)null;
                         enumerator = MakeRequestUsingThrottling(() =>
                             _trader.Server.SubscribeTradeTransactionReports(from, request.IsSkipCancel),
-                            ClientThrottlingMethod.GetTradeTransactionHistory);
+                            ClientThrottlingMethod.TradeHistory);
                     }
                     else
                     {
@@ -1446,12 +1446,12 @@ namespace ZalraVo.Terminal.BusinessAdapter
                         if (_tradingData.IsTnsSymbolListEmpty)
                         {
                             MakeRequestUsingThrottling(() => _trader.Server.UnsubscribeTradeTransactionReports(),
-                                ClientThrottlingMethod.GetTradeTransactionHistory);
+                                ClientThrottlingMethod.TradeHistory);
                         }
 
                         enumerator = MakeRequestUsingThrottling(
                             () => _trader.Server.GetTradeTransactionReportsHistory(timeDirection, from, to,
-                                request.IsSkipCancel).GetEnumerator(), ClientThrottlingMethod.GetTradeTransactionHistory);
+                                request.IsSkipCancel).GetEnumerator(), ClientThrottlingMethod.TradeHistory);
                     }
                 }
                 catch (Exception e)
@@ -1533,7 +1533,7 @@ namespace ZalraVo.Terminal.BusinessAdapter
 
                         return transaction;
                     })
-                    .GetEnumerator(), ClientThrottlingMethod.GetTradeTransactionHistory);
+                    .GetEnumerator(), ClientThrottlingMethod.TradeHistory);
             }
             catch (Exception e)
             {
@@ -1572,7 +1572,7 @@ namespace ZalraVo.Terminal.BusinessAdapter
                 IsActive)
             {
                 MakeRequestUsingThrottling(() => _trader.Server.UnsubscribeTradeTransactionReports(),
-                    ClientThrottlingMethod.GetTradeTransactionHistory);
+                    ClientThrottlingMethod.TradeHistory);
             }
         }
 
@@ -1589,7 +1589,7 @@ namespace ZalraVo.Terminal.BusinessAdapter
                 from = Fdk2Converter.AdjustTimeToUTC(@from, TradeTimeKind, _sessionInfo.ServerTimeZoneOffset);
                 var enumerator = MakeRequestUsingThrottling(() =>
                         _trader.Server.SubscribeTradeTransactionReports(from, skipCanceled),
-                    ClientThrottlingMethod.GetTradeTransactionHistory);
+                    ClientThrottlingMethod.TradeHistory);
 
                 if (enumerator != null)
                 {
@@ -1637,7 +1637,7 @@ namespace ZalraVo.Terminal.BusinessAdapter
                         var from = request.From != null ? Fdk2Converter.AdjustTimeToUTC((DateTime) request.From, TradeTimeKind, _sessionInfo.ServerTimeZoneOffset) : (DateTime?) null;
                         enumerator = MakeRequestUsingThrottling(() =>
                                 _trader.Server.SubscribeContingentOrderTriggerReports(from, request.IsSkipCancel),
-                            ClientThrottlingMethod.GetTradeTransactionHistory);
+                            ClientThrottlingMethod.TradeHistory);
                     }
                     else
                     {
@@ -1647,13 +1647,13 @@ namespace ZalraVo.Terminal.BusinessAdapter
 
                         // Live trigger report updates are always cancelled before a history query.
                         MakeRequestUsingThrottling(() => _trader.Server.UnsubscribeContingentOrderTriggerReports(),
-                            ClientThrottlingMethod.GetTradeTransactionHistory);
+                            ClientThrottlingMethod.TradeHistory);
 
                         enumerator = MakeRequestUsingThrottling(
                             () => _trader.Server
                                 .GetContingentOrderTriggerReportsHistory(timeDirection, from, to, request.IsSkipCancel)
                                 .GetEnumerator(),
-                            ClientThrottlingMethod.GetTradeTransactionHistory);
+                            ClientThrottlingMethod.TradeHistory);
                     }
                 }
                 catch (Exception e)
@@ -1726,7 +1726,7 @@ namespace ZalraVo.Terminal.BusinessAdapter
 
                         return transaction;
                     })
-                    .GetEnumerator(), ClientThrottlingMethod.GetTradeTransactionHistory);
+                    .GetEnumerator(), ClientThrottlingMethod.TradeHistory);
             }
             catch (Exception e)
             {
@@ -1763,7 +1763,7 @@ namespace ZalraVo.Terminal.BusinessAdapter
 
                     accountReports = MakeRequestUsingThrottling(
                         () => _trader.Server.GetAccountHistory(timeDirection, from, to),
-                        ClientThrottlingMethod.GetDailyAccountSnapshots);
+                        ClientThrottlingMethod.DailyAccountSnapshots);
                 }
                 catch (Exception e)
                 {

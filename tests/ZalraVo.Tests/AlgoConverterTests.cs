@@ -56,7 +56,7 @@ namespace ZalraVo.Tests
                 SlippageType = SlippageType.Percentage,
                 CommissionType = ClientCommissionType.ByPip,
                 MarginMode = MarginCalculationMode.Futures,
-                SwapType = ClientSwapType.Pips,
+                SwapType = ClientSwapType.Points,
             };
 
             var info = symbol.ToAlgo();
@@ -71,7 +71,7 @@ namespace ZalraVo.Tests
             Assert.Equal(SlippageType.Percentage, back.SlippageType);
             Assert.Equal(ClientCommissionType.ByPip, back.CommissionType);
             Assert.Equal(MarginCalculationMode.Futures, back.MarginMode);
-            Assert.Equal(ClientSwapType.Pips, back.SwapType);
+            Assert.Equal(ClientSwapType.Points, back.SwapType);
         }
 
         private sealed class NoCurrencies : ICurrencyProvider

@@ -110,10 +110,7 @@ namespace ZalraVo.Terminal.AlgoCommon.Extensions
 
                 ClientCommissionType.ByPip => CommissonInfo.Types.ValueType.Points,
 
-                ClientCommissionType.MoneyPerLot => CommissonInfo.Types.ValueType.Money,
-
-                ClientCommissionType.MoneyPerLotPerSide => CommissonInfo.Types.ValueType.Money,
-                ClientCommissionType.Notional => CommissonInfo.Types.ValueType.Percentage,
+                ClientCommissionType.Percent => CommissonInfo.Types.ValueType.Percentage,
                 ClientCommissionType.Spread => CommissonInfo.Types.ValueType.Points,
 
                 _ => throw new NotImplementedException(),
@@ -140,9 +137,9 @@ namespace ZalraVo.Terminal.AlgoCommon.Extensions
 
         private static SwapInfo.Types.Type ToAlgo(this ClientSwapType type)
         {
-            if (type == ClientSwapType.Pips)
+            if (type == ClientSwapType.Points)
                 return SwapInfo.Types.Type.Points;
-            if (type == ClientSwapType.Percentage)
+            if (type == ClientSwapType.PercentPerYear)
                 return SwapInfo.Types.Type.PercentPerYear;
             throw new NotImplementedException();
         }
@@ -1383,9 +1380,9 @@ namespace ZalraVo.Terminal.AlgoCommon.Extensions
         static ClientSwapType ToTerminal(this SwapInfo.Types.Type type)
         {
             if (type == SwapInfo.Types.Type.Points)
-                return ClientSwapType.Pips;
+                return ClientSwapType.Points;
             if (type == SwapInfo.Types.Type.PercentPerYear)
-                return ClientSwapType.Percentage;
+                return ClientSwapType.PercentPerYear;
             throw new NotImplementedException();
         }
 

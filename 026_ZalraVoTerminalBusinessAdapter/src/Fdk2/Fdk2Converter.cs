@@ -217,13 +217,13 @@ namespace ZalraVo.Terminal.BusinessAdapter.Fdk2
 
         public static ClientCommissionType ToClientCommissionType(this CommissionType type)
         {
-            // Unknown commission types become PerLot.
-            ClientCommissionType clientCommissionType = ClientCommissionType.PerLot;
+            // Unknown commission types become Absolute.
+            ClientCommissionType clientCommissionType = ClientCommissionType.Absolute;
             switch (type)
             {
                 case CommissionType.PerMillion: clientCommissionType = ClientCommissionType.PerMillion; break;
-                case CommissionType.PerLot: clientCommissionType = ClientCommissionType.PerLot; break;
-                case CommissionType.Relative: clientCommissionType = ClientCommissionType.Relative; break;
+                case CommissionType.PerLot: clientCommissionType = ClientCommissionType.Absolute; break;
+                case CommissionType.Relative: clientCommissionType = ClientCommissionType.Percent; break;
                 case CommissionType.Markup: clientCommissionType = ClientCommissionType.Markup; break;
                 case CommissionType.PerConversion: clientCommissionType = ClientCommissionType.PerConversion; break;
                 case CommissionType.PerUsViolationLot: clientCommissionType = ClientCommissionType.PerUsViolationLot; break;
@@ -247,27 +247,26 @@ namespace ZalraVo.Terminal.BusinessAdapter.Fdk2
 
         public static ClientCommissionChargeType ToClientCommissionChargeType(this CommissionChargeType type)
         {
-            // Unknown charge types become LotsOnly.
-            ClientCommissionChargeType clientCommissionChargeType = ClientCommissionChargeType.LotsOnly;
+            // Unknown charge types become PerLot.
+            ClientCommissionChargeType clientCommissionChargeType = ClientCommissionChargeType.PerLot;
             switch (type)
             {
                 case CommissionChargeType.PerLot:
-                    clientCommissionChargeType = ClientCommissionChargeType.LotsOnly; break;
+                    clientCommissionChargeType = ClientCommissionChargeType.PerLot; break;
                 case CommissionChargeType.PerDeal:
-                    // PerDeal maps to MinAndFract, not to a same-named value.
-                    clientCommissionChargeType = ClientCommissionChargeType.MinAndFract; break;
+                    clientCommissionChargeType = ClientCommissionChargeType.PerTrade; break;
             }
             return clientCommissionChargeType;
         }
 
         public static ClientSwapType ToClientSwapType(this SwapType type)
         {
-            // Unknown swap types become Percentage.
-            ClientSwapType clientSwapType = ClientSwapType.Percentage;
+            // Unknown swap types become PercentPerYear.
+            ClientSwapType clientSwapType = ClientSwapType.PercentPerYear;
             switch (type)
             {
-                case SwapType.Pips: clientSwapType = ClientSwapType.Pips; break;
-                case SwapType.Percentage: clientSwapType = ClientSwapType.Percentage; break;
+                case SwapType.Pips: clientSwapType = ClientSwapType.Points; break;
+                case SwapType.Percentage: clientSwapType = ClientSwapType.PercentPerYear; break;
             }
             return clientSwapType;
         }

@@ -1255,24 +1255,24 @@ namespace ZalraVo.Terminal.BusinessAdapter.Fdk2
                 case FDK.Common.ThrottlingMethod.ClosePosition: return ClientThrottlingMethod.ClosePosition;
                 case FDK.Common.ThrottlingMethod.Login: return ClientThrottlingMethod.Login;
                 case FDK.Common.ThrottlingMethod.MovePositionToBook: return ClientThrottlingMethod.MovePositionToBook;
-                case FDK.Common.ThrottlingMethod.NewOrder: return ClientThrottlingMethod.NewOrder;
+                case FDK.Common.ThrottlingMethod.NewOrder: return ClientThrottlingMethod.TradeCreate;
                 case FDK.Common.ThrottlingMethod.OpenPosition: return ClientThrottlingMethod.OpenPosition;
-                case FDK.Common.ThrottlingMethod.RemoveOrder: return ClientThrottlingMethod.RemoveOrder;
+                case FDK.Common.ThrottlingMethod.RemoveOrder: return ClientThrottlingMethod.TradeDelete;
                 case FDK.Common.ThrottlingMethod.RemovePosition: return ClientThrottlingMethod.RemovePosition;
-                case FDK.Common.ThrottlingMethod.ReplaceOrder: return ClientThrottlingMethod.ReplaceOrder;
-                case FDK.Common.ThrottlingMethod.RequestAccountInfo: return ClientThrottlingMethod.RequestAccountInfo;
-                case FDK.Common.ThrottlingMethod.RequestAssets: return ClientThrottlingMethod.RequestAssets;
-                case FDK.Common.ThrottlingMethod.RequestClientSetting: return ClientThrottlingMethod.RequestClientSetting;
+                case FDK.Common.ThrottlingMethod.ReplaceOrder: return ClientThrottlingMethod.TradeModify;
+                case FDK.Common.ThrottlingMethod.RequestAccountInfo: return ClientThrottlingMethod.Account;
+                case FDK.Common.ThrottlingMethod.RequestAssets: return ClientThrottlingMethod.Assets;
+                case FDK.Common.ThrottlingMethod.RequestClientSetting: return ClientThrottlingMethod.Configuration;
                 case FDK.Common.ThrottlingMethod.RequestOrderById: return ClientThrottlingMethod.RequestOrderById;
-                case FDK.Common.ThrottlingMethod.RequestOrders: return ClientThrottlingMethod.RequestOrders;
+                case FDK.Common.ThrottlingMethod.RequestOrders: return ClientThrottlingMethod.Trades;
                 case FDK.Common.ThrottlingMethod.RequestPositionById: return ClientThrottlingMethod.RequestPositionById;
-                case FDK.Common.ThrottlingMethod.RequestPositions: return ClientThrottlingMethod.RequestPositions;
+                case FDK.Common.ThrottlingMethod.RequestPositions: return ClientThrottlingMethod.Positions;
                 case FDK.Common.ThrottlingMethod.RequestTickTrades: return ClientThrottlingMethod.RequestTickTrades;
                 case FDK.Common.ThrottlingMethod.SubscribeToTrades: return ClientThrottlingMethod.SubscribeToTrades;
                 case FDK.Common.ThrottlingMethod.UpdateClientSettiongs: return ClientThrottlingMethod.UpdateClientSettiongs;
-                case FDK.Common.ThrottlingMethod.MaxCountThrottlingMethods: return ClientThrottlingMethod.MaxCountThrottlingMethods;
-                // Unknown throttling methods fall back to the MaxCountThrottlingMethods value.
-                default: return ClientThrottlingMethod.MaxCountThrottlingMethods;
+                case FDK.Common.ThrottlingMethod.MaxCountThrottlingMethods: return ClientThrottlingMethod.UnknownMethod;
+                // Unknown throttling methods fall back to UnknownMethod.
+                default: return ClientThrottlingMethod.UnknownMethod;
             }
         }
 

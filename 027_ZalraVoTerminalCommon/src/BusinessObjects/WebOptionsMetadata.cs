@@ -34,23 +34,11 @@ namespace ZalraVo.Terminal.Common.BusinessObjects
         Trade,
         UnknownMethod = 999,
         ClosePosition,
-        CountPerTwoSeconds,
-        GetDailyAccountSnapshots,
-        GetTradeTransactionHistory,
-        MaxCountThrottlingMethods,
         MovePositionToBook,
-        NewOrder,
         OpenPosition,
-        RemoveOrder,
         RemovePosition,
-        ReplaceOrder,
-        RequestAccountInfo,
-        RequestAssets,
-        RequestClientSetting,
         RequestOrderById,
-        RequestOrders,
         RequestPositionById,
-        RequestPositions,
         RequestTickTrades,
         SubscribeToTrades,
         UpdateClientSettiongs,
@@ -111,8 +99,6 @@ namespace ZalraVo.Terminal.Common.BusinessObjects
     {
         PerTrade,
         PerLot,
-        LotsOnly,
-        MinAndFract,
     }
 
     /// <summary>
@@ -138,22 +124,12 @@ namespace ZalraVo.Terminal.Common.BusinessObjects
         FixedPerTrade,
         [Description("ClientCommissionType_Markup")]
         Markup,
-        [Description("ClientCommissionType_MoneyPerLot")]
-        MoneyPerLot,
-        [Description("ClientCommissionType_MoneyPerLotPerSide")]
-        MoneyPerLotPerSide,
-        [Description("ClientCommissionType_Notional")]
-        Notional,
         [Description("ClientCommissionType_PerConversion")]
         PerConversion,
-        [Description("ClientCommissionType_PerLot")]
-        PerLot,
         [Description("ClientCommissionType_PerMillion")]
         PerMillion,
         [Description("ClientCommissionType_PerUsViolationLot")]
         PerUsViolationLot,
-        [Description("ClientCommissionType_Relative")]
-        Relative,
         [Description("ClientCommissionType_Spread")]
         Spread,
         [Description("ClientCommissionType_ValuePerLot")]
@@ -168,10 +144,6 @@ namespace ZalraVo.Terminal.Common.BusinessObjects
         PercentPerYear,
         [Description("ClientSwapType_Money")]
         Money,
-        [Description("ClientSwapType_Percentage")]
-        Percentage,
-        [Description("ClientSwapType_Pips")]
-        Pips,
     }
 
     #endregion

@@ -714,13 +714,13 @@ namespace ZalraVo.Terminal.PagesCollection.FeedStorage.SymbolEditor
                             error = string.Format(LocalizeDictionary.GetLocalizedString("Strings", "fmtStrMustBeLessThanOrEqualTo"), LocalizeDictionary.GetLocalizedString("Strings", "makerFee"), LocalizeDictionary.GetLocalizedString("Strings", "takerFee"));
                         break;
                     case nameof(SwapSizeShort):
-                        // Swap sizes are range-checked only in Percentage mode; money swaps have
+                        // Swap sizes are range-checked only in PercentPerYear mode; money swaps have
                         // no bound here.
-                        if (SwapType == ClientSwapType.Percentage && (SwapSizeShort < MinSwapSizeInPercent || SwapSizeShort > MaxSwapSizeInPercent))
+                        if (SwapType == ClientSwapType.PercentPerYear && (SwapSizeShort < MinSwapSizeInPercent || SwapSizeShort > MaxSwapSizeInPercent))
                             error = string.Format(LocalizeDictionary.GetLocalizedString("Strings", "fmtStrValueMustBeInRange"), $"[{MinSwapSizeInPercent}, {MaxSwapSizeInPercent}]");
                         break;
                     case nameof(SwapSizeLong):
-                        if (SwapType == ClientSwapType.Percentage && (SwapSizeLong < MinSwapSizeInPercent || SwapSizeLong > MaxSwapSizeInPercent))
+                        if (SwapType == ClientSwapType.PercentPerYear && (SwapSizeLong < MinSwapSizeInPercent || SwapSizeLong > MaxSwapSizeInPercent))
                             error = string.Format(LocalizeDictionary.GetLocalizedString("Strings", "fmtStrValueMustBeInRange"), $"[{MinSwapSizeInPercent}, {MaxSwapSizeInPercent}]");
                         break;
                 }
@@ -897,7 +897,7 @@ namespace ZalraVo.Terminal.PagesCollection.FeedStorage.SymbolEditor
         }
 
         /// <summary>
-        /// Only PerMillion, PerLot and FixedPerTrade are offered; every other type falls back to
+        /// Only PerMillion, Absolute and FixedPerTrade are offered; every other type falls back to
         /// PerMillion.
         /// </summary>
         private static ClientCommissionType ConvertToSupportedType(ClientCommissionType type)
@@ -905,7 +905,7 @@ namespace ZalraVo.Terminal.PagesCollection.FeedStorage.SymbolEditor
             switch (type)
             {
                 case ClientCommissionType.PerMillion:
-                case ClientCommissionType.PerLot:
+                case ClientCommissionType.Absolute:
                 case ClientCommissionType.FixedPerTrade:
                     return type;
                 default:
