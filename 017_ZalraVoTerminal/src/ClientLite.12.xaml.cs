@@ -373,7 +373,7 @@ namespace ZalraVo.Terminal
                     foreach (var statusGroupId in statusGroupIds)
                     {
                         // Null or empty ids are skipped, as are ids with no matching status group.
-                        // Only groups whose current status is SessionCloseOnly are marked
+                        // Only groups whose current status is OpenAdditional are marked
                         // confirmed. Marking the same id twice leaves one entry.
                         if (!string.IsNullOrEmpty(statusGroupId))
                         {
@@ -383,7 +383,7 @@ namespace ZalraVo.Terminal
                             {
                                 var sessionStatus =
                                     statusGroup.DisabledFeatures.GetClientSymbolSessionStatus();
-                                if (sessionStatus == SymbolSessionStatus.SessionCloseOnly)
+                                if (sessionStatus == SymbolSessionStatus.OpenAdditional)
                                     _additionalSessionsConfirmed[statusGroupId] = true;
                             }
                         }
@@ -414,13 +414,13 @@ namespace ZalraVo.Terminal
                     // confirmation is kept.
                     var statusGroup = newSessionInfo?.StatusGroups?.FirstOrDefault(g => g.StatusGroupId == sessionId);
                     // A group missing from the new session info keeps its confirmation. Only a
-                    // group that is still present and has left SessionCloseOnly loses it, so the
-                    // user must confirm again the next time it becomes close-only.
+                    // group that is still present and has left OpenAdditional loses it, so the
+                    // user must confirm again the next time it enters the additional session.
                     if (statusGroup != null)
                     {
                         var sessionStatus =
                             statusGroup.DisabledFeatures.GetClientSymbolSessionStatus();
-                        if (sessionStatus != SymbolSessionStatus.SessionCloseOnly)
+                        if (sessionStatus != SymbolSessionStatus.OpenAdditional)
                             _additionalSessionsConfirmed.Remove(sessionId);
                     }
                 }

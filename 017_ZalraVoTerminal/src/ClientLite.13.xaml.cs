@@ -39,7 +39,7 @@ namespace ZalraVo.Terminal
         #region Methods
 
         /// <summary>
-        /// Collects the symbols of the given orders whose status group is in the AdditionalClosed
+        /// Collects the symbols of the given orders whose status group is in the OpenAdditional
         /// session state and not yet confirmed by the trader. Results are keyed by UniqueName, so
         /// several orders on one symbol yield a single entry. Null orders, null symbols and symbols
         /// whose group is not in the session info are skipped. A null session info or a null
@@ -70,7 +70,7 @@ namespace ZalraVo.Terminal
 
                         var status = groupInfo.DisabledFeatures.GetClientSymbolSessionStatus();
 
-                        if (status != SymbolSessionStatus.AdditionalClosed)
+                        if (status != SymbolSessionStatus.OpenAdditional)
                             continue;
 
                         var statusGroupConfirmed = IsAdditionalSessionConfirmed(symbol.StatusGroupId);

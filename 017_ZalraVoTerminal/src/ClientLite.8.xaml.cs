@@ -371,7 +371,7 @@ namespace ZalraVo.Terminal
                                 message = string.Format(LocalizeDictionary.GetLocalizedString("Strings", "fmtStrTradeSessionIsClosedForSymbol", null), symbol.DisplayName);
                                 available = false;
                             }
-                            else if (confirmAdditionalSessionTrading && symbolStatus == SymbolSessionStatus.Additional && !IsAdditionalSessionConfirmed(symbol.StatusGroupId))
+                            else if (confirmAdditionalSessionTrading && symbolStatus == SymbolSessionStatus.OpenAdditional && !IsAdditionalSessionConfirmed(symbol.StatusGroupId))
                             {
                                 var notification = GetAdditionalSessionNotification(new[] { symbol }, tradeSessionInfo.LatestSessionInfo);
                                 bool cancel;

@@ -43,7 +43,7 @@ namespace ZalraVo.Terminal.PagesCollection
             var currentHistogramProps = _chart.DataMdl.Histogram.Props.ToChartMdl();
             var symbol = GetGraphSymbolStatusGroupInfo();
             // An unknown symbol group is treated as an open session.
-            var status = symbol?.DisabledFeatures.GetClientSymbolSessionStatus() ?? SymbolSessionStatus.Open;
+            var status = symbol?.DisabledFeatures.GetClientSymbolSessionStatus() ?? SymbolSessionStatus.OpenMain;
             var dialog = new PropertiesDialog(currentChartProps, currentHistogramProps, GetSymbolObj(), _source, _symbolFormat, _precision, status, GraphPeriod, _chart);
 
             dialog.ApplyTemplateToAllAction += ApplyPropertiesToAllCharts;
@@ -101,7 +101,7 @@ namespace ZalraVo.Terminal.PagesCollection
             if (periodChanged)
             {
                 var symbol = GetGraphSymbolStatusGroupInfo();
-                var status = symbol?.DisabledFeatures.GetClientSymbolSessionStatus() ?? SymbolSessionStatus.Open;
+                var status = symbol?.DisabledFeatures.GetClientSymbolSessionStatus() ?? SymbolSessionStatus.OpenMain;
                 propertiesDialog.UpdateChartAndTitle(UniqueSymbolName, DisplaySymbolName, _source, _symbolFormat, _precision, status, GraphPeriod, _chart);
             }
         }

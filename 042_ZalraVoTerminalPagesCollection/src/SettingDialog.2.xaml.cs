@@ -77,7 +77,7 @@ namespace ZalraVo.Terminal.PagesCollection
             // The selection is matched by unique name, not display name, because display names
             // come from the symbol storage and fall back to the unique name.
             Symbol.SelectedItem = symbolList.FirstOrDefault(item => item.UniqueName == defaultSymbol);
-            Symbol.IsEnabled = SymbolUsage.JustSelect == _profile.Trading.SymbolUsage ? true : false;
+            Symbol.IsEnabled = SymbolUsage.ByDefault == _profile.Trading.SymbolUsage ? true : false;
 
             var arrVolBeh = Enum.GetValues(typeof(VolumeUsage));
             var volBehStr = new System.Collections.Generic.List<string>();

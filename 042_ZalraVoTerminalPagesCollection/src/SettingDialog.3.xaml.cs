@@ -31,11 +31,11 @@ namespace ZalraVo.Terminal.PagesCollection
             // against the current-culture string for each option. If none matches, SymbolUsage
             // keeps its previous value.
             if (LocalizeDictionary.GetLocalizedString("Strings", "Automatic") == SymbolBeh.SelectedItem.ToString())
-                profile.Trading.SymbolUsage = SymbolUsage.Auto;
+                profile.Trading.SymbolUsage = SymbolUsage.Automatic;
             else if (LocalizeDictionary.GetLocalizedString("Strings", "LastUsed") == SymbolBeh.SelectedItem.ToString())
                 profile.Trading.SymbolUsage = SymbolUsage.LastUsed;
             else if (LocalizeDictionary.GetLocalizedString("Strings", "ByDefault") == SymbolBeh.SelectedItem.ToString())
-                profile.Trading.SymbolUsage = SymbolUsage.Default;
+                profile.Trading.SymbolUsage = SymbolUsage.ByDefault;
 
             var selectedSymbol = Symbol.SelectedItem as SymbolItem;
             profile.Trading.DefaultSymbol = selectedSymbol?.UniqueName;

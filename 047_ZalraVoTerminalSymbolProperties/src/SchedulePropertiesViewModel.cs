@@ -91,7 +91,7 @@ namespace ZalraVo.Terminal.SymbolProperties
                     TimeSpan start = i == 0 ? startTime : Hours0;
                     if (start < Hours24)
                     {
-                        Items[i].TimeRanges.Add(new TimeRangeExt(start, Hours24) { SessionStatus = SymbolSessionStatus.Open });
+                        Items[i].TimeRanges.Add(new TimeRangeExt(start, Hours24) { SessionStatus = SymbolSessionStatus.OpenMain });
                     }
                 }
             }
@@ -126,7 +126,7 @@ namespace ZalraVo.Terminal.SymbolProperties
                                 TimeSpan startOpenSessionTimeRange = i == 0 ? startTime : Hours0;
                                 if (start > startOpenSessionTimeRange)
                                 {
-                                    Items[i].TimeRanges.Add(new TimeRangeExt(startOpenSessionTimeRange, start) { SessionStatus = SymbolSessionStatus.Open });
+                                    Items[i].TimeRanges.Add(new TimeRangeExt(startOpenSessionTimeRange, start) { SessionStatus = SymbolSessionStatus.OpenMain });
                                 }
                             }
                             else
@@ -134,7 +134,7 @@ namespace ZalraVo.Terminal.SymbolProperties
                                 TimeRangeExt lastTimeRange = Items[i].TimeRanges.Last();
                                 if (lastTimeRange.End < start)
                                 {
-                                    Items[i].TimeRanges.Add(new TimeRangeExt(lastTimeRange.End, start) { SessionStatus = SymbolSessionStatus.Open });
+                                    Items[i].TimeRanges.Add(new TimeRangeExt(lastTimeRange.End, start) { SessionStatus = SymbolSessionStatus.OpenMain });
                                 }
                             }
                             if (i == toDay)
@@ -179,7 +179,7 @@ namespace ZalraVo.Terminal.SymbolProperties
                         TimeSpan start = i == 0 ? startTime : Hours0;
                         if (start < Hours24)
                         {
-                            item.TimeRanges.Add(new TimeRangeExt(start, Hours24) { SessionStatus = SymbolSessionStatus.Open });
+                            item.TimeRanges.Add(new TimeRangeExt(start, Hours24) { SessionStatus = SymbolSessionStatus.OpenMain });
                         }
                     }
                     else
@@ -187,13 +187,13 @@ namespace ZalraVo.Terminal.SymbolProperties
                         TimeRangeExt lastTimeRange = item.TimeRanges.Last();
                         if (lastTimeRange.End != Hours24)
                         {
-                            if (lastTimeRange.SessionStatus == SymbolSessionStatus.Open)
+                            if (lastTimeRange.SessionStatus == SymbolSessionStatus.OpenMain)
                             {
                                 lastTimeRange.End = Hours24;
                             }
                             else
                             {
-                                item.TimeRanges.Add(new TimeRangeExt(lastTimeRange.End, Hours24) { SessionStatus = SymbolSessionStatus.Open });
+                                item.TimeRanges.Add(new TimeRangeExt(lastTimeRange.End, Hours24) { SessionStatus = SymbolSessionStatus.OpenMain });
                             }
                         }
                     }

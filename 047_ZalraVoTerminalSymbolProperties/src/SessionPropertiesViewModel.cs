@@ -37,13 +37,13 @@ namespace ZalraVo.Terminal.SymbolProperties
                 // The status enum's Description attribute supplies the localization key for the
                 // displayed status text.
                 Items.Add(new PropertyViewModel(LocalizeDictionary.GetLocalizedString("Strings", "currentSessionStatus"), LocalizeDictionary.GetLocalizedString("Strings", currSessionStatus.GetAttributeOfType<DescriptionAttribute>().Description)));
-                // Open and Reduced show the running session. Close shows the next opening. Any
-                // other status adds no third row.
-                if (currSessionStatus == SymbolSessionStatus.Open || currSessionStatus == SymbolSessionStatus.Reduced)
+                // OpenMain and OpenAdditional show the running session. Closed shows the next
+                // opening. Any other status adds no third row.
+                if (currSessionStatus == SymbolSessionStatus.OpenMain || currSessionStatus == SymbolSessionStatus.OpenAdditional)
                 {
                     Items.Add(new PropertyViewModel(LocalizeDictionary.GetLocalizedString("Strings", "currentSession"), currentStatusGroup.GetCurrentSessionTimeString(Config.Instance.Trading.TradeTimeKind)));
                 }
-                else if (currSessionStatus == SymbolSessionStatus.Close)
+                else if (currSessionStatus == SymbolSessionStatus.Closed)
                 {
                     Items.Add(new PropertyViewModel(LocalizeDictionary.GetLocalizedString("Strings", "nextOpenSession"), currentStatusGroup.GetNextOpenSessionTimeString(Config.Instance.Trading.TradeTimeKind)));
                 }

@@ -1155,8 +1155,8 @@ namespace ZalraVo.Terminal.AlgoCommon.Extensions
 
             return new QuoteInfo(tick.Symbol, time, bids, asks, localTime)
             {
-                IsBidIndicative = tick.TickType == TickType.Bid || tick.TickType == TickType.BidAndAsk,
-                IsAskIndicative = tick.TickType == TickType.Ask || tick.TickType == TickType.BidAndAsk
+                IsBidIndicative = tick.TickType == TickType.IndicativeBid || tick.TickType == TickType.IndicativeBidAsk,
+                IsAskIndicative = tick.TickType == TickType.IndicativeAsk || tick.TickType == TickType.IndicativeBidAsk
             };
         }
 
@@ -1172,8 +1172,8 @@ namespace ZalraVo.Terminal.AlgoCommon.Extensions
 
             return new QuoteInfo(symbol, time, bids, asks, localTime)
             {
-                IsBidIndicative = tick.TickType == TickType.Bid || tick.TickType == TickType.BidAndAsk,
-                IsAskIndicative = tick.TickType == TickType.Ask || tick.TickType == TickType.BidAndAsk
+                IsBidIndicative = tick.TickType == TickType.IndicativeBid || tick.TickType == TickType.IndicativeBidAsk,
+                IsAskIndicative = tick.TickType == TickType.IndicativeAsk || tick.TickType == TickType.IndicativeBidAsk
             };
         }
 
@@ -1330,7 +1330,7 @@ namespace ZalraVo.Terminal.AlgoCommon.Extensions
             if (!si.TradeAllowed)
                 return TradingMode.CloseOnly;
             else
-                return TradingMode.FullAccess;
+                return TradingMode.Enabled;
         }
 
         static SlippageType ToTerminal(this SlippageInfo.Types.Type type)

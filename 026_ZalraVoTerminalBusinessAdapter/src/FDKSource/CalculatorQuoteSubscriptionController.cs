@@ -92,7 +92,7 @@ namespace ZalraVo.Terminal.BusinessAdapter.FDKSource
             switch (type)
             {
                 case Common.BusinessObjects.TickType.Trade: return TickTypes.Trade;
-                case Common.BusinessObjects.TickType.Quote: return TickTypes.Quote;
+                case Common.BusinessObjects.TickType.Normal: return TickTypes.Quote;
                 case Common.BusinessObjects.TickType.Mixed: return TickTypes.Mixed;
                 case Common.BusinessObjects.TickType.Unknown:
                 default: return TickTypes.Unknown;

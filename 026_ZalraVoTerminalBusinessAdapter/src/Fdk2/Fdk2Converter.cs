@@ -312,7 +312,7 @@ namespace ZalraVo.Terminal.BusinessAdapter.Fdk2
             string displayName;
             // Falls back to the server name when the extended name is null or empty, even in
             // extended-name mode.
-            if (mode == SymbolDisplayNameMode.Symbol || String.IsNullOrEmpty(si.ExtendedName))
+            if (mode == SymbolDisplayNameMode.Name || String.IsNullOrEmpty(si.ExtendedName))
                 displayName = si.Name;
             else if (si.Name.EndsWith(LAYER2_SUFFIX) && !si.ExtendedName.EndsWith(LAYER2_SUFFIX))
                 displayName = si.ExtendedName + LAYER2_SUFFIX;
@@ -553,18 +553,18 @@ namespace ZalraVo.Terminal.BusinessAdapter.Fdk2
         }
 
         /// <summary>
-        /// Unknown tick types become Quote.
+        /// Unknown tick types become Normal.
         /// </summary>
         public static TickType ToClientTickType(this TickTypes tickType)
         {
             switch (tickType)
             {
-                case TickTypes.Quote: return TickType.Quote;
+                case TickTypes.Quote: return TickType.Normal;
                 case TickTypes.Trade: return TickType.Trade;
                 case TickTypes.Other: return TickType.Other;
                 case TickTypes.Ctrl: return TickType.Ctrl;
 
-                default: return TickType.Quote;
+                default: return TickType.Normal;
             }
         }
 

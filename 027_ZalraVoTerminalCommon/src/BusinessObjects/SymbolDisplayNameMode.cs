@@ -11,10 +11,6 @@ namespace ZalraVo.Terminal.Common.BusinessObjects
         ExtendedName,
 
         [Description("ticker")]
-        Name,
-        [Description("SymbolDisplayNameMode_OriginalName")]
-        OriginalName,
-        [Description("SymbolDisplayNameMode_Symbol")]
-        Symbol,
+        Name
     }
 }

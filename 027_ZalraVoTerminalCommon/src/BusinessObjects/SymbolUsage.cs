@@ -7,11 +7,6 @@ namespace ZalraVo.Terminal.Common.BusinessObjects
     {
         Automatic,
         LastUsed,
-        ByDefault,
-        Auto,
-        Default,
-        DisplayName,
-        JustSelect,
-        Selected,
+        ByDefault
     }
 }

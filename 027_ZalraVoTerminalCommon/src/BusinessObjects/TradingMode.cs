@@ -7,8 +7,6 @@ namespace ZalraVo.Terminal.Common.BusinessObjects
     {
         Enabled, Disabled, CloseOnly, BuyOnly, LongOnly, SellOnly, ShortOnly,
         CloseOnlyCancelPending,
-        Full,
-        FullAccess,
         FullForceClosePosition,
         LimitSLTPDisCancelPending,
         OpenOnly,

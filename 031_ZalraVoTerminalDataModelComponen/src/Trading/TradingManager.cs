@@ -762,7 +762,7 @@ namespace ZalraVo.Terminal.DataModel.Components.Trading
 
             if (orderSide == OrderSide.Sell && isCheckIndicativeQuote)
             {
-                if (lastTick.TickType == TickType.Indicative || lastTick.TickType == TickType.IndicativeAndBalance)
+                if (lastTick.TickType == TickType.IndicativeBid || lastTick.TickType == TickType.IndicativeBidAsk)
                 {
                     result = RequestResult.TickIsBidIndicative;
                     return false;
@@ -770,7 +770,7 @@ namespace ZalraVo.Terminal.DataModel.Components.Trading
             }
             if (orderSide == OrderSide.Buy && isCheckIndicativeQuote)
             {
-                if (lastTick.TickType == TickType.IndicativeBalance || lastTick.TickType == TickType.IndicativeAndBalance)
+                if (lastTick.TickType == TickType.IndicativeAsk || lastTick.TickType == TickType.IndicativeBidAsk)
                 {
                     result = RequestResult.TickIsAskIndicative;
                     return false;

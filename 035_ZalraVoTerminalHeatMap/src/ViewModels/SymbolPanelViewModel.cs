@@ -463,8 +463,8 @@ namespace ZalraVo.Terminal.HeatMap.ViewModels
             SetBidAskAverage(bestAsk, bestBid);
             // Both marks the bid and ask as indicative; Indicative alone marks only the bid,
             // IndicativeAsk only the ask.
-            IsIndicativeBid = (tick.TickType == TickType.Indicative || tick.TickType == TickType.Both);
-            IsIndicativeAsk = (tick.TickType == TickType.IndicativeAsk || tick.TickType == TickType.Both);
+            IsIndicativeBid = (tick.TickType == TickType.IndicativeBid || tick.TickType == TickType.IndicativeBidAsk);
+            IsIndicativeAsk = (tick.TickType == TickType.IndicativeAsk || tick.TickType == TickType.IndicativeBidAsk);
             UpdateCompactAskPrice();
             OnPropertyChanged(nameof(SymbolDataToolTipRows));
         }

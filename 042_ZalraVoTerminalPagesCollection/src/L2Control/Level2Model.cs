@@ -141,8 +141,8 @@ namespace ZalraVo.Terminal.PagesCollection.L2Control
             _bids = bids.GetAggregatedBids(AggregationLevel, Digits);
             // Ask is indicative for Indicative or Both, bid for Trade or Both; both flags are true
             // only for Both.
-            _isIndicativeAsk = lastTick.TickType == TickType.Indicative || lastTick.TickType == TickType.Both;
-            _isIndicativeBid = lastTick.TickType == TickType.Trade || lastTick.TickType == TickType.Both;
+            _isIndicativeAsk = lastTick.TickType == TickType.IndicativeAsk || lastTick.TickType == TickType.IndicativeBidAsk;
+            _isIndicativeBid = lastTick.TickType == TickType.IndicativeBid || lastTick.TickType == TickType.IndicativeBidAsk;
             // Runs after _asks and _bids are replaced, since the rows read those fields.
             SetDepthOfMarket(false, calculatedOrders);
             CalculateFullVwap();

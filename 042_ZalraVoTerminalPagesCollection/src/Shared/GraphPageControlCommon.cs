@@ -644,7 +644,7 @@ namespace ZalraVo.Terminal.PagesCollection.Shared
 						return symbol.TradingMode; 
 					}
 				}
-				return TradingMode.Full;
+				return TradingMode.Enabled;
 			}
 		}
 

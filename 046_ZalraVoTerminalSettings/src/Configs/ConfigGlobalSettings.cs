@@ -1145,7 +1145,7 @@ namespace ZalraVo.Terminal.Settings.Configs
         #endregion Volume Methods
 
         /// <summary>
-        /// Selected and LastUsed each fall back to the other when empty. Otherwise the default
+        /// Automatic and LastUsed each fall back to the other when empty. Otherwise the default
         /// symbol, if it is not in LastGotSymbols, is replaced by a nearby listed symbol.
         /// </summary>
         public static string GetSymbolNameByConfiguration()
@@ -1154,7 +1154,7 @@ namespace ZalraVo.Terminal.Settings.Configs
 
             switch (Instance.Trading.SymbolUsage)
             {
-                case SymbolUsage.Selected:
+                case SymbolUsage.Automatic:
                     symbol = Instance.TradingState.SelectedSymbol;
 
                     if (String.IsNullOrEmpty(symbol))
@@ -1195,7 +1195,7 @@ namespace ZalraVo.Terminal.Settings.Configs
 
                         // In the default branch this writes the chosen symbol back as the new
                         // default, so the replacement holds in memory until the next Save.
-                        if (Instance.Trading.SymbolUsage == SymbolUsage.Default)
+                        if (Instance.Trading.SymbolUsage == SymbolUsage.ByDefault)
                             Instance.Trading.DefaultSymbol = symbol;
                     }
                     break;

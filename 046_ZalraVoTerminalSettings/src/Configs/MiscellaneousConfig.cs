@@ -14,7 +14,7 @@ namespace ZalraVo.Terminal.Settings.Configs
         public static bool DefaultFdsShowAllSymbols = false;
         public static bool DefaultFdsShowMarketWatchSymbols = true;
         public static bool DefaultFdsShowPortfolioSymbols = true;
-        public static SymbolDisplayNameMode DefaultSymbolDisplayNameMode = SymbolDisplayNameMode.OriginalName;
+        public static SymbolDisplayNameMode DefaultSymbolDisplayNameMode = SymbolDisplayNameMode.Name;
         public static PaperLayout DefaultPaperLayout = PaperLayout.PdfLandscape;
         public static PaperSize DefaultPaperSize = PaperSize.A4;
 

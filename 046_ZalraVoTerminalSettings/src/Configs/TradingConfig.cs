@@ -681,7 +681,7 @@ namespace ZalraVo.Terminal.Settings.Configs
 
         public TradingConfig()
         {
-            _symbolUsage = SymbolUsage.DisplayName;
+            _symbolUsage = SymbolUsage.ByDefault;
             _defaultSymbol = null;
             _volumeUsage = VolumeUsage.FullVolume;
             _defaultVolumeInLots = DefaultVolumeInLotsValue;

@@ -292,9 +292,9 @@ namespace ZalraVo.Terminal.WPFNevronChart.Chart
         {
             switch (status)
             {
-                case SymbolSessionStatus.Open:
+                case SymbolSessionStatus.OpenMain:
                     return Color.FromArgb(30, 240, 67);
-                case SymbolSessionStatus.Closing:
+                case SymbolSessionStatus.OpenAdditional:
                     return Color.FromArgb(255, 236, 0);
                 case SymbolSessionStatus.Closed:
                     return Color.FromArgb(255, 81, 81);
@@ -308,9 +308,9 @@ namespace ZalraVo.Terminal.WPFNevronChart.Chart
         {
             switch (status)
             {
-                case SymbolSessionStatus.Open:
+                case SymbolSessionStatus.OpenMain:
                     return Color.FromArgb(23, 194, 55);
-                case SymbolSessionStatus.Closing:
+                case SymbolSessionStatus.OpenAdditional:
                     return Color.FromArgb(252, 201, 70);
                 case SymbolSessionStatus.Closed:
                     return Color.FromArgb(234, 17, 17);

@@ -838,7 +838,7 @@ namespace ZalraVo.Terminal.PagesCollection.ModelessNewOrder.ViewModels
                     UniqueName = symbol.UniqueName,
                     DisplayName = symbol.DisplayName,
                     TradingMode = symbol.TradingMode,
-                    SessionStatus = group != null ? SessionInfoExtensions.GetClientSymbolSessionStatus(group.DisabledFeatures) : SymbolSessionStatus.MarketOpen,
+                    SessionStatus = group != null ? SessionInfoExtensions.GetClientSymbolSessionStatus(group.DisabledFeatures) : SymbolSessionStatus.OpenMain,
                     StatusGroupId = symbol.StatusGroupId,
                     GroupType = groupType,
                     IsPortfolioSymbol = isPortfolioSymbol
@@ -865,7 +865,7 @@ namespace ZalraVo.Terminal.PagesCollection.ModelessNewOrder.ViewModels
                     {
                         viewModel.StatusGroupId = symbol.StatusGroupId;
                         var group = _dm.TradeSessionInfo?.StatusGroups?.Find(g => g.StatusGroupId == symbol.StatusGroupId);
-                        viewModel.SessionStatus = group != null ? SessionInfoExtensions.GetClientSymbolSessionStatus(group.DisabledFeatures) : SymbolSessionStatus.MarketOpen;
+                        viewModel.SessionStatus = group != null ? SessionInfoExtensions.GetClientSymbolSessionStatus(group.DisabledFeatures) : SymbolSessionStatus.OpenMain;
                     }
                 }
             }

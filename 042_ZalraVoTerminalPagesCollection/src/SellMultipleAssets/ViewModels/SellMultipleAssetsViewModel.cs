@@ -815,7 +815,7 @@ namespace ZalraVo.Terminal.PagesCollection.SellMultipleAssets.ViewModels
                         {
                             var sessionStatus = statusGroup.DisabledFeatures.GetClientSymbolSessionStatus();
 
-                            if (sessionStatus == SymbolSessionStatus.ClosedSession)
+                            if (sessionStatus == SymbolSessionStatus.Closed)
                             {
                                 if(symsWithClosedSession.Length > 0)
                                 {
@@ -825,7 +825,7 @@ namespace ZalraVo.Terminal.PagesCollection.SellMultipleAssets.ViewModels
                                 symsWithClosedSession.Append(String.Join(SymbolsSeparator, sessGroupIdSymsPair.Value.Select(s => s.DisplayName)));
                                 closedSessionSymCount += sessGroupIdSymsPair.Value.Count();
                             }
-                            else if (sessionStatus == SymbolSessionStatus.AdditionalTrading)
+                            else if (sessionStatus == SymbolSessionStatus.OpenAdditional)
                             {
                                 if (symsWithSessionAdditionalTrading.Length > 0)
                                 {
@@ -881,7 +881,7 @@ namespace ZalraVo.Terminal.PagesCollection.SellMultipleAssets.ViewModels
                         // Tick types Bid or Both on a Sell, and Ask or Both on a Buy, are reported
                         // as indicative-only prices. This is added to the errors and blocks
                         // submission.
-                        if(sym.OrderSide == OrderSide.Sell && (tick.TickType == TickType.Bid || tick.TickType == TickType.Both))
+                        if(sym.OrderSide == OrderSide.Sell && (tick.TickType == TickType.IndicativeBid || tick.TickType == TickType.IndicativeBidAsk))
                         {
                             if (priceIndicativeOnlySyms.Length > 0)
                             {
@@ -891,7 +891,7 @@ namespace ZalraVo.Terminal.PagesCollection.SellMultipleAssets.ViewModels
                             priceIndicativeOnlySyms.Append(sym.Symbol.DisplayName);
                             indicativePriceSymbolCount++;
                         }
-                        else if(sym.OrderSide == OrderSide.Buy && (tick.TickType == TickType.Ask || tick.TickType == TickType.Both))
+                        else if(sym.OrderSide == OrderSide.Buy && (tick.TickType == TickType.IndicativeAsk || tick.TickType == TickType.IndicativeBidAsk))
                         {
                             if (priceIndicativeOnlySyms.Length > 0)
                             {

@@ -363,7 +363,7 @@ namespace ZalraVo.Terminal.DataModel.Extensions
                         SymbolSessionStatus symbolSessionStatus = statusGroup.DisabledFeatures.GetClientSymbolSessionStatus();
                         result.Add(new ToolTipRow() { RowName = LocalizeDictionary.GetLocalizedString("Strings", "currentSessionStatus", null), RowValue = LocalizeDictionary.GetLocalizedString("Strings", symbolSessionStatus.GetAttributeOfType<DescriptionAttribute>().Description, null) });
 
-                        if (symbolSessionStatus == SymbolSessionStatus.MarketClosed || symbolSessionStatus == SymbolSessionStatus.Break)
+                        if (symbolSessionStatus == SymbolSessionStatus.Closed)
                             result.Add(new ToolTipRow() { RowName = LocalizeDictionary.GetLocalizedString("Strings", "currentSession", null), RowValue = statusGroup.GetCurrentSessionTimeString(Config.Instance.Trading.TradeTimeKind) });
                         else if (symbolSessionStatus == SymbolSessionStatus.NextOpen)
                             result.Add(new ToolTipRow() { RowName = LocalizeDictionary.GetLocalizedString("Strings", "nextOpenSession", null), RowValue = statusGroup.GetNextOpenSessionTimeString(Config.Instance.Trading.TradeTimeKind) });
