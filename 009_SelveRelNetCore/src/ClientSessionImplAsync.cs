@@ -68,7 +68,7 @@ namespace SelveRel.Net.Core
             _connectOp.CompletionQueue = completionQueue;
             _connectOp.OnCompleted = OnConnectCompleted;
 
-            if (options.ConnectionType == Core.ConnectionType.Plain)
+            if (options.ConnectionType == Core.ConnectionType.Socket)
             {
                 _socketWrapper = new PlainSocketWrapper(completionQueue);
             }

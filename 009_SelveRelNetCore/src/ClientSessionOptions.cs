@@ -33,7 +33,7 @@ namespace SelveRel.Net.Core
         public ClientSessionOptions(int connectPort)
         {
             ConnectPort = connectPort;
-            ConnectionType = ConnectionType.Plain;
+            ConnectionType = ConnectionType.Socket;
             ValidateClientCertificate = null;
             ServerCertificateName = "CN=*.tradeserver.example";
             ProxyType = ProxyType.None;

@@ -63,8 +63,7 @@ namespace SelveRel.Net.Core
 
     public enum ConnectionType {
         Socket       = 0x00000000,
-        SecureSocket = 0x00000001,
-        Plain        = Socket
+        SecureSocket = 0x00000001
     };
     
     public enum OptimizationType {

@@ -655,7 +655,7 @@ namespace ZalraVo.Terminal
 
         private void OnCOntroller_LogInNotification(object sender, LogInNotificationEventArgs logInNotificationEventArgs)
         {
-            if (logInNotificationEventArgs.Reason == LogInReason.Login || logInNotificationEventArgs.Reason == LogInReason.ReLogIn)
+            if (logInNotificationEventArgs.Reason == LogInReason.NewLogIn || logInNotificationEventArgs.Reason == LogInReason.ReLogIn)
             {
                 if (_profileManager != null)
                 {

@@ -317,10 +317,6 @@ namespace ZalraVo.Terminal.BusinessAdapter
                             connBuilder.ProxyType = FDK.Extended.ProxyType.Http;
                             break;
 
-                        case ProxyTypes.HTTP_CONNECT:
-                            connBuilder.ProxyType = FDK.Extended.ProxyType.HttpConnect;
-                            break;
-
                         // Unknown proxy types become None, and _isProxyEnabled is then false even
                         // though the address and credentials below are still passed to FDK.
                         default:

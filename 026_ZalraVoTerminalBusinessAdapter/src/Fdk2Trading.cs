@@ -230,9 +230,6 @@ namespace ZalraVo.Terminal.BusinessAdapter
                     case ProxyTypes.Http:
                         connectionSb.ProxyType = FDK.Extended.ProxyType.Http;
                         break;
-                    case ProxyTypes.HTTP_CONNECT:
-                        connectionSb.ProxyType = FDK.Extended.ProxyType.HttpConnect;
-                        break;
                     default:
                         connectionSb.ProxyType = ProxyType.None;
                         break;

@@ -371,12 +371,12 @@ namespace ZalraVo.Terminal.DataModel.Components
         {
             LogInReason reason;
 
-            // Same login and server name counts as Reset, anything else as NewLogin; the reason is
+            // Same login and server name counts as ReLogIn, anything else as NewLogIn; the reason is
             // kept for LastLogInReason even if the login is cancelled.
             if (_currentLogin == null)
-                reason = LogInReason.Initial;
+                reason = LogInReason.FirstLogIn;
             else if (_currentLogin.Login == login.Login && _currentLogin.ServerName == login.ServerName)
-                reason = LogInReason.Reset;
+                reason = LogInReason.ReLogIn;
             else
                 reason = LogInReason.NewLogIn;
 

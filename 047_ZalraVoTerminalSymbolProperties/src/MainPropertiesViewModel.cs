@@ -36,7 +36,7 @@ namespace ZalraVo.Terminal.SymbolProperties
 
             // A null account counts as a margin account here, so margin rows still show, but the
             // leverage row needs the account and is skipped.
-            bool isAssetsAccount = (accountInfo != null) && (accountInfo.AccountingType == AccountingType.CashAccount);
+            bool isAssetsAccount = (accountInfo != null) && (accountInfo.AccountingType == AccountingType.Cash);
 
             string itemKey = LocalizeDictionary.GetLocalizedString("Strings", "symbol");
             this.Items.Add(new PropertyViewModel(itemKey, new SymbolNameInfo(sprops.DisplayName, sprops.MarginCurrency, sprops.ProfitCurrency,

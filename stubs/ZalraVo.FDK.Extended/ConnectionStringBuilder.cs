@@ -15,7 +15,6 @@ namespace ZalraVo.FDK.Extended
     {
         None,
         Socks5,
-        HttpConnect,
         Http
     }
 

@@ -374,8 +374,9 @@ namespace ZalraVo.Terminal.BusinessAdapter.Fdk2
 
 
         /// <summary>
-        /// The names are shifted between the two sides. FDK Default becomes Compact and
-        /// MinCompressionAllowed becomes Default. Unknown values also become Default.
+        /// The names are shifted between the two sides. FDK None becomes WithoutCompression,
+        /// Default becomes Compact and MinCompressionAllowed becomes Default. Unknown values also
+        /// become Default.
         /// </summary>
         public static QuoteStreamCompressionType ToClientQuoteStreamCompressionType(
             this ZalraVo.FDK.Common.SubscriptionInfo.QuoteStreamCompressionTypes type)
@@ -384,7 +385,7 @@ namespace ZalraVo.Terminal.BusinessAdapter.Fdk2
             switch (type)
             {
                 case ZalraVo.FDK.Common.SubscriptionInfo.QuoteStreamCompressionTypes.None:
-                    resultType = QuoteStreamCompressionType.None;
+                    resultType = QuoteStreamCompressionType.WithoutCompression;
                     break;
                 case ZalraVo.FDK.Common.SubscriptionInfo.QuoteStreamCompressionTypes.Default:
                     resultType = QuoteStreamCompressionType.Compact;
@@ -423,15 +424,15 @@ namespace ZalraVo.Terminal.BusinessAdapter.Fdk2
             {
                 case ZalraVo.FDK.Common.CurrencyType.Fiat: return CurrencyType.Fiat;
                 case ZalraVo.FDK.Common.CurrencyType.CFD: return CurrencyType.CFD;
-                case ZalraVo.FDK.Common.CurrencyType.DigitalCoin: return CurrencyType.DigitalCoin;
-                case ZalraVo.FDK.Common.CurrencyType.Stock: return CurrencyType.Stock;
+                case ZalraVo.FDK.Common.CurrencyType.DigitalCoin: return CurrencyType.Crypto;
+                case ZalraVo.FDK.Common.CurrencyType.Stock: return CurrencyType.Share;
                 case ZalraVo.FDK.Common.CurrencyType.Crypto: return CurrencyType.Crypto;
-                case ZalraVo.FDK.Common.CurrencyType.Forex: return CurrencyType.Forex;
+                case ZalraVo.FDK.Common.CurrencyType.Forex: return CurrencyType.Fiat;
                 case ZalraVo.FDK.Common.CurrencyType.Future: return CurrencyType.Future;
                 case ZalraVo.FDK.Common.CurrencyType.Index: return CurrencyType.Index;
                 case ZalraVo.FDK.Common.CurrencyType.Commodity: return CurrencyType.Commodity;
                 case ZalraVo.FDK.Common.CurrencyType.Option: return CurrencyType.Option;
-                case ZalraVo.FDK.Common.CurrencyType.Other: return CurrencyType.Other;
+                case ZalraVo.FDK.Common.CurrencyType.Other: return CurrencyType.Default;
                 default: return CurrencyType.Fiat;
             }
         }

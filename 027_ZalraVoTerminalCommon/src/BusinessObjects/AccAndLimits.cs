@@ -8,7 +8,6 @@ namespace ZalraVo.Terminal.Common.BusinessObjects
         Gross,
         Net,
         Cash,
-        CashAccount,
         Otc,
     }
 

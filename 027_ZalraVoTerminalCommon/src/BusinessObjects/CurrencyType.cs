@@ -49,14 +49,6 @@ namespace ZalraVo.Terminal.Common.BusinessObjects
         CFD = 11,
 
         [Description("SymbolAssetType_LIBOR"), CurrencyTypeNameMask("(.*libor.*)")]
-        LIBOR = 12,
-        [Description("SymbolAssetType_DigitalCoin")]
-        DigitalCoin = 13,
-        [Description("SymbolAssetType_Forex")]
-        Forex = 14,
-        [Description("SymbolAssetType_Other")]
-        Other = 15,
-        [Description("SymbolAssetType_Stock")]
-        Stock = 16,
+        LIBOR = 12
     }
 }

@@ -5,9 +5,6 @@ namespace ZalraVo.Terminal.Common.BusinessObjects
     /// </summary>
     public enum LogInReason
     {
-        FirstLogIn, NewLogIn, ReLogIn,
-        Initial,
-        Login,
-        Reset,
+        FirstLogIn, NewLogIn, ReLogIn
     }
 }

@@ -10,7 +10,6 @@ namespace ZalraVo.Terminal.Common.BusinessObjects
         Futures,
         CFD_Index,
         CFD_Leverage,
-        CfdForexLike,
         ForexNoLeverage,
         Leverage,
     }

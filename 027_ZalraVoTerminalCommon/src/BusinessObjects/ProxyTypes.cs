@@ -5,7 +5,6 @@ namespace ZalraVo.Terminal.Common.BusinessObjects
     /// </summary>
     public enum ProxyTypes
     {
-        Socks5, Socks4, Http,
-        HTTP_CONNECT,
+        Socks5, Socks4, Http
     }
 }

@@ -10,6 +10,5 @@ namespace ZalraVo.Terminal.Common.BusinessObjects
         Unknown = 100,
         Compact = 101,
         Default = 102,
-        None = 103,
     }
 }

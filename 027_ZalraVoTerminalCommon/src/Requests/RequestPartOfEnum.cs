@@ -10,6 +10,5 @@ namespace ZalraVo.Terminal.Common.Requests
 		Ladder,
 		Ota,
 		SellMultipleAssets,
-		ExchangeSellCryptocurrency,
 	}
 }

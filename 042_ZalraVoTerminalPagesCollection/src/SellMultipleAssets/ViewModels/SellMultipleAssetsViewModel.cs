@@ -1115,7 +1115,7 @@ namespace ZalraVo.Terminal.PagesCollection.SellMultipleAssets.ViewModels
                                         Symbol = conversion.Symbol,
                                         Side = conversion.OrderSide,
                                         CliendOrderId = Guid.NewGuid().ToString(),
-                                        PartOf = RequestPartOfEnum.ExchangeSellCryptocurrency
+                                        PartOf = RequestPartOfEnum.SellMultipleAssets
                                     };
                                     // Slippage is set per order from the symbol's slippage profile
                                     // and the latest tick.
