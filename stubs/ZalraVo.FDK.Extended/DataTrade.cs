@@ -49,7 +49,10 @@ namespace ZalraVo.FDK.Extended
         /// <summary>Raised for deposits and withdrawals made on the server; the stand-in server makes none.</summary>
         public event EventHandler<NotificationEventArgs<BalanceOperation>> BalanceOperation = delegate { };
 
-        /// <summary>Raised when the server asks for a one-time password; the stand-in server never does.</summary>
+        /// <summary>
+        /// Raised when the server asks for the one-time password during logon, and again after a
+        /// wrong one; the code goes back by Server.SendTwoFactorLoginResponse.
+        /// </summary>
         public event EventHandler<TwoFactorAuthEventArgs> TwoFactorAuth = delegate { };
 
         public DataTradeCache Cache { get; }
@@ -142,6 +145,14 @@ namespace ZalraVo.FDK.Extended
                     break;
                 case "notify":
                     Notify(this, data.ToObject<NotificationEventArgs>(json));
+                    break;
+                case "twoFactor":
+                    TwoFactorAuth(this, new TwoFactorAuthEventArgs
+                    {
+                        TwoFactorAuth = data.ToObject<TwoFactorAuth>(json),
+                        SendingTime = (DateTime)message["time"],
+                        ReceivingTime = DateTime.UtcNow
+                    });
                     break;
             }
         }

@@ -102,7 +102,11 @@ namespace ZalraVo.FDK.Extended
             });
         }
 
-        /// <summary>Opens a connection of the session and logs in on it.</summary>
+        /// <summary>
+        /// Opens a connection of the session and logs in on it. When the server asks for a
+        /// one-time password, the login waits until the server has taken the code the client
+        /// sends (DataTradeServer.SendTwoFactorLoginResponse), at most until the code expires.
+        /// </summary>
         public ServerConnection Connect(int generation, string role, int? port, bool logMessages)
         {
             var connection = ServerConnection.Open(role, Settings, port, Timeout, Log, logMessages);
@@ -115,12 +119,19 @@ namespace ZalraVo.FDK.Extended
                 }
                 _connections.Add(connection);
             }
+            var twoFactorDone = new TaskCompletionSource<bool>(TaskCreationOptions.RunContinuationsAsynchronously);
             connection.Event += (name, message) =>
             {
                 Log.Event($"{role} {name}");
+                if (name == "twoFactorSuccess")
+                    twoFactorDone.TrySetResult(true);
                 Event(name, message);
             };
-            connection.Closed += reason => End(generation, LogoutReason.ServerConnectionError, reason);
+            connection.Closed += reason =>
+            {
+                twoFactorDone.TrySetResult(false);
+                End(generation, LogoutReason.ServerConnectionError, reason);
+            };
 
             var answer = connection.RequestRaw("login", new JObject
             {
@@ -135,6 +146,14 @@ namespace ZalraVo.FDK.Extended
             {
                 Enum.TryParse((string)error["reason"], out LogoutReason reason);
                 throw new LoginRefusedException(reason, (string)error["text"]);
+            }
+            if (answer["result"] is JObject result && result["TwoFactorExpire"] != null)
+            {
+                var wait = (DateTime)result["TwoFactorExpire"] - DateTime.UtcNow;
+                if (!twoFactorDone.Task.Wait(wait > TimeSpan.Zero ? wait : TimeSpan.Zero))
+                    throw new LoginRefusedException(LogoutReason.ExpiredOTP, "The one-time password was not given in time");
+                if (!twoFactorDone.Task.Result)
+                    throw new InvalidOperationException($"The {_name} session was stopped");
             }
             return connection;
         }

@@ -75,6 +75,7 @@ namespace ZalraVo.TradingServer
     {
         public string Login { get; set; }
         public string Password { get; set; }
+        public string OneTimePassword { get; set; }
         public string Name { get; set; }
         public string Type { get; set; }
         public string Currency { get; set; }

@@ -163,7 +163,9 @@ namespace ZalraVo.TradingServer
         private JToken Handle(Client client, string op, JObject args, DateTime now)
         {
             if (op == "login")
-                return Login(client, args);
+                return Login(client, args, now);
+            if (op == "twoFactorResponse" && client.PendingAccount != null)
+                return TwoFactorResponse(client, (string)args["otp"], now);
             if (client.Account == null)
                 throw new ServerError("Other", "Log in first");
             var account = client.Account;
@@ -211,9 +213,13 @@ namespace ZalraVo.TradingServer
                     return true;
                 case "closePosition": return _trading.ClosePosition(account, (string)args["orderId"], (double?)args["volume"], now);
                 case "closeBy": return _trading.CloseBy(account, (string)args["orderId"], (string)args["byOrderId"], now);
-                case "twoFactorResponse":
                 case "twoFactorResume":
-                    throw new ServerError("Other", "Two-factor authentication is not enabled on this server");
+                    // Only a session that gave the one-time password is logged on to such an account.
+                    if (account.OneTimePassword != null)
+                        return true;
+                    throw new ServerError("Other", "Two-factor authentication is not enabled for this account");
+                case "twoFactorResponse":
+                    throw new ServerError("Other", "No one-time password is asked for");
                 case "subscribeTrades":
                     client.TradesSubscribed = true;
                     var from = Trading.Utc((DateTime?)args["from"]);
@@ -235,14 +241,57 @@ namespace ZalraVo.TradingServer
             }
         }
 
-        private JToken Login(Client client, JObject args)
+        /// <summary>
+        /// An account with a one-time password gives it on the order entry login, after the
+        /// password and within five minutes; its trade capture login is taken only while that
+        /// order entry connection is logged on. The quote ports take the password alone.
+        /// </summary>
+        private JToken Login(Client client, JObject args, DateTime now)
         {
             var user = (string)args["user"];
             if (user == null || !_accounts.TryGetValue(user, out var account) || account.Password != (string)args["password"])
                 throw new ServerError("WrongLogin", "Wrong login or password");
-            client.Account = account;
             client.Role = (string)args["role"];
+            if (account.OneTimePassword != null && client.Role == "OrderEntry")
+            {
+                client.PendingAccount = account;
+                client.TwoFactorExpire = now.AddMinutes(5);
+                client.Send(TwoFactorRequest(client, "Enter the one-time password", now));
+                return new JObject { ["TwoFactorExpire"] = client.TwoFactorExpire };
+            }
+            if (account.OneTimePassword != null && client.Role == "TradeCapture" && !_clients.Any(c => c.Account == account && c.Role == "OrderEntry"))
+                throw new ServerError("NotAuthorized", "The one-time password has not been given");
+            client.Account = account;
             return true;
+        }
+
+        /// <summary>
+        /// The right one-time password logs the pending order entry connection on; a wrong one is
+        /// refused and asked for again until it expires.
+        /// </summary>
+        private JToken TwoFactorResponse(Client client, string otp, DateTime now)
+        {
+            if (now > client.TwoFactorExpire)
+                throw new ServerError("ExpiredOTP", "The one-time password has expired");
+            if (otp != client.PendingAccount.OneTimePassword)
+            {
+                client.Send(TwoFactorRequest(client, "Wrong one-time password, enter it again", now));
+                throw new ServerError("Other", "Wrong one-time password");
+            }
+            client.Account = client.PendingAccount;
+            client.PendingAccount = null;
+            client.Send(new JObject { ["event"] = "twoFactorSuccess", ["time"] = now });
+            return true;
+        }
+
+        private static JObject TwoFactorRequest(Client client, string text, DateTime now)
+        {
+            return new JObject
+            {
+                ["event"] = "twoFactor",
+                ["time"] = now,
+                ["data"] = new JObject { ["Reason"] = "InputField", ["Text"] = text, ["Expire"] = client.TwoFactorExpire }
+            };
         }
 
         private JObject SessionInfo(DateTime now)
@@ -457,6 +506,11 @@ namespace ZalraVo.TradingServer
             public StreamReader Reader { get; }
 
             public TradingAccount Account { get; set; }
+
+            /// <summary>The account of an order entry login that waits for its one-time password.</summary>
+            public TradingAccount PendingAccount { get; set; }
+
+            public DateTime TwoFactorExpire { get; set; }
 
             public string Role { get; set; }
 
