@@ -1,0 +1,104 @@
+using System;
+using System.Collections.Concurrent;
+using System.IO;
+using System.Threading.Tasks;
+using Xunit;
+using ZalraVo.FDK.Common;
+using ZalraVo.FDK.Extended;
+using ZalraVo.Terminal.BusinessAdapter.Fdk2;
+using ZalraVo.Terminal.BusinessAdapter.FDKSource;
+using ZalraVo.Terminal.Common;
+using ZalraVo.Terminal.Common.BusinessObjects;
+
+namespace ZalraVo.Tests
+{
+    /// <summary>
+    /// The trade session's logon against the stand-in trading server, read through the business
+    /// adapter's connection manager and FDK converter as the trade session joins them (the trade
+    /// session itself reads Config.Instance and can't run here).
+    /// </summary>
+    public class TradeLoginTests : IDisposable
+    {
+        private static readonly TimeSpan Wait = TimeSpan.FromSeconds(10);
+        private readonly TradingServer.TradingServer _server = new TradingServer.TradingServer(Path.Combine(AppContext.BaseDirectory, "TradingServer.json"));
+        private readonly DataTrade _trade = new DataTrade();
+
+        public TradeLoginTests()
+        {
+            _server.Start("127.0.0.1", 0);
+        }
+
+        public void Dispose()
+        {
+            _trade.Dispose();
+            _server.Dispose();
+        }
+
+        [Fact]
+        public async Task AWrongPasswordFailsTheConnectWithInvalidCredentials()
+        {
+            using var manager = new Fdk2ConnectionManager(new TradeSession(_trade));
+            var states = new BlockingCollection<ManagerConnectionStatusEventArgs>();
+            manager.ConnectionStatusEvent += (sender, e) => states.Add(e);
+            _trade.Logout += (sender, e) => manager.HandleLogout(e);
+            Initialize("100001", "wrong");
+
+            Assert.True(await manager.DoStart());
+
+            Assert.Equal(ConnectionState.Connecting, Next(states).State);
+            var failed = Next(states);
+            Assert.Equal((ConnectionState.ConnectionFailed, ConnectionStateReason.InvalidCredentials), (failed.State, failed.StateReason));
+            Assert.Equal(ConnectionState.Disconnected, Next(states).State);
+        }
+
+        [Fact]
+        public async Task TheOneTimePasswordIsAskedAfterThePasswordAndAgainWhenWrong()
+        {
+            var requests = new BlockingCollection<TwoFactorAuthState>();
+            var logon = new TaskCompletionSource<bool>();
+            _trade.TwoFactorAuth += (sender, e) => requests.Add(e.TwoFactorAuth.ToClientTwoFactorAuthState());
+            _trade.Logon += (sender, e) => logon.TrySetResult(true);
+            Initialize("100004", "demo");
+            _trade.Start();
+
+            Assert.Equal(TwoFactorClientReason.ServerRequest, Next(requests).Reason);
+            await Assert.ThrowsAsync<RejectException>(() => Task.Run(() => _trade.Server.SendTwoFactorLoginResponse("111111")));
+            Assert.Equal(TwoFactorClientReason.ServerRequest, Next(requests).Reason);
+            Assert.False(logon.Task.IsCompleted);
+
+            await Task.Run(() => _trade.Server.SendTwoFactorLoginResponse("246810"));
+
+            Assert.True(await logon.Task.WaitAsync(Wait));
+        }
+
+        private void Initialize(string login, string password)
+        {
+            var settings = new ConnectionStringBuilder
+            {
+                Address = _server.Address,
+                OrderEntryPort = _server.OrderEntryPort,
+                TradeCapturePort = _server.TradeCapturePort,
+                Username = login,
+                Password = password
+            };
+            _trade.Initialize(settings.ToString(), null);
+        }
+
+        private static T Next<T>(BlockingCollection<T> items)
+        {
+            Assert.True(items.TryTake(out var item, Wait));
+            return item;
+        }
+
+        private sealed class TradeSession : IFdkStateContoller
+        {
+            private readonly DataTrade _trade;
+
+            public TradeSession(DataTrade trade) => _trade = trade;
+
+            public void Start() => _trade.Start();
+
+            public void Stop() => _trade.Stop();
+        }
+    }
+}
