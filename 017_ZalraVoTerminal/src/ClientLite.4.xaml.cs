@@ -400,7 +400,8 @@ namespace ZalraVo.Terminal
 
         private void OnController_TwoFactorAuthUpdate(object sender, TwoFactorAuthStateEventArgs e)
         {
-            // Only logon-time requests open the dialog, and it is opened on the dispatcher.
+            // Only the server's requests for the code open the dialog, and it is opened on the
+            // dispatcher.
             if (e.Info.Reason == TwoFactorClientReason.ServerRequest)
             {
                 Dispatcher.BeginInvoke(DispatcherPriority.Normal, new Action(() =>

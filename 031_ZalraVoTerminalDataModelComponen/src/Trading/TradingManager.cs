@@ -749,7 +749,7 @@ namespace ZalraVo.Terminal.DataModel.Components.Trading
 
         /// <summary>
         /// A null tick always fails with SendingError. A sell is blocked when the bid is
-        /// indicative, and a buy when the ask is indicative; IndicativeAndBalance blocks both
+        /// indicative, and a buy when the ask is indicative; IndicativeBidAsk blocks both
         /// sides. The indicative checks apply only when isCheckIndicativeQuote is true.
         /// </summary>
         private bool ValidateLastTick(FeedTick lastTick, OrderSide orderSide, ref RequestResult result, bool isCheckIndicativeQuote = true)
