@@ -317,10 +317,6 @@ namespace ZalraVo.Terminal.BusinessAdapter
                             connBuilder.ProxyType = FDK.Extended.ProxyType.Http;
                             break;
 
-                        case ProxyTypes.HTTP_CONNECT:
-                            connBuilder.ProxyType = FDK.Extended.ProxyType.HttpConnect;
-                            break;
-
                         // Unknown proxy types become None, and _isProxyEnabled is then false even
                         // though the address and credentials below are still passed to FDK.
                         default:
@@ -1241,10 +1237,10 @@ namespace ZalraVo.Terminal.BusinessAdapter
                     CheckRequest(request);
                     LoggerClass.Instance.DebugFormat(LogSource.BusinessAdapter, "Fdk2Feeding. Subscribe to Quotes Request: {0}", new object[] { request.ToString() });
 
-                    // Subscription calls count against the CountPerTwoSeconds budget and block
+                    // Subscription calls count against the FeedSubscribe budget and block
                     // this queue until the budget allows the call.
                     MakeRequestUsingThrottling(() => _feederOfQuotes.Server.SubscribeToFreqQuotes(request.Symbols, request.Depth, request.FrequencyPriority),
-                        ClientThrottlingMethod.CountPerTwoSeconds);
+                        ClientThrottlingMethod.FeedSubscribe);
                     // Depth is recorded only after the server accepted the subscription, because a
                     // throw skips this line.
                     SaveSymbolsSubscriptionDepth(request);
@@ -1279,7 +1275,7 @@ namespace ZalraVo.Terminal.BusinessAdapter
                         CheckRequest(request);
                         LoggerClass.Instance.DebugFormat(LogSource.BusinessAdapter, "Fdk2Feeding. Unsubscribe from Quotes Request: {0}", new object[] { request.ToString() });
 
-                        MakeRequestUsingThrottling(() => _feederOfQuotes.Server.UnsubscribeQuotes(request.Symbols), ClientThrottlingMethod.CountPerTwoSeconds);
+                        MakeRequestUsingThrottling(() => _feederOfQuotes.Server.UnsubscribeQuotes(request.Symbols), ClientThrottlingMethod.FeedSubscribe);
                         SaveSymbolsSubscriptionDepth(request);
                     }
                     catch (Exception e)
@@ -1301,7 +1297,7 @@ namespace ZalraVo.Terminal.BusinessAdapter
                     CheckRequest(request);
                     LoggerClass.Instance.DebugFormat(LogSource.BusinessAdapter, "Fdk2Feeding. Subscribe to Bars Request: {0}", new object[] { request.ToString() });
                     
-                    MakeRequestUsingThrottling(() => _feederOfQuotes.Server.SubscribeToBars(Fdk2Converter.ToFdkBarSubscription(request)), ClientThrottlingMethod.CountPerTwoSeconds);
+                    MakeRequestUsingThrottling(() => _feederOfQuotes.Server.SubscribeToBars(Fdk2Converter.ToFdkBarSubscription(request)), ClientThrottlingMethod.FeedSubscribe);
                 }
                 catch (Exception e)
                 {
@@ -1334,7 +1330,7 @@ namespace ZalraVo.Terminal.BusinessAdapter
                     CheckRequest(request);
                     LoggerClass.Instance.DebugFormat(LogSource.BusinessAdapter, "Fdk2Feeding. Unsubscribe from Bars Request: {0}", new object[] { request.ToString() });
 
-                    MakeRequestUsingThrottling(() => _feederOfQuotes.Server.UnsubscribeBars(request.Symbols), ClientThrottlingMethod.CountPerTwoSeconds);
+                    MakeRequestUsingThrottling(() => _feederOfQuotes.Server.UnsubscribeBars(request.Symbols), ClientThrottlingMethod.FeedSubscribe);
                 }
                 catch (Exception e)
                 {
@@ -3354,9 +3350,9 @@ namespace ZalraVo.Terminal.BusinessAdapter
             if (request == null)
                 throw new NullReferenceException("The Request can't be null");
 
-            // GoingOffline still counts as connected, so requests issued while logging out can
+            // Disconnecting still counts as connected, so requests issued while logging out can
             // still finish.
-            if (!IsActive && ConnectionState != Common.ConnectionState.GoingOffline)
+            if (!IsActive && ConnectionState != Common.ConnectionState.Disconnecting)
             {
                 // The result is set before throwing so the NcylaNixion cause survives.
                 request.Result = RequestResult.NcylaNixion;

@@ -230,9 +230,6 @@ namespace ZalraVo.Terminal.BusinessAdapter
                     case ProxyTypes.Http:
                         connectionSb.ProxyType = FDK.Extended.ProxyType.Http;
                         break;
-                    case ProxyTypes.HTTP_CONNECT:
-                        connectionSb.ProxyType = FDK.Extended.ProxyType.HttpConnect;
-                        break;
                     default:
                         connectionSb.ProxyType = ProxyType.None;
                         break;
@@ -762,17 +759,17 @@ namespace ZalraVo.Terminal.BusinessAdapter
         {
             try
             {
-                // A code is sent only after the server reports a code was sent. A resume is sent
+                // A code is sent as the client's response to the server's request. A resume is sent
                 // only while connected. Any other reason does nothing. Errors are logged, never
                 // thrown.
                 if (_trader.IsStarted)
                 {
-                    if (twoFactorClientReason == TwoFactorClientReason.TwoFactorCodeSent)
+                    if (twoFactorClientReason == TwoFactorClientReason.ClientResponse)
                     {
                         LoggerClass.Instance.Debug(LogSource.BusinessAdapter, "Trading, send SendTwoFactorLogin Response");
                         _trader.Server.SendTwoFactorLoginResponse(code);
                     }
-                    else if (twoFactorClientReason == TwoFactorClientReason.TwoFactorLoginRequestReceived &&
+                    else if (twoFactorClientReason == TwoFactorClientReason.ClientResume &&
                              IsActive)
                     {
                         LoggerClass.Instance.Debug(LogSource.BusinessAdapter, "Trading, send SendTwoFactorLogin Resume");
@@ -1435,7 +1432,7 @@ namespace ZalraVo.Terminal.BusinessAdapter
                         var from = request.From != null ? Fdk2Converter.AdjustTimeToUTC((DateTime)request.From, TradeTimeKind, _sessionInfo.ServerTimeZoneOffset) : (DateTime?)null;
                         enumerator = MakeRequestUsingThrottling(() =>
                             _trader.Server.SubscribeTradeTransactionReports(from, request.IsSkipCancel),
-                            ClientThrottlingMethod.GetTradeTransactionHistory);
+                            ClientThrottlingMethod.TradeHistory);
                     }
                     else
                     {
@@ -1446,12 +1443,12 @@ namespace ZalraVo.Terminal.BusinessAdapter
                         if (_tradingData.IsTnsSymbolListEmpty)
                         {
                             MakeRequestUsingThrottling(() => _trader.Server.UnsubscribeTradeTransactionReports(),
-                                ClientThrottlingMethod.GetTradeTransactionHistory);
+                                ClientThrottlingMethod.TradeHistory);
                         }
 
                         enumerator = MakeRequestUsingThrottling(
                             () => _trader.Server.GetTradeTransactionReportsHistory(timeDirection, from, to,
-                                request.IsSkipCancel).GetEnumerator(), ClientThrottlingMethod.GetTradeTransactionHistory);
+                                request.IsSkipCancel).GetEnumerator(), ClientThrottlingMethod.TradeHistory);
                     }
                 }
                 catch (Exception e)
@@ -1533,7 +1530,7 @@ namespace ZalraVo.Terminal.BusinessAdapter
 
                         return transaction;
                     })
-                    .GetEnumerator(), ClientThrottlingMethod.GetTradeTransactionHistory);
+                    .GetEnumerator(), ClientThrottlingMethod.TradeHistory);
             }
             catch (Exception e)
             {
@@ -1572,7 +1569,7 @@ namespace ZalraVo.Terminal.BusinessAdapter
                 IsActive)
             {
                 MakeRequestUsingThrottling(() => _trader.Server.UnsubscribeTradeTransactionReports(),
-                    ClientThrottlingMethod.GetTradeTransactionHistory);
+                    ClientThrottlingMethod.TradeHistory);
             }
         }
 
@@ -1589,7 +1586,7 @@ namespace ZalraVo.Terminal.BusinessAdapter
                 from = Fdk2Converter.AdjustTimeToUTC(@from, TradeTimeKind, _sessionInfo.ServerTimeZoneOffset);
                 var enumerator = MakeRequestUsingThrottling(() =>
                         _trader.Server.SubscribeTradeTransactionReports(from, skipCanceled),
-                    ClientThrottlingMethod.GetTradeTransactionHistory);
+                    ClientThrottlingMethod.TradeHistory);
 
                 if (enumerator != null)
                 {
@@ -1637,7 +1634,7 @@ namespace ZalraVo.Terminal.BusinessAdapter
                         var from = request.From != null ? Fdk2Converter.AdjustTimeToUTC((DateTime) request.From, TradeTimeKind, _sessionInfo.ServerTimeZoneOffset) : (DateTime?) null;
                         enumerator = MakeRequestUsingThrottling(() =>
                                 _trader.Server.SubscribeContingentOrderTriggerReports(from, request.IsSkipCancel),
-                            ClientThrottlingMethod.GetTradeTransactionHistory);
+                            ClientThrottlingMethod.TradeHistory);
                     }
                     else
                     {
@@ -1647,13 +1644,13 @@ namespace ZalraVo.Terminal.BusinessAdapter
 
                         // Live trigger report updates are always cancelled before a history query.
                         MakeRequestUsingThrottling(() => _trader.Server.UnsubscribeContingentOrderTriggerReports(),
-                            ClientThrottlingMethod.GetTradeTransactionHistory);
+                            ClientThrottlingMethod.TradeHistory);
 
                         enumerator = MakeRequestUsingThrottling(
                             () => _trader.Server
                                 .GetContingentOrderTriggerReportsHistory(timeDirection, from, to, request.IsSkipCancel)
                                 .GetEnumerator(),
-                            ClientThrottlingMethod.GetTradeTransactionHistory);
+                            ClientThrottlingMethod.TradeHistory);
                     }
                 }
                 catch (Exception e)
@@ -1726,7 +1723,7 @@ namespace ZalraVo.Terminal.BusinessAdapter
 
                         return transaction;
                     })
-                    .GetEnumerator(), ClientThrottlingMethod.GetTradeTransactionHistory);
+                    .GetEnumerator(), ClientThrottlingMethod.TradeHistory);
             }
             catch (Exception e)
             {
@@ -1763,7 +1760,7 @@ namespace ZalraVo.Terminal.BusinessAdapter
 
                     accountReports = MakeRequestUsingThrottling(
                         () => _trader.Server.GetAccountHistory(timeDirection, from, to),
-                        ClientThrottlingMethod.GetDailyAccountSnapshots);
+                        ClientThrottlingMethod.DailyAccountSnapshots);
                 }
                 catch (Exception e)
                 {

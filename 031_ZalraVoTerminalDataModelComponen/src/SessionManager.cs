@@ -191,7 +191,7 @@ namespace ZalraVo.Terminal.DataModel.Components
 
                     // Errors raised after LogOut are the expected result of stopping, so they do
                     // not mark the channel as failed.
-                    if (!_isLogOut && e.State == ConnectionState.Error)
+                    if (!_isLogOut && e.State == ConnectionState.ConnectionFailed)
                         _feedConnectionFailed = true;
                     else if (e.State == ConnectionState.Connected)
                         _feedConnectionFailed = false;
@@ -208,7 +208,7 @@ namespace ZalraVo.Terminal.DataModel.Components
                 {
                     _tradeSession.Trade.ConnectionState = connectionState;
 
-                    if (!_isLogOut && e.State == ConnectionState.Error)
+                    if (!_isLogOut && e.State == ConnectionState.ConnectionFailed)
                         _tradeConnectionFailed = true;
                     else if (e.State == ConnectionState.Connected)
                         _tradeConnectionFailed = false;
@@ -371,12 +371,12 @@ namespace ZalraVo.Terminal.DataModel.Components
         {
             LogInReason reason;
 
-            // Same login and server name counts as Reset, anything else as NewLogin; the reason is
+            // Same login and server name counts as ReLogIn, anything else as NewLogIn; the reason is
             // kept for LastLogInReason even if the login is cancelled.
             if (_currentLogin == null)
-                reason = LogInReason.Initial;
+                reason = LogInReason.FirstLogIn;
             else if (_currentLogin.Login == login.Login && _currentLogin.ServerName == login.ServerName)
-                reason = LogInReason.Reset;
+                reason = LogInReason.ReLogIn;
             else
                 reason = LogInReason.NewLogIn;
 
@@ -481,7 +481,7 @@ namespace ZalraVo.Terminal.DataModel.Components
         {
             // Sent with an empty code so the server keeps the two-factor session alive without
             // asking the user again.
-            _businessAdapter.TwoFactorAuthClientResponse(TwoFactorClientReason.SessionResume, string.Empty);
+            _businessAdapter.TwoFactorAuthClientResponse(TwoFactorClientReason.ClientResume, string.Empty);
         }
 
         private void ResetTwoFaTimer()

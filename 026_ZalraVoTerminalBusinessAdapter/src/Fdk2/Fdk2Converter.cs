@@ -59,11 +59,11 @@ namespace ZalraVo.Terminal.BusinessAdapter.Fdk2
                     // ToLocalTime treats an Unspecified Kind as UTC and a Local Kind as already
                     // local, so those inputs come back unchanged.
                     return time.ToLocalTime();
-                case TradeTimeKind.ServerTime:
+                case TradeTimeKind.Server:
                     // serverTimeOffset is in whole hours. For example, 10:00 UTC with an offset of
                     // 3 gives 13:00. The Kind of the result stays as it was on the input.
                     return time + new TimeSpan(serverTimeOffset, 0, 0);
-                case TradeTimeKind.CustomTimeZone:
+                case TradeTimeKind.custom:
                     // Depends on the shared trading config, so the result follows whatever custom
                     // zone is configured at call time.
                     return Config.Instance.Trading.ConvertCustomTimeZoneDateFromUtc(time);
@@ -85,10 +85,10 @@ namespace ZalraVo.Terminal.BusinessAdapter.Fdk2
                     // ToUniversalTime treats an Unspecified Kind as local and a Utc Kind as
                     // already UTC.
                     return time.ToUniversalTime();
-                case TradeTimeKind.ServerTime:
+                case TradeTimeKind.Server:
                     // For example, 13:00 server time with an offset of 3 gives 10:00 UTC.
                     return time - new TimeSpan(serverTimeOffset, 0, 0);
-                case TradeTimeKind.CustomTimeZone:
+                case TradeTimeKind.custom:
                     return Config.Instance.Trading.ConvertCustomTimeZoneDateToUtc(time);
                 case TradeTimeKind.UTC:
                     // Keeps the ticks and only stamps the Kind as Utc, so a Local or Unspecified
@@ -217,13 +217,13 @@ namespace ZalraVo.Terminal.BusinessAdapter.Fdk2
 
         public static ClientCommissionType ToClientCommissionType(this CommissionType type)
         {
-            // Unknown commission types become PerLot.
-            ClientCommissionType clientCommissionType = ClientCommissionType.PerLot;
+            // Unknown commission types become Absolute.
+            ClientCommissionType clientCommissionType = ClientCommissionType.Absolute;
             switch (type)
             {
                 case CommissionType.PerMillion: clientCommissionType = ClientCommissionType.PerMillion; break;
-                case CommissionType.PerLot: clientCommissionType = ClientCommissionType.PerLot; break;
-                case CommissionType.Relative: clientCommissionType = ClientCommissionType.Relative; break;
+                case CommissionType.PerLot: clientCommissionType = ClientCommissionType.Absolute; break;
+                case CommissionType.Relative: clientCommissionType = ClientCommissionType.Percent; break;
                 case CommissionType.Markup: clientCommissionType = ClientCommissionType.Markup; break;
                 case CommissionType.PerConversion: clientCommissionType = ClientCommissionType.PerConversion; break;
                 case CommissionType.PerUsViolationLot: clientCommissionType = ClientCommissionType.PerUsViolationLot; break;
@@ -247,27 +247,26 @@ namespace ZalraVo.Terminal.BusinessAdapter.Fdk2
 
         public static ClientCommissionChargeType ToClientCommissionChargeType(this CommissionChargeType type)
         {
-            // Unknown charge types become LotsOnly.
-            ClientCommissionChargeType clientCommissionChargeType = ClientCommissionChargeType.LotsOnly;
+            // Unknown charge types become PerLot.
+            ClientCommissionChargeType clientCommissionChargeType = ClientCommissionChargeType.PerLot;
             switch (type)
             {
                 case CommissionChargeType.PerLot:
-                    clientCommissionChargeType = ClientCommissionChargeType.LotsOnly; break;
+                    clientCommissionChargeType = ClientCommissionChargeType.PerLot; break;
                 case CommissionChargeType.PerDeal:
-                    // PerDeal maps to MinAndFract, not to a same-named value.
-                    clientCommissionChargeType = ClientCommissionChargeType.MinAndFract; break;
+                    clientCommissionChargeType = ClientCommissionChargeType.PerTrade; break;
             }
             return clientCommissionChargeType;
         }
 
         public static ClientSwapType ToClientSwapType(this SwapType type)
         {
-            // Unknown swap types become Percentage.
-            ClientSwapType clientSwapType = ClientSwapType.Percentage;
+            // Unknown swap types become PercentPerYear.
+            ClientSwapType clientSwapType = ClientSwapType.PercentPerYear;
             switch (type)
             {
-                case SwapType.Pips: clientSwapType = ClientSwapType.Pips; break;
-                case SwapType.Percentage: clientSwapType = ClientSwapType.Percentage; break;
+                case SwapType.Pips: clientSwapType = ClientSwapType.Points; break;
+                case SwapType.Percentage: clientSwapType = ClientSwapType.PercentPerYear; break;
             }
             return clientSwapType;
         }
@@ -313,7 +312,7 @@ namespace ZalraVo.Terminal.BusinessAdapter.Fdk2
             string displayName;
             // Falls back to the server name when the extended name is null or empty, even in
             // extended-name mode.
-            if (mode == SymbolDisplayNameMode.Symbol || String.IsNullOrEmpty(si.ExtendedName))
+            if (mode == SymbolDisplayNameMode.Name || String.IsNullOrEmpty(si.ExtendedName))
                 displayName = si.Name;
             else if (si.Name.EndsWith(LAYER2_SUFFIX) && !si.ExtendedName.EndsWith(LAYER2_SUFFIX))
                 displayName = si.ExtendedName + LAYER2_SUFFIX;
@@ -375,8 +374,9 @@ namespace ZalraVo.Terminal.BusinessAdapter.Fdk2
 
 
         /// <summary>
-        /// The names are shifted between the two sides. FDK Default becomes Compact and
-        /// MinCompressionAllowed becomes Default. Unknown values also become Default.
+        /// The names are shifted between the two sides. FDK None becomes WithoutCompression,
+        /// Default becomes Compact and MinCompressionAllowed becomes Default. Unknown values also
+        /// become Default.
         /// </summary>
         public static QuoteStreamCompressionType ToClientQuoteStreamCompressionType(
             this ZalraVo.FDK.Common.SubscriptionInfo.QuoteStreamCompressionTypes type)
@@ -385,7 +385,7 @@ namespace ZalraVo.Terminal.BusinessAdapter.Fdk2
             switch (type)
             {
                 case ZalraVo.FDK.Common.SubscriptionInfo.QuoteStreamCompressionTypes.None:
-                    resultType = QuoteStreamCompressionType.None;
+                    resultType = QuoteStreamCompressionType.WithoutCompression;
                     break;
                 case ZalraVo.FDK.Common.SubscriptionInfo.QuoteStreamCompressionTypes.Default:
                     resultType = QuoteStreamCompressionType.Compact;
@@ -424,15 +424,15 @@ namespace ZalraVo.Terminal.BusinessAdapter.Fdk2
             {
                 case ZalraVo.FDK.Common.CurrencyType.Fiat: return CurrencyType.Fiat;
                 case ZalraVo.FDK.Common.CurrencyType.CFD: return CurrencyType.CFD;
-                case ZalraVo.FDK.Common.CurrencyType.DigitalCoin: return CurrencyType.DigitalCoin;
-                case ZalraVo.FDK.Common.CurrencyType.Stock: return CurrencyType.Stock;
+                case ZalraVo.FDK.Common.CurrencyType.DigitalCoin: return CurrencyType.Crypto;
+                case ZalraVo.FDK.Common.CurrencyType.Stock: return CurrencyType.Share;
                 case ZalraVo.FDK.Common.CurrencyType.Crypto: return CurrencyType.Crypto;
-                case ZalraVo.FDK.Common.CurrencyType.Forex: return CurrencyType.Forex;
+                case ZalraVo.FDK.Common.CurrencyType.Forex: return CurrencyType.Fiat;
                 case ZalraVo.FDK.Common.CurrencyType.Future: return CurrencyType.Future;
                 case ZalraVo.FDK.Common.CurrencyType.Index: return CurrencyType.Index;
                 case ZalraVo.FDK.Common.CurrencyType.Commodity: return CurrencyType.Commodity;
                 case ZalraVo.FDK.Common.CurrencyType.Option: return CurrencyType.Option;
-                case ZalraVo.FDK.Common.CurrencyType.Other: return CurrencyType.Other;
+                case ZalraVo.FDK.Common.CurrencyType.Other: return CurrencyType.Default;
                 default: return CurrencyType.Fiat;
             }
         }
@@ -554,18 +554,18 @@ namespace ZalraVo.Terminal.BusinessAdapter.Fdk2
         }
 
         /// <summary>
-        /// Unknown tick types become Quote.
+        /// Unknown tick types become Normal.
         /// </summary>
         public static TickType ToClientTickType(this TickTypes tickType)
         {
             switch (tickType)
             {
-                case TickTypes.Quote: return TickType.Quote;
+                case TickTypes.Quote: return TickType.Normal;
                 case TickTypes.Trade: return TickType.Trade;
                 case TickTypes.Other: return TickType.Other;
                 case TickTypes.Ctrl: return TickType.Ctrl;
 
-                default: return TickType.Quote;
+                default: return TickType.Normal;
             }
         }
 
@@ -804,16 +804,16 @@ namespace ZalraVo.Terminal.BusinessAdapter.Fdk2
         }
 
         /// <summary>
-        /// Several names change here: Blocked becomes ServerBlocked, Rejected becomes
-        /// SoftwareUpdateRequired, and SlowConnection becomes ConnectionTimeout. Unknown reasons
-        /// become ApplicationRequested.
+        /// Several names change here: Blocked becomes BlockedAccount, WrongLogin becomes
+        /// InvalidCredentials, ApplicationRequested becomes ClientInitiated and Rejected becomes
+        /// SoftwareUpdateRequired. Unknown reasons become ClientInitiated.
         /// </summary>
         public static ConnectionStateReason TcylaNixionStateReason(this ZalraVo.FDK.Common.LogoutReason reason)
         {
             switch (reason)
             {
-                case ZalraVo.FDK.Common.LogoutReason.ApplicationRequested: return ConnectionStateReason.ApplicationRequested;
-                case ZalraVo.FDK.Common.LogoutReason.Blocked: return ConnectionStateReason.ServerBlocked;
+                case ZalraVo.FDK.Common.LogoutReason.ApplicationRequested: return ConnectionStateReason.ClientInitiated;
+                case ZalraVo.FDK.Common.LogoutReason.Blocked: return ConnectionStateReason.BlockedAccount;
                 case ZalraVo.FDK.Common.LogoutReason.CancelPassword: return ConnectionStateReason.CancelPassword;
                 case ZalraVo.FDK.Common.LogoutReason.ExpirePassword: return ConnectionStateReason.PasswordExpired;
                 case ZalraVo.FDK.Common.LogoutReason.ExpiredOTP: return ConnectionStateReason.OtpExpired;
@@ -823,12 +823,12 @@ namespace ZalraVo.Terminal.BusinessAdapter.Fdk2
                 case ZalraVo.FDK.Common.LogoutReason.ResetPassword: return ConnectionStateReason.ResetPassword;
                 case ZalraVo.FDK.Common.LogoutReason.ResetPasswordIPBanned: return ConnectionStateReason.ResetPasswordIPBanned;
                 case ZalraVo.FDK.Common.LogoutReason.ServerChanged: return ConnectionStateReason.ServerChanged;
-                case ZalraVo.FDK.Common.LogoutReason.ServerConnectionError: return ConnectionStateReason.ServerConnectionError;
+                case ZalraVo.FDK.Common.LogoutReason.ServerConnectionError: return ConnectionStateReason.NetworkError;
                 case ZalraVo.FDK.Common.LogoutReason.ServerError: return ConnectionStateReason.ServerError;
-                case ZalraVo.FDK.Common.LogoutReason.SlowConnection: return ConnectionStateReason.ConnectionTimeout;
-                case ZalraVo.FDK.Common.LogoutReason.WrongLogin: return ConnectionStateReason.WrongLogin;
+                case ZalraVo.FDK.Common.LogoutReason.SlowConnection: return ConnectionStateReason.SlowConnection;
+                case ZalraVo.FDK.Common.LogoutReason.WrongLogin: return ConnectionStateReason.InvalidCredentials;
                 default:
-                    return ConnectionStateReason.ApplicationRequested;
+                    return ConnectionStateReason.ClientInitiated;
             }
         }
 
@@ -843,17 +843,19 @@ namespace ZalraVo.Terminal.BusinessAdapter.Fdk2
         }
 
         /// <summary>
-        /// Unknown reasons become PhoneCall. The same fallback applies in the reverse direction.
+        /// Every way of asking for the code (QR, input field, email, phone call) is a request of
+        /// the server, and so are unknown reasons. In the reverse direction a request asks for the
+        /// input field and anything else becomes PhoneCall.
         /// </summary>
         public static TwoFactorClientReason ToClientTwoFactorReason(this TwoFactorReason twoFactorReason)
         {
             switch (twoFactorReason)
             {
-                case TwoFactorReason.QrField: return TwoFactorClientReason.QrField;
-                case TwoFactorReason.InputField: return TwoFactorClientReason.InputField;
-                case TwoFactorReason.Email: return TwoFactorClientReason.Email;
-                case TwoFactorReason.PhoneCall: return TwoFactorClientReason.PhoneCall;
-                default: return TwoFactorClientReason.PhoneCall;
+                case TwoFactorReason.QrField:
+                case TwoFactorReason.InputField:
+                case TwoFactorReason.Email:
+                case TwoFactorReason.PhoneCall:
+                default: return TwoFactorClientReason.ServerRequest;
             }
         }
 
@@ -861,10 +863,7 @@ namespace ZalraVo.Terminal.BusinessAdapter.Fdk2
         {
             switch (twoFactorClientReason)
             {
-                case TwoFactorClientReason.QrField: return TwoFactorReason.QrField;
-                case TwoFactorClientReason.InputField: return TwoFactorReason.InputField;
-                case TwoFactorClientReason.Email: return TwoFactorReason.Email;
-                case TwoFactorClientReason.PhoneCall: return TwoFactorReason.PhoneCall;
+                case TwoFactorClientReason.ServerRequest: return TwoFactorReason.InputField;
                 default: return TwoFactorReason.PhoneCall;
             }
         }

@@ -681,7 +681,7 @@ namespace ZalraVo.Terminal.Settings.Configs
 
         public TradingConfig()
         {
-            _symbolUsage = SymbolUsage.DisplayName;
+            _symbolUsage = SymbolUsage.ByDefault;
             _defaultSymbol = null;
             _volumeUsage = VolumeUsage.FullVolume;
             _defaultVolumeInLots = DefaultVolumeInLotsValue;
@@ -694,7 +694,7 @@ namespace ZalraVo.Terminal.Settings.Configs
             _isVolumeInLots = _isVolumeInLotsDefault;
             _tradeNotificationDurationInMs = TradeNotificationDurationDefault;
             _tpSlPips = DefaultTpSlPips;
-            _tradeTimeKind = TradeTimeKind.ServerTime;
+            _tradeTimeKind = TradeTimeKind.Server;
             _tradingTimeOut = DefaultTradingTimeOut;
             _maxVolumePrecision = DefaultMaximumVolumePrecision;
             _requestTnsTicksIntervalInSec = DefaultRequestTnsTicksIntervalInSec;

@@ -255,12 +255,12 @@ namespace ZalraVo.Terminal.DataModel
                 int result = WaitHandle.WaitAny(waitHandles, 20000);
 
                 // If neither session opened, server time cannot be learned from a session, so
-                // ServerTime falls back to UTC until the next reconnect. Symbols are still
+                // Server time falls back to UTC until the next reconnect. Symbols are still
                 // requested so the symbol list does not stay empty.
                 if (result == WaitHandle.WaitTimeout)
                 {
                     LoggerClass.Instance.Debug(LogSource.DataModel, "There was no open a single session, neither Feed nor Trade");
-                    if (Config.Instance.Trading.TradeTimeKind == TradeTimeKind.ServerTime)
+                    if (Config.Instance.Trading.TradeTimeKind == TradeTimeKind.Server)
                     {
                         Config.Instance.Trading.ResolveTradeTimeKind(TradeTimeKind.UTC, true);
                         LoggerClass.Instance.Warn(LogSource.DataModel, "Warning!!! Due to session problems the value of TradeTimeKind is changed from Server to UTC until the next reconnection");
@@ -703,7 +703,7 @@ namespace ZalraVo.Terminal.DataModel
 
         /// <summary>
         /// Messages are format strings filled in later by CreateJournalMessage. Only Connected adds
-        /// the protocol version, and Disconnected and Failed add the reason as a suffix.
+        /// the protocol version, and Disconnected and ConnectionFailed add the reason as a suffix.
         /// </summary>
         private void OnSessionManager_ConnectionStatusEvent(object sender, ConnectionStatusEventArgs e)
         {
@@ -730,7 +730,7 @@ namespace ZalraVo.Terminal.DataModel
                 case ConnectionState.Disconnected:
                     message = LocalizeDictionary.GetLocalizedString("Strings", "userDisconnected", null) + AddLogoutDescription(e);
                     break;
-                case ConnectionState.Failed:
+                case ConnectionState.ConnectionFailed:
                     message = LocalizeDictionary.GetLocalizedString("Strings", "userConnectionFailed", null) + AddLogoutDescription(e);
                     break;
                 case ConnectionState.Offline:
@@ -786,7 +786,7 @@ namespace ZalraVo.Terminal.DataModel
                     InitializeWaitingForAnyOpenedSession();
 
                     // Account is blocked on the server
-                    if (e.StateReason == ConnectionStateReason.AccountBlocked)
+                    if (e.StateReason == ConnectionStateReason.BlockedAccount)
                         AlertManager.OnAccountBlocked();
                 }
 
@@ -849,7 +849,7 @@ namespace ZalraVo.Terminal.DataModel
         /// </summary>
         private string AddLogoutDescription(ConnectionStatusEventArgs e)
         {
-            if (e.StateReason == ConnectionStateReason.Unspecified)
+            if (e.StateReason == ConnectionStateReason.Unknown)
                 return string.Format(". {0}", e.Message);
 
             try
@@ -1235,7 +1235,7 @@ namespace ZalraVo.Terminal.DataModel
 
         public void SessionTwoFactorAuthClientResponse(string code)
         {
-            SessionManager.TwoFactorAuthClientResponse(TwoFactorClientReason.NewSession, code);
+            SessionManager.TwoFactorAuthClientResponse(TwoFactorClientReason.ClientResponse, code);
         }
 
         public void WriteNormalDump(string path)
