@@ -331,12 +331,11 @@ namespace ZalraVo.Terminal.AdvancedBook
                 switch (args.Action)
                 {
                     case UpdateAction.Add:
-                    case UpdateAction.Update:
+                    case UpdateAction.Change:
                         foreach (var order in args.NewItems)
                             SetPendingOrder(order);
                         break;
                     case UpdateAction.Remove:
-                    case UpdateAction.Rejected:
                         foreach (var order in args.OldItems)
                             RemovePendingOrder(order);
                         break;

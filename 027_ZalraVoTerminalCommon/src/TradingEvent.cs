@@ -17,14 +17,7 @@ public enum TradingEventType
 	Timeout,
 	EconomicCalendar,
 	AccountUpdated,
-	EconomicCalendarChanged,
-	Error,
-	OrderFilled,
 	OrderUpdate,
-	Rollover,
-	SessionConnected,
-	SessionDisconnected,
-	TransactionCompleted,
 }
 
 public enum NotifyEventType
@@ -39,18 +32,5 @@ public enum UpdateAction
     Add,
 	Change,
 	Remove,
-	RemoveAll,
-    Clear,
-    Closed,
-    Delete,
-    Initial,
-    Insert,
-    Rejected,
-    Replace,
-    Reset,
-    ResetAll,
-    Set,
-    StateChanged,
-    Update,
-    Upsert,
+	RemoveAll
 }

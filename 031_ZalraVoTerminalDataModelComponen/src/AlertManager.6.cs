@@ -391,10 +391,10 @@ namespace ZalraVo.Terminal.DataModel.Components
                                 case AlertOrderCondition.OrderModified:
                                     // The same position is passed as both the old and the new
                                     // state, so the sample shows no difference between them.
-                                    posArgs = new NetPositionsUpdatedEventArgs(netPosition, netPosition, PosReportType.PositionReplaced, UpdateAction.Replace);
+                                    posArgs = new NetPositionsUpdatedEventArgs(netPosition, netPosition, PosReportType.PositionReplaced, UpdateAction.Change);
                                     break;
                                 default:
-                                    posArgs = new NetPositionsUpdatedEventArgs(netPosition, netPosition, PosReportType.Trade, UpdateAction.Update);
+                                    posArgs = new NetPositionsUpdatedEventArgs(netPosition, netPosition, PosReportType.Trade, UpdateAction.Change);
                                     break;
                             }
                             return GetNetPositionAlertInfo(posArgs, true);

@@ -178,7 +178,7 @@ namespace ZalraVo.Terminal.AlgoServers.ViewModels
         {
             switch (e.Action)
             {
-                case UpdateAction.Insert:
+                case UpdateAction.Add:
                 case UpdateAction.Change:
                     if (e.NewItems != null)
                     {
@@ -194,8 +194,8 @@ namespace ZalraVo.Terminal.AlgoServers.ViewModels
                                 accountViewModel.Model = account;
                             else
                             {
-                                // Insert and Change share one path, so a Change for an unknown id
-                                // acts as an insert, and an Insert for a known id acts as an
+                                // Add and Change share one path, so a Change for an unknown id
+                                // acts as an insert, and an Add for a known id acts as an
                                 // update.
                                 accountViewModel = new AccountViewModel(account, this);
                                 if (insertAccounts == null)
@@ -226,9 +226,9 @@ namespace ZalraVo.Terminal.AlgoServers.ViewModels
                     }
                     break;
 
-                // Reset disposes every view model and leaves the collection empty. It does not
-                // repopulate; later Insert events must refill it.
-                case UpdateAction.Reset:
+                // RemoveAll disposes every view model and leaves the collection empty. It does not
+                // repopulate; later Add events must refill it.
+                case UpdateAction.RemoveAll:
                     Accounts.ForEach(vm => vm.Dispose());
                     Accounts.Clear();
                     break;
@@ -243,7 +243,7 @@ namespace ZalraVo.Terminal.AlgoServers.ViewModels
         {
             switch (e.Action)
             {
-                case UpdateAction.Insert:
+                case UpdateAction.Add:
                 case UpdateAction.Change:
                     if (e.NewItems != null)
                     {
@@ -282,7 +282,7 @@ namespace ZalraVo.Terminal.AlgoServers.ViewModels
                     }
                     break;
 
-                case UpdateAction.Reset:
+                case UpdateAction.RemoveAll:
                     Bots.ForEach(vm => vm.Dispose());
                     Bots.Clear();
                     break;
@@ -291,13 +291,13 @@ namespace ZalraVo.Terminal.AlgoServers.ViewModels
 
         /// <summary>
         /// Same synchronization as for accounts, keyed by plugin Key. Existing plugin view models
-        /// are reused on Change, and Reset leaves Plugins empty.
+        /// are reused on Change, and RemoveAll leaves Plugins empty.
         /// </summary>
         private void OnAlgoPluginUpdated(ItemsUpdatedEventArgs<AlgoPluginInfo> e)
         {
             switch (e.Action)
             {
-                case UpdateAction.Insert:
+                case UpdateAction.Add:
                 case UpdateAction.Change:
                     if (e.NewItems != null)
                     {
@@ -336,7 +336,7 @@ namespace ZalraVo.Terminal.AlgoServers.ViewModels
                     }
                     break;
 
-                case UpdateAction.Reset:
+                case UpdateAction.RemoveAll:
                     Plugins.ForEach(vm => vm.Dispose());
                     Plugins.Clear();
                     break;

@@ -86,7 +86,7 @@ namespace ZalraVo.Terminal.AssetHistory.ViewModels
                 return;
             }
 
-            if (e.Action == UpdateAction.Reset || e.Action == UpdateAction.RemoveAll || e.Action == UpdateAction.Clear)
+            if (e.Action == UpdateAction.RemoveAll)
             {
                 lock (_itemsLock)
                     Items.Clear();

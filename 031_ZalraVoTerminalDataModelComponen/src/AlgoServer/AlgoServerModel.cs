@@ -63,7 +63,7 @@ namespace ZalraVo.Terminal.DataModel.Components.AlgoServer
             StateChangedEvent?.Invoke();
 
             // StateChangedEvent fires before the cache is cleared, so handlers that react to
-            // Disconnected can still see the old collections. The Clear events follow from
+            // Disconnected can still see the old collections. The RemoveAll events follow from
             // ClearCache.
             if (_connection.State == AlgoServerStates.Disconnected)
                 ClearCache();
@@ -297,11 +297,11 @@ namespace ZalraVo.Terminal.DataModel.Components.AlgoServer
             {
                 try
                 {
-                    // A Clear event precedes a single Add event that carries the whole new list. A
+                    // A RemoveAll event precedes a single Add event that carries the whole new list. A
                     // duplicate AccountId in the input makes Add throw, and the handler logs it
                     // with the list only partly loaded.
                     _accounts.Clear();
-                    AlgoAccountUpdated?.Invoke(new ItemsUpdatedEventArgs<AlgoAccountModel>(UpdateAction.Clear));
+                    AlgoAccountUpdated?.Invoke(new ItemsUpdatedEventArgs<AlgoAccountModel>(UpdateAction.RemoveAll));
 
                     foreach (var acc in accounts)
                     {
@@ -327,7 +327,7 @@ namespace ZalraVo.Terminal.DataModel.Components.AlgoServer
                     // Ids are reset before the bots are re-registered, so the provider holds
                     // exactly the bots in this list.
                     _algoPluginIdProvider.Reset();
-                    AlgoBotUpdated?.Invoke(new ItemsUpdatedEventArgs<IAlgoBot>(UpdateAction.Clear));
+                    AlgoBotUpdated?.Invoke(new ItemsUpdatedEventArgs<IAlgoBot>(UpdateAction.RemoveAll));
 
                     foreach (var bot in bots)
                     {
@@ -352,10 +352,10 @@ namespace ZalraVo.Terminal.DataModel.Components.AlgoServer
                 try
                 {
                     _packages.Clear();
-                    AlgoPackageUpdated?.Invoke(new ItemsUpdatedEventArgs<AlgoPackageInfo>(UpdateAction.Clear));
+                    AlgoPackageUpdated?.Invoke(new ItemsUpdatedEventArgs<AlgoPackageInfo>(UpdateAction.RemoveAll));
 
                     _plugins.Clear();
-                    AlgoPluginUpdated?.Invoke(new ItemsUpdatedEventArgs<AlgoPluginInfo>(UpdateAction.Clear));
+                    AlgoPluginUpdated?.Invoke(new ItemsUpdatedEventArgs<AlgoPluginInfo>(UpdateAction.RemoveAll));
 
                     // The indexers mean a duplicate package id or plugin key keeps the last one
                     // seen, without throwing.
@@ -439,7 +439,7 @@ namespace ZalraVo.Terminal.DataModel.Components.AlgoServer
                         case Update.Types.Action.Replace:
                             var accountModInfo = update.Account.ToAlgoAccountModel();
                             _accounts[update.Id] = accountModInfo;
-                            AlgoAccountUpdated?.Invoke(new ItemsUpdatedEventArgs<AlgoAccountModel>(UpdateAction.Replace, new List<AlgoAccountModel> { accountModInfo }));
+                            AlgoAccountUpdated?.Invoke(new ItemsUpdatedEventArgs<AlgoAccountModel>(UpdateAction.Change, new List<AlgoAccountModel> { accountModInfo }));
                             break;
 
                         case Update.Types.Action.Remove:
@@ -506,7 +506,7 @@ namespace ZalraVo.Terminal.DataModel.Components.AlgoServer
                                 if (existingBot is AlgoBotModel botModToModify)
                                 {
                                     botModToModify.Update(pluginModInfo);
-                                    AlgoBotUpdated?.Invoke(new ItemsUpdatedEventArgs<IAlgoBot>(UpdateAction.Replace, new List<IAlgoBot> { botModToModify }));
+                                    AlgoBotUpdated?.Invoke(new ItemsUpdatedEventArgs<IAlgoBot>(UpdateAction.Change, new List<IAlgoBot> { botModToModify }));
                                 }
                             }
                             break;
@@ -635,7 +635,7 @@ namespace ZalraVo.Terminal.DataModel.Components.AlgoServer
                         case Update.Types.Action.Replace:
                             var packageModInfo = update.Package.ToAlgoPackageInfo();
                             _packages[update.Id] = packageModInfo;
-                            AlgoPackageUpdated?.Invoke(new ItemsUpdatedEventArgs<AlgoPackageInfo>(UpdateAction.Replace, new List<AlgoPackageInfo>() { packageModInfo }));
+                            AlgoPackageUpdated?.Invoke(new ItemsUpdatedEventArgs<AlgoPackageInfo>(UpdateAction.Change, new List<AlgoPackageInfo>() { packageModInfo }));
                             MergePlugins(oldPackage, packageModInfo);
                             break;
 
@@ -682,8 +682,8 @@ namespace ZalraVo.Terminal.DataModel.Components.AlgoServer
 
         /// <summary>
         /// Brings _plugins in line with one package change and raises at most one event each for
-        /// Add, Replace and Remove, in that order. For example, old {A,B} and new {B,C}: C is added
-        /// if it is not yet cached, B is reported as Replace, and A is removed.
+        /// Add, Change and Remove, in that order. For example, old {A,B} and new {B,C}: C is added
+        /// if it is not yet cached, B is reported as Change, and A is removed.
         /// </summary>
         private void MergePlugins(AlgoPackageInfo oldPackage, AlgoPackageInfo newPackage)
         {
@@ -696,7 +696,7 @@ namespace ZalraVo.Terminal.DataModel.Components.AlgoServer
             foreach (var plugin in newPlugins)
             {
                 // The key is checked against the whole cache, not against oldPackage. A plugin key
-                // that is already cached, possibly from another package, is reported as Replace
+                // that is already cached, possibly from another package, is reported as Change
                 // and not as Add.
                 if (!_plugins.ContainsKey(plugin.Key))
                 {
@@ -746,7 +746,7 @@ namespace ZalraVo.Terminal.DataModel.Components.AlgoServer
                 AlgoPluginUpdated?.Invoke(new ItemsUpdatedEventArgs<AlgoPluginInfo>(UpdateAction.Add, added));
 
             if (modified != null)
-                AlgoPluginUpdated?.Invoke(new ItemsUpdatedEventArgs<AlgoPluginInfo>(UpdateAction.Replace, modified));
+                AlgoPluginUpdated?.Invoke(new ItemsUpdatedEventArgs<AlgoPluginInfo>(UpdateAction.Change, modified));
 
             if (removed != null)
                 AlgoPluginUpdated?.Invoke(new ItemsUpdatedEventArgs<AlgoPluginInfo>(UpdateAction.Remove, removed));
@@ -858,7 +858,7 @@ namespace ZalraVo.Terminal.DataModel.Components.AlgoServer
         internal ISyncContext GetSyncContext() => _syncContext;
 
         /// <summary>
-        /// Resets every cached collection and all metadata, then raises the Clear events once
+        /// Resets every cached collection and all metadata, then raises the RemoveAll events once
         /// everything is empty. Bots are disposed before the dictionary is cleared.
         /// </summary>
         private void ClearCache()
@@ -880,10 +880,10 @@ namespace ZalraVo.Terminal.DataModel.Components.AlgoServer
                     _mappings = null;
                     _setupContext = null;
 
-                    AlgoAccountUpdated?.Invoke(new ItemsUpdatedEventArgs<AlgoAccountModel>(UpdateAction.Clear));
-                    AlgoPackageUpdated?.Invoke(new ItemsUpdatedEventArgs<AlgoPackageInfo>(UpdateAction.Clear));
-                    AlgoPluginUpdated?.Invoke(new ItemsUpdatedEventArgs<AlgoPluginInfo>(UpdateAction.Clear));
-                    AlgoBotUpdated?.Invoke(new ItemsUpdatedEventArgs<IAlgoBot>(UpdateAction.Clear));
+                    AlgoAccountUpdated?.Invoke(new ItemsUpdatedEventArgs<AlgoAccountModel>(UpdateAction.RemoveAll));
+                    AlgoPackageUpdated?.Invoke(new ItemsUpdatedEventArgs<AlgoPackageInfo>(UpdateAction.RemoveAll));
+                    AlgoPluginUpdated?.Invoke(new ItemsUpdatedEventArgs<AlgoPluginInfo>(UpdateAction.RemoveAll));
+                    AlgoBotUpdated?.Invoke(new ItemsUpdatedEventArgs<IAlgoBot>(UpdateAction.RemoveAll));
                 }
                 catch (Exception ex)
                 {

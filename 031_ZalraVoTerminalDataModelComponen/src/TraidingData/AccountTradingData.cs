@@ -237,7 +237,7 @@ namespace ZalraVo.Terminal.DataModel.Components.TraidingData
         }
 
         /// <summary>
-        /// The orders are copied before clearing so the Reset event can still list what was
+        /// The orders are copied before clearing so the RemoveAll event can still list what was
         /// removed. The event is queued on the dispatcher after the lock is released.
         /// </summary>
         public void ClearOrders()
@@ -249,7 +249,7 @@ namespace ZalraVo.Terminal.DataModel.Components.TraidingData
             // Resetting this flag makes the next mass status report be forwarded in full again.
             _isFirstMassReport = true;
             WriteUnlock();
-            var args = new ItemsUpdatedEventArgs<Order>(Common.UpdateAction.Reset, ordersToDelete);
+            var args = new ItemsUpdatedEventArgs<Order>(Common.UpdateAction.RemoveAll, ordersToDelete);
             var lst = new List<ItemsUpdatedEventArgs<Order>> { args };
             Application.Current.Dispatcher.BeginInvoke(new Action(() => EmitUpdateOrdersEvent(lst)));
         }
@@ -269,7 +269,7 @@ namespace ZalraVo.Terminal.DataModel.Components.TraidingData
             _netPositions.Clear();
             _isFirstMassPositionReport = true;
             WriteUnlock();
-            var args = new ItemsUpdatedEventArgs<NetPosition>(Common.UpdateAction.Reset, posToDelete);
+            var args = new ItemsUpdatedEventArgs<NetPosition>(Common.UpdateAction.RemoveAll, posToDelete);
             var lst = new List<ItemsUpdatedEventArgs<NetPosition>>() { args };
             Application.Current.Dispatcher.BeginInvoke(new Action(() => AccountPositionsUpdatedEvent?.Invoke(lst)));
         }
@@ -475,9 +475,9 @@ namespace ZalraVo.Terminal.DataModel.Components.TraidingData
 
         private void Trading_NetPositionReportEvent(object sender, NetPositionReportEventArgs e)
         {
-            // An empty position is reported as a Delete. Any other position is reported as a
-            // Replace. This path does not touch _netPositions or _portfolioSymbols.
-            var action = e.Report.Position.IsEmpty ? Common.UpdateAction.Delete : Common.UpdateAction.Replace;
+            // An empty position is reported as a Remove. Any other position is reported as a
+            // Change. This path does not touch _netPositions or _portfolioSymbols.
+            var action = e.Report.Position.IsEmpty ? Common.UpdateAction.Remove : Common.UpdateAction.Change;
             NetPositionsUpdatedEvent?.Invoke(new NetPositionsUpdatedEventArgs(e, action, null));
         }
 
@@ -593,7 +593,7 @@ namespace ZalraVo.Terminal.DataModel.Components.TraidingData
                     _netPositions.Remove(posUniqueName);
                 }
 
-                return new ItemsUpdatedEventArgs<NetPosition>(Common.UpdateAction.Delete, posToDelete);
+                return new ItemsUpdatedEventArgs<NetPosition>(Common.UpdateAction.Remove, posToDelete);
             }
 
             return null;
@@ -618,7 +618,7 @@ namespace ZalraVo.Terminal.DataModel.Components.TraidingData
             }
             if (posToModifyList.Count > 0)
             {
-                return new ItemsUpdatedEventArgs<NetPosition>(Common.UpdateAction.Replace, posToModifyList, oldPosList);
+                return new ItemsUpdatedEventArgs<NetPosition>(Common.UpdateAction.Change, posToModifyList, oldPosList);
             }
 
             return null;
@@ -732,7 +732,7 @@ namespace ZalraVo.Terminal.DataModel.Components.TraidingData
                 lst.Add(lta);
 
             // OTA linking runs after the three diffs because it needs their delete, modify and add
-            // lists. Any first order whose flag it flips is reported as an extra Replace entry
+            // lists. Any first order whose flag it flips is reported as an extra Change entry
             // after the Add entry.
             var lotd = ModifyOtaOrders(ltd, ltm, lta);
             if (lotd != null)
@@ -803,7 +803,7 @@ namespace ZalraVo.Terminal.DataModel.Components.TraidingData
                     _accountOrders.Remove(orderId);
                 }
 
-                return new ItemsUpdatedEventArgs<Order>(Common.UpdateAction.Delete, ordersToDelete);
+                return new ItemsUpdatedEventArgs<Order>(Common.UpdateAction.Remove, ordersToDelete);
             }
 
             return null;
@@ -833,7 +833,7 @@ namespace ZalraVo.Terminal.DataModel.Components.TraidingData
             }
             if (ordersToModifyList.Count > 0)
             {
-                return new ItemsUpdatedEventArgs<Order>(Common.UpdateAction.Replace, ordersToModifyList, oldOrdersList);
+                return new ItemsUpdatedEventArgs<Order>(Common.UpdateAction.Change, ordersToModifyList, oldOrdersList);
             }
 
             return null;
@@ -896,7 +896,7 @@ namespace ZalraVo.Terminal.DataModel.Components.TraidingData
                         {
                             firstOrder.IsFirstOrderInOta = false;
                             // The same object goes into both the new and the old list, so the
-                            // Replace entry lets listeners see the flag change, but OldItems does
+                            // Change entry lets listeners see the flag change, but OldItems does
                             // not hold the previous state.
                             ordersToModifyList.Add(firstOrder);
                             oldOrdersList.Add(firstOrder);
@@ -972,7 +972,7 @@ namespace ZalraVo.Terminal.DataModel.Components.TraidingData
                             {
                                 firstOrder.IsFirstOrderInOta = false;
                                 // A first order that is itself in this modify batch already has a
-                                // Replace entry, so it is not reported a second time.
+                                // Change entry, so it is not reported a second time.
                                 if (!argsToModify.NewItems.Contains(firstOrder))
                                 {
                                     ordersToModifyList.Add(firstOrder);
@@ -1013,7 +1013,7 @@ namespace ZalraVo.Terminal.DataModel.Components.TraidingData
 
             if (ordersToModifyList.Count > 0)
             {
-                return new ItemsUpdatedEventArgs<Order>(Common.UpdateAction.Replace, ordersToModifyList, oldOrdersList);
+                return new ItemsUpdatedEventArgs<Order>(Common.UpdateAction.Change, ordersToModifyList, oldOrdersList);
             }
 
             return null;
@@ -1119,10 +1119,10 @@ namespace ZalraVo.Terminal.DataModel.Components.TraidingData
             WriteLock();
             _historyBuffer.Clear();
             _triggerHistoryBuffer.Clear();
-            // These Reset events are raised synchronously while the write lock is held, on
+            // These RemoveAll events are raised synchronously while the write lock is held, on
             // whatever thread calls this method.
-            TradeTransactionsUpdatedEvent?.Invoke(new TradeTransactionUpdatedEventArgs() { Action = Common.UpdateAction.Reset });
-            ContingentOrderTriggerReportUpdatedEvent?.Invoke(new ContingentOrderTriggerReportUpdatedEventArgs() { Action = Common.UpdateAction.Reset });
+            TradeTransactionsUpdatedEvent?.Invoke(new TradeTransactionUpdatedEventArgs() { Action = Common.UpdateAction.RemoveAll });
+            ContingentOrderTriggerReportUpdatedEvent?.Invoke(new ContingentOrderTriggerReportUpdatedEventArgs() { Action = Common.UpdateAction.RemoveAll });
             WriteUnlock();
         }
 

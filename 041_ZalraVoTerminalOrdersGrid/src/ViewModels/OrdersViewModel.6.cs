@@ -398,7 +398,7 @@ namespace ZalraVo.Terminal.OrdersGrid.ViewModels
                             foreach (var p in e.NewItems)
                                 AddNetPosition(p);
                             break;
-                        case UpdateAction.Update:
+                        case UpdateAction.Change:
                             foreach (var p in e.NewItems)
                                 ModifyNetPosition(p);
                             break;
@@ -406,7 +406,7 @@ namespace ZalraVo.Terminal.OrdersGrid.ViewModels
                             foreach (var p in e.OldItems)
                                 DeleteNetPosition(p);
                             break;
-                        case UpdateAction.Clear:
+                        case UpdateAction.RemoveAll:
                             // Cleared removes every row through ClearOrders, pending orders
                             // included, not just net positions.
                             RemoveAllNetPositions();
@@ -448,7 +448,7 @@ namespace ZalraVo.Terminal.OrdersGrid.ViewModels
                     }
                     break;
 
-                case UpdateAction.Update:
+                case UpdateAction.Change:
                     foreach (var order in e.NewItems)
                     {
                         if (order.IsPending || order.IsObd || order.IsOta)
@@ -459,7 +459,7 @@ namespace ZalraVo.Terminal.OrdersGrid.ViewModels
                     break;
 
                 case UpdateAction.Remove:
-                case UpdateAction.Clear:
+                case UpdateAction.RemoveAll:
                     foreach (var order in e.OldItems)
                     {
                         Order item = order;

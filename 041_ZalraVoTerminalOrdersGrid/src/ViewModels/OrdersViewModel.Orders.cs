@@ -28,7 +28,7 @@ namespace ZalraVo.Terminal.OrdersGrid.ViewModels
                         AddOrder(order);
                     break;
 
-                case UpdateAction.Update:
+                case UpdateAction.Change:
                     foreach (var order in e.NewItems)
                     {
                         OrderViewModel orderVm;
@@ -61,7 +61,7 @@ namespace ZalraVo.Terminal.OrdersGrid.ViewModels
                     break;
 
                 case UpdateAction.Remove:
-                case UpdateAction.Clear:
+                case UpdateAction.RemoveAll:
                     foreach (var order in e.OldItems)
                         DeleteOrder(order);
                     break;

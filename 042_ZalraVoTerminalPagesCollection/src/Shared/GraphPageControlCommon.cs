@@ -868,7 +868,7 @@ namespace ZalraVo.Terminal.PagesCollection.Shared
 					switch (args.Action)
 					{
 						case UpdateAction.Add:
-						case UpdateAction.Replace:
+						case UpdateAction.Change:
 							if (args.NewItems != null)
 							{
 								foreach (Order ord in args.NewItems.Where(o => o.Symbol?.UniqueName == UniqueSymbolName))
@@ -876,7 +876,7 @@ namespace ZalraVo.Terminal.PagesCollection.Shared
 							}
 							break;
 						case UpdateAction.Remove:
-						case UpdateAction.Clear:
+						case UpdateAction.RemoveAll:
 
 							if (args.OldItems != null)
 							{
@@ -902,7 +902,7 @@ namespace ZalraVo.Terminal.PagesCollection.Shared
 				switch (args.Action)
 				{
 					case UpdateAction.Add:
-					case UpdateAction.Replace:
+					case UpdateAction.Change:
 						foreach (NetPosition ord in args.NewItems)
 						{
 							if (ord.Symbol.UniqueName != UniqueSymbolName)
@@ -926,7 +926,7 @@ namespace ZalraVo.Terminal.PagesCollection.Shared
 
 					// Cleared carries no items to filter, so the net lines are dropped without
 					// checking the symbol.
-					case UpdateAction.Clear:
+					case UpdateAction.RemoveAll:
 						RemoveOrderInfo(NetPositionOrderId);
 						isUpdated = true;
 						break;

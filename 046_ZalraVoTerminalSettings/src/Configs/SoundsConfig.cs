@@ -20,10 +20,10 @@ namespace ZalraVo.Terminal.Settings.Configs
         {
             {TradingEventType.Connect, "connect.wav"},
             {TradingEventType.Disconnect, "disconnect.wav"},
-            {TradingEventType.TransactionCompleted, "ok.wav"},
-            {TradingEventType.Error, "error.wav"},
+            {TradingEventType.TradingSuccess, "ok.wav"},
+            {TradingEventType.TradingFail, "error.wav"},
             {TradingEventType.Timeout, "timeout.wav"},
-            {TradingEventType.Rollover, "calendar.wav"},
+            {TradingEventType.EconomicCalendar, "calendar.wav"},
         };
 
         [DataMember(Name = "EnableSounds")]

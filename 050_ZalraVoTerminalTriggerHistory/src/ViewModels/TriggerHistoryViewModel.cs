@@ -108,7 +108,7 @@ namespace ZalraVo.Terminal.TriggerHistory.ViewModels
                 case UpdateAction.Add:
                     AddReports(new[] { e.Report });
                     break;
-                case UpdateAction.Reset:
+                case UpdateAction.RemoveAll:
                     lock (_itemsLock)
                         Items.Clear();
                     RaisePropertyChanged(nameof(VisibleItemsCount));

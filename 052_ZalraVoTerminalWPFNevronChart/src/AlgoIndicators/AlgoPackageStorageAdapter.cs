@@ -95,7 +95,7 @@ namespace ZalraVo.Terminal.WPFNevronChart.AlgoIndicators
 						case ZalraVo.Algo.Domain.Update.Types.Action.Updated:
 							var updatedP = update.Package.ToTerminal();
 							_packages[update.Id] = updatedP;
-							AlgoPackageUpdated?.Invoke(new ItemsUpdatedEventArgs<AlgoPackageInfo>(UpdateAction.Update, new List<AlgoPackageInfo> { updatedP }));
+							AlgoPackageUpdated?.Invoke(new ItemsUpdatedEventArgs<AlgoPackageInfo>(UpdateAction.Change, new List<AlgoPackageInfo> { updatedP }));
 							MergePlugins(oldPackage, updatedP);
 							break;
 						case ZalraVo.Algo.Domain.Update.Types.Action.Removed:
@@ -191,7 +191,7 @@ namespace ZalraVo.Terminal.WPFNevronChart.AlgoIndicators
 			if (addedPlugins != null)
 				AlgoPluginUpdated?.Invoke(new ItemsUpdatedEventArgs<AlgoPluginInfo>(UpdateAction.Add, addedPlugins));
 			if (updatedPlugins != null)
-				AlgoPluginUpdated?.Invoke(new ItemsUpdatedEventArgs<AlgoPluginInfo>(UpdateAction.Update, updatedPlugins));
+				AlgoPluginUpdated?.Invoke(new ItemsUpdatedEventArgs<AlgoPluginInfo>(UpdateAction.Change, updatedPlugins));
 			if (removedPlugins != null)
 				AlgoPluginUpdated?.Invoke(new ItemsUpdatedEventArgs<AlgoPluginInfo>(UpdateAction.Remove, removedPlugins));
 		}

@@ -449,14 +449,14 @@ namespace ZalraVo.Terminal.WPFNevronChart.Model
 
         /// <summary>
         /// Host output changes are routed to the indicator whose IndGuid equals the output model
-        /// Id. Models with no matching indicator are ignored. ResetAll needs no Value.
+        /// Id. Models with no matching indicator are ignored. RemoveAll needs no Value.
         /// </summary>
         private void OnChartHostAlgoPluginOutputModelUpdated(ItemUpdatedEventArgs<AlgoPluginOutputModel> e)
         {
             switch (e.Action)
             {
-                case UpdateAction.Initial:
-                case UpdateAction.Update:
+                case UpdateAction.Add:
+                case UpdateAction.Change:
                     if (e.Value == null)
                         return;
 
@@ -466,7 +466,7 @@ namespace ZalraVo.Terminal.WPFNevronChart.Model
                         indicator?.UpdateOutputModel(e.Value);
                     }
                     break;
-                case UpdateAction.Reset:
+                case UpdateAction.Remove:
                     if (e.Value == null)
                         return;
 
@@ -476,7 +476,7 @@ namespace ZalraVo.Terminal.WPFNevronChart.Model
                         indicator?.ResetOutputModel();
                     }
                     break;
-                case UpdateAction.ResetAll:
+                case UpdateAction.RemoveAll:
                     lock (_inicatorsLocker)
                     {
                         foreach (var indicator in _indicators)

@@ -78,9 +78,9 @@ namespace ZalraVo.Terminal.PagesCollection.Algo.AlgoPackages
             switch (e.Action)
             {
                 case UpdateAction.Add:
-                // Add and Replace are handled the same way. A known id gets its Model swapped in
+                // Add and Change are handled the same way. A known id gets its Model swapped in
                 // place, which keeps the existing view model and any selection bound to it.
-                case UpdateAction.Replace:
+                case UpdateAction.Change:
                     if (e.NewItems != null)
                     {
                         foreach (var package in e.NewItems)
@@ -114,8 +114,8 @@ namespace ZalraVo.Terminal.PagesCollection.Algo.AlgoPackages
                         }
                     }
                     break;
-                case UpdateAction.Clear:
-                    // A Clear without OldItems leaves the list unchanged.
+                case UpdateAction.RemoveAll:
+                    // A RemoveAll without OldItems leaves the list unchanged.
                     if (e.OldItems != null)
                     {
                         // Each view model is disposed before the collection is cleared, so none

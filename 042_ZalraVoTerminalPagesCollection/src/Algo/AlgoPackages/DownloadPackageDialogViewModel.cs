@@ -90,7 +90,7 @@ namespace ZalraVo.Terminal.PagesCollection.Algo.AlgoPackages
 			switch (e.Action)
 			{
 				case UpdateAction.Add:
-				case UpdateAction.Update:
+				case UpdateAction.Change:
 					if (e.NewItems != null)
 					{
 						foreach (var package in e.NewItems)
@@ -125,8 +125,8 @@ namespace ZalraVo.Terminal.PagesCollection.Algo.AlgoPackages
 						}
 					}
 					break;
-				case UpdateAction.Reset:
-					// Reset clears the list only when OldItems is present; a Reset without
+				case UpdateAction.RemoveAll:
+					// RemoveAll clears the list only when OldItems is present; a RemoveAll without
 					// OldItems leaves Packages unchanged.
 					if (e.OldItems != null)
 					{

@@ -632,10 +632,10 @@ namespace ZalraVo.Terminal.PagesCollection.Algo.Setup
 				return;
 			}
 			bool selectedReplaced = false;
-			if (e.Action == UpdateAction.Replace)
+			if (e.Action == UpdateAction.Change)
 			{
 				IEnumerable<AlgoPluginInfo> oldItems = e.OldItems;
-				// A replace counts only if the selected plugin's key is among the old items.
+				// A change counts only if the selected plugin's key is among the old items.
 				selectedReplaced = oldItems != null && oldItems.Any((AlgoPluginInfo p) => p.Key.Equals(SelectedPlugin.Key));
 			}
 			if (selectedReplaced || e.Action == UpdateAction.Remove)
@@ -670,9 +670,9 @@ namespace ZalraVo.Terminal.PagesCollection.Algo.Setup
 
 		private void OnAlgoBotUpdated(ItemsUpdatedEventArgs<IAlgoBot> e)
 		{
-			if (e.Action == UpdateAction.Upsert)
+			if (e.Action == UpdateAction.Add || e.Action == UpdateAction.Change)
 			{
-				// Any bot upsert re-runs Setup validation, since its result can depend on the
+				// Any bot added or changed re-runs Setup validation, since its result can depend on the
 				// server's other bots.
 				Setup?.Validate();
 			}

@@ -87,7 +87,7 @@ public class AlgoBotStatusDialogViewModel : ZalraVo.Terminal.Misc.ViewModels.Vie
         {
             Close();
         }
-        else if (e.Action == UpdateAction.Replace)
+        else if (e.Action == UpdateAction.Change)
         {
             // A replaced bot is a new object whose handlers and subscriptions are not ours, so the
             // dialog closes instead of rebinding.

@@ -39,11 +39,11 @@ namespace ZalraVo.Terminal.WPFNevronChart.AlgoIndicators.ChartHost
         {
             try
             {
-                // The host is stopped first, so no model update can arrive after the Reset below.
+                // The host is stopped first, so no model update can arrive after the RemoveAll below.
                 await _chartHostProxy.DisposeAsync();
 
                 // notify the state is disposed
-                var args = new ItemUpdatedEventArgs<AlgoPluginOutputModel>(UpdateAction.Reset, default);
+                var args = new ItemUpdatedEventArgs<AlgoPluginOutputModel>(UpdateAction.RemoveAll, default);
                 EnqueueEvent(() => AlgoPluginOutputModelUpdated?.Invoke(args), nameof(AlgoPluginOutputModelUpdated));
             }
             catch (Exception ex)
@@ -87,7 +87,7 @@ namespace ZalraVo.Terminal.WPFNevronChart.AlgoIndicators.ChartHost
             {
                 switch (update.Action)
                 {
-                    // Add throws on a duplicate id. The catch below logs it and no Set event is
+                    // Add throws on a duplicate id. The catch below logs it and no Add event is
                     // raised.
                     case Update.Types.Action.StateSetted:
                         var info = new AlgoPluginOutputModel(update.Id);
@@ -96,7 +96,7 @@ namespace ZalraVo.Terminal.WPFNevronChart.AlgoIndicators.ChartHost
 
                         // Listeners get a copy. It fixes the Info and output set as of now but
                         // shares the output proxies and Drawables.
-                        var createArgs = new ItemUpdatedEventArgs<AlgoPluginOutputModel>(UpdateAction.Set, info.Copy());
+                        var createArgs = new ItemUpdatedEventArgs<AlgoPluginOutputModel>(UpdateAction.Add, info.Copy());
                         EnqueueEvent(() => AlgoPluginOutputModelUpdated?.Invoke(createArgs), nameof(AlgoPluginOutputModelUpdated));
                         break;
 
@@ -107,7 +107,7 @@ namespace ZalraVo.Terminal.WPFNevronChart.AlgoIndicators.ChartHost
                         // The event fires only when the descriptor or config actually changed.
                         if (existingInfo.Update(update.Plugin))
                         {
-                        	var updateArgs = new ItemUpdatedEventArgs<AlgoPluginOutputModel>(UpdateAction.StateChanged, existingInfo.Copy());
+                        	var updateArgs = new ItemUpdatedEventArgs<AlgoPluginOutputModel>(UpdateAction.Change, existingInfo.Copy());
                             EnqueueEvent(() => AlgoPluginOutputModelUpdated?.Invoke(updateArgs), nameof(AlgoPluginOutputModelUpdated));
                         }
                         break;

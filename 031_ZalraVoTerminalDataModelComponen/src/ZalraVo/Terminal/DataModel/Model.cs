@@ -472,44 +472,44 @@ namespace ZalraVo.Terminal.DataModel
                     RaiseTradingEvent(TradingEventType.AccountUpdated);
                     break;
                 case ExecutionReportStatus.ExecutionReportStatus_PartialFill:
-                    RaiseTradingEvent(TradingEventType.OrderFilled);
+                    RaiseTradingEvent(TradingEventType.TradingSuccess);
                     isOrderDone = true;
                     break;
                 case ExecutionReportStatus.ExecutionReportStatus_Fill:
-                    RaiseTradingEvent(TradingEventType.OrderFilled);
+                    RaiseTradingEvent(TradingEventType.TradingSuccess);
                     isOrderDone = true;
                     break;
                 case ExecutionReportStatus.ExecutionReportStatus_PendingNew:
-                    RaiseTradingEvent(TradingEventType.OrderFilled);
+                    RaiseTradingEvent(TradingEventType.TradingSuccess);
                     isOrderDone = true;
                     break;
                 case ExecutionReportStatus.ExecutionReportStatus_CancelRejected:
-                    RaiseTradingEvent(TradingEventType.OrderFilled);
+                    RaiseTradingEvent(TradingEventType.TradingSuccess);
                     isEditOrder = true;
                     break;
                 case ExecutionReportStatus.ExecutionReportStatus_PendingCancel:
                     RaiseTradingEvent(TradingEventType.AccountUpdated);
                     break;
                 case ExecutionReportStatus.ExecutionReportStatus_PendingReplace:
-                    RaiseTradingEvent(TradingEventType.OrderFilled);
+                    RaiseTradingEvent(TradingEventType.TradingSuccess);
                     isOrderDone = true;
                     break;
                 case ExecutionReportStatus.ExecutionReportStatus_ReplaceRejected:
-                    RaiseTradingEvent(TradingEventType.OrderFilled);
+                    RaiseTradingEvent(TradingEventType.TradingSuccess);
                     isOrderDone = true;
                     break;
                 case ExecutionReportStatus.ExecutionReportStatus_Replaced:
                     RaiseTradingEvent(TradingEventType.AccountUpdated);
                     break;
                 case ExecutionReportStatus.ExecutionReportStatus_Canceled:
-                    RaiseTradingEvent(TradingEventType.OrderFilled);
+                    RaiseTradingEvent(TradingEventType.TradingSuccess);
                     isOrderDone = true;
                     break;
                 case ExecutionReportStatus.ExecutionReportStatus_Untriggered:
                     RaiseTradingEvent(TradingEventType.AccountUpdated);
                     break;
                 case ExecutionReportStatus.ExecutionReportStatus_Expired:
-                    RaiseTradingEvent(TradingEventType.OrderFilled);
+                    RaiseTradingEvent(TradingEventType.TradingSuccess);
                     isOrderDone = true;
                     break;
                 case ExecutionReportStatus.ExecutionReportStatus_Accepted:
@@ -517,7 +517,7 @@ namespace ZalraVo.Terminal.DataModel
                     // An IOC order accepted here is reported later when it fills or stops.
                     if (executionReport.Order != null && executionReport.Order.ImmediateOrCancel == false)
                     {
-                        RaiseTradingEvent(TradingEventType.OrderFilled);
+                        RaiseTradingEvent(TradingEventType.TradingSuccess);
                         isEditOrder = true;
                     }
                     break;
@@ -525,23 +525,23 @@ namespace ZalraVo.Terminal.DataModel
                     // DoneForDay and Stopped always count as done, but the UI event is raised only
                     // for immediate-or-cancel orders.
                     if (executionReport.Order != null && executionReport.Order.ImmediateOrCancel == true)
-                        RaiseTradingEvent(TradingEventType.OrderFilled);
+                        RaiseTradingEvent(TradingEventType.TradingSuccess);
                     isOrderDone = true;
                     break;
                 case ExecutionReportStatus.ExecutionReportStatus_Stopped:
                     if (executionReport.Order != null && executionReport.Order.ImmediateOrCancel == true)
-                        RaiseTradingEvent(TradingEventType.OrderFilled);
+                        RaiseTradingEvent(TradingEventType.TradingSuccess);
                     isOrderDone = true;
                     break;
                 case ExecutionReportStatus.ExecutionReportStatus_Calculated:
-                    RaiseTradingEvent(TradingEventType.OrderFilled);
+                    RaiseTradingEvent(TradingEventType.TradingSuccess);
                     isEditOrder = true;
                     break;
                 case ExecutionReportStatus.ExecutionReportStatus_Suspended:
                     RaiseTradingEvent(TradingEventType.AccountUpdated);
                     break;
                 case ExecutionReportStatus.ExecutionReportStatus_Pending:
-                    RaiseTradingEvent(TradingEventType.OrderFilled);
+                    RaiseTradingEvent(TradingEventType.TradingSuccess);
                     isEditOrder = true;
                     break;
                 case ExecutionReportStatus.ExecutionReportStatus_Restated:
@@ -553,7 +553,7 @@ namespace ZalraVo.Terminal.DataModel
                     // Any other rejection, or one with no order attached, is treated as done.
                     if (executionReport.Order == null || executionReport.Order.GetOrderType() != OrderType.Stop)
                     {
-                        RaiseTradingEvent(TradingEventType.OrderFilled);
+                        RaiseTradingEvent(TradingEventType.TradingSuccess);
                         isOrderDone = true;
                     }
                     else
@@ -833,13 +833,13 @@ namespace ZalraVo.Terminal.DataModel
 
         private void FeedAndTradeConnected()
         {
-            RaiseTradingEvent(TradingEventType.SessionConnected);
+            RaiseTradingEvent(TradingEventType.Connect);
             OnFeedAndTradeConnected();
         }
 
         private void FeedAndTradeDisconnected()
         {
-            RaiseTradingEvent(TradingEventType.SessionDisconnected);
+            RaiseTradingEvent(TradingEventType.Disconnect);
         }
 
         /// <summary>
@@ -1163,7 +1163,7 @@ namespace ZalraVo.Terminal.DataModel
 
         private void OnNewsFeedLoader_EconomicCalendarEvent(EconomicCalendarItem eventItem)
         {
-            RaiseTradingEvent(TradingEventType.EconomicCalendarChanged);
+            RaiseTradingEvent(TradingEventType.EconomicCalendar);
 
             AlertManager.OnEconomicCalendarEvent(eventItem);
         }

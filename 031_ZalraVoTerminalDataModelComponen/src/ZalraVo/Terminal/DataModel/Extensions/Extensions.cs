@@ -1249,7 +1249,7 @@ namespace ZalraVo.Terminal.DataModel.Extensions
         /// </summary>
         public static bool IsOrderExecution(this NetPositionsUpdatedEventArgs e)
         {
-            if (e.Action == UpdateAction.Update)
+            if (e.Action == UpdateAction.Change)
             {
                 //Only In Process, One report in range
                 if (e.Report.PosReportType == PosReportType.InProcess || e.Report.PosReportType == PosReportType.Asynchronous)
@@ -1258,7 +1258,7 @@ namespace ZalraVo.Terminal.DataModel.Extensions
                 }
             }
 
-            if (e.Action == UpdateAction.Closed)
+            if (e.Action == UpdateAction.Remove)
             {
                 //Only Filled and Partially Filled, can be more then one report in range
                 if (e.Report.PosReportType == PosReportType.InProcess || e.Report.PosReportType == PosReportType.Asynchronous
@@ -1283,19 +1283,19 @@ namespace ZalraVo.Terminal.DataModel.Extensions
                 return str;
 
             //Only In Process, One report in range
-            if (e.Action == UpdateAction.Update && (e.Report.PosReportType == PosReportType.InProcess || e.Report.PosReportType == PosReportType.Asynchronous))
+            if (e.Action == UpdateAction.Change && (e.Report.PosReportType == PosReportType.InProcess || e.Report.PosReportType == PosReportType.Asynchronous))
             {
                 str = string.Format(e.Report.PreviousPosition == null ? WPFLocalizeExtension.Engine.LocalizeDictionary.GetLocalizedString("Strings", "fmtStrPositionModified") : WPFLocalizeExtension.Engine.LocalizeDictionary.GetLocalizedString("Strings", "fmtStrPositionModified"), e.Report.Position.ToOrder().ToLocalizedStringShort());
             }
-            else if (e.Action == UpdateAction.Update && e.Report.PosReportType == PosReportType.Split)
+            else if (e.Action == UpdateAction.Change && e.Report.PosReportType == PosReportType.Split)
             {
                 str = string.Format(WPFLocalizeExtension.Engine.LocalizeDictionary.GetLocalizedString("Strings", "fmtStrPositionSplit"), e.Report.Position.ToOrder().ToLocalizedStringShort());
             }
-            else if (e.Action == UpdateAction.Update && e.Report.PosReportType == PosReportType.Activation)
+            else if (e.Action == UpdateAction.Change && e.Report.PosReportType == PosReportType.Activation)
             {
                 str = string.Format(WPFLocalizeExtension.Engine.LocalizeDictionary.GetLocalizedString("Strings", "fmtStrPositionModifiedChargedSwap"), e.Report.Position.ToOrder().ToLocalizedStringShort());
             }
-            else if (e.Action == UpdateAction.Closed)
+            else if (e.Action == UpdateAction.Remove)
             {
                 //Only Filled and Partially Filled, can be more then one report in range
                 if (e.Report.PosReportType == PosReportType.InProcess || e.Report.PosReportType == PosReportType.Asynchronous
@@ -1318,22 +1318,22 @@ namespace ZalraVo.Terminal.DataModel.Extensions
             string symbol = e.Report.Position.Symbol?.DisplayName;
 
             //Only In Process, One report in range
-            if (e.Action == UpdateAction.Update && (e.Report.PosReportType == PosReportType.InProcess || e.Report.PosReportType == PosReportType.Asynchronous))
+            if (e.Action == UpdateAction.Change && (e.Report.PosReportType == PosReportType.InProcess || e.Report.PosReportType == PosReportType.Asynchronous))
             {
                 // A missing previous position means this update opened the position.
                 if (e.Report.PreviousPosition == null)
                     return string.Format(WPFLocalizeExtension.Engine.LocalizeDictionary.GetLocalizedString("Strings", "fmtStrPositionPlacedAlertName"), symbol);
                 return string.Format(WPFLocalizeExtension.Engine.LocalizeDictionary.GetLocalizedString("Strings", "fmtStrPositionModifiedAlertName"), symbol);
             }
-            else if (e.Action == UpdateAction.Update && e.Report.PosReportType == PosReportType.Split)
+            else if (e.Action == UpdateAction.Change && e.Report.PosReportType == PosReportType.Split)
             {
                 return string.Format(WPFLocalizeExtension.Engine.LocalizeDictionary.GetLocalizedString("Strings", "fmtStrPositionSplitAlertName"), symbol);
             }
-            else if (e.Action == UpdateAction.Update && e.Report.PosReportType == PosReportType.Activation)
+            else if (e.Action == UpdateAction.Change && e.Report.PosReportType == PosReportType.Activation)
             {
                 return string.Format(WPFLocalizeExtension.Engine.LocalizeDictionary.GetLocalizedString("Strings", "fmtStrPositionSwapChargedAlertName"), symbol);
             }
-            else if (e.Action == UpdateAction.Closed)
+            else if (e.Action == UpdateAction.Remove)
             {
                 //Only Filled and Partially Filled, can be more then one report in range
                 if (e.Report.PosReportType == PosReportType.InProcess || e.Report.PosReportType == PosReportType.Asynchronous
@@ -1356,7 +1356,7 @@ namespace ZalraVo.Terminal.DataModel.Extensions
             var position = e.Report.Position;
 
             //Only In Process, One report in range
-            if (e.Action == UpdateAction.Update && (e.Report.PosReportType == PosReportType.InProcess || e.Report.PosReportType == PosReportType.Asynchronous))
+            if (e.Action == UpdateAction.Change && (e.Report.PosReportType == PosReportType.InProcess || e.Report.PosReportType == PosReportType.Asynchronous))
             {
                 if (e.Report.PreviousPosition == null)
                     return string.Format(WPFLocalizeExtension.Engine.LocalizeDictionary.GetLocalizedString("Strings", "fmtStrPositionPlacedAlertDescription"),
@@ -1371,7 +1371,7 @@ namespace ZalraVo.Terminal.DataModel.Extensions
                     symbol,
                     sym.PriceToFormatString(position.SettlementPrice));
             }
-            else if (e.Action == UpdateAction.Update && e.Report.PosReportType == PosReportType.Split)
+            else if (e.Action == UpdateAction.Change && e.Report.PosReportType == PosReportType.Split)
             {
                 return string.Format(WPFLocalizeExtension.Engine.LocalizeDictionary.GetLocalizedString("Strings", "fmtStrPositionSplitAlertDescription"),
                         position.Side.GetUpperCaseString(),
@@ -1379,7 +1379,7 @@ namespace ZalraVo.Terminal.DataModel.Extensions
                         symbol,
                         sym.PriceToFormatString(position.SettlementPrice));
             }
-            else if (e.Action == UpdateAction.Update && e.Report.PosReportType == PosReportType.Activation)
+            else if (e.Action == UpdateAction.Change && e.Report.PosReportType == PosReportType.Activation)
             {
                 return string.Format(WPFLocalizeExtension.Engine.LocalizeDictionary.GetLocalizedString("Strings", "fmtStrPositionSwapChargedAlertDescription"),
                         position.Side.GetUpperCaseString(),
@@ -1387,7 +1387,7 @@ namespace ZalraVo.Terminal.DataModel.Extensions
                         symbol,
                         sym.PriceToFormatString(position.SettlementPrice));
             }
-            else if (e.Action == UpdateAction.Closed)
+            else if (e.Action == UpdateAction.Remove)
             {
                 //Only Filled and Partially Filled, can be more then one report in range
                 if (e.Report.PosReportType == PosReportType.InProcess || e.Report.PosReportType == PosReportType.Asynchronous
@@ -1413,21 +1413,21 @@ namespace ZalraVo.Terminal.DataModel.Extensions
                 return null;
 
             //Only In Process, One report in range
-            if (e.Action == UpdateAction.Update && (e.Report.PosReportType == PosReportType.InProcess || e.Report.PosReportType == PosReportType.Asynchronous))
+            if (e.Action == UpdateAction.Change && (e.Report.PosReportType == PosReportType.InProcess || e.Report.PosReportType == PosReportType.Asynchronous))
             {
                 if (e.Report.PreviousPosition == null)
                     return WPFLocalizeExtension.Engine.LocalizeDictionary.GetLocalizedString("Strings", "doNotForgetToControlThePosition");
                 return WPFLocalizeExtension.Engine.LocalizeDictionary.GetLocalizedString("Strings", "doNotForgetToCheckThePosition");
             }
-            else if (e.Action == UpdateAction.Update && e.Report.PosReportType == PosReportType.Split)
+            else if (e.Action == UpdateAction.Change && e.Report.PosReportType == PosReportType.Split)
             {
                 return WPFLocalizeExtension.Engine.LocalizeDictionary.GetLocalizedString("Strings", "doNotForgetToCheckThePosition");
             }
-            else if (e.Action == UpdateAction.Update && e.Report.PosReportType == PosReportType.Activation)
+            else if (e.Action == UpdateAction.Change && e.Report.PosReportType == PosReportType.Activation)
             {
                 return WPFLocalizeExtension.Engine.LocalizeDictionary.GetLocalizedString("Strings", "doNotForgetToCheckThePosition");
             }
-            else if (e.Action == UpdateAction.Closed)
+            else if (e.Action == UpdateAction.Remove)
             {
                 //Only Filled and Partially Filled, can be more then one report in range
                 if (e.Report.PosReportType == PosReportType.InProcess || e.Report.PosReportType == PosReportType.Asynchronous
@@ -1449,7 +1449,7 @@ namespace ZalraVo.Terminal.DataModel.Extensions
             {
                 string symbol = e.Report.Position.Symbol?.DisplayName;
 
-                if (e.Action == UpdateAction.Update)
+                if (e.Action == UpdateAction.Change)
                 {
                     //Only In Process, One report in range
                     if (e.Report.PreviousPosition == null && (e.Report.PosReportType == PosReportType.InProcess || e.Report.PosReportType == PosReportType.Asynchronous))
@@ -1461,7 +1461,7 @@ namespace ZalraVo.Terminal.DataModel.Extensions
                         return new PushNotificationEventInfo(PushNotificationEventType.Modifed, symbol);
                     }
                 }
-                else if (e.Action == UpdateAction.Closed)
+                else if (e.Action == UpdateAction.Remove)
                 {
                     //Only Filled and Partially Filled, can be more then one report in range
                     if (e.Report.PosReportType == PosReportType.InProcess || e.Report.PosReportType == PosReportType.Asynchronous
@@ -1484,19 +1484,19 @@ namespace ZalraVo.Terminal.DataModel.Extensions
                 return null;
 
             //Only In Process, One report in range
-            if (e.Action == UpdateAction.Update && (e.Report.PosReportType == PosReportType.InProcess || e.Report.PosReportType == PosReportType.Asynchronous))
+            if (e.Action == UpdateAction.Change && (e.Report.PosReportType == PosReportType.InProcess || e.Report.PosReportType == PosReportType.Asynchronous))
             {
                 return e.Report.Position.PosModified;
             }
-            else if (e.Action == UpdateAction.Update && e.Report.PosReportType == PosReportType.Split)
+            else if (e.Action == UpdateAction.Change && e.Report.PosReportType == PosReportType.Split)
             {
                 return e.Report.Position.PosModified;
             }
-            else if (e.Action == UpdateAction.Update && e.Report.PosReportType == PosReportType.Activation)
+            else if (e.Action == UpdateAction.Change && e.Report.PosReportType == PosReportType.Activation)
             {
                 return e.Report.Position.PosModified;
             }
-            else if (e.Action == UpdateAction.Closed)
+            else if (e.Action == UpdateAction.Remove)
             {
                 //Only Filled and Partially Filled, can be more then one report in range
                 if (e.Report.PosReportType == PosReportType.InProcess || e.Report.PosReportType == PosReportType.Asynchronous

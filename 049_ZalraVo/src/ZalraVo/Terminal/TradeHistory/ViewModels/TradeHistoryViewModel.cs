@@ -186,7 +186,7 @@ namespace ZalraVo.Terminal.TradeHistory.ViewModels
                 case UpdateAction.Add:
                     Invoke(() => AddTransactions(new[] { e.Transaction }));
                     break;
-                case UpdateAction.Reset:
+                case UpdateAction.RemoveAll:
                     Invoke(() =>
                     {
                         _isHistoryUpdatingStopped = false;
