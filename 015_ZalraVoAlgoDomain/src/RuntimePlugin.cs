@@ -293,8 +293,6 @@ namespace ZalraVo.Algo.Domain {
         [pbr::OriginalName("APPEND")] Append = 0,
         [pbr::OriginalName("UPDATE")] Update = 1,
         [pbr::OriginalName("RESET")] Reset = 2,
-        [pbr::OriginalName("REPLACE")] Replace = 3,
-        [pbr::OriginalName("CLEAR")] Clear = 4,
       }
 
     }

@@ -30,15 +30,15 @@ namespace ZalraVo.Terminal
 	public partial class ClientLite : Window, IQuoteSubscriber, IBarSubscriber
 	{
 		public void OpenNewNumberedBarsChartPage(string uniqueSymbolName, DateTime startTime, bool isOnline,
-			BarPeriod period = BarPeriod.INVALID, bool isAddViewLine = false,
+			BarPeriod period = BarPeriod.UNDEF, bool isAddViewLine = false,
 			string localStoragePath = "", HistoryStorageType localStorageType = HistoryStorageType.Mapped, TabGroupPane tabGroupPane = null, ChartTemplate template = null)
 		{
 			// Without a ready controller a chart can open only from local history; a non-empty
 			// localStoragePath lets it open anyway.
 			if (_controller.IsNotReady && string.IsNullOrEmpty(localStoragePath))
 				return;
-			// INVALID means no period was chosen; the default template's period is used instead.
-			if (period == BarPeriod.INVALID)
+			// UNDEF means no period was chosen; the default template's period is used instead.
+			if (period == BarPeriod.UNDEF)
 				period = Config.Instance.Chart.DefaultTemplate.Period;
 
 			var symbol = _controller.GetSymbolsDataStorage().Get(uniqueSymbolName);
@@ -71,7 +71,7 @@ namespace ZalraVo.Terminal
 		}
 		/// <summary>
 		/// Builds one ChartProfile for each content pane that holds an IToolBarControl; panes with
-		/// other content are skipped. Bar charts store their period, tick charts store INVALID, and
+		/// other content are skipped. Bar charts store their period, tick charts store UNDEF, and
 		/// any other toolbar control keeps an empty name and H1.
 		/// </summary>
 		internal List<ChartProfile> CurrentChartsProfile
@@ -97,7 +97,7 @@ namespace ZalraVo.Terminal
 						else if (pageControl is NevronTicksPageControl ticks)
 						{
 							kind = ChartKind.Ticks;
-							period = BarPeriod.INVALID;
+							period = BarPeriod.UNDEF;
 							name = ticks.Name;
 						}
 

@@ -264,7 +264,7 @@ namespace ZalraVo.Terminal
             UncheckAllToolBarCursorButtons();
             switch (cursorMode)
             {
-                case CursorModes.None:
+                case CursorModes.Cursor:
                     _toolBarManager.CursorButtonIsChecked = true;
                     break;
                 case CursorModes.CrossHair:
@@ -459,7 +459,7 @@ namespace ZalraVo.Terminal
             if (_activeWindowWithToolBarcontrol != null)
             {
                 UncheckAllToolBarCursorButtons();
-                _activeWindowWithToolBarcontrol.CursorMode = CursorModes.None;
+                _activeWindowWithToolBarcontrol.CursorMode = CursorModes.Cursor;
                 _toolBarManager.CursorButtonIsChecked = true;
             }
 
@@ -619,9 +619,9 @@ namespace ZalraVo.Terminal
         {
             if (_tickChart != null)
             {
-                // Toggles between no cursor and crosshair. Any drawing mode counts as "not None"
-                // and switches the cursor off.
-                _tickChart.MenuItemCrossHair_Click(_tickChart.ChartSettings.CursorMode == CursorModes.None ? CursorModes.CrossHair : CursorModes.None);
+                // Toggles between the plain cursor and crosshair. Any drawing mode counts as
+                // "not Cursor" and goes back to the plain cursor.
+                _tickChart.MenuItemCrossHair_Click(_tickChart.ChartSettings.CursorMode == CursorModes.Cursor ? CursorModes.CrossHair : CursorModes.Cursor);
             }
         }
 

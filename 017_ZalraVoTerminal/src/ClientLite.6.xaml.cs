@@ -191,7 +191,7 @@ namespace ZalraVo.Terminal
                 {
                     // Both bar subscriptions use daily bars. The high/low set and the last-bar set
                     // are sent as separate requests with different modes.
-                    this._controller.SubscribeToBars(e.HighLowBarUpdatesToSubscribe, new ModuleBarSubscribeRequest(this, BarPeriod.D1, BarSubscriptionMode.HighLowBarSubscription) { ModuleName = ModuleNameEnum.MarketWatch });
+                    this._controller.SubscribeToBars(e.HighLowBarUpdatesToSubscribe, new ModuleBarSubscribeRequest(this, BarPeriod.D1, BarSubscriptionMode.HighLowUpdates) { ModuleName = ModuleNameEnum.MarketWatch });
                 }
 
                 if (e.LastBarUpdatesToSubscribe != null && e.LastBarUpdatesToSubscribe.Count > 0)

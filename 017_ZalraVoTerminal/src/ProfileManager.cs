@@ -88,7 +88,7 @@ namespace ZalraVo.Terminal
         };
 
         public delegate NevronStockPageControl CreateBarsChartCallbackHandler(string uniqueSymbolName, string displaySymbolName, bool isDisplayNameEmpty, DateTime startTime,
-            bool isOnline, BarPeriod period = BarPeriod.TICK, bool isAddViewLine = false, ChartTemplate chartProps = null, string name = null, string localStoragePath = "", HistoryStorageType localStorageType = HistoryStorageType.Archive);
+            bool isOnline, BarPeriod period = BarPeriod.UNDEF, bool isAddViewLine = false, ChartTemplate chartProps = null, string name = null, string localStoragePath = "", HistoryStorageType localStorageType = HistoryStorageType.Archive);
 
         public delegate ContentPane CreateBarsChartPageCallbackHandler(NevronStockPageControl chart, bool activate = true, TabGroupPane tabGroupPane = null);
 
@@ -158,7 +158,7 @@ namespace ZalraVo.Terminal
                         if (ticksChart != null)
                         {
                             kind = ChartKind.Tick;
-                            period = BarPeriod.TICK;
+                            period = BarPeriod.UNDEF;
                             name = ticksChart.Name;
                         }
                     }

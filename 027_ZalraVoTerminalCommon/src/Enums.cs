@@ -10,11 +10,8 @@ namespace ZalraVo.Terminal.Common
     Default,
     HighLowUpdates,
     ClosedBar,
-    HighLowBarSubscription,
     LastBarSubscription,
     Pending,
-    Snapshots,
-    Updates,
   }
 
   public enum AccountInfoLevel
@@ -78,13 +75,6 @@ namespace ZalraVo.Terminal.Common
     /// UNDEF is zero, so it is what an unset BarPeriod holds.
     /// </summary>
     UNDEF = 0,
-    INVALID = 2678401,
-    IgnoreThis = 2678402,
-    MS1 = 2678403,
-    MS10 = 2678404,
-    None = 2678405,
-    TICK = 2678406,
-    TMP = 2678407,
   }
 
   /// <summary>

@@ -72,10 +72,10 @@ namespace ZalraVo.Terminal.PagesCollection
         {
             InitializeComponent();
             
-            // The TMP member is never offered, so combo indexes follow the enum order minus that
+            // The UNDEF member is never offered, so combo indexes follow the enum order minus that
             // one name.
             foreach (string name in Enum.GetNames(typeof(BarPeriod)))
-                if (name != BarPeriod.TMP.ToString())
+                if (name != BarPeriod.UNDEF.ToString())
                     period.Items.Add(new ComboBoxItem { Content = name });
 
             // Index 3 is the fourth listed period name; it changes meaning if BarPeriod members

@@ -171,12 +171,12 @@ namespace ZalraVo.Terminal.PagesCollection
         {
             get
             {
-                // With no chart or stock data model loaded, the period reports None rather than
+                // With no chart or stock data model loaded, the period reports UNDEF rather than
                 // throwing.
                 if (_chart?.StockDataMdl != null)
                     return _chart.StockDataMdl.Periodicity;
 
-                return BarPeriod.None;
+                return BarPeriod.UNDEF;
             }
             set
             {

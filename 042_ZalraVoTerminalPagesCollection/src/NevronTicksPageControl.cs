@@ -165,7 +165,7 @@ namespace ZalraVo.Terminal.PagesCollection
 
             if (_chart != null && _chart.ChartSettings != null)
             {
-                _miCrossHair.IsChecked = _chart.ChartSettings.CursorMode == CursorModes.Selection;
+                _miCrossHair.IsChecked = _chart.ChartSettings.CursorMode == CursorModes.CrossHair;
                 _miBidLine.IsChecked = _chart.ChartSettings.BidLineVisible;
                 _miAskLine.IsChecked = _chart.ChartSettings.AskLineVisible;
                 _miStepLines.IsChecked = _chart.ChartSettings.IsStepLines;
@@ -190,9 +190,9 @@ namespace ZalraVo.Terminal.PagesCollection
 
         private void MiCrossHairOnClick(object sender, RoutedEventArgs routedEventArgs)
         {
-            // The crosshair item always passes Selection, leaving the toggle logic to the chart.
+            // The crosshair item always passes CrossHair, leaving the toggle logic to the chart.
             // The other items pass the inverse of the current setting.
-            _chart?.MenuItemCrossHair_Click(CursorModes.Selection);
+            _chart?.MenuItemCrossHair_Click(CursorModes.CrossHair);
         }
 
         private void MiBidLineOnClick(object sender, RoutedEventArgs routedEventArgs)

@@ -632,7 +632,7 @@ namespace ZalraVo.Terminal.WPFNevronChart
 				case ZalraVo.Algo.Api.TimeFrames.S10:
 					return BarPeriod.S10;
 				case ZalraVo.Algo.Api.TimeFrames.Ticks:
-					return BarPeriod.TICK;
+					return BarPeriod.UNDEF;
 				default:
 					throw new Exception($"Can't convert {timeFrames} to the BarPeriod");
 			}
@@ -658,7 +658,7 @@ namespace ZalraVo.Terminal.WPFNevronChart
 		{
 			switch (barPeriod)
 			{
-				case BarPeriod.TICK:
+				case BarPeriod.UNDEF:
 					return AlgoTimeframe.Ticks;
 				case BarPeriod.S10:
 					return AlgoTimeframe.S10;

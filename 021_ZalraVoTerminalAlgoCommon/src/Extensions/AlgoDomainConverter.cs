@@ -183,8 +183,8 @@ namespace ZalraVo.Terminal.AlgoCommon.Extensions
         {
             return barPeriod switch
             {
-                BarPeriod.MS1 => Feed.Types.Timeframe.S1,
-                BarPeriod.MS10 => Feed.Types.Timeframe.S10,
+                BarPeriod.S1 => Feed.Types.Timeframe.S1,
+                BarPeriod.S10 => Feed.Types.Timeframe.S10,
                 BarPeriod.M1 => Feed.Types.Timeframe.M1,
                 BarPeriod.M5 => Feed.Types.Timeframe.M5,
                 BarPeriod.M15 => Feed.Types.Timeframe.M15,
@@ -1405,8 +1405,8 @@ namespace ZalraVo.Terminal.AlgoCommon.Extensions
         {
             return timeframe switch
             {
-                Feed.Types.Timeframe.S1 => BarPeriod.MS1,
-                Feed.Types.Timeframe.S10 => BarPeriod.MS10,
+                Feed.Types.Timeframe.S1 => BarPeriod.S1,
+                Feed.Types.Timeframe.S10 => BarPeriod.S10,
                 Feed.Types.Timeframe.M1 => BarPeriod.M1,
                 Feed.Types.Timeframe.M5 => BarPeriod.M5,
                 Feed.Types.Timeframe.M15=> BarPeriod.M15,

@@ -615,8 +615,8 @@ namespace ZalraVo.Terminal.BusinessAdapter.Fdk2
         {
             switch (mode)
             {
-                case Common.BarSubscriptionMode.Snapshots: return BarSubscriptionMode.Snapshots;
-                case Common.BarSubscriptionMode.Updates: return BarSubscriptionMode.Updates;
+                case Common.BarSubscriptionMode.Default: return BarSubscriptionMode.Snapshots;
+                case Common.BarSubscriptionMode.HighLowUpdates: return BarSubscriptionMode.Updates;
             }
 
             return BarSubscriptionMode.Snapshots;

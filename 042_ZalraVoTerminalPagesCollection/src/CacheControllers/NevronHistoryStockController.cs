@@ -370,7 +370,7 @@ namespace ZalraVo.Terminal.PagesCollection.CacheControllers
                     else
                         UpdateSource(update.Symbol, update.PairBar, _source);
                 }
-                else if (_lastValueSource != null && _period != BarPeriod.TICK)
+                else if (_lastValueSource != null && _period != BarPeriod.UNDEF)
                 {
                     UpdateSource(update.Symbol, update.PairBar, _lastValueSource);
                     if (_stockChart != null && _lastValueSource.Count > 0)
@@ -467,7 +467,7 @@ namespace ZalraVo.Terminal.PagesCollection.CacheControllers
                 _stockChart.StockDataMdl.OctMdl?.UpdateLastTick(feedTick);
                 if (IsOnline)
                     UpdateSource(feedTick, _source);
-                else if (_lastValueSource != null && _period != BarPeriod.TICK)
+                else if (_lastValueSource != null && _period != BarPeriod.UNDEF)
                 {
                     UpdateSource(feedTick, _lastValueSource);
                     if (_stockChart != null && _lastValueSource.Count > 0)

@@ -327,7 +327,7 @@ namespace ZalraVo.Terminal.PagesCollection.Shared
 
 		public CursorModes CursorMode
 		{
-			get => _chart?.ChartSettings?.CursorMode ?? CursorModes.None;
+			get => _chart?.ChartSettings?.CursorMode ?? CursorModes.Cursor;
 			set { _chart?.CursorToolBarButtonCheckChange(value); }
 		}
 

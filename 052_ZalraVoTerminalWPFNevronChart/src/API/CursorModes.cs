@@ -38,10 +38,6 @@ namespace ZalraVo.Terminal.WPFNevronChart.API
         DrawFibonacciExpansion,
         DrawGannLine,
         DrawGannFan,
-        DrawGannGrid,
-        SolidCross,
-        Point,
-        Selection,
-        None
+        DrawGannGrid
     }
 }

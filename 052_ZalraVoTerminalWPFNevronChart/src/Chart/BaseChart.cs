@@ -1144,7 +1144,7 @@ namespace ZalraVo.Terminal.WPFNevronChart.Chart
                         IndicatorSeries.Add(line);
                 }
 
-                var periodicity = (DataMdl as StockChartDataModel)?.Periodicity ?? BarPeriod.TICK;
+                var periodicity = (DataMdl as StockChartDataModel)?.Periodicity ?? BarPeriod.UNDEF;
                 // Each series is inserted at index 0, and the loop runs from the end, so after the
                 // loop the Series collection starts in IndicatorSeries order, ahead of any series
                 // that were already there.

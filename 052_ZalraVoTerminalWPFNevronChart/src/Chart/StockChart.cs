@@ -840,7 +840,7 @@ namespace ZalraVo.Terminal.WPFNevronChart.Chart
                 case "F":
                     if (!isCtrlPressed)
                         break;
-                    CursorToolBarButtonCheckChange(ChartSettings.CursorMode == CursorModes.CrossHair ? CursorModes.SolidCross : CursorModes.CrossHair);
+                    CursorToolBarButtonCheckChange(ChartSettings.CursorMode == CursorModes.CrossHair ? CursorModes.Cursor : CursorModes.CrossHair);
                     break;
                 case "G":
                     if (!isCtrlPressed)

@@ -339,12 +339,12 @@ namespace ZalraVo.Terminal.WPFNevronChart.Chart
                     break;
 
                 case "F":
-                    // Ctrl+F switches between crosshair and point cursor; without Ctrl the key is
+                    // Ctrl+F switches between crosshair and plain cursor; without Ctrl the key is
                     // ignored.
                     if (!isCtrlPressed) break;
                     CursorToolBarButtonCheckChange(
                         ChartSettings.CursorMode == CursorModes.CrossHair
-                            ? CursorModes.Point
+                            ? CursorModes.Cursor
                             : CursorModes.CrossHair);
                     break;
 

@@ -1378,7 +1378,7 @@ namespace ZalraVo.Terminal.WPFNevronChart.Extensions
                 case BarPeriod.MN1:
                     return shape.IsMonthlySelected;
 
-                case BarPeriod.TICK:
+                case BarPeriod.UNDEF:
                 default:
                     return true;
             }

@@ -181,13 +181,13 @@ namespace ZalraVo.Terminal.WPFNevronChart.Model
                             switch (seriesUpdate.UpdateAction)
                             {
                                 case DataSeriesUpdate.Types.Action.Append:
-                                case DataSeriesUpdate.Types.Action.Replace:
+                                case DataSeriesUpdate.Types.Action.Update:
                                     if (seriesUpdate.Points.Count <= 0)
                                         continue;
 
                                     foreach (var point in seriesUpdate.Points)
                                     {
-                                        // NaN or infinity in an Append or Replace means the point
+                                        // NaN or infinity in an Append or Update means the point
                                         // at that time is deleted. Removing a missing key does
                                         // nothing.
                                         if (double.IsNaN(point.Value) || double.IsInfinity(point.Value))
@@ -220,8 +220,8 @@ namespace ZalraVo.Terminal.WPFNevronChart.Model
                                     // even if every point was invalid and only removals happened.
                                     hasNewPoints = true;
                                     break;
-                                case DataSeriesUpdate.Types.Action.Clear:
-                                    // Clear rebuilds the series from the points in this update.
+                                case DataSeriesUpdate.Types.Action.Reset:
+                                    // Reset rebuilds the series from the points in this update.
                                     // With no points it leaves the series empty and checks no
                                     // alert.
                                     _points.Clear();

@@ -423,7 +423,7 @@ namespace ZalraVo.Terminal.WPFNevronChart.Model
                 lock (DataMdl.DataArrSync) {
                     bool wasChanged = false;
                     // A data model that is not a stock model falls back to tick periodicity.
-                    var barPeriod = (DataMdl as StockChartDataModel)?.Periodicity ?? BarPeriod.TICK;
+                    var barPeriod = (DataMdl as StockChartDataModel)?.Periodicity ?? BarPeriod.UNDEF;
                     // Index 0 is never hidden because only IndicatorChart instances are checked. A
                     // window is visible when show-all mode is on or when any indicator visible for
                     // the current periodicity uses it.

@@ -1891,7 +1891,7 @@ namespace ZalraVo.Terminal.WPFNevronChart.Model
             {
                 // Indicators run only on loaded bar data for an available symbol. Tick periodicity
                 // is excluded, and any failed condition stops them.
-                if (_isBarsLoaded && CanStartAlgoIndicators && (GetIsSymbolAvailable?.Invoke() ?? false) && Periodicity != BarPeriod.TICK)
+                if (_isBarsLoaded && CanStartAlgoIndicators && (GetIsSymbolAvailable?.Invoke() ?? false) && Periodicity != BarPeriod.UNDEF)
                     Indicators.UpdateIndicators(_initAlgoParams, isForceRestart);
                 else
                     Indicators.StopIndicators();
