@@ -487,7 +487,7 @@ namespace ZalraVo.Terminal.PagesCollection
             // handlers, they also raise properties changed.
             if (_chart?.StockDataMdl != null)
             {
-                _chart.ShowVolumes = ChartShowVolumes.Ticks;
+                _chart.ShowVolumes = ChartShowVolumes.ShowTickVolumes;
                 _chart.UpdateDataModel(null, false, false);
                 NevronChartControlOnChartPropertiesChanged();
             }
@@ -497,7 +497,7 @@ namespace ZalraVo.Terminal.PagesCollection
         {
             if (_chart?.StockDataMdl != null)
             {
-                _chart.ShowVolumes = ChartShowVolumes.Trades;
+                _chart.ShowVolumes = ChartShowVolumes.ShowTradeVolumes;
                 _chart.UpdateDataModel(null, false, false);
                 NevronChartControlOnChartPropertiesChanged();
             }
@@ -507,7 +507,7 @@ namespace ZalraVo.Terminal.PagesCollection
         {
             if (_chart?.StockDataMdl != null)
             {
-                _chart.ShowVolumes = ChartShowVolumes.None;
+                _chart.ShowVolumes = ChartShowVolumes.ShowNoVolumes;
                 _chart.UpdateDataModel(null, false, false);
                 NevronChartControlOnChartPropertiesChanged();
             }

@@ -488,9 +488,9 @@ namespace ZalraVo.Terminal.PagesCollection
             _hcCtl?.Reset();
 
             var lastSymbol = GeSymbolLastBySymbol(UniqueSymbolName);
-            // Bid volume is only shown when explicit props ask for it; a null chartProps always
+            // Tick volume is only shown when explicit props ask for it; a null chartProps always
             // means no volume.
-            bool showVolume = chartProps != null && chartProps.ShowVolumes == ChartShowVolumes.BidVolume;
+            bool showVolume = chartProps != null && chartProps.ShowVolumes == ChartShowVolumes.ShowTickVolumes;
             _hcCtl = new NevronHistoryStockController(UniqueSymbolName, lastSymbol, showVolume, period, _feedDataCtl, _feedCtl, _chart, _source);
 
             if (_chart != null)

@@ -328,13 +328,13 @@ namespace ZalraVo.Terminal.PagesCollection
                     _miShowTickVolumes.IsChecked = _miShowTradeVolumes.IsChecked = _miShowNoVolumes.IsChecked = false;
                     switch (_chart.ShowVolumes)
                     {
-                        case ChartShowVolumes.TickVolume:
+                        case ChartShowVolumes.ShowTickVolumes:
                             _miShowTickVolumes.IsChecked = true;
                             break;
-                        case ChartShowVolumes.TradeVolume:
+                        case ChartShowVolumes.ShowTradeVolumes:
                             _miShowTradeVolumes.IsChecked = true;
                             break;
-                        case ChartShowVolumes.NotShow:
+                        case ChartShowVolumes.ShowNoVolumes:
                             _miShowNoVolumes.IsChecked = true;
                             break;
                     }

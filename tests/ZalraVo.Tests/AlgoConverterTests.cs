@@ -37,7 +37,7 @@ namespace ZalraVo.Tests
         [Fact]
         public void SymbolOriginTheServerDoesNotKnow_IsRefused()
         {
-            Assert.Throws<ArgumentException>(() => AlgoSymbolOrigin.Algo.ToSymbolOrigin());
+            Assert.Throws<ArgumentException>(() => ((AlgoSymbolOrigin)99).ToSymbolOrigin());
         }
 
         [Fact]

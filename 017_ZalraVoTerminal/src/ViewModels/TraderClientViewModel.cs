@@ -539,7 +539,7 @@ namespace ZalraVo.Terminal.ViewModels
             }
             catch (Exception exception)
             {
-                LoggerClass.Instance.ErrorFormat(LogSource.General, "Failed to update language: {0}", exception);
+                LoggerClass.Instance.ErrorFormat(LogSource.Common, "Failed to update language: {0}", exception);
             }
         }
 
@@ -2277,7 +2277,7 @@ namespace ZalraVo.Terminal.ViewModels
         {
             _algoFilesManagementDialog?.Close();
 
-            _algoFilesManagementDialog = new AlgoFilesManagementDialog(_controller, serverName, botInstanceId, AlgoPluginFolderId.WorkingFolder)
+            _algoFilesManagementDialog = new AlgoFilesManagementDialog(_controller, serverName, botInstanceId, AlgoPluginFolderId.AlgoData)
             {
                 Owner = Application.Current.MainWindow,
                 WindowStartupLocation = WindowStartupLocation.CenterOwner,
@@ -2970,17 +2970,17 @@ namespace ZalraVo.Terminal.ViewModels
 
             if (accountInfo == null)
             {
-                LoggerClass.Instance.Warn(LogSource.General, "AccountInfo is not initialized");
+                LoggerClass.Instance.Warn(LogSource.Common, "AccountInfo is not initialized");
                 return false;
             }
             if (loginInfo == null)
             {
-                LoggerClass.Instance.Warn(LogSource.General, "LoginInfo is not initialized");
+                LoggerClass.Instance.Warn(LogSource.Common, "LoginInfo is not initialized");
                 return false;
             }
             if (accountState == null)
             {
-                LoggerClass.Instance.Warn(LogSource.General, "AccountState is not initialized");
+                LoggerClass.Instance.Warn(LogSource.Common, "AccountState is not initialized");
                 return false;
             }
             return true;
@@ -3132,7 +3132,7 @@ namespace ZalraVo.Terminal.ViewModels
             }
             catch (Exception exception)
             {
-                LoggerClass.Instance.Error(LogSource.General, exception.ToString());
+                LoggerClass.Instance.Error(LogSource.Common, exception.ToString());
                 System.Windows.Forms.MessageBox.Show(LocalizeDictionary.GetLocalizedString("Strings", "reportCreateError") + " " + exception.Message,
                     LocalizeDictionary.GetLocalizedString("Strings", "appTitle"));
             }
@@ -3204,7 +3204,7 @@ namespace ZalraVo.Terminal.ViewModels
             }
             catch (Exception exception)
             {
-                LoggerClass.Instance.Error(LogSource.General, exception.ToString());
+                LoggerClass.Instance.Error(LogSource.Common, exception.ToString());
                 System.Windows.Forms.MessageBox.Show(LocalizeDictionary.GetLocalizedString("Strings", "reportCreateError") + " " + exception.Message,
                     LocalizeDictionary.GetLocalizedString("Strings", "appTitle"));
             }
@@ -3264,7 +3264,7 @@ namespace ZalraVo.Terminal.ViewModels
             }
             catch (Exception exception)
             {
-                LoggerClass.Instance.Error(LogSource.General, exception.ToString());
+                LoggerClass.Instance.Error(LogSource.Common, exception.ToString());
                 System.Windows.Forms.MessageBox.Show(LocalizeDictionary.GetLocalizedString("Strings", "reportCreateError") + " " + exception.Message,
                     LocalizeDictionary.GetLocalizedString("Strings", "appTitle"));
             }
@@ -3309,7 +3309,7 @@ namespace ZalraVo.Terminal.ViewModels
             }
             catch (Exception exception)
             {
-                LoggerClass.Instance.Error(LogSource.General, exception.ToString());
+                LoggerClass.Instance.Error(LogSource.Common, exception.ToString());
                 System.Windows.Forms.MessageBox.Show(LocalizeDictionary.GetLocalizedString("Strings", "reportCreateError") + " " + exception.Message,
                     LocalizeDictionary.GetLocalizedString("Strings", "appTitle"));
             }

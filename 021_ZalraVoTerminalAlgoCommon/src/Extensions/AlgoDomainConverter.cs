@@ -1706,7 +1706,7 @@ namespace ZalraVo.Terminal.AlgoCommon.Extensions
                 case Metadata.Types.MetadataErrorCode.IncompatibleApiOlderVersion:
                     return AlgoMetadataErrorCode.IncompatibleApiOlderVersion;
                 default:
-                    return AlgoMetadataErrorCode.MetadataGenerationFailed;
+                    return AlgoMetadataErrorCode.UnknownMetadataError;
             }
         }
 
@@ -1783,7 +1783,7 @@ namespace ZalraVo.Terminal.AlgoCommon.Extensions
                 case Metadata.Types.PropertyErrorCode.EmptyEnum:
                     return AlgoPropertyErrorCode.EmptyEnum;
                 default:
-                    return AlgoPropertyErrorCode.UnknownError;
+                    return AlgoPropertyErrorCode.UnknownPropertyError;
             }
         }
 

@@ -137,6 +137,8 @@ namespace ZalraVo.Terminal.AlgoCommon.Extensions
                 case AlgoSymbolOrigin.Unknown: return SymbolConfig.Types.SymbolOrigin.Unknown;
                 case AlgoSymbolOrigin.Online: return SymbolConfig.Types.SymbolOrigin.Online;
                 case AlgoSymbolOrigin.Cache: return SymbolConfig.Types.SymbolOrigin.Cache;
+                case AlgoSymbolOrigin.Custom: return SymbolConfig.Types.SymbolOrigin.Custom;
+                case AlgoSymbolOrigin.Token: return SymbolConfig.Types.SymbolOrigin.Token;
 
                 default:
                     throw new ArgumentException($"Unsupported {nameof(AlgoSymbolOrigin)} {origin}");
@@ -257,8 +259,8 @@ namespace ZalraVo.Terminal.AlgoCommon.Extensions
         {
             switch (folderId)
             {
-                case AlgoPluginFolderId.Plugins: return PluginFolderInfo.Types.PluginFolderId.Plugins;
-                case AlgoPluginFolderId.Data: return PluginFolderInfo.Types.PluginFolderId.Data;
+                case AlgoPluginFolderId.AlgoData: return PluginFolderInfo.Types.PluginFolderId.AlgoData;
+                case AlgoPluginFolderId.BotLogs: return PluginFolderInfo.Types.PluginFolderId.BotLogs;
                 default:
                     throw new ArgumentException($"Unsupported {nameof(AlgoPluginFolderId)} {folderId}");
             }
@@ -303,45 +305,45 @@ namespace ZalraVo.Terminal.AlgoCommon.Extensions
         }
 
         /// <summary>
-        /// Server codes that are not listed become Unknown, so a newer server can add codes without
-        /// breaking the terminal.
+        /// Server codes that are not listed become UnknownConnectionError, so a newer server can add
+        /// codes without breaking the terminal.
         /// </summary>
         public static AlgoErrorCode ToAlgoErrorCode(this ConnectionErrorInfo.Types.ErrorCode code)
         {
             switch (code)
             {
-                case ConnectionErrorInfo.Types.ErrorCode.None: return AlgoErrorCode.None;
-                case ConnectionErrorInfo.Types.ErrorCode.Unknown: return AlgoErrorCode.Unknown;
-                case ConnectionErrorInfo.Types.ErrorCode.ConnectionFailed: return AlgoErrorCode.ConnectionFailed;
+                case ConnectionErrorInfo.Types.ErrorCode.None: return AlgoErrorCode.NcylaNixionError;
+                case ConnectionErrorInfo.Types.ErrorCode.Unknown: return AlgoErrorCode.UnknownConnectionError;
+                case ConnectionErrorInfo.Types.ErrorCode.ConnectionFailed: return AlgoErrorCode.NetworkError;
                 case ConnectionErrorInfo.Types.ErrorCode.InvalidCredentials: return AlgoErrorCode.InvalidCredentials;
                 case ConnectionErrorInfo.Types.ErrorCode.NoAccessToTradeServer: return AlgoErrorCode.NoAccessToTradeServer;
                 case ConnectionErrorInfo.Types.ErrorCode.AccessForbidden: return AlgoErrorCode.AccessForbidden;
-                case ConnectionErrorInfo.Types.ErrorCode.AccountBlocked: return AlgoErrorCode.AccountBlocked;
+                case ConnectionErrorInfo.Types.ErrorCode.AccountBlocked: return AlgoErrorCode.BlockedAccount;
                 case ConnectionErrorInfo.Types.ErrorCode.AlreadyConnected: return AlgoErrorCode.AlreadyConnected;
                 case ConnectionErrorInfo.Types.ErrorCode.LimitReached: return AlgoErrorCode.LimitReached;
                 case ConnectionErrorInfo.Types.ErrorCode.InvalidInvestorPassword: return AlgoErrorCode.InvalidInvestorPassword;
                 case ConnectionErrorInfo.Types.ErrorCode.InvalidProtocol: return AlgoErrorCode.InvalidProtocol;
                 case ConnectionErrorInfo.Types.ErrorCode.InvalidClientApp: return AlgoErrorCode.InvalidClientApp;
                 case ConnectionErrorInfo.Types.ErrorCode.AccountChanged: return AlgoErrorCode.AccountChanged;
-                case ConnectionErrorInfo.Types.ErrorCode.Other: return AlgoErrorCode.Other;
+                case ConnectionErrorInfo.Types.ErrorCode.Other: return AlgoErrorCode.UnknownConnectionError;
 
-                default: return AlgoErrorCode.Unknown;
+                default: return AlgoErrorCode.UnknownConnectionError;
             }
         }
 
         /// <summary>
-        /// An unlisted connection state is shown as Disconnected.
+        /// An unlisted connection state is shown as Offline.
         /// </summary>
         public static AlgcylaNixionState ToAlgcylaNixionState(this AccountModelInfo.Types.ConnectionState state)
         {
             switch (state)
             {
-                case AccountModelInfo.Types.ConnectionState.Disconnected: return AlgcylaNixionState.Disconnected;
+                case AccountModelInfo.Types.ConnectionState.Disconnected: return AlgcylaNixionState.Offline;
                 case AccountModelInfo.Types.ConnectionState.Connecting: return AlgcylaNixionState.Connecting;
-                case AccountModelInfo.Types.ConnectionState.EstablishingSession: return AlgcylaNixionState.EstablishingSession;
+                case AccountModelInfo.Types.ConnectionState.EstablishingSession: return AlgcylaNixionState.Connecting;
                 case AccountModelInfo.Types.ConnectionState.Online: return AlgcylaNixionState.Online;
 
-                default: return AlgcylaNixionState.Disconnected;
+                default: return AlgcylaNixionState.Offline;
             }
         }
 
@@ -454,21 +456,22 @@ namespace ZalraVo.Terminal.AlgoCommon.Extensions
         }
 
         /// <summary>
-        /// Server enum names differ here: NoError maps to None and UnknownError maps to Unknown.
-        /// Any other value is reported as Unknown.
+        /// Server enum names differ here: NoError maps to NoMetadataError, UnknownError to
+        /// UnknownMetadataError and InvalidProperty to HasInvalidProperties. Any other value is
+        /// reported as UnknownMetadataError.
         /// </summary>
         public static AlgoMetadataErrorCode ToAlgoMetadataErrorCode(this PluginDescriptor.Types.PluginErrorCode code)
         {
             switch (code)
             {
                 case PluginDescriptor.Types.PluginErrorCode.NoError: return AlgoMetadataErrorCode.NoMetadataError;
-                case PluginDescriptor.Types.PluginErrorCode.UnknownError: return AlgoMetadataErrorCode.Unknown;
+                case PluginDescriptor.Types.PluginErrorCode.UnknownError: return AlgoMetadataErrorCode.UnknownMetadataError;
                 case PluginDescriptor.Types.PluginErrorCode.NoDefaultCtor: return AlgoMetadataErrorCode.NoDefaultCtor;
                 case PluginDescriptor.Types.PluginErrorCode.InvalidCtorSignature: return AlgoMetadataErrorCode.InvalidCtorSignature;
-                case PluginDescriptor.Types.PluginErrorCode.InvalidProperty: return AlgoMetadataErrorCode.InvalidProperty;
+                case PluginDescriptor.Types.PluginErrorCode.InvalidProperty: return AlgoMetadataErrorCode.HasInvalidProperties;
                 case PluginDescriptor.Types.PluginErrorCode.UnresolvedImports: return AlgoMetadataErrorCode.UnresolvedImports;
 
-                default: return AlgoMetadataErrorCode.Unknown;
+                default: return AlgoMetadataErrorCode.UnknownMetadataError;
             }
         }
 
@@ -492,22 +495,23 @@ namespace ZalraVo.Terminal.AlgoCommon.Extensions
         }
 
         /// <summary>
-        /// Shared by parameter, input and output descriptors. Unlisted codes map to Unknown.
+        /// Shared by parameter, input and output descriptors. Unlisted codes map to
+        /// UnknownPropertyError.
         /// </summary>
         public static AlgoPropertyErrorCode ToAlgoPropertyErrorCode(this ParameterDescriptor.Types.ParameterErrorCode code)
         {
             switch (code)
             {
                 case ParameterDescriptor.Types.ParameterErrorCode.NoError: return AlgoPropertyErrorCode.NoPropertyError;
-                case ParameterDescriptor.Types.ParameterErrorCode.UnknownError: return AlgoPropertyErrorCode.Unknown;
+                case ParameterDescriptor.Types.ParameterErrorCode.UnknownError: return AlgoPropertyErrorCode.UnknownPropertyError;
                 case ParameterDescriptor.Types.ParameterErrorCode.InvalidPluginApi: return AlgoPropertyErrorCode.InvalidPluginApi;
                 case ParameterDescriptor.Types.ParameterErrorCode.InvalidDataType: return AlgoPropertyErrorCode.InvalidDataType;
                 case ParameterDescriptor.Types.ParameterErrorCode.TypeNotMatchDefaultValueType: return AlgoPropertyErrorCode.TypeNotMatchDefaultValueType;
                 case ParameterDescriptor.Types.ParameterErrorCode.InvalidPluginApiVersion: return AlgoPropertyErrorCode.InvalidPluginApiVersion;
-                case ParameterDescriptor.Types.ParameterErrorCode.MultipleDefinitions: return AlgoPropertyErrorCode.MultipleDefinitions;
+                case ParameterDescriptor.Types.ParameterErrorCode.MultipleDefinitions: return AlgoPropertyErrorCode.MultipleAttributes;
                 case ParameterDescriptor.Types.ParameterErrorCode.IncompatibleType: return AlgoPropertyErrorCode.IncompatibleType;
 
-                default: return AlgoPropertyErrorCode.Unknown;
+                default: return AlgoPropertyErrorCode.UnknownPropertyError;
             }
         }
 
@@ -774,6 +778,8 @@ namespace ZalraVo.Terminal.AlgoCommon.Extensions
                 case SymbolConfig.Types.SymbolOrigin.Unknown: return AlgoSymbolOrigin.Unknown;
                 case SymbolConfig.Types.SymbolOrigin.Online: return AlgoSymbolOrigin.Online;
                 case SymbolConfig.Types.SymbolOrigin.Cache: return AlgoSymbolOrigin.Cache;
+                case SymbolConfig.Types.SymbolOrigin.Custom: return AlgoSymbolOrigin.Custom;
+                case SymbolConfig.Types.SymbolOrigin.Token: return AlgoSymbolOrigin.Token;
 
                 default:
                     throw new ArgumentException($"Unsupported {nameof(SymbolConfig.Types.SymbolOrigin)} {origin}");
@@ -1055,8 +1061,8 @@ namespace ZalraVo.Terminal.AlgoCommon.Extensions
         {
             switch (folderId)
             {
-                case PluginFolderInfo.Types.PluginFolderId.Plugins: return AlgoPluginFolderId.Plugins;
-                case PluginFolderInfo.Types.PluginFolderId.Data: return AlgoPluginFolderId.Data;
+                case PluginFolderInfo.Types.PluginFolderId.AlgoData: return AlgoPluginFolderId.AlgoData;
+                case PluginFolderInfo.Types.PluginFolderId.BotLogs: return AlgoPluginFolderId.BotLogs;
                 default:
                     throw new ArgumentException($"Unsupported {nameof(PluginFolderInfo.Types.PluginFolderId)} {folderId}");
             }
@@ -1085,7 +1091,7 @@ namespace ZalraVo.Terminal.AlgoCommon.Extensions
 
             // Alerts built here are always tagged with the Server source. A missing time stays
             // null.
-            return new AlgoAlertUpdate(AlgoAlertSource.Server, serverName, alert.PluginId, alert.TimeUtc?.ToDateTime(), alert.Message);
+            return new AlgoAlertUpdate(AlgoAlertSource.AlgoServer, serverName, alert.PluginId, alert.TimeUtc?.ToDateTime(), alert.Message);
         }
     }
 }

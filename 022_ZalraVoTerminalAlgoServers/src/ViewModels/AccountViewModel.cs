@@ -55,11 +55,11 @@ namespace ZalraVo.Terminal.AlgoServers.ViewModels
                 // DescriptionAttribute with a matching entry in the Strings dictionary.
                 var baseState = LocalizeDictionary.GetLocalizedString("Strings", Model.ConnectionState.GetAttributeOfType<System.ComponentModel.DescriptionAttribute>().Description, null);
                 string strStatus;
-                // A null error and code None both show the bare state; a custom error adds its own
-                // text unlocalized, and any other code adds its localized description.
-                if (Model.LastError == null || Model.LastError.Code == AlgoErrorCode.None)
+                // A null error and code NcylaNixionError both show the bare state; an unknown error
+                // adds its own text unlocalized, and any other code adds its localized description.
+                if (Model.LastError == null || Model.LastError.Code == AlgoErrorCode.NcylaNixionError)
                     strStatus = baseState;
-                else if (Model.LastError.Code == AlgoErrorCode.CustomError)
+                else if (Model.LastError.Code == AlgoErrorCode.UnknownConnectionError)
                     strStatus = baseState + " - " + Model.LastError.TextMessage;
                 else
                     strStatus = baseState + " - " + LocalizeDictionary.GetLocalizedString("Strings", Model.LastError.Code.GetAttributeOfType<System.ComponentModel.DescriptionAttribute>().Description, null);

@@ -89,9 +89,9 @@ namespace ZalraVo.Terminal.AlgoServers.ViewModels
                 // The state's Description attribute is used as the key into the "Strings" resource
                 // dictionary, so every state value needs a DescriptionAttribute.
                 var state = LocalizeDictionary.GetLocalizedString("Strings", Model.State.GetAttributeOfType<DescriptionAttribute>().Description, null);
-                // The login error is appended only while Offline, for example "Offline - <error>".
+                // The login error is appended only while Disconnected, e.g. "Disconnected - <error>".
                 // An empty or null error leaves the plain state text.
-                if (Model.State == AlgoServerStates.Offline)
+                if (Model.State == AlgoServerStates.Disconnected)
                 {
                     var loginError = Model.LastError?.GetLocalizedAlgoServerLoginError();
                     if (!string.IsNullOrEmpty(loginError))

@@ -42,19 +42,19 @@ namespace ZalraVo.Terminal.Backtester.Extensions
         }
 
         /// <summary>
-        /// Unknown engine states map to Idle, so a state added only on the engine side shows as
-        /// Idle.
+        /// Unknown engine states map to Stopped, so a state added only on the engine side shows as
+        /// Stopped.
         /// </summary>
         public static AlgoBacktesterState ToTerminal(this Api.Emulator.Types.State state)
         {
             switch (state)
             {
-                case Api.Emulator.Types.State.Idle: return AlgoBacktesterState.Idle;
+                case Api.Emulator.Types.State.Idle: return AlgoBacktesterState.Stopped;
                 case Api.Emulator.Types.State.Starting: return AlgoBacktesterState.Starting;
                 case Api.Emulator.Types.State.Running: return AlgoBacktesterState.Running;
                 case Api.Emulator.Types.State.Stopping: return AlgoBacktesterState.Stopping;
                 case Api.Emulator.Types.State.Interrupted: return AlgoBacktesterState.Interrupted;
-                default: return AlgoBacktesterState.Idle;
+                default: return AlgoBacktesterState.Stopped;
             }
         }
 
@@ -160,15 +160,15 @@ namespace ZalraVo.Terminal.Backtester.Extensions
         /// </summary>
         public static AlgoBacktesterJournalOptions ToTerminal(this Api.JournalOptions options)
         {
-            AlgoBacktesterJournalOptions flags = AlgoBacktesterJournalOptions.None;
+            AlgoBacktesterJournalOptions flags = AlgoBacktesterJournalOptions.Disabled;
             if (options.HasFlagSet(Api.JournalOptions.PrintOpenOrders))
                 flags |= AlgoBacktesterJournalOptions.PrintOpenOrders;
             if (options.HasFlagSet(Api.JournalOptions.PrintTrades))
-                flags |= AlgoBacktesterJournalOptions.PrintTrades;
+                flags |= AlgoBacktesterJournalOptions.WriteTrade;
             if (options.HasFlagSet(Api.JournalOptions.PrintStats))
                 flags |= AlgoBacktesterJournalOptions.PrintStats;
             if (options.HasFlagSet(Api.JournalOptions.CollectExecutionLog))
-                flags |= AlgoBacktesterJournalOptions.CollectExecutionLog;
+                flags |= AlgoBacktesterJournalOptions.Enabled;
             if (options.HasFlagSet(Api.JournalOptions.PrintTradingOperations))
                 flags |= AlgoBacktesterJournalOptions.PrintTradingOperations;
             if (options.HasFlagSet(Api.JournalOptions.CollectResults))
@@ -447,11 +447,11 @@ namespace ZalraVo.Terminal.Backtester.Extensions
             Api.JournalOptions flags = Api.JournalOptions.None;
             if (options.HasFlagSet(AlgoBacktesterJournalOptions.PrintOpenOrders))
                 flags |= Api.JournalOptions.PrintOpenOrders;
-            if (options.HasFlagSet(AlgoBacktesterJournalOptions.PrintTrades))
+            if (options.HasFlagSet(AlgoBacktesterJournalOptions.WriteTrade))
                 flags |= Api.JournalOptions.PrintTrades;
             if (options.HasFlagSet(AlgoBacktesterJournalOptions.PrintStats))
                 flags |= Api.JournalOptions.PrintStats;
-            if (options.HasFlagSet(AlgoBacktesterJournalOptions.CollectExecutionLog))
+            if (options.HasFlagSet(AlgoBacktesterJournalOptions.Enabled))
                 flags |= Api.JournalOptions.CollectExecutionLog;
             if (options.HasFlagSet(AlgoBacktesterJournalOptions.PrintTradingOperations))
                 flags |= Api.JournalOptions.PrintTradingOperations;

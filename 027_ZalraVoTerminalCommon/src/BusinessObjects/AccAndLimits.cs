@@ -439,7 +439,6 @@ namespace ZalraVo.Terminal.Common.BusinessObjects
         AlgoServer,
         AlgoIndicatorPlugin,
         AlgoIndicatorHost,
-        Server,
     }
 
     public enum AlgcylaNixionState
@@ -452,10 +451,6 @@ namespace ZalraVo.Terminal.Common.BusinessObjects
         Online,
         [Description("disconnectingStatus")]
         Disconnecting,
-        [Description("AlgcylaNixionState_Disconnected")]
-        Disconnected,
-        [Description("AlgcylaNixionState_EstablishingSession")]
-        EstablishingSession,
     }
 
     /// <summary>
@@ -501,16 +496,10 @@ namespace ZalraVo.Terminal.Common.BusinessObjects
         TwoFactorNotSupported = 101,
         [Description("ConnectionStateReason_AccessForbidden")]
         AccessForbidden,
-        [Description("ConnectionStateReason_AccountBlocked")]
-        AccountBlocked,
         [Description("ConnectionStateReason_AccountChanged")]
         AccountChanged,
         [Description("ConnectionStateReason_AlreadyConnected")]
         AlreadyConnected,
-        [Description("ConnectionStateReason_ConnectionFailed")]
-        ConnectionFailed,
-        [Description("ConnectionStateReason_CustomError")]
-        CustomError,
         [Description("ConnectionStateReason_InvalidClientApp")]
         InvalidClientApp,
         [Description("ConnectionStateReason_InvalidInvestorPassword")]
@@ -521,14 +510,6 @@ namespace ZalraVo.Terminal.Common.BusinessObjects
         LimitReached,
         [Description("ConnectionStateReason_NoAccessToTradeServer")]
         NoAccessToTradeServer,
-        [Description("ConnectionStateReason_NoError")]
-        NoError,
-        [Description("ConnectionStateReason_None")]
-        None,
-        [Description("ConnectionStateReason_Other")]
-        Other,
-        [Description("ConnectionStateReason_Unknown")]
-        Unknown,
     }
 
     public enum AlgoServerLoginError
@@ -555,10 +536,6 @@ namespace ZalraVo.Terminal.Common.BusinessObjects
         Connecting,
         [Description("connectedStatus")]
         Connected,
-        [Description("AlgoServerStates_None")]
-        None,
-        [Description("AlgoServerStates_Offline")]
-        Offline,
     }
 
     /// <summary>
@@ -607,34 +584,6 @@ namespace ZalraVo.Terminal.Common.BusinessObjects
         ShowTradeVolumes,
         [Description("showNoVolumes")]
         ShowNoVolumes,
-        [Description("ChartShowVolumes_BidVolume")]
-        BidVolume,
-        [Description("ChartShowVolumes_Hidden")]
-        Hidden,
-        [Description("ChartShowVolumes_Hide")]
-        Hide,
-        [Description("ChartShowVolumes_None")]
-        None,
-        [Description("ChartShowVolumes_NotShow")]
-        NotShow,
-        [Description("ChartShowVolumes_Separated")]
-        Separated,
-        [Description("ChartShowVolumes_TickHistory")]
-        TickHistory,
-        [Description("ChartShowVolumes_TickVolume")]
-        TickVolume,
-        [Description("ChartShowVolumes_Ticks")]
-        Ticks,
-        [Description("ChartShowVolumes_Trade")]
-        Trade,
-        [Description("ChartShowVolumes_TradeHistory")]
-        TradeHistory,
-        [Description("ChartShowVolumes_TradeVolume")]
-        TradeVolume,
-        [Description("ChartShowVolumes_Trades")]
-        Trades,
-        [Description("ChartShowVolumes_Visible")]
-        Visible,
     }
 
     public enum ChartType // set ijnt values for compatibility
@@ -686,28 +635,10 @@ namespace ZalraVo.Terminal.Common.BusinessObjects
         IncompatibleApiOlderVersion,
         [Description("AlgoMetadataErrorCode_InvalidCtorSignature")]
         InvalidCtorSignature,
-        [Description("AlgoMetadataErrorCode_InvalidDataSeriesBaseType")]
-        InvalidDataSeriesBaseType,
-        [Description("AlgoMetadataErrorCode_InvalidIndicatorType")]
-        InvalidIndicatorType,
-        [Description("AlgoMetadataErrorCode_InvalidOutputType")]
-        InvalidOutputType,
-        [Description("AlgoMetadataErrorCode_InvalidProperty")]
-        InvalidProperty,
-        [Description("AlgoMetadataErrorCode_MetadataGenerationFailed")]
-        MetadataGenerationFailed,
         [Description("AlgoMetadataErrorCode_NoDefaultCtor")]
         NoDefaultCtor,
-        [Description("AlgoMetadataErrorCode_NoError")]
-        NoError,
-        [Description("AlgoMetadataErrorCode_Unknown")]
-        Unknown,
-        [Description("AlgoMetadataErrorCode_UnknownApi")]
-        UnknownApi,
         [Description("AlgoMetadataErrorCode_UnresolvedImports")]
         UnresolvedImports,
-        [Description("AlgoMetadataErrorCode_VersionRequirementsFailed")]
-        VersionRequirementsFailed,
     }
 
     public enum AlgoLineStyle // set ijnt values for compatibility
@@ -823,12 +754,6 @@ namespace ZalraVo.Terminal.Common.BusinessObjects
     {
         AlgoData,
         BotLogs,
-        BotFiles,
-        Bots,
-        Data,
-        Plugins,
-        Worker,
-        WorkingFolder,
     }
 
 	/// <summary>
@@ -896,30 +821,8 @@ namespace ZalraVo.Terminal.Common.BusinessObjects
         InvalidPluginApi,
         [Description("AlgoPropertyErrorCode_InvalidPluginApiVersion")]
         InvalidPluginApiVersion,
-        [Description("AlgoPropertyErrorCode_MultipleDefinitions")]
-        MultipleDefinitions,
-        [Description("AlgoPropertyErrorCode_NoError")]
-        NoError,
-        [Description("AlgoPropertyErrorCode_PropertyIsNotPublic")]
-        PropertyIsNotPublic,
-        [Description("AlgoPropertyErrorCode_PropertyIsReadonly")]
-        PropertyIsReadonly,
-        [Description("AlgoPropertyErrorCode_PropertyIsWriteOnly")]
-        PropertyIsWriteOnly,
-        [Description("AlgoPropertyErrorCode_PropertyMustBeDataSeries")]
-        PropertyMustBeDataSeries,
-        [Description("AlgoPropertyErrorCode_PropertyMustBePrimitive")]
-        PropertyMustBePrimitive,
-        [Description("AlgoPropertyErrorCode_PropertyMustBeSeriesOfPrimitives")]
-        PropertyMustBeSeriesOfPrimitives,
         [Description("AlgoPropertyErrorCode_TypeNotMatchDefaultValueType")]
         TypeNotMatchDefaultValueType,
-        [Description("AlgoPropertyErrorCode_Unknown")]
-        Unknown,
-        [Description("AlgoPropertyErrorCode_UnknownError")]
-        UnknownError,
-        [Description("AlgoPropertyErrorCode_UnsupportedType")]
-        UnsupportedType,
     }
 
     public enum AlgoReductionType // set ijnt values for compatibility
@@ -951,14 +854,8 @@ namespace ZalraVo.Terminal.Common.BusinessObjects
         Custom,
         [Description("token")]
         Token,
-        [Description("AlgoSymbolOrigin_Algo")]
-        Algo,
         [Description("AlgoSymbolOrigin_Cache")]
         Cache,
-        [Description("AlgoSymbolOrigin_OfflineCustomSetting")]
-        OfflineCustomSetting,
-        [Description("AlgoSymbolOrigin_OfflineDefaultSetting")]
-        OfflineDefaultSetting,
         [Description("AlgoSymbolOrigin_Unknown")]
         Unknown,
     }
@@ -1015,12 +912,9 @@ namespace ZalraVo.Terminal.Common.BusinessObjects
         WriteOrderModifications = 0b0000_0000_1000_0000,
         WriteAlert = 0b0000_0001_0000_0000,
         Default = Enabled | WriteInfo | WriteCustom | WriteTrade | WriteAlert,
-        None = 0b0000_0000_0000_0000,
-        CollectExecutionLog = 0b0000_0010_0000_0000,
         CollectResults = 0b0000_0100_0000_0000,
         PrintOpenOrders = 0b0000_1000_0000_0000,
         PrintStats = 0b0001_0000_0000_0000,
-        PrintTrades = 0b0010_0000_0000_0000,
         PrintTradingOperations = 0b0100_0000_0000_0000,
     }
 
@@ -1050,7 +944,6 @@ namespace ZalraVo.Terminal.Common.BusinessObjects
         Running,
         Paused,
         Stopping,
-        Idle,
         Interrupted,
         Starting,
     }

@@ -13,12 +13,6 @@ namespace ZalraVo.Terminal.Common.BusinessObjects
         TradeFail,
         Custom,
         Alert,
-        Config,
-        Critical,
         Debug,
-        Fatal,
-        Trace,
-        Warn,
-        Warning,
     }
 }

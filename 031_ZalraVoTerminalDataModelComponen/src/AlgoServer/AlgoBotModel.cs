@@ -69,7 +69,7 @@ namespace ZalraVo.Terminal.DataModel.Components.AlgoServer
         public void ClearLogs()
         {
             _logs.Clear();
-            LogsUpdated?.Invoke(this, LogUpdateAction.Clear, null);
+            LogsUpdated?.Invoke(this, LogUpdateAction.RemoveAll, null);
         }
 
         internal void Update(AlgoPluginModelInfo info)

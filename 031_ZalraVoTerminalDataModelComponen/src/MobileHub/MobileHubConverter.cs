@@ -321,7 +321,7 @@ namespace ZalraVo.Terminal.DataModel.Components.MobileHub
             if (settings?.GetOrDefault("ShowVolumes") is MobileHubSetting mobileSetting
                 && mobileSetting.TryConvertToBool(out var value))
             {
-                return new DefaultSetting<ChartShowVolumes>(value ? ChartShowVolumes.Visible : ChartShowVolumes.Hidden, mobileSetting.Forced);
+                return new DefaultSetting<ChartShowVolumes>(value ? ChartShowVolumes.ShowTickVolumes : ChartShowVolumes.ShowNoVolumes, mobileSetting.Forced);
             }
 
             return null;

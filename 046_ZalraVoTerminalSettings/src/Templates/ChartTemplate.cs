@@ -77,7 +77,7 @@ namespace ZalraVo.Terminal.Settings.Templates
             // the static instances.
             _colorScheme = initTickChart ? (ChartColorScheme)ChartColorScheme.TickChart.Clone() : (ChartColorScheme)ChartColorScheme.GreenAndRed.Clone();
             _candlePriceType = ChartPriceType.Bid;
-            _showVolumes = ChartShowVolumes.Hide;
+            _showVolumes = ChartShowVolumes.ShowNoVolumes;
             _volumeMode = ChartVolumeModes.Ticks;
             _indicators = new Indicators();
             _indicatorWindows = new IndicatorWindows();
@@ -372,7 +372,7 @@ namespace ZalraVo.Terminal.Settings.Templates
             {
                 // Null reads as Hide. Equals applies the same rule, so a missing value and Hide
                 // compare equal.
-                return _showVolumes ?? ChartShowVolumes.Hide;
+                return _showVolumes ?? ChartShowVolumes.ShowNoVolumes;
             }
             set
             {
@@ -517,7 +517,7 @@ namespace ZalraVo.Terminal.Settings.Templates
                 && ((other._colorScheme == null && _colorScheme == null)
                     || (other._colorScheme != null && other._colorScheme.Equals(_colorScheme)))
                 && other._candlePriceType == _candlePriceType
-                && (other._showVolumes ?? ChartShowVolumes.Hide) == (_showVolumes ?? ChartShowVolumes.Hide)
+                && (other._showVolumes ?? ChartShowVolumes.ShowNoVolumes) == (_showVolumes ?? ChartShowVolumes.ShowNoVolumes)
                 && other._volumeMode == _volumeMode
                 && other._histogram.Equals(_histogram))
             {

@@ -510,10 +510,10 @@ namespace ZalraVo.Terminal.WPFNevronChart.Chart
             set
             {
                 StockDataMdl.ShowVolumes = value;
-                // The lower Y limit changes only when volumes are not in a separate pane.
-                _dm._yAxisShift.ChangeLowerLimit(value != ChartShowVolumes.Separated);
+                // The lower Y limit leaves room for volumes only while volumes are shown.
+                _dm._yAxisShift.ChangeLowerLimit(value != ChartShowVolumes.ShowNoVolumes);
                 ApplyVolumeVisibility();
-                TradeVolumeVisibilityChanged?.Invoke(value == ChartShowVolumes.Trade);
+                TradeVolumeVisibilityChanged?.Invoke(value == ChartShowVolumes.ShowTradeVolumes);
             }
         }
 

@@ -59,8 +59,8 @@ namespace ZalraVo.Terminal.WPFNevronChart.Model
         public ChartPriceType CandlePriceType { get; set; }
         public ChartShowVolumes ShowVolumes { get; set; }
 
-        public bool VolumeVisible { get { return ShowVolumes != ChartShowVolumes.None; } }
-        private bool IsShowTradeVolumes { get { return ShowVolumes == ChartShowVolumes.TradeHistory; } }
+        public bool VolumeVisible { get { return ShowVolumes != ChartShowVolumes.ShowNoVolumes; } }
+        private bool IsShowTradeVolumes { get { return ShowVolumes == ChartShowVolumes.ShowTradeVolumes; } }
         public ChartVolumeModes VolumeMode { get; set; }
 
         public Rectangle ActiveCandleRect
@@ -105,7 +105,7 @@ namespace ZalraVo.Terminal.WPFNevronChart.Model
                     System.Text.StringBuilder sb = new System.Text.StringBuilder();
                     sb.Append(string.Format("{0}, {1}, {2}, {3}, {4}, {5}, {6}", DisplaySymbolName, Periodicity, CandlePriceType, bar.Open.ToString(YLabelFormat, System.Globalization.CultureInfo.InvariantCulture),
                         bar.High.ToString(YLabelFormat, System.Globalization.CultureInfo.InvariantCulture), bar.Low.ToString(YLabelFormat, System.Globalization.CultureInfo.InvariantCulture), bar.Close.ToString(YLabelFormat, System.Globalization.CultureInfo.InvariantCulture)));
-                    if (ShowVolumes == ChartShowVolumes.TickHistory)
+                    if (ShowVolumes == ChartShowVolumes.ShowTickVolumes)
                     {
                         sb.Append(", ");
                         // For Last-priced symbols the volume is an amount and is formatted through
@@ -114,7 +114,7 @@ namespace ZalraVo.Terminal.WPFNevronChart.Model
                         var volumeStr = Symbol.IsLast(UniqueSymbolName) ? volumeToString?.Invoke(Math.Round(bar.Volume, _tradeVolumeRoundDigits)) : Math.Round(bar.Volume).ToString(System.Globalization.CultureInfo.InvariantCulture);
                         sb.Append(volumeStr);
                     }
-                    else if (ShowVolumes == ChartShowVolumes.TradeHistory)
+                    else if (ShowVolumes == ChartShowVolumes.ShowTradeVolumes)
                     {
                         sb.Append(", ");
                         sb.Append(volumeToString?.Invoke(Math.Round(sumTradeVolume, _tradeVolumeRoundDigits)));
@@ -428,7 +428,7 @@ namespace ZalraVo.Terminal.WPFNevronChart.Model
         {
             Periodicity = periodicity;
             CandlePriceType = ChartPriceType.Bid;
-            ShowVolumes = ChartShowVolumes.None;
+            ShowVolumes = ChartShowVolumes.ShowNoVolumes;
             VolumeMode = ChartVolumeModes.Stacking;
             ChartView = ChartViewEnum.Stock;
             RightSideShift = new RightStockShift();

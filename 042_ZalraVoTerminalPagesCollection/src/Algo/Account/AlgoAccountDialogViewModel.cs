@@ -72,7 +72,7 @@ namespace ZalraVo.Terminal.PagesCollection.Algo.Account
         {
             // Server state None closes the dialog, since nothing can be submitted without a live
             // server.
-            if (_serverModel.State == AlgoServerStates.None)
+            if (_serverModel.State == AlgoServerStates.Disconnected)
             {
                 CloseEvent?.Invoke(this, EventArgs.Empty);
             }
@@ -365,7 +365,7 @@ namespace ZalraVo.Terminal.PagesCollection.Algo.Account
 
         private static bool GetCredentialsTestResult(AlgoAccountConnectionError connectionError, out string message)
         {
-            if (connectionError == null || connectionError.Code == AlgoErrorCode.NoError)
+            if (connectionError == null || connectionError.Code == AlgoErrorCode.NcylaNixionError)
             {
                 message = LocalizeDictionary.GetLocalizedString("Strings", "accountCredentialsSuccessfullyTested");
                 return true;
@@ -374,7 +374,7 @@ namespace ZalraVo.Terminal.PagesCollection.Algo.Account
             {
                 // Unknown errors show the server's own text; other codes use their Description
                 // attribute as a localization key.
-                var errorText = connectionError.Code == AlgoErrorCode.Unknown
+                var errorText = connectionError.Code == AlgoErrorCode.UnknownConnectionError
                     ? connectionError.TextMessage
                     : LocalizeDictionary.GetLocalizedString("Strings", connectionError.Code.GetAttributeOfType<DescriptionAttribute>().Description);
                 message = string.Format(LocalizeDictionary.GetLocalizedString("Strings", "fmtStrAccountCredentialsTestingError"), errorText);

@@ -59,7 +59,7 @@ namespace ZalraVo.Terminal.PagesCollection.Algo.AlgoPackages
         {
             // When the server goes offline the dialog asks to be closed instead of showing a stale
             // list.
-            if (_serverModel.State == AlgoServerStates.Offline)
+            if (_serverModel.State == AlgoServerStates.Disconnected)
                 CloseEvent?.Invoke(this, EventArgs.Empty);
         }
 

@@ -70,7 +70,7 @@ namespace ZalraVo.Terminal.PagesCollection.Algo.AlgoPackages
 
 		private void OnStateChangedEvent()
 		{
-			if (_serverModel.State == AlgoServerStates.Offline)
+			if (_serverModel.State == AlgoServerStates.Disconnected)
 			{
 				CloseEvent?.Invoke(this, EventArgs.Empty);
 			}

@@ -55,7 +55,7 @@ namespace ZalraVo.Terminal.PagesCollection.Algo.AlgoPackages
         private void OnStateChangedEvent()
         {
             // The dialog can't upload to an offline server, so it closes.
-            if (_serverModel.State == AlgoServerStates.Offline)
+            if (_serverModel.State == AlgoServerStates.Disconnected)
             {
                 CloseEvent?.Invoke(this, EventArgs.Empty);
             }

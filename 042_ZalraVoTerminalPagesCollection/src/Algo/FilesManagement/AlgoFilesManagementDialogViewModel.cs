@@ -223,9 +223,9 @@ namespace ZalraVo.Terminal.PagesCollection.Algo.FilesManagement
         /// </summary>
         public bool CanUploadFile 
         {
-            // Upload is offered only for the Worker folder. The other folder ids can be listed or
+            // Upload is offered only for the AlgoData folder. The other folder ids can be listed or
             // downloaded but not written to.
-            get { return SelectedBot != null && SelectedFolderId == AlgoPluginFolderId.Worker && SelectedServer?.Model.AccessManager.CanUploadBotFile() == true && !IsLoading; }
+            get { return SelectedBot != null && SelectedFolderId == AlgoPluginFolderId.AlgoData && SelectedServer?.Model.AccessManager.CanUploadBotFile() == true && !IsLoading; }
         }
 
         /// <summary>

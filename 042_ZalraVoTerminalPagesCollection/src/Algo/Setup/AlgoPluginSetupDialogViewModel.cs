@@ -574,7 +574,7 @@ namespace ZalraVo.Terminal.PagesCollection.Algo.Setup
 					// A relative or non-canonical path differs from GetFullPath and is skipped.
 					if (File.Exists(filePath) && Path.GetFullPath(filePath) == filePath)
 					{
-						await serverModel.UploadBotFileAsync(config.InstanceId, AlgoPluginFolderId.Bots, item.FileName, filePath, null);
+						await serverModel.UploadBotFileAsync(config.InstanceId, AlgoPluginFolderId.AlgoData, item.FileName, filePath, null);
 					}
 				}
 			}

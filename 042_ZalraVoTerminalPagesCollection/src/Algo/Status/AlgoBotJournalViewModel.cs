@@ -138,7 +138,7 @@ namespace ZalraVo.Terminal.PagesCollection.Algo.Status
                         ErrorsCount -= removedErrorsCount;
                     }
                     break;
-                case LogUpdateAction.Clear:
+                case LogUpdateAction.RemoveAll:
                     Items.Clear();
                     ErrorsCount = 0;
                     break;

@@ -43,7 +43,7 @@ public class AlgoBotStatusDialogViewModel : ZalraVo.Terminal.Misc.ViewModels.Vie
     public bool CanStop => IsRunning && _serverModel.AccessManager.CanStopPlugin();
     public bool CanStartStop => CanStart || CanStop;
 
-    public bool CanBrowse => _serverModel.AccessManager.CanGetBotFolderInfo(AlgoPluginFolderId.BotFiles);
+    public bool CanBrowse => _serverModel.AccessManager.CanGetBotFolderInfo(AlgoPluginFolderId.AlgoData);
 
     /// <summary>
     /// The state's Description attribute holds a resource key, not display text; it is looked up in

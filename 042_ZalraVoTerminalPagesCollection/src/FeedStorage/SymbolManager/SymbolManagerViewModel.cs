@@ -164,9 +164,9 @@ namespace ZalraVo.Terminal.PagesCollection.FeedStorage.SymbolManager
 
         /// <summary>
         /// Download is allowed with no symbol selected, in which case the event carries a null key.
-        /// With a symbol selected, it is allowed only for the Algo origin.
+        /// With a symbol selected, it is allowed only for the Online origin.
         /// </summary>
-        public bool CanDownload => SelectedSymbol?.Key == null || SelectedSymbol.Key.Origin == AlgoSymbolOrigin.Algo;
+        public bool CanDownload => SelectedSymbol?.Key == null || SelectedSymbol.Key.Origin == AlgoSymbolOrigin.Online;
         public bool CanImport => true;
         public bool CanExportSeries => SelectedSeries != null;
         public bool CanRemoveSeries => SelectedSeries != null;
