@@ -333,7 +333,7 @@ namespace ZalraVo.Terminal
         private void OnViewModel_OpenDeletedChart(ChartProfile chartProfile)
         {
             var time = TimeCommon.Now(Config.Instance.Trading.TradeTimeKind);
-            OpenNewNumberedBarsChartPage(chartProfile.UniqueSymbolName, time, true, chartProfile.Period, false, "", HistoryStorageType.PersistentCache, null, chartProfile.Template);
+            OpenNewNumberedBarsChartPage(chartProfile.UniqueSymbolName, time, true, chartProfile.Period, false, "", HistoryStorageType.Ntfs, null, chartProfile.Template);
         }
 
         private void OnViewModel_ShowSearchBox(bool param)
@@ -478,7 +478,7 @@ namespace ZalraVo.Terminal
 
                         if (VerifyDefaultSetting(defaultSettings.ShowHeatMapInMarketWatch, isDefaultSettingsApplied))
                         {
-                            var heatMapColoringMode = defaultSettings.ShowHeatMapInMarketWatch.Value ? HeatMapColoringMode.BidAsk : HeatMapColoringMode.Disabled;
+                            var heatMapColoringMode = defaultSettings.ShowHeatMapInMarketWatch.Value ? HeatMapColoringMode.Enabled : HeatMapColoringMode.Disabled;
                             if (Config.Instance.Trading.HeatMapColoringMode != heatMapColoringMode)
                             {
                                 _controller.ChangeHeatMapColoringMode(heatMapColoringMode);
@@ -619,7 +619,7 @@ namespace ZalraVo.Terminal
                 }
                 catch (Exception exception)
                 {
-                    LoggerClass.Instance.Debug(LogSource.GUI, exception.ToString());
+                    LoggerClass.Instance.Debug(LogSource.UI, exception.ToString());
                 }
 
                 // passed isCashAccount variable can return different value -
@@ -704,7 +704,7 @@ namespace ZalraVo.Terminal
             }
             catch (Exception exception)
             {
-                LoggerClass.Instance.Debug(LogSource.GUI, exception.ToString());
+                LoggerClass.Instance.Debug(LogSource.UI, exception.ToString());
             }
         }
 

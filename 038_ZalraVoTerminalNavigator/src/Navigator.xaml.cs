@@ -327,7 +327,7 @@ namespace ZalraVo.Terminal.Navigator
             }
             catch (Exception ex)
             {
-                LoggerClass.Instance.DebugFormat(LogSource.GUI, "Error updating context menu items visibility: {0}", ex);
+                LoggerClass.Instance.DebugFormat(LogSource.UI, "Error updating context menu items visibility: {0}", ex);
             }
         }
 

@@ -99,7 +99,7 @@ namespace ZalraVo.Terminal.AlgoServers.ViewModels
                     lock (_itemsLock)
                         Items.ForEach(vm => vm.UpdateLanguage());
                 }
-                catch (Exception ex) { LoggerClass.Instance.ErrorFormat(LogSource.GUI, "Failed to update language: {0}", ex); }
+                catch (Exception ex) { LoggerClass.Instance.ErrorFormat(LogSource.UI, "Failed to update language: {0}", ex); }
             }));
         }
 
@@ -241,7 +241,7 @@ namespace ZalraVo.Terminal.AlgoServers.ViewModels
                 if (serverViewModel != null && serverViewModel.CanConnect)
                     ConnectAlgoServerEvent?.Invoke(serverViewModel.Name);
             }
-            catch (Exception ex) { LoggerClass.Instance.ErrorFormat(LogSource.GUI, "Failed to connect Algo Server '{0}': {1}", serverViewModel?.Name, ex); }
+            catch (Exception ex) { LoggerClass.Instance.ErrorFormat(LogSource.UI, "Failed to connect Algo Server '{0}': {1}", serverViewModel?.Name, ex); }
         }
 
         public DelegateCommand<AlgoServerViewModel> DisconnectAlgoServerCommand { get; }
@@ -256,7 +256,7 @@ namespace ZalraVo.Terminal.AlgoServers.ViewModels
                 if (serverViewModel != null && serverViewModel.CanDisconnect)
                     await _controller.DisconnectAlgoServerAsync(serverViewModel.Name);
             }
-            catch (Exception ex) { LoggerClass.Instance.ErrorFormat(LogSource.GUI, "Failed to disconnect Algo Server '{0}': {1}", serverViewModel?.Name, ex); }
+            catch (Exception ex) { LoggerClass.Instance.ErrorFormat(LogSource.UI, "Failed to disconnect Algo Server '{0}': {1}", serverViewModel?.Name, ex); }
         }
 
         public DelegateCommand<AlgoServerViewModel> StopReconnectingAlgoServerCommand { get; }
@@ -271,7 +271,7 @@ namespace ZalraVo.Terminal.AlgoServers.ViewModels
                 if (serverViewModel != null && serverViewModel.CanStopReconnecting)
                     await _controller.StopReconnectingAlgoServerAsync(serverViewModel.Name);
             }
-            catch (Exception ex) { LoggerClass.Instance.ErrorFormat(LogSource.GUI, "Failed to stop reconnecting Algo Server '{0}': {1}", serverViewModel?.Name, ex); }
+            catch (Exception ex) { LoggerClass.Instance.ErrorFormat(LogSource.UI, "Failed to stop reconnecting Algo Server '{0}': {1}", serverViewModel?.Name, ex); }
         }
 
         public DelegateCommand<AlgoServerViewModel> ChangeAlgoServerConnectionCommand { get; }
@@ -284,7 +284,7 @@ namespace ZalraVo.Terminal.AlgoServers.ViewModels
                 if (serverViewModel != null)
                     ChangeAlgoServerConnectionEvent?.Invoke(serverViewModel.Name);
             }
-            catch (Exception ex) { LoggerClass.Instance.ErrorFormat(LogSource.GUI, "Failed to change connection for Algo Server '{0}': {1}", serverViewModel?.Name, ex); }
+            catch (Exception ex) { LoggerClass.Instance.ErrorFormat(LogSource.UI, "Failed to change connection for Algo Server '{0}': {1}", serverViewModel?.Name, ex); }
         }
 
         public DelegateCommand<AlgoServerViewModel> RemoveAlgoServerCommand { get; }
@@ -297,7 +297,7 @@ namespace ZalraVo.Terminal.AlgoServers.ViewModels
                 if (serverViewModel != null)
                     RemoveAlgoServerEvent?.Invoke(serverViewModel.Name);
             }
-            catch (Exception ex) { LoggerClass.Instance.ErrorFormat(LogSource.GUI, "Failed to remove Algo Server '{0}': {1}", serverViewModel?.Name, ex); }
+            catch (Exception ex) { LoggerClass.Instance.ErrorFormat(LogSource.UI, "Failed to remove Algo Server '{0}': {1}", serverViewModel?.Name, ex); }
         }
 
         #endregion

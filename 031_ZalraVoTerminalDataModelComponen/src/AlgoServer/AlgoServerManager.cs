@@ -72,7 +72,7 @@ namespace ZalraVo.Terminal.DataModel.Components.AlgoServer
                 }
                 catch (Exception ex)
                 {
-                    LoggerClass.Instance.ErrorFormat(LogSource.AlgoSvr, "Failed to initialize algo servers: {0}", ex);
+                    LoggerClass.Instance.ErrorFormat(LogSource.AlgoServer, "Failed to initialize algo servers: {0}", ex);
                 }
             });
         }
@@ -92,7 +92,7 @@ namespace ZalraVo.Terminal.DataModel.Components.AlgoServer
                 }
                 catch (Exception ex)
                 {
-                    LoggerClass.Instance.ErrorFormat(LogSource.AlgoSvr, "Failed to restore algo servers connection state: {0}", ex);
+                    LoggerClass.Instance.ErrorFormat(LogSource.AlgoServer, "Failed to restore algo servers connection state: {0}", ex);
                 }
             });
         }
@@ -152,7 +152,7 @@ namespace ZalraVo.Terminal.DataModel.Components.AlgoServer
                 }
                 catch (Exception ex)
                 {
-                    LoggerClass.Instance.ErrorFormat(LogSource.AlgoSvr, "Error updating config for Algo Server '{0}': {1}", config?.Name, ex);
+                    LoggerClass.Instance.ErrorFormat(LogSource.AlgoServer, "Error updating config for Algo Server '{0}': {1}", config?.Name, ex);
                     return Task.FromResult(AlgoServerConnectionResult.InternalError);
                 }
             });
@@ -172,14 +172,14 @@ namespace ZalraVo.Terminal.DataModel.Components.AlgoServer
                 {
                     if (!_algoServers.TryGetValue(name, out var algoServer))
                     {
-                        LoggerClass.Instance.ErrorFormat(LogSource.AlgoSvr, "Failed to find Algo Server '{0}'", name);
+                        LoggerClass.Instance.ErrorFormat(LogSource.AlgoServer, "Failed to find Algo Server '{0}'", name);
                         return Task.FromResult(AlgoServerConnectionResult.InternalError);
                     }
                     return algoServer.ConnectAsync();
                 }
                 catch (Exception ex)
                 {
-                    LoggerClass.Instance.ErrorFormat(LogSource.AlgoSvr, "Error connecting Algo Server '{0}': {1}", name, ex);
+                    LoggerClass.Instance.ErrorFormat(LogSource.AlgoServer, "Error connecting Algo Server '{0}': {1}", name, ex);
                     return Task.FromResult(AlgoServerConnectionResult.InternalError);
                 }
             });
@@ -201,14 +201,14 @@ namespace ZalraVo.Terminal.DataModel.Components.AlgoServer
                 {
                     if (!_algoServers.TryGetValue(name, out var algoServer))
                     {
-                        LoggerClass.Instance.ErrorFormat(LogSource.AlgoSvr, "Failed to find Algo Server '{0}'", name);
+                        LoggerClass.Instance.ErrorFormat(LogSource.AlgoServer, "Failed to find Algo Server '{0}'", name);
                         return Task.FromResult(AlgoServerConnectionResult.InternalError);
                     }
                     return algoServer.ConnectAsync(password, savePassword);
                 }
                 catch (Exception ex)
                 {
-                    LoggerClass.Instance.ErrorFormat(LogSource.AlgoSvr, "Error connecting Algo Server '{0}': {1}", name, ex);
+                    LoggerClass.Instance.ErrorFormat(LogSource.AlgoServer, "Error connecting Algo Server '{0}': {1}", name, ex);
                     return Task.FromResult(AlgoServerConnectionResult.InternalError);
                 }
             });
@@ -229,7 +229,7 @@ namespace ZalraVo.Terminal.DataModel.Components.AlgoServer
                 }
                 catch (Exception ex)
                 {
-                    LoggerClass.Instance.ErrorFormat(LogSource.AlgoSvr, "Failed to disconnect Algo Server '{0}': {1}", name, ex);
+                    LoggerClass.Instance.ErrorFormat(LogSource.AlgoServer, "Failed to disconnect Algo Server '{0}': {1}", name, ex);
                 }
 
                 return Task.CompletedTask;
@@ -251,7 +251,7 @@ namespace ZalraVo.Terminal.DataModel.Components.AlgoServer
                 }
                 catch (Exception ex)
                 {
-                    LoggerClass.Instance.ErrorFormat(LogSource.AlgoSvr, "Failed to stop reconnecting Algo Server '{0}': {1}", name, ex);
+                    LoggerClass.Instance.ErrorFormat(LogSource.AlgoServer, "Failed to stop reconnecting Algo Server '{0}': {1}", name, ex);
                 }
 
                 return Task.CompletedTask;
@@ -280,7 +280,7 @@ namespace ZalraVo.Terminal.DataModel.Components.AlgoServer
                 }
                 catch (Exception ex)
                 {
-                    LoggerClass.Instance.ErrorFormat(LogSource.AlgoSvr, "Failed to remove Algo Server '{0}': {1}", name, ex);
+                    LoggerClass.Instance.ErrorFormat(LogSource.AlgoServer, "Failed to remove Algo Server '{0}': {1}", name, ex);
                 }
 
                 return Task.CompletedTask;
@@ -318,7 +318,7 @@ namespace ZalraVo.Terminal.DataModel.Components.AlgoServer
                 }
                 catch (Exception ex)
                 {
-                    LoggerClass.Instance.ErrorFormat(LogSource.AlgoSvr, "Failed to update connection for Algo Server '{0}': {1}", serverName, ex);
+                    LoggerClass.Instance.ErrorFormat(LogSource.AlgoServer, "Failed to update connection for Algo Server '{0}': {1}", serverName, ex);
                 }
             });
         }

@@ -312,8 +312,8 @@ namespace ZalraVo.Terminal.DataModel.Components.MobileHub
                     mobileHubGroupsUpdates = MobileHubSymbolGroupsUpdates.MostVolatile;
                     _mostVolatileSymbols.UpdatePendingRequest(true);
                     break;
-                // Nothing is requested for All, so the timer is left as it is.
-                case MarketWatchSymbolGroups.All:
+                // Nothing is requested for Favorites, so the timer is left as it is.
+                case MarketWatchSymbolGroups.Favorites:
                     return;
                 default:
                     return;
@@ -475,7 +475,7 @@ namespace ZalraVo.Terminal.DataModel.Components.MobileHub
 
         /// <summary>
         /// Switching to a specific group serves it from the cache when it is fresh and requests it
-        /// when it is expired. All uses no ranking and starts nothing.
+        /// when it is expired. Favorites uses no ranking and starts nothing.
         /// </summary>
         public void UpdateCurrentMarketWatchSymbolGroup(MarketWatchSymbolGroups currentGroup)
         {
@@ -483,7 +483,7 @@ namespace ZalraVo.Terminal.DataModel.Components.MobileHub
             {
                 _currentMarketWatchSymbolGroup = currentGroup;
 
-                if (_currentMarketWatchSymbolGroup == MarketWatchSymbolGroups.All)
+                if (_currentMarketWatchSymbolGroup == MarketWatchSymbolGroups.Favorites)
                 {
                     return;
                 }
@@ -537,7 +537,7 @@ namespace ZalraVo.Terminal.DataModel.Components.MobileHub
         {
             switch (_currentMarketWatchSymbolGroup)
             {
-                case MarketWatchSymbolGroups.All:
+                case MarketWatchSymbolGroups.Favorites:
 
                     currentSymbols = null;
 
@@ -661,7 +661,7 @@ namespace ZalraVo.Terminal.DataModel.Components.MobileHub
             }
             catch (Exception ex)
             {
-                LoggerClass.Instance.ErrorFormat(LogSource.TerminalDataModel, "Error handling symbol groups update: {0}", ex);
+                LoggerClass.Instance.ErrorFormat(LogSource.DataModel, "Error handling symbol groups update: {0}", ex);
             }
             finally
             {
@@ -744,7 +744,7 @@ namespace ZalraVo.Terminal.DataModel.Components.MobileHub
             }
             catch (Exception ex)
             {
-                LoggerClass.Instance.ErrorFormat(LogSource.TerminalDataModel, "Error handling symbol sentiments: {0}", ex);
+                LoggerClass.Instance.ErrorFormat(LogSource.DataModel, "Error handling symbol sentiments: {0}", ex);
             }
             finally
             {
@@ -799,7 +799,7 @@ namespace ZalraVo.Terminal.DataModel.Components.MobileHub
             }
             catch (Exception ex)
             {
-                LoggerClass.Instance.ErrorFormat(LogSource.TerminalDataModel, "Error in SentimentsTimerOnTick handler: {0}", ex);
+                LoggerClass.Instance.ErrorFormat(LogSource.DataModel, "Error in SentimentsTimerOnTick handler: {0}", ex);
             }
         }
 
@@ -831,7 +831,7 @@ namespace ZalraVo.Terminal.DataModel.Components.MobileHub
         {
             lock (_locker)
             {
-                if (_currentMarketWatchSymbolGroup == MarketWatchSymbolGroups.All)
+                if (_currentMarketWatchSymbolGroup == MarketWatchSymbolGroups.Favorites)
                 {
                     return;
                 }

@@ -120,7 +120,7 @@ namespace ZalraVo.Terminal.Journal.Views
             }
             catch (Exception ex)
             {
-                LoggerClass.Instance.Debug(LogSource.GUI, ex.ToString());
+                LoggerClass.Instance.Debug(LogSource.UI, ex.ToString());
             }
         }
 

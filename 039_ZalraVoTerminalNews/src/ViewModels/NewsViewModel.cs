@@ -1319,7 +1319,7 @@ namespace ZalraVo.Terminal.News.ViewModels
                 }
                 catch (Exception ex)
                 {
-                    LoggerClass.Instance.DebugFormat(LogSource.Fds, "Error updating symbols: {0}", ex);
+                    LoggerClass.Instance.DebugFormat(LogSource.FinancialDataService, "Error updating symbols: {0}", ex);
                 }
             });
         }

@@ -94,7 +94,7 @@ namespace ZalraVo.Terminal.News.Views
             }
             catch (Exception exception)
             {
-                LoggerClass.Instance.Debug(LogSource.GUI, exception.ToString());
+                LoggerClass.Instance.Debug(LogSource.UI, exception.ToString());
             }
         }
 

@@ -108,7 +108,7 @@ namespace ZalraVo.Terminal.OrdersGrid.ViewModels
                         {
                             // A failing grid service must not stop the dispatcher callback; the
                             // error is only logged at debug level.
-                            LoggerClass.Instance.Debug(LogSource.Trade, ex.Message);
+                            LoggerClass.Instance.Debug(LogSource.Trading, ex.Message);
                         }
                     }
                 }), DispatcherPriority.Normal);

@@ -767,9 +767,9 @@ namespace ZalraVo.Terminal.PagesCollection.FeedStorage.SymbolEditor
             catch (Exception ex)
             {
                 if (_isCreateNew)
-                    LoggerClass.Instance.ErrorFormat(LogSource.MainTerminal, "Failed to add custom symbol to feed storage: {0}", ex);
+                    LoggerClass.Instance.ErrorFormat(LogSource.Terminal, "Failed to add custom symbol to feed storage: {0}", ex);
                 else
-                    LoggerClass.Instance.ErrorFormat(LogSource.MainTerminal, "Failed to update custom symbol in feed storage: {0}", ex);
+                    LoggerClass.Instance.ErrorFormat(LogSource.Terminal, "Failed to update custom symbol in feed storage: {0}", ex);
 
                 IsLoading = false;
                 NotificationEvent?.Invoke(string.Format(LocalizeDictionary.GetLocalizedString("Strings", _isCreateNew == true ? "fmtStrErrorAddingSymbol" : "fmtStrErrorUpdatingSymbol"), ex.Message), Title);

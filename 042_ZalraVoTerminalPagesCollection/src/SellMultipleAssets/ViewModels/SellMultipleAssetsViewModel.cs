@@ -292,7 +292,7 @@ namespace ZalraVo.Terminal.PagesCollection.SellMultipleAssets.ViewModels
             // subscriptions from this dialog are attributed to the same module.
             _moduleQuoteSubscribeRequest = new ModuleQuoteSubscribeRequest(this, 1, false, 1)
             {
-                ModuleName = ModuleNameEnum.SellMultipleAssetsWindow
+                ModuleName = ModuleNameEnum.SellMultipleAssetsDialog
             };
 
             // The "all assets" item must be hooked up before asset view models exist, so its
@@ -943,7 +943,7 @@ namespace ZalraVo.Terminal.PagesCollection.SellMultipleAssets.ViewModels
             }
             catch(Exception ex)
             {
-                LoggerClass.Instance.ErrorFormat(LogSource.GUI, "Error in close event: {0}", ex);
+                LoggerClass.Instance.ErrorFormat(LogSource.UI, "Error in close event: {0}", ex);
             }
         }
 
