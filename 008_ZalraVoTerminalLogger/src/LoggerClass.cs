@@ -30,15 +30,13 @@ namespace ZalraVo.Terminal.Logger
         }
 
         /// <summary>
-        /// Levels are cumulative: a writer gets its chosen severity and every higher one; Full is
-        /// the same as Debug. Subscribing the same writer twice makes it receive each message
-        /// twice.
+        /// Levels are cumulative: a writer gets its chosen severity and every higher one.
+        /// Subscribing the same writer twice makes it receive each message twice.
         /// </summary>
         public void SubscribeLogEvent(LoggingLevel level, ILogWriter logWriter)
         {
             switch (level)
             {
-                case LoggingLevel.Full:
                 case LoggingLevel.Debug:
                     DebugLogEvent += logWriter.WriteToLog;
                     InfoLogEvent += logWriter.WriteToLog;

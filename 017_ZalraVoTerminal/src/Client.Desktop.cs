@@ -31,7 +31,7 @@ namespace ZalraVo.Terminal
 	{
 		public void OpenNewNumberedBarsChartPage(string uniqueSymbolName, DateTime startTime, bool isOnline,
 			BarPeriod period = BarPeriod.UNDEF, bool isAddViewLine = false,
-			string localStoragePath = "", HistoryStorageType localStorageType = HistoryStorageType.Mapped, TabGroupPane tabGroupPane = null, ChartTemplate template = null)
+			string localStoragePath = "", HistoryStorageType localStorageType = HistoryStorageType.Ntfs, TabGroupPane tabGroupPane = null, ChartTemplate template = null)
 		{
 			// Without a ready controller a chart can open only from local history; a non-empty
 			// localStoragePath lets it open anyway.
@@ -162,7 +162,7 @@ namespace ZalraVo.Terminal
 			}
 		}
 
-		private NevronTicksPageControl CreateTicksChart(string uniqueSymbolName, string displaySymbolName, bool isDisplayNameEmpty, DateTime startTime, bool isOnline = true, bool isAddViewLine = false, ChartTemplate chartProps = null, string name = null, string localStoragePath = "", HistoryStorageType localStorageType = HistoryStorageType.Mapped)
+		private NevronTicksPageControl CreateTicksChart(string uniqueSymbolName, string displaySymbolName, bool isDisplayNameEmpty, DateTime startTime, bool isOnline = true, bool isAddViewLine = false, ChartTemplate chartProps = null, string name = null, string localStoragePath = "", HistoryStorageType localStorageType = HistoryStorageType.Ntfs)
 		{
 			var controller = GetController(localStoragePath, localStorageType);
 			var symbol = controller.GetSymbolsDataStorage().Get(uniqueSymbolName);
@@ -273,7 +273,7 @@ namespace ZalraVo.Terminal
 				}
 			}
 		}
-		public void OpenNewTickChartPage(string uniqueSymbolName, DateTime startTime, bool isOnline = true, bool isAddViewLine = false, string localStoragePath = "", HistoryStorageType localStorageType = HistoryStorageType.Mapped)
+		public void OpenNewTickChartPage(string uniqueSymbolName, DateTime startTime, bool isOnline = true, bool isAddViewLine = false, string localStoragePath = "", HistoryStorageType localStorageType = HistoryStorageType.Ntfs)
 		{
 			if (_controller.IsNotReady && string.IsNullOrEmpty(localStoragePath))
 				return;

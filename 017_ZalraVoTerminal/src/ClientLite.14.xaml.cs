@@ -55,7 +55,7 @@ public partial class ClientLite : Window, INotifyPropertyChanged, IQuoteSubscrib
 
             // A dropped symbol always opens an M1 Nevron chart.
             OpenNewNumberedBarsChartPage(symbol, now, true, BarPeriod.M1, 
-                false, "", HistoryStorageType.Nevron, tabGroupPane, null);
+                false, "", HistoryStorageType.Ntfs, tabGroupPane, null);
 
             e.Handled = true;
         }

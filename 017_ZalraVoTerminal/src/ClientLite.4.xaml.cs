@@ -130,7 +130,7 @@ namespace ZalraVo.Terminal
                             break;
                         case ConnectionState.Reconnecting:
                             _toolBarManager.GraphNewIntervalButtonIsEnabled = false;
-                            connectionStatusControl.FeedStatus = Status.Warning;
+                            connectionStatusControl.FeedStatus = Status.Connecting;
                             change = true;
                             break;
                         case ConnectionState.Disconnected:
@@ -170,11 +170,11 @@ namespace ZalraVo.Terminal
                     }
 
                     // Disconnected and Error both end here. Reconnecting sets only change, so
-                    // charts are told of the disconnect but the status stays Warning.
+                    // charts are told of the disconnect but the status stays Connecting.
                     if (isDisconnect)
                     {
                         _toolBarManager.GraphNewIntervalButtonIsEnabled = false;
-                        connectionStatusControl.FeedStatus = Status.Limit;
+                        connectionStatusControl.FeedStatus = Status.Disconnected;
                         UpdateCurrentLoginInNavigator();
                         UpdateDemoAccountFundingStatus();
                         change = true;
@@ -196,11 +196,11 @@ namespace ZalraVo.Terminal
                             connectionStatusControl.TradeStatus = Status.Connecting;
                             break;
                         case ConnectionState.Reconnecting:
-                            connectionStatusControl.TradeStatus = Status.Warning;
+                            connectionStatusControl.TradeStatus = Status.Connecting;
                             break;
                         case ConnectionState.Error:
                         case ConnectionState.Disconnected:
-                            connectionStatusControl.TradeStatus = Status.Limit;
+                            connectionStatusControl.TradeStatus = Status.Disconnected;
                             UpdateCurrentLoginInNavigator();
                             UpdateDemoAccountFundingStatus();
                             break;

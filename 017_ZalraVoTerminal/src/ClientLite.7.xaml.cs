@@ -203,7 +203,7 @@ namespace ZalraVo.Terminal
         private void OnAlertEditor_AlertSettingsEvent(AlertSettingsEventArgs e)
         {
             DisplayOptionsDialog(SettingTabEnum.Alerts,
-                e.IsLocalAlertSettings ? SettingSubtabEnum.LocalAlerts : SettingSubtabEnum.Sounds, e.Owner);
+                e.IsLocalAlertSettings ? SettingSubtabEnum.LocalAlerts : SettingSubtabEnum.ServerAlerts, e.Owner);
         }
 
         private void OnAlertEditor_TestAlert(AlertEventArgs e)

@@ -197,7 +197,7 @@ namespace ZalraVo.Terminal
         /// changes that need more than a reload: Level 2 depth, SL/TP warnings and news timers or
         /// feeds.
         /// </summary>
-        private void DisplayOptionsDialog(SettingTabEnum selectTab = SettingTabEnum.Server, SettingSubtabEnum selectSubtab = SettingSubtabEnum.General, Window owner = null)
+        private void DisplayOptionsDialog(SettingTabEnum selectTab = SettingTabEnum.Server, SettingSubtabEnum selectSubtab = SettingSubtabEnum.None, Window owner = null)
         {
             string currentServerName = GetCurrentServerName();
             // Snapshot of the Level 2 settings before the dialog, compared afterwards so a depth

@@ -338,7 +338,7 @@ namespace ZalraVo.Terminal
             // The path stays empty for server history, so GetController later picks the live
             // controller.
             var localStoragePath = string.Empty;
-            HistoryStorageType localStorageType = HistoryStorageType.Binary;
+            HistoryStorageType localStorageType = HistoryStorageType.Ntfs;
             //save
             if (isLocalQuoteHistory)
             {
@@ -369,7 +369,7 @@ namespace ZalraVo.Terminal
 
         #endregion
 
-        private IController GetController(string localStoragePath, HistoryStorageType localStorageType = HistoryStorageType.Binary)
+        private IController GetController(string localStoragePath, HistoryStorageType localStorageType = HistoryStorageType.Ntfs)
         {
             // A null or empty path means server history, so the live controller is returned and
             // nothing is cached.
@@ -386,7 +386,7 @@ namespace ZalraVo.Terminal
                 var model = new ZalraVo.Terminal.DataModel.Model();
                 model.Initialize(null, localStoragePath, localStorageType);
                 _LocalStorageControllers.Add(localStoragePath, new Controller.MainController(model));
-                Logger.LoggerClass.Instance.DebugFormat(Logger.LogSource.GUI, "Create local storage FDK, path = {0}", localStoragePath);
+                Logger.LoggerClass.Instance.DebugFormat(Logger.LogSource.UI, "Create local storage FDK, path = {0}", localStoragePath);
             }
 
             return _LocalStorageControllers[localStoragePath];
@@ -428,7 +428,7 @@ namespace ZalraVo.Terminal
                         _LocalStorageControllers[key].LogOutRequest(false);
                         _LocalStorageControllers[key] = null;
                         _LocalStorageControllers.Remove(key);
-                        Logger.LoggerClass.Instance.DebugFormat(Logger.LogSource.GUI, "Delete local storage FDK, path = {0}", key);
+                        Logger.LoggerClass.Instance.DebugFormat(Logger.LogSource.UI, "Delete local storage FDK, path = {0}", key);
                     }
                 }
             }

@@ -38,7 +38,7 @@ namespace ZalraVo.Terminal
         /// under its old name. A non-empty localStoragePath switches to a controller for that local
         /// history and adds ", local history" to the title.
         /// </summary>
-        private ZalraVo.Terminal.PagesCollection.NevronStockPageControl CreateBarsChart(string uniqueSymbolName, string displaySymbolName, bool isDisplayNameEmpty, DateTime startTime, bool isOnline, BarPeriod period = BarPeriod.UNDEF, bool isAddViewLine = false, ChartTemplate chartProps = null, string name = null, string localStoragePath = "", HistoryStorageType localStorageType = HistoryStorageType.Regular)
+        private ZalraVo.Terminal.PagesCollection.NevronStockPageControl CreateBarsChart(string uniqueSymbolName, string displaySymbolName, bool isDisplayNameEmpty, DateTime startTime, bool isOnline, BarPeriod period = BarPeriod.UNDEF, bool isAddViewLine = false, ChartTemplate chartProps = null, string name = null, string localStoragePath = "", HistoryStorageType localStorageType = HistoryStorageType.Ntfs)
         {
             var controller = GetController(localStoragePath, localStorageType);
 

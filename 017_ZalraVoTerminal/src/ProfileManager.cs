@@ -88,7 +88,7 @@ namespace ZalraVo.Terminal
         };
 
         public delegate NevronStockPageControl CreateBarsChartCallbackHandler(string uniqueSymbolName, string displaySymbolName, bool isDisplayNameEmpty, DateTime startTime,
-            bool isOnline, BarPeriod period = BarPeriod.UNDEF, bool isAddViewLine = false, ChartTemplate chartProps = null, string name = null, string localStoragePath = "", HistoryStorageType localStorageType = HistoryStorageType.Archive);
+            bool isOnline, BarPeriod period = BarPeriod.UNDEF, bool isAddViewLine = false, ChartTemplate chartProps = null, string name = null, string localStoragePath = "", HistoryStorageType localStorageType = HistoryStorageType.Ntfs);
 
         public delegate ContentPane CreateBarsChartPageCallbackHandler(NevronStockPageControl chart, bool activate = true, TabGroupPane tabGroupPane = null);
 
@@ -99,7 +99,7 @@ namespace ZalraVo.Terminal
         public delegate NewOrderView CreateNewOrderCallbackHandler();
 
         public delegate NevronTicksPageControl CreateTicksChartCallbackHandler(string uniqueSymbolName, string displaySymbolName, bool isDisplayNameEmpty, DateTime startTime, bool isOnline = true,
-            bool isAddViewLine = false, ChartTemplate chartProps = null, string name = null, string localStoragePath = "", HistoryStorageType localStorageType = HistoryStorageType.Archive);
+            bool isAddViewLine = false, ChartTemplate chartProps = null, string name = null, string localStoragePath = "", HistoryStorageType localStorageType = HistoryStorageType.Ntfs);
 
         public delegate ContentPane CreateTicksChartPageCallbackHandler(NevronTicksPageControl chart, bool activate = true);
 

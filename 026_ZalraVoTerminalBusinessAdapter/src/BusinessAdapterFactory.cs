@@ -42,7 +42,7 @@ namespace ZalraVo.Terminal.BusinessAdapter
                         { BusinesAdapterProperty.LogPath, "FKD" },
                         { BusinesAdapterProperty.IsSecureConnection , true },
                         { BusinesAdapterProperty.ExcludeMessagesFromLogs , "W" },
-                        { BusinesAdapterProperty.StorageType , HistoryStorageType.Online }
+                        { BusinesAdapterProperty.StorageType , HistoryStorageType.Ntfs }
                     });
                 case BusinessAdapterType.FdkOffline:
                     // The offline store starts empty, so every property reads as null until

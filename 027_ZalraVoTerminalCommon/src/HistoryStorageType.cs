@@ -11,16 +11,5 @@ namespace ZalraVo.Terminal.Common
 		Ntfs,
 		[Obsolete]
 		SqLite,
-		AggregatedTicks,
-		Archive,
-		Bars,
-		Binary,
-		Mapped,
-		NET,
-		Nevron,
-		Normal,
-		Online,
-		PersistentCache,
-		Regular,
 	}
 }

@@ -8,10 +8,6 @@ namespace ZalraVo.Terminal.Common
         Debug,
         Info,
         Warning,
-        Error,
-        /// <summary>
-        /// Every severity, for writers that show the whole log.
-        /// </summary>
-        Full
+        Error
     }
 }

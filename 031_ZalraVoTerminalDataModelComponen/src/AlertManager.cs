@@ -64,7 +64,7 @@ namespace ZalraVo.Terminal.DataModel.Components
         public AlertManager(SymbolsDataStorage symbolsDataStorage)
         {
             _symbolsDataStorage = symbolsDataStorage;
-            _moduleQuoteSubscribeRequest = new ModuleQuoteSubscribeRequest(this, 1, true) { ModuleName = ModuleNameEnum.Alert };
+            _moduleQuoteSubscribeRequest = new ModuleQuoteSubscribeRequest(this, 1, true) { ModuleName = ModuleNameEnum.AlertManager };
         }
 
         public List<Alert> GetAlerts()

@@ -275,7 +275,7 @@ namespace ZalraVo.Terminal.PagesCollection
                     var dirsDb = Directory.GetDirectories(txtStoragePath.Text).ToList();
 
                     // Local storage is always treated as bars here.
-                    _localStorageType = HistoryStorageType.Bars;
+                    _localStorageType = HistoryStorageType.Ntfs;
                     var fileSymbols = new List<string>();
 
                     foreach (var d in dirsDb)

@@ -21,8 +21,6 @@ namespace ZalraVo.Terminal.PagesCollection
         None,
         LocalAlerts,
         ServerAlerts,
-        General,
-        Sounds,
         ConnectionTabs,
         PluginFDS_Settings
     }

@@ -335,9 +335,9 @@ namespace ZalraVo.Terminal.WPFNevronChart
 		}
 
 		/// <summary>
-		/// Converts the legacy key format. For example, package "MyPkg" in the Indicators location
-		/// gives PackageId "pkg/indicators/MyPkg". Any location other than Indicators is mapped to
-		/// "bin".
+		/// Converts the legacy key format. For example, package "MyPkg" in the LocalRepository
+		/// location gives PackageId "pkg/indicators/MyPkg". Any location other than LocalRepository
+		/// is mapped to "bin".
 		/// </summary>
 		public static AlgoPluginKey ToChartMdl(this IndicatorPluginKey key)
 		{
@@ -346,8 +346,8 @@ namespace ZalraVo.Terminal.WPFNevronChart
 			var repoPart = "";
 			switch (key.PackageLocation)
 			{
-				case IndicatorRepositoryLocation.Bin: repoPart = "bin"; break;
-				case IndicatorRepositoryLocation.Indicators: repoPart = "indicators"; break;
+				case IndicatorRepositoryLocation.Embedded: repoPart = "bin"; break;
+				case IndicatorRepositoryLocation.LocalRepository: repoPart = "indicators"; break;
 				default: repoPart = "bin"; break;
 			}
 
@@ -1608,8 +1608,8 @@ namespace ZalraVo.Terminal.WPFNevronChart
 						CopyLevelsToChartShape(algoShape.Levels, (ShapeFibonacciExpansion)resultShape);
 						break;
 					case ObjectType.Symbol:
-						// Symbol codes 5 and 6 become price labels, with 5 anchored at the bottom
-						// and 6 at the top. Every other code becomes an arrow that carries the
+						// Symbol codes 5 and 6 become price labels, with 5 anchored at the left
+						// and 6 at the right. Every other code becomes an arrow that carries the
 						// code number as it is.
 						if (algoShape.SymbolProps.Code == 5u ||
 							algoShape.SymbolProps.Code == 6u)
@@ -1617,8 +1617,8 @@ namespace ZalraVo.Terminal.WPFNevronChart
 							resultShape = new ShapePriceLabel
 							{
 								PriceAnchor = algoShape.SymbolProps.Code == 5u
-									? PriceLabelAnchorEnum.Bottom
-									: PriceLabelAnchorEnum.Top,
+									? PriceLabelAnchorEnum.Left
+									: PriceLabelAnchorEnum.Right,
 								Color = ToShapeColor(algoShape.SymbolProps.ColorArgb),
 								FontSize = (float)algoShape.SymbolProps.Size,
 							};

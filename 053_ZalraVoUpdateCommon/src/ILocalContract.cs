@@ -27,20 +27,7 @@ namespace ZalraVo.Update.Common
         [EnumMember]
         UpdateCanceled,      // Agent's update of an application was canceled; ready to receive a new Download or arbitrarily update command
         [EnumMember]
-        Shutdown,            // After sending this command, the agent will be shutting down
-        [EnumMember]
-        Error,               // Agent failed to download an update
-        [EnumMember]
-        InstallationStarted, // Agent is copying the update over the application
-        [EnumMember]
-        InstallationAborted, // The user canceled the installation
-        [EnumMember]
-        InstallationCompleted,
-        [EnumMember]
-        InstallationFailed,
-        Start = NotInitialized,      // The plugin's name for a freshly started agent
-        Ready = Initialized,         // The plugin's name for an agent ready to download
-        Success = DownloadCompleted  // The plugin's name for a finished download
+        Shutdown             // After sending this command, the agent will be shutting down
     }
 
 #nullable disable

@@ -99,13 +99,13 @@ namespace ZalraVo.Update.UpdateAgent
         }
 
         /// <summary>
-        /// Handlers run before the status becomes Error, so they still see the previous status. An
-        /// override must keep setting Error.
+        /// Handlers run before the status becomes DownloadFailed, so they still see the previous
+        /// status. An override must keep setting DownloadFailed.
         /// </summary>
         protected virtual void OnDownloadFailed(DownloadFailedEventArgs e)
         {
             DownloadFailed?.Invoke(this, e);
-            _status = AgentStatus.Error;
+            _status = AgentStatus.DownloadFailed;
         }
         public event EventHandler<DownloadEventArgs> FilePartDownloaded;
         public event EventHandler<DownloadInitializedEventArgs> DownloadInitialized;
@@ -294,7 +294,7 @@ namespace ZalraVo.Update.UpdateAgent
 
         /// <summary>
         /// Errors are only logged, and the status keeps its previous value. If the client or
-        /// manager was not built, DownloadUpdate later fails on its worker and sets Error.
+        /// manager was not built, DownloadUpdate later fails on its worker and sets DownloadFailed.
         /// </summary>
         public void InitializeUpdateClient(string serviceAddress, string applicationType = null, string version = null)
         {
@@ -364,7 +364,7 @@ namespace ZalraVo.Update.UpdateAgent
             catch (Exception e)
             {
                 _logger.Error("Failed to download update.", e);
-                _status = AgentStatus.Error;
+                _status = AgentStatus.DownloadFailed;
             }
         }
 
@@ -397,7 +397,7 @@ namespace ZalraVo.Update.UpdateAgent
                     // throws, which is reported as a failed installation. The fixed waits add 6 s
                     // before the loop starts.
                     Thread.Sleep(timeout);
-                    _status = AgentStatus.InstallationStarted;
+                    _status = AgentStatus.Updating;
 
                     OnInstallUpdateStarting();
                     Thread.Sleep(3000);
@@ -449,7 +449,7 @@ namespace ZalraVo.Update.UpdateAgent
                     if (cancellation)
                     {
                         OnDisplayMessage("Updating application is stopped.");
-                        _status = AgentStatus.InstallationAborted;
+                        _status = AgentStatus.UpdateCanceled;
                         OnInstallUpdateCanceled();
                         Thread.Sleep(Pause);
                     }
@@ -509,7 +509,7 @@ namespace ZalraVo.Update.UpdateAgent
                             System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo(scriptFilename) { Arguments = StartupHelper.ArgStartAfterUpdate, UseShellExecute = true });
                         }
 
-                        _status = AgentStatus.InstallationCompleted;
+                        _status = AgentStatus.UpdateCompleted;
                         OnInstallUpdateCompleted();
                         Thread.Sleep(Pause);
                     }
@@ -518,14 +518,14 @@ namespace ZalraVo.Update.UpdateAgent
             catch (Exception e)
             {
                 _logger.Error("Failed to install update.", e);
-                _status = AgentStatus.InstallationFailed;
+                _status = AgentStatus.UpdateFailed;
                 OnInstallUpdateFailed();
                 Thread.Sleep(Pause);
             }
             finally
             {
-                // Every path through the tuple branch leaves the status at InstallationAborted,
-                // InstallationCompleted or InstallationFailed. Shutdown therefore closes the agent
+                // Every path through the tuple branch leaves the status at UpdateCanceled,
+                // UpdateCompleted or UpdateFailed. Shutdown therefore closes the agent
                 // instead of deferring.
                 Shutdown();
             }
@@ -538,7 +538,7 @@ namespace ZalraVo.Update.UpdateAgent
         /// </summary>
         public bool Shutdown()
         {
-            if (_status == AgentStatus.Updating || _status == AgentStatus.InstallationStarted)
+            if (_status == AgentStatus.Updating)
             {
                 _closeAfterSuccessDownload = true;
                 return false;

@@ -123,9 +123,9 @@ public class AgentConnector
         }
         LogDebug("Connected to UpdateAgent.");
         try {
-            // Start means a freshly launched agent that has not been initialized yet. The status
-            // is read again afterwards so the caller sees the state after initialization.
-            if (result == AgentStatus.Start) {
+            // NotInitialized means a freshly launched agent that has not been initialized yet. The
+            // status is read again afterwards so the caller sees the state after initialization.
+            if (result == AgentStatus.NotInitialized) {
                 await client.Invoker.InvokeAsync(service => service.InitializeAgent(_remoteServiceAddress, _appType, _version)).ConfigureAwait(false);
             }
             result = await client.Invoker.InvokeAsync(service => service.GetStatus()).ConfigureAwait(false);
@@ -265,9 +265,10 @@ public class AgentConnector
                 return;
             }
 
-            // Any status other than Ready is left to the monitor, which reports Success or Error.
+            // Any status other than Initialized is left to the monitor, which reports
+            // DownloadCompleted or DownloadFailed.
             // No new download is requested.
-            if (status != AgentStatus.Ready) {
+            if (status != AgentStatus.Initialized) {
                 LogDebug($"UpdateAgent is running. Status: {status}");
                 StartDownloadingMonitor();
                 return;
@@ -344,8 +345,8 @@ public class AgentConnector
 
     /// <summary>
     /// Runs as async void on a thread-pool thread, so every exception is caught inside. One client
-    /// is reused for all polls. The loop ends on Success, Error, Ready or the first exception, and
-    /// each failure raises DownloadingFailed exactly once.
+    /// is reused for all polls. The loop ends on DownloadCompleted, DownloadFailed, Initialized or
+    /// the first exception, and each failure raises DownloadingFailed exactly once.
     /// </summary>
     private async void DownloadingMonitor(object state)
     {
@@ -355,13 +356,13 @@ public class AgentConnector
             while (_downloadMonitoring) {
                 try {
                     AgentStatus? statusResult = await client.Invoker.InvokeAsync(service => service.GetStatus()).ConfigureAwait(false);
-                    if (statusResult == AgentStatus.Success) {
+                    if (statusResult == AgentStatus.DownloadCompleted) {
                         // The flag is cleared before the event, so the loop ends once the handlers
                         // return.
                         _downloadMonitoring = false;
                         OnDownloadingCompleted();
-                    } else if (statusResult == AgentStatus.Error || statusResult == AgentStatus.Ready) {
-                        // Ready again means the agent found nothing to download.
+                    } else if (statusResult == AgentStatus.DownloadFailed || statusResult == AgentStatus.Initialized) {
+                        // Initialized again means the agent found nothing to download.
                         OnDownloadingFailed(UpdateReasons.DownloadFailed);
                         _downloadMonitoring = false;
                         // Skips the delay; the flag is already false, so the loop exits at once.
@@ -381,7 +382,8 @@ public class AgentConnector
                     break;
                 }
 
-                // Statuses other than Success, Error and Ready are polled again every 1000 ms.
+                // Statuses other than DownloadCompleted, DownloadFailed and Initialized are polled
+                // again every 1000 ms.
                 await Task.Delay(DownloadMonitoringPeriod).ConfigureAwait(false);
             }
         } catch (Exception error) {

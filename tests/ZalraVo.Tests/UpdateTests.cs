@@ -87,7 +87,7 @@ namespace ZalraVo.Tests
 
                 File.WriteAllText(exe, "old");
                 Assert.Equal(UpdateReasons.DownloadSuccess, await Download());
-                Assert.Equal(AgentStatus.Success, Model.Instance.Status);
+                Assert.Equal(AgentStatus.DownloadCompleted, Model.Instance.Status);
                 Assert.Equal("new", File.ReadAllText(Path.Combine(updateFolder, "ZalraVo.Terminal.exe")));
                 // A file that the application already has in this form is not downloaded.
                 Assert.False(File.Exists(Path.Combine(updateFolder, "Config", "Default.xml")));

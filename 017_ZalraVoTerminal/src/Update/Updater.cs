@@ -120,7 +120,6 @@ namespace ZalraVo.Terminal.Update
                                     isRestart = true;
                                     break;
                                 case NewUpdateRestartDialog.RestartDialogResult.Later:
-                                case NewUpdateRestartDialog.RestartDialogResult.RestartOnClose:
                                     _doNotKillUpdatePlugin = true;
                                     _updateAfterClose = true;
                                     break;

@@ -158,7 +158,7 @@ namespace ZalraVo.Terminal.BusinessAdapter.FDKOfflineSource
         /// Does nothing: there is no storage behind this feed, which is why history replies are
         /// empty.
         /// </summary>
-        public void InitFeedStorage(string historyPath, ZalraVo.Terminal.Common.HistoryStorageType storageType = ZalraVo.Terminal.Common.HistoryStorageType.NET, bool createNew = false)
+        public void InitFeedStorage(string historyPath, ZalraVo.Terminal.Common.HistoryStorageType storageType = ZalraVo.Terminal.Common.HistoryStorageType.Ntfs, bool createNew = false)
         {
         }
 

@@ -24,7 +24,7 @@ namespace ZalraVo.Terminal.BusinessAdapter.FDKSource
             // One request object is shared by every symbol this controller subscribes, so all
             // calculator subscriptions are tracked under the same module request.
             _moduleSubscribeRequest = new Common.Requests.ModuleQuoteSubscribeRequest(this, 1, true, 0);
-            _moduleSubscribeRequest.ModuleName = Common.Requests.ModuleNameEnum.Calculator;
+            _moduleSubscribeRequest.ModuleName = Common.Requests.ModuleNameEnum.FdkCalculator;
         }
 
         public Quote Subscribe(string symbol)

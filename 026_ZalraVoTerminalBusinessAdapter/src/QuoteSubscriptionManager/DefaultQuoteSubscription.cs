@@ -17,7 +17,7 @@ namespace ZalraVo.Terminal.BusinessAdapter.QuoteSubscriptionManager
             _subscriptionManager = subscriptionManager;
             _moduleSubscribeRequest = new ModuleQuoteSubscribeRequest(this, 1, true, 10)
             {
-                ModuleName = Common.Requests.ModuleNameEnum.SymbolsStorage
+                ModuleName = Common.Requests.ModuleNameEnum.DefaultSubscription
             };
         }
 

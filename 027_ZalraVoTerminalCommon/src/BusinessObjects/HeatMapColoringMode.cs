@@ -6,12 +6,6 @@ namespace ZalraVo.Terminal.Common.BusinessObjects
     public enum HeatMapColoringMode
     {
         Disabled,
-        Enabled,
-        Bar,
-        BidAsk,
-        By24hChange,
-        DependsOnTrend,
-        InDepthOfBook,
-        Off,
+        Enabled
     }
 }

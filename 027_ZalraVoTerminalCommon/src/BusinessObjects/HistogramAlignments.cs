@@ -7,7 +7,5 @@ namespace ZalraVo.Terminal.Common.BusinessObjects
     {
         HistogramAlignToBorders,
         HistogramAlignToCenter,
-        Center,
-        Left,
     }
 }

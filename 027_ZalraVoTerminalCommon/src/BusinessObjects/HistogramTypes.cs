@@ -7,10 +7,6 @@ namespace ZalraVo.Terminal.Common.BusinessObjects
     {
         HistogramNo,
         HistogramNonAggregated,
-        HistogramAggregated,
-        Fast,
-        NoHisto,
-        Total,
-        Volume,
+        HistogramAggregated
     }
 }

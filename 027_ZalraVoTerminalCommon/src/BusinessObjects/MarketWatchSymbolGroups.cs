@@ -9,7 +9,6 @@ namespace ZalraVo.Terminal.Common.BusinessObjects
         MostTraded,
         TopRisers,
         TopFallers,
-        MostVolatile,
-        All,
+        MostVolatile
     }
 }

@@ -7,9 +7,6 @@ namespace ZalraVo.Terminal.Common.BusinessObjects
     {
         None,
         AlignedToLeft,
-        AlignedToRight,
-        Classic,
-        Hide,
-        Right,
+        AlignedToRight
     }
 }

@@ -27,12 +27,6 @@ namespace ZalraVo.Terminal.Common.BusinessObjects
         [Description("reversePosition")]
         ReversePosition,
         [Description("symbolProperties")]
-        SymbolProperties,
-        [Description("TradeTabAction_OpenPosition")]
-        OpenPosition,
-        [Description("TradeTabAction_OpenPositionOrPlaceNewOrder")]
-        OpenPositionOrPlaceNewOrder,
-        [Description("TradeTabAction_ShowDetails")]
-        ShowDetails,
+        SymbolProperties
     }
 }

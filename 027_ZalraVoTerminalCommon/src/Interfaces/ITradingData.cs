@@ -13,8 +13,8 @@ namespace ZalraVo.Terminal.Common.Interfaces
 	{
 		Add,
 		Remove,
-		RemoveAll,
-		Clear,
+		RemoveAll
+
 	}
 
 	/// <summary>

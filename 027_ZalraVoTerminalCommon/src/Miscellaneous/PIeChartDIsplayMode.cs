@@ -8,8 +8,5 @@ namespace ZalraVo.Terminal.Common.Miscellaneous
 		Total,
 		Locked,
 		Available,
-		PerGroup,
-		PerGroupAndAvailable,
-		PerGroupAndLocked,
 	}
 }

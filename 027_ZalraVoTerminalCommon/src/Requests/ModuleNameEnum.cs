@@ -20,16 +20,6 @@ namespace ZalraVo.Terminal.Common.Requests
 		Pulse,
 		Orders,
 		DefaultSubscription,
-		Alert,
-		Calculator,
-		Chart,
-		Charts,
-		Indicator,
-		NewOrderView,
 		OCT,
-		SellMultipleAssetsWindow,
-		SymbolsStorage,
-		TnsList,
-		TrailingStopsGrid,
 	}
 }

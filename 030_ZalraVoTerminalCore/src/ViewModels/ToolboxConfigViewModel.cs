@@ -629,21 +629,20 @@ namespace ZalraVo.Terminal.Core.ViewModels
         /// </summary>
         public bool PieChartTotalMode
         {
-            // The Total flag maps to PerGroup.
-            get => Model.PieChartDisplayMode == PieChartDisplayMode.PerGroup;
-            set => Model.PieChartDisplayMode = PieChartDisplayMode.PerGroup;
+            get => Model.PieChartDisplayMode == PieChartDisplayMode.Total;
+            set => Model.PieChartDisplayMode = PieChartDisplayMode.Total;
         }
 
         public bool PieChartLockedMode
         {
-            get => Model.PieChartDisplayMode == PieChartDisplayMode.PerGroupAndLocked;
-            set => Model.PieChartDisplayMode = PieChartDisplayMode.PerGroupAndLocked;
+            get => Model.PieChartDisplayMode == PieChartDisplayMode.Locked;
+            set => Model.PieChartDisplayMode = PieChartDisplayMode.Locked;
         }
 
         public bool PieChartAvailableMode
         {
-            get => Model.PieChartDisplayMode == PieChartDisplayMode.PerGroupAndAvailable;
-            set => Model.PieChartDisplayMode = PieChartDisplayMode.PerGroupAndAvailable;
+            get => Model.PieChartDisplayMode == PieChartDisplayMode.Available;
+            set => Model.PieChartDisplayMode = PieChartDisplayMode.Available;
         }
     }
 

@@ -293,7 +293,7 @@ namespace ZalraVo.Terminal.DataModel.Components.AlgoServer
                 }
                 catch (Exception ex)
                 {
-                    LoggerClass.Instance.ErrorFormat(Logger.LogSource.AlgoSvr, "Error reconnecting algo server: {0}", ex);
+                    LoggerClass.Instance.ErrorFormat(Logger.LogSource.AlgoServer, "Error reconnecting algo server: {0}", ex);
                 }
             });
         }
@@ -333,7 +333,7 @@ namespace ZalraVo.Terminal.DataModel.Components.AlgoServer
 
         private void MachineOnUnhandledTrigger(AlgoServerStates state, Triggers trigger)
         {
-            LoggerClass.Instance.DebugFormat(Logger.LogSource.AlgoSvr, "Unhandled trigger '{0}' has occurred in state '{1}'", trigger, state);
+            LoggerClass.Instance.DebugFormat(Logger.LogSource.AlgoServer, "Unhandled trigger '{0}' has occurred in state '{1}'", trigger, state);
         }
 
         #endregion
@@ -399,7 +399,7 @@ namespace ZalraVo.Terminal.DataModel.Components.AlgoServer
                 }
                 catch (Exception ex)
                 {
-                    LoggerClass.Instance.DebugFormat(Logger.LogSource.AlgoSvr, "Error disposing {0}: {1}", nameof(AlgoServerConnectionManager), ex);
+                    LoggerClass.Instance.DebugFormat(Logger.LogSource.AlgoServer, "Error disposing {0}: {1}", nameof(AlgoServerConnectionManager), ex);
                 }
             });
         }

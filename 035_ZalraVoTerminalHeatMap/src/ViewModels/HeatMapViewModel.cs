@@ -162,7 +162,7 @@ namespace ZalraVo.Terminal.HeatMap.ViewModels
 			}
 		}
 
-        public bool IsHeatMapColoringEnabled => HeatMapColoringMode == HeatMapColoringMode.By24hChange;
+        public bool IsHeatMapColoringEnabled => HeatMapColoringMode == HeatMapColoringMode.Enabled;
 
         /// <summary>
         /// The setter also persists the mode through the controller and refreshes the maximum.
@@ -879,9 +879,8 @@ namespace ZalraVo.Terminal.HeatMap.ViewModels
 		private void OnChangeHeatMapColoringCommand()
 		{
             var coloringMode = HeatMapColoringMode;
-            // Toggles only between the two named modes. Any other current mode switches to
-            // By24hChange.
-            HeatMapColoringMode = coloringMode == HeatMapColoringMode.By24hChange ? HeatMapColoringMode.Disabled : HeatMapColoringMode.By24hChange;
+            // Toggles between the two modes.
+            HeatMapColoringMode = coloringMode == HeatMapColoringMode.Enabled ? HeatMapColoringMode.Disabled : HeatMapColoringMode.Enabled;
 		}
 
 		private void OnCompactModeChanged()

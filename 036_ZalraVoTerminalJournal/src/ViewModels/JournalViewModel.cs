@@ -54,7 +54,7 @@ namespace ZalraVo.Terminal.Journal.ViewModels
             _logGuiWriter.SetExcludedSources((int)LogSource.Exchange);
 
             // add writers
-            LoggerClass.Instance.SubscribeLogEvent(LoggingLevel.Full, _logGuiWriter);
+            LoggerClass.Instance.SubscribeLogEvent(LoggingLevel.Debug, _logGuiWriter);
 
             controller.SubscribeOnExecutionReport(OnExecutionReportReceived);
 

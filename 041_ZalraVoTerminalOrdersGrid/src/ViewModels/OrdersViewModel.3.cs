@@ -390,11 +390,11 @@ namespace ZalraVo.Terminal.OrdersGrid.ViewModels
             if (order == null)
                 return;
 
-            // Enter modifies the row, except for a position on a net account, where it opens the
-            // position trade tab.
+            // Enter modifies the row, except for a position on a net account, where it opens a
+            // new order.
             TradeTabAction action = TradeTabAction.ModifyOrCancelItem;
             if (UseNetLogic && order.IsPosition)
-                action = TradeTabAction.OpenPosition;
+                action = TradeTabAction.NewOrder;
             MouseDoubleClickEvent(action, order.Model);
         }
 
@@ -411,12 +411,12 @@ namespace ZalraVo.Terminal.OrdersGrid.ViewModels
             {
                 var action = Config.Instance.MiscellaneousConfig.TradeDoubleClickAction;
 
-                // The configured action to open a position or place a new order becomes open
-                // position for net pending orders and for every cash row.
-                if (((UseNetLogic && !CurrentItem.IsPosition && action == TradeTabAction.OpenPositionOrPlaceNewOrder) ||
-                      (UseCashLogic && action == TradeTabAction.OpenPositionOrPlaceNewOrder)))
+                // The configured new-order action stays a new order for net pending orders and for
+                // every cash row.
+                if (((UseNetLogic && !CurrentItem.IsPosition && action == TradeTabAction.NewOrder) ||
+                      (UseCashLogic && action == TradeTabAction.NewOrder)))
                 {
-                    action = TradeTabAction.OpenPosition;
+                    action = TradeTabAction.NewOrder;
                 }
 
                 MouseDoubleClickEvent(action, CurrentItem.Model);

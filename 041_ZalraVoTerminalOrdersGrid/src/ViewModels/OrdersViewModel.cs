@@ -227,8 +227,8 @@ namespace ZalraVo.Terminal.OrdersGrid.ViewModels
             _netToolboxConfigInfo = new ToolboxNetTradeConfigViewModel(Config.Instance.ToolBox.NetTrade);
             _cashToolboxConfigInfo = new ToolboxCashTradeConfigViewModel(Config.Instance.ToolBox.CashTrade);
 
-            _trailingStopRealtimeQuotesSubscribeRequest = new ModuleQuoteSubscribeRequest(this, 1, true) { ModuleName = ModuleNameEnum.TrailingStopsGrid };
-            _trailingStopDelayedQuotesSubscribeRequest = new ModuleQuoteSubscribeRequest(this, 1, true, 0) { ModuleName = ModuleNameEnum.TrailingStopsGrid };
+            _trailingStopRealtimeQuotesSubscribeRequest = new ModuleQuoteSubscribeRequest(this, 1, true) { ModuleName = ModuleNameEnum.Orders };
+            _trailingStopDelayedQuotesSubscribeRequest = new ModuleQuoteSubscribeRequest(this, 1, true, 0) { ModuleName = ModuleNameEnum.Orders };
 
             _isTrailingStopEnabled = false;
 

@@ -618,13 +618,13 @@ namespace ZalraVo.Terminal.PagesCollection.CacheControllers
         private void InitBarSubscriptionByMainSymbol()
         {
             if (_feeding != null && !string.IsNullOrEmpty(_symbol))
-                _feeding.SubscribeToBars(_symbol, new ModuleBarSubscribeRequest(this, _period) { ModuleName = ModuleNameEnum.Chart });
+                _feeding.SubscribeToBars(_symbol, new ModuleBarSubscribeRequest(this, _period) { ModuleName = ModuleNameEnum.StockChart });
         }
 
         private void InitBarSubscriptionByLastSymbol()
         {
             if (_feeding != null && _volumesByLast != null && !string.IsNullOrEmpty(_volumesByLast.SymbolName))
-                _feeding.SubscribeToBars(_volumesByLast.SymbolName, new ModuleBarSubscribeRequest(this, _period) { ModuleName = ModuleNameEnum.Chart });
+                _feeding.SubscribeToBars(_volumesByLast.SymbolName, new ModuleBarSubscribeRequest(this, _period) { ModuleName = ModuleNameEnum.StockChart });
         }
 
         private void ResetBarSubscriptionByLastSymbol()
@@ -645,7 +645,7 @@ namespace ZalraVo.Terminal.PagesCollection.CacheControllers
                     _quoteDepth = depth;
                     if (isQuoteSubscriptionRequire)
                     {
-                        _feeding.SubscribeToQuotes(symbol, new ModuleQuoteSubscribeRequest(this, depth, false) { ModuleName = ModuleNameEnum.Chart });
+                        _feeding.SubscribeToQuotes(symbol, new ModuleQuoteSubscribeRequest(this, depth, false) { ModuleName = ModuleNameEnum.StockChart });
                     }
                     else
                     {

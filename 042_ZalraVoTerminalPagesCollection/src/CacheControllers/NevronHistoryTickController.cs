@@ -273,7 +273,7 @@ namespace ZalraVo.Terminal.PagesCollection.CacheControllers
 		private void InitQuoteSubscription(string symbol, IFeeding feeding)
 		{
 			if (feeding != null && !string.IsNullOrEmpty(symbol))
-				feeding.SubscribeToQuotes(symbol, new ModuleQuoteSubscribeRequest(this, 1, false, 0) { ModuleName = ModuleNameEnum.Charts });
+				feeding.SubscribeToQuotes(symbol, new ModuleQuoteSubscribeRequest(this, 1, false, 0) { ModuleName = ModuleNameEnum.TickChart });
 		}
 	}
 }

@@ -75,7 +75,7 @@ namespace ZalraVo.Terminal.PagesCollection.DailyAccountSnapshotsDialog
             }
             catch (Exception e)
             {
-                Logger.LoggerClass.Instance.DebugFormat(Logger.LogSource.GUI, "Error occurred in GetExtensionData() method: {0}", e);
+                Logger.LoggerClass.Instance.DebugFormat(Logger.LogSource.UI, "Error occurred in GetExtensionData() method: {0}", e);
             }
 
             return null;

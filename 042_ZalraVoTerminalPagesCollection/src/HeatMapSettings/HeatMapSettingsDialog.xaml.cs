@@ -33,7 +33,7 @@ namespace ZalraVo.Terminal.PagesCollection.HeatMapSettings
         /// </summary>
         public  SymbolProfile        SymbolProfile       => (SymbolProfile)_symbolProfile.Clone();
 
-        public  HeatMapColoringMode  HeatMapColoringMode => checkBoxHeatMapColoringEnabled.IsChecked == true ? HeatMapColoringMode.DependsOnTrend : HeatMapColoringMode.Off;
+        public  HeatMapColoringMode  HeatMapColoringMode => checkBoxHeatMapColoringEnabled.IsChecked == true ? HeatMapColoringMode.Enabled : HeatMapColoringMode.Disabled;
 
         /// <summary>
         /// Throws if the checkbox is ever in the indeterminate (null) state, because .Value is read
@@ -131,7 +131,7 @@ namespace ZalraVo.Terminal.PagesCollection.HeatMapSettings
             scaleSlider.Value = symbolProfile.HeatmapPanelScale;
             textScaleValue.Text = SymbolProfile.GetScaleAsString(symbolProfile.HeatmapPanelScale);
 
-            checkBoxHeatMapColoringEnabled.IsChecked = coloringMode == HeatMapColoringMode.DependsOnTrend;
+            checkBoxHeatMapColoringEnabled.IsChecked = coloringMode == HeatMapColoringMode.Enabled;
 
             IsCompactModeCheckBox.IsChecked = isCompactMode;
 

@@ -15,7 +15,7 @@ namespace ZalraVo.Terminal.PagesCollection.Indicators
 
         // Properties
         public string DisplayName => IndicatorName + ", " + Name;
-        public bool IsVisible => Line.Type != SetType.DoNotShow;
+        public bool IsVisible => Line.Type != SetType.None;
 
         public ExtendedIndicatorLineViewModel(IndicatorLine indicatorLine, string indicatorName, string indicatorGuid, int indicatorNumber, Color indicatorColor)
             : base(indicatorLine)
@@ -42,7 +42,7 @@ namespace ZalraVo.Terminal.PagesCollection.Indicators
         {
             // Hiding is stored as a line type, so it ends up in the model rather than in a
             // separate flag.
-            Type = SetType.DoNotShow;
+            Type = SetType.None;
             RaisePropertyChanged(nameof(IsVisible));
         }
 

@@ -41,9 +41,9 @@ namespace ZalraVo.Terminal.PagesCollection.Indicators
 
         public SetType Type
         {
-            // Marker lines offer only NonSync and Collorize; any other stored type is shown as
-            // NonSync while the model keeps its value.
-            get { if (IsMarkerLine && !Types.Any(vm => vm.Value == Line.Type)) return SetType.NonSync; return Line.Type; }
+            // Marker lines offer only Symbols and Collorize; any other stored type is shown as
+            // Symbols while the model keeps its value.
+            get { if (IsMarkerLine && !Types.Any(vm => vm.Value == Line.Type)) return SetType.Symbols; return Line.Type; }
             // Unsupported types for a marker line are ignored silently and raise no notification.
             set { if (IsMarkerLine && !Types.Any(vm => vm.Value == value)) return; Line.Type = value; RaisePropertyChanged(() => Type); }
         }
@@ -57,7 +57,7 @@ namespace ZalraVo.Terminal.PagesCollection.Indicators
                 if (_types == null)
                 {
                     if (IsMarkerLine)
-                        _types = new List<SetType>() { SetType.NonSync, SetType.Collorize }.Select(t => new EnumViewModel<SetType>(t, _setTypeConverter)).ToList();
+                        _types = new List<SetType>() { SetType.Symbols, SetType.Collorize }.Select(t => new EnumViewModel<SetType>(t, _setTypeConverter)).ToList();
                     else
                         _types = Enum.GetValues(typeof(SetType)).OfType<SetType>().Select(t => new EnumViewModel<SetType>(t, _setTypeConverter)).ToList();
                 }

@@ -234,7 +234,7 @@ namespace ZalraVo.Terminal.PagesCollection.L2Control
                         orderVolumeBid = (_bids[index].Volume);
                         switch (Config.Instance.Trading.HistogramType)
                         {
-                            case HistogramTypes.Volume:
+                            case HistogramTypes.HistogramNonAggregated:
                                 // NaN volumes count as 0 so an own-order level without a known
                                 // volume shows an empty bar, not a NaN width.
                                 if (maxBidVolume != 0)
@@ -242,7 +242,7 @@ namespace ZalraVo.Terminal.PagesCollection.L2Control
                                 else
                                     orderVolumeAskHistogramBid = 0;
                                 break;
-                            case HistogramTypes.Total:
+                            case HistogramTypes.HistogramAggregated:
                                 // Total bars are cumulative from the best price: with levels 2, 3,
                                 // 5 the bars are 0.2, 0.5 and 1.0.
                                 if (_bidVolumeSum != 0)
@@ -274,13 +274,13 @@ namespace ZalraVo.Terminal.PagesCollection.L2Control
                         orderVolumeAsk = _asks[index].Volume;
                         switch (Config.Instance.Trading.HistogramType)
                         {
-                            case HistogramTypes.Volume:
+                            case HistogramTypes.HistogramNonAggregated:
                                 if (maxAskVolume != 0)
                                     orderVolumeBuyHistogramAsk = (double.IsNaN(orderVolumeAsk) ? 0 : orderVolumeAsk) / maxAskVolume;
                                 else
                                     orderVolumeBuyHistogramAsk = 0;
                                 break;
-                            case HistogramTypes.Total:
+                            case HistogramTypes.HistogramAggregated:
                                 if (_askVolumeSum != 0)
                                 {
                                     runningAskVolumeSum += double.IsNaN(orderVolumeAsk) ? 0 : orderVolumeAsk;

@@ -78,16 +78,16 @@ namespace ZalraVo.Terminal.PagesCollection.OrderDialog
         public double AskVolumeHisto => _askVolHisto * HistoWidth;
 
         /// <summary>
-        /// Any configured alignment other than Left puts bid bars on the right; ask bars always
+        /// Any configured alignment other than borders puts bid bars on the right; ask bars always
         /// take the opposite side.
         /// </summary>
         public System.Windows.HorizontalAlignment BidHistoAlignment =>
-           Config.Instance.Trading.HistogramAlignment != HistogramAlignments.Left ? System.Windows.HorizontalAlignment.Right : System.Windows.HorizontalAlignment.Left;
+           Config.Instance.Trading.HistogramAlignment != HistogramAlignments.HistogramAlignToBorders ? System.Windows.HorizontalAlignment.Right : System.Windows.HorizontalAlignment.Left;
 
         public System.Windows.HorizontalAlignment AskHistoAlignment =>
-           Config.Instance.Trading.HistogramAlignment != HistogramAlignments.Left ? System.Windows.HorizontalAlignment.Left : System.Windows.HorizontalAlignment.Right;
+           Config.Instance.Trading.HistogramAlignment != HistogramAlignments.HistogramAlignToBorders ? System.Windows.HorizontalAlignment.Left : System.Windows.HorizontalAlignment.Right;
 
-        public bool IsHistoVisible => Config.Instance.Trading.HistogramType != HistogramTypes.NoHisto;
+        public bool IsHistoVisible => Config.Instance.Trading.HistogramType != HistogramTypes.HistogramNo;
 
         public bool IsMio => _isMio;
         public int AggregationLevel => _aggregationLevel;

@@ -969,7 +969,7 @@ namespace ZalraVo.Terminal.PagesCollection.Shared
 			NevronOrdersGraphParameterLines.OrderLineParameterType lineParameterType)
 		{
 			var isDrawCloseButton = _chart != null && _chart is StockChart;
-			var line = new DynamicLabeledLine(PositionLineType.DynamicLabeledHLine, price, text, NetPositionOrderId, isBuy)
+			var line = new DynamicLabeledLine(PositionLineType.Horizontal, price, text, NetPositionOrderId, isBuy)
 			{
 				VolumeInQty = volumeInQty,
 				LineColorMedia = _chart.MarketLevelsColor,
@@ -1050,7 +1050,7 @@ namespace ZalraVo.Terminal.PagesCollection.Shared
 
 			if (_nevronOrderLines != null)
 			{
-				var ttLabel = new DynamicLabeledLine(PositionLineType.DynamicLabeledHLine, value, line, changedOrder.OrderId, changedOrder.Side == OrderSide.Buy)
+				var ttLabel = new DynamicLabeledLine(PositionLineType.Horizontal, value, line, changedOrder.OrderId, changedOrder.Side == OrderSide.Buy)
 				{
 					VolumeInQty = (double)changedOrder.Amount,
 					LineColorMedia = _chart.MarketLevelsColor,
@@ -1074,7 +1074,7 @@ namespace ZalraVo.Terminal.PagesCollection.Shared
 				{
 					line = DynamicLabeledLine.GetTpSlOrderText(changedOrder.OrderId, changedOrder.Side == OrderSide.Buy, true, changedOrder.GetOrderType().ToChartOrderType());
 
-					ttLabel = new DynamicLabeledLine(PositionLineType.DynamicLabeledHLine, (double)changedOrder.TakeProfit.Value, line, changedOrder.OrderId, false)
+					ttLabel = new DynamicLabeledLine(PositionLineType.Horizontal, (double)changedOrder.TakeProfit.Value, line, changedOrder.OrderId, false)
 					{
 						LineColorMedia = _chart.LimitLevelsColor,
 						TextColorMedia = _chart.LimitLevelsColor,
@@ -1092,7 +1092,7 @@ namespace ZalraVo.Terminal.PagesCollection.Shared
 				{
 					line = DynamicLabeledLine.GetTpSlOrderText(changedOrder.OrderId, changedOrder.Side == OrderSide.Buy, false, changedOrder.GetOrderType().ToChartOrderType());
 
-					ttLabel = new DynamicLabeledLine(PositionLineType.DynamicLabeledHLine, (double)changedOrder.StopLoss.Value, line, changedOrder.OrderId, false)
+					ttLabel = new DynamicLabeledLine(PositionLineType.Horizontal, (double)changedOrder.StopLoss.Value, line, changedOrder.OrderId, false)
 					{
 						LineColorMedia = _chart.StopLevelsColor,
 						TextColorMedia = _chart.StopLevelsColor,

@@ -112,8 +112,8 @@ namespace ZalraVo.Terminal.PagesCollection.TnSDialog
         /// </summary>
         private void OnTnSSettingsChanged(object sender, EventArgs eventArgs)
         {
-            ShowHistogram = Config.Instance.Trading.TnsHistogramMode != TnsHistogramMode.Hide;
-            IsHistogramAlignedToRight = Config.Instance.Trading.TnsHistogramMode == TnsHistogramMode.Right;
+            ShowHistogram = Config.Instance.Trading.TnsHistogramMode != TnsHistogramMode.None;
+            IsHistogramAlignedToRight = Config.Instance.Trading.TnsHistogramMode == TnsHistogramMode.AlignedToRight;
             MaxItemsCount = Config.Instance.Trading.MaxTnSItemsCount;
             ShowAsset2Volume = Config.Instance.Trading.ShowTnSAsset2Volume;
         }
@@ -267,7 +267,7 @@ namespace ZalraVo.Terminal.PagesCollection.TnSDialog
                 if (!string.IsNullOrEmpty(_lastSymbolName))
                     _controller.SubscribeToQuotes(_lastSymbolName, new ModuleQuoteSubscribeRequest(this, 1, true)
                     {
-                        ModuleName = ModuleNameEnum.TnsList
+                        ModuleName = ModuleNameEnum.TnS
                     });
             }
         }
@@ -346,8 +346,8 @@ namespace ZalraVo.Terminal.PagesCollection.TnSDialog
 
         private void Init()
         {
-            _showHistogram = Config.Instance.Trading.TnsHistogramMode != TnsHistogramMode.Hide;
-            _isHistogramAlignedToRight = Config.Instance.Trading.TnsHistogramMode == TnsHistogramMode.Right;
+            _showHistogram = Config.Instance.Trading.TnsHistogramMode != TnsHistogramMode.None;
+            _isHistogramAlignedToRight = Config.Instance.Trading.TnsHistogramMode == TnsHistogramMode.AlignedToRight;
             _maxItemsCount = Config.Instance.Trading.MaxTnSItemsCount;
             _showAsset2Volume = Config.Instance.Trading.ShowTnSAsset2Volume;
             SubscribeToEvents();

@@ -11,8 +11,7 @@ namespace ZalraVo.Terminal.PagesCollection.Update
         {
             Restart,
             Later,
-            Cancel,
-            RestartOnClose
+            Cancel
         }
 
         /// <summary>

@@ -33,7 +33,7 @@ namespace ZalraVo.Terminal.Settings.Configs
 
         public HistoryConfig()
         {
-            StorageType = HistoryStorageType.Normal;
+            StorageType = HistoryStorageType.Ntfs;
         }
 
         [DataMember(Name = "LocalQuoteHistoryPath")]
@@ -232,7 +232,7 @@ namespace ZalraVo.Terminal.Settings.Configs
         /// </summary>
         internal override void LoadDefaults()
         {
-            StorageType = HistoryStorageType.Normal;
+            StorageType = HistoryStorageType.Ntfs;
         }
     }
 }

@@ -22,7 +22,7 @@ namespace ZalraVo.Terminal.Settings.Configs
         private static MarketWatchAction DefaultHeatMapDoubleClickAction = MarketWatchAction.AddSymbol;
         private static MarketWatchAction DefaultOctDoubleClickAction = MarketWatchAction.AddSymbol;
         private static MarketWatchAction DefaultPulseDoubleClickAction = MarketWatchAction.AddSymbol;
-        private static TradeTabAction DefaultTradeDoubleClickAction = TradeTabAction.ShowDetails;
+        private static TradeTabAction DefaultTradeDoubleClickAction = TradeTabAction.ModifyOrCancelItem;
         private static MarketWatchAction DefaultHistoryDoubleClickAction = MarketWatchAction.NewOrder;
         private static MarketWatchAction DefaultNewsDividendsDoubleClickAction = MarketWatchAction.NewOrder;
 

@@ -42,7 +42,7 @@ namespace ZalraVo.Terminal.Settings.Configs
 
         public const CompactModePrices DefaultCompactModePrice = CompactModePrices.BidAskAverage;
 
-        public const HeatMapColoringMode DefaultHeatMapColoringMode = HeatMapColoringMode.InDepthOfBook;
+        public const HeatMapColoringMode DefaultHeatMapColoringMode = HeatMapColoringMode.Enabled;
 
         private const double DefaultDeviationValue = 0.0;
 
@@ -512,7 +512,7 @@ namespace ZalraVo.Terminal.Settings.Configs
 
         [DataMember(Name = "HistogramType")]
         private HistogramTypes? _histogramType;
-        private const HistogramTypes DefaultHistogramType = HistogramTypes.Fast;
+        private const HistogramTypes DefaultHistogramType = HistogramTypes.HistogramNonAggregated;
         public HistogramTypes HistogramType
         {
             get
@@ -526,7 +526,7 @@ namespace ZalraVo.Terminal.Settings.Configs
 
         [DataMember(Name = "HistogramAlignment")]
         private HistogramAlignments? _histogramAlignment;
-        private const HistogramAlignments DefaultHistogramAlignment = HistogramAlignments.Center;
+        private const HistogramAlignments DefaultHistogramAlignment = HistogramAlignments.HistogramAlignToCenter;
         public HistogramAlignments HistogramAlignment
         {
             get 
@@ -577,7 +577,7 @@ namespace ZalraVo.Terminal.Settings.Configs
                 // When the newer mode has not been saved, it is derived from the obsolete boolean:
                 // true gives Classic and false gives None.
                 if (!_tnsHistogramMode.HasValue)
-                    _tnsHistogramMode = ShowTnSHistogram ? TnsHistogramMode.Classic : TnsHistogramMode.None;
+                    _tnsHistogramMode = ShowTnSHistogram ? TnsHistogramMode.AlignedToLeft : TnsHistogramMode.None;
                 return _tnsHistogramMode.Value;
             }
             set { _tnsHistogramMode = value; }

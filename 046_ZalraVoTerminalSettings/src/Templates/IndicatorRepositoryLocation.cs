@@ -9,8 +9,6 @@ namespace ZalraVo.Terminal.Settings.Templates
         LocalRepository,
         LocalExtensions,
         CommonRepository,
-        CommonExtensions,
-        Bin,
-        Indicators
+        CommonExtensions
     }
 }

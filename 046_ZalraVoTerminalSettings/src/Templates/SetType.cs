@@ -17,11 +17,7 @@ namespace ZalraVo.Terminal.Settings.Templates
         DiscontinuousLine,
         [Description("IndicatorLineType_None")]
         None,
-        [Description("IndicatorLineType_NonSync")]
-        NonSync,
         [Description("IndicatorLineType_Collorize")]
-        Collorize,
-        [Description("IndicatorLineType_DoNotShow")]
-        DoNotShow
+        Collorize
     }
 }

@@ -2387,7 +2387,7 @@ namespace ZalraVo.Terminal.SymbolsGrid.ViewModels
         /// </summary>
         private void UpdateMaxChangeBid()
         {
-            if (HeatMapColoringMode == HeatMapColoringMode.Off)
+            if (HeatMapColoringMode == HeatMapColoringMode.Disabled)
                 return;
 
             _maxChangeBidUpdateHelper?.Invoke(DateTime.UtcNow, null);
@@ -2408,7 +2408,7 @@ namespace ZalraVo.Terminal.SymbolsGrid.ViewModels
                 {
                     // The mode is checked again inside the worker because heat-mapping may be
                     // switched off between the throttled request and this run.
-                    if (HeatMapColoringMode == HeatMapColoringMode.Off)
+                    if (HeatMapColoringMode == HeatMapColoringMode.Disabled)
                         return;
 
                     ObservableCollection<SymbolsItemViewModel> source = IsFavoritesSymbolGroup ? SymbolsSource : GroupSymbolSource;
@@ -2467,10 +2467,10 @@ namespace ZalraVo.Terminal.SymbolsGrid.ViewModels
 
         #region HeatMap
 
-        public bool IsHeatMapColoringEnabled => HeatMapColoringMode == HeatMapColoringMode.Bar;
+        public bool IsHeatMapColoringEnabled => HeatMapColoringMode == HeatMapColoringMode.Enabled;
 
         /// <summary>
-        /// Setting the mode passes it on to the controller, and switching away from Off queues a
+        /// Setting the mode passes it on to the controller, and switching away from Disabled queues a
         /// rescan.
         /// </summary>
         public HeatMapColoringMode HeatMapColoringMode
@@ -2503,7 +2503,7 @@ namespace ZalraVo.Terminal.SymbolsGrid.ViewModels
         private void OnChangeHeatMapColoringCommand()
         {
             var currentMode = HeatMapColoringMode;
-            HeatMapColoringMode = currentMode == HeatMapColoringMode.Bar ? HeatMapColoringMode.Off : HeatMapColoringMode.Bar;
+            HeatMapColoringMode = currentMode == HeatMapColoringMode.Enabled ? HeatMapColoringMode.Disabled : HeatMapColoringMode.Enabled;
         }
 
         #endregion

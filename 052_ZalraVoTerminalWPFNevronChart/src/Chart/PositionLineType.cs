@@ -7,8 +7,6 @@ namespace ZalraVo.Terminal.WPFNevronChart.Chart
     {
         None = 0,
         Vertical = 1,
-        Horizontal = 2,
-        DynamicLabeledHLine = 3,
-        Executions = 4
+        Horizontal = 2
     }
 }

@@ -559,7 +559,7 @@ namespace ZalraVo.Terminal.WPFNevronChart.Model
             using (GetWriteLock())
             {
                 UpdateIndicatorType = pluginConfig.ModelTimeframe == pluginConfig.Timeframe ?
-                    AlgoUpdateIndicatorTypes.PerBarClosing : AlgoUpdateIndicatorTypes.PerBar;
+                    AlgoUpdateIndicatorTypes.PerBarClosing : AlgoUpdateIndicatorTypes.RealTick;
 
                 IsS1Selected = true;
                 IsS10Selected = true;
@@ -839,7 +839,7 @@ namespace ZalraVo.Terminal.WPFNevronChart.Model
                 {
                     try
                     {
-                        if (line.DataType == IndicatorOutputDataType.ColoredLine)
+                        if (line.DataType == IndicatorOutputDataType.Double)
                         {
                             var config = new AlgoColoredLineOutputConfig
                             {

@@ -7,6 +7,5 @@ namespace ZalraVo.Terminal.WPFNevronChart.Model
     {
         RealTick,
         PerBarClosing,
-        PerBar,
     }
 }

@@ -6,7 +6,6 @@ namespace ZalraVo.Terminal.WPFNevronChart.Model
     public enum IndicatorOutputDataType
     {
         Double,
-        Marker,
-        ColoredLine
+        Marker
     }
 }

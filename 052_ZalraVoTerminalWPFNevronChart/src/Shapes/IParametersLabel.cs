@@ -14,9 +14,7 @@ namespace ZalraVo.Terminal.WPFNevronChart.Shapes
     public enum PriceLabelAnchorEnum
     {
         Left  = 0,
-        Right = 1,
-        Bottom = 2,
-        Top = 3
+        Right = 1
     }
 
     /// <summary>

@@ -39,7 +39,7 @@ namespace ZalraVo.Terminal.PagesCollection.ModelessNewOrder.Views
             var content = string.Format("{0} {1} {2}", vm.OrderSide.ToString(), vm.OrderType.ToString(), volume);
             IDynamicLabeledLine limitLine;
 
-            limitLine = new DynamicLabeledLine(PositionLineType.Executions, (double)vm.PendingPriceValue, content, 0)
+            limitLine = new DynamicLabeledLine(PositionLineType.Horizontal, (double)vm.PendingPriceValue, content, 0)
             {
                 LineColor = Color.Gray,
                 TextColor = CalcSubs.ConvertToSystemDrawingColor(Config.Instance.ThemeConfig.CurrentTickChartTheme.ForegroundColor),
@@ -123,7 +123,7 @@ namespace ZalraVo.Terminal.PagesCollection.ModelessNewOrder.Views
                 {
                     var volume = ladderVolumes[i].ToString(_symbol.VolumeFormat(), CultureInfo.InvariantCulture);
                     var content = string.Format("{0} {1} {2}", orderSide.ToString(), orderType.ToString(), volume);
-                    limitLine = new DynamicLabeledLine(PositionLineType.Executions, (double)ladderPrices[i], content, 0)
+                    limitLine = new DynamicLabeledLine(PositionLineType.Horizontal, (double)ladderPrices[i], content, 0)
                     {
                         LineColor = Color.Gray,
                         TextColor = CalcSubs.ConvertToSystemDrawingColor(Config.Instance.ThemeConfig.CurrentTickChartTheme.ForegroundColor),
@@ -204,7 +204,7 @@ namespace ZalraVo.Terminal.PagesCollection.ModelessNewOrder.Views
             {
                 if (_slLine == null)
                 {
-                    _slLine = new DynamicLabeledLine(PositionLineType.Executions, slPrice, "S/L", 0)
+                    _slLine = new DynamicLabeledLine(PositionLineType.Horizontal, slPrice, "S/L", 0)
                     {
                         LineColor = CalcSubs.ConvertToSystemDrawingColor(Config.Instance.ThemeConfig.CurrentTickChartTheme
                             .StopLevelsColor),
@@ -236,7 +236,7 @@ namespace ZalraVo.Terminal.PagesCollection.ModelessNewOrder.Views
             {
                 if (_tpLine == null)
                 {
-                    _tpLine = new DynamicLabeledLine(PositionLineType.Executions, tpPrice, "T/P", 0)
+                    _tpLine = new DynamicLabeledLine(PositionLineType.Horizontal, tpPrice, "T/P", 0)
                     {
                         LineColor = CalcSubs.ConvertToSystemDrawingColor(Config.Instance.ThemeConfig.CurrentTickChartTheme
                             .LimitLevelsColor),

@@ -245,7 +245,7 @@ namespace ZalraVo.Terminal.PagesCollection.ModelessNewOrder.Views
             // Resubscribes with the new depth only when a symbol with a non-empty name is loaded.
             if (_symbol != null && !string.IsNullOrEmpty(_symbol.UniqueName))
             {
-                _controller.SubscribeToQuotes(_symbol.UniqueName, new ModuleQuoteSubscribeRequest(this, e.Level2Depth, true) { ModuleName = ModuleNameEnum.NewOrderView });
+                _controller.SubscribeToQuotes(_symbol.UniqueName, new ModuleQuoteSubscribeRequest(this, e.Level2Depth, true) { ModuleName = ModuleNameEnum.NewOrderDialog });
             }
         }
 

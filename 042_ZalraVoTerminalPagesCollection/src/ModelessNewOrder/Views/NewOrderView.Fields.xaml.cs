@@ -254,8 +254,8 @@ namespace ZalraVo.Terminal.PagesCollection.ModelessNewOrder.Views
             UpdateAvailableBalance(accountState, true);
             ManageProfitConversionSubscription();
 
-            _controller.SubscribeToQuotes(symbol.UniqueName, new ModuleQuoteSubscribeRequest(this, Config.Instance.Trading.DepthOfBook, true) { ModuleName = ModuleNameEnum.NewOrderView });
-            _controller.SubscribeToBars(symbol.UniqueName, new ModuleBarSubscribeRequest(this, BarPeriod.D1) { ModuleName = ModuleNameEnum.NewOrderView });
+            _controller.SubscribeToQuotes(symbol.UniqueName, new ModuleQuoteSubscribeRequest(this, Config.Instance.Trading.DepthOfBook, true) { ModuleName = ModuleNameEnum.NewOrderDialog });
+            _controller.SubscribeToBars(symbol.UniqueName, new ModuleBarSubscribeRequest(this, BarPeriod.D1) { ModuleName = ModuleNameEnum.NewOrderDialog });
             _stopGettingTicks = false;
 
             SetInitialState(initSymbolsList);
@@ -774,7 +774,7 @@ namespace ZalraVo.Terminal.PagesCollection.ModelessNewOrder.Views
 
         private IDynamicLabeledLine CreatePendingLine(double price, string text)
         {
-            var line = new DynamicLabeledLine(PositionLineType.Executions, price, text, 0)
+            var line = new DynamicLabeledLine(PositionLineType.Horizontal, price, text, 0)
             {
                 LineColor = Color.Gray,
                 TextColor = CalcSubs.ConvertToSystemDrawingColor(Config.Instance.ThemeConfig.CurrentTickChartTheme.ForegroundColor),

@@ -423,7 +423,7 @@ namespace ZalraVo.Terminal.WPFNevronChart.AlgoIndicators.Providers
 
                                 _controller.SubscribeToQuotes(symbolsToSubscribe, new ModuleQuoteSubscribeRequest(this, depth, true)
                                 {
-                                    ModuleName = ModuleNameEnum.Indicator
+                                    ModuleName = ModuleNameEnum.AlgoIndicators
                                 });
                             }
                         }
@@ -613,7 +613,7 @@ namespace ZalraVo.Terminal.WPFNevronChart.AlgoIndicators.Providers
 
                                 _controller.SubscribeToBars(symbols, new ModuleBarSubscribeRequest(this, timeframe)
                                 {
-                                    ModuleName = ModuleNameEnum.Indicator
+                                    ModuleName = ModuleNameEnum.AlgoIndicators
                                 });
                             }
                         }

@@ -98,8 +98,6 @@ namespace ZalraVo.Terminal.ConnectionStatusBox
             {
                 Status.Connected => Brushes.LimeGreen,
                 Status.Connecting => Brushes.Gold,
-                Status.Warning => Brushes.Orange,
-                Status.Limit => Brushes.Red,
                 _ => Brushes.Gray
             };
 

@@ -15,10 +15,6 @@ namespace ZalraVo.Terminal.ConnectionStatusBox
         [Description("disconnectedStatus")]
         Disconnected,
         [Description("disconnectingStatus")]
-        Disconnecting,
-        [Description("warningStatus")]
-        Warning,
-        [Description("limitStatus")]
-        Limit
+        Disconnecting
     }
 }

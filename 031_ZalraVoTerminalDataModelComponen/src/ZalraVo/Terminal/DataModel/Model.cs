@@ -201,7 +201,7 @@ namespace ZalraVo.Terminal.DataModel
         /// every manager is initialised. A non-empty path opens the offline adapter over local
         /// history, and only the history feed data is initialised.
         /// </summary>
-        public void Initialize(LoginInfo login, string localStoragePath = "", HistoryStorageType localStorageType = HistoryStorageType.AggregatedTicks)
+        public void Initialize(LoginInfo login, string localStoragePath = "", HistoryStorageType localStorageType = HistoryStorageType.Ntfs)
         {
             if (string.IsNullOrEmpty(localStoragePath))
             {

@@ -19,7 +19,7 @@ namespace ZalraVo.Terminal.ControlsLibrary.ExtendedControls
             }
             catch (Exception ex)
             {
-                LoggerClass.Instance.DebugFormat(Logger.LogSource.General, "ToolBarTray:MeasureOverride exception. Message = {0}", ex.Message);
+                LoggerClass.Instance.DebugFormat(Logger.LogSource.Common, "ToolBarTray:MeasureOverride exception. Message = {0}", ex.Message);
             }
             return Size.Empty;
         }
