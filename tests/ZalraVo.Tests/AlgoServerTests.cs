@@ -53,7 +53,7 @@ namespace ZalraVo.Tests
             Assert.Contains("InvalidCredentials", client.LastError);
         }
 
-        private sealed class Settings : IClientSessionSettings
+        internal sealed class Settings : IClientSessionSettings
         {
             public Settings(string address, int port, string login, string password)
             {
