@@ -327,7 +327,7 @@ namespace ZalraVo.Terminal.PagesCollection.Shared
 
 		public CursorModes CursorMode
 		{
-			get => _chart?.ChartSettings?.CursorMode ?? CursorModes.None;
+			get => _chart?.ChartSettings?.CursorMode ?? CursorModes.Cursor;
 			set { _chart?.CursorToolBarButtonCheckChange(value); }
 		}
 
@@ -868,7 +868,7 @@ namespace ZalraVo.Terminal.PagesCollection.Shared
 					switch (args.Action)
 					{
 						case UpdateAction.Add:
-						case UpdateAction.Replace:
+						case UpdateAction.Change:
 							if (args.NewItems != null)
 							{
 								foreach (Order ord in args.NewItems.Where(o => o.Symbol?.UniqueName == UniqueSymbolName))
@@ -876,7 +876,7 @@ namespace ZalraVo.Terminal.PagesCollection.Shared
 							}
 							break;
 						case UpdateAction.Remove:
-						case UpdateAction.Clear:
+						case UpdateAction.RemoveAll:
 
 							if (args.OldItems != null)
 							{
@@ -902,7 +902,7 @@ namespace ZalraVo.Terminal.PagesCollection.Shared
 				switch (args.Action)
 				{
 					case UpdateAction.Add:
-					case UpdateAction.Replace:
+					case UpdateAction.Change:
 						foreach (NetPosition ord in args.NewItems)
 						{
 							if (ord.Symbol.UniqueName != UniqueSymbolName)
@@ -926,7 +926,7 @@ namespace ZalraVo.Terminal.PagesCollection.Shared
 
 					// Cleared carries no items to filter, so the net lines are dropped without
 					// checking the symbol.
-					case UpdateAction.Clear:
+					case UpdateAction.RemoveAll:
 						RemoveOrderInfo(NetPositionOrderId);
 						isUpdated = true;
 						break;
@@ -969,7 +969,7 @@ namespace ZalraVo.Terminal.PagesCollection.Shared
 			NevronOrdersGraphParameterLines.OrderLineParameterType lineParameterType)
 		{
 			var isDrawCloseButton = _chart != null && _chart is StockChart;
-			var line = new DynamicLabeledLine(PositionLineType.DynamicLabeledHLine, price, text, NetPositionOrderId, isBuy)
+			var line = new DynamicLabeledLine(PositionLineType.Horizontal, price, text, NetPositionOrderId, isBuy)
 			{
 				VolumeInQty = volumeInQty,
 				LineColorMedia = _chart.MarketLevelsColor,
@@ -1050,7 +1050,7 @@ namespace ZalraVo.Terminal.PagesCollection.Shared
 
 			if (_nevronOrderLines != null)
 			{
-				var ttLabel = new DynamicLabeledLine(PositionLineType.DynamicLabeledHLine, value, line, changedOrder.OrderId, changedOrder.Side == OrderSide.Buy)
+				var ttLabel = new DynamicLabeledLine(PositionLineType.Horizontal, value, line, changedOrder.OrderId, changedOrder.Side == OrderSide.Buy)
 				{
 					VolumeInQty = (double)changedOrder.Amount,
 					LineColorMedia = _chart.MarketLevelsColor,
@@ -1074,7 +1074,7 @@ namespace ZalraVo.Terminal.PagesCollection.Shared
 				{
 					line = DynamicLabeledLine.GetTpSlOrderText(changedOrder.OrderId, changedOrder.Side == OrderSide.Buy, true, changedOrder.GetOrderType().ToChartOrderType());
 
-					ttLabel = new DynamicLabeledLine(PositionLineType.DynamicLabeledHLine, (double)changedOrder.TakeProfit.Value, line, changedOrder.OrderId, false)
+					ttLabel = new DynamicLabeledLine(PositionLineType.Horizontal, (double)changedOrder.TakeProfit.Value, line, changedOrder.OrderId, false)
 					{
 						LineColorMedia = _chart.LimitLevelsColor,
 						TextColorMedia = _chart.LimitLevelsColor,
@@ -1092,7 +1092,7 @@ namespace ZalraVo.Terminal.PagesCollection.Shared
 				{
 					line = DynamicLabeledLine.GetTpSlOrderText(changedOrder.OrderId, changedOrder.Side == OrderSide.Buy, false, changedOrder.GetOrderType().ToChartOrderType());
 
-					ttLabel = new DynamicLabeledLine(PositionLineType.DynamicLabeledHLine, (double)changedOrder.StopLoss.Value, line, changedOrder.OrderId, false)
+					ttLabel = new DynamicLabeledLine(PositionLineType.Horizontal, (double)changedOrder.StopLoss.Value, line, changedOrder.OrderId, false)
 					{
 						LineColorMedia = _chart.StopLevelsColor,
 						TextColorMedia = _chart.StopLevelsColor,

@@ -43,7 +43,7 @@ public class AlgoBotStatusDialogViewModel : ZalraVo.Terminal.Misc.ViewModels.Vie
     public bool CanStop => IsRunning && _serverModel.AccessManager.CanStopPlugin();
     public bool CanStartStop => CanStart || CanStop;
 
-    public bool CanBrowse => _serverModel.AccessManager.CanGetBotFolderInfo(AlgoPluginFolderId.BotFiles);
+    public bool CanBrowse => _serverModel.AccessManager.CanGetBotFolderInfo(AlgoPluginFolderId.AlgoData);
 
     /// <summary>
     /// The state's Description attribute holds a resource key, not display text; it is looked up in
@@ -87,7 +87,7 @@ public class AlgoBotStatusDialogViewModel : ZalraVo.Terminal.Misc.ViewModels.Vie
         {
             Close();
         }
-        else if (e.Action == UpdateAction.Replace)
+        else if (e.Action == UpdateAction.Change)
         {
             // A replaced bot is a new object whose handlers and subscriptions are not ours, so the
             // dialog closes instead of rebinding.
