@@ -18,6 +18,14 @@ namespace ZalraVo.Tests
 
         private X509Certificate2 _certificate;
 
+        /// <summary>
+        /// Each test's agent starts afresh, as a new agent process would.
+        /// </summary>
+        public UpdateTests()
+        {
+            typeof(Model).GetField("_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+        }
+
         public void Dispose()
         {
             if (_certificate != null)
@@ -99,6 +107,52 @@ namespace ZalraVo.Tests
                 Model.Instance.Shutdown();
                 await agent.Closed.WaitAsync(TimeSpan.FromSeconds(10));
             }
+        }
+
+        [Fact]
+        public async Task AgentInstallsTheDownloadedUpdateIntoTheAppFolderAndCleansTheUpdateFolder()
+        {
+            var app = Path.Combine(_root, "app");
+            var update = Path.Combine(_root, "update");
+            Write("app/ZalraVo.Terminal.exe", "old");
+            File.Copy(Path.Combine(AppContext.BaseDirectory, "AppData.xml"), Path.Combine(app, "AppData.xml"));
+            Write("update/ZalraVo.Terminal.exe", "new");
+            Write("update/Config/Default.xml", "new");
+            Write("update/Updater/ZalraVo.Update.UpdateAgent.exe", "agent");
+            Write("update/updateInfo.txt", "2.5.0");
+
+            // As the plugin starts the agent and then drives its install over the pipe.
+            var factory = new ServiceFactory();
+            var agent = new AgentHost();
+            agent.Start(new[] { factory.UID, Environment.ProcessId.ToString() });
+            var installed = new TaskCompletionSource<bool>();
+            EventHandler completed = (sender, e) => installed.TrySetResult(true);
+            EventHandler failed = (sender, e) => installed.TrySetResult(false);
+            Model.Instance.InstallUpdateCompleted += completed;
+            Model.Instance.InstallUpdateFailed += failed;
+            try
+            {
+                await using (var client = await factory.BuildPipeClientAsync())
+                {
+                    await client.Invoker.InvokeAsync(x => x.SetUpdateFolder(update));
+                    await client.Invoker.InvokeAsync(x => x.SetAppFolder(app));
+                    await client.Invoker.InvokeAsync(x => x.UpdateApplication("ZalraVo.Terminal.exe", 0, false));
+                }
+
+                Assert.True(await installed.Task.WaitAsync(TimeSpan.FromSeconds(60)));
+                await agent.Closed.WaitAsync(TimeSpan.FromSeconds(10));
+            }
+            finally
+            {
+                Model.Instance.InstallUpdateCompleted -= completed;
+                Model.Instance.InstallUpdateFailed -= failed;
+            }
+
+            Assert.Equal("new", File.ReadAllText(Path.Combine(app, "ZalraVo.Terminal.exe")));
+            Assert.Equal("new", File.ReadAllText(Path.Combine(app, "Config", "Default.xml")));
+            Assert.Equal("2.5.0", File.ReadAllText(Path.Combine(app, "updateInfo.txt")));
+            // Only the agent's own folder is left in the update folder.
+            Assert.Equal(new[] { Path.Combine(update, "Updater") }, Directory.GetFileSystemEntries(update));
         }
 
         [Fact]
