@@ -3,12 +3,14 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
 using System.Windows;
+using System.Windows.Controls;
 using System.Windows.Media;
 using DevExpress.Mvvm;
 using ZalraVo.Terminal.Common;
 using ZalraVo.Terminal.Common.BusinessObjects;
 using ZalraVo.Terminal.Common.Delegates;
 using ZalraVo.Terminal.Common.Interfaces;
+using ZalraVo.Terminal.Common.Miscellaneous;
 using ZalraVo.Terminal.Misc.Events;
 using ZalraVo.Terminal.Misc.ViewModels;
 
@@ -30,6 +32,9 @@ namespace ZalraVo.Terminal.Assets.ViewModels
         private IController _controller;
         private AccountingType _accountType;
         private ObservableCollection<PieChartItem> _pieChartItems = new ObservableCollection<PieChartItem>();
+        private List<PieChartDisplayMode> _graphTypes = new List<PieChartDisplayMode>();
+        private List<AssetValue> _assetValues = new List<AssetValue>();
+        private ControlTemplate _assetPopularContentValues;
 
         public event NewOrderPressedHandler NewOrderPressedEvent = delegate { };
         public event Action<LoginInfo> AddFundsRequested = delegate { };
@@ -99,6 +104,38 @@ namespace ZalraVo.Terminal.Assets.ViewModels
         public bool ShowPieChart => _pieChartItems.Count > 0;
 
         public ObservableCollection<PieChartItem> PieChartItems => _pieChartItems;
+
+        /// <summary>
+        /// The pie chart's display modes that the held assets give data for: Total while any asset
+        /// is held; Locked and Available once some volume is locked (before that both equal
+        /// Total); the per-group modes once the assets span more than one currency group.
+        /// </summary>
+        public List<PieChartDisplayMode> GraphTypes => _graphTypes;
+
+        /// <summary>
+        /// The currencies of the held assets, in the pie chart's order: the choices of the cash grid's
+        /// "Amount in" combo.
+        /// </summary>
+        public List<AssetValue> AssetValues => _assetValues;
+
+        /// <summary>
+        /// The popup of the "Amount in" combo: the list of AssetValues by name. Built on first read
+        /// after the currencies change.
+        /// </summary>
+        public ControlTemplate AssetPopularContentValues
+        {
+            get
+            {
+                if (_assetPopularContentValues == null)
+                {
+                    var list = new FrameworkElementFactory(typeof(ListBox), "PART_Content");
+                    list.SetValue(ItemsControl.ItemsSourceProperty, _assetValues);
+                    list.SetValue(ItemsControl.DisplayMemberPathProperty, nameof(AssetValue.Name));
+                    _assetPopularContentValues = new ControlTemplate { VisualTree = list };
+                }
+                return _assetPopularContentValues;
+            }
+        }
 
         public List<AssetViewModel> GetCurrentAssetList()
         {
@@ -202,7 +239,43 @@ namespace ZalraVo.Terminal.Assets.ViewModels
                         requestCryptoInfo.Add(asset.Currency);
                 }
             }
+            UpdateGraphTypesAndAssetValues(assets);
             return requestCryptoInfo;
+        }
+
+        /// <summary>
+        /// Each list is replaced, and announced, only when its content changes.
+        /// </summary>
+        private void UpdateGraphTypesAndAssetValues(List<Asset> assets)
+        {
+            var graphTypes = new List<PieChartDisplayMode>();
+            if (assets.Count > 0)
+            {
+                var hasLocked = assets.Any(a => a.LockedVolume != 0);
+                graphTypes.Add(PieChartDisplayMode.Total);
+                if (hasLocked)
+                    graphTypes.AddRange(new[] { PieChartDisplayMode.Locked, PieChartDisplayMode.Available });
+                if (assets.Select(a => a.MappedCurrencyType).Distinct().Count() > 1)
+                {
+                    graphTypes.Add(PieChartDisplayMode.PerGroup);
+                    if (hasLocked)
+                        graphTypes.AddRange(new[] { PieChartDisplayMode.PerGroupAndAvailable, PieChartDisplayMode.PerGroupAndLocked });
+                }
+            }
+            if (!graphTypes.SequenceEqual(_graphTypes))
+            {
+                _graphTypes = graphTypes;
+                RaisePropertyChanged(nameof(GraphTypes));
+            }
+
+            var currencies = assets.OrderBy(a => a.CurrencySortOrder).ThenBy(a => a.Currency).Select(a => a.Currency).ToList();
+            if (!currencies.SequenceEqual(_assetValues.Select(v => v.Data)))
+            {
+                _assetValues = currencies.Select(c => new AssetValue { Name = c, Data = c }).ToList();
+                _assetPopularContentValues = null;
+                RaisePropertyChanged(nameof(AssetValues));
+                RaisePropertyChanged(nameof(AssetPopularContentValues));
+            }
         }
 
         /// <summary>
