@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Collections.ObjectModel;
 using System.Linq;
 using System.Text;
 using System.Windows.Threading;
@@ -9,6 +10,7 @@ using ZalraVo.Terminal.Common.Interfaces;
 using ZalraVo.Terminal.Common.Reports;
 using ZalraVo.Terminal.Core.ViewModels;
 using ZalraVo.Terminal.Settings.Configs;
+using ZalraVo.Terminal.TradeHistory.Models;
 
 namespace ZalraVo.Terminal.TradeHistory.ViewModels
 {
@@ -20,6 +22,7 @@ namespace ZalraVo.Terminal.TradeHistory.ViewModels
     {
         private readonly Dispatcher _dispatcher;
         private readonly HistoryConfigViewModel _toolboxConfigInfo;
+        private readonly ObservableCollection<SummaryTransactionViewModel> _summaries = new ObservableCollection<SummaryTransactionViewModel>();
         private AccountInfo _accountInfo;
         private bool _isHistoryUpdatingStopped;
 
@@ -48,6 +51,11 @@ namespace ZalraVo.Terminal.TradeHistory.ViewModels
         public bool IsNetAccount => _accountInfo?.AccountingType == AccountingType.Net;
 
         public bool IsCashAccount => _accountInfo?.AccountingType == AccountingType.Cash;
+
+        /// <summary>
+        /// A cash account's totals over the loaded rows, one row per asset: the summaries tab.
+        /// </summary>
+        public ObservableCollection<SummaryTransactionViewModel> Summaries => _summaries;
 
         public override bool SelectedItemIsTradeTransaction => SelectedItem is TradeTransactionViewModel;
 
@@ -152,11 +160,87 @@ namespace ZalraVo.Terminal.TradeHistory.ViewModels
         private void AddTransactions(IEnumerable<TradeTransaction> transactions)
         {
             var items = transactions.Where(t => t != null).Select(CreateItem).ToList();
-            if (items.Count == 0)
-                return;
+            if (items.Count > 0)
+                lock (_itemsLock)
+                    Items.AddRange(items);
 
+            UpdateSummaries();
+        }
+
+        /// <summary>
+        /// The totals are counted per asset as the asset history counts them: a balance operation
+        /// is a deposit or a withdrawal of its currency; a fill is bought in the asset it brings
+        /// (Asset 1 on a buy, Asset 2 on a sell) and sold in the one it gives; the commission goes
+        /// to its own currency, else to the asset bought, and one in a third currency also counts
+        /// in the delta; the rebate goes to its currency.
+        /// </summary>
+        private void UpdateSummaries()
+        {
+            var models = new SortedDictionary<string, SummaryDataModel>();
+            SummaryDataModel Of(string currency, int precision)
+            {
+                if (!models.TryGetValue(currency, out var model))
+                    models[currency] = model = new SummaryDataModel { CurrencyFormat = Currency.GetFormatByPrecision(precision), CurrencyPrecision = precision };
+                return model;
+            }
+
+            List<TradeTransactionViewModel> rows;
             lock (_itemsLock)
-                Items.AddRange(items);
+                rows = IsCashAccount ? Items.OfType<TradeTransactionViewModel>().ToList() : new List<TradeTransactionViewModel>();
+
+            foreach (var row in rows)
+            {
+                var transaction = row.Transaction;
+                if (transaction.Type == TradeTransactionType.Balance && !string.IsNullOrEmpty(transaction.TransactionCurrency))
+                {
+                    var balance = Of(transaction.TransactionCurrency, transaction.TransactionCurrencyPrecision);
+                    if (transaction.TransactionAmount >= 0)
+                        balance.Deposit += (decimal)transaction.TransactionAmount;
+                    else
+                        balance.Withdrawal -= (decimal)transaction.TransactionAmount;
+                    continue;
+                }
+
+                var symbol = transaction.Symbol;
+                if (transaction.Type == TradeTransactionType.Income || symbol == null || !(transaction.OrderLastFillAmount > 0))
+                    continue;
+
+                var isBuy = transaction.OrderSide == OrderSide.Buy;
+                var margin = Of(symbol.MarginCurrency, symbol.MarginCurrencyPrecision);
+                var profit = Of(symbol.ProfitCurrency, symbol.ProfitCurrencyPrecision);
+                if (isBuy)
+                {
+                    margin.Bought += Math.Abs(row.Asset1DecimalValue);
+                    profit.Sold += Math.Abs(row.Asset2DecimalValue);
+                }
+                else
+                {
+                    margin.Sold += Math.Abs(row.Asset1DecimalValue);
+                    profit.Bought += Math.Abs(row.Asset2DecimalValue);
+                }
+
+                var commission = (decimal)row.CashCommissionRounded;
+                if (string.IsNullOrEmpty(transaction.CommissionCurrency))
+                    (isBuy ? margin : profit).Commission += commission;
+                else
+                {
+                    var commissionModel = Of(transaction.CommissionCurrency, transaction.CommissionCurrencyPrecision);
+                    commissionModel.Commission += commission;
+                    if (transaction.CommissionCurrency != symbol.MarginCurrency && transaction.CommissionCurrency != symbol.ProfitCurrency)
+                        commissionModel.CommissionDelta += commission;
+                }
+
+                if (!string.IsNullOrEmpty(transaction.RebateCurrency) && row.RebateDecimalValue is decimal rebate)
+                    Of(transaction.RebateCurrency, Currency.GetDefaultPrecisionByCurrency(transaction.RebateCurrency)).Rebate += rebate;
+            }
+
+            _summaries.Clear();
+            foreach (var pair in models)
+            {
+                var summary = new SummaryTransactionViewModel { IsCashAccount = true, Currency = pair.Key };
+                summary.UpdateByModel(pair.Value);
+                _summaries.Add(summary);
+            }
         }
 
         /// <summary>
@@ -192,6 +276,7 @@ namespace ZalraVo.Terminal.TradeHistory.ViewModels
                         _isHistoryUpdatingStopped = false;
                         lock (_itemsLock)
                             Items.Clear();
+                        UpdateSummaries();
                     });
                     break;
             }
