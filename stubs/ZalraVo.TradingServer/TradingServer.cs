@@ -190,7 +190,7 @@ namespace ZalraVo.TradingServer
                     foreach (var symbol in args["symbols"].Values<string>())
                         client.Bars.Remove(symbol);
                     return true;
-                case "offTimePeriods": return new JObject(args["groups"].Values<string>().Distinct().Select(g => new JProperty(g, new JArray())));
+                case "offTimePeriods": return OffTimePeriods(args);
                 case "historyInfo":
                     Model((string)args["symbol"]);
                     return new JObject { ["AvailFrom"] = _historyStart, ["AvailTo"] = now };
@@ -222,9 +222,9 @@ namespace ZalraVo.TradingServer
                     client.TradesSubscribed = false;
                     return true;
                 case "tradeHistory": return History(account.Trades, args);
+                case "accountHistory": return AccountHistory(account, args);
                 case "subscribeTriggers":
                 case "triggerHistory":
-                case "accountHistory":
                     return new JArray();
                 case "unsubscribeTriggers": return true;
                 case "splits": return _data["Splits"] ?? new JArray();
@@ -245,28 +245,78 @@ namespace ZalraVo.TradingServer
             return true;
         }
 
+        /// <summary>
+        /// Today's session of each status group in the data file's Sessions, from its daily Open
+        /// to its Close time: a group is open between them unless one of its off-time periods
+        /// that stops trading covers the time. The session spans its groups and is open while one
+        /// of them is.
+        /// </summary>
         private JObject SessionInfo(DateTime now)
         {
-            var start = now.Date;
-            var group = new JObject
+            var groups = new JArray();
+            foreach (var session in Sessions())
             {
-                ["StatusGroupId"] = "Default",
-                ["Status"] = "Open",
-                ["StartTime"] = start,
-                ["EndTime"] = start.AddDays(1),
-                ["OpenTime"] = start,
-                ["CloseTime"] = start.AddDays(1)
-            };
+                var start = now.Date + TimeSpan.Parse((string)session.Value["Open"], CultureInfo.InvariantCulture);
+                var end = now.Date + TimeSpan.Parse((string)session.Value["Close"], CultureInfo.InvariantCulture);
+                var offTime = OffTime(session.Value).FirstOrDefault(p => (DateTime)p["StartTime"] <= now && now < (DateTime)p["EndTime"]);
+                var features = ((string)offTime?["DisabledFeatures"] ?? "None").Split(',').Select(f => f.Trim()).ToList();
+                var open = now >= start && now < end && !features.Contains("Trade") && !features.Contains("All");
+                groups.Add(new JObject
+                {
+                    ["StatusGroupId"] = session.Name,
+                    ["Status"] = open ? "Open" : "Closed",
+                    ["StartTime"] = start,
+                    ["EndTime"] = end,
+                    ["OpenTime"] = start,
+                    ["CloseTime"] = end,
+                    ["DisabledFeatures"] = string.Join(", ", features)
+                });
+            }
+            var first = groups.Count > 0 ? groups.Min(g => (DateTime)g["StartTime"]) : now.Date;
+            var last = groups.Count > 0 ? groups.Max(g => (DateTime)g["EndTime"]) : now.Date.AddDays(1);
             return new JObject
             {
-                ["Status"] = "Open",
-                ["StartTime"] = start,
-                ["EndTime"] = start.AddDays(1),
-                ["OpenTime"] = start,
-                ["CloseTime"] = start.AddDays(1),
+                ["Status"] = groups.Any(g => (string)g["Status"] == "Open") ? "Open" : "Closed",
+                ["StartTime"] = first,
+                ["EndTime"] = last,
+                ["OpenTime"] = first,
+                ["CloseTime"] = last,
                 ["ServerTimeZoneOffset"] = (int?)_data["TimeZoneOffset"] ?? 0,
-                ["StatusGroups"] = new JArray(group)
+                ["StatusGroups"] = groups
             };
+        }
+
+        private IEnumerable<JProperty> Sessions() => ((JObject)_data["Sessions"] ?? new JObject()).Properties();
+
+        private static IEnumerable<JObject> OffTime(JToken session) => (session["OffTimePeriods"] ?? new JArray()).Cast<JObject>();
+
+        /// <summary>The off-time periods of each asked group that start by the asked time.</summary>
+        private JObject OffTimePeriods(JObject args)
+        {
+            var to = Trading.Utc((DateTime?)args["to"]);
+            var sessions = (JObject)_data["Sessions"] ?? new JObject();
+            return new JObject(args["groups"].Values<string>().Distinct().Select(g => new JProperty(g,
+                new JArray(OffTime(sessions[g] ?? new JObject()).Where(p => to == null || (DateTime)p["StartTime"] <= to)))));
+        }
+
+        /// <summary>
+        /// The account's daily snapshots in the data file's DailySnapshots that fall in the range,
+        /// each naming the account, its type, leverage and balance currency.
+        /// </summary>
+        private JArray AccountHistory(TradingAccount account, JObject args)
+        {
+            var snapshots = (_data["DailySnapshots"]?[account.Login] ?? new JArray()).Cast<JObject>()
+                .OrderBy(s => (DateTime)s["Timestamp"])
+                .Select(s =>
+                {
+                    var snapshot = (JObject)s.DeepClone();
+                    snapshot["AccountId"] = account.Login;
+                    snapshot["Type"] = account.Type;
+                    snapshot["Leverage"] = account.Leverage;
+                    snapshot["BalanceCurrency"] = account.Currency;
+                    return snapshot;
+                });
+            return History(snapshots, args, "Timestamp");
         }
 
         private JObject TradeServerInfo()
@@ -361,11 +411,11 @@ namespace ZalraVo.TradingServer
             return bars;
         }
 
-        private static JArray History(List<JObject> trades, JObject args)
+        private static JArray History(IEnumerable<JObject> trades, JObject args, string timeField = "TransactionTime")
         {
             var from = Trading.Utc((DateTime?)args["from"]);
             var to = Trading.Utc((DateTime?)args["to"]);
-            var selected = trades.Where(t => (from == null || (DateTime)t["TransactionTime"] >= from) && (to == null || (DateTime)t["TransactionTime"] <= to));
+            var selected = trades.Where(t => (from == null || (DateTime)t[timeField] >= from) && (to == null || (DateTime)t[timeField] <= to));
             return new JArray((string)args["direction"] == "Backward" ? selected.Reverse() : selected);
         }
 
