@@ -108,7 +108,7 @@ namespace ZalraVo.Terminal.Assets.ViewModels
         /// <summary>
         /// The pie chart's display modes that the held assets give data for: Total while any asset
         /// is held; Locked and Available once some volume is locked (before that both equal
-        /// Total); the per-group modes once the assets span more than one currency group.
+        /// Total).
         /// </summary>
         public List<PieChartDisplayMode> GraphTypes => _graphTypes;
 
@@ -255,12 +255,6 @@ namespace ZalraVo.Terminal.Assets.ViewModels
                 graphTypes.Add(PieChartDisplayMode.Total);
                 if (hasLocked)
                     graphTypes.AddRange(new[] { PieChartDisplayMode.Locked, PieChartDisplayMode.Available });
-                if (assets.Select(a => a.MappedCurrencyType).Distinct().Count() > 1)
-                {
-                    graphTypes.Add(PieChartDisplayMode.PerGroup);
-                    if (hasLocked)
-                        graphTypes.AddRange(new[] { PieChartDisplayMode.PerGroupAndAvailable, PieChartDisplayMode.PerGroupAndLocked });
-                }
             }
             if (!graphTypes.SequenceEqual(_graphTypes))
             {
