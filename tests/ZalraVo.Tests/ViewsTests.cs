@@ -53,14 +53,14 @@ namespace ZalraVo.Tests
             var day = new DateTime(2024, 3, 5);
             var actions = new CorpActionsViewModel(null, new ToolboxDevExpressGridConfig());
 
-            actions.UpdateItems(CorpActionTypes.DividendsAnnouncements, new object[] { new Dividend { Id = 1, Time = day.AddDays(7) } });
-            actions.UpdateItems(CorpActionTypes.Dividends, new object[] { new Dividend { Id = 2, Time = day } });
+            actions.UpdateItems(CorpActionTypes.UpcomingDividend, new object[] { new Dividend { Id = 1, Time = day.AddDays(7) } });
+            actions.UpdateItems(CorpActionTypes.RecentDividend, new object[] { new Dividend { Id = 2, Time = day } });
             var latest = new Dividend { Id = 3, Time = day.AddDays(1) };
-            actions.UpdateItems(CorpActionTypes.Dividends, new object[] { latest, null, "no action" });
+            actions.UpdateItems(CorpActionTypes.RecentDividend, new object[] { latest, null, "no action" });
 
             Assert.Equal(2, actions.Items.Count);
-            Assert.Same(latest, Assert.Single(actions.Items, a => a.Model.Type == CorpActionTypes.Dividends).Model.LinkToAction);
-            Assert.Equal(day.AddDays(7), Assert.Single(actions.Items, a => a.Model.Type == CorpActionTypes.DividendsAnnouncements).Date);
+            Assert.Same(latest, Assert.Single(actions.Items, a => a.Model.Type == CorpActionTypes.RecentDividend).Model.LinkToAction);
+            Assert.Equal(day.AddDays(7), Assert.Single(actions.Items, a => a.Model.Type == CorpActionTypes.UpcomingDividend).Date);
         }
     }
 }

@@ -42,27 +42,5 @@ namespace ZalraVo.Terminal.Common.BusinessObjects
         RecentEarning,
         [Description("CorpAction_UpcomingEarning")]
         UpcomingEarning,
-        [Description("CorpAction_Dividends")]
-        Dividends,
-        [Description("CorpAction_DividendsAnnouncements")]
-        DividendsAnnouncements,
-        [Description("CorpAction_Ipos")]
-        Ipos,
-        [Description("CorpAction_MergerAndAcquisition")]
-        MergerAndAcquisition,
-        [Description("CorpAction_MergerAndAcquisitions")]
-        MergerAndAcquisitions,
-        [Description("CorpAction_MergerAndAcquisitionsAnnouncements")]
-        MergerAndAcquisitionsAnnouncements,
-        [Description("CorpAction_RecentEvent")]
-        RecentEvent,
-        [Description("CorpAction_RecentMergersAndAcquisitions")]
-        RecentMergersAndAcquisitions,
-        [Description("CorpAction_Splits")]
-        Splits,
-        [Description("CorpAction_SplitsAnnouncements")]
-        SplitsAnnouncements,
-        [Description("CorpAction_UpcomingMergersAndAcquisitions")]
-        UpcomingMergersAndAcquisitions,
     }
 }

@@ -20,8 +20,6 @@ namespace ZalraVo.Terminal.Common.Miscellaneous
 		UpcomingIpos,
 		RecentIpos,
 		UpcomingEarnings,
-		RecentEarnings,
-		CorporateActions,
-		MergerAndAcquisitions,
+		RecentEarnings
 	}
 }

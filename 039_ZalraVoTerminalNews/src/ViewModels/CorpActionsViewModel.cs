@@ -69,9 +69,9 @@ namespace ZalraVo.Terminal.News.ViewModels
                     foreach (var corpAction in Items)
                         if (corpAction.Model.LinkToAction is Split splitModel && splitModel.Equals(split.Model))
                         {
-                            // Changing Type moves the row into the RecentEvent group. A later
+                            // Changing Type moves the row into the RecentSplit group. A later
                             // UpdateItems for the old type will no longer remove it.
-                            corpAction.Model.Type = CorpActionTypes.RecentEvent;
+                            corpAction.Model.Type = CorpActionTypes.RecentSplit;
                             break;
                         }
             }
@@ -85,9 +85,9 @@ namespace ZalraVo.Terminal.News.ViewModels
                     foreach (var corpAction in Items)
                         if (corpAction.Model.LinkToAction is Dividend d && d.Equals(dividend.Model))
                         {
-                            // Matched dividends are retyped to Dividends, and merger matches to
-                            // MergerAndAcquisition, in the same way.
-                            corpAction.Model.Type = CorpActionTypes.Dividends;
+                            // Matched dividends are retyped to RecentDividend, and merger matches
+                            // to RecentMnA, in the same way.
+                            corpAction.Model.Type = CorpActionTypes.RecentDividend;
                             break;
                         }
             }
@@ -101,7 +101,7 @@ namespace ZalraVo.Terminal.News.ViewModels
                     foreach (var corpAction in Items)
                         if (corpAction.Model.LinkToAction is MergerAndAcquisition m && m.Equals(mergerAndAcquisition.Model))
                         {
-                            corpAction.Model.Type = CorpActionTypes.MergerAndAcquisition;
+                            corpAction.Model.Type = CorpActionTypes.RecentMnA;
                             break;
                         }
             }

@@ -550,7 +550,7 @@ namespace ZalraVo.Terminal.News.ViewModels
                     // This tab needs mergers, IPOs and earnings together. The combined loading
                     // flag also reads the split and dividend flags, so it stays on while any of
                     // those is still loading.
-                    case NewsType.MergerAndAcquisitions:
+                    case NewsType.CorpActions:
                         RequestMergerAndAcquisitionsBySelectTab(showLoadingAnyway);
                         RequestUpcomingIposBySelectTab(showLoadingAnyway);
                         RequestRecentIposBySelectTab(showLoadingAnyway);
@@ -853,8 +853,8 @@ namespace ZalraVo.Terminal.News.ViewModels
             // The combined corporate actions table gets the same filtered list, split into past
             // and announced parts using each child view model's own incoming filter, so it always
             // matches the two split tables.
-            CorpActionsViewModel.UpdateItems(CorpActionTypes.Splits, splitsToShow.Where(RecentSplitsViewModel.IncomingItemsFilter));
-            CorpActionsViewModel.UpdateItems(CorpActionTypes.SplitsAnnouncements, splitsToShow.Where(UpcomingSplitsViewModel.IncomingItemsFilter));
+            CorpActionsViewModel.UpdateItems(CorpActionTypes.RecentSplit, splitsToShow.Where(RecentSplitsViewModel.IncomingItemsFilter));
+            CorpActionsViewModel.UpdateItems(CorpActionTypes.UpcomingSplit, splitsToShow.Where(UpcomingSplitsViewModel.IncomingItemsFilter));
         }
 
         #endregion
@@ -904,8 +904,8 @@ namespace ZalraVo.Terminal.News.ViewModels
 
             UpcomingDividendsViewModel.UpdateItems(dividendsToShow);
             RecentDividendsViewModel.UpdateItems(dividendsToShow);
-            CorpActionsViewModel.UpdateItems(CorpActionTypes.DividendsAnnouncements, dividendsToShow.Where(UpcomingDividendsViewModel.IncomingItemsFilter));
-            CorpActionsViewModel.UpdateItems(CorpActionTypes.Dividends, dividendsToShow.Where(RecentDividendsViewModel.IncomingItemsFilter));
+            CorpActionsViewModel.UpdateItems(CorpActionTypes.UpcomingDividend, dividendsToShow.Where(UpcomingDividendsViewModel.IncomingItemsFilter));
+            CorpActionsViewModel.UpdateItems(CorpActionTypes.RecentDividend, dividendsToShow.Where(RecentDividendsViewModel.IncomingItemsFilter));
         }
 
         #endregion
@@ -956,8 +956,8 @@ namespace ZalraVo.Terminal.News.ViewModels
             // rebuilds from the cache pass false.
             UpcomingMergerAndAcquisitionsViewModel.UpdateItems(mergerAndAcquisitionsToShow, isItemsLoaded);
             RecentMergerAndAcquisitionsViewModel.UpdateItems(mergerAndAcquisitionsToShow, isItemsLoaded);
-            CorpActionsViewModel.UpdateItems(CorpActionTypes.MergerAndAcquisitionsAnnouncements, mergerAndAcquisitionsToShow.Where(UpcomingMergerAndAcquisitionsViewModel.IncomingItemsFilter));
-            CorpActionsViewModel.UpdateItems(CorpActionTypes.MergerAndAcquisitions, mergerAndAcquisitionsToShow.Where(RecentMergerAndAcquisitionsViewModel.IncomingItemsFilter));
+            CorpActionsViewModel.UpdateItems(CorpActionTypes.UpcomingMnA, mergerAndAcquisitionsToShow.Where(UpcomingMergerAndAcquisitionsViewModel.IncomingItemsFilter));
+            CorpActionsViewModel.UpdateItems(CorpActionTypes.RecentMnA, mergerAndAcquisitionsToShow.Where(RecentMergerAndAcquisitionsViewModel.IncomingItemsFilter));
         }
 
         #endregion
@@ -1004,7 +1004,7 @@ namespace ZalraVo.Terminal.News.ViewModels
             UpcomingIposViewModel.UpdateItems(upcomingIposToShow, isItemsLoaded);
             // Upcoming and recent IPOs come from separate requests, so the whole filtered list
             // goes to the combined table without a per-item filter.
-            CorpActionsViewModel.UpdateItems(CorpActionTypes.Ipos, upcomingIposToShow);
+            CorpActionsViewModel.UpdateItems(CorpActionTypes.UpcomingIpo, upcomingIposToShow);
         }
 
         #endregion

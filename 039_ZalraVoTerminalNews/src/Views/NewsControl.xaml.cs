@@ -60,7 +60,7 @@ namespace ZalraVo.Terminal.News.Views
                 }
                 else if (tabItemCorpActions.IsSelected)
                 {
-                    NewsSelectionChangedEvent?.Invoke(Common.Miscellaneous.NewsType.CorporateActions);
+                    NewsSelectionChangedEvent?.Invoke(Common.Miscellaneous.NewsType.CorpActions);
                 }
                 else if (tabItemRecentSplits.IsSelected)
                 {
@@ -133,11 +133,11 @@ namespace ZalraVo.Terminal.News.Views
                     tabItemUpcomingSplits.IsSelected = true;
                     UpcomingSplitsGrid.SelectItemAndScrollTo(e.LinkToAction);
                     break;
-                case CorpActionTypes.RecentMergersAndAcquisitions:
+                case CorpActionTypes.RecentMnA:
                     tabItemRecentMergersAndAcquisitions.IsSelected = true;
                     RecentMergersAndAcquisitionsGrid.SelectItemAndScrollTo(e.LinkToAction);
                     break;
-                case CorpActionTypes.UpcomingMergersAndAcquisitions:
+                case CorpActionTypes.UpcomingMnA:
                     tabItemUpcomingMergersAndAcquisitions.IsSelected = true;
                     UpcomingMergersAndAcquisitionsGrid.SelectItemAndScrollTo(e.LinkToAction);
                     break;
