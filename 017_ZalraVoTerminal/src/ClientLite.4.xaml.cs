@@ -610,10 +610,10 @@ namespace ZalraVo.Terminal
                 case TradingWindowTabs.Assets:
                     tabItem = tabItemAssets;
                     break;
-                case TradingWindowTabs.Trade:
+                case TradingWindowTabs.Orders:
                     tabItem = tabItemTerminalTrade;
                     break;
-                case TradingWindowTabs.TradeHistory:
+                case TradingWindowTabs.History:
                     tabItem = tabItemTerminalHistory;
                     break;
                 case TradingWindowTabs.AssetsHistory:

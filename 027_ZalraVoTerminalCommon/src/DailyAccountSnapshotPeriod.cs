@@ -32,7 +32,5 @@ namespace ZalraVo.Terminal.Common
         SelectedPeriod,
         [Description("DailyAccountSnapshotPeriod_AllSessions")]
         AllSessions,
-        [Description("DailyAccountSnapshotPeriod_CustomDate")]
-        CustomDate,
     }
 }

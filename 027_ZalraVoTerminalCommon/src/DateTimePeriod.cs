@@ -32,10 +32,6 @@ namespace ZalraVo.Terminal.Common
         AllHistory,
         Last3Days,
         SelectedPeriod,
-        All,
-        Custom,
-        CustomPeriod,
-        Day,
         Days180,
         Days30,
         Days360,
@@ -45,9 +41,5 @@ namespace ZalraVo.Terminal.Common
         LastHour,
         Min15,
         Min5,
-        Month,
-        Period,
-        Week,
-        Year,
     }
 }

@@ -152,21 +152,21 @@ public class MobileHubServiceClient
         List<MobileHubSymbol> topFallers = null;
         List<MobileHubSymbol> mostVolatile = null;
 
-        if (requestType.IsSpecificSymbolGroupUpdateRequired(MobileHubSymbolGroupsUpdates.TradingVolume))
+        if (requestType.IsSpecificSymbolGroupUpdateRequired(MobileHubSymbolGroupsUpdates.MostTraded))
         {
             var mostTradedUrl = $"{SymbolGroupsUrl}/{serverName}/tradingVolume/{symbolCount}/false/daily";
             var mostTradedRequest = new Request(LocalizeDictionary.GetLocalizedString("Strings", "apiHubServiceRequestMostTradedSymbols"));
             mostTraded = await GetObjectsListByGetAsync<MobileHubSymbol>(mostTradedUrl, mostTradedRequest);
         }
 
-        if (requestType.IsSpecificSymbolGroupUpdateRequired(MobileHubSymbolGroupsUpdates.Risers))
+        if (requestType.IsSpecificSymbolGroupUpdateRequired(MobileHubSymbolGroupsUpdates.TopRisers))
         {
             var topRisersUrl = $"{SymbolGroupsUrl}/{serverName}/change/{symbolCount}/false/daily";
             var topRisersRequest = new Request(LocalizeDictionary.GetLocalizedString("Strings", "apiHubServiceRequestTopRisersSymbols"));
             topRisers = await GetObjectsListByGetAsync<MobileHubSymbol>(topRisersUrl, topRisersRequest);
         }
 
-        if (requestType.IsSpecificSymbolGroupUpdateRequired(MobileHubSymbolGroupsUpdates.Fallers))
+        if (requestType.IsSpecificSymbolGroupUpdateRequired(MobileHubSymbolGroupsUpdates.TopFallers))
         {
             // Fallers use the same change ranking as risers, with the flag after the count set to
             // true.
@@ -175,7 +175,7 @@ public class MobileHubServiceClient
             topFallers = await GetObjectsListByGetAsync<MobileHubSymbol>(topFallersUrl, topFallersRequest);
         }
 
-        if (requestType.IsSpecificSymbolGroupUpdateRequired(MobileHubSymbolGroupsUpdates.Volatilities))
+        if (requestType.IsSpecificSymbolGroupUpdateRequired(MobileHubSymbolGroupsUpdates.MostVolatile))
         {
             // Volatility uses the "d7" period where the other rankings use "daily".
             var mostVolatileUrl = $"{SymbolGroupsUrl}/{serverName}/volatility/{symbolCount}/false/d7";

@@ -47,19 +47,19 @@ namespace ZalraVo.Terminal.PagesCollection
             {
                 switch (periodCombo.SelectedIndex)
                 {
-                    case 0: return HistoryPeriod.Day;
-                    case 1: return HistoryPeriod.Week;
-                    case 2: return HistoryPeriod.Month;
+                    case 0: return HistoryPeriod.Today;
+                    case 1: return HistoryPeriod.ThisWeek;
+                    case 2: return HistoryPeriod.ThisMonth;
                     case 3: return HistoryPeriod.Days7;
                     case 4: return HistoryPeriod.Days30;
                     case 5: return HistoryPeriod.Days90;
                     case 6: return HistoryPeriod.Days180;
                     case 7: return HistoryPeriod.Days360;
                     case 8: return HistoryPeriod.Days720;
-                    case 9: return HistoryPeriod.Year;
+                    case 9: return HistoryPeriod.ThisYear;
                     case 10: return HistoryPeriod.Min5;
                     case 11: return HistoryPeriod.Min15;
-                    case 12: return HistoryPeriod.All;
+                    case 12: return HistoryPeriod.AllHistory;
                     default: return HistoryPeriod.Min15;
                 }
             }
@@ -67,19 +67,19 @@ namespace ZalraVo.Terminal.PagesCollection
             {
                 switch (value)
                 {
-                    case HistoryPeriod.Day: periodCombo.SelectedIndex = 0; break;
-                    case HistoryPeriod.Week: periodCombo.SelectedIndex = 1; break;
-                    case HistoryPeriod.Month: periodCombo.SelectedIndex = 2; break;
+                    case HistoryPeriod.Today: periodCombo.SelectedIndex = 0; break;
+                    case HistoryPeriod.ThisWeek: periodCombo.SelectedIndex = 1; break;
+                    case HistoryPeriod.ThisMonth: periodCombo.SelectedIndex = 2; break;
                     case HistoryPeriod.Days7: periodCombo.SelectedIndex = 3; break;
                     case HistoryPeriod.Days30: periodCombo.SelectedIndex = 4; break;
                     case HistoryPeriod.Days90: periodCombo.SelectedIndex = 5; break;
                     case HistoryPeriod.Days180: periodCombo.SelectedIndex = 6; break;
                     case HistoryPeriod.Days360: periodCombo.SelectedIndex = 7; break;
                     case HistoryPeriod.Days720: periodCombo.SelectedIndex = 8; break;
-                    case HistoryPeriod.Year: periodCombo.SelectedIndex = 9; break;
+                    case HistoryPeriod.ThisYear: periodCombo.SelectedIndex = 9; break;
                     case HistoryPeriod.Min5: periodCombo.SelectedIndex = 10; break;
                     case HistoryPeriod.Min15: periodCombo.SelectedIndex = 11; break;
-                    case HistoryPeriod.All: periodCombo.SelectedIndex = 12; break;
+                    case HistoryPeriod.AllHistory: periodCombo.SelectedIndex = 12; break;
                     default: periodCombo.SelectedIndex = 12; break;
                 }
             }
@@ -105,8 +105,8 @@ namespace ZalraVo.Terminal.PagesCollection
             Config.Instance.ToolBox.History.Filter.From = FromDateTime == null ? null : FromDateTime;
             Config.Instance.ToolBox.History.Filter.To = ToDateTime == null ? null : ToDateTime;
 
-            // All is the fallback when one date is missing or the dates match no named period.
-            Period = HistoryPeriod.All;
+            // AllHistory is the fallback when one date is missing or the dates match no named period.
+            Period = HistoryPeriod.AllHistory;
 
             if (FromDateTime != null && ToDateTime != null)
             {
@@ -130,7 +130,7 @@ namespace ZalraVo.Terminal.PagesCollection
             }
             else if (FromDateTime == null && ToDateTime == null)
             {
-                // With both dates cleared the filter falls back to Min15 rather than All.
+                // With both dates cleared the filter falls back to Min15 rather than AllHistory.
                 Period = HistoryPeriod.Min15;
             }
             // Config gets the period the combo now shows, since setting Period above moved the
@@ -147,16 +147,16 @@ namespace ZalraVo.Terminal.PagesCollection
 
             HistoryPeriod historyPeriod;
 
-            // Items that carry a period name fill in the dates. All keeps whatever dates are
+            // Items that carry a period name fill in the dates. AllHistory keeps whatever dates are
             // already in the editors.
             if (e.AddedItems[0] is DateTimeRangeFromBeggining dateTimeRangeFromBeggining)
             {
                 historyPeriod = (HistoryPeriod)Enum.Parse(typeof(HistoryPeriod), dateTimeRangeFromBeggining.historyPeriod);
 
-                if (historyPeriod != HistoryPeriod.All)
+                if (historyPeriod != HistoryPeriod.AllHistory)
                 {
                     // Raising the flag stops these writes from reaching dtpToDate_ValueChanged, so
-                    // the combo is not reset to All.
+                    // the combo is not reset to AllHistory.
                     _checkValueChanged = false;
                     FromDateTime = historyPeriod.GetBeginning(_currentDateTime);
                     ToDateTime = historyPeriod.GetEnding(_currentDateTime);
@@ -184,9 +184,9 @@ namespace ZalraVo.Terminal.PagesCollection
         private void dtpToDate_ValueChanged(object sender, RoutedPropertyChangedEventArgs<object> e)
         {
             // Hand-edited dates mean the range no longer matches a named period, so the combo
-            // shows All.
+            // shows AllHistory.
             if (_checkValueChanged)
-                Period = HistoryPeriod.All;
+                Period = HistoryPeriod.AllHistory;
         }
     }
 }

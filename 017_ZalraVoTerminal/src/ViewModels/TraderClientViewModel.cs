@@ -2919,8 +2919,8 @@ namespace ZalraVo.Terminal.ViewModels
         }
 
         /// <summary>
-        /// Builds a file-name suffix. Today gives "_" plus the date as dd.MM.yyyy. Custom gives the
-        /// full from-to timestamps. Other periods give from-to dates with the time set to midnight.
+        /// Builds a file-name suffix. Today gives "_" plus the date as dd.MM.yyyy. SelectedPeriod gives
+        /// the full from-to timestamps. Other periods give from-to dates with the time set to midnight.
         /// When From or To is missing, the suffix is "_" plus the period's enum name.
         /// </summary>
         public string GetReportPeriod(ToolboxHistoryFilter history)
@@ -2935,7 +2935,7 @@ namespace ZalraVo.Terminal.ViewModels
                     {
                         case HistoryPeriod.Today: title = $"_{history.From.Value.Date:dd.MM.yyyy}"; break;
 
-                        case HistoryPeriod.Custom: title = $"_{history.From.Value:dd.MM.yyyy_HH.mm.ss}-{history.To.Value:dd.MM.yyyy_HH.mm.ss}"; break;
+                        case HistoryPeriod.SelectedPeriod: title = $"_{history.From.Value:dd.MM.yyyy_HH.mm.ss}-{history.To.Value:dd.MM.yyyy_HH.mm.ss}"; break;
 
                         default:
                             title = $"_{history.From.Value.Date:dd.MM.yyyy_HH.mm.ss}-{history.To.Value.Date:dd.MM.yyyy_HH.mm.ss}"; break;

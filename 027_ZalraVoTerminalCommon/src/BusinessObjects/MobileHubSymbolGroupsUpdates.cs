@@ -10,11 +10,6 @@ namespace ZalraVo.Terminal.Common.BusinessObjects
         MostTraded,
         TopRisers,
         TopFallers,
-        MostVolatile,
-        Fallers,
-        None,
-        Risers,
-        TradingVolume,
-        Volatilities,
+        MostVolatile
     }
 }

@@ -11,7 +11,5 @@ namespace ZalraVo.Terminal.Common.BusinessObjects
         Portrait,
         [Description("landscape")]
         Landscape,
-        [Description("PaperLayout_PdfLandscape")]
-        PdfLandscape,
     }
 }

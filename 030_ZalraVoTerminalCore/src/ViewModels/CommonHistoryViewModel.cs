@@ -107,7 +107,7 @@ namespace ZalraVo.Terminal.Core.ViewModels
 
         public bool AllHistoryIsChecked { get { return Period == HistoryPeriod.AllHistory; } set { } }
 
-        public bool SelectCustomPeriodIsChecked { get { return Period == HistoryPeriod.CustomPeriod; } set { } }
+        public bool SelectCustomPeriodIsChecked { get { return Period == HistoryPeriod.SelectedPeriod; } set { } }
 
         /// <summary>
         /// Reads the saved filter; only the controller request in SkipCanceledOrdersCommandExecute
@@ -345,7 +345,7 @@ namespace ZalraVo.Terminal.Core.ViewModels
             // A preset whose loaded range no longer matches its own range, for example Today after
             // midnight, is turned into a CustomPeriod showing the dates actually loaded. This
             // keeps the menu from claiming a range that is not on screen.
-            if (Period != HistoryPeriod.CustomPeriod)
+            if (Period != HistoryPeriod.SelectedPeriod)
             {
                 var currentTime = TimeCommon.Now(Config.CurrentSessionTimeKind);
                 var startRangePeriod = Period.GetBeginning(currentTime);
@@ -358,7 +358,7 @@ namespace ZalraVo.Terminal.Core.ViewModels
                 {
                     Config.Instance.ToolBox.History.Filter.From = _loadedHistoryRange.From;
                     Config.Instance.ToolBox.History.Filter.To = _loadedHistoryRange.To;
-                    Config.Instance.ToolBox.History.Filter.Period = HistoryPeriod.CustomPeriod;
+                    Config.Instance.ToolBox.History.Filter.Period = HistoryPeriod.SelectedPeriod;
                 }
             }
             // Always raised, even when nothing changed, so the menu shows the current state when
@@ -448,9 +448,9 @@ namespace ZalraVo.Terminal.Core.ViewModels
         /// </summary>
         private void SetHistoryPeriod(HistoryPeriod period, DateTime? from = null, DateTime? to = null)
         {
-            if (from != null || period == HistoryPeriod.CustomPeriod)
+            if (from != null || period == HistoryPeriod.SelectedPeriod)
                 Config.Instance.ToolBox.History.Filter.From = from;
-            if (to != null || period == HistoryPeriod.CustomPeriod)
+            if (to != null || period == HistoryPeriod.SelectedPeriod)
                 Config.Instance.ToolBox.History.Filter.To = to;
             // Period is written after the bounds, so the filter is complete before the checkboxes
             // refresh and the request is built.

@@ -110,7 +110,7 @@ namespace ZalraVo.Terminal.Core.ViewModels
             {
                 // Excel export uses the system region culture's general format so the sheet can
                 // read it as a date; other targets use the app's fixed output format.
-                if (_exportTo == ExportTo.Excel)
+                if (_exportTo == ExportTo.XlsxValue)
                 {
                     return DateTime.Now.ToString("G", TimeCommon.GetSystemRegionCulture());
                 }
@@ -138,7 +138,7 @@ namespace ZalraVo.Terminal.Core.ViewModels
             {
                 // Mirrors DateStr, with a region-culture period for Excel and the filter's own
                 // text otherwise; a null filter gives null.
-                if (_exportTo == ExportTo.Excel)
+                if (_exportTo == ExportTo.XlsxValue)
                 {
                     return _filter?.ToRegionCultureString();
                 }

@@ -278,7 +278,7 @@ namespace ZalraVo.Terminal.DataModel.Components.MobileHub
             // issue a duplicate per-group request before this response arrives.
             SetPendingUpdateFlagForAllSymbolGroups();
 
-            _mobileHubService.RequestAllSymbolGroupsAndSentiments(requestType: MobileHubSymbolGroupsUpdates.None, _serverName, symbolCount: Constants.MaxSymbolsCountInGroup);
+            _mobileHubService.RequestAllSymbolGroupsAndSentiments(requestType: MobileHubSymbolGroupsUpdates.All, _serverName, symbolCount: Constants.MaxSymbolsCountInGroup);
         }
 
         /// <summary>

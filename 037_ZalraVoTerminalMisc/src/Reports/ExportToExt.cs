@@ -20,7 +20,6 @@ namespace ZalraVo.Terminal.Misc.Reports
                     return "xls";
                 case ExportTo.XlsxText:
                 case ExportTo.XlsxValue:
-                case ExportTo.Excel:
                     return "xlsx";
                 case ExportTo.Csv:
                     return "csv";

@@ -6,7 +6,7 @@ namespace ZalraVo.Terminal.Misc.Reports
 {
     public enum ExportTo
     {
-        Pdf, Html, Xls, XlsxText, XlsxValue, Csv, Excel, pdfByValue
+        Pdf, Html, Xls, XlsxText, XlsxValue, Csv, pdfByValue
     }
 
     /// <summary>

@@ -2,7 +2,7 @@ namespace ZalraVo.Terminal.Misc.Reports
 {
     public enum TradingWindowTabs
     {
-        Assets, Orders, History, AssetsHistory, TriggerHistory, Alerts, AlgoServerAlerts, News, Trade, TradeHistory
+        Assets, Orders, History, AssetsHistory, TriggerHistory, Alerts, AlgoServerAlerts, News
     }
 
     /// <summary>

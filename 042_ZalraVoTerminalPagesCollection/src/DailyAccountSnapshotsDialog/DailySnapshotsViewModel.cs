@@ -389,7 +389,7 @@ namespace ZalraVo.Terminal.PagesCollection.DailyAccountSnapshotsDialog
                         _filter.Period = period;
                         // A custom period does not request at once; the user picks dates and runs
                         // GetReportsByCustomPeriodCommand.
-                        if (_filter.Period != DailyAccountSnapshotPeriod.CustomDate)
+                        if (_filter.Period != DailyAccountSnapshotPeriod.SelectedPeriod)
                             RequestSnapshots();
 
                         RaisePropertyChanged(nameof(SelectedPeriod));

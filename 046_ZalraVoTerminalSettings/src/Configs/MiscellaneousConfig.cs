@@ -15,7 +15,7 @@ namespace ZalraVo.Terminal.Settings.Configs
         public static bool DefaultFdsShowMarketWatchSymbols = true;
         public static bool DefaultFdsShowPortfolioSymbols = true;
         public static SymbolDisplayNameMode DefaultSymbolDisplayNameMode = SymbolDisplayNameMode.OriginalName;
-        public static PaperLayout DefaultPaperLayout = PaperLayout.PdfLandscape;
+        public static PaperLayout DefaultPaperLayout = PaperLayout.Landscape;
         public static PaperSize DefaultPaperSize = PaperSize.A4;
 
         private static MarketWatchAction DefaultSymbolsDoubleClickAction = MarketWatchAction.NewOrder;

@@ -446,7 +446,7 @@ namespace ZalraVo.Terminal.Settings.Configs
             {
                 // Only the custom Period uses the stored bound; preset periods derive their start
                 // from RequestDate, so a saved From is ignored for them.
-                if (Period == HistoryPeriod.Period)
+                if (Period == HistoryPeriod.SelectedPeriod)
                     return _from?.UtcToTimeKind(Config.CurrentSessionTimeKind);
 
                 return Period.GetBeginning(RequestDate);
@@ -461,7 +461,7 @@ namespace ZalraVo.Terminal.Settings.Configs
             get
             {
                 // A null To with a custom Period means an open end.
-                if (Period == HistoryPeriod.Period)
+                if (Period == HistoryPeriod.SelectedPeriod)
                     return _to?.UtcToTimeKind(Config.CurrentSessionTimeKind);
 
                 return Period.GetEnding(RequestDate);
@@ -478,7 +478,7 @@ namespace ZalraVo.Terminal.Settings.Configs
         {
             get
             {
-                if (Period == HistoryPeriod.Period)
+                if (Period == HistoryPeriod.SelectedPeriod)
                 {
                     var localTo = To;
                     return !localTo.HasValue || localTo.Value >= RequestDate;

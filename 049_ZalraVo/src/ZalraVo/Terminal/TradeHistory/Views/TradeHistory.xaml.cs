@@ -698,7 +698,7 @@ namespace ZalraVo.Terminal.TradeHistory.Views
 
                     // Excel export gets a value-only copy of the summaries grid. PDF uses the live
                     // summaries grid directly.
-                    if (exportTo == ExportTo.Excel)
+                    if (exportTo == ExportTo.XlsxValue)
                     {
                         reportEnvironments.Add(new GridControlReportEnvironment
                         {
