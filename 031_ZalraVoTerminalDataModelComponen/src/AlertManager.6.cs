@@ -297,11 +297,11 @@ namespace ZalraVo.Terminal.DataModel.Components
                     switch(alert.AccountStateCondition)
                     {
                         case AccountStateCondition.MarginLevelOverrun:
-                            return GetMarginLevelStateAlertInfo(NotificationType.MarginLevelOverrun, GetAccountInfoCallBack?.Invoke(), TimeCommon.Now(Config.Instance.Trading.TradeTimeKind));
+                            return GetMarginLevelStateAlertInfo(NotificationType.MarginCallRevocation, GetAccountInfoCallBack?.Invoke(), TimeCommon.Now(Config.Instance.Trading.TradeTimeKind));
                         case AccountStateCondition.MarginLevelUnderrun:
-                            return GetMarginLevelStateAlertInfo(NotificationType.MarginLevelUnderrun, GetAccountInfoCallBack?.Invoke(), TimeCommon.Now(Config.Instance.Trading.TradeTimeKind));
+                            return GetMarginLevelStateAlertInfo(NotificationType.StopOut, GetAccountInfoCallBack?.Invoke(), TimeCommon.Now(Config.Instance.Trading.TradeTimeKind));
                         case AccountStateCondition.MarginCall:
-                            return GetMarginLevelStateAlertInfo(NotificationType.MarginLevelNotificationCall, GetAccountInfoCallBack?.Invoke(), TimeCommon.Now(Config.Instance.Trading.TradeTimeKind));
+                            return GetMarginLevelStateAlertInfo(NotificationType.MarginCall, GetAccountInfoCallBack?.Invoke(), TimeCommon.Now(Config.Instance.Trading.TradeTimeKind));
                         case AccountStateCondition.StopOut:
                         case AccountStateCondition.Margin:
                             return GetAccountStateAlertInfo(alert, GetAccountInfoCallBack?.Invoke(), TimeCommon.Now(Config.Instance.Trading.TradeTimeKind));
@@ -474,8 +474,8 @@ namespace ZalraVo.Terminal.DataModel.Components
                                     asset = acState.Assets.Values.FirstOrDefault();
                                 var bnl = new BalanceNotification()
                                 {
-                                    Severity = NotificationSeverity.Trace,
-                                    Type = NotificationType.AccountBalanceChanged,
+                                    Severity = NotificationSeverity.Information,
+                                    Type = NotificationType.Balance,
                                     Balance = (double)((decimal)(asset?.Volume ?? 0d) + 100m),
                                     TransactionAmount = 100,
                                     TransactionCurrency = asset?.Currency ?? "USD",
@@ -489,8 +489,8 @@ namespace ZalraVo.Terminal.DataModel.Components
                             // currency, added on top of the current balance.
                             var bn = new BalanceNotification()
                             {
-                                Severity = NotificationSeverity.Trace,
-                                Type = NotificationType.AccountBalanceChanged,
+                                Severity = NotificationSeverity.Information,
+                                Type = NotificationType.Balance,
                                 Balance = (double)((decimal)acState.Balance + 100m),
                                 TransactionAmount = 100,
                                 TransactionCurrency = acInfo4.BalanceCurrency,

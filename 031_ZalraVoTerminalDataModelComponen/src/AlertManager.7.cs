@@ -19,7 +19,7 @@ namespace ZalraVo.Terminal.DataModel.Components
         {
             // One payload keyed by the unique symbol name serves every price and daily change
             // alert built by this method.
-            var alertEventInfo = new PushNotificationEventInfo(type: PushNotificationEventType.PriceNotification, data: alert.UniqueSymbolName);
+            var alertEventInfo = new PushNotificationEventInfo(type: PushNotificationEventType.Quotes, data: alert.UniqueSymbolName);
 
             switch (alert.AlertType)
             {
@@ -218,7 +218,7 @@ namespace ZalraVo.Terminal.DataModel.Components
                 LocalizeDictionary.GetLocalizedString("Strings", "timeAlertStr"),
                 string.Format(LocalizeDictionary.GetLocalizedString("Strings", "fmtStrTimeAlertAchievedDescription"), alert.ConditionDateTime.ToString(TimeCommon.TimeAlertFormat, CultureInfo.InvariantCulture)),
                 LocalizeDictionary.GetLocalizedString("Strings", "timeAlertAchievedNotification"),
-                new PushNotificationEventInfo(type: PushNotificationEventType.TimeNotification, data: utcTime.Ticks.ToString()),
+                new PushNotificationEventInfo(type: PushNotificationEventType.TimeCondition, data: utcTime.Ticks.ToString()),
                 triggeredTime);
         }
 
@@ -232,7 +232,7 @@ namespace ZalraVo.Terminal.DataModel.Components
                     calendarEvent.CountryCurrency
                     ),
                 LocalizeDictionary.GetLocalizedString("Strings", "ecomomicCalendarAlertNotification"),
-                new PushNotificationEventInfo(type: PushNotificationEventType.NewsNotification, data: calendarEvent.Id ?? string.Empty),
+                new PushNotificationEventInfo(type: PushNotificationEventType.EconomicCalendar, data: calendarEvent.Id ?? string.Empty),
                 triggeredTime);
         }
 
@@ -251,7 +251,7 @@ namespace ZalraVo.Terminal.DataModel.Components
                     return new TriggeredAlertInfo(string.Format(LocalizeDictionary.GetLocalizedString("Strings", "fmtStrMarginCallRevocationAlertName"), accountInfo?.AccountId),
                         LocalizeDictionary.GetLocalizedString("Strings", "marginCallRevocationAlertDescription"),
                         string.Empty,
-                        new PushNotificationEventInfo(type: PushNotificationEventType.MarginCallRevocation, data: string.Empty), triggeredTime);
+                        new PushNotificationEventInfo(type: PushNotificationEventType.MarginCallRevoked, data: string.Empty), triggeredTime);
                 case NotificationType.StopOut:
                     string percent;
                     if (accountInfo == null || !(accountInfo.StopOutLevel.HasValue))
@@ -261,7 +261,7 @@ namespace ZalraVo.Terminal.DataModel.Components
                     return new TriggeredAlertInfo(string.Format(LocalizeDictionary.GetLocalizedString("Strings", "fmtStrStopOutAlertName"), accountInfo?.AccountId),
                         string.Format(LocalizeDictionary.GetLocalizedString("Strings", "fmtStrStopOutAlertDescription"), percent),
                         string.Format(LocalizeDictionary.GetLocalizedString("Strings", "fmtStrStopOutAlertNotification"), percent),
-                        new PushNotificationEventInfo(type: PushNotificationEventType.StopOutNotification, data: string.Empty), triggeredTime);
+                        new PushNotificationEventInfo(type: PushNotificationEventType.StopOut, data: string.Empty), triggeredTime);
                 // Any other notification type produces no alert, so callers must handle null.
                 default:
                     return null;
@@ -286,7 +286,7 @@ namespace ZalraVo.Terminal.DataModel.Components
                         string.Format(LocalizeDictionary.GetLocalizedString("Strings", "fmtStrMarginLevelAlertName"), accountInfo.AccountId, marginPercent),
                         string.Format(LocalizeDictionary.GetLocalizedString("Strings", "fmtStrMarginLevelAlertDescription"), marginPercent),
                         string.Empty,
-                        new PushNotificationEventInfo(type: PushNotificationEventType.MarginLevelNotification, data: alert.MarginLevel.ToString(CultureInfo.InvariantCulture)),
+                        new PushNotificationEventInfo(type: PushNotificationEventType.MarginLevel, data: alert.MarginLevel.ToString(CultureInfo.InvariantCulture)),
                         triggeredTime);
                 case AccountStateCondition.Equity:
                     // Equity is formatted with the precision of the balance currency, so the same
@@ -297,7 +297,7 @@ namespace ZalraVo.Terminal.DataModel.Components
                         string.Format(LocalizeDictionary.GetLocalizedString("Strings", "fmtStrEquityAlertName"), accountInfo.AccountId, equityValue, accountInfo.BalanceCurrency),
                         string.Format(LocalizeDictionary.GetLocalizedString("Strings", "fmtStrEquityAlertDescription"), equityValue, accountInfo.BalanceCurrency),
                         string.Empty,
-                        new PushNotificationEventInfo(type: PushNotificationEventType.EquityNotification, data: alert.EquityLevel.ToString(CultureInfo.InvariantCulture)),
+                        new PushNotificationEventInfo(type: PushNotificationEventType.Equity, data: alert.EquityLevel.ToString(CultureInfo.InvariantCulture)),
                         triggeredTime);
             }
             // An account state condition not handled above also yields null.

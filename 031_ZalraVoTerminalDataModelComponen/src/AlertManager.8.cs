@@ -40,7 +40,7 @@ namespace ZalraVo.Terminal.DataModel.Components
                     // the catch turns that into a null result.
                     var description = string.Format(LocalizeDictionary.GetLocalizedString("Strings", "fmtStrSymbolTradingModeChangedGroupedAlertDescription"), symbol.DisplayName);
                     var notificationMessage = string.Format(LocalizeDictionary.GetLocalizedString("Strings", "fmtStrSymbolChangedReviewTradingConditions"), symbol.DisplayName);
-                    var pushInfo = new PushNotificationEventInfo(PushNotificationEventType.SymbolEvent, symbol?.UniqueName);
+                    var pushInfo = new PushNotificationEventInfo(PushNotificationEventType.SymbolChanged, symbol?.UniqueName);
                     var alertInfo = new TriggeredAlertInfo(name, description, notificationMessage, pushInfo, triggeredTime);
 
                     return alertInfo;
@@ -55,7 +55,7 @@ namespace ZalraVo.Terminal.DataModel.Components
                 var notification = LocalizeDictionary.GetLocalizedString("Strings", "symbolChangedReviewTradingConditions");
                 // An empty target marks a push that covers several symbols rather than one
                 // instrument.
-                var pushGroupedInfo = new PushNotificationEventInfo(PushNotificationEventType.SymbolEvent, string.Empty);
+                var pushGroupedInfo = new PushNotificationEventInfo(PushNotificationEventType.SymbolChanged, string.Empty);
 
                 var groupedAlertInfo = new TriggeredAlertInfo(name, alertGroupedDescription, notification, pushGroupedInfo, triggeredTime);
                 // The splitters get the description builder rather than a finished string, so they
@@ -94,7 +94,7 @@ namespace ZalraVo.Terminal.DataModel.Components
                     var symbol = symbols[0];
                     var description = string.Format(LocalizeDictionary.GetLocalizedString("Strings", "fmtStrSymbolTradingScheduleChangedAlertDescription"), symbol.DisplayName);
                     var notificationMessage = string.Format(LocalizeDictionary.GetLocalizedString("Strings", "fmtStrSymbolChangedReviewTradingConditions"), symbol.DisplayName);
-                    var pushInfo = new PushNotificationEventInfo(PushNotificationEventType.SymbolEvent, symbol?.UniqueName);
+                    var pushInfo = new PushNotificationEventInfo(PushNotificationEventType.SymbolChanged, symbol?.UniqueName);
 
                     var alertInfo = new TriggeredAlertInfo(name, description, notificationMessage, pushInfo, triggeredTime);
 
@@ -104,7 +104,7 @@ namespace ZalraVo.Terminal.DataModel.Components
                 var symbolDisplayNames = symbols.Select(s => s.DisplayName).ToArray();
                 var alertGroupedDescription = makeAlertDescription(symbolDisplayNames);
                 var notification = LocalizeDictionary.GetLocalizedString("Strings", "symbolChangedReviewTradingConditions");
-                var pushGroupedInfo = new PushNotificationEventInfo(PushNotificationEventType.SymbolEvent, string.Empty);
+                var pushGroupedInfo = new PushNotificationEventInfo(PushNotificationEventType.SymbolChanged, string.Empty);
 
                 var groupedAlertInfo = new TriggeredAlertInfo(name, alertGroupedDescription, notification, pushGroupedInfo, triggeredTime);
                 groupedAlertInfo.UpdatePushNotificationDescriptions(SplitPushNotificationDescription(alert, groupedAlertInfo, loginInfo, isTest, makeAlertDescription, symbolDisplayNames));
@@ -135,7 +135,7 @@ namespace ZalraVo.Terminal.DataModel.Components
                     var symbol = symbols[0];
                     var description = string.Format(LocalizeDictionary.GetLocalizedString("Strings", "symbolPropertyChangedAlertDescriptionSingle"), propertyName, newValue, symbol.DisplayName);
                     var notification = string.Format(LocalizeDictionary.GetLocalizedString("Strings", "fmtStrSymbolChangedReviewTradingConditions"), symbol.DisplayName);
-                    var pushInfo = new PushNotificationEventInfo(PushNotificationEventType.SymbolEvent, symbol?.UniqueName);
+                    var pushInfo = new PushNotificationEventInfo(PushNotificationEventType.SymbolChanged, symbol?.UniqueName);
                     var alertInfo = new TriggeredAlertInfo(name, description, notification, pushInfo, triggeredTime);
 
                     return alertInfo;
@@ -150,7 +150,7 @@ namespace ZalraVo.Terminal.DataModel.Components
                     var symbolDisplayNames = symbols.Select(s => s.DisplayName).ToArray();
                     var alertGroupedDescription = makeAlertDescription(symbolDisplayNames);
                     var notification = LocalizeDictionary.GetLocalizedString("Strings", "symbolChangedReviewTradingConditions");
-                    var pushGroupedInfo = new PushNotificationEventInfo(PushNotificationEventType.SymbolEvent, string.Empty);
+                    var pushGroupedInfo = new PushNotificationEventInfo(PushNotificationEventType.SymbolChanged, string.Empty);
 
                     var groupedAlertInfo = new TriggeredAlertInfo(name, alertGroupedDescription, notification, pushGroupedInfo, triggeredTime);
                     groupedAlertInfo.UpdatePushNotificationDescriptions(SplitPushNotificationDescription(alert, groupedAlertInfo, loginInfo, isTest, makeAlertDescription, symbolDisplayNames));
@@ -183,7 +183,7 @@ namespace ZalraVo.Terminal.DataModel.Components
                     var symbol = symbols[0];
                     var description = string.Format(LocalizeDictionary.GetLocalizedString("Strings", "symbolPropertyChangedAlertDescriptionSingle"), commissionName, newValue, symbol.DisplayName);
                     var notification = string.Format(LocalizeDictionary.GetLocalizedString("Strings", "fmtStrSymbolChangedReviewTradingConditions"), symbol.DisplayName);
-                    var pushInfo = new PushNotificationEventInfo(PushNotificationEventType.SymbolEvent, symbol?.UniqueName);
+                    var pushInfo = new PushNotificationEventInfo(PushNotificationEventType.SymbolChanged, symbol?.UniqueName);
                     var alertInfo = new TriggeredAlertInfo(name, description, notification, pushInfo, triggeredTime);
 
                     return alertInfo;
@@ -197,7 +197,7 @@ namespace ZalraVo.Terminal.DataModel.Components
                     var symbolDisplayNames = symbols.Select(s => s.DisplayName).ToArray();
                     var alertGroupedDescription = makeAlertDescription(symbolDisplayNames);
                     var notification = LocalizeDictionary.GetLocalizedString("Strings", "symbolChangedReviewTradingConditions");
-                    var pushGroupedInfo = new PushNotificationEventInfo(PushNotificationEventType.SymbolEvent, string.Empty);
+                    var pushGroupedInfo = new PushNotificationEventInfo(PushNotificationEventType.SymbolChanged, string.Empty);
 
                     var groupedAlertInfo = new TriggeredAlertInfo(
                         name, alertGroupedDescription, notification, pushGroupedInfo, triggeredTime);
@@ -229,7 +229,7 @@ namespace ZalraVo.Terminal.DataModel.Components
                     var symbol = symbols[0];
                     var description = string.Format(LocalizeDictionary.GetLocalizedString("Strings", "symbolPropertyChangedAlertDescriptionSingle"), propertyName, newValue, symbol.DisplayName);
                     var notification = string.Format(LocalizeDictionary.GetLocalizedString("Strings", "fmtStrSymbolChangedReviewTradingConditions"), symbol.DisplayName);
-                    var pushInfo = new PushNotificationEventInfo(PushNotificationEventType.SymbolEvent, symbol?.UniqueName);
+                    var pushInfo = new PushNotificationEventInfo(PushNotificationEventType.SymbolChanged, symbol?.UniqueName);
                     var alertInfo = new TriggeredAlertInfo(name, description, notification, pushInfo, triggeredTime);
 
                     return alertInfo;
@@ -241,7 +241,7 @@ namespace ZalraVo.Terminal.DataModel.Components
                     var symbolDisplayNames = symbols.Select(s => s.DisplayName).ToArray();
                     var alertGroupedDescription = makeAlertDescription(symbolDisplayNames);
                     var notification = LocalizeDictionary.GetLocalizedString("Strings", "symbolChangedReviewTradingConditions");
-                    var pushGroupedInfo = new PushNotificationEventInfo(PushNotificationEventType.SymbolEvent, string.Empty);
+                    var pushGroupedInfo = new PushNotificationEventInfo(PushNotificationEventType.SymbolChanged, string.Empty);
 
                     var groupedAlertInfo = new TriggeredAlertInfo(name, alertGroupedDescription, notification, pushGroupedInfo, triggeredTime);
                     groupedAlertInfo.UpdatePushNotificationDescriptions(SplitPushNotificationDescription(alert, groupedAlertInfo, loginInfo, isTest, makeAlertDescription, symbolDisplayNames));
@@ -274,7 +274,7 @@ namespace ZalraVo.Terminal.DataModel.Components
             var description = string.Format(LocalizeDictionary.GetLocalizedString("Strings", "fmtStrAccountPersonalInfoChangeAlertDescription"), accountInfo?.AccountId, loginInfo?.Server?.Address);
             var notification = string.Format(LocalizeDictionary.GetLocalizedString("Strings", "fmtStrAccountPersonalInfoChangeAlertNotification"), accountInfo?.AccountId);
             // Account events carry no per-symbol target, so the push target is empty.
-            var pushInfo = new PushNotificationEventInfo(PushNotificationEventType.AccountEvent, string.Empty);
+            var pushInfo = new PushNotificationEventInfo(PushNotificationEventType.AccountChanged, string.Empty);
             var alertInfo = new TriggeredAlertInfo(name, description, notification, pushInfo, triggeredTime);
 
             return alertInfo;
@@ -289,7 +289,7 @@ namespace ZalraVo.Terminal.DataModel.Components
         {
             var name = string.Format(LocalizeDictionary.GetLocalizedString("Strings", "fmtStrAccountStatusChangeAlertName"), accountInfo?.AccountId);
             var description = string.Format(LocalizeDictionary.GetLocalizedString("Strings", "fmtStrAccountStatusChangeAlertDescription"), accountInfo?.AccountId, loginInfo?.Server?.Address, prevStatus, newStatus);
-            var pushInfo = new PushNotificationEventInfo(PushNotificationEventType.AccountEvent, string.Empty);
+            var pushInfo = new PushNotificationEventInfo(PushNotificationEventType.AccountChanged, string.Empty);
             // No notification text is supplied for status changes, unlike the other account
             // alerts, so the notification field is the empty string.
             var alertInfo = new TriggeredAlertInfo(name, description, string.Empty, pushInfo, triggeredTime);
@@ -307,7 +307,7 @@ namespace ZalraVo.Terminal.DataModel.Components
             var name = string.Format(LocalizeDictionary.GetLocalizedString("Strings", "fmtStrAccountLeverageChangeAlertName"), accountInfo?.AccountId);
             var description = string.Format(LocalizeDictionary.GetLocalizedString("Strings", "fmtStrAccountLeverageChangeAlertDescription"), accountInfo?.AccountId, loginInfo?.Server?.Address, prevLeverage, newLeverage);
             var notification = string.Format(LocalizeDictionary.GetLocalizedString("Strings", "fmtStrAccountLeverageChangeAlertNotification"), accountInfo?.AccountId);
-            var pushInfo = new PushNotificationEventInfo(PushNotificationEventType.AccountEvent, string.Empty);
+            var pushInfo = new PushNotificationEventInfo(PushNotificationEventType.AccountChanged, string.Empty);
             var alertInfo = new TriggeredAlertInfo(name, description, notification, pushInfo, triggeredTime);
 
             return alertInfo;
@@ -354,7 +354,7 @@ namespace ZalraVo.Terminal.DataModel.Components
             // currency.
             var description = string.Format(LocalizeDictionary.GetLocalizedString("Strings", descriptionValueId), accountInfo?.AccountId, loginInfo?.Server?.Address, localizedOperationType, $"{Math.Abs(bn.TransactionAmount).ToDecimalDigitsMoreOrEqualDefined(bn.TransactionCurrencyPrecision).ToString(CultureInfo.InvariantCulture)} {bn.TransactionCurrency}", $"{bn.Balance.ToDecimalDigitsMoreOrEqualDefined(bn.TransactionCurrencyPrecision).ToString(CultureInfo.InvariantCulture)} {bn.TransactionCurrency}");
             var notification = string.Format(LocalizeDictionary.GetLocalizedString("Strings", "fmtStrAccountNonTradingOperationAlertNotification"), accountInfo?.AccountId);
-            var pushInfo = new PushNotificationEventInfo(PushNotificationEventType.BalanceOperationEvent, string.Empty);
+            var pushInfo = new PushNotificationEventInfo(PushNotificationEventType.Balance, string.Empty);
             var alertInfo = new TriggeredAlertInfo(name, description, notification, pushInfo, triggeredTime);
 
             return alertInfo;

@@ -870,20 +870,23 @@ namespace ZalraVo.Terminal.BusinessAdapter.Fdk2
         }
 
         /// <summary>
-        /// Unknown notification types become AccountMarginLevelMarginCall.
+        /// Unknown notification types become MarginCall.
         /// </summary>
         public static NotificationType ToClientNotificationType(this FDK.Common.NotificationType notificationType)
         {
             switch (notificationType)
             {
+                case FDK.Common.NotificationType.Config:
+                    return NotificationType.ConfigUpdate;
+
                 case FDK.Common.NotificationType.AccountMarginLevelMarginCall:
-                    return NotificationType.AccountMarginLevelMarginCall;
+                    return NotificationType.MarginCall;
 
                 case FDK.Common.NotificationType.AccountMarginLevelPriorMarginCall:
                     return NotificationType.AccountMarginLevelPriorMarginCall;
 
                 case FDK.Common.NotificationType.AccountMarginLevelStopOut:
-                    return NotificationType.AccountMarginLevelStopOut;
+                    return NotificationType.StopOut;
 
                 case FDK.Common.NotificationType.AccountMarginLevelOpenOrderBlock:
                     return NotificationType.AccountMarginLevelOpenOrderBlock;
@@ -901,7 +904,7 @@ namespace ZalraVo.Terminal.BusinessAdapter.Fdk2
                     return NotificationType.EnableImMobile;
             }
 
-            return NotificationType.AccountMarginLevelMarginCall;
+            return NotificationType.MarginCall;
         }
 
         public static NotificationSeverity ToClientNotificationSeverity(this FDK.Common.NotificationSeverity notificationSeverity)
@@ -909,7 +912,7 @@ namespace ZalraVo.Terminal.BusinessAdapter.Fdk2
             switch (notificationSeverity)
             {
                 case FDK.Common.NotificationSeverity.Info:
-                    return NotificationSeverity.Info;
+                    return NotificationSeverity.Information;
 
                 case FDK.Common.NotificationSeverity.Warning:
                     return NotificationSeverity.Warning;

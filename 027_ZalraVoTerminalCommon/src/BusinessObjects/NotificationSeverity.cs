@@ -13,9 +13,5 @@ namespace ZalraVo.Terminal.Common.BusinessObjects
         Warning = 2,
         [Description("error")]
         Error = 3,
-        [Description("NotificationSeverity_Info")]
-        Info = 4,
-        [Description("NotificationSeverity_Trace")]
-        Trace = 5,
     }
 }

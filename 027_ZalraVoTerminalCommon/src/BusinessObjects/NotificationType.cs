@@ -24,38 +24,18 @@ namespace ZalraVo.Terminal.Common.BusinessObjects
         StockEventUpdate,
         [Description("quoteFrequencyReduced")]
         ReduceQuoteFrequency,
-        [Description("AccountBalanceChanged")]
-        AccountBalanceChanged,
         [Description("AccountBalanceLow")]
         AccountBalanceLow,
         [Description("AccountMarginLevelLargeExposureCloseOrder")]
         AccountMarginLevelLargeExposureCloseOrder,
         [Description("AccountMarginLevelLargeExposureMarginOrderBlock")]
         AccountMarginLevelLargeExposureMarginOrderBlock,
-        [Description("AccountMarginLevelMarginCall")]
-        AccountMarginLevelMarginCall,
         [Description("AccountMarginLevelOpenOrderBlock")]
         AccountMarginLevelOpenOrderBlock,
         [Description("AccountMarginLevelPriorMarginCall")]
         AccountMarginLevelPriorMarginCall,
-        [Description("AccountMarginLevelStopOut")]
-        AccountMarginLevelStopOut,
-        [Description("Config")]
-        Config,
-        [Description("DividendsIsPaid")]
-        DividendsIsPaid,
         [Description("EnableImMobile")]
         EnableImMobile,
-        [Description("Event")]
-        Event,
-        [Description("MarginLevelNotificationCall")]
-        MarginLevelNotificationCall,
-        [Description("MarginLevelOverrun")]
-        MarginLevelOverrun,
-        [Description("MarginLevelUnderrun")]
-        MarginLevelUnderrun,
-        [Description("StockSplitsIsPaid")]
-        StockSplitsIsPaid,
         [Description("UserMessage")]
         UserMessage,
     }

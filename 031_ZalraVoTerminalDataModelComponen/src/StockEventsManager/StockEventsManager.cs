@@ -133,7 +133,7 @@ namespace ZalraVo.Terminal.DataModel.Components.StockEventsManager
                 return;
             }
 
-            if (e.Info.Type == NotificationType.Event)
+            if (e.Info.Type == NotificationType.StockEventUpdate)
             {
                 switch (e.Info.Text)
                 {

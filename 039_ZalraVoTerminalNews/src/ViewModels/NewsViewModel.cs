@@ -750,10 +750,10 @@ namespace ZalraVo.Terminal.News.ViewModels
         {
             if (info != null)
             {
-                if (info.Type == NotificationType.StockSplitsIsPaid || info.Type == NotificationType.DividendsIsPaid)
+                if (info.Type == NotificationType.StockEventUpdate)
                 {
-                    // Only paid splits or dividends trigger the move; other notification types are
-                    // ignored.
+                    // Only stock event notifications (paid splits or dividends) trigger the move;
+                    // other notification types are ignored.
                     _movePastStockEventsHelper?.Invoke(DateTime.UtcNow, null);
                 }
             }

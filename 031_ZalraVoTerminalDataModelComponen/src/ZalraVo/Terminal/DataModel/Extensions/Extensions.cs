@@ -1150,7 +1150,7 @@ namespace ZalraVo.Terminal.DataModel.Extensions
 
         /// <summary>
         /// Maps a report to a push event keyed by the order id. A null report, a null order, or an
-        /// unlisted status give Unrecognized with an empty id.
+        /// unlisted status give Unknown with an empty id.
         /// </summary>
         public static PushNotificationEventInfo ToPushNotificationEventInfo(this ExecutionReport er)
         {
@@ -1164,37 +1164,37 @@ namespace ZalraVo.Terminal.DataModel.Extensions
                     // An accepted market order with no fill yet is announced as an opened
                     // position.
                     case ExecutionReportStatus.PendingOrderDone: //Market order accepted but we didn`t receive execution of order
-                        return new PushNotificationEventInfo(PushNotificationEventType.OpenPos, positionId);
+                        return new PushNotificationEventInfo(PushNotificationEventType.OrderCreated, positionId);
                     case ExecutionReportStatus.PendingOrderActivated:
-                        return new PushNotificationEventInfo(PushNotificationEventType.Triggered, positionId);
+                        return new PushNotificationEventInfo(PushNotificationEventType.OrderActivated, positionId);
                     case ExecutionReportStatus.NewOrderFilled: //Order opening execution in market execution mode
                     case ExecutionReportStatus.PendingOrderTriggered:
-                        return new PushNotificationEventInfo(PushNotificationEventType.OpenOrder, positionId);
+                        return new PushNotificationEventInfo(PushNotificationEventType.OrderTriggered, positionId);
                     case ExecutionReportStatus.NewOrderPartiallyFilled: //Order opening execution in instant execution or market with limit ioc mode 
                     case ExecutionReportStatus.PendingOrderTriggeredPartialy:
-                        return new PushNotificationEventInfo(PushNotificationEventType.PartiallyFilled, positionId);
+                        return new PushNotificationEventInfo(PushNotificationEventType.OrderTriggeredPartially, positionId);
                     case ExecutionReportStatus.PendingOrderExpired: //Pending order is expired
-                        return new PushNotificationEventInfo(PushNotificationEventType.Expired, positionId);
+                        return new PushNotificationEventInfo(PushNotificationEventType.OrderExpired, positionId);
 
 
                     case ExecutionReportStatus.PositionClosed:
                     case ExecutionReportStatus.PositionCanceled:
                     case ExecutionReportStatus.PendingOrderCanceled:
-                        return new PushNotificationEventInfo(PushNotificationEventType.CloseOrCancel, positionId);
+                        return new PushNotificationEventInfo(PushNotificationEventType.OrderClosed, positionId);
                     case ExecutionReportStatus.PositionPartialClose:
                     case ExecutionReportStatus.PositionClosedPartialy:
-                        return new PushNotificationEventInfo(PushNotificationEventType.PartialClosePositionOrCancelOrder, positionId);
+                        return new PushNotificationEventInfo(PushNotificationEventType.OrderClosedPartially, positionId);
                     case ExecutionReportStatus.PositionModified:
                     case ExecutionReportStatus.PositionSwapCharged:
                     case ExecutionReportStatus.PositionSplit:
                     case ExecutionReportStatus.OrderSplit:
                     case ExecutionReportStatus.PendingOrderModified:
-                        return new PushNotificationEventInfo(PushNotificationEventType.Modifed, positionId);
+                        return new PushNotificationEventInfo(PushNotificationEventType.OrderModified, positionId);
 
                 }
             }
 
-            return new PushNotificationEventInfo(PushNotificationEventType.Unrecognized, string.Empty);
+            return new PushNotificationEventInfo(PushNotificationEventType.Unknown, string.Empty);
         }
 
         /// <summary>
@@ -1453,12 +1453,12 @@ namespace ZalraVo.Terminal.DataModel.Extensions
                 {
                     //Only In Process, One report in range
                     if (e.Report.PreviousPosition == null && (e.Report.PosReportType == PosReportType.InProcess || e.Report.PosReportType == PosReportType.Asynchronous))
-                        return new PushNotificationEventInfo(PushNotificationEventType.OpenPos, symbol);
+                        return new PushNotificationEventInfo(PushNotificationEventType.OrderCreated, symbol);
 
                     if (e.Report.PosReportType == PosReportType.InProcess || e.Report.PosReportType == PosReportType.Asynchronous
                         || e.Report.PosReportType == PosReportType.Split || e.Report.PosReportType == PosReportType.Activation)
                     {
-                        return new PushNotificationEventInfo(PushNotificationEventType.Modifed, symbol);
+                        return new PushNotificationEventInfo(PushNotificationEventType.OrderModified, symbol);
                     }
                 }
                 else if (e.Action == UpdateAction.Closed)
@@ -1467,12 +1467,12 @@ namespace ZalraVo.Terminal.DataModel.Extensions
                     if (e.Report.PosReportType == PosReportType.InProcess || e.Report.PosReportType == PosReportType.Asynchronous
                         || e.Report.PosReportType == PosReportType.Completed || e.Report.PosReportType == PosReportType.PartiallyCompleted)
                     {
-                        return new PushNotificationEventInfo(PushNotificationEventType.CloseOrCancel, symbol);
+                        return new PushNotificationEventInfo(PushNotificationEventType.OrderClosed, symbol);
                     }
                 }
             }
 
-            return new PushNotificationEventInfo(PushNotificationEventType.Unrecognized, string.Empty);
+            return new PushNotificationEventInfo(PushNotificationEventType.Unknown, string.Empty);
         }
 
         /// <summary>
