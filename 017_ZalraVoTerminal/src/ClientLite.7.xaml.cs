@@ -190,10 +190,10 @@ namespace ZalraVo.Terminal
             if (dialogResult == true)
             {
                 bool isRemoveAlert;
-                // Only enabled instant alerts are checked here; if the user declines in the
+                // Only enabled order alerts are checked here; if the user declines in the
                 // old-alert dialog, nothing is added and the remove flag is ignored because the
                 // alert was never stored.
-                if (alertEditor.Model != null && alertEditor.Model.Enable && alertEditor.Model.AlertType == AlertType.Instant && !CheckAlert(alertEditor.Model, out isRemoveAlert))
+                if (alertEditor.Model != null && alertEditor.Model.Enable && alertEditor.Model.AlertType == AlertType.OrderStatus && !CheckAlert(alertEditor.Model, out isRemoveAlert))
                     return;
 
                 _controller.AddAlert(alertEditor.Model);
@@ -341,7 +341,7 @@ namespace ZalraVo.Terminal
             if (dialogResult == true)
             {
                 bool isRemoveAlert;
-                if (alertEditor.Model != null && alertEditor.Model.Enable && alertEditor.Model.AlertType == AlertType.Instant && !CheckAlert(alertEditor.Model, out isRemoveAlert))
+                if (alertEditor.Model != null && alertEditor.Model.Enable && alertEditor.Model.AlertType == AlertType.OrderStatus && !CheckAlert(alertEditor.Model, out isRemoveAlert))
                 {
                     // The user may ask to delete an alert whose order is gone; it is removed
                     // instead of being saved with the edits.
@@ -398,16 +398,16 @@ namespace ZalraVo.Terminal
         }
 
         /// <summary>
-        /// Check instant alert just switched on
+        /// Check order or calendar alert just switched on
         /// </summary>
         private bool CheckAlert(ZalraVo.Terminal.Common.BusinessObjects.Alert alert, out bool isRemoveAlert)
         {
             isRemoveAlert = false;
-            // An instant alert is stale when its order or net position is gone; a calendar alert
+            // An order alert is stale when its order or net position is gone; a calendar alert
             // is stale when every event has already fired. An empty event list counts as all
             // fired, because All returns true on an empty sequence.
-            if (alert.AlertType == AlertType.Instant && !GetIsAlertOrderExist(alert)
-             || alert.AlertType == AlertType.Calendar && alert.EconomicCalendarEvents.All(item => item.IsAlertTriggered))
+            if (alert.AlertType == AlertType.OrderStatus && !GetIsAlertOrderExist(alert)
+             || alert.AlertType == AlertType.EconomicCalendarEvent && alert.EconomicCalendarEvents.All(item => item.IsAlertTriggered))
             {
                 // The dialog gets a clone so nothing it changes reaches the stored alert.
                 var dialog = new EnableOldAlertDialog((ZalraVo.Terminal.Common.BusinessObjects.Alert)alert.Clone())

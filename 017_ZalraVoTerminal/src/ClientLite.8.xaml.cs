@@ -72,10 +72,9 @@ namespace ZalraVo.Terminal
 
                         foreach (var importedAlert in importedAlertList)
                         {
-                            // Percent-price-change alerts are imported only when
-                            // GetIsAlertOrderExist returns true for them; the rest are dropped
-                            // silently without asking the user.
-                            if (importedAlert.AlertType == AlertType.PercentPriceChange && !GetIsAlertOrderExist(importedAlert))
+                            // Order alerts are imported only when GetIsAlertOrderExist returns true
+                            // for them; the rest are dropped silently without asking the user.
+                            if (importedAlert.AlertType == AlertType.OrderStatus && !GetIsAlertOrderExist(importedAlert))
                                 continue;
 
                             // Duplicates are checked only against alerts that existed before the

@@ -290,10 +290,11 @@ namespace ZalraVo.Terminal
                 return;
             }
 
-            // Order alerts default to the stop-loss condition and are marked local.
+            // Order alerts default to the position-closed condition, which a stop loss meets, and
+            // are marked local.
             var _model = AlertEditorViewModel.CreateDefaultModel();
-            _model.AlertType = AlertType.Orders;
-            _model.OrderCondition = AlertOrderCondition.StopLoss;
+            _model.AlertType = AlertType.OrderStatus;
+            _model.OrderCondition = AlertOrderCondition.OrderPositionClosed;
             _model.OrderId = order.OrderId;
             _model.OrderSymbol = order.Symbol;
             _model.IsLocalAlert = true;
@@ -314,7 +315,7 @@ namespace ZalraVo.Terminal
                 return;
             }
             var model = AlertEditorViewModel.CreateDefaultModel();
-            model.AlertType = AlertType.EconomicCalendar;
+            model.AlertType = AlertType.EconomicCalendarEvent;
             // Clones each event, so edits made in the alert editor do not change the calendar's
             // own items. A null list stays null.
             model.EconomicCalendarEvents = itemsList?.ConvertAll(item => (EconomicCalendarItem)item.Clone());

@@ -37,7 +37,7 @@ namespace ZalraVo.Terminal.DataModel.Components
                     {
                         foreach (var alert in Alerts)
                         {
-                            if (alert.AlertType == AlertType.OrderAlert && alert.OrderType == AlertOrderType.NetPosition)
+                            if (alert.AlertType == AlertType.OrderStatus && alert.OrderType == AlertOrderType.NetPosition)
                             {
                                 // The first match is on the symbol's unique name. If that fails,
                                 // the stored symbol's display name is compared with the alert's
@@ -219,7 +219,7 @@ namespace ZalraVo.Terminal.DataModel.Components
                                 {
                                     foreach (var alert in Alerts)
                                     {
-                                        if (alert.AlertType == AlertType.OrderAlert)
+                                        if (alert.AlertType == AlertType.OrderStatus)
                                         {
 
                                             if (alert.OrderId == order.OrderId)
@@ -227,7 +227,7 @@ namespace ZalraVo.Terminal.DataModel.Components
                                                 // The server turned a pending order into a position
                                                 // under the same order id. The pending alert no
                                                 // longer describes the order, so it is retired here.
-                                                if (!order.IsPending && alert.OrderType == AlertOrderType.Pending)
+                                                if (!order.IsPending && alert.OrderType == AlertOrderType.PendingOrder)
                                                 {
                                                     //pending alert is converted into position alert by server. dispatch - remove pending alert when convert. add it to updated list
                                                     if (alertsToRemove == null)
@@ -241,7 +241,7 @@ namespace ZalraVo.Terminal.DataModel.Components
                                                 // still matches the order's state. Pending alerts
                                                 // follow pending orders, and position alerts follow
                                                 // positions.
-                                                if ((order.IsPending && alert.OrderType == AlertOrderType.Pending)
+                                                if ((order.IsPending && alert.OrderType == AlertOrderType.PendingOrder)
                                                     || (order.IsPosition && alert.OrderType == AlertOrderType.Position))
                                                 {
                                                     if (alertsToUpdateCloned == null)
@@ -327,13 +327,13 @@ namespace ZalraVo.Terminal.DataModel.Components
                                 {
                                     foreach (var alert in Alerts)
                                     {
-                                        if (alert.AlertType == AlertType.OrderAlert)
+                                        if (alert.AlertType == AlertType.OrderStatus)
                                         {
                                             if (alert.OrderId == order.OrderId)
                                             {
                                                 // An order removal retires only alerts whose type
                                                 // matches the state of the removed order.
-                                                if ((order.IsPending && alert.OrderType == AlertOrderType.Pending) ||
+                                                if ((order.IsPending && alert.OrderType == AlertOrderType.PendingOrder) ||
                                                     (order.IsPosition && alert.OrderType == AlertOrderType.Position))
                                                 {
                                                     if (alertsToRemoveOrDisable == null)
@@ -433,13 +433,13 @@ namespace ZalraVo.Terminal.DataModel.Components
                                     e.Report.PosReportType == PosReportType.StatusReply ||
                                     e.Report.PosReportType == PosReportType.StatusReplyUnsubscribe)
                                 {
-                                    // On an add, only the PutEquity and BeyondEquity conditions
-                                    // can fire, and only for report types that describe a position
+                                    // On an add, only the AnyModification and OrderPositionModified
+                                    // conditions can fire, and only for report types that describe a position
                                     // that already existed.
                                     if (alert.OrderCondition ==
-                                        AlertOrderCondition.NetPositionPutEquity ||
+                                        AlertOrderCondition.AnyModification ||
                                         alert.OrderCondition ==
-                                        AlertOrderCondition.NetPositionBeyondEquity)
+                                        AlertOrderCondition.OrderPositionModified)
                                     {
                                         if (alertsToFireCloned == null)
                                         {
@@ -477,8 +477,8 @@ namespace ZalraVo.Terminal.DataModel.Components
                     }
 
                     break;
-                // A removed position fires PutEquity and Cross alerts on Replace, Status, Close or
-                // NewTrade reports. Every matching alert is then retired, whether or not it fired.
+                // A removed position fires AnyModification and OrderPositionClosed alerts on
+                // Replace, Status, Close or NewTrade reports. Every matching alert is then retired, whether or not it fired.
                 case UpdateAction.Remove:
 
                     lock (AlertLocker)
@@ -501,8 +501,8 @@ namespace ZalraVo.Terminal.DataModel.Components
                                     e.Report.PosReportType == PosReportType.NewTrade)
                                 {
                                     if (alert.OrderCondition ==
-                                        AlertOrderCondition.NetPositionPutEquity ||
-                                        alert.OrderCondition == AlertOrderCondition.NetPositionCross)
+                                        AlertOrderCondition.AnyModification ||
+                                        alert.OrderCondition == AlertOrderCondition.OrderPositionClosed)
                                     {
                                         if (alertsToFireCloned == null)
                                         {

@@ -34,7 +34,7 @@ namespace ZalraVo.Terminal.DataModel.Components
 
                     // The factory ignores the alert argument, so every matching alert gets the
                     // same status texts and time.
-                    RunAlertsByPredicate(a => a.Enable && a.AlertType == AlertType.Account && a.AlertAccountChange == AlertAccountChange.Status,
+                    RunAlertsByPredicate(a => a.Enable && a.AlertType == AlertType.AccountChange && a.AlertAccountChange == AlertAccountChange.Status,
                                          a => GetAccountStatusCahngeAlertInfo(accInfo, _loginInfo, prevStatus, newStatus, now));
                 }
 
@@ -44,7 +44,7 @@ namespace ZalraVo.Terminal.DataModel.Components
                     string prevLeverage = $"1:{prevAccInfo.Leverage}";
                     string newLeverage = $"1:{accInfo.Leverage}";
 
-                    RunAlertsByPredicate(a => a.Enable && a.AlertType == AlertType.Account && a.AlertAccountChange == AlertAccountChange.Leverage,
+                    RunAlertsByPredicate(a => a.Enable && a.AlertType == AlertType.AccountChange && a.AlertAccountChange == AlertAccountChange.Leverage,
                                          a => GetAccountLeverageChangeAlertInfo(accInfo, _loginInfo, prevLeverage, newLeverage, now));
                 }
                 // Any one of these registration fields differing fires a single registration
@@ -53,7 +53,7 @@ namespace ZalraVo.Terminal.DataModel.Components
                     prevAccInfo.LastName != accInfo.LastName || prevAccInfo.Phone != accInfo.Phone || prevAccInfo.Country != accInfo.Country || prevAccInfo.City != accInfo.City ||
                     prevAccInfo.Address != accInfo.Address || prevAccInfo.ZipCode != accInfo.ZipCode)
                 {
-                    RunAlertsByPredicate(a => a.Enable && a.AlertType == AlertType.Account && a.AlertAccountChange == AlertAccountChange.RegistrationData,
+                    RunAlertsByPredicate(a => a.Enable && a.AlertType == AlertType.AccountChange && a.AlertAccountChange == AlertAccountChange.RegistrationData,
                                          a => GetAccountRegistrationDataChangeAlertInfo(accInfo, _loginInfo, now));
                 }
             }
@@ -67,14 +67,14 @@ namespace ZalraVo.Terminal.DataModel.Components
             string prevStatus = accInfo != null && accInfo.IsReadOnly ? LocalizeDictionary.GetLocalizedString("Strings", "readOnlyAccountStatus") : LocalizeDictionary.GetLocalizedString("Strings", "notBlockedAccountStatus");
             string newStatus = LocalizeDictionary.GetLocalizedString("Strings", "blockedAccountStatus");
 
-            RunAlertsByPredicate(a => a.Enable && a.AlertType == AlertType.Account && a.AlertAccountChange == AlertAccountChange.Status,
+            RunAlertsByPredicate(a => a.Enable && a.AlertType == AlertType.AccountChange && a.AlertAccountChange == AlertAccountChange.Status,
                                  a => GetAccountStatusCahngeAlertInfo(GetAccountInfoCallBack?.Invoke(), _loginInfo, prevStatus, newStatus, Common.TimeCommon.Now(Config.Instance.Trading.TradeTimeKind)));
         }
         public void OnBalanceNotification(BalanceNotification bn)
         {
             var now = Common.TimeCommon.Now(Config.Instance.Trading.TradeTimeKind);
 
-            RunAlertsByPredicate(a => a.Enable && a.AlertType == AlertType.Account && a.AlertAccountChange == AlertAccountChange.Balance,
+            RunAlertsByPredicate(a => a.Enable && a.AlertType == AlertType.AccountChange && a.AlertAccountChange == AlertAccountChange.NoTradingOperation,
                                  a => GetBalanceNotificationAlertInfo(bn, GetAccountInfoCallBack?.Invoke(), _loginInfo, now));
         }
 

@@ -29,16 +29,16 @@ namespace ZalraVo.Terminal.DataModel.Components
             lock (AlertLocker)
             {
                 // exit if there is no essential alerts
-                if (!Alerts.Any(a => a.Enable && a.AlertType == AlertType.SymbolChangedAlert &&
-                    a.AlertSymbolsChange == AlertSymbolsChange.TradingModeChanged) &&
-                    !Alerts.Any(a => a.Enable && a.AlertType == AlertType.SymbolChangedAlert &&
-                    a.AlertSymbolsChange == AlertSymbolsChange.TradingScheduleChanged) &&
-                    !Alerts.Any(a => a.Enable && a.AlertType == AlertType.SymbolChangedAlert &&
-                    a.AlertSymbolsChange == AlertSymbolsChange.SwapChanged)            &&
-                    !Alerts.Any(a => a.Enable && a.AlertType == AlertType.SymbolChangedAlert &&
-                    a.AlertSymbolsChange == AlertSymbolsChange.TradingLimitsChanged)   &&
-                    !Alerts.Any(a => a.Enable && a.AlertType == AlertType.SymbolChangedAlert &&
-                    a.AlertSymbolsChange == AlertSymbolsChange.TradingComissionChanged)
+                if (!Alerts.Any(a => a.Enable && a.AlertType == AlertType.SymbolsChange &&
+                    a.AlertSymbolsChange == AlertSymbolsChange.TradingMode) &&
+                    !Alerts.Any(a => a.Enable && a.AlertType == AlertType.SymbolsChange &&
+                    a.AlertSymbolsChange == AlertSymbolsChange.TradingSchedule) &&
+                    !Alerts.Any(a => a.Enable && a.AlertType == AlertType.SymbolsChange &&
+                    a.AlertSymbolsChange == AlertSymbolsChange.Swap)            &&
+                    !Alerts.Any(a => a.Enable && a.AlertType == AlertType.SymbolsChange &&
+                    a.AlertSymbolsChange == AlertSymbolsChange.TradingLimit)   &&
+                    !Alerts.Any(a => a.Enable && a.AlertType == AlertType.SymbolsChange &&
+                    a.AlertSymbolsChange == AlertSymbolsChange.TradingCommission)
                     )
                     return;
 
@@ -66,8 +66,8 @@ namespace ZalraVo.Terminal.DataModel.Components
 
                     // Each kind is tested only if an enabled alert of that kind exists, so unused
                     // kinds cost no comparison or localization.
-                    if (Alerts.Any(a => a.Enable && a.AlertType == AlertType.SymbolChangedAlert &&
-                        a.AlertSymbolsChange == AlertSymbolsChange.TradingModeChanged) && prevSymbol.TradingMode != symbol.TradingMode)
+                    if (Alerts.Any(a => a.Enable && a.AlertType == AlertType.SymbolsChange &&
+                        a.AlertSymbolsChange == AlertSymbolsChange.TradingMode) && prevSymbol.TradingMode != symbol.TradingMode)
                     {
                         if (tradingModeSymbols == null)
                             tradingModeSymbols = new List<Symbol>();
@@ -76,16 +76,16 @@ namespace ZalraVo.Terminal.DataModel.Components
 
                     // A schedule change here means the symbol moved to another status group. A
                     // change in the group's own hours is handled by OnSessionUpdated.
-                    if (Alerts.Any(a => a.Enable && a.AlertType == AlertType.SymbolChangedAlert &&
-                        a.AlertSymbolsChange == AlertSymbolsChange.TradingScheduleChanged) && prevSymbol.StatusGroupId != symbol.StatusGroupId)
+                    if (Alerts.Any(a => a.Enable && a.AlertType == AlertType.SymbolsChange &&
+                        a.AlertSymbolsChange == AlertSymbolsChange.TradingSchedule) && prevSymbol.StatusGroupId != symbol.StatusGroupId)
                     {
                         if (tradinScheduleSymbols == null)
                             tradinScheduleSymbols = new List<Symbol>();
                         tradinScheduleSymbols.Add(symbol);
                     }
 
-                    if (Alerts.Any(a => a.Enable && a.AlertType == AlertType.SymbolChangedAlert &&
-                        a.AlertSymbolsChange == AlertSymbolsChange.SwapChanged))
+                    if (Alerts.Any(a => a.Enable && a.AlertType == AlertType.SymbolsChange &&
+                        a.AlertSymbolsChange == AlertSymbolsChange.Swap))
                     {
                         if (prevSymbol.IsSwapEnabled != symbol.IsSwapEnabled)
                         {
@@ -160,8 +160,8 @@ namespace ZalraVo.Terminal.DataModel.Components
                         }
                     }
 
-                    if (Alerts.Any(a => a.Enable && a.AlertType == AlertType.SymbolChangedAlert &&
-                        a.AlertSymbolsChange == AlertSymbolsChange.TradingLimitsChanged))
+                    if (Alerts.Any(a => a.Enable && a.AlertType == AlertType.SymbolsChange &&
+                        a.AlertSymbolsChange == AlertSymbolsChange.TradingLimit))
                     {
                         if (prevSymbol.MinTradeVolume != symbol.MinTradeVolume)
                         {
@@ -203,8 +203,8 @@ namespace ZalraVo.Terminal.DataModel.Components
                         }
                     }
 
-                    if (Alerts.Any(a => a.Enable && a.AlertType == AlertType.SymbolChangedAlert &&
-                        a.AlertSymbolsChange == AlertSymbolsChange.TradingComissionChanged))
+                    if (Alerts.Any(a => a.Enable && a.AlertType == AlertType.SymbolsChange &&
+                        a.AlertSymbolsChange == AlertSymbolsChange.TradingCommission))
                     {
                         if (prevSymbol.CommissionType != symbol.CommissionType)
                         {
@@ -301,13 +301,13 @@ namespace ZalraVo.Terminal.DataModel.Components
                     // One alert covers every symbol whose trading mode changed. The list is
                     // non-null only when at least one was added.
                     Func<Alert, TriggeredAlertInfo> actionMethod = (a) => GetSymbolTradingModeChangeAlertInfo(tradingModeSymbols, a, _loginInfo, now);
-                    RunAlertsByPredicate((a) => a.Enable && a.AlertType == AlertType.SymbolChangedAlert && a.AlertSymbolsChange == AlertSymbolsChange.TradingModeChanged,
+                    RunAlertsByPredicate((a) => a.Enable && a.AlertType == AlertType.SymbolsChange && a.AlertSymbolsChange == AlertSymbolsChange.TradingMode,
                                          actionMethod);
                 }
                 if (tradinScheduleSymbols != null)
                 {
                     Func<Alert, TriggeredAlertInfo> actionMethod = (a) => GetSymbolTradingScheduleChangeAlertInfo(tradinScheduleSymbols, a, _loginInfo, now);
-                    RunAlertsByPredicate((a) => a.Enable && a.AlertType == AlertType.SymbolChangedAlert && a.AlertSymbolsChange == AlertSymbolsChange.TradingScheduleChanged,
+                    RunAlertsByPredicate((a) => a.Enable && a.AlertType == AlertType.SymbolsChange && a.AlertSymbolsChange == AlertSymbolsChange.TradingSchedule,
                                          actionMethod);
                 }
                 if (swapChanges.Count > 0)
@@ -317,24 +317,24 @@ namespace ZalraVo.Terminal.DataModel.Components
                         // The foreach variable is fresh on each pass, so every closure keeps its
                         // own pair. All runs share the single timestamp taken before the loop.
                         Func<Alert, TriggeredAlertInfo> actionMethod = (a) => GetSymbolSwapChangeAlertInfo(changedProperty.Name, changedProperty.NewValue, pair.Value, a, _loginInfo, now);
-                        RunAlertsByPredicate((a) => a.Enable && a.AlertType == AlertType.SymbolChangedAlert &&
-                                                        a.AlertSymbolsChange == AlertSymbolsChange.SwapChanged, actionMethod);
+                        RunAlertsByPredicate((a) => a.Enable && a.AlertType == AlertType.SymbolsChange &&
+                                                        a.AlertSymbolsChange == AlertSymbolsChange.Swap, actionMethod);
                     }
                 if (tradingLimitsChanges.Count > 0)
                     foreach (var pair in tradingLimitsChanges)
                     {
                         var changedProperty = pair.Key;
                         Func<Alert, TriggeredAlertInfo> actionMethod = (a) => GetSymbolTradingLimitsChangeAlertInfo(changedProperty.Name, changedProperty.NewValue, pair.Value, a, _loginInfo, now);
-                        RunAlertsByPredicate((a) => a.Enable && a.AlertType == AlertType.SymbolChangedAlert &&
-                                                        a.AlertSymbolsChange == AlertSymbolsChange.TradingLimitsChanged, actionMethod);
+                        RunAlertsByPredicate((a) => a.Enable && a.AlertType == AlertType.SymbolsChange &&
+                                                        a.AlertSymbolsChange == AlertSymbolsChange.TradingLimit, actionMethod);
                     }
                 if (tradingComissionChanges.Count > 0)
                     foreach (var pair in tradingComissionChanges)
                     {
                         var changedProperty = pair.Key;
                         Func<Alert, TriggeredAlertInfo> actionMethod = (a) => GetSymbolTradingComissionChangeAlertInfo(changedProperty.Name, changedProperty.NewValue, pair.Value, a, _loginInfo, now);
-                        RunAlertsByPredicate((a) => a.Enable && a.AlertType == AlertType.SymbolChangedAlert &&
-                                                        a.AlertSymbolsChange == AlertSymbolsChange.TradingComissionChanged, actionMethod);
+                        RunAlertsByPredicate((a) => a.Enable && a.AlertType == AlertType.SymbolsChange &&
+                                                        a.AlertSymbolsChange == AlertSymbolsChange.TradingCommission, actionMethod);
                     }
 
 
@@ -351,8 +351,8 @@ namespace ZalraVo.Terminal.DataModel.Components
                     sessionInfo?.StatusGroups == null || sessionInfo?.StatusGroups?.Count == 0)
                     return;
 
-                if (!Alerts.Any(a => a.Enable && a.AlertType == AlertType.SymbolChangedAlert &&
-                    a.AlertSymbolsChange == AlertSymbolsChange.TradingScheduleChanged))
+                if (!Alerts.Any(a => a.Enable && a.AlertType == AlertType.SymbolsChange &&
+                    a.AlertSymbolsChange == AlertSymbolsChange.TradingSchedule))
                     return;
 
                 var statusGroupIdList = new HashSet<string>();
@@ -398,8 +398,8 @@ namespace ZalraVo.Terminal.DataModel.Components
                     // The time is read only when an alert will actually fire.
                     DateTime now = TimeCommon.Now(Config.Instance.Trading.TradeTimeKind);
                     Func<Alert, TriggeredAlertInfo> actionMethod = (a) => GetSymbolTradingScheduleChangeAlertInfo(tradinScheduleSymbols, a, _loginInfo, now);
-                    RunAlertsByPredicate((a) => a.Enable && a.AlertType == AlertType.SymbolChangedAlert &&
-                                                    a.AlertSymbolsChange == AlertSymbolsChange.TradingScheduleChanged, actionMethod);
+                    RunAlertsByPredicate((a) => a.Enable && a.AlertType == AlertType.SymbolsChange &&
+                                                    a.AlertSymbolsChange == AlertSymbolsChange.TradingSchedule, actionMethod);
                 }
             }
 

@@ -281,8 +281,8 @@ namespace ZalraVo.Terminal.DataModel.Components
         {
             switch(alert.AlertType)
             {
-                case AlertType.QuoteBid:
-                case AlertType.QuoteAsk:
+                case AlertType.Quotes:
+                case AlertType.PriceChange:
                     // With no tick callback the tick is the default value. If no current value can
                     // be derived, the alert's own condition price is shown instead.
                     var tick = GetTickBySymbolCallBack?.Invoke(alert.UniqueSymbolName) ?? default;
@@ -290,20 +290,20 @@ namespace ZalraVo.Terminal.DataModel.Components
                     var currentValueByCondition = alert.GetCurrentValueByCondition(tick, symbol);
                     return GetQuoteAlertInfo(alert, currentValueByCondition ?? alert.ConditionPrice, true, symbol, TimeCommon.Now(Config.Instance.Trading.TradeTimeKind));
 
-                case AlertType.Time:
+                case AlertType.TimeCondition:
                     return GetTimeAlertInfo(alert, Config.Instance.Trading.TradeTimeKind, TimeCommon.Now(Config.Instance.Trading.TradeTimeKind));
 
                 case AlertType.AccountState:
                     switch(alert.AccountStateCondition)
                     {
-                        case AccountStateCondition.MarginLevelOverrun:
+                        case AccountStateCondition.MarginCallRevocation:
                             return GetMarginLevelStateAlertInfo(NotificationType.MarginCallRevocation, GetAccountInfoCallBack?.Invoke(), TimeCommon.Now(Config.Instance.Trading.TradeTimeKind));
-                        case AccountStateCondition.MarginLevelUnderrun:
+                        case AccountStateCondition.StopOut:
                             return GetMarginLevelStateAlertInfo(NotificationType.StopOut, GetAccountInfoCallBack?.Invoke(), TimeCommon.Now(Config.Instance.Trading.TradeTimeKind));
                         case AccountStateCondition.MarginCall:
                             return GetMarginLevelStateAlertInfo(NotificationType.MarginCall, GetAccountInfoCallBack?.Invoke(), TimeCommon.Now(Config.Instance.Trading.TradeTimeKind));
-                        case AccountStateCondition.StopOut:
-                        case AccountStateCondition.Margin:
+                        case AccountStateCondition.Equity:
+                        case AccountStateCondition.MarginLevel:
                             return GetAccountStateAlertInfo(alert, GetAccountInfoCallBack?.Invoke(), TimeCommon.Now(Config.Instance.Trading.TradeTimeKind));
                         default:
                             return null;
@@ -315,7 +315,7 @@ namespace ZalraVo.Terminal.DataModel.Components
                     var calendarItem = alert.EconomicCalendarEvents.FirstOrDefault();
                     return calendarItem is not null ? GetEconomicCalendarEventAlertInfo(alert, calendarItem, TimeCommon.Now(Config.Instance.Trading.TradeTimeKind)) : null;
 
-                case AlertType.Test:
+                case AlertType.EconomicCalendarCondition:
                     var calendarItemTest = new EconomicCalendarItem()
                     {
                         Id = string.Empty,
@@ -326,8 +326,8 @@ namespace ZalraVo.Terminal.DataModel.Components
                     return GetEconomicCalendarEventAlertInfo(alert, calendarItemTest, TimeCommon.Now(Config.Instance.Trading.TradeTimeKind));
 
 
-                case AlertType.OrderExecuted:
-                    if (alert.OrderId is not null && (alert.OrderType == AlertOrderType.SharedOrder || alert.OrderType == AlertOrderType.ClientOrder))
+                case AlertType.OrderStatus:
+                    if (alert.OrderId is not null && (alert.OrderType == AlertOrderType.PendingOrder || alert.OrderType == AlertOrderType.Position))
                     {
                         // The order is cloned because its status and trade fields are overwritten
                         // below to imitate the condition, and this must not change the live order.
@@ -338,14 +338,13 @@ namespace ZalraVo.Terminal.DataModel.Components
                         exReport.Order = order;
                         switch(alert.OrderCondition)
                         {
-                            case AlertOrderCondition.OrderNotPlaced:
-                            case AlertOrderCondition.OrderModified:
+                            case AlertOrderCondition.OrderPositionModified:
                                 exReport.ExecType = ExecutionType.Replace;
                                 exReport.Order.Status = OrderStatus.Replaced;
                                 break;
-                            case AlertOrderCondition.OrderFilled:
+                            case AlertOrderCondition.OrderPositionClosed:
                                 exReport.ExecType = ExecutionType.Trade;
-                                // For Filled, limit and stop-limit orders are shown as fully
+                                // A close is shown as a fill: limit and stop-limit orders as fully
                                 // filled and every other type as partially filled. The trade
                                 // amount is the whole order amount.
                                 exReport.Order.Status = order.Type == OrderType.StopLimit || order.Type == OrderType.Limit ? OrderStatus.Filled : OrderStatus.PartiallyFilled;
@@ -353,7 +352,7 @@ namespace ZalraVo.Terminal.DataModel.Components
                                 // A stop order with no price falls back to its stop price.
                                 exReport.Order.TradePrice = order.Price ?? order.StopPrice;
                                 break;
-                            case AlertOrderCondition.PendingOrderActivated:
+                            case AlertOrderCondition.OrderActivated:
                                 // An order that is not pending cannot be activated, so the sample
                                 // shows a partial fill instead.
                                 if(order.IsPending)
@@ -387,8 +386,7 @@ namespace ZalraVo.Terminal.DataModel.Components
                             NetPositionsUpdatedEventArgs posArgs;
                             switch(alert.OrderCondition)
                             {
-                                case AlertOrderCondition.OrderNotPlaced:
-                                case AlertOrderCondition.OrderModified:
+                                case AlertOrderCondition.OrderPositionModified:
                                     // The same position is passed as both the old and the new
                                     // state, so the sample shows no difference between them.
                                     posArgs = new NetPositionsUpdatedEventArgs(netPosition, netPosition, PosReportType.PositionReplaced, UpdateAction.Replace);
@@ -425,13 +423,13 @@ namespace ZalraVo.Terminal.DataModel.Components
                             if (!string.IsNullOrEmpty(units))
                                 commissionStr = $"{commissionStr} {units}";
                             return GetSymbolTradingComissionChangeAlertInfo(LocalizeDictionary.GetLocalizedString("Strings", "takerFee"), commissionStr, new[] { symbol3 }, alert, _loginInfo, TimeCommon.Now(Config.Instance.Trading.TradeTimeKind), true);
-                        case AlertSymbolsChange.TradeAmount:
+                        case AlertSymbolsChange.TradingLimit:
                             var symbol4 = _symbolsDataStorage.Values.FirstOrDefault() as Symbol;
                             if (symbol4 is null) return null;
                             // The invariant culture keeps the decimal separator fixed, whatever
                             // the UI locale is.
                             return GetSymbolTradingLimitsChangeAlertInfo(LocalizeDictionary.GetLocalizedString("Strings", "minTradeAmount"), symbol4.MinTradeVolume.ToString(System.Globalization.CultureInfo.InvariantCulture), new[] { symbol4 }, alert, _loginInfo, TimeCommon.Now(Config.Instance.Trading.TradeTimeKind), true);
-                        case AlertSymbolsChange.SwapSize:
+                        case AlertSymbolsChange.Swap:
                             var symbol5 = _symbolsDataStorage.Values.FirstOrDefault() as Symbol;
                             if (symbol5 is null) return null;
                             return GetSymbolSwapChangeAlertInfo(LocalizeDictionary.GetLocalizedString("Strings", "swapSizeShort"), symbol5.SwapSizeShortRoundedStr(), new[] { symbol5 }, alert, _loginInfo, TimeCommon.Now(Config.Instance.Trading.TradeTimeKind), true);
@@ -442,11 +440,11 @@ namespace ZalraVo.Terminal.DataModel.Components
                 case AlertType.AccountChange:
                     switch(alert.AlertAccountChange)
                     {
-                        case AlertAccountChange.Registration:
+                        case AlertAccountChange.RegistrationData:
                             var acInfo1 = GetAccountInfoCallBack?.Invoke();
                             if (acInfo1 is null) return null;
                             return GetAccountRegistrationDataChangeAlertInfo(acInfo1, _loginInfo, TimeCommon.Now(Config.Instance.Trading.TradeTimeKind));
-                        case AlertAccountChange.Restrictions:
+                        case AlertAccountChange.Status:
                             var acInfo2 = GetAccountInfoCallBack?.Invoke();
                             if (acInfo2 is null) return null;
                             var asd = acInfo2.IsReadOnly ? "readOnlyAccountStatus" : "notReadOnlyAccountStatus";
@@ -459,7 +457,7 @@ namespace ZalraVo.Terminal.DataModel.Components
                             if (acInfo3 is null) return null;
                             var leverage = $"1:{acInfo3.Leverage}";
                             return GetAccountLeverageChangeAlertInfo(acInfo3, _loginInfo, leverage, leverage, TimeCommon.Now(Config.Instance.Trading.TradeTimeKind));
-                        case AlertAccountChange.Balance:
+                        case AlertAccountChange.NoTradingOperation:
                             var acInfo4 = GetAccountInfoCallBack?.Invoke();
                             if (acInfo4 is null) return null;
                             var acState = GetAccountStateCallBack?.Invoke();

@@ -17,20 +17,20 @@ namespace ZalraVo.Terminal.DataModel.Components
 
         private static TriggeredAlertInfo GetQuoteAlertInfo(Alert alert, decimal activatedValue, bool isValueUp, Symbol symbol, DateTime triggeredTime)
         {
-            // One payload keyed by the unique symbol name serves every price and daily change
+            // One payload keyed by the unique symbol name serves every quote and price change
             // alert built by this method.
             var alertEventInfo = new PushNotificationEventInfo(type: PushNotificationEventType.Quotes, data: alert.UniqueSymbolName);
 
             switch (alert.AlertType)
             {
-                case AlertType.PriceMovement:
+                case AlertType.Quotes:
                     // The symbol's display name is preferred; when the symbol is null the name
                     // stored on the alert is used, and the same fallback applies to the price
                     // format.
                     var alertName = string.Format(LocalizeDictionary.GetLocalizedString("Strings", "fmtStrPriceMovement"), symbol?.DisplayName ?? alert.DisplaySymbolName);
                     switch (alert.Condition)
                     {
-                        case AlertConditions.AskAbove:
+                        case AlertConditions.AskHigherThan:
                             var askAboveDescription =
                                 string.Format(LocalizeDictionary.GetLocalizedString("Strings", "fmtStrAskWentAbove"),
                                     symbol?.DisplayName ?? alert.DisplaySymbolName,
@@ -39,7 +39,7 @@ namespace ZalraVo.Terminal.DataModel.Components
                                 string.Format(LocalizeDictionary.GetLocalizedString("Strings", "fmtStrAskAchievedValueNotification"),
                                     symbol?.DisplayName ?? alert.DisplaySymbolName);
                             return new TriggeredAlertInfo(alertName, askAboveDescription, askAboveNotification, alertEventInfo, triggeredTime);
-                        case AlertConditions.AskBelow:
+                        case AlertConditions.AskLowerThan:
                             var askBelowDescription =
                                 string.Format(LocalizeDictionary.GetLocalizedString("Strings", "fmtStrAskWentBelow"),
                                     symbol?.DisplayName ?? alert.DisplaySymbolName,
@@ -48,10 +48,9 @@ namespace ZalraVo.Terminal.DataModel.Components
                                 string.Format(LocalizeDictionary.GetLocalizedString("Strings", "fmtStrAskAchievedValueNotification"),
                                     symbol?.DisplayName ?? alert.DisplaySymbolName);
                             return new TriggeredAlertInfo(alertName, askBelowDescription, askBelowNotification, alertEventInfo, triggeredTime);
-                        // The forced equality condition builds exactly the same texts as the plain
-                        // one.
-                        case AlertConditions.AskEq:
-                        case AlertConditions.AskEqForce:
+                        // The two equality conditions build exactly the same texts.
+                        case AlertConditions.AskEqualsOrHigherThan:
+                        case AlertConditions.AskEqualsOrLowerThan:
                             var askEqDescription =
                                 string.Format(LocalizeDictionary.GetLocalizedString("Strings", "fmtStrAskBecameEqualTo"),
                                     symbol?.DisplayName ?? alert.DisplaySymbolName,
@@ -60,7 +59,7 @@ namespace ZalraVo.Terminal.DataModel.Components
                                 string.Format(LocalizeDictionary.GetLocalizedString("Strings", "fmtStrAskAchievedValueNotification"),
                                     symbol?.DisplayName ?? alert.DisplaySymbolName);
                             return new TriggeredAlertInfo(alertName, askEqDescription, askEqNotification, alertEventInfo, triggeredTime);
-                        case AlertConditions.BidAbove:
+                        case AlertConditions.BidHigherThan:
                             var bidAboveDescription =
                                 string.Format(LocalizeDictionary.GetLocalizedString("Strings", "fmtStrBidWentAbove"),
                                     symbol?.DisplayName ?? alert.DisplaySymbolName,
@@ -70,7 +69,7 @@ namespace ZalraVo.Terminal.DataModel.Components
                                     symbol?.DisplayName ?? alert.DisplaySymbolName);
                             return new TriggeredAlertInfo(alertName, bidAboveDescription, bidAboveNotification, alertEventInfo, triggeredTime);
 
-                        case AlertConditions.BidBelow:
+                        case AlertConditions.BidLowerThan:
                             var bidBelowDescription =
                                 string.Format(LocalizeDictionary.GetLocalizedString("Strings", "fmtStrBidWentBelow"),
                                     symbol?.DisplayName ?? alert.DisplaySymbolName,
@@ -80,8 +79,8 @@ namespace ZalraVo.Terminal.DataModel.Components
                                     symbol?.DisplayName ?? alert.DisplaySymbolName);
                             return new TriggeredAlertInfo(alertName, bidBelowDescription, bidBelowNotification, alertEventInfo, triggeredTime);
 
-                        case AlertConditions.BidEq:
-                        case AlertConditions.BidEqForce:
+                        case AlertConditions.BidEqualsOrHigherThan:
+                        case AlertConditions.BidEqualsOrLowerThan:
                             var bidEqDescription =
                                 string.Format(LocalizeDictionary.GetLocalizedString("Strings", "fmtStrBidBecameEqualTo"),
                                     symbol?.DisplayName ?? alert.DisplaySymbolName,
@@ -91,7 +90,7 @@ namespace ZalraVo.Terminal.DataModel.Components
                                     symbol?.DisplayName ?? alert.DisplaySymbolName);
                             return new TriggeredAlertInfo(alertName, bidEqDescription, bidEqNotification, alertEventInfo, triggeredTime);
 
-                        case AlertConditions.SpreadAbove:
+                        case AlertConditions.SpreadHigherThan:
                             var spreadAboveDescription =
                                 string.Format(LocalizeDictionary.GetLocalizedString("Strings", "fmtStrSpreadWentAbove"),
                                     symbol?.DisplayName ?? alert.DisplaySymbolName,
@@ -101,7 +100,7 @@ namespace ZalraVo.Terminal.DataModel.Components
                                     symbol?.DisplayName ?? alert.DisplaySymbolName);
                             return new TriggeredAlertInfo(alertName, spreadAboveDescription, spreadAboveNotification, alertEventInfo, triggeredTime);
 
-                        case AlertConditions.SpreadBelow:
+                        case AlertConditions.SpreadLowerThan:
                             var spreadBelowDescription =
                                 string.Format(LocalizeDictionary.GetLocalizedString("Strings", "fmtStrSpreadWentBelow"),
                                     symbol?.DisplayName ?? alert.DisplaySymbolName,
@@ -111,8 +110,8 @@ namespace ZalraVo.Terminal.DataModel.Components
                                     symbol?.DisplayName ?? alert.DisplaySymbolName);
                             return new TriggeredAlertInfo(alertName, spreadBelowDescription, spreadBelowNotification, alertEventInfo, triggeredTime);
 
-                        case AlertConditions.SpreadEq:
-                        case AlertConditions.SpreadEqForce:
+                        case AlertConditions.SpreadEqualsOrHigherThan:
+                        case AlertConditions.SpreadEqualsOrLowerThan:
                             var spreadEqDescription =
                                 string.Format(LocalizeDictionary.GetLocalizedString("Strings", "fmtStrSpreadBecameEqualTo"),
                                     symbol?.DisplayName ?? alert.DisplaySymbolName,
@@ -122,10 +121,10 @@ namespace ZalraVo.Terminal.DataModel.Components
                                     symbol?.DisplayName ?? alert.DisplaySymbolName);
                             return new TriggeredAlertInfo(alertName, spreadEqDescription, spreadEqNotification, alertEventInfo, triggeredTime);
                     }
-                    // A price movement condition not listed above falls through to the final null.
+                    // A quote condition not listed above falls through to the final null.
                     break;
 
-                case AlertType.DailyPriceChange:
+                case AlertType.PriceChange:
                     
                     switch (alert.PriceChangeType)
                     {
@@ -201,7 +200,7 @@ namespace ZalraVo.Terminal.DataModel.Components
                     break;
             }
 
-            // Alert types other than price movement and daily change, and unmatched conditions,
+            // Alert types other than quotes and price change, and unmatched conditions,
             // return null; callers must expect it.
             return null;
         }

@@ -36,16 +36,16 @@ namespace ZalraVo.Terminal.DataModel.Components
             var title = string.Format(LocalizeDictionary.GetLocalizedString("Strings", "fmtStrChartIndicatorChangeAlertName", null), alert.AlertChartIndicatorChange.IndicatorName, alert.AlertChartIndicatorChange.LineName);
 
             bool isTrendUp;
-            // Goes_above and Touches use the "went above" text, Goes_down_to and Goes_up_to use
-            // the "went below" text, and any other condition falls back to "went above".
+            // The higher conditions use the "went above" text, the lower ones the "went below"
+            // text, and any other condition falls back to "went above".
             switch (alert.Condition)
             {
-                case AlertConditions.Goes_above:
-                case AlertConditions.Touches:
+                case AlertConditions.BidHigherThan:
+                case AlertConditions.BidEqualsOrHigherThan:
                     isTrendUp = true;
                     break;
-                case AlertConditions.Goes_down_to:
-                case AlertConditions.Goes_up_to:
+                case AlertConditions.BidLowerThan:
+                case AlertConditions.BidEqualsOrLowerThan:
                     isTrendUp = false;
                     break;
                 default:

@@ -100,15 +100,15 @@ namespace ZalraVo.Terminal.DataModel.Components
                 foreach (var alert in Alerts)
                 {
                     // Order alerts are matched to live orders by OrderId. The order must still be
-                    // of the same kind, pending for Symbol alerts and an open position for
+                    // of the same kind, pending for PendingOrder alerts and an open position for
                     // Position alerts; otherwise the alert is treated as stale.
-                    if (accountOrders != null && alert.AlertType == AlertType.Order && (alert.OrderType == AlertOrderType.Symbol || alert.OrderType == AlertOrderType.Position))
+                    if (accountOrders != null && alert.AlertType == AlertType.OrderStatus && (alert.OrderType == AlertOrderType.PendingOrder || alert.OrderType == AlertOrderType.Position))
                     {
                         var isOrderUpdated = false;
                         var currentOrder = accountOrders.FirstOrDefault(ord => ord?.OrderId == alert.OrderId);
                         if (currentOrder != null)
                         {
-                            if ((currentOrder.IsPending && alert.OrderType == AlertOrderType.Symbol) || (currentOrder.IsPosition && alert.OrderType == AlertOrderType.Position))
+                            if ((currentOrder.IsPending && alert.OrderType == AlertOrderType.PendingOrder) || (currentOrder.IsPosition && alert.OrderType == AlertOrderType.Position))
                             {
                                 var symbol = _symbolsDataStorage.Get(currentOrder.Symbol?.UniqueName) ?? currentOrder.Symbol;
                                 // For stop-limit orders the trigger price tracked is the stop
@@ -155,7 +155,7 @@ namespace ZalraVo.Terminal.DataModel.Components
                         }
                     }
 
-                    if (alert.AlertType == AlertType.EconomicCalendar)
+                    if (alert.AlertType == AlertType.EconomicCalendarEvent)
                     {
                         // All is true for an empty event list, so an economic-calendar alert with
                         // no events also counts as finished.

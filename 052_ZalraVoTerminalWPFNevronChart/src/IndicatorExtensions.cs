@@ -949,13 +949,13 @@ namespace ZalraVo.Terminal.WPFNevronChart
         {
             switch (alertCondition)
             {
-				case AlertConditions.PriceLowerThan:
+				case AlertConditions.BidLowerThan:
 					return LocalIndicatorConditions.LowerThan;
-				case AlertConditions.PriceLowerOrEqualsThan:
+				case AlertConditions.BidEqualsOrLowerThan:
 					return LocalIndicatorConditions.EqualsOrLowerThan;
-				case AlertConditions.PriceHigherThan:
+				case AlertConditions.BidHigherThan:
 					return LocalIndicatorConditions.HigherThan;
-				case AlertConditions.PriceHigherOrEqualsThan:
+				case AlertConditions.BidEqualsOrHigherThan:
 					return LocalIndicatorConditions.EqualsOrHigherThan;
 				default:
 					return LocalIndicatorConditions.LowerThan;

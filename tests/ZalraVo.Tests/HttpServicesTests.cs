@@ -61,11 +61,11 @@ namespace ZalraVo.Tests
                 client.AlertAddedEvent += (sender, e) => added.TrySetResult(e.Alert);
                 client.AddAlert(new ServiceAlertToAdd
                 {
-                    IsEnabled = true, Condition = "PriceHigher", Symbol = "EURUSD", Value = 1.2,
+                    IsEnabled = true, Condition = "BidGreaterThan", Symbol = "EURUSD", Value = 1.2,
                     Notifications = new[] { new Notifications { Notification = "Push", Message = "EURUSD above 1.2" } }
                 }, "EURUSD > 1.2");
                 var alert = await added.Task.WaitAsync(Timeout);
-                Assert.Equal(AlertConditions.PriceHigher, alert.Condition);
+                Assert.Equal(AlertConditions.BidGreaterThan, alert.Condition);
                 Assert.Equal(AlertNotifications.Push, alert.Notifications.Single().Notification);
 
                 var all = new TaskCompletionSource<List<AlertDto>>();

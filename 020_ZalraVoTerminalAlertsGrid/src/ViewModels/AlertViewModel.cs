@@ -58,7 +58,7 @@ namespace ZalraVo.Terminal.AlertsGrid.ViewModels
 
                 // A spread out-of-range alert gets its own caption instead of the generic
                 // out-of-range description.
-                if (Model.AlertType == AlertType.PriceChangeOutOfRange && Model.PriceChangeType == PriceChangeType.Spread)
+                if (Model.AlertType == AlertType.PriceChange && Model.PriceChangeType == PriceChangeType.Spread)
                     return LocalizeDictionary.GetLocalizedString("Strings", "spreadChange", null);
 
                 // The enum's Description attribute holds the resource key, not display text.
@@ -72,16 +72,16 @@ namespace ZalraVo.Terminal.AlertsGrid.ViewModels
             {
                 // These types have no instrument to show, so the object column is left blank for
                 // them.
-                if (Model.AlertType == AlertType.Time || Model.AlertType == AlertType.Account ||
-                    Model.AlertType == AlertType.PluginIsWorkingChange ||
-                    Model.AlertType == AlertType.SessionStateChange || Model.AlertType == AlertType.MarketStateChange)
+                if (Model.AlertType == AlertType.TimeCondition || Model.AlertType == AlertType.AccountState ||
+                    Model.AlertType == AlertType.SymbolsChange ||
+                    Model.AlertType == AlertType.AccountChange || Model.AlertType == AlertType.EconomicCalendarCondition)
                     return string.Empty;
-                if (Model.AlertType == AlertType.Order)
+                if (Model.AlertType == AlertType.OrderStatus)
                     return Model.AlertOrderToLocalizedString(Config.Instance.Trading.IsVolumeInLots);
-                if (Model.AlertType == AlertType.EconomicCalendar)
+                if (Model.AlertType == AlertType.EconomicCalendarEvent)
                     return string.Join(", ", Model.EconomicCalendarEvents.Select(item => item.GetDesctiptionString(Config.Instance.Trading.TradeTimeKind)));
                 // If the indicator data is missing, this falls through to the symbol name.
-                if (Model.AlertType == AlertType.ChartInstantIndicatorChange && Model.AlertChartIndicatorChange != null)
+                if (Model.AlertType == AlertType.ChartIndicatorChange && Model.AlertChartIndicatorChange != null)
                     return Model.AlertChartIndicatorChange.ChartTitle;
 
                 // An attached quote symbol takes precedence over the name stored on the alert.
@@ -95,16 +95,16 @@ namespace ZalraVo.Terminal.AlertsGrid.ViewModels
             {
                 switch (Model.AlertType)
                 {
-                    case AlertType.Order:
+                    case AlertType.OrderStatus:
                         return LocalizeDictionary.GetLocalizedString("Strings", Model.OrderCondition.GetAttributeOfType<DescriptionAttribute>().Description, null);
-                    case AlertType.Time:
+                    case AlertType.TimeCondition:
                         return string.Format("{0} {1}", LocalizeDictionary.GetLocalizedString("Strings", "AlertCondition_TimeEquals", null), Model.ConditionValueStr);
-                    case AlertType.Account:
+                    case AlertType.AccountState:
                         {
-                            if (Model.AccountStateCondition == AccountStateCondition.MarginLevel_LessOrEqual)
+                            if (Model.AccountStateCondition == AccountStateCondition.MarginLevel)
                                 return string.Format(LocalizeDictionary.GetLocalizedString("Strings", "fmtStrLessThanOrEqual", null),
                                     LocalizeDictionary.GetLocalizedString("Strings", "marginLevel", null), Model.MarginLevel.ToString("P2"));
-                            if (Model.AccountStateCondition == AccountStateCondition.Equity_LessOrEqual)
+                            if (Model.AccountStateCondition == AccountStateCondition.Equity)
                             {
                                 // With no deposit currency precision, equity is printed raw in
                                 // invariant culture, for example 1500.5.
@@ -116,24 +116,24 @@ namespace ZalraVo.Terminal.AlertsGrid.ViewModels
                             }
                             return LocalizeDictionary.GetLocalizedString("Strings", Model.AccountStateCondition.GetAttributeOfType<DescriptionAttribute>().Description, null);
                         }
-                    case AlertType.MarketStateChange:
+                    case AlertType.EconomicCalendarCondition:
                         return Model.GetEconomicCalendarConditionsString();
-                    case AlertType.PriceChange:
+                    case AlertType.Quotes:
                         {
                             string priceStr;
                             // Spread conditions use the fixed spread format; price conditions use
                             // the symbol's own precision when a quote symbol is attached.
-                            if (Model.Condition == AlertConditions.SpreadBiggerEqualOrLess ||
-                                Model.Condition == AlertConditions.SpreadBigger ||
-                                Model.Condition == AlertConditions.SpreadLessEqualOrBigger ||
-                                Model.Condition == AlertConditions.SpreadLess)
+                            if (Model.Condition == AlertConditions.SpreadEqualsOrHigherThan ||
+                                Model.Condition == AlertConditions.SpreadHigherThan ||
+                                Model.Condition == AlertConditions.SpreadEqualsOrLowerThan ||
+                                Model.Condition == AlertConditions.SpreadLowerThan)
                                 priceStr = Model.ConditionPrice.ToString(Alert.SpreadFormat, CultureInfo.InvariantCulture);
                             else
                                 priceStr = QuotesSymbol != null ? QuotesSymbol.PriceToFormatString(Model.ConditionPrice) : Model.ConditionValueStr;
 
                             return string.Format("{0} {1}", LocalizeDictionary.GetLocalizedString("Strings", Model.Condition.ToSelect().ToString(), null), priceStr);
                         }
-                    case AlertType.PriceChangeOutOfRange:
+                    case AlertType.PriceChange:
                         string min, max;
                         // Without a quote symbol, min and max are printed with invariant culture
                         // and no precision formatting, even for spread alerts.
@@ -160,11 +160,11 @@ namespace ZalraVo.Terminal.AlertsGrid.ViewModels
                         // then min, then max.
                         return string.Format(LocalizeDictionary.GetLocalizedString("Strings", "priceIsOutOfRange", null),
                             Model.PriceChangeType.ToString(), min, max);
-                    case AlertType.PluginIsWorkingChange:
+                    case AlertType.SymbolsChange:
                         return LocalizeDictionary.GetLocalizedString("Strings", Model.AlertSymbolsChange.GetAttributeOfType<DescriptionAttribute>().Description, null);
-                    case AlertType.SessionStateChange:
+                    case AlertType.AccountChange:
                         return LocalizeDictionary.GetLocalizedString("Strings", Model.AlertAccountChange.GetAttributeOfType<DescriptionAttribute>().Description, null);
-                    case AlertType.ChartInstantIndicatorChange:
+                    case AlertType.ChartIndicatorChange:
                     {
                         if (Model.AlertChartIndicatorChange != null)
                         {
@@ -300,13 +300,13 @@ namespace ZalraVo.Terminal.AlertsGrid.ViewModels
         /// </summary>
         public void UpdateOrderVolume()
         {
-            if (Model.AlertType == AlertType.Order)
+            if (Model.AlertType == AlertType.OrderStatus)
                 RaisePropertyChanged(nameof(AlertObject));
         }
 
         public void UpdateChartIndicatorAlertTitle()
         {
-            if (Model.AlertType == AlertType.ChartInstantIndicatorChange)
+            if (Model.AlertType == AlertType.ChartIndicatorChange)
                 RaisePropertyChanged(nameof(AlertObject));
         }
 

@@ -29,47 +29,20 @@ namespace ZalraVo.Terminal.Common.AlertService
         MarginLevelLessThan,
         EquityLessThan,
         EconomicCalendarCondition,
-        AboveAsk,
-        AboveBid,
         AboveLast,
         AboveTimeNoTick,
         AboveVolBid,
         All,
-        AskPriceCrossesUp,
-        AskPriceHigher,
-        AskPriceLower,
         BalanceChanged,
         BalanceLevel,
-        BelowAsk,
-        BelowBid,
         BelowLast,
         BelowVolAsk,
         BelowVolBid,
-        CloseoutLevelExceeded,
         Daily,
         DayWeekMonthUpgrade,
         EachTick,
-        EconomicCalendarEvent,
-        EconomicCalendarPriceChange,
-        EquityLevel,
-        EquityTreshold,
-        MarginLevel,
-        MarginLevelExceeded,
         MarketClosed,
         OnMM,
-        OnTimeNoTick,
-        OrderExecuted,
-        OrderOpened,
-        OrderPartiallyExecuted,
-        PriceChangeDown,
-        PriceChangeHigher,
-        PriceChangeLowerThenFewSeconds,
-        PriceChangeUp,
-        PriceChangeUpCount,
-        PriceCrossesUp,
-        PriceHigher,
-        PriceLower,
-        TimeByUtc,
     }
 
     public enum AlertNotifications
@@ -83,8 +56,6 @@ namespace ZalraVo.Terminal.Common.AlertService
     {
         TestButton,
         EconomicCalendarCondition,
-        EmailSettings,
-        Telegram,
     }
 
     /// <summary>
@@ -98,7 +69,6 @@ namespace ZalraVo.Terminal.Common.AlertService
         Moderate,
         High,
         Any,
-        All,
     }
 
     public enum UserNotificationConditions

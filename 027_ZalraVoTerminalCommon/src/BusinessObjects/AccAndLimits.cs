@@ -23,23 +23,7 @@ namespace ZalraVo.Terminal.Common.BusinessObjects
         [Description("marginLevel")]
         MarginLevel,
         [Description("equity")]
-        Equity,
-        [Description("AccountStateCondition_CloseOutLevelHigherThan")]
-        CloseOutLevelHigherThan,
-        [Description("AccountStateCondition_EquityTreshold")]
-        EquityTreshold,
-        [Description("AccountStateCondition_Equity_LessOrEqual")]
-        Equity_LessOrEqual,
-        [Description("AccountStateCondition_MaginLevelHigherThan")]
-        MaginLevelHigherThan,
-        [Description("AccountStateCondition_Margin")]
-        Margin,
-        [Description("AccountStateCondition_MarginLevelOverrun")]
-        MarginLevelOverrun,
-        [Description("AccountStateCondition_MarginLevelUnderrun")]
-        MarginLevelUnderrun,
-        [Description("AccountStateCondition_MarginLevel_LessOrEqual")]
-        MarginLevel_LessOrEqual,
+        Equity
     }
 
     /// <summary>
@@ -82,18 +66,6 @@ namespace ZalraVo.Terminal.Common.BusinessObjects
         Leverage,
         [Description("AlertAccountChange_NoTradingOperation")]
         NoTradingOperation,
-        [Description("AlertAccountChange_Balance")]
-        Balance,
-        [Description("AlertAccountChange_DepositChanged")]
-        DepositChanged,
-        [Description("AlertAccountChange_LeverageChanged")]
-        LeverageChanged,
-        [Description("AlertAccountChange_Registration")]
-        Registration,
-        [Description("AlertAccountChange_Restrictions")]
-        Restrictions,
-        [Description("AlertAccountChange_UserExpired")]
-        UserExpired,
     }
 
     /// <summary>
@@ -126,96 +98,6 @@ namespace ZalraVo.Terminal.Common.BusinessObjects
         SpreadEqualsOrLowerThan,
         [Description("AlertCondition_SpreadEqualsOrHigherThan")]
         SpreadEqualsOrHigherThan,
-        [Description("AlertCondition_AskAbove")]
-        AskAbove,
-        [Description("AlertCondition_AskBalanceDown")]
-        AskBalanceDown,
-        [Description("AlertCondition_AskBalanceUp")]
-        AskBalanceUp,
-        [Description("AlertCondition_AskBelow")]
-        AskBelow,
-        [Description("AlertCondition_AskDownBreakthrough")]
-        AskDownBreakthrough,
-        [Description("AlertCondition_AskEq")]
-        AskEq,
-        [Description("AlertCondition_AskEqForce")]
-        AskEqForce,
-        [Description("AlertCondition_AskHigher")]
-        AskHigher,
-        [Description("AlertCondition_AskLower")]
-        AskLower,
-        [Description("AlertCondition_AskUpBreakthrough")]
-        AskUpBreakthrough,
-        [Description("AlertCondition_BidAbove")]
-        BidAbove,
-        [Description("AlertCondition_BidBalanceDown")]
-        BidBalanceDown,
-        [Description("AlertCondition_BidBalanceUp")]
-        BidBalanceUp,
-        [Description("AlertCondition_BidBelow")]
-        BidBelow,
-        [Description("AlertCondition_BidEq")]
-        BidEq,
-        [Description("AlertCondition_BidEqForce")]
-        BidEqForce,
-        [Description("AlertCondition_Changes")]
-        Changes,
-        [Description("AlertCondition_Crosses")]
-        Crosses,
-        [Description("AlertCondition_CrossesDown")]
-        CrossesDown,
-        [Description("AlertCondition_CrossesUp")]
-        CrossesUp,
-        [Description("AlertCondition_DecreasesFromPctOfHigh")]
-        DecreasesFromPctOfHigh,
-        [Description("AlertCondition_DownBreakthrough")]
-        DownBreakthrough,
-        [Description("AlertCondition_Exceeds")]
-        Exceeds,
-        [Description("AlertCondition_Falls")]
-        Falls,
-        [Description("AlertCondition_Goes_above")]
-        Goes_above,
-        [Description("AlertCondition_Goes_down_to")]
-        Goes_down_to,
-        [Description("AlertCondition_Goes_up_to")]
-        Goes_up_to,
-        [Description("AlertCondition_Higher")]
-        Higher,
-        [Description("AlertCondition_IncreasesFromPctOfLow")]
-        IncreasesFromPctOfLow,
-        [Description("AlertCondition_Lower")]
-        Lower,
-        [Description("AlertCondition_PriceHigherOrEqualsThan")]
-        PriceHigherOrEqualsThan,
-        [Description("AlertCondition_PriceHigherThan")]
-        PriceHigherThan,
-        [Description("AlertCondition_PriceLowerOrEqualsThan")]
-        PriceLowerOrEqualsThan,
-        [Description("AlertCondition_PriceLowerThan")]
-        PriceLowerThan,
-        [Description("AlertCondition_SpreadAbove")]
-        SpreadAbove,
-        [Description("AlertCondition_SpreadBelow")]
-        SpreadBelow,
-        [Description("AlertCondition_SpreadBigger")]
-        SpreadBigger,
-        [Description("AlertCondition_SpreadBiggerEqualOrLess")]
-        SpreadBiggerEqualOrLess,
-        [Description("AlertCondition_SpreadEq")]
-        SpreadEq,
-        [Description("AlertCondition_SpreadEqForce")]
-        SpreadEqForce,
-        [Description("AlertCondition_SpreadLess")]
-        SpreadLess,
-        [Description("AlertCondition_SpreadLessEqualOrBigger")]
-        SpreadLessEqualOrBigger,
-        [Description("AlertCondition_Touches")]
-        Touches,
-        [Description("AlertCondition_Undefined")]
-        Undefined,
-        [Description("AlertCondition_UpBreakthrough")]
-        UpBreakthrough,
     }
 
     /// <summary>
@@ -262,30 +144,6 @@ namespace ZalraVo.Terminal.Common.BusinessObjects
         OrderPositionModified,
         [Description("AlertOrderCondition_OrderPositionClosed")]
         OrderPositionClosed,
-        [Description("AlertOrderCondition_NetPositionBeyondEquity")]
-        NetPositionBeyondEquity,
-        [Description("AlertOrderCondition_NetPositionCross")]
-        NetPositionCross,
-        [Description("AlertOrderCondition_NetPositionPutEquity")]
-        NetPositionPutEquity,
-        [Description("AlertOrderCondition_OrderExecutedOnClose")]
-        OrderExecutedOnClose,
-        [Description("AlertOrderCondition_OrderExecutedOnModify")]
-        OrderExecutedOnModify,
-        [Description("AlertOrderCondition_OrderExecutedOnOpen")]
-        OrderExecutedOnOpen,
-        [Description("AlertOrderCondition_OrderExecutedOnPartiallyExecute")]
-        OrderExecutedOnPartiallyExecute,
-        [Description("AlertOrderCondition_OrderFilled")]
-        OrderFilled,
-        [Description("AlertOrderCondition_OrderModified")]
-        OrderModified,
-        [Description("AlertOrderCondition_OrderNotPlaced")]
-        OrderNotPlaced,
-        [Description("AlertOrderCondition_PendingOrderActivated")]
-        PendingOrderActivated,
-        [Description("AlertOrderCondition_StopLoss")]
-        StopLoss,
     }
 
     public enum AlertSymbolsChange
@@ -300,30 +158,6 @@ namespace ZalraVo.Terminal.Common.BusinessObjects
         TradingLimit,
         [Description("AlertSymbolsChange_Swap")]
         Swap,
-        [Description("AlertSymbolsChange_SwapChanged")]
-        SwapChanged,
-        [Description("AlertSymbolsChange_SwapSize")]
-        SwapSize,
-        [Description("AlertSymbolsChange_SymbolAdded")]
-        SymbolAdded,
-        [Description("AlertSymbolsChange_SymbolChanged")]
-        SymbolChanged,
-        [Description("AlertSymbolsChange_SymbolListChanged")]
-        SymbolListChanged,
-        [Description("AlertSymbolsChange_SymbolRemoved")]
-        SymbolRemoved,
-        [Description("AlertSymbolsChange_SymbolSuspended")]
-        SymbolSuspended,
-        [Description("AlertSymbolsChange_TradeAmount")]
-        TradeAmount,
-        [Description("AlertSymbolsChange_TradingComissionChanged")]
-        TradingComissionChanged,
-        [Description("AlertSymbolsChange_TradingLimitsChanged")]
-        TradingLimitsChanged,
-        [Description("AlertSymbolsChange_TradingModeChanged")]
-        TradingModeChanged,
-        [Description("AlertSymbolsChange_TradingScheduleChanged")]
-        TradingScheduleChanged,
     }
 
     /// <summary>
@@ -374,64 +208,6 @@ namespace ZalraVo.Terminal.Common.BusinessObjects
         AccountChange,
         [Description("AlertType_ChartIndicatorChange")]
         ChartIndicatorChange,
-        [Description("AlertType_Account")]
-        Account,
-        [Description("AlertType_Calendar")]
-        Calendar,
-        [Description("AlertType_Chart")]
-        Chart,
-        [Description("AlertType_ChartInstantIndicatorChange")]
-        ChartInstantIndicatorChange,
-        [Description("AlertType_DailyPriceChange")]
-        DailyPriceChange,
-        [Description("AlertType_EconomicCalendar")]
-        EconomicCalendar,
-        [Description("AlertType_ExecuteOrder")]
-        ExecuteOrder,
-        [Description("AlertType_Indicator")]
-        Indicator,
-        [Description("AlertType_IndicatorBase")]
-        IndicatorBase,
-        [Description("AlertType_Instant")]
-        Instant,
-        [Description("AlertType_MarketStateChange")]
-        MarketStateChange,
-        [Description("AlertType_Network")]
-        Network,
-        [Description("AlertType_Order")]
-        Order,
-        [Description("AlertType_OrderAlert")]
-        OrderAlert,
-        [Description("AlertType_OrderExecuted")]
-        OrderExecuted,
-        [Description("AlertType_Orders")]
-        Orders,
-        [Description("AlertType_PercentPriceChange")]
-        PercentPriceChange,
-        [Description("AlertType_PluginIsWorkingChange")]
-        PluginIsWorkingChange,
-        [Description("AlertType_Price")]
-        Price,
-        [Description("AlertType_PriceChangeOutOfRange")]
-        PriceChangeOutOfRange,
-        [Description("AlertType_PriceMovement")]
-        PriceMovement,
-        [Description("AlertType_QuoteAsk")]
-        QuoteAsk,
-        [Description("AlertType_QuoteBid")]
-        QuoteBid,
-        [Description("AlertType_SessionStateChange")]
-        SessionStateChange,
-        [Description("AlertType_Symbol")]
-        Symbol,
-        [Description("AlertType_SymbolChangedAlert")]
-        SymbolChangedAlert,
-        [Description("AlertType_SymbolPriceChange")]
-        SymbolPriceChange,
-        [Description("AlertType_Test")]
-        Test,
-        [Description("AlertType_Time")]
-        Time,
     }
 
     public enum AlgoAlertSource
@@ -660,14 +436,7 @@ namespace ZalraVo.Terminal.Common.BusinessObjects
     {
         PendingOrder,
         Position,
-        NetPosition,
-        AnyType,
-        ClientOrder,
-        OpenExistingOnly,
-        Order,
-        Pending,
-        SharedOrder,
-        Symbol,
+        NetPosition
     }
 
     public enum AlgoMetadataErrorCode

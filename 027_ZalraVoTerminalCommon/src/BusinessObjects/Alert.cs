@@ -1760,11 +1760,11 @@ namespace ZalraVo.Terminal.Common.BusinessObjects
                     case AlertType.SymbolsChange:
                         switch (AlertSymbolsChange)
                         {
-                            case AlertSymbolsChange.SymbolListChanged:
-                            case AlertSymbolsChange.SymbolChanged:
-                            case AlertSymbolsChange.SymbolAdded:
-                            case AlertSymbolsChange.SymbolRemoved:
-                            case AlertSymbolsChange.SymbolSuspended:
+                            case AlertSymbolsChange.TradingMode:
+                            case AlertSymbolsChange.TradingSchedule:
+                            case AlertSymbolsChange.TradingCommission:
+                            case AlertSymbolsChange.TradingLimit:
+                            case AlertSymbolsChange.Swap:
                                 sb.Append(string.Format("{0} {1}, {2} {3}", LocalizeDictionary.GetLocalizedString("Strings", "type_alert"), LocalizeDictionary.GetLocalizedString("Strings", AlertType.GetAttributeOfType<DescriptionAttribute>().Description), LocalizeDictionary.GetLocalizedString("Strings", "condition"), LocalizeDictionary.GetLocalizedString("Strings", AlertSymbolsChange.GetAttributeOfType<DescriptionAttribute>().Description)));
                                 break;
                         }
@@ -1773,9 +1773,9 @@ namespace ZalraVo.Terminal.Common.BusinessObjects
                     case AlertType.AccountChange:
                         switch (AlertAccountChange)
                         {
-                            case AlertAccountChange.UserExpired:
-                            case AlertAccountChange.LeverageChanged:
-                            case AlertAccountChange.DepositChanged:
+                            case AlertAccountChange.Status:
+                            case AlertAccountChange.Leverage:
+                            case AlertAccountChange.NoTradingOperation:
                                 sb.Append(string.Format("{0} {1}, {2} {3}", LocalizeDictionary.GetLocalizedString("Strings", "type_alert"), LocalizeDictionary.GetLocalizedString("Strings", AlertType.GetAttributeOfType<DescriptionAttribute>().Description), LocalizeDictionary.GetLocalizedString("Strings", "condition"), LocalizeDictionary.GetLocalizedString("Strings", AlertAccountChange.GetAttributeOfType<DescriptionAttribute>().Description)));
                                 break;
                         }

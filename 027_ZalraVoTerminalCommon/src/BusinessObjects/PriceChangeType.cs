@@ -8,8 +8,5 @@ namespace ZalraVo.Terminal.Common.BusinessObjects
         Bid = 0,
         Ask = 1,
         Spread = 2,
-        BidBalanceDown = 3,
-        BidBalanceUp = 4,
-        EconomicCalendarEvent = 5,
     }
 }

@@ -72,7 +72,7 @@ namespace ZalraVo.Terminal.DataModel.Components.AlertServiceManager
         }
 
         /// <summary>
-        /// Several service conditions map to the same client condition, BidBalanceUp. This covers
+        /// Several service conditions map to the same client condition, SpreadHigherThan. This covers
         /// the time, price-change, order, account and calendar conditions, whose real meaning is
         /// carried by AlertType and the sub-type mappers instead. Any value not listed throws.
         /// </summary>
@@ -80,34 +80,34 @@ namespace ZalraVo.Terminal.DataModel.Components.AlertServiceManager
         {
             switch (serviceAlertCondition)
             {
-                case ZalraVo.Terminal.Common.AlertService.AlertConditions.PriceHigher: return AlertConditions.Higher;
-                case ZalraVo.Terminal.Common.AlertService.AlertConditions.PriceLower: return AlertConditions.Lower;
-                case ZalraVo.Terminal.Common.AlertService.AlertConditions.PriceCrossesUp: return AlertConditions.UpBreakthrough;
-                case ZalraVo.Terminal.Common.AlertService.AlertConditions.PriceChangeHigher: return AlertConditions.BidBalanceUp;
-                case ZalraVo.Terminal.Common.AlertService.AlertConditions.PriceChangeUpCount: return AlertConditions.BidBalanceDown;
-                case ZalraVo.Terminal.Common.AlertService.AlertConditions.PriceChangeLowerThenFewSeconds: return AlertConditions.AskBalanceDown;
+                case ZalraVo.Terminal.Common.AlertService.AlertConditions.BidGreaterThan: return AlertConditions.BidHigherThan;
+                case ZalraVo.Terminal.Common.AlertService.AlertConditions.BidLessThan: return AlertConditions.BidLowerThan;
+                case ZalraVo.Terminal.Common.AlertService.AlertConditions.BidEquals: return AlertConditions.BidEqualsOrHigherThan;
+                case ZalraVo.Terminal.Common.AlertService.AlertConditions.SpreadGreaterThan: return AlertConditions.SpreadHigherThan;
+                case ZalraVo.Terminal.Common.AlertService.AlertConditions.SpreadLessThan: return AlertConditions.SpreadLowerThan;
+                case ZalraVo.Terminal.Common.AlertService.AlertConditions.SpreadEquals: return AlertConditions.SpreadEqualsOrHigherThan;
 
-                case ZalraVo.Terminal.Common.AlertService.AlertConditions.PriceChangeDown: return AlertConditions.BidBalanceUp;
-                case ZalraVo.Terminal.Common.AlertService.AlertConditions.PriceChangeUp: return AlertConditions.BidBalanceUp;
-                case ZalraVo.Terminal.Common.AlertService.AlertConditions.TimeByUtc: return AlertConditions.BidBalanceUp;
+                case ZalraVo.Terminal.Common.AlertService.AlertConditions.AskChange: return AlertConditions.SpreadHigherThan;
+                case ZalraVo.Terminal.Common.AlertService.AlertConditions.BidChange: return AlertConditions.SpreadHigherThan;
+                case ZalraVo.Terminal.Common.AlertService.AlertConditions.Time: return AlertConditions.SpreadHigherThan;
 
-                case ZalraVo.Terminal.Common.AlertService.AlertConditions.AskPriceHigher: return AlertConditions.AskHigher;
-                case ZalraVo.Terminal.Common.AlertService.AlertConditions.AskPriceLower: return AlertConditions.AskLower;
-                case ZalraVo.Terminal.Common.AlertService.AlertConditions.AskPriceCrossesUp: return AlertConditions.AskUpBreakthrough;
+                case ZalraVo.Terminal.Common.AlertService.AlertConditions.AskGreaterThan: return AlertConditions.AskHigherThan;
+                case ZalraVo.Terminal.Common.AlertService.AlertConditions.AskLessThan: return AlertConditions.AskLowerThan;
+                case ZalraVo.Terminal.Common.AlertService.AlertConditions.AskEquals: return AlertConditions.AskEqualsOrHigherThan;
 
-                case ZalraVo.Terminal.Common.AlertService.AlertConditions.EconomicCalendarPriceChange: return AlertConditions.BidBalanceUp;
+                case ZalraVo.Terminal.Common.AlertService.AlertConditions.SpreadChange: return AlertConditions.SpreadHigherThan;
 
-                case ZalraVo.Terminal.Common.AlertService.AlertConditions.OrderOpened:
-                case ZalraVo.Terminal.Common.AlertService.AlertConditions.OrderPartiallyExecuted:
+                case ZalraVo.Terminal.Common.AlertService.AlertConditions.OrderActivated:
+                case ZalraVo.Terminal.Common.AlertService.AlertConditions.AnyOrderModification:
                 case ZalraVo.Terminal.Common.AlertService.AlertConditions.OrderModified:
-                case ZalraVo.Terminal.Common.AlertService.AlertConditions.OrderExecuted: return AlertConditions.BidBalanceUp;
+                case ZalraVo.Terminal.Common.AlertService.AlertConditions.OrderClosed: return AlertConditions.SpreadHigherThan;
 
                 case ZalraVo.Terminal.Common.AlertService.AlertConditions.MarginCall:
                 case ZalraVo.Terminal.Common.AlertService.AlertConditions.StopOut:
-                case ZalraVo.Terminal.Common.AlertService.AlertConditions.CloseoutLevelExceeded:
-                case ZalraVo.Terminal.Common.AlertService.AlertConditions.MarginLevelExceeded:
-                case ZalraVo.Terminal.Common.AlertService.AlertConditions.EquityTreshold:
-                case ZalraVo.Terminal.Common.AlertService.AlertConditions.EconomicCalendarEvent: return AlertConditions.BidBalanceUp;
+                case ZalraVo.Terminal.Common.AlertService.AlertConditions.MarginCallRevocation:
+                case ZalraVo.Terminal.Common.AlertService.AlertConditions.MarginLevelLessThan:
+                case ZalraVo.Terminal.Common.AlertService.AlertConditions.EquityLessThan:
+                case ZalraVo.Terminal.Common.AlertService.AlertConditions.EconomicCalendarCondition: return AlertConditions.SpreadHigherThan;
 
                 default: throw new NotImplementedException();
             }
@@ -122,29 +122,29 @@ namespace ZalraVo.Terminal.DataModel.Components.AlertServiceManager
         {
             switch (serviceAlertCondition)
             {
-                case ZalraVo.Terminal.Common.AlertService.AlertConditions.TimeByUtc: return AlertType.Time;
-                case ZalraVo.Terminal.Common.AlertService.AlertConditions.PriceHigher:
-                case ZalraVo.Terminal.Common.AlertService.AlertConditions.PriceLower:
-                case ZalraVo.Terminal.Common.AlertService.AlertConditions.PriceCrossesUp:
-                case ZalraVo.Terminal.Common.AlertService.AlertConditions.PriceChangeHigher:
-                case ZalraVo.Terminal.Common.AlertService.AlertConditions.PriceChangeUpCount:
-                case ZalraVo.Terminal.Common.AlertService.AlertConditions.PriceChangeLowerThenFewSeconds:
-                case ZalraVo.Terminal.Common.AlertService.AlertConditions.AskPriceHigher:
-                case ZalraVo.Terminal.Common.AlertService.AlertConditions.AskPriceLower:
-                case ZalraVo.Terminal.Common.AlertService.AlertConditions.AskPriceCrossesUp: return AlertType.Symbol;
-                case ZalraVo.Terminal.Common.AlertService.AlertConditions.PriceChangeDown:
-                case ZalraVo.Terminal.Common.AlertService.AlertConditions.PriceChangeUp:
-                case ZalraVo.Terminal.Common.AlertService.AlertConditions.EconomicCalendarPriceChange: return AlertType.SymbolPriceChange;
-                case ZalraVo.Terminal.Common.AlertService.AlertConditions.OrderOpened:
-                case ZalraVo.Terminal.Common.AlertService.AlertConditions.OrderPartiallyExecuted:
+                case ZalraVo.Terminal.Common.AlertService.AlertConditions.Time: return AlertType.TimeCondition;
+                case ZalraVo.Terminal.Common.AlertService.AlertConditions.BidGreaterThan:
+                case ZalraVo.Terminal.Common.AlertService.AlertConditions.BidLessThan:
+                case ZalraVo.Terminal.Common.AlertService.AlertConditions.BidEquals:
+                case ZalraVo.Terminal.Common.AlertService.AlertConditions.SpreadGreaterThan:
+                case ZalraVo.Terminal.Common.AlertService.AlertConditions.SpreadLessThan:
+                case ZalraVo.Terminal.Common.AlertService.AlertConditions.SpreadEquals:
+                case ZalraVo.Terminal.Common.AlertService.AlertConditions.AskGreaterThan:
+                case ZalraVo.Terminal.Common.AlertService.AlertConditions.AskLessThan:
+                case ZalraVo.Terminal.Common.AlertService.AlertConditions.AskEquals: return AlertType.Quotes;
+                case ZalraVo.Terminal.Common.AlertService.AlertConditions.AskChange:
+                case ZalraVo.Terminal.Common.AlertService.AlertConditions.BidChange:
+                case ZalraVo.Terminal.Common.AlertService.AlertConditions.SpreadChange: return AlertType.PriceChange;
+                case ZalraVo.Terminal.Common.AlertService.AlertConditions.OrderActivated:
+                case ZalraVo.Terminal.Common.AlertService.AlertConditions.AnyOrderModification:
                 case ZalraVo.Terminal.Common.AlertService.AlertConditions.OrderModified:
-                case ZalraVo.Terminal.Common.AlertService.AlertConditions.OrderExecuted: return AlertType.ExecuteOrder;
+                case ZalraVo.Terminal.Common.AlertService.AlertConditions.OrderClosed: return AlertType.OrderStatus;
                 case ZalraVo.Terminal.Common.AlertService.AlertConditions.MarginCall:
                 case ZalraVo.Terminal.Common.AlertService.AlertConditions.StopOut:
-                case ZalraVo.Terminal.Common.AlertService.AlertConditions.CloseoutLevelExceeded:
-                case ZalraVo.Terminal.Common.AlertService.AlertConditions.MarginLevelExceeded:
-                case ZalraVo.Terminal.Common.AlertService.AlertConditions.EquityTreshold: return AlertType.AccountState;
-                case ZalraVo.Terminal.Common.AlertService.AlertConditions.EconomicCalendarEvent: return AlertType.EconomicCalendarEvent;
+                case ZalraVo.Terminal.Common.AlertService.AlertConditions.MarginCallRevocation:
+                case ZalraVo.Terminal.Common.AlertService.AlertConditions.MarginLevelLessThan:
+                case ZalraVo.Terminal.Common.AlertService.AlertConditions.EquityLessThan: return AlertType.AccountState;
+                case ZalraVo.Terminal.Common.AlertService.AlertConditions.EconomicCalendarCondition: return AlertType.EconomicCalendarCondition;
 
                 default: throw new NotImplementedException();
             }
@@ -160,49 +160,49 @@ namespace ZalraVo.Terminal.DataModel.Components.AlertServiceManager
             {
                 case ZalraVo.Terminal.Common.AlertService.AlertConditions.MarginCall: return AccountStateCondition.MarginCall;
                 case ZalraVo.Terminal.Common.AlertService.AlertConditions.StopOut: return AccountStateCondition.StopOut;
-                case ZalraVo.Terminal.Common.AlertService.AlertConditions.CloseoutLevelExceeded: return AccountStateCondition.CloseOutLevelHigherThan;
-                case ZalraVo.Terminal.Common.AlertService.AlertConditions.MarginLevelExceeded: return AccountStateCondition.MaginLevelHigherThan;
-                case ZalraVo.Terminal.Common.AlertService.AlertConditions.EquityTreshold: return AccountStateCondition.EquityTreshold;
+                case ZalraVo.Terminal.Common.AlertService.AlertConditions.MarginCallRevocation: return AccountStateCondition.MarginCallRevocation;
+                case ZalraVo.Terminal.Common.AlertService.AlertConditions.MarginLevelLessThan: return AccountStateCondition.MarginLevel;
+                case ZalraVo.Terminal.Common.AlertService.AlertConditions.EquityLessThan: return AccountStateCondition.Equity;
                 
                 default: return AccountStateCondition.MarginCall;
             }
         }
 
         /// <summary>
-        /// Non-order conditions fall back to OrderExecutedOnClose. The value is only meaningful
-        /// when AlertType is ExecuteOrder.
+        /// Non-order conditions fall back to OrderPositionClosed. The value is only meaningful
+        /// when AlertType is OrderStatus.
         /// </summary>
         private static AlertOrderCondition ToClientAlertOrderConditionType(this ZalraVo.Terminal.Common.AlertService.AlertConditions serviceAlertCondition)
         {
             switch (serviceAlertCondition)
             {
-                case ZalraVo.Terminal.Common.AlertService.AlertConditions.OrderOpened: return AlertOrderCondition.OrderExecutedOnOpen;
-                case ZalraVo.Terminal.Common.AlertService.AlertConditions.OrderPartiallyExecuted: return AlertOrderCondition.OrderExecutedOnPartiallyExecute;
-                case ZalraVo.Terminal.Common.AlertService.AlertConditions.OrderModified: return AlertOrderCondition.OrderExecutedOnModify;
-                case ZalraVo.Terminal.Common.AlertService.AlertConditions.OrderExecuted: return AlertOrderCondition.OrderExecutedOnClose;
+                case ZalraVo.Terminal.Common.AlertService.AlertConditions.OrderActivated: return AlertOrderCondition.OrderActivated;
+                case ZalraVo.Terminal.Common.AlertService.AlertConditions.AnyOrderModification: return AlertOrderCondition.AnyModification;
+                case ZalraVo.Terminal.Common.AlertService.AlertConditions.OrderModified: return AlertOrderCondition.OrderPositionModified;
+                case ZalraVo.Terminal.Common.AlertService.AlertConditions.OrderClosed: return AlertOrderCondition.OrderPositionClosed;
                 
-                default: return AlertOrderCondition.OrderExecutedOnClose;
+                default: return AlertOrderCondition.OrderPositionClosed;
             }
         }
 
         /// <summary>
-        /// Conditions other than the three price-change ones fall back to BidBalanceUp. The value
-        /// is only meaningful when AlertType is SymbolPriceChange.
+        /// Conditions other than the three price-change ones fall back to Bid. The value is only
+        /// meaningful when AlertType is PriceChange.
         /// </summary>
         private static PriceChangeType ToClientAlertPriceChangeType(this ZalraVo.Terminal.Common.AlertService.AlertConditions serviceAlertCondition)
         {
             switch (serviceAlertCondition)
             {
-                case ZalraVo.Terminal.Common.AlertService.AlertConditions.PriceChangeUp: return  PriceChangeType.BidBalanceUp;
-                case ZalraVo.Terminal.Common.AlertService.AlertConditions.PriceChangeDown: return PriceChangeType.BidBalanceDown;
-                case ZalraVo.Terminal.Common.AlertService.AlertConditions.EconomicCalendarPriceChange: return PriceChangeType.EconomicCalendarEvent;
+                case ZalraVo.Terminal.Common.AlertService.AlertConditions.BidChange: return  PriceChangeType.Bid;
+                case ZalraVo.Terminal.Common.AlertService.AlertConditions.AskChange: return PriceChangeType.Ask;
+                case ZalraVo.Terminal.Common.AlertService.AlertConditions.SpreadChange: return PriceChangeType.Spread;
                 
-                default: return PriceChangeType.BidBalanceUp;
+                default: return PriceChangeType.Bid;
             }
         }
 
         /// <summary>
-        /// The shared Value field means a price only for symbol-type conditions. For the others it
+        /// The shared Value field means a price only for quote conditions. For the others it
         /// holds a margin, equity or fractional change and is read elsewhere, so 0 is returned
         /// here.
         /// </summary>
@@ -210,36 +210,36 @@ namespace ZalraVo.Terminal.DataModel.Components.AlertServiceManager
         {
             switch (serviceAlert.Condition)
             {
-                case ZalraVo.Terminal.Common.AlertService.AlertConditions.PriceHigher:
-                case ZalraVo.Terminal.Common.AlertService.AlertConditions.PriceLower:
-                case ZalraVo.Terminal.Common.AlertService.AlertConditions.PriceCrossesUp:
-                case ZalraVo.Terminal.Common.AlertService.AlertConditions.PriceChangeHigher:
-                case ZalraVo.Terminal.Common.AlertService.AlertConditions.PriceChangeUpCount:
-                case ZalraVo.Terminal.Common.AlertService.AlertConditions.PriceChangeLowerThenFewSeconds:
-                case ZalraVo.Terminal.Common.AlertService.AlertConditions.AskPriceHigher:
-                case ZalraVo.Terminal.Common.AlertService.AlertConditions.AskPriceLower:
-                case ZalraVo.Terminal.Common.AlertService.AlertConditions.AskPriceCrossesUp: return (decimal)(serviceAlert.Value ?? 0);
+                case ZalraVo.Terminal.Common.AlertService.AlertConditions.BidGreaterThan:
+                case ZalraVo.Terminal.Common.AlertService.AlertConditions.BidLessThan:
+                case ZalraVo.Terminal.Common.AlertService.AlertConditions.BidEquals:
+                case ZalraVo.Terminal.Common.AlertService.AlertConditions.SpreadGreaterThan:
+                case ZalraVo.Terminal.Common.AlertService.AlertConditions.SpreadLessThan:
+                case ZalraVo.Terminal.Common.AlertService.AlertConditions.SpreadEquals:
+                case ZalraVo.Terminal.Common.AlertService.AlertConditions.AskGreaterThan:
+                case ZalraVo.Terminal.Common.AlertService.AlertConditions.AskLessThan:
+                case ZalraVo.Terminal.Common.AlertService.AlertConditions.AskEquals: return (decimal)(serviceAlert.Value ?? 0);
                 default: return decimal.Zero;
             }
         }
 
         /// <summary>
-        /// Value is a margin level only for MarginLevelExceeded. Other conditions get 0.
+        /// Value is a margin level only for MarginLevelLessThan. Other conditions get 0.
         /// </summary>
         private static decimal ToClientMarginLevel(this AlertDto serviceAlert)
         {
-            if (serviceAlert.Condition == ZalraVo.Terminal.Common.AlertService.AlertConditions.MarginLevelExceeded)
+            if (serviceAlert.Condition == ZalraVo.Terminal.Common.AlertService.AlertConditions.MarginLevelLessThan)
                 return (decimal)(serviceAlert.Value ?? 0);
             else
                 return decimal.Zero;
         }
 
         /// <summary>
-        /// Value is an equity threshold only for EquityTreshold. Other conditions get 0.
+        /// Value is an equity threshold only for EquityLessThan. Other conditions get 0.
         /// </summary>
         private static decimal ToClientEquityLevel(this AlertDto serviceAlert)
         {
-            if (serviceAlert.Condition == ZalraVo.Terminal.Common.AlertService.AlertConditions.EquityTreshold)
+            if (serviceAlert.Condition == ZalraVo.Terminal.Common.AlertService.AlertConditions.EquityLessThan)
                 return (decimal)(serviceAlert.Value ?? 0);
             else
                 return decimal.Zero;
@@ -277,16 +277,16 @@ namespace ZalraVo.Terminal.DataModel.Components.AlertServiceManager
 
         private static void DefinePriceChangeDeviation(AlertDto serviceAlert, ref Alert clientAlert)
         {
-            if (clientAlert.AlertType == AlertType.SymbolPriceChange)
+            if (clientAlert.AlertType == AlertType.PriceChange)
                 if(serviceAlert.Value != null)
                     clientAlert.PriceChangeDeviationInPercentage = ((decimal)serviceAlert.Value * 100).ToDecimalWithTrailingZeros(2);
         }
 
         private static void DefineOrderProperties(Alert alert, GetOrderByIdCallBackDelegate getOrderByIdCallBack, GetNetPositionByIdCallBackDelegate getNetPositionByIdCallBack)
         {
-            // Only ExecuteOrder alerts with an OrderId get order details. Every other alert keeps
+            // Only OrderStatus alerts with an OrderId get order details. Every other alert keeps
             // the Alert defaults.
-            if (AlertType.ExecuteOrder != alert.AlertType || alert.OrderId == null)
+            if (AlertType.OrderStatus != alert.AlertType || alert.OrderId == null)
                 return;
 
             // The order lookup is tried first, and a net position is looked up only when no order
@@ -300,7 +300,7 @@ namespace ZalraVo.Terminal.DataModel.Components.AlertServiceManager
                 // For stop orders the trigger price lives in StopPrice, so that is shown instead
                 // of Price.
                 alert.OrderPrice = order.Type == Common.BusinessObjects.OrderType.Stop ? order.StopPrice : order.Price;
-                alert.OrderType = order.IsPosition ? AlertOrderType.Position : AlertOrderType.Order;
+                alert.OrderType = order.IsPosition ? AlertOrderType.Position : AlertOrderType.PendingOrder;
                 return;
             }
 
@@ -360,7 +360,7 @@ namespace ZalraVo.Terminal.DataModel.Components.AlertServiceManager
                     case EconomicCalendarVolatilities.Low: return EconomicCalendarVolatility.Low;
                     case EconomicCalendarVolatilities.Moderate: return EconomicCalendarVolatility.Moderate;
                     case EconomicCalendarVolatilities.High: return EconomicCalendarVolatility.High;
-                    case EconomicCalendarVolatilities.All: return EconomicCalendarVolatility.All;
+                    case EconomicCalendarVolatilities.Any: return EconomicCalendarVolatility.All;
 
                     default: return EconomicCalendarVolatility.All;
                 }
@@ -372,7 +372,7 @@ namespace ZalraVo.Terminal.DataModel.Components.AlertServiceManager
 
         /// <summary>
         /// Client times are converted back to UTC with the same configured time kind used when
-        /// reading. TimeValue is sent only for Time alerts. Min and max are always sent, even when
+        /// reading. TimeValue is sent only for TimeCondition alerts. Min and max are always sent, even when
         /// they are 0.
         /// </summary>
         public static ServiceAlertToAdd ToAddServiceAlert(this Alert clientAlert)
@@ -385,7 +385,7 @@ namespace ZalraVo.Terminal.DataModel.Components.AlertServiceManager
                 Value = clientAlert.ToServiceAlertValue(),
                 MinValue = (double)clientAlert.PriceChangeMinPrice,
                 MaxValue = (double)clientAlert.PriceChangeMaxPrice,
-                TimeValue = clientAlert.AlertType == AlertType.Time ? clientAlert.ConditionDateTime.TimeKindToUtc(Config.Instance.Trading.TradeTimeKind) : null,
+                TimeValue = clientAlert.AlertType == AlertType.TimeCondition ? clientAlert.ConditionDateTime.TimeKindToUtc(Config.Instance.Trading.TradeTimeKind) : null,
                 OrderId = clientAlert.OrderId,
                 CalendarEvents = null,
                 CalendarCondition = clientAlert.ToServiceAlertCalendarCondition(),
@@ -416,55 +416,55 @@ namespace ZalraVo.Terminal.DataModel.Components.AlertServiceManager
         }
 
         /// <summary>
-        /// The condition is sent as the enum name string. Up and down breakthrough collapse to the
-        /// same crosses-up condition, as do the two ask balance variants, so the direction is not
-        /// preserved on a round trip.
+        /// The condition is sent as the enum name string. The "equals or higher" and "equals or
+        /// lower" variants of bid, ask and spread collapse to the same equals condition, so the
+        /// direction is not preserved on a round trip.
         /// </summary>
         private static string ToServiceAlertConditionStr(this Alert clientAlert)
         {
             switch (clientAlert.AlertType)
             {
-                case AlertType.ExecuteOrder:
+                case AlertType.OrderStatus:
 
                     switch (clientAlert.OrderCondition)
                     {
-                        case AlertOrderCondition.OrderExecutedOnOpen: return ZalraVo.Terminal.Common.AlertService.AlertConditions.OrderOpened.ToString();
-                        case AlertOrderCondition.OrderExecutedOnClose: return ZalraVo.Terminal.Common.AlertService.AlertConditions.OrderExecuted.ToString();
-                        case AlertOrderCondition.OrderExecutedOnPartiallyExecute: return ZalraVo.Terminal.Common.AlertService.AlertConditions.OrderPartiallyExecuted.ToString();
-                        case AlertOrderCondition.OrderExecutedOnModify: return ZalraVo.Terminal.Common.AlertService.AlertConditions.OrderModified.ToString();
+                        case AlertOrderCondition.OrderActivated: return ZalraVo.Terminal.Common.AlertService.AlertConditions.OrderActivated.ToString();
+                        case AlertOrderCondition.OrderPositionClosed: return ZalraVo.Terminal.Common.AlertService.AlertConditions.OrderClosed.ToString();
+                        case AlertOrderCondition.AnyModification: return ZalraVo.Terminal.Common.AlertService.AlertConditions.AnyOrderModification.ToString();
+                        case AlertOrderCondition.OrderPositionModified: return ZalraVo.Terminal.Common.AlertService.AlertConditions.OrderModified.ToString();
                         default: throw new NotImplementedException();
                     }
 
-                case AlertType.Symbol:
+                case AlertType.Quotes:
 
                     switch (clientAlert.Condition)
                     {
-                        case AlertConditions.Higher: return ZalraVo.Terminal.Common.AlertService.AlertConditions.PriceHigher.ToString();
-                        case AlertConditions.Lower: return ZalraVo.Terminal.Common.AlertService.AlertConditions.PriceLower.ToString();
-                        case AlertConditions.UpBreakthrough:
-                        // Both breakthrough directions are sent as PriceCrossesUp.
-                        case AlertConditions.DownBreakthrough: return ZalraVo.Terminal.Common.AlertService.AlertConditions.PriceCrossesUp.ToString();
-                        case AlertConditions.BidBalanceUp: return ZalraVo.Terminal.Common.AlertService.AlertConditions.PriceChangeHigher.ToString();
-                        case AlertConditions.BidBalanceDown: return ZalraVo.Terminal.Common.AlertService.AlertConditions.PriceChangeUpCount.ToString();
-                        case AlertConditions.AskBalanceUp:
-                        // Both ask balance directions are sent as PriceChangeLowerThenFewSeconds.
-                        case AlertConditions.AskBalanceDown: return ZalraVo.Terminal.Common.AlertService.AlertConditions.PriceChangeLowerThenFewSeconds.ToString();
-                        case AlertConditions.AskHigher: return ZalraVo.Terminal.Common.AlertService.AlertConditions.AskPriceHigher.ToString();
-                        case AlertConditions.AskLower: return ZalraVo.Terminal.Common.AlertService.AlertConditions.AskPriceLower.ToString();
-                        case AlertConditions.AskUpBreakthrough:
-                        case AlertConditions.AskDownBreakthrough: return ZalraVo.Terminal.Common.AlertService.AlertConditions.AskPriceCrossesUp.ToString();
+                        case AlertConditions.BidHigherThan: return ZalraVo.Terminal.Common.AlertService.AlertConditions.BidGreaterThan.ToString();
+                        case AlertConditions.BidLowerThan: return ZalraVo.Terminal.Common.AlertService.AlertConditions.BidLessThan.ToString();
+                        case AlertConditions.BidEqualsOrHigherThan:
+                        // Both bid equality directions are sent as BidEquals.
+                        case AlertConditions.BidEqualsOrLowerThan: return ZalraVo.Terminal.Common.AlertService.AlertConditions.BidEquals.ToString();
+                        case AlertConditions.SpreadHigherThan: return ZalraVo.Terminal.Common.AlertService.AlertConditions.SpreadGreaterThan.ToString();
+                        case AlertConditions.SpreadLowerThan: return ZalraVo.Terminal.Common.AlertService.AlertConditions.SpreadLessThan.ToString();
+                        case AlertConditions.SpreadEqualsOrHigherThan:
+                        // Both spread equality directions are sent as SpreadEquals.
+                        case AlertConditions.SpreadEqualsOrLowerThan: return ZalraVo.Terminal.Common.AlertService.AlertConditions.SpreadEquals.ToString();
+                        case AlertConditions.AskHigherThan: return ZalraVo.Terminal.Common.AlertService.AlertConditions.AskGreaterThan.ToString();
+                        case AlertConditions.AskLowerThan: return ZalraVo.Terminal.Common.AlertService.AlertConditions.AskLessThan.ToString();
+                        case AlertConditions.AskEqualsOrHigherThan:
+                        case AlertConditions.AskEqualsOrLowerThan: return ZalraVo.Terminal.Common.AlertService.AlertConditions.AskEquals.ToString();
                         default: throw new NotImplementedException();
                     }
 
-                case AlertType.Time: return ZalraVo.Terminal.Common.AlertService.AlertConditions.TimeByUtc.ToString();
+                case AlertType.TimeCondition: return ZalraVo.Terminal.Common.AlertService.AlertConditions.Time.ToString();
 
-                case AlertType.SymbolPriceChange:
+                case AlertType.PriceChange:
 
                     switch (clientAlert.PriceChangeType)
                     {
-                        case PriceChangeType.BidBalanceUp: return ZalraVo.Terminal.Common.AlertService.AlertConditions.PriceChangeUp.ToString();
-                        case PriceChangeType.BidBalanceDown: return ZalraVo.Terminal.Common.AlertService.AlertConditions.PriceChangeDown.ToString();
-                        case PriceChangeType.EconomicCalendarEvent: return ZalraVo.Terminal.Common.AlertService.AlertConditions.EconomicCalendarPriceChange.ToString();
+                        case PriceChangeType.Bid: return ZalraVo.Terminal.Common.AlertService.AlertConditions.BidChange.ToString();
+                        case PriceChangeType.Ask: return ZalraVo.Terminal.Common.AlertService.AlertConditions.AskChange.ToString();
+                        case PriceChangeType.Spread: return ZalraVo.Terminal.Common.AlertService.AlertConditions.SpreadChange.ToString();
                         default: throw new NotImplementedException();
                     }
 
@@ -474,14 +474,14 @@ namespace ZalraVo.Terminal.DataModel.Components.AlertServiceManager
                     {
                         case AccountStateCondition.MarginCall: return ZalraVo.Terminal.Common.AlertService.AlertConditions.MarginCall.ToString();
                         case AccountStateCondition.StopOut: return ZalraVo.Terminal.Common.AlertService.AlertConditions.StopOut.ToString();
-                        case AccountStateCondition.CloseOutLevelHigherThan: return ZalraVo.Terminal.Common.AlertService.AlertConditions.CloseoutLevelExceeded.ToString();
-                        case AccountStateCondition.MaginLevelHigherThan: return ZalraVo.Terminal.Common.AlertService.AlertConditions.MarginLevelExceeded.ToString();
-                        case AccountStateCondition.EquityTreshold: return ZalraVo.Terminal.Common.AlertService.AlertConditions.EquityTreshold.ToString();
+                        case AccountStateCondition.MarginCallRevocation: return ZalraVo.Terminal.Common.AlertService.AlertConditions.MarginCallRevocation.ToString();
+                        case AccountStateCondition.MarginLevel: return ZalraVo.Terminal.Common.AlertService.AlertConditions.MarginLevelLessThan.ToString();
+                        case AccountStateCondition.Equity: return ZalraVo.Terminal.Common.AlertService.AlertConditions.EquityLessThan.ToString();
 
                         default: throw new NotImplementedException();
                     }
 
-                case AlertType.EconomicCalendarEvent: return ZalraVo.Terminal.Common.AlertService.AlertConditions.EconomicCalendarEvent.ToString();
+                case AlertType.EconomicCalendarCondition: return ZalraVo.Terminal.Common.AlertService.AlertConditions.EconomicCalendarCondition.ToString();
 
                 default: throw new NotImplementedException();
             }
@@ -531,12 +531,12 @@ namespace ZalraVo.Terminal.DataModel.Components.AlertServiceManager
         /// </summary>
         private static double? ToServiceAlertValue(this Alert clientAlert)
         {
-            // The price is sent whenever the alert is a symbol alert, including when it is 0.
-            if (clientAlert.AlertType == AlertType.Symbol)
+            // The price is sent whenever the alert is a quote alert, including when it is 0.
+            if (clientAlert.AlertType == AlertType.Quotes)
             {
                 return (double)clientAlert.ConditionPrice;
             }
-            else if (clientAlert.AlertType == AlertType.SymbolPriceChange)
+            else if (clientAlert.AlertType == AlertType.PriceChange)
             {
                 // Only a positive percentage is sent, as a fraction: 1.5 becomes 0.015. Zero or a
                 // negative value falls through to the final null.
@@ -547,9 +547,9 @@ namespace ZalraVo.Terminal.DataModel.Components.AlertServiceManager
             {
                 switch (clientAlert.AccountStateCondition)
                 {
-                    case AccountStateCondition.MaginLevelHigherThan: return (double)clientAlert.MarginLevel;
-                    case AccountStateCondition.EquityTreshold: return (double)clientAlert.EquityLevel;
-                    // Margin call, stop out and close-out alerts carry no value.
+                    case AccountStateCondition.MarginLevel: return (double)clientAlert.MarginLevel;
+                    case AccountStateCondition.Equity: return (double)clientAlert.EquityLevel;
+                    // Margin call, margin call revocation and stop out alerts carry no value.
                     default: break;
                 }
             }
@@ -558,11 +558,11 @@ namespace ZalraVo.Terminal.DataModel.Components.AlertServiceManager
         }
 
         /// <summary>
-        /// A calendar condition is built only for calendar event alerts. All other types send null.
+        /// A calendar condition is built only for calendar condition alerts. All other types send null.
         /// </summary>
         private static EconomicCalendarConditionDto ToServiceAlertCalendarCondition(this Alert clientAlert)
         {
-            if (clientAlert.AlertType == AlertType.EconomicCalendarEvent)
+            if (clientAlert.AlertType == AlertType.EconomicCalendarCondition)
             {
                 var calendarCondition = new EconomicCalendarConditionDto()
                 {
@@ -582,7 +582,7 @@ namespace ZalraVo.Terminal.DataModel.Components.AlertServiceManager
         /// </summary>
         private static EconomicCalendarVolatilities ToServiceEconomicCalendarVolatility(this Alert clientAlert)
         {
-            if (clientAlert.AlertType == AlertType.EconomicCalendarEvent)
+            if (clientAlert.AlertType == AlertType.EconomicCalendarCondition)
             {
                 if (clientAlert.IsEconomicCalendarEventByVolatility)
                 {
@@ -591,7 +591,7 @@ namespace ZalraVo.Terminal.DataModel.Components.AlertServiceManager
                         case EconomicCalendarVolatility.Low: return EconomicCalendarVolatilities.Low;
                         case EconomicCalendarVolatility.Moderate: return EconomicCalendarVolatilities.Moderate;
                         case EconomicCalendarVolatility.High: return EconomicCalendarVolatilities.High;
-                        case EconomicCalendarVolatility.All: return EconomicCalendarVolatilities.All;
+                        case EconomicCalendarVolatility.All: return EconomicCalendarVolatilities.Any;
 
                         default: return EconomicCalendarVolatilities.None;
                     }
@@ -604,7 +604,7 @@ namespace ZalraVo.Terminal.DataModel.Components.AlertServiceManager
 
             // This branch is reached only for non-calendar alerts, which
             // ToServiceAlertCalendarCondition never asks about.
-            return EconomicCalendarVolatilities.All;
+            return EconomicCalendarVolatilities.Any;
         }
     }
 }

@@ -405,17 +405,17 @@ namespace ZalraVo.Terminal.DataModel.Components.AlertServiceManager
         #region Functionality Availability
 
         /// <summary>
-        /// Feature checks compare against the version the service reported. Email settings need at
-        /// least 1.2 and Telegram needs at least 1.1.97. Any other functionality value is reported
-        /// as unavailable.
+        /// Feature checks compare against the version the service reported. The test buttons need
+        /// at least 1.2 and economic calendar conditions need at least 1.1.97. Any other
+        /// functionality value is reported as unavailable.
         /// </summary>
         public bool IsFunctionalityAvailable(AlertServiceFunctionality functionality)
         {
             switch(functionality)
             {
-                case AlertServiceFunctionality.EmailSettings:
+                case AlertServiceFunctionality.TestButton:
                     return _alertService.State.ServiceVersion >= new Version(1, 2);
-                case AlertServiceFunctionality.Telegram:
+                case AlertServiceFunctionality.EconomicCalendarCondition:
                     return _alertService.State.ServiceVersion >= new Version(1, 1, 97);
                 default:
                     return false;
@@ -432,17 +432,17 @@ namespace ZalraVo.Terminal.DataModel.Components.AlertServiceManager
         /// </summary>
         private static Func<AlertDto, bool> IsAlertSupportable()
         {
-            return (i) => (i.Condition == AlertConditions.AboveBid
-                        || i.Condition == AlertConditions.BelowBid
-                        || i.Condition == AlertConditions.AboveAsk
-                        || i.Condition == AlertConditions.BelowAsk
+            return (i) => (i.Condition == AlertConditions.BidGreaterThan
+                        || i.Condition == AlertConditions.BidLessThan
+                        || i.Condition == AlertConditions.AskGreaterThan
+                        || i.Condition == AlertConditions.AskLessThan
                         || i.Condition == AlertConditions.AboveLast
                         || i.Condition == AlertConditions.BelowLast
                         || i.Condition == AlertConditions.AboveVolBid
                         || i.Condition == AlertConditions.BelowVolBid
                         || i.Condition == AlertConditions.BelowVolAsk
                         || i.Condition == AlertConditions.AboveTimeNoTick
-                        || i.Condition == AlertConditions.OnTimeNoTick
+                        || i.Condition == AlertConditions.Time
                         || i.Condition == AlertConditions.OnMM
                         || i.Condition == AlertConditions.All
                         || i.Condition == AlertConditions.Daily
@@ -451,10 +451,24 @@ namespace ZalraVo.Terminal.DataModel.Components.AlertServiceManager
                         || i.Condition == AlertConditions.BalanceChanged
                         || i.Condition == AlertConditions.DayWeekMonthUpgrade
                         || i.Condition == AlertConditions.BalanceLevel
-                        || i.Condition == AlertConditions.MarginLevel
-                        || i.Condition == AlertConditions.EquityLevel
+                        || i.Condition == AlertConditions.MarginLevelLessThan
+                        || i.Condition == AlertConditions.EquityLessThan
                         || i.Condition == AlertConditions.StopOut
                         || i.Condition == AlertConditions.MarginCall
+                        || i.Condition == AlertConditions.BidEquals
+                        || i.Condition == AlertConditions.AskEquals
+                        || i.Condition == AlertConditions.SpreadLessThan
+                        || i.Condition == AlertConditions.SpreadGreaterThan
+                        || i.Condition == AlertConditions.SpreadEquals
+                        || i.Condition == AlertConditions.BidChange
+                        || i.Condition == AlertConditions.AskChange
+                        || i.Condition == AlertConditions.SpreadChange
+                        || i.Condition == AlertConditions.OrderActivated
+                        || i.Condition == AlertConditions.OrderModified
+                        || i.Condition == AlertConditions.OrderClosed
+                        || i.Condition == AlertConditions.AnyOrderModification
+                        || i.Condition == AlertConditions.MarginCallRevocation
+                        || i.Condition == AlertConditions.EconomicCalendarCondition
                         );
         }
 

@@ -19,21 +19,21 @@ namespace ZalraVo.Terminal.PagesCollection.Alerts
         private void Init()
         {
             IsRemoveAlert = false;
-            // If the alert is null, or its type is neither Network nor EconomicCalendar, the
-            // message text stays empty.
+            // If the alert is null, or its type is neither OrderStatus nor EconomicCalendarEvent,
+            // the message text stays empty.
             if (DialogAlert != null)
             {
-                if (DialogAlert.AlertType == AlertType.Network)
+                if (DialogAlert.AlertType == AlertType.OrderStatus)
                 {
-                    // OpenExistingOnly and AnyType use the position wording. Every other order
-                    // type uses the order wording.
+                    // Position and NetPosition use the position wording. Every other order type
+                    // uses the order wording.
                     txtMsg.Text = string.Format(
-                        DialogAlert.OrderType == AlertOrderType.OpenExistingOnly || DialogAlert.OrderType == AlertOrderType.AnyType
+                        DialogAlert.OrderType == AlertOrderType.Position || DialogAlert.OrderType == AlertOrderType.NetPosition
                             ? WPFLocalizeExtension.Engine.LocalizeDictionary.GetLocalizedString("Strings", "fmtStrEnableOldPositionAlertDialogMessage")
                             : WPFLocalizeExtension.Engine.LocalizeDictionary.GetLocalizedString("Strings", "fmtStrEnableOldOrderAlertDialogMessage"),
                         DialogAlert.AlertOrderToLocalizedString(Config.Instance.Trading.IsVolumeInLots));
                 }
-                else if(DialogAlert.AlertType == AlertType.EconomicCalendar)
+                else if(DialogAlert.AlertType == AlertType.EconomicCalendarEvent)
                 {
                     txtMsg.Text = WPFLocalizeExtension.Engine.LocalizeDictionary.GetLocalizedString("Strings", "enableOldEconomicCalendarAlertMessage2");
                 }

@@ -28,17 +28,16 @@ namespace ZalraVo.Terminal.PagesCollection.Extensions
 			switch (alertType)
 			{
 				// Indicator
-				case AlertType.Indicator:
-					return ChartAlertType.Indicator;
-
-				// Chart
-				case AlertType.Chart:
-					return ChartAlertType.Chart;
+				case AlertType.ChartIndicatorChange:
+					return ChartAlertType.ChartIndicatorChange;
 
 				// Price
-				case AlertType.Price:
+				case AlertType.Quotes:
+					return ChartAlertType.Quotes;
+
+				// Alerts of any other type are not shown on a chart.
 				default:
-					return ChartAlertType.Price;
+					return ChartAlertType.Other;
 			}
 		}
 
@@ -46,31 +45,29 @@ namespace ZalraVo.Terminal.PagesCollection.Extensions
 		{
 			switch (alertCondition)
 			{
-				case AlertConditions.Exceeds:
-					return ChartAlertConditions.Exceeds;
+				case AlertConditions.BidLowerThan:
+					return ChartAlertConditions.BidLowerThan;
 
-				case AlertConditions.Falls:
-					return ChartAlertConditions.Falls;
+				case AlertConditions.BidHigherThan:
+					return ChartAlertConditions.BidHigherThan;
 
-				// Indicator
-				case AlertConditions.CrossesUp:
-					return ChartAlertConditions.CrossesUp;
+				case AlertConditions.AskLowerThan:
+					return ChartAlertConditions.AskLowerThan;
 
-				case AlertConditions.CrossesDown:
-					return ChartAlertConditions.CrossesDown;
+				case AlertConditions.AskHigherThan:
+					return ChartAlertConditions.AskHigherThan;
 
-				case AlertConditions.Crosses:
-					return ChartAlertConditions.Crosses;
+				case AlertConditions.BidEqualsOrLowerThan:
+					return ChartAlertConditions.BidEqualsOrLowerThan;
 
-				// Chart
-				case AlertConditions.IncreasesFromPctOfLow:
-					return ChartAlertConditions.IncreasesFromPctOfLow;
+				case AlertConditions.BidEqualsOrHigherThan:
+					return ChartAlertConditions.BidEqualsOrHigherThan;
 
-				case AlertConditions.DecreasesFromPctOfHigh:
-					return ChartAlertConditions.DecreasesFromPctOfHigh;
+				case AlertConditions.AskEqualsOrLowerThan:
+					return ChartAlertConditions.AskEqualsOrLowerThan;
 
-				case AlertConditions.Changes:
-					return ChartAlertConditions.Changes;
+				case AlertConditions.AskEqualsOrHigherThan:
+					return ChartAlertConditions.AskEqualsOrHigherThan;
 
 				// Conditions without a chart equivalent map to Undefined instead of failing.
 				default:

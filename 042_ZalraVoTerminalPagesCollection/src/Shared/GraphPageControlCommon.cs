@@ -1177,11 +1177,11 @@ namespace ZalraVo.Terminal.PagesCollection.Shared
 			{
 				foreach (var alert in ni.GetAlerts())
 				{
-					if (alert.AlertType.ToChartAlertType() != ChartAlertType.None && alert.UniqueSymbolName == UniqueSymbolName)
+					if (alert.AlertType.ToChartAlertType() != ChartAlertType.Other && alert.UniqueSymbolName == UniqueSymbolName)
 					{
 						// An indicator alert is shown only on the chart whose Name matches the
 						// alert's chart name.
-						if (alert.AlertType == AlertType.IndicatorBase && alert.AlertChartIndicatorChange?.ChartName != Name)
+						if (alert.AlertType == AlertType.ChartIndicatorChange && alert.AlertChartIndicatorChange?.ChartName != Name)
 						{
 							continue;
 						}
@@ -1189,7 +1189,7 @@ namespace ZalraVo.Terminal.PagesCollection.Shared
 
 						// The chartName argument decides which indicator alerts are attached to
 						// indicators, separately from the Name check above.
-						if (alert.AlertType == AlertType.IndicatorBase
+						if (alert.AlertType == AlertType.ChartIndicatorChange
 						    && alert.AlertChartIndicatorChange?.ChartName == chartName)
 						{
 							_chart.DataMdl.Indicators.AddReplaceAlert(alert);
@@ -1418,9 +1418,9 @@ namespace ZalraVo.Terminal.PagesCollection.Shared
 								// The rule matches UpdateAlerts: indicator alerts count only when
 								// they belong to this chart's Name. Alerts that no longer qualify
 								// are removed if the chart has them.
-								var isIndicatorChanged = alert.AlertType == AlertType.IndicatorBase && alert.AlertChartIndicatorChange?.ChartName == Name;
-								if (chartAlert != ChartAlertType.None && alert.UniqueSymbolName == UniqueSymbolName
-								    && (alert.AlertType != AlertType.IndicatorBase || isIndicatorChanged))
+								var isIndicatorChanged = alert.AlertType == AlertType.ChartIndicatorChange && alert.AlertChartIndicatorChange?.ChartName == Name;
+								if (chartAlert != ChartAlertType.Other && alert.UniqueSymbolName == UniqueSymbolName
+								    && (alert.AlertType != AlertType.ChartIndicatorChange || isIndicatorChanged))
 								{
 									_chart.DataMdl.Alerts.AddReplace(alert.ToChartAlert());
 									updateChart = true;
@@ -1434,7 +1434,7 @@ namespace ZalraVo.Terminal.PagesCollection.Shared
 									{
 										_chart.DataMdl.Alerts.Remove(oldAlert);
 										updateChart = true;
-										if (oldAlert.AlertType == ChartAlertType.IndicatorAlert)
+										if (oldAlert.AlertType == ChartAlertType.ChartIndicatorChange)
 										{
 											_chart.DataMdl.Indicators.RemoveAlert(oldAlert);
 										}
@@ -1457,7 +1457,7 @@ namespace ZalraVo.Terminal.PagesCollection.Shared
 
 								// The indicator side is cleared only for this chart's own
 								// indicator alerts. Other alerts removed above only touch Alerts.
-								if (alert.AlertType == AlertType.IndicatorBase && alert.AlertChartIndicatorChange?.ChartName == Name)
+								if (alert.AlertType == AlertType.ChartIndicatorChange && alert.AlertChartIndicatorChange?.ChartName == Name)
 								{
 									_chart.DataMdl.Indicators.RemoveAlert(chartAlert);
 								}

@@ -32,14 +32,6 @@ namespace ZalraVo.Terminal.WPFNevronChart.Model
         /// </summary>
         [Description("AlertCondition_TimeEquals")]
         TimeEquals,
-        Exceeds,
-        Falls,
-        CrossesUp,
-        CrossesDown,
-        Crosses,
-        IncreasesFromPctOfLow,
-        DecreasesFromPctOfHigh,
-        Changes,
         Undefined
     }
 }
