@@ -8,7 +8,9 @@ using DevExpress.Mvvm;
 using ZalraVo.Terminal.Common;
 using ZalraVo.Terminal.Common.BusinessObjects;
 using ZalraVo.Terminal.Common.Delegates;
+using ZalraVo.Terminal.Common.Extensions;
 using ZalraVo.Terminal.Common.Interfaces;
+using ZalraVo.Terminal.Core.ViewModels;
 using WPFLocalizeExtension.Engine;
 
 namespace ZalraVo.Terminal.PagesCollection.Alerts
@@ -22,6 +24,7 @@ namespace ZalraVo.Terminal.PagesCollection.Alerts
         private readonly IController _controller;
         private readonly string _currentProfileName;
         private List<FrameworkElement> _stockCharts;
+        private OrderViewModel _selectedOrder;
 
         public event Action<bool> CloseAction;
 
@@ -67,6 +70,36 @@ namespace ZalraVo.Terminal.PagesCollection.Alerts
         public bool IsTelegramNotificationAction { get => Model.IsTelegramNotificationAction; set => SetAction(AlertActions.TelegramNotification, value); }
         public bool IsMailNotificationAction { get => Model.IsMailNotificationAction; set => SetAction(AlertActions.MailNotification, value); }
 
+        /// <summary>
+        /// The account's orders and positions as the editor opened; the first order grid shows
+        /// the pending ones only.
+        /// </summary>
+        public List<OrderViewModel> Orders { get; }
+
+        /// <summary>
+        /// The order the alert watches: picking a row gives the alert the order's id, kind
+        /// (pending order or position) and details.
+        /// </summary>
+        public OrderViewModel SelectedOrder
+        {
+            get { return _selectedOrder; }
+            set
+            {
+                if (_selectedOrder == value)
+                    return;
+
+                _selectedOrder = value;
+                if (value != null)
+                {
+                    var order = value.Model;
+                    Model.OrderId = order.OrderId;
+                    Model.OrderType = order.IsPosition ? AlertOrderType.Position : AlertOrderType.PendingOrder;
+                    Model.UpdateAlertOrder(order.Symbol, order.Amount, order.Type == OrderType.StopLimit ? order.StopPrice : order.Price, order.TypeSideToString());
+                }
+                RaisePropertyChanged(nameof(SelectedOrder));
+            }
+        }
+
         public DelegateCommand OkCommand { get; }
 
         public DelegateCommand TestCommand { get; }
@@ -82,6 +115,9 @@ namespace ZalraVo.Terminal.PagesCollection.Alerts
             _currentProfileName = currentProfileName;
             _stockCharts = stockCharts?.ToList() ?? new List<FrameworkElement>();
             Model = model ?? new Alert(isLocalAlert);
+            Orders = GetOrders();
+            if (Model.OrderId != null)
+                SelectedOrder = Orders.FirstOrDefault(o => o.OrderId == Model.OrderId);
 
             OkCommand = new DelegateCommand(OnOkCommand);
             TestCommand = new DelegateCommand(OnTestCommand);
@@ -119,6 +155,22 @@ namespace ZalraVo.Terminal.PagesCollection.Alerts
         {
             AlertWnd = null;
             _stockCharts = new List<FrameworkElement>();
+        }
+
+        private List<OrderViewModel> GetOrders()
+        {
+            if (_controller == null)
+                return new List<OrderViewModel>();
+
+            _controller.GetLockRoot().ReadLock();
+            try
+            {
+                return _controller.GetOrders()?.Where(o => o != null).Select(o => new OrderViewModel(o)).ToList() ?? new List<OrderViewModel>();
+            }
+            finally
+            {
+                _controller.GetLockRoot().ReadUnlock();
+            }
         }
 
         private void SetAction(AlertActions action, bool isSet, [CallerMemberName] string propertyName = null)
