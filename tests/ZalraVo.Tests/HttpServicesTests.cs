@@ -2,13 +2,16 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Threading.Tasks;
 using Xunit;
 using ZalraVo.Terminal.AlertService;
 using ZalraVo.Terminal.Common;
 using ZalraVo.Terminal.Common.AlertService;
 using ZalraVo.Terminal.Common.BusinessObjects;
+using ZalraVo.Terminal.Common.Storages;
 using AlertConditions = ZalraVo.Terminal.Common.AlertService.AlertConditions;
+using ZalraVo.Terminal.DataModel.Components.AlertServiceManager;
 using ZalraVo.Terminal.FinancialDataService;
 using ZalraVo.Terminal.FinancialDataService.BusinessObjects.CryptoData;
 using ZalraVo.Terminal.HttpServices;
@@ -88,6 +91,49 @@ namespace ZalraVo.Tests
             {
                 Assert.Empty(await StartAlertClient(client, "100002"));
                 Assert.False(client.State.IsActive);
+            }
+            finally
+            {
+                client.Reset();
+            }
+        }
+
+        /// <summary>
+        /// Each kind of alert the editor's server tab makes goes to the service as its condition
+        /// and comes back, past the manager's display filter, as the same type and sub-condition;
+        /// the service's own alert is listed at login. (Time alerts read Config.Instance.)
+        /// </summary>
+        [Fact]
+        public async Task ServerAlertsComeBackAsTheTypeTheyWereMadeAs()
+        {
+            File.Copy(Path.Combine(AppContext.BaseDirectory, "Data", "alerts.json"), Path.Combine(_root, "alerts.json"));
+            await using var host = await StartWithAccount("100001");
+            var client = new AlertServiceClient(host.Address, 10);
+            var isShown = (Func<AlertDto, bool>)typeof(AlertServiceManager).GetMethod("IsAlertSupportable", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, null);
+            Alert Shown(AlertDto dto) => isShown(dto) ? dto.ToClientAlert(new SymbolsDataStorage(), id => null, id => null) : null;
+            string Kind(Alert a) => $"{a.AlertType} {a.AlertType switch { AlertType.Quotes => a.Condition.ToString(), AlertType.PriceChange => a.PriceChangeType.ToString(), AlertType.OrderStatus => a.OrderCondition.ToString(), AlertType.AccountState => a.AccountStateCondition.ToString(), _ => "" }}";
+            try
+            {
+                var seeded = Shown(Assert.Single(await StartAlertClient(client, "100001")));
+                Assert.Equal("Quotes BidLowerThan 1.05", $"{Kind(seeded)} {seeded.ConditionPrice}");
+
+                TaskCompletionSource<AlertDto> added = null;
+                client.AlertAddedEvent += (sender, e) => added.TrySetResult(e.Alert);
+                foreach (var alert in new[]
+                {
+                    new Alert(false) { UniqueSymbolName = "EURUSD", ConditionPrice = 1.2m },
+                    new Alert(false) { UniqueSymbolName = "EURUSD", Condition = Terminal.Common.BusinessObjects.AlertConditions.SpreadHigherThan },
+                    new Alert(false) { UniqueSymbolName = "EURUSD", AlertType = AlertType.PriceChange, PriceChangeType = PriceChangeType.Ask },
+                    new Alert(false) { AlertType = AlertType.OrderStatus, OrderCondition = AlertOrderCondition.AnyModification },
+                    new Alert(false) { AlertType = AlertType.AccountState, AccountStateCondition = AccountStateCondition.MarginLevel },
+                    new Alert(false) { AlertType = AlertType.EconomicCalendarCondition },
+                })
+                {
+                    added = new TaskCompletionSource<AlertDto>();
+                    client.AddAlert(alert.ToAddServiceAlert(), string.Empty);
+                    var back = Shown(await added.Task.WaitAsync(Timeout));
+                    Assert.Equal(Kind(alert), back == null ? null : Kind(back));
+                }
             }
             finally
             {
