@@ -1245,7 +1245,7 @@ namespace ZalraVo.Terminal.AlertService
 
             if (response.IsSuccessStatusCode)
             {
-                request.Result = RequestResult.Passed;
+                request.Result = RequestResult.Success;
                 LoggerClass.Instance.Debug(LogSource.AlertService, request.ToString());
             }
             else

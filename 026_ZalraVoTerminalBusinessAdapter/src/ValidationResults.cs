@@ -19,7 +19,6 @@ namespace ZalraVo.Terminal.BusinessAdapter
         /// </summary>
         NotReady, //not all data for validation are updated yet
         InvalidSide,
-        InvalidSymbol,
         SendingError,
         ModifyingNotAllowed,
     }

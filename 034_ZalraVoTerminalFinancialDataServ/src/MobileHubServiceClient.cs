@@ -415,7 +415,7 @@ public class MobileHubServiceClient
     /// </summary>
     private static void HandleExceptions(Exception exception, Request request)
     {
-        request.Result = RequestResult.Error;
+        request.Result = RequestResult.Failure;
         request.Message = exception.Message;
         LogException(exception);
     }
@@ -441,17 +441,17 @@ public class MobileHubServiceClient
     {
         if (response == null)
         {
-            request.Result = RequestResult.ServerError;
+            request.Result = RequestResult.Failure;
             LoggerClass.Instance.Warn(LogSource.MobileHub, request.ToString());
         }
         else if (response.IsSuccessStatusCode)
         {
-            request.Result = RequestResult.Ok;
+            request.Result = RequestResult.Success;
             LoggerClass.Instance.Debug(LogSource.MobileHub, request.ToString());
         }
         else
         {
-            request.Result = RequestResult.Error;
+            request.Result = RequestResult.Failure;
             LoggerClass.Instance.Error(LogSource.MobileHub, $"{request}. {response.StatusCode}");
         }
     }

@@ -274,13 +274,13 @@ namespace ZalraVo.Terminal.DataModel.Components.Trading
         }
 
         /// <summary>
-        /// Returns TradeDisabled if trading is off. If trading is on but the adapter is inactive,
-        /// it returns the initial NotEnoughMargin. Otherwise it returns the validation result or
-        /// Ok.
+        /// Returns Disabled if trading is off. If trading is on but the adapter is inactive,
+        /// it returns the initial NoMoneyOrNoAsset. Otherwise it returns the validation result or
+        /// Success.
         /// </summary>
         public RequestResult NewOrderRequest(NewOrderRequest request, FeedTick lastTick)
         {
-            RequestResult res = _isTradingEnable ? RequestResult.NotEnoughMargin : RequestResult.TradeDisabled;
+            RequestResult res = _isTradingEnable ? RequestResult.NoMoneyOrNoAsset : RequestResult.Disabled;
 
             if (_businessAdapter.Trade.IsActive && _isTradingEnable)
             {
@@ -292,7 +292,7 @@ namespace ZalraVo.Terminal.DataModel.Components.Trading
                     LogNewOrderRequest(request);
 
                     _businessAdapter.Trade.NewOrder(request);
-                    res = RequestResult.Ok;
+                    res = RequestResult.Success;
                 }
             }
 
@@ -301,12 +301,12 @@ namespace ZalraVo.Terminal.DataModel.Components.Trading
 
         /// <summary>
         /// Each request is validated and sent on its own, so some may be sent while others are
-        /// rejected. The result is Ok if the last request sent, and otherwise the last failure,
+        /// rejected. The result is Success if the last request sent, and otherwise the last failure,
         /// even when earlier requests were sent.
         /// </summary>
         public RequestResult NewOrdersRequest(List<NewOrderRequest> requests, FeedTick lastTick)
         {
-            RequestResult res = _isTradingEnable ? RequestResult.NotEnoughMargin : RequestResult.TradeDisabled;
+            RequestResult res = _isTradingEnable ? RequestResult.NoMoneyOrNoAsset : RequestResult.Disabled;
 
             if (_businessAdapter.Trade.IsActive && _isTradingEnable)
             {
@@ -317,7 +317,7 @@ namespace ZalraVo.Terminal.DataModel.Components.Trading
                         LogNewOrderRequest(request);
 
                         _businessAdapter.Trade.NewOrder(request);
-                        res = RequestResult.Ok;
+                        res = RequestResult.Success;
                     }
                 }
             }
@@ -383,7 +383,7 @@ namespace ZalraVo.Terminal.DataModel.Components.Trading
 
         /// <summary>
         /// Validates a batch of requests together. errMsg is always set, including when the result
-        /// is Ok.
+        /// is Success.
         /// </summary>
         public bool ValidateNewOrdersMargin(List<NewOrderRequest> requests, out string errMsg)
         {
@@ -392,7 +392,7 @@ namespace ZalraVo.Terminal.DataModel.Components.Trading
             var rresult = Convert(trMtResult.Result);
             errMsg = rresult.ToLocalizedString();
 
-            if (rresult != RequestResult.Ok)
+            if (rresult != RequestResult.Success)
                 return false;
             return true;
         }
@@ -401,9 +401,9 @@ namespace ZalraVo.Terminal.DataModel.Components.Trading
         {
             switch (res)
             {
-                case RequestResult.TickIsBidIndicative:
+                case RequestResult.IndicativeBid:
                     return string.Format(LocalizeDictionary.GetLocalizedString("Strings", "fmtStrBidIsIndicative"), symbol?.DisplayName);
-                case RequestResult.TickIsAskIndicative:
+                case RequestResult.IndicativeAsk:
                     return string.Format(LocalizeDictionary.GetLocalizedString("Strings", "fmtStrAskIsIndicative"), symbol?.DisplayName);
             }
 
@@ -423,7 +423,7 @@ namespace ZalraVo.Terminal.DataModel.Components.Trading
         /// </summary>
         public RequestResult NewOco2OrderRequest(NewOrderRequest request1, NewOrderRequest request2, FeedTick lastTick)
         {
-            RequestResult res = _isTradingEnable ? RequestResult.NotEnoughMargin : RequestResult.TradeDisabled;
+            RequestResult res = _isTradingEnable ? RequestResult.NoMoneyOrNoAsset : RequestResult.Disabled;
 
             if (_businessAdapter.Trade.IsActive && _isTradingEnable)
             {
@@ -434,7 +434,7 @@ namespace ZalraVo.Terminal.DataModel.Components.Trading
                     LogNewOrderRequest(request2);
 
                     _businessAdapter.Trade.NewOcoOrders(request1, request2);
-                    res = RequestResult.Ok;
+                    res = RequestResult.Success;
                 }
             }
 
@@ -449,7 +449,7 @@ namespace ZalraVo.Terminal.DataModel.Components.Trading
             NewOrderRequest limitOrder, NewOrderRequest stopOrder, FeedTick lastTick)
         {
             var res = NewOrderRequest(position, lastTick);
-            if (res == RequestResult.Ok)
+            if (res == RequestResult.Success)
             {
                 lock (_locker)
                 {
@@ -607,7 +607,7 @@ namespace ZalraVo.Terminal.DataModel.Components.Trading
         public RequestResult NewOta2OrderRequest(NewOrderRequest request1, NewOrderRequest request2, FeedTick lastTick)
         {
             var res = NewOrderRequest(request1, lastTick);
-            if (res == RequestResult.Ok)
+            if (res == RequestResult.Success)
             {
                 lock (_locker)
                 {
@@ -661,7 +661,7 @@ namespace ZalraVo.Terminal.DataModel.Components.Trading
             LoggerClass.Instance.DebugFormat(LogSource.TradeBusinessProxy, "New order margin validation result: {0}", trMtResult);
             result = Convert(trMtResult.Result);
 
-            if (result != RequestResult.Ok)
+            if (result != RequestResult.Success)
                 return false;
             return true;
         }
@@ -672,33 +672,33 @@ namespace ZalraVo.Terminal.DataModel.Components.Trading
             LoggerClass.Instance.DebugFormat(LogSource.TradeBusinessProxy, "Modify order margin validation result: {0}", trMtResult);
             result = Convert(trMtResult.Result);
 
-            if (result != RequestResult.Ok)
+            if (result != RequestResult.Success)
                 return false;
             return true;
         }
 
         /// <summary>
-        /// Maps account-state validation codes to request results. InvalidSymbol is reported as
-        /// SendingError, and any unlisted code counts as Ok.
+        /// Maps account-state validation codes to request results. Misconfiguration is reported
+        /// as Failure, and any unlisted code counts as Success.
         /// </summary>
         private RequestResult Convert(ValidationResults results)
         {
             switch (results)
             {
                 case ValidationResults.Ok:
-                    return RequestResult.Ok;
+                    return RequestResult.Success;
                 case ValidationResults.NotEnoughMoney:
-                    return RequestResult.NotEnoughMargin;
+                    return RequestResult.NoMoneyOrNoAsset;
                 case ValidationResults.InvalidSide:
-                    return RequestResult.InvalidSide;
-                case ValidationResults.InvalidSymbol:
-                    return RequestResult.SendingError;
+                    return RequestResult.Rejected;
+                case ValidationResults.Misconfiguration:
+                    return RequestResult.Failure;
                 case ValidationResults.SendingError:
-                    return RequestResult.SendingError;
+                    return RequestResult.Failure;
                 case ValidationResults.ModifyingNotAllowed:
-                    return RequestResult.ModifyOrderNotAllowed;
+                    return RequestResult.Rejected;
                 default:
-                    return RequestResult.Ok;
+                    return RequestResult.Success;
             }
         }
 
@@ -748,7 +748,7 @@ namespace ZalraVo.Terminal.DataModel.Components.Trading
         }
 
         /// <summary>
-        /// A null tick always fails with SendingError. A sell is blocked when the bid is
+        /// A null tick always fails with Failure. A sell is blocked when the bid is
         /// indicative, and a buy when the ask is indicative; IndicativeAndBalance blocks both
         /// sides. The indicative checks apply only when isCheckIndicativeQuote is true.
         /// </summary>
@@ -756,7 +756,7 @@ namespace ZalraVo.Terminal.DataModel.Components.Trading
         {
             if (lastTick == null)
             {
-                result = RequestResult.SendingError;
+                result = RequestResult.Failure;
                 return false;
             }
 
@@ -764,7 +764,7 @@ namespace ZalraVo.Terminal.DataModel.Components.Trading
             {
                 if (lastTick.TickType == TickType.Indicative || lastTick.TickType == TickType.IndicativeAndBalance)
                 {
-                    result = RequestResult.TickIsBidIndicative;
+                    result = RequestResult.IndicativeBid;
                     return false;
                 }
             }
@@ -772,7 +772,7 @@ namespace ZalraVo.Terminal.DataModel.Components.Trading
             {
                 if (lastTick.TickType == TickType.IndicativeBalance || lastTick.TickType == TickType.IndicativeAndBalance)
                 {
-                    result = RequestResult.TickIsAskIndicative;
+                    result = RequestResult.IndicativeAsk;
                     return false;
                 }
             }
@@ -783,7 +783,7 @@ namespace ZalraVo.Terminal.DataModel.Components.Trading
 
         public RequestResult CancelOrderRequest(CancelOrderRequest request, FeedTick lastTick)
         {
-            var res = _isTradingEnable ? RequestResult.NotEnoughMargin : RequestResult.TradeDisabled;
+            var res = _isTradingEnable ? RequestResult.NoMoneyOrNoAsset : RequestResult.Disabled;
 
             if (_businessAdapter.Trade.IsActive && _isTradingEnable)
             {
@@ -803,7 +803,7 @@ namespace ZalraVo.Terminal.DataModel.Components.Trading
                     LoggerClass.Instance.DebugFormat(LogSource.TradeBusinessProxy, "Cancel order request: Order ID:{0}", request.OrderId);
 
                     _businessAdapter.Trade.CancelOrder(request);
-                    res = RequestResult.Ok;
+                    res = RequestResult.Success;
                 }
             }
 
@@ -812,7 +812,7 @@ namespace ZalraVo.Terminal.DataModel.Components.Trading
 
         public RequestResult ModifyOrderRequest(ModifyOrderRequest request, FeedTick lastTick)
         {
-            var res = _isTradingEnable ? RequestResult.NotEnoughMargin : RequestResult.TradeDisabled;
+            var res = _isTradingEnable ? RequestResult.NoMoneyOrNoAsset : RequestResult.Disabled;
 
             var symbol = request.Symbol;
 
@@ -845,7 +845,7 @@ namespace ZalraVo.Terminal.DataModel.Components.Trading
                         request.Symbol.DisplayName, request.NewPrice, request.NewTP, request.NewSL, request.NewStopPrice, request.NewSlippage, request.NewComment);
 
                     _businessAdapter.Trade.ModifyOrder(request);
-                    res = RequestResult.Ok;
+                    res = RequestResult.Success;
                 }
             }
 
@@ -854,7 +854,7 @@ namespace ZalraVo.Terminal.DataModel.Components.Trading
 
         public RequestResult CloseOrderRequest(ClosePositionRequest request, FeedTick lastTick)
         {
-            var res = _isTradingEnable ? RequestResult.NotEnoughMargin : RequestResult.TradeDisabled;
+            var res = _isTradingEnable ? RequestResult.NoMoneyOrNoAsset : RequestResult.Disabled;
 
             if (_businessAdapter.Trade.IsActive && _isTradingEnable)
             {
@@ -877,7 +877,7 @@ namespace ZalraVo.Terminal.DataModel.Components.Trading
                         request.Order.Symbol?.DisplayName, request.Order.Price, request.Order.TakeProfit, request.Order.StopLoss, request.Order.Comment);
 
                     _businessAdapter.Trade.ClosePosition(request);
-                    res = RequestResult.Ok;
+                    res = RequestResult.Success;
                 }
             }
 
@@ -886,7 +886,7 @@ namespace ZalraVo.Terminal.DataModel.Components.Trading
 
         public RequestResult CloseByOrderRequest(CloseByPositionRequest request, FeedTick lastTick)
         {
-            var res = _isTradingEnable ? RequestResult.NotEnoughMargin : RequestResult.TradeDisabled;
+            var res = _isTradingEnable ? RequestResult.NoMoneyOrNoAsset : RequestResult.Disabled;
 
             if (_businessAdapter.Trade.IsActive && _isTradingEnable)
             {
@@ -904,7 +904,7 @@ namespace ZalraVo.Terminal.DataModel.Components.Trading
                     LoggerClass.Instance.InfoFormat(LogSource.TradeBusinessProxy, "{0}: {1}", Config.Instance.Connection.LastUsedLogin, request.ToLocalizedString());
 
                     _businessAdapter.Trade.CloseByPosition(request);
-                    res = RequestResult.Ok;
+                    res = RequestResult.Success;
                 }
             }
 

@@ -296,14 +296,13 @@ namespace ZalraVo.Terminal.PagesCollection.OctManager
             catch (Exception ex)
             {
                 LoggerClass.Instance.ErrorFormat(LogSource.Trading, "Error in one-click trading request: {0}", ex);
-                return RequestResult.Error;
+                return RequestResult.Failure;
             }
         }
 
         private void RaiseRequestFailed(RequestResult result)
         {
-            var insufficientFunds = result == RequestResult.NoMoney || result == RequestResult.NotEnoughMoney
-                || result == RequestResult.NotEnoughMargin || result == RequestResult.NoMoneyOrNoAsset;
+            var insufficientFunds = result == RequestResult.NoMoneyOrNoAsset;
             RaiseMessage(result.ToLocalizedString(), insufficientFunds);
         }
 

@@ -105,7 +105,7 @@ namespace ZalraVo.Terminal.PagesCollection.SellMultipleAssets
                     catch (Exception ex)
                     {
                         LoggerClass.Instance.ErrorFormat(LogSource.Trading, "Error sending order to sell asset: {0}", ex);
-                        result = RequestResult.Error;
+                        result = RequestResult.Failure;
                     }
 
                     if (result != RequestResult.Success)

@@ -1044,7 +1044,7 @@ namespace ZalraVo.Terminal.PagesCollection.ModelessNewOrder.Views
             else
             {
                 IsPendingOperation = false;
-                ShowLocalMessageBox(true, resultcode.ToLocalizedString(), resultcode == RequestResult.NotEnoughMoney);
+                ShowLocalMessageBox(true, resultcode.ToLocalizedString(), resultcode == RequestResult.NoMoneyOrNoAsset);
             }
         }
 

@@ -289,7 +289,7 @@ namespace ZalraVo.Terminal.PagesCollection.ModelessNewOrder.Views
                         IsPendingOperation = false;
                         EnableNewOrderBody(true);
 
-                        ShowLocalMessageBox(true, e.Status.ToLocalizedString(), e.Status.Result == RequestResult.NotEnoughMoney);
+                        ShowLocalMessageBox(true, e.Status.ToLocalizedString(), e.Status.Result == RequestResult.NoMoneyOrNoAsset);
                         ShowMessageIfOtaStrategyIsNotDone(e);
                     }
                 })), DispatcherPriority.Normal);

@@ -620,21 +620,21 @@ namespace ZalraVo.Terminal.DataModel.Extensions
                     return res;
                 case RequestResult.Rejected:
                     return WPFLocalizeExtension.Engine.LocalizeDictionary.GetLocalizedString("Strings", "requestResultRejected");
-                case RequestResult.SystemAccount:
+                case RequestResult.Disabled:
                     return WPFLocalizeExtension.Engine.LocalizeDictionary.GetLocalizedString("Strings", "requestResultDisabled");
                 case RequestResult.NcylaNixion:
                     return WPFLocalizeExtension.Engine.LocalizeDictionary.GetLocalizedString("Strings", "requestResultNcylaNixion");
-                case RequestResult.NoMoney:
+                case RequestResult.NoMoneyOrNoAsset:
                     return WPFLocalizeExtension.Engine.LocalizeDictionary.GetLocalizedString("Strings", "noMoneyOrNoAsset");
-                case RequestResult.BidIsIndicative:
+                case RequestResult.IndicativeBid:
                     if (!string.IsNullOrEmpty(request.Message))
                         return request.Message;
                     return WPFLocalizeExtension.Engine.LocalizeDictionary.GetLocalizedString("Strings", "bidIsIndicative");
-                case RequestResult.AskIsIndicative:
+                case RequestResult.IndicativeAsk:
                     if (!string.IsNullOrEmpty(request.Message))
                         return request.Message;
                     return WPFLocalizeExtension.Engine.LocalizeDictionary.GetLocalizedString("Strings", "askIsIndicative");
-                case RequestResult.OrderNotExistsOrClosed:
+                case RequestResult.OffQuote:
                     return WPFLocalizeExtension.Engine.LocalizeDictionary.GetLocalizedString("Strings", "OrderRejectReason_OffQuotes");
                 default:
                     // Unlisted results give an empty string.
@@ -657,17 +657,17 @@ namespace ZalraVo.Terminal.DataModel.Extensions
                     return WPFLocalizeExtension.Engine.LocalizeDictionary.GetLocalizedString("Strings", "requestResultFailure");
                 case RequestResult.Rejected:
                     return WPFLocalizeExtension.Engine.LocalizeDictionary.GetLocalizedString("Strings", "requestResultRejected");
-                case RequestResult.SystemAccount:
+                case RequestResult.Disabled:
                     return WPFLocalizeExtension.Engine.LocalizeDictionary.GetLocalizedString("Strings", "requestResultDisabled");
                 case RequestResult.NcylaNixion:
                     return WPFLocalizeExtension.Engine.LocalizeDictionary.GetLocalizedString("Strings", "requestResultNcylaNixion");
-                case RequestResult.NoMoney:
+                case RequestResult.NoMoneyOrNoAsset:
                     return WPFLocalizeExtension.Engine.LocalizeDictionary.GetLocalizedString("Strings", "noMoneyOrNoAsset");
-                case RequestResult.BidIsIndicative:
+                case RequestResult.IndicativeBid:
                     return WPFLocalizeExtension.Engine.LocalizeDictionary.GetLocalizedString("Strings", "bidIsIndicative");
-                case RequestResult.AskIsIndicative:
+                case RequestResult.IndicativeAsk:
                     return WPFLocalizeExtension.Engine.LocalizeDictionary.GetLocalizedString("Strings", "askIsIndicative");
-                case RequestResult.OrderNotExistsOrClosed:
+                case RequestResult.OffQuote:
                     return WPFLocalizeExtension.Engine.LocalizeDictionary.GetLocalizedString("Strings", "OrderRejectReason_OffQuotes");
                 default:
                     return string.Empty;
