@@ -225,12 +225,12 @@ namespace ZalraVo.Terminal
 
 			// Non-market orders always open the order window without a prompt. A market order
 			// passes only when the one-click mode matches the click kind, or when one-click is
-			// disabled and the user confirms; in DoubleClick mode a single click does nothing and
+			// disabled and the user confirms; in double-click mode a single click does nothing and
 			// shows no prompt.
 			if (!isMarket
-				|| Config.OneClickTrading == OneClickTradingModes.Enabled && isOneClick
-				|| Config.OneClickTrading == OneClickTradingModes.DoubleClick && isDoubleClick
-				|| Config.OneClickTrading == OneClickTradingModes.Disabled && ConfirmTradeRequest(GetAdvancedBookConfirmTradeRequestMessage(tradingData, symbol)))
+				|| Config.OneClickTrading == OneClickTradingModes.oneClickTrading && isOneClick
+				|| Config.OneClickTrading == OneClickTradingModes.doubleClickTrading && isDoubleClick
+				|| Config.OneClickTrading == OneClickTradingModes.confirmTradeRequest && ConfirmTradeRequest(GetAdvancedBookConfirmTradeRequestMessage(tradingData, symbol)))
 			{
 				var ioc = _controller.CheckIsSymbolCloseOnlyModeForNewOrder(smbName, tradingData.Type, false, tradingData.Side, tradingData.Volume);
 				// The close-only result is passed on so the availability check can account for a

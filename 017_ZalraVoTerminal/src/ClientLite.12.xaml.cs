@@ -272,9 +272,9 @@ namespace ZalraVo.Terminal
             if (Config.OneClickTrading == newOctMode)
                 return;
 
-            // The disclaimer check applies only when leaving DisabledOct. Switching between two
+            // The disclaimer check applies only when leaving confirmTradeRequest. Switching between two
             // enabled modes, or back to disabled, goes straight to the controller.
-            if (Config.OneClickTrading == OneClickTradingModes.DisabledOct && NeedShowDisclaimer(newOctMode))
+            if (Config.OneClickTrading == OneClickTradingModes.confirmTradeRequest && NeedShowDisclaimer(newOctMode))
                 ShowDisclaimer(newOctMode);
             else
                 _controller.UpdateOneClickTradingMode(newOctMode);
@@ -319,7 +319,7 @@ namespace ZalraVo.Terminal
             }
             else if (dialog.IsDctSelected)
             {
-                _controller.UpdateOneClickTradingMode(OneClickTradingModes.OneClickClosing);
+                _controller.UpdateOneClickTradingMode(OneClickTradingModes.doubleClickTrading);
                 octButtonHandled = true;
             }
 

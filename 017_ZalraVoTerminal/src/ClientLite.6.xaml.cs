@@ -396,7 +396,7 @@ namespace ZalraVo.Terminal
 
             // A confirmation appears only when one-click trading is disabled. Otherwise the pair
             // is linked straight away.
-            if (Config.OneClickTrading == OneClickTradingModes.Disabled)
+            if (Config.OneClickTrading == OneClickTradingModes.confirmTradeRequest)
             {
                 var sb = new StringBuilder();
                 sb.AppendLine(LocalizeDictionary.GetLocalizedString("Strings", "areYouSureToLinkOrdersToOcoPair", null));
@@ -415,7 +415,7 @@ namespace ZalraVo.Terminal
                 return;
 
             // One-click trading skips the prompt and unlinks at once.
-            if (Config.OneClickTrading == OneClickTradingModes.Disabled)
+            if (Config.OneClickTrading == OneClickTradingModes.confirmTradeRequest)
             {
                 var sb = new StringBuilder();
                 sb.AppendLine(LocalizeDictionary.GetLocalizedString("Strings", "areYouSureToUnlinkOco", null));
@@ -434,7 +434,7 @@ namespace ZalraVo.Terminal
 
             // Unlinking also deletes the order, so it gets its own confirmation text. It is
             // skipped under one-click trading.
-            if (Config.OneClickTrading == OneClickTradingModes.Disabled)
+            if (Config.OneClickTrading == OneClickTradingModes.confirmTradeRequest)
             {
                 var sb = new StringBuilder();
                 sb.AppendLine(LocalizeDictionary.GetLocalizedString("Strings", "areYouSureToUnlinkAndDelete", null));
@@ -455,7 +455,7 @@ namespace ZalraVo.Terminal
 
             // A single close with one-click disabled may show the disclaimer instead and abort.
             // The user must then retry.
-            if (count == 1 && Config.OneClickTrading == OneClickTradingModes.Disabled)
+            if (count == 1 && Config.OneClickTrading == OneClickTradingModes.confirmTradeRequest)
             {
                 var show = this.NeedShowDisclaimer(null);
                 if (show)
@@ -495,7 +495,7 @@ namespace ZalraVo.Terminal
             else
             {
                 var order = orders[0];
-                if (Config.OneClickTrading == OneClickTradingModes.Disabled)
+                if (Config.OneClickTrading == OneClickTradingModes.confirmTradeRequest)
                 {
                     string text;
                     // OCO and OTA orders get a warning that their linked pair is deleted as well.

@@ -247,7 +247,7 @@ namespace ZalraVo.Terminal
 
             switch (Config.OneClickTrading)
             {
-                case OneClickTradingModes.Off:
+                case OneClickTradingModes.confirmTradeRequest:
                     // When the disclaimer must be shown, the order is dropped and not resumed, so
                     // the user has to place it again afterwards.
                     if (NeedShowDisclaimer())

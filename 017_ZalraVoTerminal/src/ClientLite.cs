@@ -156,7 +156,7 @@ namespace ZalraVo.Terminal
                 if (!res.HasValue || !res.Value)
                     return;
             }
-            else if (Config.OneClickTrading == OneClickTradingModes.Disabled)
+            else if (Config.OneClickTrading == OneClickTradingModes.confirmTradeRequest)
             {
                 // The disclaimer replaces the reverse. The user has to trigger the action again
                 // after seeing it.
@@ -533,7 +533,7 @@ namespace ZalraVo.Terminal
                             // A true value only forces confirmation on. A false value leaves the
                             // user's one-click mode as it is.
                             if (defaultSettings.ConfirmTradeRequests.Value)
-                                ChangeTradingMode(OneClickTradingModes.Disabled);
+                                ChangeTradingMode(OneClickTradingModes.confirmTradeRequest);
                         }
 
                         if (VerifyDefaultSetting(defaultSettings.ChartColorSchemeName, isDefaultSettingsApplied))

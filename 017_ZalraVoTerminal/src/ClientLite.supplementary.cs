@@ -417,9 +417,9 @@ namespace ZalraVo.Terminal
                     popupOct.Close();
                 }
 
-                // In trade-occurred mode the popup is set to stay open, and nothing here resets
+                // In double-click mode the popup is set to stay open, and nothing here resets
                 // StaysOpen for the other modes.
-                if (ZalraVo.Terminal.Settings.Configs.Config.OneClickTrading == OneClickTradingModes.TradeOccurred)
+                if (ZalraVo.Terminal.Settings.Configs.Config.OneClickTrading == OneClickTradingModes.doubleClickTrading)
                 {
                     popupOct.StaysOpen = true;
                 }
@@ -514,7 +514,7 @@ namespace ZalraVo.Terminal
             // In confirmation mode the disclaimer must be accepted before anything else happens.
             // Showing it ends this attempt, so the user has to click again once it has been
             // handled.
-            if (Config.OneClickTrading == OneClickTradingModes.ShowConfirmation)
+            if (Config.OneClickTrading == OneClickTradingModes.confirmTradeRequest)
             {
                 if (NeedShowDisclaimer())
                 {
@@ -534,20 +534,20 @@ namespace ZalraVo.Terminal
 
             // The confirmation text is only built in confirmation mode. In every other mode the
             // message stays empty and is never shown.
-            if (Config.OneClickTrading == OneClickTradingModes.ShowConfirmation)
+            if (Config.OneClickTrading == OneClickTradingModes.confirmTradeRequest)
             {
                 message = string.Format(LocalizeDictionary.GetLocalizedString("Strings", "fmtStrAreYouSureToOpenNewOrder1", null), newOrderRequest.ToOrder().ToLocalizedStringLong(null, !newOrderRequest.IsDefaultSlippage.GetValueOrDefault(true), true, true));
             }
 
             // Gate by mode and click kind. With one-click trading enabled, a single click goes
-            // straight through. With the trade-occurred mode, a double click goes straight
+            // straight through. With double-click trading, a double click goes straight
             // through. A confirmation-mode click sends only if the user confirms. Any other mode
             // and click pair returns null.
-            if (Config.OneClickTrading != OneClickTradingModes.EnableOneClickTrading || isDoubleClick)
+            if (Config.OneClickTrading != OneClickTradingModes.oneClickTrading || isDoubleClick)
             {
-                if (!(Config.OneClickTrading == OneClickTradingModes.TradeOccurred && isDoubleClick))
+                if (!(Config.OneClickTrading == OneClickTradingModes.doubleClickTrading && isDoubleClick))
                 {
-                    if (Config.OneClickTrading != OneClickTradingModes.ShowConfirmation || !ConfirmTradeRequest(message))
+                    if (Config.OneClickTrading != OneClickTradingModes.confirmTradeRequest || !ConfirmTradeRequest(message))
                     {
                         return null;
                     }
@@ -585,11 +585,11 @@ namespace ZalraVo.Terminal
             }
 
             // Direct path: a single click with one-click trading enabled, or a double click in
-            // trade-occurred mode. No disclaimer or confirmation is shown on this path. Other mode
+            // double-click mode. No disclaimer or confirmation is shown on this path. Other mode
             // and click pairs fall through to the confirmation branch, which only acts in
             // confirmation mode.
-            if (Config.OneClickTrading == OneClickTradingModes.EnableOneClickTrading && !isDblCkick
-                || (Config.OneClickTrading == OneClickTradingModes.TradeOccurred && isDblCkick))
+            if (Config.OneClickTrading == OneClickTradingModes.oneClickTrading && !isDblCkick
+                || (Config.OneClickTrading == OneClickTradingModes.doubleClickTrading && isDblCkick))
             {
                 if (!CheckTraderAvailability(order.Symbol?.UniqueName, true, false, true, true, true, true, true, true))
                 {
@@ -600,7 +600,7 @@ namespace ZalraVo.Terminal
                 return;
             }
 
-            if (Config.OneClickTrading == OneClickTradingModes.ShowConfirmation)
+            if (Config.OneClickTrading == OneClickTradingModes.confirmTradeRequest)
             {
                 if (NeedShowDisclaimer())
                 {
@@ -628,13 +628,13 @@ namespace ZalraVo.Terminal
 
         /// <summary>
         /// The close is routed through the shared close path, which applies its own handling. This
-        /// method only filters by mode: a double click works only in trade-occurred mode, and a
+        /// method only filters by mode: a double click works only in double-click mode, and a
         /// single click works in enabled or confirmation mode.
         /// </summary>
         private void OCT_CloseOrder(Order order, bool isDblCkick)
         {
-            if ((isDblCkick && Config.OneClickTrading == OneClickTradingModes.TradeOccurred)
-                || (!isDblCkick && (Config.OneClickTrading == OneClickTradingModes.EnableOneClickTrading || Config.OneClickTrading == OneClickTradingModes.ShowConfirmation)))
+            if ((isDblCkick && Config.OneClickTrading == OneClickTradingModes.doubleClickTrading)
+                || (!isDblCkick && (Config.OneClickTrading == OneClickTradingModes.oneClickTrading || Config.OneClickTrading == OneClickTradingModes.confirmTradeRequest)))
                 CloseOrders(new List<Order>() { order });
         }
 
@@ -644,8 +644,8 @@ namespace ZalraVo.Terminal
         /// </summary>
         private void OCT_ResetTakeProfit(Order order, bool isDblCkick)
         {
-            if (Config.OneClickTrading == OneClickTradingModes.EnableOneClickTrading && !isDblCkick
-                || (Config.OneClickTrading == OneClickTradingModes.TradeOccurred && isDblCkick))
+            if (Config.OneClickTrading == OneClickTradingModes.oneClickTrading && !isDblCkick
+                || (Config.OneClickTrading == OneClickTradingModes.doubleClickTrading && isDblCkick))
             {
                 if (!CheckTraderAvailability(order.Symbol?.UniqueName, true, false, true, true, true, true, true, false))
                 {
@@ -656,7 +656,7 @@ namespace ZalraVo.Terminal
                 return;
             }
 
-            if (Config.OneClickTrading == OneClickTradingModes.ShowConfirmation)
+            if (Config.OneClickTrading == OneClickTradingModes.confirmTradeRequest)
             {
                 if (NeedShowDisclaimer())
                 {
@@ -683,8 +683,8 @@ namespace ZalraVo.Terminal
         /// </summary>
         private void OCT_ResetStopLoss(Order order, bool isDblCkick)
         {
-            if (Config.OneClickTrading == OneClickTradingModes.EnableOneClickTrading && !isDblCkick
-                || (Config.OneClickTrading == OneClickTradingModes.TradeOccurred && isDblCkick))
+            if (Config.OneClickTrading == OneClickTradingModes.oneClickTrading && !isDblCkick
+                || (Config.OneClickTrading == OneClickTradingModes.doubleClickTrading && isDblCkick))
             {
                 if (!CheckTraderAvailability(order.Symbol?.UniqueName, true, false, true, true, true, true, true, false))
                 {
@@ -695,7 +695,7 @@ namespace ZalraVo.Terminal
                 return;
             }
 
-            if (Config.OneClickTrading == OneClickTradingModes.ShowConfirmation)
+            if (Config.OneClickTrading == OneClickTradingModes.confirmTradeRequest)
             {
                 if (NeedShowDisclaimer())
                 {

@@ -87,15 +87,15 @@ namespace ZalraVo.Terminal.PagesCollection
             OneClickTradingModes mode;
             if (item == _miOneClickTrading)
             {
-                mode = OneClickTradingModes.OneClick;
+                mode = OneClickTradingModes.oneClickTrading;
             }
             else if (item == _miDoubleClickTrading)
             {
-                mode = OneClickTradingModes.DoubleClick;
+                mode = OneClickTradingModes.doubleClickTrading;
             }
             else
             {
-                mode = OneClickTradingModes.Disabled;
+                mode = OneClickTradingModes.confirmTradeRequest;
             }
 
             // The mode is re-applied only when it differs from the current one, and the current

@@ -369,8 +369,8 @@ namespace ZalraVo.Terminal.PagesCollection
         {
             if (_tradeLineContextMenu.Tag is IDynamicLabeledLine line)
             {
-                // The second argument is true only in the one-click close-position trading mode.
-                ClosePositionOrResetLimit(line, Config.OneClickTrading == OneClickTradingModes.OneClickClosePosition);
+                // The second argument is true only in one-click trading mode.
+                ClosePositionOrResetLimit(line, Config.OneClickTrading == OneClickTradingModes.oneClickTrading);
             }
         }
 

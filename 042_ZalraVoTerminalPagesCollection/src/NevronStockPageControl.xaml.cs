@@ -249,9 +249,9 @@ namespace ZalraVo.Terminal.PagesCollection
                 _miAddAlertBid.InputGestureText = _miAddAlertAsk.InputGestureText = price.ToString(_symbolFormat, CultureInfo.InvariantCulture);
             }
 
-            _miСonfirmTradeRequest.IsChecked = Config.OneClickTrading == OneClickTradingModes.Confirmation;
-            _miOneClickTrading.IsChecked = Config.OneClickTrading == OneClickTradingModes.OneClick;
-            _miDoubleClickTrading.IsChecked = Config.OneClickTrading == OneClickTradingModes.DoubleClick;
+            _miСonfirmTradeRequest.IsChecked = Config.OneClickTrading == OneClickTradingModes.confirmTradeRequest;
+            _miOneClickTrading.IsChecked = Config.OneClickTrading == OneClickTradingModes.oneClickTrading;
+            _miDoubleClickTrading.IsChecked = Config.OneClickTrading == OneClickTradingModes.doubleClickTrading;
 
             _miBarChart.IsChecked = ToolBarBarChart;
             _miCandleSticks.IsChecked = ToolBarStockChart;

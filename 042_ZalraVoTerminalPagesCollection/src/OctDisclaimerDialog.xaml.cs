@@ -63,7 +63,7 @@ namespace ZalraVo.Terminal.PagesCollection
             // With no mode, OK reports neither selection, the same as Cancel.
             if (_tradingMode != null)
             {
-                if (_tradingMode == T.ClickAndTrade)
+                if (_tradingMode == T.oneClickTrading)
                     _isOctSelected = true;
 
                 else if (_tradingMode == T.doubleClickTrading)

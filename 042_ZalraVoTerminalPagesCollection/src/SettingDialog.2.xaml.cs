@@ -306,7 +306,7 @@ namespace ZalraVo.Terminal.PagesCollection
 
         /// <summary>
         /// Reverses the localized one-click trading label. Any text that matches neither known
-        /// label maps to Standard.
+        /// label maps to doubleClickTrading, the third mode.
         /// </summary>
         private static OneClickTradingModes StringToOctMode(string str)
         {
@@ -314,7 +314,7 @@ namespace ZalraVo.Terminal.PagesCollection
                 return OneClickTradingModes.confirmTradeRequest;
             if (LocalizeDictionary.GetLocalizedString("Strings", "oneClickTrading") == str)
                 return OneClickTradingModes.oneClickTrading;
-            return OneClickTradingModes.Standard;
+            return OneClickTradingModes.doubleClickTrading;
         }
         #endregion
     }

@@ -46,15 +46,15 @@ namespace ZalraVo.Terminal.PagesCollection
 					OctDisclaimerDialog octDialog = new OctDisclaimerDialog(StringToOctMode(combobox.SelectedItem as string)) { Owner = this };
 					octDialog.ShowDialog();
 					
-					// Closing the disclaimer without choosing OCT or DCT gives None. None is
-					// written back to the combo box and sent to the controller, so trading is not
-					// switched to the requested mode.
+					// Closing the disclaimer without choosing OCT or DCT gives confirmTradeRequest,
+					// which is written back to the combo box and sent to the controller, so trading is
+					// not switched to the requested mode.
 					if (octDialog.IsOctSelected)
-						octMode = OneClickTradingModes.OCT;
+						octMode = OneClickTradingModes.oneClickTrading;
 					else if (octDialog.IsDctSelected)
-						octMode = OneClickTradingModes.DCT;
+						octMode = OneClickTradingModes.doubleClickTrading;
 					else
-						octMode = OneClickTradingModes.None;
+						octMode = OneClickTradingModes.confirmTradeRequest;
 						
 					// Consent is stored only when a mode was actually chosen and "don't ask again"
 					// was ticked. Otherwise the disclaimer returns on the next switch.

@@ -1235,8 +1235,8 @@ namespace ZalraVo.Terminal.WPFNevronChart
                         }
                         var lines = _charts[0].Annotations.GetAllLinesToClose(_wfChartHostCtrl._nChartCtrl, stockChart, stockChart.StockDataMdl, pt);
                         // A single click closes positions only when one-click trading is not in
-                        // Normal mode; otherwise the double-click handler does it.
-                        if (lines.Count > 0 && ClosePositionRequest != null && ZalraVo.Terminal.Settings.Configs.Config.OneClickTrading != ZalraVo.Terminal.Common.BusinessObjects.OneClickTradingModes.Normal)
+                        // double-click mode; otherwise the double-click handler does it.
+                        if (lines.Count > 0 && ClosePositionRequest != null && ZalraVo.Terminal.Settings.Configs.Config.OneClickTrading != ZalraVo.Terminal.Common.BusinessObjects.OneClickTradingModes.doubleClickTrading)
                         {
                             var pos = GetMouseCoordinates();
                             ClosePositionRequest(lines, false, pos);

@@ -7,27 +7,6 @@ namespace ZalraVo.Terminal.Common.BusinessObjects
     {
         confirmTradeRequest,
         oneClickTrading,
-        doubleClickTrading,
-        ByDoubleClick,
-        Cancel,
-        ClickAndTrade,
-        Confirmation,
-        DCT,
-        Disabled,
-        DisabledOct,
-        DoubleClick,
-        EasyOrder,
-        EnableOneClickTrading,
-        Enabled,
-        None,
-        Normal,
-        OCT,
-        Off,
-        OneClick,
-        OneClickClosePosition,
-        OneClickClosing,
-        ShowConfirmation,
-        Standard,
-        TradeOccurred,
+        doubleClickTrading
     }
 }

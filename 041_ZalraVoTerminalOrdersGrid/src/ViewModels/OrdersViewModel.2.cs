@@ -582,9 +582,9 @@ namespace ZalraVo.Terminal.OrdersGrid.ViewModels
             var orderVm = SelectedItem;
             if (orderVm is object)
             {
-                // When one-click trading is set to cancel, the close goes ahead without asking the
+                // In one-click trading mode the close goes ahead without asking the
                 // user for a reason.
-                bool DontAskForReason = Config.OneClickTrading == OneClickTradingModes.Cancel;
+                bool DontAskForReason = Config.OneClickTrading == OneClickTradingModes.oneClickTrading;
 
                 CloseOrderPressed.Invoke(orderVm.Model, DontAskForReason);
             }

@@ -2272,9 +2272,9 @@ namespace ZalraVo.Terminal.OrdersGrid.Views
         private void ViewModel_OnCloseOcoOrderPressed(Order order, bool isDblClick)
         {
             // The menu opens on a double click only in one-click mode, and on a single click only
-            // in double-click or easy-order mode; every other combination does nothing.
-            if ((isDblClick && Config.OneClickTrading == OneClickTradingModes.OneClick) ||
-                (!isDblClick && (Config.OneClickTrading == OneClickTradingModes.DoubleClick || Config.OneClickTrading == OneClickTradingModes.EasyOrder)))
+            // in double-click or confirmation mode; every other combination does nothing.
+            if ((isDblClick && Config.OneClickTrading == OneClickTradingModes.oneClickTrading) ||
+                (!isDblClick && (Config.OneClickTrading == OneClickTradingModes.doubleClickTrading || Config.OneClickTrading == OneClickTradingModes.confirmTradeRequest)))
             {
                 CreateOcoContextMenu();
                 _ocoContextMenu.IsOpen = true;

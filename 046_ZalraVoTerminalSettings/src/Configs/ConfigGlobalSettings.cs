@@ -636,7 +636,7 @@ namespace ZalraVo.Terminal.Settings.Configs
             }
         }
 
-        public static bool IsOctEnabled => OneClickTrading != OneClickTradingModes.Disabled;
+        public static bool IsOctEnabled => OneClickTrading != OneClickTradingModes.confirmTradeRequest;
 
         #endregion One Click Trading
 

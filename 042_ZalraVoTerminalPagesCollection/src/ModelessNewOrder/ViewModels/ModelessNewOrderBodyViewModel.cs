@@ -1232,27 +1232,27 @@ namespace ZalraVo.Terminal.PagesCollection.ModelessNewOrder.ViewModels
         {
             // With one-click disabled the single click still sends the order. Confirmation is
             // presumably handled inside the model, as the double-click path only acts in
-            // ByDoubleClick mode. In ByDoubleClick mode single clicks do nothing, so the two
+            // double-click mode. In double-click mode single clicks do nothing, so the two
             // handlers never both send.
-            if (Config.OneClickTrading == OneClickTradingModes.Enabled || Config.OneClickTrading == OneClickTradingModes.Disabled)
+            if (Config.OneClickTrading == OneClickTradingModes.oneClickTrading || Config.OneClickTrading == OneClickTradingModes.confirmTradeRequest)
                 _dm.OnSell();
         }
 
         private void OnSellDblClick()
         {
-            if (Config.OneClickTrading == OneClickTradingModes.ByDoubleClick)
+            if (Config.OneClickTrading == OneClickTradingModes.doubleClickTrading)
                 _dm.OnSell();
         }
 
         private void OnBuy()
         {
-            if (Config.OneClickTrading == OneClickTradingModes.Enabled || Config.OneClickTrading == OneClickTradingModes.Disabled)
+            if (Config.OneClickTrading == OneClickTradingModes.oneClickTrading || Config.OneClickTrading == OneClickTradingModes.confirmTradeRequest)
                 _dm.OnBuy();
         }
 
         private void OnBuyDblClick()
         {
-            if (Config.OneClickTrading == OneClickTradingModes.ByDoubleClick)
+            if (Config.OneClickTrading == OneClickTradingModes.doubleClickTrading)
                 _dm.OnBuy();
         }
 
@@ -1260,12 +1260,12 @@ namespace ZalraVo.Terminal.PagesCollection.ModelessNewOrder.ViewModels
         {
             if (IsLimitEnabled)
             {
-                // One shared rule for all order buttons. Enabled accepts single clicks,
-                // ByDoubleClick accepts only the double-click command, and Disabled accepts
-                // either. In Disabled mode a double click can therefore pass twice.
-                if ((Config.OneClickTrading == OneClickTradingModes.Enabled && isOneClick)
-                    || (Config.OneClickTrading == OneClickTradingModes.ByDoubleClick && isDoubleClick)
-                    || Config.OneClickTrading == OneClickTradingModes.Disabled)
+                // One shared rule for all order buttons. One-click mode accepts single clicks,
+                // double-click mode only the double-click command, and confirmation mode either.
+                // In confirmation mode a double click can therefore pass twice.
+                if ((Config.OneClickTrading == OneClickTradingModes.oneClickTrading && isOneClick)
+                    || (Config.OneClickTrading == OneClickTradingModes.doubleClickTrading && isDoubleClick)
+                    || Config.OneClickTrading == OneClickTradingModes.confirmTradeRequest)
                 {
                     _dm.OnLimit();
                 }
@@ -1293,9 +1293,9 @@ namespace ZalraVo.Terminal.PagesCollection.ModelessNewOrder.ViewModels
         {
             if (IsStopEnabled)
             {
-                if ((Config.OneClickTrading == OneClickTradingModes.Enabled && isOneClick)
-                    || (Config.OneClickTrading == OneClickTradingModes.ByDoubleClick && isDoubleClick)
-                    || Config.OneClickTrading == OneClickTradingModes.Disabled)
+                if ((Config.OneClickTrading == OneClickTradingModes.oneClickTrading && isOneClick)
+                    || (Config.OneClickTrading == OneClickTradingModes.doubleClickTrading && isDoubleClick)
+                    || Config.OneClickTrading == OneClickTradingModes.confirmTradeRequest)
                 {
                     _dm.OnStop();
                 }
@@ -1321,9 +1321,9 @@ namespace ZalraVo.Terminal.PagesCollection.ModelessNewOrder.ViewModels
         {
             if (IsStopLimitEnabled)
             {
-                if ((Config.OneClickTrading == OneClickTradingModes.Enabled && isOneClick)
-                    || (Config.OneClickTrading == OneClickTradingModes.ByDoubleClick && isDoubleClick)
-                    || Config.OneClickTrading == OneClickTradingModes.Disabled)
+                if ((Config.OneClickTrading == OneClickTradingModes.oneClickTrading && isOneClick)
+                    || (Config.OneClickTrading == OneClickTradingModes.doubleClickTrading && isDoubleClick)
+                    || Config.OneClickTrading == OneClickTradingModes.confirmTradeRequest)
                 {
                     _dm.OnStopLimit();
                 }
@@ -2230,9 +2230,9 @@ namespace ZalraVo.Terminal.PagesCollection.ModelessNewOrder.ViewModels
         {
             if (IsPlaceOcoEnabled)
             {
-                if ((Config.OneClickTrading == OneClickTradingModes.Enabled && isOneClick)
-                    || (Config.OneClickTrading == OneClickTradingModes.ByDoubleClick && isDoubleClick)
-                    || Config.OneClickTrading == OneClickTradingModes.Disabled)
+                if ((Config.OneClickTrading == OneClickTradingModes.oneClickTrading && isOneClick)
+                    || (Config.OneClickTrading == OneClickTradingModes.doubleClickTrading && isDoubleClick)
+                    || Config.OneClickTrading == OneClickTradingModes.confirmTradeRequest)
                 {
                     _dm.OnPlaceOco();
                 }
@@ -2385,9 +2385,9 @@ namespace ZalraVo.Terminal.PagesCollection.ModelessNewOrder.ViewModels
         {
             if (IsPlaceOtaEnabled)
             {
-                if ((Config.OneClickTrading == OneClickTradingModes.Enabled && isOneClick)
-                    || (Config.OneClickTrading == OneClickTradingModes.ByDoubleClick && isDoubleClick)
-                    || Config.OneClickTrading == OneClickTradingModes.Disabled)
+                if ((Config.OneClickTrading == OneClickTradingModes.oneClickTrading && isOneClick)
+                    || (Config.OneClickTrading == OneClickTradingModes.doubleClickTrading && isDoubleClick)
+                    || Config.OneClickTrading == OneClickTradingModes.confirmTradeRequest)
                 {
                     _dm.OnPlaceOta();
                 }
@@ -2493,9 +2493,9 @@ namespace ZalraVo.Terminal.PagesCollection.ModelessNewOrder.ViewModels
         {
             if (IsPlaceLadderEnabled)
             {
-                if ((Config.OneClickTrading == OneClickTradingModes.Enabled && isOneClick)
-                    || (Config.OneClickTrading == OneClickTradingModes.ByDoubleClick && isDoubleClick)
-                    || Config.OneClickTrading == OneClickTradingModes.Disabled)
+                if ((Config.OneClickTrading == OneClickTradingModes.oneClickTrading && isOneClick)
+                    || (Config.OneClickTrading == OneClickTradingModes.doubleClickTrading && isDoubleClick)
+                    || Config.OneClickTrading == OneClickTradingModes.confirmTradeRequest)
                 {
                     _dm.OnPlaceLadder();
                 }
@@ -2594,9 +2594,9 @@ namespace ZalraVo.Terminal.PagesCollection.ModelessNewOrder.ViewModels
         {
             if (IsPlaceObdEnabled)
             {
-                if ((Config.OneClickTrading == OneClickTradingModes.Enabled && isOneClick)
-                    || (Config.OneClickTrading == OneClickTradingModes.ByDoubleClick && isDoubleClick)
-                    || Config.OneClickTrading == OneClickTradingModes.Disabled)
+                if ((Config.OneClickTrading == OneClickTradingModes.oneClickTrading && isOneClick)
+                    || (Config.OneClickTrading == OneClickTradingModes.doubleClickTrading && isDoubleClick)
+                    || Config.OneClickTrading == OneClickTradingModes.confirmTradeRequest)
                 {
                     _dm.OnPlaceObd();
                 }

@@ -378,7 +378,7 @@ namespace ZalraVo.Terminal.PagesCollection.ModelessNewOrder.Views
             {
                 // Confirmation is skipped only in one-click mode with no SL/TP warning. A warning
                 // always asks the user, even when one-click trading is on.
-                if (Config.OneClickTrading == OneClickTradingModes.Disabled || !string.IsNullOrEmpty(slTpWarning))
+                if (Config.OneClickTrading == OneClickTradingModes.confirmTradeRequest || !string.IsNullOrEmpty(slTpWarning))
                 {
                     var order = nor.ToOrder();
                     var confirmed = ConfirmTradeRequest(order, slTpWarning);

@@ -901,7 +901,7 @@ namespace ZalraVo.Terminal.PagesCollection.ModelessNewOrder.Views
             // The levels now travel as the two closing orders, not on the position.
             nor.StopLoss = null;
             nor.TakeProfit = null;
-            if (Config.OneClickTrading == OneClickTradingModes.Disabled || !string.IsNullOrEmpty(slTpWarning))
+            if (Config.OneClickTrading == OneClickTradingModes.confirmTradeRequest || !string.IsNullOrEmpty(slTpWarning))
             {
                 if (!ConfirmOcoTradeRequest(new[] { nor.ToOrder(), limitOrder?.ToOrder(), stopOrder?.ToOrder() }, slTpWarning))
                     return;
@@ -919,7 +919,7 @@ namespace ZalraVo.Terminal.PagesCollection.ModelessNewOrder.Views
             var order2 = _newOrderBodyViewModel.OcoOrder2Vm.ToNewOrderRequest(_symbol);
             order1.OneCancelsTheOtherFlag = order2.OneCancelsTheOtherFlag = true;
             order1.ImmediateOrCancel = order2.ImmediateOrCancel = false;
-            if (Config.OneClickTrading == OneClickTradingModes.Disabled)
+            if (Config.OneClickTrading == OneClickTradingModes.confirmTradeRequest)
             {
                 if (!ConfirmOcoTradeRequest(new[] { order1.ToOrder(), order2.ToOrder() }, string.Empty))
                     return;
@@ -940,7 +940,7 @@ namespace ZalraVo.Terminal.PagesCollection.ModelessNewOrder.Views
             var order2 = _newOrderBodyViewModel.OtaOrder2Vm.ToNewOrderRequest(_symbol, true);
             SetStrategyStopLevels(order1, _newOrderBodyViewModel.OtaOrder1Vm);
             SetStrategyStopLevels(order2, _newOrderBodyViewModel.OtaOrder2Vm);
-            if (Config.OneClickTrading == OneClickTradingModes.Disabled)
+            if (Config.OneClickTrading == OneClickTradingModes.confirmTradeRequest)
             {
                 if (!ConfirmOtaTradeRequest(new[] { order1.ToOrder(), order2.ToOrder() }))
                     return;
@@ -998,7 +998,7 @@ namespace ZalraVo.Terminal.PagesCollection.ModelessNewOrder.Views
             order.TriggerType = ContingentOrderTriggerType.OnTime;
             order.TriggerTime = vm.OpenAtTime;
             SetStrategyStopLevels(order, vm);
-            if (Config.OneClickTrading == OneClickTradingModes.Disabled)
+            if (Config.OneClickTrading == OneClickTradingModes.confirmTradeRequest)
             {
                 if (!ConfirmObdTradeRequest(order.ToOrder(), string.Empty))
                     return;
