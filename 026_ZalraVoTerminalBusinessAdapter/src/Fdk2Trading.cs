@@ -400,7 +400,7 @@ namespace ZalraVo.Terminal.BusinessAdapter
         {
             ExecutionException executionException = e as ExecutionException;
             if (executionException != null && executionException.Report != null &&
-                FdkConverter.GetExecutionType(executionException.Report) == ExecutionType.Error)
+                FdkConverter.GetExecutionType(executionException.Report) == ExecutionType.Rejected)
                 request.Result = RequestResult.Rejected;
             else
                 request.Result = RequestResult.Failure;

@@ -341,7 +341,7 @@ namespace ZalraVo.Terminal.DataModel.Components
                             case AlertOrderCondition.OrderNotPlaced:
                             case AlertOrderCondition.OrderModified:
                                 exReport.ExecType = ExecutionType.Replace;
-                                exReport.Order.Status = OrderStatus.Replaced;
+                                exReport.Order.Status = OrderStatus.Calculated;
                                 break;
                             case AlertOrderCondition.OrderFilled:
                                 exReport.ExecType = ExecutionType.Trade;
@@ -358,8 +358,8 @@ namespace ZalraVo.Terminal.DataModel.Components
                                 // shows a partial fill instead.
                                 if(order.IsPending)
                                 {
-                                    exReport.ExecType = ExecutionType.Activated;
-                                    exReport.Order.Status = OrderStatus.PendingActivated;
+                                    exReport.ExecType = ExecutionType.Trade;
+                                    exReport.Order.Status = OrderStatus.Activated;
                                 }
                                 else
                                 {

@@ -482,15 +482,15 @@ namespace ZalraVo.Terminal.BusinessAdapter.Fdk2
             switch (report.ExecutionType)
             {
                 case FDK.Common.ExecutionType.New: return ExecutionType.New;
-                case FDK.Common.ExecutionType.PartialFill: return ExecutionType.PartiallyFilled;
-                case FDK.Common.ExecutionType.Filled: return ExecutionType.Filled;
+                case FDK.Common.ExecutionType.PartialFill: return ExecutionType.Trade;
+                case FDK.Common.ExecutionType.Filled: return ExecutionType.Trade;
                 case FDK.Common.ExecutionType.Expired: return ExecutionType.Expired;
                 case FDK.Common.ExecutionType.Canceled: return ExecutionType.Canceled;
                 case FDK.Common.ExecutionType.Replace: return ExecutionType.Replace;
                 case FDK.Common.ExecutionType.Rejected: return ExecutionType.Rejected;
 
-                case FDK.Common.ExecutionType.CancelRejected: return ExecutionType.CancelRejected;
-                case FDK.Common.ExecutionType.ReplaceRejected: return ExecutionType.ReplaceRejected;
+                case FDK.Common.ExecutionType.CancelRejected: return ExecutionType.Rejected;
+                case FDK.Common.ExecutionType.ReplaceRejected: return ExecutionType.Rejected;
                 case FDK.Common.ExecutionType.Calculated: return ExecutionType.Calculated;
                 case FDK.Common.ExecutionType.DoneForDay: return ExecutionType.DoneForDay;
                 case FDK.Common.ExecutionType.Stopped: return ExecutionType.Stopped;
@@ -582,7 +582,7 @@ namespace ZalraVo.Terminal.BusinessAdapter.Fdk2
             execReport.Order = tr.ToClientOrder(tradingData);
             // Trade records only refresh the order cache. They are tagged Pending with status New
             // whatever their real state, so they must not be read as real executions.
-            execReport.ExecType = ExecutionType.Pending; // execution reports for cache updating only
+            execReport.ExecType = ExecutionType.None; // execution reports for cache updating only
             execReport.Order.Status = OrderStatus.New; // execution reports for cache updating only
             return execReport;
         }

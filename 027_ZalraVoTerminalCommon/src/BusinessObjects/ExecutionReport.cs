@@ -44,7 +44,7 @@ namespace ZalraVo.Terminal.Common.BusinessObjects
                 }
 
                 // New Order Verified
-                if (!Order.IsPosition && Order.Status == OrderStatus.Initiated && ExecType == ExecutionType.Initiated)
+                if (!Order.IsPosition && Order.Status == OrderStatus.New && ExecType == ExecutionType.New)
                 {
                     return ExecutionReportStatus.NewOrderVerified;
                 }

@@ -19,15 +19,7 @@ namespace ZalraVo.Terminal.Common.BusinessObjects
         PendingClose = 10,
         Split = 11,
         ChargedSwap = 12,
-        Activated = 13,
-        CancelRejected = 14,
         DoneForDay = 15,
-        Error = 16,
-        Filled = 17,
-        Initiated = 18,
-        PartiallyFilled = 19,
-        Pending = 20,
-        ReplaceRejected = 21,
         Stopped = 22,
     }
 }

@@ -19,15 +19,9 @@ namespace ZalraVo.Terminal.Common.BusinessObjects
         PendingClose = 10, //position is pending close request
         Activated = 11, //pending order has been activated
         Executing = 12, //order or position is going to be changed
-        Accepted = 13,
         DoneForDay = 14,
         GtcRenewed = 15,
-        Initiated = 16,
-        PendingActivated = 17,
-        PendingExecution = 18,
         PendingNew = 19,
-        RejectedByDealer = 20,
-        Replaced = 21,
         Stopped = 22,
     }
 }

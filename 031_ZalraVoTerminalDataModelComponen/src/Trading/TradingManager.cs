@@ -167,7 +167,7 @@ namespace ZalraVo.Terminal.DataModel.Components.Trading
             {
                 // Pending-new reports are routine, so they are logged at debug level. All other
                 // statuses are logged at info level.
-                if (args.ExecReport.Status != ExecutionReportStatus.PendingNew)
+                if (args.ExecReport.Status != ExecutionReportStatus.NewOrderVerified)
                     LoggerClass.Instance.InfoFormat(LogSource.TradeBusinessProxy, "{0}: {1}", Config.Instance.Connection.LastUsedLogin, alert);
                 else
                     LoggerClass.Instance.DebugFormat(LogSource.TradeBusinessProxy, "{0}: {1}", Config.Instance.Connection.LastUsedLogin, alert);
@@ -476,9 +476,10 @@ namespace ZalraVo.Terminal.DataModel.Components.Trading
 
             switch (args.ExecReport.Status)
             {
-                // Once any order in a three-order group fills, the group is dropped. A pending OTA
-                // follow-up whose first order fills is also dropped, without being sent.
-                case ExecutionReportStatus.Fill:
+                // Once the position of a three-order group, or the first order of an OTA, is
+                // rejected or expires, its stored follow-up orders are dropped without being sent.
+                case ExecutionReportStatus.NewOrderRejected:
+                case ExecutionReportStatus.PendingOrderExpired:
                     {
                         var oco3Item = GetOco3ItemByAnyId(args.ExecReport.Order.ClientOrderId);
                         if (oco3Item != null)
@@ -493,11 +494,10 @@ namespace ZalraVo.Terminal.DataModel.Components.Trading
                         }
                     }
                     break;
-                // The stored pending orders are sent only when the position is rejected or
-                // expires. In both cases the entry is removed before anything is sent, so a
-                // repeated report cannot send the orders twice.
-                case ExecutionReportStatus.Rejected:
-                case ExecutionReportStatus.Expired:
+                // The stored pending orders are sent once the position's market order is filled.
+                // The entry is removed before anything is sent, so a repeated report cannot send
+                // the orders twice.
+                case ExecutionReportStatus.MarketOrderAccepted:
                     {
                         var oco3Item = GetOco3ItemByPositionId(args.ExecReport.Order.ClientOrderId);
                         if (oco3Item != null)
@@ -526,10 +526,11 @@ namespace ZalraVo.Terminal.DataModel.Components.Trading
                         }
                     }
                     break;
-                // Activation of the first order releases the second one. The entry is removed
-                // before sending, so a repeated activation report cannot send the second order
+                // Placement of the first order releases the second one. The entry is removed
+                // before sending, so a repeated placement report cannot send the second order
                 // again.
-                case ExecutionReportStatus.Activated:
+                case ExecutionReportStatus.NewOrderVerified:
+                case ExecutionReportStatus.PendingOrderPlaced:
                     {
                         var otaItem = GetSecondOtaOrderRequestByFirstClientOrderId(args.ExecReport.Order.ClientOrderId);
                         if (otaItem != null)
@@ -564,8 +565,7 @@ namespace ZalraVo.Terminal.DataModel.Components.Trading
         }
 
         /// <summary>
-        /// Assumes both pending orders are non-null. The position lookup handles null pending
-        /// orders, but this lookup does not.
+        /// Either pending order may be null when the position was sent with only S/L or only T/P.
         /// </summary>
         private ThreeOcoNewOrderRequest GetOco3ItemByAnyId(string clientOrderId)
         {
@@ -574,8 +574,8 @@ namespace ZalraVo.Terminal.DataModel.Components.Trading
                 foreach (var item in _threeOcoNewOrderList)
                 {
                     if (item.Position.CliendOrderId == clientOrderId ||
-                        item.Pending1.CliendOrderId == clientOrderId ||
-                        item.Pending2.CliendOrderId == clientOrderId)
+                        item.Pending1?.CliendOrderId == clientOrderId ||
+                        item.Pending2?.CliendOrderId == clientOrderId)
                         return item;
                 }
             }

@@ -361,7 +361,7 @@ namespace ZalraVo.Terminal.PagesCollection.OctManager
         {
             return er.ExecType == ExecutionType.Rejected
                 || er.Order.Status == OrderStatus.Rejected
-                || er.Order.Status == OrderStatus.RejectedByDealer;
+                || er.Order.Status == OrderStatus.Rejected;
         }
     }
 }

@@ -522,7 +522,6 @@ namespace ZalraVo.Terminal.PagesCollection.ModelessNewOrder.Views
                                 ShowLocalMessageBox(true, er.ToLocalizedString());
                                 break;
                             case OrderStatus.New:
-                            case OrderStatus.Accepted:
                             case OrderStatus.Calculated:
                             case OrderStatus.Activated:
                                 ShowLocalMessageBox(true, er.ToLocalizedString());

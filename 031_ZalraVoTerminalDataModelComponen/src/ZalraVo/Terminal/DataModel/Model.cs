@@ -468,14 +468,18 @@ namespace ZalraVo.Terminal.DataModel
 
             switch (executionReport.Status)
             {
-                case ExecutionReportStatus.ExecutionReportStatus_New:
+                case ExecutionReportStatus.NewOrderVerified:
                     RaiseTradingEvent(TradingEventType.AccountUpdated);
                     break;
-                case ExecutionReportStatus.ExecutionReportStatus_PartialFill:
+                case ExecutionReportStatus.MarketOrderFilledPartially:
+                case ExecutionReportStatus.PendingOrderTriggeredPartialy:
+                case ExecutionReportStatus.PositionClosedPartialy:
                     RaiseTradingEvent(TradingEventType.OrderFilled);
                     isOrderDone = true;
                     break;
-                case ExecutionReportStatus.ExecutionReportStatus_Fill:
+                case ExecutionReportStatus.MarketOrderAccepted:
+                case ExecutionReportStatus.PendingOrderTriggered:
+                case ExecutionReportStatus.PositionClosed:
                     RaiseTradingEvent(TradingEventType.OrderFilled);
                     isOrderDone = true;
                     break;
@@ -487,34 +491,40 @@ namespace ZalraVo.Terminal.DataModel
                     RaiseTradingEvent(TradingEventType.OrderFilled);
                     isEditOrder = true;
                     break;
-                case ExecutionReportStatus.ExecutionReportStatus_PendingCancel:
+                case ExecutionReportStatus.PendingOrderCanceling:
+                case ExecutionReportStatus.PositionCanceling:
                     RaiseTradingEvent(TradingEventType.AccountUpdated);
                     break;
-                case ExecutionReportStatus.ExecutionReportStatus_PendingReplace:
+                case ExecutionReportStatus.PendingOrderModifying:
+                case ExecutionReportStatus.PositionModifying:
                     RaiseTradingEvent(TradingEventType.OrderFilled);
                     isOrderDone = true;
                     break;
-                case ExecutionReportStatus.ExecutionReportStatus_ReplaceRejected:
+                case ExecutionReportStatus.PendingOrderModifyingRejected:
+                case ExecutionReportStatus.PositionModifyingRejected:
                     RaiseTradingEvent(TradingEventType.OrderFilled);
                     isOrderDone = true;
                     break;
-                case ExecutionReportStatus.ExecutionReportStatus_Replaced:
+                case ExecutionReportStatus.PendingOrderModified:
+                case ExecutionReportStatus.PositionModified:
                     RaiseTradingEvent(TradingEventType.AccountUpdated);
                     break;
-                case ExecutionReportStatus.ExecutionReportStatus_Canceled:
+                case ExecutionReportStatus.PendingOrderCanceled:
+                case ExecutionReportStatus.PositionCanceled:
                     RaiseTradingEvent(TradingEventType.OrderFilled);
                     isOrderDone = true;
                     break;
                 case ExecutionReportStatus.ExecutionReportStatus_Untriggered:
                     RaiseTradingEvent(TradingEventType.AccountUpdated);
                     break;
-                case ExecutionReportStatus.ExecutionReportStatus_Expired:
+                case ExecutionReportStatus.PendingOrderExpired:
                     RaiseTradingEvent(TradingEventType.OrderFilled);
                     isOrderDone = true;
                     break;
-                case ExecutionReportStatus.ExecutionReportStatus_Accepted:
-                    // For Accepted, only orders that are not immediate-or-cancel count as an edit.
-                    // An IOC order accepted here is reported later when it fills or stops.
+                case ExecutionReportStatus.PendingOrderPlaced:
+                case ExecutionReportStatus.PositionDone:
+                    // For a placed order, only orders that are not immediate-or-cancel count as an
+                    // edit. An IOC order placed here is reported later when it fills or stops.
                     if (executionReport.Order != null && executionReport.Order.ImmediateOrCancel == false)
                     {
                         RaiseTradingEvent(TradingEventType.OrderFilled);
@@ -533,7 +543,8 @@ namespace ZalraVo.Terminal.DataModel
                         RaiseTradingEvent(TradingEventType.OrderFilled);
                     isOrderDone = true;
                     break;
-                case ExecutionReportStatus.ExecutionReportStatus_Calculated:
+                case ExecutionReportStatus.PendingOrderExecuting:
+                case ExecutionReportStatus.PositionExecuting:
                     RaiseTradingEvent(TradingEventType.OrderFilled);
                     isEditOrder = true;
                     break;
@@ -548,7 +559,8 @@ namespace ZalraVo.Terminal.DataModel
                     RaiseTradingEvent(TradingEventType.OrderUpdate);
                     isEditOrder = true;
                     break;
-                case ExecutionReportStatus.ExecutionReportStatus_Rejected:
+                case ExecutionReportStatus.NewOrderRejected:
+                case ExecutionReportStatus.PositionRejected:
                     // A rejected Stop order is treated as a modification, not a finished order.
                     // Any other rejection, or one with no order attached, is treated as done.
                     if (executionReport.Order == null || executionReport.Order.GetOrderType() != OrderType.Stop)

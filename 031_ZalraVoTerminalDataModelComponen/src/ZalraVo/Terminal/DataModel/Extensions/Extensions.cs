@@ -26,25 +26,25 @@ namespace ZalraVo.Terminal.DataModel.Extensions
             switch (er.Status)
             {
                 case ExecutionReportStatus.NewOrderRejected:
-                case ExecutionReportStatus.NewOrderPartiallyFilled:
+                case ExecutionReportStatus.MarketOrderFilledPartially:
                 case ExecutionReportStatus.PositionDone:
                 case ExecutionReportStatus.PositionRejected:
                 case ExecutionReportStatus.PositionModified:
                 case ExecutionReportStatus.PositionModifyingRejected:
                 case ExecutionReportStatus.PositionClosed:
-                case ExecutionReportStatus.PositionPartialClose:
+                case ExecutionReportStatus.PositionClosedPartialyRemainingVolume:
                 case ExecutionReportStatus.PositionClosedPartialy:
-                case ExecutionReportStatus.PositionClosingPartiallyRejected:
+                case ExecutionReportStatus.PositionClosingRejected:
                 case ExecutionReportStatus.PositionCanceled:
-                case ExecutionReportStatus.PositionSwapCharged:
+                case ExecutionReportStatus.PositionChargedSwap:
                 case ExecutionReportStatus.PositionSplit:
-                case ExecutionReportStatus.OrderSplit:
+                case ExecutionReportStatus.PendingOrderSplit:
                 case ExecutionReportStatus.PendingOrderModified:
                 case ExecutionReportStatus.PendingOrderModifyingRejected:
                 case ExecutionReportStatus.PendingOrderCanceled:
                 case ExecutionReportStatus.PendingOrderExpired:
                     return true;
-                case ExecutionReportStatus.PendingOrderDone:
+                case ExecutionReportStatus.PendingOrderPlaced:
                     {
                         if (er.Order == null)
                             return true;
@@ -92,7 +92,7 @@ namespace ZalraVo.Terminal.DataModel.Extensions
                 str = string.Format(fmtStrNewOrdVerified, er.Order.ToLocalizedStringLong());
             }
 
-            else if (er.Status == ExecutionReportStatus.NewOrderFilled)
+            else if (er.Status == ExecutionReportStatus.MarketOrderAccepted)
             {
                 // Market fills reuse the pending-order-triggered template, so both show the same
                 // text with the last trade price.
@@ -138,7 +138,7 @@ namespace ZalraVo.Terminal.DataModel.Extensions
                 decimal volume2 = volume + er.Order.Amount;
                 str = string.Format(fmtStrPositionClosedPartialy3, er.Order.ToLocalizedStringShort(volume2), er.Order.Symbol.VolumeToLotQtyFormatString(volume), er.Order.GetLastTradePriceFormatString());
             }
-            else if (er.Status == ExecutionReportStatus.PositionPartialClose)
+            else if (er.Status == ExecutionReportStatus.PositionClosedPartialyRemainingVolume)
             {
                 // The position is referenced by "#" followed by its id, and the remaining part is
                 // described through ToLocalizedStringIsLeft, which uses the current Amount.
@@ -147,7 +147,7 @@ namespace ZalraVo.Terminal.DataModel.Extensions
                 str = string.Format(WPFLocalizeExtension.Engine.LocalizeDictionary.GetLocalizedString("Strings", "fmtStrPositionClosedPartialy2"), str2, str3);
             }
 
-            else if (er.Status == ExecutionReportStatus.PositionClosingPartiallyRejected)
+            else if (er.Status == ExecutionReportStatus.PositionClosingRejected)
             {
                 string fmtStrPositionClosingPartialyRejected = WPFLocalizeExtension.Engine.LocalizeDictionary.GetLocalizedString("Strings", "fmtStrPositionClosingPartialyRejected");
                 str = string.Format(fmtStrPositionClosingPartialyRejected, er.Order.ToLocalizedStringShort()) + string.Format("\n({0})", ExecutionReport.GetRejectReasonDescription(er));
@@ -195,13 +195,13 @@ namespace ZalraVo.Terminal.DataModel.Extensions
                 string fmtStrPositionSplit = WPFLocalizeExtension.Engine.LocalizeDictionary.GetLocalizedString("Strings", "fmtStrPositionSplit");
                 str = string.Format(fmtStrPositionSplit, er.Order.ToLocalizedStringLong());
             }
-            else if (er.Status == ExecutionReportStatus.PositionSwapCharged)
+            else if (er.Status == ExecutionReportStatus.PositionChargedSwap)
             {
                 string fmtStrPositionModifiedChargedSwap = WPFLocalizeExtension.Engine.LocalizeDictionary.GetLocalizedString("Strings", "fmtStrPositionModifiedChargedSwap");
                 str = string.Format(fmtStrPositionModifiedChargedSwap, er.Order.ToLocalizedStringLong());
             }
 
-            else if (er.Status == ExecutionReportStatus.PendingOrderDone)
+            else if (er.Status == ExecutionReportStatus.PendingOrderPlaced)
             {
                 string fmtStrPendingOrderDone = WPFLocalizeExtension.Engine.LocalizeDictionary.GetLocalizedString("Strings", "fmtStrPendingOrderDone");
                 str = string.Format(fmtStrPendingOrderDone, er.Order.ToLocalizedStringLong());
@@ -216,7 +216,7 @@ namespace ZalraVo.Terminal.DataModel.Extensions
                 string fmtStrPendingOrderTriggered = WPFLocalizeExtension.Engine.LocalizeDictionary.GetLocalizedString("Strings", "fmtStrPendingOrderTriggered");
                 str = string.Format(fmtStrPendingOrderTriggered, er.Order.ToLocalizedStringLong(), er.Order.GetLastTradePriceFormatString());
             }
-            else if (er.Status == ExecutionReportStatus.PendingOrderTriggeredPartialy || er.Status == ExecutionReportStatus.NewOrderPartiallyFilled)
+            else if (er.Status == ExecutionReportStatus.PendingOrderTriggeredPartialy || er.Status == ExecutionReportStatus.MarketOrderFilledPartially)
             {
                 string fmtStrPendingOrderTriggeredPartialy = WPFLocalizeExtension.Engine.LocalizeDictionary.GetLocalizedString("Strings", "fmtStrPendingOrderTriggeredPartialy");
                 // TradeAmount, when present, is the quantity of this fill. Otherwise the
@@ -262,7 +262,7 @@ namespace ZalraVo.Terminal.DataModel.Extensions
                 string fmtStrPendingOrderActivated = WPFLocalizeExtension.Engine.LocalizeDictionary.GetLocalizedString("Strings", "fmtStrPendingOrderActivated");
                 str = string.Format(fmtStrPendingOrderActivated, er.Order.ToLocalizedStringLong());
             }
-            else if (er.Status == ExecutionReportStatus.OrderSplit)
+            else if (er.Status == ExecutionReportStatus.PendingOrderSplit)
             {
                 string fmtStrOrderSplit = WPFLocalizeExtension.Engine.LocalizeDictionary.GetLocalizedString("Strings", "fmtStrOrderSplit");
                 str = string.Format(fmtStrOrderSplit, er.Order.ToLocalizedStringLong());
@@ -905,13 +905,13 @@ namespace ZalraVo.Terminal.DataModel.Extensions
                 string symbol = er.Order.Symbol?.DisplayName;
                 switch (er.Status)
                 {
-                    case ExecutionReportStatus.NewOrderFilled: //Order opening execution in market execution mode  
+                    case ExecutionReportStatus.MarketOrderAccepted: //Order opening execution in market execution mode  
                     case ExecutionReportStatus.PendingOrderTriggered: //Pending order execution
                         return string.Format(WPFLocalizeExtension.Engine.LocalizeDictionary.GetLocalizedString("Strings", "fmtStrOrderFilledAlertName"), symbol);
-                    case ExecutionReportStatus.NewOrderPartiallyFilled: //Order opening execution in instant execution or market with limit ioc mode 
+                    case ExecutionReportStatus.MarketOrderFilledPartially: //Order opening execution in instant execution or market with limit ioc mode 
                     case ExecutionReportStatus.PendingOrderTriggeredPartialy: //Pending order execution
                         return string.Format(WPFLocalizeExtension.Engine.LocalizeDictionary.GetLocalizedString("Strings", "fmtStrOrderFilledPartiallyAlertName"), symbol);
-                    case ExecutionReportStatus.PendingOrderDone: //Market order accepted but we didn`t receive execution of order
+                    case ExecutionReportStatus.PendingOrderPlaced: //Pending order placed
                         return string.Format(WPFLocalizeExtension.Engine.LocalizeDictionary.GetLocalizedString("Strings", "fmtStrOrderPlacedAlertName"), symbol);
                     case ExecutionReportStatus.PendingOrderModified: //Modification of opened trade
                         return string.Format(WPFLocalizeExtension.Engine.LocalizeDictionary.GetLocalizedString("Strings", "fmtStrOrderModifiedAlertName"), symbol);
@@ -921,7 +921,7 @@ namespace ZalraVo.Terminal.DataModel.Extensions
                         return string.Format(WPFLocalizeExtension.Engine.LocalizeDictionary.GetLocalizedString("Strings", "fmtStrOrderExpiredAlertName"), symbol);
                     case ExecutionReportStatus.PendingOrderActivated: //Pending order is triggered
                         return string.Format(WPFLocalizeExtension.Engine.LocalizeDictionary.GetLocalizedString("Strings", "fmtStrOrderActivatedAlertName"), symbol);
-                    case ExecutionReportStatus.OrderSplit: //Cancelation by Split
+                    case ExecutionReportStatus.PendingOrderSplit: //Cancelation by Split
                         return string.Format(WPFLocalizeExtension.Engine.LocalizeDictionary.GetLocalizedString("Strings", "fmtStrOrderSplitAlertName"), symbol);
 
                     case ExecutionReportStatus.PositionDone:
@@ -931,10 +931,10 @@ namespace ZalraVo.Terminal.DataModel.Extensions
                     case ExecutionReportStatus.PositionClosed:
                     case ExecutionReportStatus.PositionCanceled:
                         return string.Format(WPFLocalizeExtension.Engine.LocalizeDictionary.GetLocalizedString("Strings", "fmtStrPositionClosedAlertName"), symbol);
-                    case ExecutionReportStatus.PositionPartialClose: //Partial closing of a position
+                    case ExecutionReportStatus.PositionClosedPartialyRemainingVolume: //Partial closing of a position
                     case ExecutionReportStatus.PositionClosedPartialy:
                         return string.Format(WPFLocalizeExtension.Engine.LocalizeDictionary.GetLocalizedString("Strings", "fmtStrPositionClosedPartiallyAlertName"), symbol);
-                    case ExecutionReportStatus.PositionSwapCharged: //Swap charged
+                    case ExecutionReportStatus.PositionChargedSwap: //Swap charged
                         return string.Format(WPFLocalizeExtension.Engine.LocalizeDictionary.GetLocalizedString("Strings", "fmtStrPositionSwapChargedAlertName"), symbol);
                     case ExecutionReportStatus.PositionSplit:
                         return string.Format(WPFLocalizeExtension.Engine.LocalizeDictionary.GetLocalizedString("Strings", "fmtStrPositionSplitAlertName"), symbol);
@@ -961,7 +961,7 @@ namespace ZalraVo.Terminal.DataModel.Extensions
                 string symbol = er.Order.Symbol?.DisplayName;
                 switch (er.Status)
                 {
-                    case ExecutionReportStatus.NewOrderFilled: //Order opening execution in market execution mode  
+                    case ExecutionReportStatus.MarketOrderAccepted: //Order opening execution in market execution mode  
                     case ExecutionReportStatus.PendingOrderTriggered: //Pending order execution
                         // Shows the requested size from InitialAmount, then the size of this fill
                         // with the last trade price.
@@ -972,7 +972,7 @@ namespace ZalraVo.Terminal.DataModel.Extensions
                             GetPriceFormatStringByType(er.Order), 
                             er.Order.Symbol.VolumeToLotQtyFormatStringWithUnit((double)(er.Order.TradeAmount ?? er.Order.ExecutedVolume)), 
                             er.Order.GetLastTradePriceFormatString());
-                    case ExecutionReportStatus.NewOrderPartiallyFilled: //Order opening execution in instant execution or market with limit ioc mode 
+                    case ExecutionReportStatus.MarketOrderFilledPartially: //Order opening execution in instant execution or market with limit ioc mode 
                     case ExecutionReportStatus.PendingOrderTriggeredPartialy: //Pending order execution
                         return string.Format(WPFLocalizeExtension.Engine.LocalizeDictionary.GetLocalizedString("Strings", "fmtStrOrderFilledAlertDescription"), GetTypeUpperCaseString(er.Order), 
                             GetUpperCaseString(er.Order.Side), 
@@ -981,7 +981,7 @@ namespace ZalraVo.Terminal.DataModel.Extensions
                             GetPriceFormatStringByType(er.Order), 
                             er.Order.Symbol.VolumeToLotQtyFormatStringWithUnit((double)(er.Order.TradeAmount ?? er.Order.ExecutedVolume)), 
                             er.Order.GetLastTradePriceFormatString());
-                    case ExecutionReportStatus.PendingOrderDone: //Market order accepted but we didn`t receive execution of order
+                    case ExecutionReportStatus.PendingOrderPlaced: //Pending order placed
                         return string.Format(WPFLocalizeExtension.Engine.LocalizeDictionary.GetLocalizedString("Strings", "fmtStrOrderPlacedAlertDescription"), GetTypeUpperCaseString(er.Order), 
                             GetUpperCaseString(er.Order.Side), 
                             er.Order.Symbol.VolumeToLotQtyFormatStringWithUnit((double)er.Order.InitialAmount), 
@@ -1011,7 +1011,7 @@ namespace ZalraVo.Terminal.DataModel.Extensions
                             er.Order.Symbol.VolumeToLotQtyFormatStringWithUnit((double)er.Order.InitialAmount), 
                             symbol, 
                             GetPriceFormatStringByType(er.Order));
-                    case ExecutionReportStatus.OrderSplit: //Cancelation by Split
+                    case ExecutionReportStatus.PendingOrderSplit: //Cancelation by Split
                         return string.Format(WPFLocalizeExtension.Engine.LocalizeDictionary.GetLocalizedString("Strings", "fmtStrOrderSplitAlertDescription"), GetTypeUpperCaseString(er.Order), 
                             GetUpperCaseString(er.Order.Side), 
                             er.Order.Symbol.VolumeToLotQtyFormatStringWithUnit((double)er.Order.InitialAmount), 
@@ -1055,7 +1055,7 @@ namespace ZalraVo.Terminal.DataModel.Extensions
                                 symbol,
                                 GetPriceFormatStringByType(er.Order));
                         }
-                    case ExecutionReportStatus.PositionPartialClose:
+                    case ExecutionReportStatus.PositionClosedPartialyRemainingVolume:
                     case ExecutionReportStatus.PositionClosedPartialy:
                         // Volume closed in this report. ExecutedVolume is used when TradeAmount is
                         // absent.
@@ -1070,7 +1070,7 @@ namespace ZalraVo.Terminal.DataModel.Extensions
                             GetPriceFormatStringByType(er.Order),
                             er.Order.Symbol.VolumeToLotQtyFormatStringWithUnit((double)volume1),
                             er.Order.GetLastTradePriceFormatString());
-                    case ExecutionReportStatus.PositionSwapCharged: //Swap charged
+                    case ExecutionReportStatus.PositionChargedSwap: //Swap charged
                         return string.Format(WPFLocalizeExtension.Engine.LocalizeDictionary.GetLocalizedString("Strings", "fmtStrPositionSwapChargedAlertDescription"),
                             GetUpperCaseString(er.Order.Side),
                             er.Order.Symbol.VolumeToLotQtyFormatStringWithUnit((double)er.Order.Amount),
@@ -1102,13 +1102,13 @@ namespace ZalraVo.Terminal.DataModel.Extensions
             {
                 switch (er.Status)
                 {
-                    case ExecutionReportStatus.NewOrderFilled: //Order opening execution in market execution mode
+                    case ExecutionReportStatus.MarketOrderAccepted: //Order opening execution in market execution mode
                     case ExecutionReportStatus.PendingOrderTriggered: //Pending order execution
                         return WPFLocalizeExtension.Engine.LocalizeDictionary.GetLocalizedString("Strings", "doNotForgetToCheckTheOrder");
-                    case ExecutionReportStatus.NewOrderPartiallyFilled: //Order opening execution in instant execution or market with limit ioc mode 
+                    case ExecutionReportStatus.MarketOrderFilledPartially: //Order opening execution in instant execution or market with limit ioc mode 
                     case ExecutionReportStatus.PendingOrderTriggeredPartialy: //Pending order execution
                         return WPFLocalizeExtension.Engine.LocalizeDictionary.GetLocalizedString("Strings", "doNotForgetToCheckTheOrder");
-                    case ExecutionReportStatus.PendingOrderDone: //Market order accepted but we didn`t receive execution of order
+                    case ExecutionReportStatus.PendingOrderPlaced: //Pending order placed
                         return WPFLocalizeExtension.Engine.LocalizeDictionary.GetLocalizedString("Strings", "doNotForgetToControlTheOrder");
                     case ExecutionReportStatus.PendingOrderModified: //Modification of opened trade
                         return WPFLocalizeExtension.Engine.LocalizeDictionary.GetLocalizedString("Strings", "doNotForgetToCheckTheOrder");
@@ -1118,7 +1118,7 @@ namespace ZalraVo.Terminal.DataModel.Extensions
                         return WPFLocalizeExtension.Engine.LocalizeDictionary.GetLocalizedString("Strings", "doNotForgetToCheckTheOrder");
                     case ExecutionReportStatus.PendingOrderActivated: //Pending order is triggered
                         return WPFLocalizeExtension.Engine.LocalizeDictionary.GetLocalizedString("Strings", "doNotForgetToCheckTheOrder");
-                    case ExecutionReportStatus.OrderSplit: //Cancelation by Split
+                    case ExecutionReportStatus.PendingOrderSplit: //Cancelation by Split
                         return WPFLocalizeExtension.Engine.LocalizeDictionary.GetLocalizedString("Strings", "doNotForgetToCheckTheOrder");
 
                     case ExecutionReportStatus.PositionDone:
@@ -1128,10 +1128,10 @@ namespace ZalraVo.Terminal.DataModel.Extensions
                     case ExecutionReportStatus.PositionClosed:
                     case ExecutionReportStatus.PositionCanceled:
                         return WPFLocalizeExtension.Engine.LocalizeDictionary.GetLocalizedString("Strings", "doNotForgetToCheckThePosition");
-                    case ExecutionReportStatus.PositionPartialClose: //Partial closing of a position
+                    case ExecutionReportStatus.PositionClosedPartialyRemainingVolume: //Partial closing of a position
                     case ExecutionReportStatus.PositionClosedPartialy:
                         return WPFLocalizeExtension.Engine.LocalizeDictionary.GetLocalizedString("Strings", "doNotForgetToCheckThePosition");
-                    case ExecutionReportStatus.PositionSwapCharged: //Swap charged
+                    case ExecutionReportStatus.PositionChargedSwap: //Swap charged
                         return WPFLocalizeExtension.Engine.LocalizeDictionary.GetLocalizedString("Strings", "doNotForgetToCheckThePosition");
                     case ExecutionReportStatus.PositionSplit:
                         return WPFLocalizeExtension.Engine.LocalizeDictionary.GetLocalizedString("Strings", "doNotForgetToCheckThePosition");
@@ -1163,14 +1163,14 @@ namespace ZalraVo.Terminal.DataModel.Extensions
                     case ExecutionReportStatus.PositionDone:
                     // An accepted market order with no fill yet is announced as an opened
                     // position.
-                    case ExecutionReportStatus.PendingOrderDone: //Market order accepted but we didn`t receive execution of order
+                    case ExecutionReportStatus.PendingOrderPlaced: //Pending order placed
                         return new PushNotificationEventInfo(PushNotificationEventType.OpenPos, positionId);
                     case ExecutionReportStatus.PendingOrderActivated:
                         return new PushNotificationEventInfo(PushNotificationEventType.Triggered, positionId);
-                    case ExecutionReportStatus.NewOrderFilled: //Order opening execution in market execution mode
+                    case ExecutionReportStatus.MarketOrderAccepted: //Order opening execution in market execution mode
                     case ExecutionReportStatus.PendingOrderTriggered:
                         return new PushNotificationEventInfo(PushNotificationEventType.OpenOrder, positionId);
-                    case ExecutionReportStatus.NewOrderPartiallyFilled: //Order opening execution in instant execution or market with limit ioc mode 
+                    case ExecutionReportStatus.MarketOrderFilledPartially: //Order opening execution in instant execution or market with limit ioc mode 
                     case ExecutionReportStatus.PendingOrderTriggeredPartialy:
                         return new PushNotificationEventInfo(PushNotificationEventType.PartiallyFilled, positionId);
                     case ExecutionReportStatus.PendingOrderExpired: //Pending order is expired
@@ -1181,13 +1181,13 @@ namespace ZalraVo.Terminal.DataModel.Extensions
                     case ExecutionReportStatus.PositionCanceled:
                     case ExecutionReportStatus.PendingOrderCanceled:
                         return new PushNotificationEventInfo(PushNotificationEventType.CloseOrCancel, positionId);
-                    case ExecutionReportStatus.PositionPartialClose:
+                    case ExecutionReportStatus.PositionClosedPartialyRemainingVolume:
                     case ExecutionReportStatus.PositionClosedPartialy:
                         return new PushNotificationEventInfo(PushNotificationEventType.PartialClosePositionOrCancelOrder, positionId);
                     case ExecutionReportStatus.PositionModified:
-                    case ExecutionReportStatus.PositionSwapCharged:
+                    case ExecutionReportStatus.PositionChargedSwap:
                     case ExecutionReportStatus.PositionSplit:
-                    case ExecutionReportStatus.OrderSplit:
+                    case ExecutionReportStatus.PendingOrderSplit:
                     case ExecutionReportStatus.PendingOrderModified:
                         return new PushNotificationEventInfo(PushNotificationEventType.Modifed, positionId);
 
@@ -1206,13 +1206,13 @@ namespace ZalraVo.Terminal.DataModel.Extensions
         {
             switch (er.Status)
             {
-                case ExecutionReportStatus.NewOrderFilled:
+                case ExecutionReportStatus.MarketOrderAccepted:
                 case ExecutionReportStatus.PendingOrderTriggered:
                     return er.Order?.Filled ?? er.Order?.Modified;
-                case ExecutionReportStatus.NewOrderPartiallyFilled:
+                case ExecutionReportStatus.MarketOrderFilledPartially:
                 case ExecutionReportStatus.PendingOrderTriggeredPartialy:
                     return er.Order?.Filled ?? er.Order?.Modified;
-                case ExecutionReportStatus.PendingOrderDone:
+                case ExecutionReportStatus.PendingOrderPlaced:
                     return er.Order?.Modified ?? er.Order?.Created;
                 case ExecutionReportStatus.PendingOrderModified:
                     return er.Order?.Modified;
@@ -1222,7 +1222,7 @@ namespace ZalraVo.Terminal.DataModel.Extensions
                     return er.Order?.Expired;
                 case ExecutionReportStatus.PendingOrderActivated:
                     return er.Order?.Modified;
-                case ExecutionReportStatus.OrderSplit:
+                case ExecutionReportStatus.PendingOrderSplit:
                     return er.Order?.Modified;
                 case ExecutionReportStatus.PositionDone:
                     return er.Order?.Modified;
@@ -1231,10 +1231,10 @@ namespace ZalraVo.Terminal.DataModel.Extensions
                 case ExecutionReportStatus.PositionClosed:
                 case ExecutionReportStatus.PositionCanceled:
                     return er.Order?.Modified;
-                case ExecutionReportStatus.PositionPartialClose:
+                case ExecutionReportStatus.PositionClosedPartialyRemainingVolume:
                 case ExecutionReportStatus.PositionClosedPartialy:
                     return er.Order?.Modified;
-                case ExecutionReportStatus.PositionSwapCharged:
+                case ExecutionReportStatus.PositionChargedSwap:
                     return er.Order?.Modified;
                 case ExecutionReportStatus.PositionSplit:
                     return er.Order?.Modified;

@@ -711,15 +711,15 @@ namespace ZalraVo.Terminal.ControlsLibrary.OctPanel.Models
                 return;
 
             // Partial fills count as final here, so after the first partial fill a new order can
-            // be sent while the rest is still working. Rejection, fill, cancel, GTC renewal,
-            // replace, dealer rejection and expiry also unblock.
+            // be sent while the rest is still working. Rejection, fill, cancel, GTC renewal, a
+            // calculated (placed or replaced) order, a rejected order and expiry also unblock.
             if (executionReport.ExecType == ExecutionType.Rejected ||
                 executionReport.Order.Status == OrderStatus.PartiallyFilled ||
                 executionReport.Order.Status == OrderStatus.Filled ||
                 executionReport.Order.Status == OrderStatus.Canceled ||
                 executionReport.Order.Status == OrderStatus.GtcRenewed ||
-                executionReport.Order.Status == OrderStatus.Replaced ||
-                executionReport.Order.Status == OrderStatus.RejectedByDealer ||
+                executionReport.Order.Status == OrderStatus.Calculated ||
+                executionReport.Order.Status == OrderStatus.Rejected ||
                 executionReport.Order.Status == OrderStatus.Expired)
             {
                 IsTradeDisabled = false;
