@@ -1318,9 +1318,9 @@ namespace ZalraVo.Terminal.BusinessAdapter.Fdk2
             {
                 switch (triggerType.GetValueOrDefault())
                 {
-                    case ContingentOrderTriggerType.OnOpen: return FDK.Common.ContingentOrderTriggerType.OnOpen;
-                    case ContingentOrderTriggerType.OnClose: return FDK.Common.ContingentOrderTriggerType.OnClose;
-                    case ContingentOrderTriggerType.OnPartialClose: return FDK.Common.ContingentOrderTriggerType.OnPartialClose;
+                    case ContingentOrderTriggerType.OnTime: return FDK.Common.ContingentOrderTriggerType.OnOpen;
+                    case ContingentOrderTriggerType.OnPendingOrderExpired: return FDK.Common.ContingentOrderTriggerType.OnClose;
+                    case ContingentOrderTriggerType.OnPendingOrderPartiallyFilled: return FDK.Common.ContingentOrderTriggerType.OnPartialClose;
                 }
             }
             return null;
@@ -1335,19 +1335,19 @@ namespace ZalraVo.Terminal.BusinessAdapter.Fdk2
             {
                 switch (triggerType.GetValueOrDefault())
                 {
-                    case FDK.Common.ContingentOrderTriggerType.OnOpen: return ContingentOrderTriggerType.OnOpen;
-                    case FDK.Common.ContingentOrderTriggerType.OnClose: return ContingentOrderTriggerType.OnClose;
-                    case FDK.Common.ContingentOrderTriggerType.OnPartialClose: return ContingentOrderTriggerType.OnPartialClose;
+                    case FDK.Common.ContingentOrderTriggerType.OnOpen: return ContingentOrderTriggerType.OnTime;
+                    case FDK.Common.ContingentOrderTriggerType.OnClose: return ContingentOrderTriggerType.OnPendingOrderExpired;
+                    case FDK.Common.ContingentOrderTriggerType.OnPartialClose: return ContingentOrderTriggerType.OnPendingOrderPartiallyFilled;
                 }
             }
             return null;
         }
 
         /// <summary>
-        /// When the trigger type has no client mapping, the result defaults to OnClose.
+        /// When the trigger type has no client mapping, the result defaults to OnPendingOrderExpired.
         /// </summary>
         public static ContingentOrderTriggerType ToClientContingentOrderTriggerType(this FDK.Common.ContingentOrderTriggerType triggerType) =>
-            (new FDK.Common.ContingentOrderTriggerType?(triggerType).ToClientContingentOrderTriggerType()).GetValueOrDefault(ContingentOrderTriggerType.OnClose);
+            (new FDK.Common.ContingentOrderTriggerType?(triggerType).ToClientContingentOrderTriggerType()).GetValueOrDefault(ContingentOrderTriggerType.OnPendingOrderExpired);
 
         public static TriggerResultState ToClientTriggerResultState(this FDK.Common.TriggerResultState triggerResultState)
         {

@@ -80,20 +80,6 @@ namespace ZalraVo.Terminal.Common.BusinessObjects
         OnTime,
         [Description("ContingentOrderTriggerType_ContingentOcoLeg2")]
         ContingentOcoLeg2,
-        [Description("ContingentOrderTriggerType_ContingentOrder")]
-        ContingentOrder,
-        [Description("ContingentOrderTriggerType_OnCancel")]
-        OnCancel,
-        [Description("ContingentOrderTriggerType_OnClose")]
-        OnClose,
-        [Description("ContingentOrderTriggerType_OnFill")]
-        OnFill,
-        [Description("ContingentOrderTriggerType_OnOpen")]
-        OnOpen,
-        [Description("ContingentOrderTriggerType_OnPartialClose")]
-        OnPartialClose,
-        [Description("ContingentOrderTriggerType_OnPartialFill")]
-        OnPartialFill,
     }
 
     /// <summary>

@@ -539,7 +539,7 @@ namespace ZalraVo.Terminal.DataModel.Components.Trading
 
                             // Marks the second order as contingent on the first order's server id,
                             // which is only known at this point.
-                            otaItem.TriggerType = ContingentOrderTriggerType.ContingentOrder;
+                            otaItem.TriggerType = ContingentOrderTriggerType.OnPendingOrderPartiallyFilled;
                             otaItem.OrderIdTriggeredBy = args.ExecReport.Order.OrderId;
 
                             LogNewOrderRequest(otaItem);
