@@ -436,59 +436,43 @@ namespace ZalraVo.Terminal.AlgoCommon.Extensions
                     return OrderExecReport.Types.CmdResultCode.Timeout;
                 case OrderRejectReason.UnknownOrder:
                     return OrderExecReport.Types.CmdResultCode.OrderNotFound;
-                case OrderRejectReason.NoQuotes:
+                case OrderRejectReason.OffQuotes:
                     return OrderExecReport.Types.CmdResultCode.OffQuotes;
-                case OrderRejectReason.AccountOnThrottling:
+                case OrderRejectReason.ThrottlingLimits:
                     return OrderExecReport.Types.CmdResultCode.ThrottlingError;
                 case OrderRejectReason.CloseOnly:
                     return OrderExecReport.Types.CmdResultCode.CloseOnlyTrading;
-                case OrderRejectReason.AccountBlocked:
+                case OrderRejectReason.TradeNotAllowed:
                     return OrderExecReport.Types.CmdResultCode.TradeNotAllowed;
                 case OrderRejectReason.DealerTimeout:
                     return OrderExecReport.Types.CmdResultCode.DealingTimeout;
-                case OrderRejectReason.ReadOnlyAccount:
+                case OrderRejectReason.SessionIsReadonly:
                     return OrderExecReport.Types.CmdResultCode.ReadOnlyAccount;
                 case OrderRejectReason.OrderIsLocked:
                     return OrderExecReport.Types.CmdResultCode.OrderLocked;
-                case OrderRejectReason.InvalidExpirationDate:
+                case OrderRejectReason.IncorrectExpiration:
                     return OrderExecReport.Types.CmdResultCode.IncorrectExpiration;
-                case OrderRejectReason.InvalidPrice:
+                case OrderRejectReason.IncorrectPrice:
                     return OrderExecReport.Types.CmdResultCode.IncorrectPrice;
-                case OrderRejectReason.MaximumOrders:
+                case OrderRejectReason.OrdersLimitExceeded:
                     return OrderExecReport.Types.CmdResultCode.ExceededOrderLimit;
-                case OrderRejectReason.OffQuotes:
-                    return OrderExecReport.Types.CmdResultCode.OffQuotes;
-                case OrderRejectReason.OcoSymbolMismatch:
+                case OrderRejectReason.IncorrectRelatedOrderSymbol:
                     return OrderExecReport.Types.CmdResultCode.IncorrectSymbol;
-                case OrderRejectReason.PositionsSameSide:
+                case OrderRejectReason.IncorrectCloseBySide:
                     return OrderExecReport.Types.CmdResultCode.IncorrectSide;
-                case OrderRejectReason.InvalidRequest:
+                case OrderRejectReason.InvalidTradeRecordParameters:
                     return OrderExecReport.Types.CmdResultCode.Unsupported;
-                case OrderRejectReason.OcoRelatedToItself:
+                case OrderRejectReason.IncorrectRelatedOrder:
                     return OrderExecReport.Types.CmdResultCode.OcoIncorrectRelatedId;
-                case OrderRejectReason.OcoIsNotSupported:
+                case OrderRejectReason.Unsupported:
                     return OrderExecReport.Types.CmdResultCode.Unsupported;
-                case OrderRejectReason.NettingNoSupportForOcoOrders:
-                    return OrderExecReport.Types.CmdResultCode.Unsupported;
-                case OrderRejectReason.ContingentOrderNotAllowed:
-                    return OrderExecReport.Types.CmdResultCode.IncorrectConditionsForTrigger;
-                case OrderRejectReason.InvalidTriggerTime:
+                case OrderRejectReason.IncorrectTriggerTime:
                     return OrderExecReport.Types.CmdResultCode.IncorrectTriggerTime;
                 case OrderRejectReason.UnknownTriggerOrder:
                     return OrderExecReport.Types.CmdResultCode.IncorrectTriggerOrderId;
-                case OrderRejectReason.ContingentIsNotSupported:
+                case OrderRejectReason.IncorrectTriggerType:
                     return OrderExecReport.Types.CmdResultCode.IncorrectConditionsForTrigger;
-                case OrderRejectReason.NettingNoSupportForContingentOrders:
-                    return OrderExecReport.Types.CmdResultCode.IncorrectConditionsForTrigger;
-                case OrderRejectReason.TriggerTypeIsNotSupported:
-                    return OrderExecReport.Types.CmdResultCode.IncorrectConditionsForTrigger;
-                case OrderRejectReason.ContingentForOcoIsNotSupported:
-                    return OrderExecReport.Types.CmdResultCode.IncorrectConditionsForTrigger;
-                case OrderRejectReason.AmendIsNotSupported:
-                    return OrderExecReport.Types.CmdResultCode.Unsupported;
-                case OrderRejectReason.MaxVisibleAmountIsNotSupported:
-                    return OrderExecReport.Types.CmdResultCode.Unsupported;
-                case OrderRejectReason.CannotModifyAmount:
+                case OrderRejectReason.IncorrectAmountChange:
                     return OrderExecReport.Types.CmdResultCode.Unsupported;
                 case OrderRejectReason.OtherPending:
                     break;

@@ -527,46 +527,46 @@ namespace ZalraVo.Terminal.BusinessAdapter.Fdk2
             switch (reason)
             {
                 case FDK.Common.RejectReason.None: return OrderRejectReason.None;
-                case FDK.Common.RejectReason.SymbolNotFound: return OrderRejectReason.SymbolNotFound;
+                case FDK.Common.RejectReason.SymbolNotFound: return OrderRejectReason.UnknownSymbol;
 
                 case FDK.Common.RejectReason.Other: return OrderRejectReason.Other;
-                case FDK.Common.RejectReason.IncorrectAmount: return OrderRejectReason.IncorrectAmount;
-                case FDK.Common.RejectReason.PriceNotInBid: return OrderRejectReason.PriceNotInBid;
-                case FDK.Common.RejectReason.PriceNotInAsk: return OrderRejectReason.PriceNotInAsk;
-                case FDK.Common.RejectReason.NoMoney: return OrderRejectReason.InsufficientMoney;
+                case FDK.Common.RejectReason.IncorrectAmount: return OrderRejectReason.IncorrectQuantity;
+                case FDK.Common.RejectReason.PriceNotInBid: return OrderRejectReason.OffQuotes;
+                case FDK.Common.RejectReason.PriceNotInAsk: return OrderRejectReason.OffQuotes;
+                case FDK.Common.RejectReason.NoMoney: return OrderRejectReason.NotEnoughMoney;
                 case FDK.Common.RejectReason.OrderExceedsLimit: return OrderRejectReason.OrderExceedsLImit;
                 case FDK.Common.RejectReason.UnknownOrderId: return OrderRejectReason.UnknownOrder;
-                case FDK.Common.RejectReason.UnknownPosition: return OrderRejectReason.UnknownPosition;
-                case FDK.Common.RejectReason.PositionLocked: return OrderRejectReason.PositionLocked;
-                case FDK.Common.RejectReason.SymbolFrozen: return OrderRejectReason.SymbolFrozen;
+                case FDK.Common.RejectReason.UnknownPosition: return OrderRejectReason.UnknownOrder;
+                case FDK.Common.RejectReason.PositionLocked: return OrderRejectReason.OrderIsLocked;
+                case FDK.Common.RejectReason.SymbolFrozen: return OrderRejectReason.TradeNotAllowed;
                 case FDK.Common.RejectReason.IncorrectStopLoss: return OrderRejectReason.IncorrectStopLoss;
                 case FDK.Common.RejectReason.IncorrectTakeProfit: return OrderRejectReason.IncorrectTakeProfit;
                 case FDK.Common.RejectReason.TradeNotAllowed: return OrderRejectReason.TradeNotAllowed;
-                case FDK.Common.RejectReason.MarketClosed: return OrderRejectReason.MarketClosed;
-                case FDK.Common.RejectReason.NoQuotes: return OrderRejectReason.NoQuotes;
+                case FDK.Common.RejectReason.MarketClosed: return OrderRejectReason.TradeSessionIsClosed;
+                case FDK.Common.RejectReason.NoQuotes: return OrderRejectReason.OffQuotes;
                 case FDK.Common.RejectReason.ReplaceFromMarket: return OrderRejectReason.ReplaceFromMarket;
                 case FDK.Common.RejectReason.ReplaceFromStop: return OrderRejectReason.ReplaceFromStop;
                 case FDK.Common.RejectReason.ReplaceFromLimit: return OrderRejectReason.ReplaceFromLimit;
-                case FDK.Common.RejectReason.IncorrectExpirationTime: return OrderRejectReason.IncorrectExpirationTime;
+                case FDK.Common.RejectReason.IncorrectExpirationTime: return OrderRejectReason.IncorrectExpiration;
                 case FDK.Common.RejectReason.NoHistory: return OrderRejectReason.NoHistory;
-                case FDK.Common.RejectReason.LimitExceeded: return OrderRejectReason.LimitExceeded;
-                case FDK.Common.RejectReason.IncorrectMaxVisibleVolume: return OrderRejectReason.IncorrectMaxVisibleVolume;
+                case FDK.Common.RejectReason.LimitExceeded: return OrderRejectReason.OrderExceedsLImit;
+                case FDK.Common.RejectReason.IncorrectMaxVisibleVolume: return OrderRejectReason.IncorrectMaxVisibleAmount;
                 case FDK.Common.RejectReason.NetOrderRejected: return OrderRejectReason.NetOrderRejected;
-                case FDK.Common.RejectReason.ExceededSingleOrderBalance: return OrderRejectReason.ExceededSingleOrderBalance;
-                case FDK.Common.RejectReason.TooManyRequests: return OrderRejectReason.TooManyRequests;
-                case FDK.Common.RejectReason.TooManyPositions: return OrderRejectReason.TooManyPositions;
-                case FDK.Common.RejectReason.TooManyOrders: return OrderRejectReason.TooManyOrders;
-                case FDK.Common.RejectReason.ClosingOnly: return OrderRejectReason.ClosingOnly;
+                case FDK.Common.RejectReason.ExceededSingleOrderBalance: return OrderRejectReason.OrderExceedsLImit;
+                case FDK.Common.RejectReason.TooManyRequests: return OrderRejectReason.ThrottlingLimits;
+                case FDK.Common.RejectReason.TooManyPositions: return OrderRejectReason.OrdersLimitExceeded;
+                case FDK.Common.RejectReason.TooManyOrders: return OrderRejectReason.OrdersLimitExceeded;
+                case FDK.Common.RejectReason.ClosingOnly: return OrderRejectReason.CloseOnly;
                 case FDK.Common.RejectReason.FIFOViolation: return OrderRejectReason.FIFOViolation;
                 case FDK.Common.RejectReason.HedgingProhibited: return OrderRejectReason.HedgingProhibited;
                 case FDK.Common.RejectReason.InvalidLabel: return OrderRejectReason.InvalidLabel;
                 case FDK.Common.RejectReason.IncorrectSlippage: return OrderRejectReason.IncorrectSlippage;
                 case FDK.Common.RejectReason.MarginCall: return OrderRejectReason.MarginCall;
                 case FDK.Common.RejectReason.StopOut: return OrderRejectReason.StopOut;
-                case FDK.Common.RejectReason.InvalidOrTooSmallQuantity: return OrderRejectReason.InvalidOrTooSmallQuantity;
+                case FDK.Common.RejectReason.InvalidOrTooSmallQuantity: return OrderRejectReason.IncorrectQuantity;
                 case FDK.Common.RejectReason.WrongOrderState: return OrderRejectReason.WrongOrderState;
                 case FDK.Common.RejectReason.InvalidForNetAccount: return OrderRejectReason.InvalidForNetAccount;
-                case FDK.Common.RejectReason.InvalidOCO: return OrderRejectReason.InvalidOCO;
+                case FDK.Common.RejectReason.InvalidOCO: return OrderRejectReason.IncorrectRelatedOrder;
                 // Any reject reason without a mapping falls back to the numeric value 99.
                 default: return (OrderRejectReason)99; // OrderRejectReason.Others
             }

@@ -95,98 +95,30 @@ namespace ZalraVo.Terminal.Common.BusinessObjects
         /// </summary>
         [Description("OrderRejectReason_Other")]
         Other = 99,
-        [Description("OrderRejectReason_AccountBlocked")]
-        AccountBlocked = 100,
-        [Description("OrderRejectReason_AccountOnThrottling")]
-        AccountOnThrottling = 101,
-        [Description("OrderRejectReason_AmendIsNotSupported")]
-        AmendIsNotSupported = 102,
-        [Description("OrderRejectReason_CannotModifyAmount")]
-        CannotModifyAmount = 103,
-        [Description("OrderRejectReason_ClosingOnly")]
-        ClosingOnly = 104,
-        [Description("OrderRejectReason_ContingentForOcoIsNotSupported")]
-        ContingentForOcoIsNotSupported = 105,
-        [Description("OrderRejectReason_ContingentIsNotSupported")]
-        ContingentIsNotSupported = 106,
-        [Description("OrderRejectReason_ContingentOrderNotAllowed")]
-        ContingentOrderNotAllowed = 107,
-        [Description("OrderRejectReason_ExceededSingleOrderBalance")]
-        ExceededSingleOrderBalance = 108,
         [Description("OrderRejectReason_FIFOViolation")]
         FIFOViolation = 109,
         [Description("OrderRejectReason_HedgingProhibited")]
         HedgingProhibited = 110,
-        [Description("OrderRejectReason_IncorrectAmount")]
-        IncorrectAmount = 111,
-        [Description("OrderRejectReason_IncorrectExpirationTime")]
-        IncorrectExpirationTime = 112,
-        [Description("OrderRejectReason_IncorrectMaxVisibleVolume")]
-        IncorrectMaxVisibleVolume = 113,
         [Description("OrderRejectReason_IncorrectSlippage")]
         IncorrectSlippage = 114,
         [Description("OrderRejectReason_IncorrectStopLoss")]
         IncorrectStopLoss = 115,
         [Description("OrderRejectReason_IncorrectTakeProfit")]
         IncorrectTakeProfit = 116,
-        [Description("OrderRejectReason_InsufficientMoney")]
-        InsufficientMoney = 117,
-        [Description("OrderRejectReason_InvalidExpirationDate")]
-        InvalidExpirationDate = 118,
         [Description("OrderRejectReason_InvalidForNetAccount")]
         InvalidForNetAccount = 119,
         [Description("OrderRejectReason_InvalidLabel")]
         InvalidLabel = 120,
-        [Description("OrderRejectReason_InvalidOCO")]
-        InvalidOCO = 121,
-        [Description("OrderRejectReason_InvalidOrTooSmallQuantity")]
-        InvalidOrTooSmallQuantity = 122,
-        [Description("OrderRejectReason_InvalidPrice")]
-        InvalidPrice = 123,
-        [Description("OrderRejectReason_InvalidRequest")]
-        InvalidRequest = 124,
-        [Description("OrderRejectReason_InvalidTriggerTime")]
-        InvalidTriggerTime = 125,
-        [Description("OrderRejectReason_LimitExceeded")]
-        LimitExceeded = 126,
         [Description("OrderRejectReason_MarginCall")]
         MarginCall = 127,
-        [Description("OrderRejectReason_MarketClosed")]
-        MarketClosed = 128,
-        [Description("OrderRejectReason_MaxVisibleAmountIsNotSupported")]
-        MaxVisibleAmountIsNotSupported = 129,
-        [Description("OrderRejectReason_MaximumOrders")]
-        MaximumOrders = 130,
         [Description("OrderRejectReason_NetOrderRejected")]
         NetOrderRejected = 131,
-        [Description("OrderRejectReason_NettingNoSupportForContingentOrders")]
-        NettingNoSupportForContingentOrders = 132,
-        [Description("OrderRejectReason_NettingNoSupportForOcoOrders")]
-        NettingNoSupportForOcoOrders = 133,
         [Description("OrderRejectReason_NoHistory")]
         NoHistory = 134,
-        [Description("OrderRejectReason_NoQuotes")]
-        NoQuotes = 135,
         [Description("OrderRejectReason_NotEnoughMoney")]
         NotEnoughMoney = 136,
-        [Description("OrderRejectReason_OcoIsNotSupported")]
-        OcoIsNotSupported = 137,
-        [Description("OrderRejectReason_OcoRelatedToItself")]
-        OcoRelatedToItself = 138,
-        [Description("OrderRejectReason_OcoSymbolMismatch")]
-        OcoSymbolMismatch = 139,
         [Description("OrderRejectReason_OtherPending")]
         OtherPending = 140,
-        [Description("OrderRejectReason_PositionLocked")]
-        PositionLocked = 141,
-        [Description("OrderRejectReason_PositionsSameSide")]
-        PositionsSameSide = 142,
-        [Description("OrderRejectReason_PriceNotInAsk")]
-        PriceNotInAsk = 143,
-        [Description("OrderRejectReason_PriceNotInBid")]
-        PriceNotInBid = 144,
-        [Description("OrderRejectReason_ReadOnlyAccount")]
-        ReadOnlyAccount = 145,
         [Description("OrderRejectReason_ReplaceFromLimit")]
         ReplaceFromLimit = 146,
         [Description("OrderRejectReason_ReplaceFromMarket")]
@@ -195,22 +127,8 @@ namespace ZalraVo.Terminal.Common.BusinessObjects
         ReplaceFromStop = 148,
         [Description("OrderRejectReason_StopOut")]
         StopOut = 149,
-        [Description("OrderRejectReason_SymbolFrozen")]
-        SymbolFrozen = 150,
-        [Description("OrderRejectReason_SymbolNotFound")]
-        SymbolNotFound = 151,
         [Description("OrderRejectReason_TimeOut")]
         TimeOut = 152,
-        [Description("OrderRejectReason_TooManyOrders")]
-        TooManyOrders = 153,
-        [Description("OrderRejectReason_TooManyPositions")]
-        TooManyPositions = 154,
-        [Description("OrderRejectReason_TooManyRequests")]
-        TooManyRequests = 155,
-        [Description("OrderRejectReason_TriggerTypeIsNotSupported")]
-        TriggerTypeIsNotSupported = 156,
-        [Description("OrderRejectReason_UnknownPosition")]
-        UnknownPosition = 157,
         [Description("OrderRejectReason_WrongOrderState")]
         WrongOrderState = 158,
     }
