@@ -125,7 +125,7 @@ namespace ZalraVo.Terminal.PagesCollection
         private decimal GetVolumeForContextMenu()
         {
             decimal volume = _chart.StockDataMdl.OctMdl.Volume;
-            if (Config.Instance.Trading.VolumeUsage == VolumeUsage.Lots)
+            if (Config.Instance.Trading.VolumeUsage == VolumeUsage.ByDefault)
             {
                 var symbol = GetSymbolObj();
                 if (symbol != null)

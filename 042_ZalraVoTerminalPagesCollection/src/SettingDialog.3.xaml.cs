@@ -43,7 +43,7 @@ namespace ZalraVo.Terminal.PagesCollection
             if (LocalizeDictionary.GetLocalizedString("Strings", "LastUsed") == VolumeBeh.SelectedItem.ToString())
                 profile.Trading.VolumeUsage = VolumeUsage.LastUsed;
             else if (LocalizeDictionary.GetLocalizedString("Strings", "ByDefault") == VolumeBeh.SelectedItem.ToString())
-                profile.Trading.VolumeUsage = VolumeUsage.Default;
+                profile.Trading.VolumeUsage = VolumeUsage.ByDefault;
 
             profile.Trading.DefaultVolumeInLots = (double)Volume2.Value;
             // The spin editor's own limits and increment are saved as the trade volume range and
@@ -60,9 +60,9 @@ namespace ZalraVo.Terminal.PagesCollection
             // The stop level type is matched the same way. The controller is notified only when
             // the value actually changed, so an unchanged save does not push it again.
             if (LocalizeDictionary.GetLocalizedString("Strings", "InPrice") == StopLevelsBeh.SelectedItem.ToString())
-                profile.Trading.StopLevelType = StopLevelType.Absolute;
+                profile.Trading.StopLevelType = StopLevelType.InPrice;
             else if (LocalizeDictionary.GetLocalizedString("Strings", "InPoints") == StopLevelsBeh.SelectedItem.ToString())
-                profile.Trading.StopLevelType = StopLevelType.Relative;
+                profile.Trading.StopLevelType = StopLevelType.InPoints;
             else if (LocalizeDictionary.GetLocalizedString("Strings", "InProfit") == StopLevelsBeh.SelectedItem.ToString())
                 profile.Trading.StopLevelType = StopLevelType.InProfit;
 

@@ -53,7 +53,7 @@ namespace ZalraVo.Tests
                 MinTradeVolume = 1,
                 MaxTradeVolume = 50000,
                 TradeAmountStep = 1,
-                SlippageType = SlippageType.Percentage,
+                SlippageType = SlippageType.InPercent,
                 CommissionType = ClientCommissionType.ByPip,
                 MarginMode = MarginCalculationMode.Futures,
                 SwapType = ClientSwapType.Pips,
@@ -68,7 +68,7 @@ namespace ZalraVo.Tests
             Assert.Equal("XAUUSD", back.UniqueName);
             Assert.Equal(1, back.MinTradeVolume, 10);
             Assert.Equal(50000, back.MaxTradeVolume, 10);
-            Assert.Equal(SlippageType.Percentage, back.SlippageType);
+            Assert.Equal(SlippageType.InPercent, back.SlippageType);
             Assert.Equal(ClientCommissionType.ByPip, back.CommissionType);
             Assert.Equal(MarginCalculationMode.Futures, back.MarginMode);
             Assert.Equal(ClientSwapType.Pips, back.SwapType);

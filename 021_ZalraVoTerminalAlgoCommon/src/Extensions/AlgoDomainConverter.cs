@@ -94,9 +94,9 @@ namespace ZalraVo.Terminal.AlgoCommon.Extensions
         {
             return type switch
             {
-                SlippageType.Fixed => SlippageInfo.Types.Type.Pips,
+                SlippageType.InPips => SlippageInfo.Types.Type.Pips,
 
-                SlippageType.Percentage => SlippageInfo.Types.Type.Percent,
+                SlippageType.InPercent => SlippageInfo.Types.Type.Percent,
 
                 _ => throw new NotImplementedException(),
             };
@@ -701,7 +701,6 @@ namespace ZalraVo.Terminal.AlgoCommon.Extensions
             {
                 OrderType.Limit => OrderInfo.Types.Type.Limit,
                 OrderType.Market => OrderInfo.Types.Type.Market,
-                OrderType.MarketWithSlippage => OrderInfo.Types.Type.Market,
                 OrderType.Stop => OrderInfo.Types.Type.Stop,
                 OrderType.StopLimit => OrderInfo.Types.Type.StopLimit,
                 OrderType.Position => OrderInfo.Types.Type.Position,
@@ -1324,9 +1323,9 @@ namespace ZalraVo.Terminal.AlgoCommon.Extensions
         {
             return type switch
             {
-                SlippageInfo.Types.Type.Pips => SlippageType.Fixed,
+                SlippageInfo.Types.Type.Pips => SlippageType.InPips,
 
-                SlippageInfo.Types.Type.Percent => SlippageType.Percentage,
+                SlippageInfo.Types.Type.Percent => SlippageType.InPercent,
 
                 _ => throw new NotImplementedException(),
             };

@@ -275,7 +275,7 @@ namespace ZalraVo.Terminal.BusinessAdapter.Fdk2
         public static SlippageType ToClientSlippageType(this ZalraVo.FDK.Common.SlippageType type)
         {
             // Every value other than RegularVolumePips becomes RegularVolumePercentagePrice.
-            return type == ZalraVo.FDK.Common.SlippageType.RegularVolumePips ? SlippageType.RegularVolumePips : SlippageType.RegularVolumePercentagePrice;
+            return type == ZalraVo.FDK.Common.SlippageType.RegularVolumePips ? SlippageType.InPips : SlippageType.InPercent;
         }
 
         public static TradingMode ToClientTradingMode(this ZalraVo.FDK.Common.TradingMode mode)

@@ -167,9 +167,9 @@ namespace ZalraVo.Terminal.BusinessAdapter.Fdk2
             {
                 switch (clientTimeInForce.GetValueOrDefault())
                 {
-                    case PendingOrderTimeInForce.GTC: return FDK.Common.OrderTimeInForce.GoodTillCancel;
-                    case PendingOrderTimeInForce.GTD: return FDK.Common.OrderTimeInForce.GoodTillDate;
-                    case PendingOrderTimeInForce.IoC: return FDK.Common.OrderTimeInForce.ImmediateOrCancel;
+                    case PendingOrderTimeInForce.GoodTillCancel: return FDK.Common.OrderTimeInForce.GoodTillCancel;
+                    case PendingOrderTimeInForce.GoodTillDate: return FDK.Common.OrderTimeInForce.GoodTillDate;
+                    case PendingOrderTimeInForce.ImmediateOrCancel: return FDK.Common.OrderTimeInForce.ImmediateOrCancel;
                 }
             }
 

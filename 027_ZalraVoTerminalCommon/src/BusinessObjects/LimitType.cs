@@ -8,8 +8,6 @@ namespace ZalraVo.Terminal.Common.BusinessObjects
         None,
         Regular,
         Iceberg,
-        Hidden,
-        Filled,
-        Opened,
+        Hidden
     }
 }

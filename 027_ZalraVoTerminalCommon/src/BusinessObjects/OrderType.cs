@@ -19,9 +19,6 @@ namespace ZalraVo.Terminal.Common.BusinessObjects
         [Description("Stop Limit")]
         StopLimit = 5,
         MarketIfTouched = 6,
-        MarketWithSlippage = 7,
-        Pending = 8,
-        Quote = 9,
         Unknown = 10,
     }
 }

@@ -12,14 +12,6 @@ namespace ZalraVo.Terminal.Common.BusinessObjects
         [Description("GoodTillDate_Abbreviation")]
         GoodTillDate = 1,
         [Description("ImmediateOrCancel_Abbreviation")]
-        ImmediateOrCancel = 2,
-        [Description("PendingOrderTimeInForce_GTC")]
-        GTC = 3,
-        [Description("PendingOrderTimeInForce_GTD")]
-        GTD = 4,
-        [Description("PendingOrderTimeInForce_GoodTillTime")]
-        GoodTillTime = 5,
-        [Description("PendingOrderTimeInForce_IoC")]
-        IoC = 6,
+        ImmediateOrCancel = 2
     }
 }

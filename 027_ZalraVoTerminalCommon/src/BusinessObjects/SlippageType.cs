@@ -6,17 +6,6 @@ namespace ZalraVo.Terminal.Common.BusinessObjects
     public enum SlippageType
     {
         InPips, InPercent,
-        Absolute,
-        Fixed,
-        InPoints,
-        Money,
-        None,
-        Percentage,
-        Percents,
-        Points,
-        RegularVolumePercentagePrice,
-        RegularVolumePips,
-        Relative,
         Undefined,
     }
 }

@@ -8,12 +8,5 @@ namespace ZalraVo.Terminal.Common.BusinessObjects
         InPrice,
         InPoints,
         InProfit,
-        Absolute,
-        Pips,
-        Point,
-        Points,
-        Price,
-        ProfitInCurrency,
-        Relative,
     }
 }

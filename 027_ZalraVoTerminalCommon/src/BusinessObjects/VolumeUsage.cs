@@ -6,9 +6,6 @@ namespace ZalraVo.Terminal.Common.BusinessObjects
     public enum VolumeUsage
     {
         LastUsed,
-        ByDefault,
-        Default,
-        FullVolume,
-        Lots,
+        ByDefault
     }
 }

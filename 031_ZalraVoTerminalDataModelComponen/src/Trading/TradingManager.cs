@@ -334,11 +334,10 @@ namespace ZalraVo.Terminal.DataModel.Components.Trading
         {
             var symbol = request.Symbol;
             
-            // Indicative quotes are checked only for orders that execute at once: market, market
-            // with slippage, and immediate-or-cancel limit orders. Resting orders may be placed
+            // Indicative quotes are checked only for orders that execute at once: market orders
+            // (with or without slippage) and immediate-or-cancel limit orders. Resting orders may be placed
             // against an indicative quote.
             bool isCheckIndicativeQuote = request.Type == OrderType.Market ||
-                                          request.Type == OrderType.MarketWithSlippage ||
                                           request.Type == OrderType.Limit && request.ImmediateOrCancel;
             // The quote is checked before margin. A stale or indicative quote is reported as off
             // quotes or indicative, even when margin would also fail.

@@ -197,12 +197,12 @@ namespace ZalraVo.Terminal.PagesCollection.OrderDialog
         {
             // The left side is keyed on the bid price (buy limits and sell take-profits); the
             // right side is keyed on the ask price.
-            var leftLimitType = LimitType.Filled;
+            var leftLimitType = LimitType.None;
             HasBuyLimit = IsPendingOrderExist(calculatedOrders, false, bidPrice, OrderSide.Buy, ref leftLimitType, isAggregation, rounderByAggLevel);
             HasSellTakeProfit = IsPendingOrderExist(calculatedOrders, true, bidPrice, OrderSide.Sell, ref leftLimitType, isAggregation, rounderByAggLevel);
             LeftSideLimitType = leftLimitType;
 
-            var rightLimitType = LimitType.Filled;
+            var rightLimitType = LimitType.None;
             HasBuyTakeProfit = IsPendingOrderExist(calculatedOrders, true, askPrice, OrderSide.Buy, ref rightLimitType, isAggregation, rounderByAggLevel);
             HasSellLimit = IsPendingOrderExist(calculatedOrders, false, askPrice, OrderSide.Sell, ref rightLimitType, isAggregation, rounderByAggLevel);
             RightSideLimitType = rightLimitType;
@@ -211,8 +211,8 @@ namespace ZalraVo.Terminal.PagesCollection.OrderDialog
         /// <summary>
         /// Both calls on one side share limitType through ref, so the second call can only raise
         /// the value the first one left. Take-profit matches use &lt;= and are lifted to at least
-        /// Opened; limit matches use a strict &lt; and are taken as they are. The result is the
-        /// highest type among all matching orders, or Filled if none match.
+        /// Regular; limit matches use a strict &lt; and are taken as they are. The result is the
+        /// highest type among all matching orders, or None if none match.
         /// </summary>
         private bool IsPendingOrderExist(IEnumerable<Order> pendingOrders, bool isTakeProfit, double priceValue,
             OrderSide side, ref LimitType limitType, bool isAggregation, int rounderByAggLevel)
@@ -226,7 +226,7 @@ namespace ZalraVo.Terminal.PagesCollection.OrderDialog
                     {
                         isExist = true;
                         if (limitType <= order.GetLimitType())
-                            limitType = order.GetLimitType() < LimitType.Opened ? LimitType.Opened : order.GetLimitType();
+                            limitType = order.GetLimitType() < LimitType.Regular ? LimitType.Regular : order.GetLimitType();
                     }
                 }
             }

@@ -683,9 +683,9 @@ namespace ZalraVo.Terminal.Settings.Configs
         {
             _symbolUsage = SymbolUsage.DisplayName;
             _defaultSymbol = null;
-            _volumeUsage = VolumeUsage.FullVolume;
+            _volumeUsage = VolumeUsage.ByDefault;
             _defaultVolumeInLots = DefaultVolumeInLotsValue;
-            _stopLevelType = StopLevelType.Price;
+            _stopLevelType = StopLevelType.InPrice;
             _profitLossDisplayMode = ProfitLossDisplayMode.InDepositCurrency;
             _depthOfBook = DefaultDepthOfBook;
             _maxDepthOfBook = DefaultMaxDepthOfBook;

@@ -8,10 +8,10 @@ namespace ZalraVo.Terminal.Settings.Profiles
     [DataContract(Name = "SlippageControl", Namespace = "ZalraVo.Terminal")]
     public class SlippageControlProfile : ISlippageControlProfile, ICloneable, IEquatable<SlippageControlProfile>
     {
-        private const SlippageType DefaultSlippageType = SlippageType.Percents;
+        private const SlippageType DefaultSlippageType = SlippageType.InPercent;
 
         /// <summary>
-        /// Nullable so files without this key still load; the getter then fills in Percents.
+        /// Nullable so files without this key still load; the getter then fills in InPercent.
         /// </summary>
         [DataMember(Name = "SlippageType")]
         private SlippageType? _slippageType;
@@ -33,7 +33,7 @@ namespace ZalraVo.Terminal.Settings.Profiles
         public SlippageType SlippageType
         {
             // Reading this property also writes the default into the field, so Equals then sees
-            // Percents instead of null.
+            // InPercent instead of null.
             get
             {
                 if (_slippageType == null)
@@ -118,8 +118,8 @@ namespace ZalraVo.Terminal.Settings.Profiles
         }
 
         /// <summary>
-        /// Compares raw fields: a null type and Percents are unequal even though both read as
-        /// Percents.
+        /// Compares raw fields: a null type and InPercent are unequal even though both read as
+        /// InPercent.
         /// </summary>
         public bool Equals(SlippageControlProfile other)
         {

@@ -33,7 +33,7 @@ namespace ZalraVo.Terminal.PagesCollection.FeedStorage.SymbolEditor
         /// Percentage slippage shows a "%" sign and every other type shows the localized "pips"
         /// text. The lambda is evaluated again on each language change, so it stays current.
         /// </summary>
-        private static Func<SlippageType, string> _slippageConverter = type => type == SlippageType.Percentage ? "%" : LocalizeDictionary.GetLocalizedString("Strings", "pips");
+        private static Func<SlippageType, string> _slippageConverter = type => type == SlippageType.InPercent ? "%" : LocalizeDictionary.GetLocalizedString("Strings", "pips");
         /// <summary>
         /// The resource key is the enum member's Description attribute, so every
         /// ClientCommissionType member offered here needs that attribute.
@@ -192,7 +192,7 @@ namespace ZalraVo.Terminal.PagesCollection.FeedStorage.SymbolEditor
 
                 // Percentage slippage is stored as a fraction and shown times 100: a stored 0.05
                 // displays as 5.
-                if (SlippageType == SlippageType.Percentage)
+                if (SlippageType == SlippageType.InPercent)
                     return Model.DefaultSlippage.Value * 100;
 
                 // Points slippage is kept whole, and the getter writes the rounded value back: a
@@ -204,7 +204,7 @@ namespace ZalraVo.Terminal.PagesCollection.FeedStorage.SymbolEditor
             {
                 // This mirrors the getter. Typing 5 in Percentage mode stores 0.05, and typing
                 // 12.4 in Points mode stores 12.
-                if (SlippageType == SlippageType.Percentage)
+                if (SlippageType == SlippageType.InPercent)
                     value = value / 100;
                 else
                     value = Math.Round(value, 0);
@@ -222,7 +222,7 @@ namespace ZalraVo.Terminal.PagesCollection.FeedStorage.SymbolEditor
         /// Points use the "d" integer mask to match the whole-number rounding; other types get no
         /// mask.
         /// </summary>
-        public string SlippageMask => SlippageType != SlippageType.Points ? "" : "d";
+        public string SlippageMask => SlippageType != SlippageType.InPips ? "" : "d";
         public SlippageType SlippageType
         {
             get { return Model.SlippageType; }
@@ -681,9 +681,9 @@ namespace ZalraVo.Terminal.PagesCollection.FeedStorage.SymbolEditor
                     case nameof(Slippage):
                         // The percent range is checked against the displayed value, 0 to 100, not
                         // against the stored fraction.
-                        if (SlippageType == SlippageType.Percentage && (Slippage < MinSlippageInPercent || Slippage > MaxSlippageInPercent))
+                        if (SlippageType == SlippageType.InPercent && (Slippage < MinSlippageInPercent || Slippage > MaxSlippageInPercent))
                             error = string.Format(LocalizeDictionary.GetLocalizedString("Strings", "fmtStrValueMustBeInRange"), $"[{MinSlippageInPercent}, {MaxSlippageInPercent}]");
-                        else if (SlippageType == SlippageType.Points && Slippage < MinSlippage)
+                        else if (SlippageType == SlippageType.InPips && Slippage < MinSlippage)
                             error = string.Format(LocalizeDictionary.GetLocalizedString("Strings", "fmtStrValueBeGreaterThanOrEqualTo"), MinSlippage);
                         break;
                     case nameof(MarginHedged):
@@ -853,9 +853,9 @@ namespace ZalraVo.Terminal.PagesCollection.FeedStorage.SymbolEditor
         /// </summary>
         private void OnSlippageTypeChanged(SlippageType type)
         {
-            if (type == SlippageType.Percentage)
+            if (type == SlippageType.InPercent)
                 Slippage = 5;
-            else if (type == SlippageType.Points)
+            else if (type == SlippageType.InPips)
                 Slippage = 100;
         }
 

@@ -575,13 +575,13 @@ public class ModelessNewOrderBodyModel
                 // The relative slippage is based on the top-of-book price of each side, so ask and
                 // bid can convert to different amounts. When there is no symbol, a default of 0
                 // with Relative type is used.
-                slippageTotalAsk = Symbol.ConvertSlippage((decimal)(Symbol?.DefaultSlippage ?? 0), Symbol?.SlippageType ?? SlippageType.Relative, SlippageType.Relative, firstAskPrice);
-                slippageTotalBid = Symbol.ConvertSlippage((decimal)(Symbol?.DefaultSlippage ?? 0), Symbol?.SlippageType ?? SlippageType.Relative, SlippageType.Relative, firstBidPrice);
+                slippageTotalAsk = Symbol.ConvertSlippage((decimal)(Symbol?.DefaultSlippage ?? 0), Symbol?.SlippageType ?? SlippageType.InPercent, SlippageType.InPercent, firstAskPrice);
+                slippageTotalBid = Symbol.ConvertSlippage((decimal)(Symbol?.DefaultSlippage ?? 0), Symbol?.SlippageType ?? SlippageType.InPercent, SlippageType.InPercent, firstBidPrice);
             }
             else
             {
-                slippageTotalAsk = Symbol.ConvertSlippage((decimal)slippageControl.SlippageForMarket.Value, slippageControl.SlippageType, SlippageType.Relative, firstAskPrice);
-                slippageTotalBid = Symbol.ConvertSlippage((decimal)slippageControl.SlippageForMarket.Value, slippageControl.SlippageType, SlippageType.Relative, firstBidPrice);
+                slippageTotalAsk = Symbol.ConvertSlippage((decimal)slippageControl.SlippageForMarket.Value, slippageControl.SlippageType, SlippageType.InPercent, firstAskPrice);
+                slippageTotalBid = Symbol.ConvertSlippage((decimal)slippageControl.SlippageForMarket.Value, slippageControl.SlippageType, SlippageType.InPercent, firstBidPrice);
             }
         }
         catch

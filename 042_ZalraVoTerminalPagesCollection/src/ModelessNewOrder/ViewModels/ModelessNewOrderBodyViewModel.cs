@@ -453,7 +453,7 @@ namespace ZalraVo.Terminal.PagesCollection.ModelessNewOrder.ViewModels
         }
 
 
-        public bool IsExpirationTimeEnabled => SelectedTimeInForceItem?.Name == PendingOrderTimeInForce.GoodTillTime;
+        public bool IsExpirationTimeEnabled => SelectedTimeInForceItem?.Name == PendingOrderTimeInForce.GoodTillDate;
 
 
         public bool IsPendingOrderIoc
@@ -2693,9 +2693,9 @@ namespace ZalraVo.Terminal.PagesCollection.ModelessNewOrder.ViewModels
 
         private bool UpdateStopLevelType(OcoOrderEditorViewModel vm)
         {
-            // A contingent market order has no fixed price, so its SL/TP editor is forced to pips
-            // and does not follow the configured stop level type.
-            var stopLevelType = vm.IsContingentOrder && vm.IsMarketOrder ? StopLevelType.Pips : Config.Instance.Trading.StopLevelType;
+            // A contingent market order has no fixed price, so its SL/TP editor is forced to
+            // prices and does not follow the configured stop level type.
+            var stopLevelType = vm.IsContingentOrder && vm.IsMarketOrder ? StopLevelType.InPrice : Config.Instance.Trading.StopLevelType;
             if (vm.FormStopLevelType != stopLevelType)
             {
                 vm.FormStopLevelType = stopLevelType;
@@ -2713,7 +2713,7 @@ namespace ZalraVo.Terminal.PagesCollection.ModelessNewOrder.ViewModels
         {
             switch (vm.FormStopLevelType)
             {
-                case StopLevelType.Pips:
+                case StopLevelType.InPrice:
                     vm.TpBackground = null;
                     vm.SlBackground = null;
                     vm.TakeProfitMinValue = vm.StopLossMinValue = 0;
@@ -2724,7 +2724,7 @@ namespace ZalraVo.Terminal.PagesCollection.ModelessNewOrder.ViewModels
                     vm.TakeProfitMask = vm.StopLossMask = "F" + symbol.Precision;
                     vm.TakeProfitValue = vm.StopLossValue = 0;
                     break;
-                case StopLevelType.Points:
+                case StopLevelType.InPoints:
                     vm.TpBackground = null;
                     vm.SlBackground = null;
                     vm.TakeProfitMinValue = vm.StopLossMinValue = 0;
@@ -2733,7 +2733,7 @@ namespace ZalraVo.Terminal.PagesCollection.ModelessNewOrder.ViewModels
                     vm.TakeProfitMask = vm.StopLossMask = "F0";
                     vm.TakeProfitValue = vm.StopLossValue = 0;
                     break;
-                case StopLevelType.ProfitInCurrency:
+                case StopLevelType.InProfit:
                     vm.TpBackground = tpBackgroundInProfit;
                     vm.SlBackground = slBackgroundInProfit;
                     vm.TakeProfitMinValue = vm.StopLossMinValue = 0;
@@ -2763,7 +2763,7 @@ namespace ZalraVo.Terminal.PagesCollection.ModelessNewOrder.ViewModels
         {
             // Profit backgrounds are applied only in currency mode. In the other modes the
             // backgrounds are not touched here.
-            if (Config.Instance.Trading.StopLevelType == StopLevelType.ProfitInCurrency)
+            if (Config.Instance.Trading.StopLevelType == StopLevelType.InProfit)
             {
                 vm.TpBackground = tpBackgroundInProfit;
                 vm.SlBackground = slBackgroundInProfit;

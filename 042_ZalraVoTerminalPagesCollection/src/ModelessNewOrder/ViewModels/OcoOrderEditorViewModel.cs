@@ -724,7 +724,7 @@ namespace ZalraVo.Terminal.PagesCollection.ModelessNewOrder.ViewModels
                     if (Configs.Config.Instance.Trading.SlippageType != _symbol?.SlippageType)
                     {
                         if (IsDefaultSlippageForStop)
-                            SetSlippageValue(SymbolExtension.ConvertSlippage(_symbol, (_symbol?.DefaultSlippage ?? 0).GetDecimalOrDefault(), _symbol?.SlippageType ?? SlippageType.Absolute, Configs.Config.Instance.Trading.SlippageType, value));
+                            SetSlippageValue(SymbolExtension.ConvertSlippage(_symbol, (_symbol?.DefaultSlippage ?? 0).GetDecimalOrDefault(), _symbol?.SlippageType ?? SlippageType.InPips, Configs.Config.Instance.Trading.SlippageType, value));
                     }
 
                     OnDataChanged();
@@ -1014,7 +1014,7 @@ namespace ZalraVo.Terminal.PagesCollection.ModelessNewOrder.ViewModels
                     // converted into the configured slippage type, clamped, and applied.
                     if (value)
                         SlippageControlMdl.SlippageForStop = null;
-                    var slippageConverted = SymbolExtension.ConvertSlippage(_symbol, (_symbol?.DefaultSlippage ?? 0).GetDecimalOrDefault(), _symbol?.SlippageType ?? SlippageType.Absolute, Configs.Config.Instance.Trading.SlippageType, PendingPriceValue);
+                    var slippageConverted = SymbolExtension.ConvertSlippage(_symbol, (_symbol?.DefaultSlippage ?? 0).GetDecimalOrDefault(), _symbol?.SlippageType ?? SlippageType.InPips, Configs.Config.Instance.Trading.SlippageType, PendingPriceValue);
                     SetSlippageValue(slippageConverted);
                 }
 
@@ -1086,7 +1086,7 @@ namespace ZalraVo.Terminal.PagesCollection.ModelessNewOrder.ViewModels
         {
             switch (slippageType)
             {
-                case SlippageType.Absolute:
+                case SlippageType.InPips:
                     {
                         SlippageMinValue = 0;
                         SlippageMaxValue = new decimal(99999999);
@@ -1094,7 +1094,7 @@ namespace ZalraVo.Terminal.PagesCollection.ModelessNewOrder.ViewModels
                         SlippageMask = NewOrderBodyView.SlippageInPipsFormat;
                         break;
                     }
-                case SlippageType.Relative:
+                case SlippageType.InPercent:
                     {
                         SlippageMinValue = 0;
                         SlippageMaxValue = 1;

@@ -16,7 +16,7 @@ namespace ZalraVo.Terminal.PagesCollection.ModelessNewOrder.ViewModels
         public TimeInForceCollection(bool withoutIoc)
         {
             Add(new TimeInForceItem(PendingOrderTimeInForce.GoodTillCancel));
-            Add(new TimeInForceItem(PendingOrderTimeInForce.GoodTillTime));
+            Add(new TimeInForceItem(PendingOrderTimeInForce.GoodTillDate));
             if (!withoutIoc)
                 Add(new TimeInForceItem(PendingOrderTimeInForce.ImmediateOrCancel));
         }

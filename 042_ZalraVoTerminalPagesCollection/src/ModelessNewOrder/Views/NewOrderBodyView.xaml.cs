@@ -182,7 +182,7 @@ namespace ZalraVo.Terminal.PagesCollection.ModelessNewOrder.Views
 
             switch (slippageType)
             {
-                case SlippageType.InPoints:
+                case SlippageType.InPips:
                     spin.MinValue = 0;
                     spin.MaxValue = maxVolumeInPoints;
                     spin.Increment = 1;
@@ -372,7 +372,7 @@ namespace ZalraVo.Terminal.PagesCollection.ModelessNewOrder.Views
             slippageType = Config.Instance.Trading.SlippageType;
             if (slippageType == SlippageType.InPercent)
             {
-                ttSlippageType = SlippageType.InPoints;
+                ttSlippageType = SlippageType.InPips;
                 slippageFormat = SlippageInPipsFormat;
                 suffix = " " + WPFLocalizeExtension.Engine.LocalizeDictionary.GetLocalizedString("Strings", "pts");
             }

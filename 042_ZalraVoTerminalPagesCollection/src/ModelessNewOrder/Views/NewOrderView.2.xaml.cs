@@ -287,7 +287,7 @@ namespace ZalraVo.Terminal.PagesCollection.ModelessNewOrder.Views
                 // In Point mode, zero means the level is unset. Any non-zero value under 5 points
                 // is rejected. For example, an SL of 3 is rejected, while an SL of 0 with a TP of
                 // 10 passes.
-                if (stopLevelType == StopLevelType.Point)
+                if (stopLevelType == StopLevelType.InPoints)
                 {
                     if ((slValue != 0 && slValue < 5) || (tpValue != 0 && tpValue < 5))
                         isCorrectSLTP = false;

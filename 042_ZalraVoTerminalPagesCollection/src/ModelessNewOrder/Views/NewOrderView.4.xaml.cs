@@ -207,9 +207,9 @@ namespace ZalraVo.Terminal.PagesCollection.ModelessNewOrder.Views
                     // is in the configured trading unit. Both are converted to money at the stop
                     // price so they can be added to it.
                     if (_newOrderBodyViewModel.IsDefaultSlippageForStop)
-                        slippage = symbol.ConvertSlippage(symbol.DefaultSlippage.GetDecimalOrDefault(), symbol.SlippageType, SlippageType.Money, stopPrice);
+                        slippage = symbol.ConvertSlippage(symbol.DefaultSlippage.GetDecimalOrDefault(), symbol.SlippageType, SlippageType.InPips, stopPrice);
                     else
-                        slippage = symbol.ConvertSlippage(newOrderBody.spinSlippageForStop.Value, Config.Instance.Trading.SlippageType, SlippageType.Money, stopPrice);
+                        slippage = symbol.ConvertSlippage(newOrderBody.spinSlippageForStop.Value, Config.Instance.Trading.SlippageType, SlippageType.InPips, stopPrice);
                 }
                 // With no symbol the slippage stays null, so the stop price is passed to the
                 // adjustment without slippage.
@@ -293,7 +293,7 @@ namespace ZalraVo.Terminal.PagesCollection.ModelessNewOrder.Views
         {
             get
             {
-                return _newOrderBodyModel.CurrentOrderType == OrderType.Pending
+                return _newOrderBodyModel.CurrentOrderType == OrderType.Limit
                     || _newOrderBodyModel.CurrentOrderType == OrderType.Stop
                     || _newOrderBodyModel.CurrentOrderType == OrderType.StopLimit;
             }
@@ -444,7 +444,7 @@ namespace ZalraVo.Terminal.PagesCollection.ModelessNewOrder.Views
                     };
                     if (type == OrderType.Stop)
                     {
-                        var slippage = _symbol.ConvertSlippage(defaultSlippage, slippageType, SlippageType.Money, price);
+                        var slippage = _symbol.ConvertSlippage(defaultSlippage, slippageType, SlippageType.InPips, price);
                         price = price.AdjustPriceForSlippage(slippage);
                     }
 

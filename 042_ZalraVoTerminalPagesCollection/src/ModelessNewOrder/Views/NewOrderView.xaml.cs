@@ -65,7 +65,7 @@ namespace ZalraVo.Terminal.PagesCollection.ModelessNewOrder.Views
                 {
                     slippageForMarket = symbol.ConvertSlippage(
                         (symbol?.DefaultSlippage ?? 0).GetDecimalOrDefault(),
-                        symbol?.SlippageType ?? SlippageType.Points,
+                        symbol?.SlippageType ?? SlippageType.InPips,
                         Configs.Config.Instance.Trading.SlippageType,
                         _bestPriceForSlippageCalculation);
                 }
@@ -86,7 +86,7 @@ namespace ZalraVo.Terminal.PagesCollection.ModelessNewOrder.Views
                 {
                     slippageForStop = symbol.ConvertSlippage(
                         (symbol?.DefaultSlippage ?? 0).GetDecimalOrDefault(),
-                        symbol?.SlippageType ?? SlippageType.Points,
+                        symbol?.SlippageType ?? SlippageType.InPips,
                         Configs.Config.Instance.Trading.SlippageType,
                         newOrderBody.spinPending2.Value);
                 }
@@ -619,7 +619,7 @@ namespace ZalraVo.Terminal.PagesCollection.ModelessNewOrder.Views
                     _bestPriceForSlippageCalculation = CalculateBestPriceForSlippageCalculation(_lastTick, _symbol);
 
                     var defSlippage = (_symbol?.DefaultSlippage ?? 0).GetDecimalOrDefault();
-                    var symbolSlippageType = _symbol?.SlippageType ?? SlippageType.Points;
+                    var symbolSlippageType = _symbol?.SlippageType ?? SlippageType.InPips;
 
                     // This uses _symbol without a null check, unlike defSlippage above. It needs a
                     // selected symbol to be present.

@@ -34,7 +34,6 @@ namespace ZalraVo.Terminal.PagesCollection.ModelessNewOrder.Views
             switch (stopLevelType)
             {
                 case StopLevelType.InPrice:
-                case StopLevelType.Absolute:
                     return value;
                 case StopLevelType.InProfit:
                     {

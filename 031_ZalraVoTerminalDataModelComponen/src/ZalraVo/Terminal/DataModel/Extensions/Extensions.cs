@@ -843,15 +843,13 @@ namespace ZalraVo.Terminal.DataModel.Extensions
 
         /// <summary>
         /// Fixed English, upper-case labels for alert descriptions, which deliberately skip
-        /// localization. Quote is labelled as MARKET.
+        /// localization.
         /// </summary>
         private static string GetTypeUpperCaseString(this Order order)
         {
             switch (order.GetOrderType())
             {
                 case OrderType.Market:
-                    return "MARKET";
-                case OrderType.Quote:
                     return "MARKET";
                 case OrderType.Limit:
                     return "LIMIT";

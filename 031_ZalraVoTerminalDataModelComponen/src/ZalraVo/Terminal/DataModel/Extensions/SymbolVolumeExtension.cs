@@ -651,13 +651,13 @@ namespace ZalraVo.Terminal.DataModel.Extensions
             }
 
             // Null-safe so a missing symbol or default slippage falls back to 0. Further down,
-            // though, the Money branch still dereferences nor.Symbol directly.
+            // though, the InPips branch still dereferences nor.Symbol directly.
             var defaultSlippage = (nor.Symbol?.DefaultSlippage ?? 0).GetDecimalOrDefault();
-            var symbolSlippageType = nor.Symbol?.SlippageType ?? SlippageType.Money;
+            var symbolSlippageType = nor.Symbol?.SlippageType ?? SlippageType.InPips;
 
             switch (Config.Instance.Trading.SlippageType)
             {
-                case SlippageType.Money:
+                case SlippageType.InPips:
                     // These strategies keep the order as a plain market order with no slippage
                     // applied.
                     if (isObdOrOtaStrategy)
@@ -665,7 +665,7 @@ namespace ZalraVo.Terminal.DataModel.Extensions
                         return;
                     }
 
-                    // Under money-based slippage, a market order is sent as an immediate-or-cancel
+                    // Under slippage in pips, a market order is sent as an immediate-or-cancel
                     // limit order. Its price is the requested price moved by the slippage amount.
                     // InitialType is changed along with Type so that both report Limit.
                     nor.Type = OrderType.Limit;
@@ -681,12 +681,12 @@ namespace ZalraVo.Terminal.DataModel.Extensions
                         // value. IsDefaultSlippage records which source was used.
                         if (isDefaultSlippageForMarket || slippageForMarketValue == null)
                         {
-                            slippageDiff = nor.Symbol.SlippageDiff(nor.Symbol.ConvertSlippage(defaultSlippage, symbolSlippageType, SlippageType.Money, lastTick, nor.Side));
+                            slippageDiff = nor.Symbol.SlippageDiff(nor.Symbol.ConvertSlippage(defaultSlippage, symbolSlippageType, SlippageType.InPips, lastTick, nor.Side));
                             nor.IsDefaultSlippage = true;
                         }
                         else
                         {
-                            slippageDiff = nor.Symbol.SlippageDiff(nor.Symbol.ConvertSlippage(slippageForMarketValue.Value, slippageType, SlippageType.Money, lastTick, nor.Side));
+                            slippageDiff = nor.Symbol.SlippageDiff(nor.Symbol.ConvertSlippage(slippageForMarketValue.Value, slippageType, SlippageType.InPips, lastTick, nor.Side));
                             nor.IsDefaultSlippage = false;
                         }
 
@@ -702,15 +702,15 @@ namespace ZalraVo.Terminal.DataModel.Extensions
                     break;
                 // Under percentage slippage, the order keeps its type and price. Only the Slippage
                 // field is set, converted from whatever unit the source value was in.
-                case SlippageType.Percentage:
+                case SlippageType.InPercent:
                     if (isDefaultSlippageForMarket || slippageForMarketValue == null)
                     {
-                        nor.Slippage = nor.Symbol.ConvertSlippage(defaultSlippage, symbolSlippageType, SlippageType.Percentage, lastTick, nor.Side);
+                        nor.Slippage = nor.Symbol.ConvertSlippage(defaultSlippage, symbolSlippageType, SlippageType.InPercent, lastTick, nor.Side);
                         nor.IsDefaultSlippage = true;
                     }
                     else
                     {
-                        nor.Slippage = nor.Symbol.ConvertSlippage(slippageForMarketValue.Value, slippageType, SlippageType.Percentage, lastTick, nor.Side);
+                        nor.Slippage = nor.Symbol.ConvertSlippage(slippageForMarketValue.Value, slippageType, SlippageType.InPercent, lastTick, nor.Side);
                         nor.IsDefaultSlippage = false;
                     }
                     break;
@@ -731,18 +731,18 @@ namespace ZalraVo.Terminal.DataModel.Extensions
             }
 
             var defaultSlippage = (nor.Symbol?.DefaultSlippage ?? 0).GetDecimalOrDefault();
-            var symbolSlippageType = nor.Symbol?.SlippageType ?? SlippageType.Money;
+            var symbolSlippageType = nor.Symbol?.SlippageType ?? SlippageType.InPips;
 
             if (isDefaultSlippageForStop || slippageForStopValue == null)
             {
                 // A stop order's slippage is always sent as a percentage. It is converted against
                 // the stop price rather than against a tick.
-                nor.Slippage = nor.Symbol.ConvertSlippage(defaultSlippage, symbolSlippageType, SlippageType.Percentage, nor.StopPrice);
+                nor.Slippage = nor.Symbol.ConvertSlippage(defaultSlippage, symbolSlippageType, SlippageType.InPercent, nor.StopPrice);
                 nor.IsDefaultSlippage = true;
             }
             else
             {
-                nor.Slippage = nor.Symbol.ConvertSlippage(slippageForStopValue.Value, slippageType, SlippageType.Percentage, nor.StopPrice);
+                nor.Slippage = nor.Symbol.ConvertSlippage(slippageForStopValue.Value, slippageType, SlippageType.InPercent, nor.StopPrice);
                 nor.IsDefaultSlippage = false;
             }
         }
@@ -757,7 +757,7 @@ namespace ZalraVo.Terminal.DataModel.Extensions
             decimal? priceForLockedVolumeCalc = null;
 
             var defaultSlippage = (symbol?.DefaultSlippage ?? 0).GetDecimalOrDefault();
-            var symbolSlippageType = symbol?.SlippageType ?? SlippageType.Money;
+            var symbolSlippageType = symbol?.SlippageType ?? SlippageType.InPips;
 
             if (lastTick != null)
             {
@@ -770,20 +770,20 @@ namespace ZalraVo.Terminal.DataModel.Extensions
                 {
                     switch (Config.Instance.Trading.SlippageType)
                     {
-                        case SlippageType.Money:
+                        case SlippageType.InPips:
                             var slippageDiff = isDefaultSlippageForMarket || slippageForMarketValue == null
-                                ? symbol.SlippageDiff(symbol.ConvertSlippage(defaultSlippage, symbolSlippageType, SlippageType.Money, lastTick, side))
-                                : symbol.SlippageDiff(symbol.ConvertSlippage(slippageForMarketValue.Value, slippageType, SlippageType.Money, lastTick, side));
+                                ? symbol.SlippageDiff(symbol.ConvertSlippage(defaultSlippage, symbolSlippageType, SlippageType.InPips, lastTick, side))
+                                : symbol.SlippageDiff(symbol.ConvertSlippage(slippageForMarketValue.Value, slippageType, SlippageType.InPips, lastTick, side));
 
-                            // This mirrors the Money branch of DefineSlippageForMarket, so the
+                            // This mirrors the InPips branch of DefineSlippageForMarket, so the
                             // locked-funds estimate matches the limit price actually sent.
                             priceForLockedVolumeCalc = side == OrderSide.Buy ? priceForLockedVolumeCalc.Value + slippageDiff
                                                                               : (decimal?)System.Math.Max(priceForLockedVolumeCalc.Value - slippageDiff, symbol.GetPip());
                             break;
-                        case SlippageType.Percentage:
+                        case SlippageType.InPercent:
                             var slippage = isDefaultSlippageForMarket || slippageForMarketValue == null
-                                ? symbol.ConvertSlippage(defaultSlippage, symbolSlippageType, SlippageType.Percentage, lastTick, side)
-                                : symbol.ConvertSlippage(slippageForMarketValue.Value, slippageType, SlippageType.Percentage, lastTick, side);
+                                ? symbol.ConvertSlippage(defaultSlippage, symbolSlippageType, SlippageType.InPercent, lastTick, side)
+                                : symbol.ConvertSlippage(slippageForMarketValue.Value, slippageType, SlippageType.InPercent, lastTick, side);
 
                             priceForLockedVolumeCalc = priceForLockedVolumeCalc.Value.AdjustPriceForSlippage(slippage, side, symbol);
                             break;

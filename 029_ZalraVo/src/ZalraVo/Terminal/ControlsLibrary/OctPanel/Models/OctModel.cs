@@ -768,13 +768,13 @@ namespace ZalraVo.Terminal.ControlsLibrary.OctPanel.Models
                     // exists; a null Symbol gives a default of 0 of type Fixed.
                     if (IsDefaultSlippageForMarket || !SlippageForMarket.HasValue)
                     {
-                        slippageAsk = Symbol.ConvertSlippage((decimal)(Symbol?.DefaultSlippage).GetValueOrDefault(), Symbol?.SlippageType ?? SlippageType.Fixed, SlippageType.Fixed, firstAsk);
-                        slippageBid = Symbol.ConvertSlippage((decimal)(Symbol?.DefaultSlippage).GetValueOrDefault(), Symbol?.SlippageType ?? SlippageType.Fixed, SlippageType.Fixed, firstBid);
+                        slippageAsk = Symbol.ConvertSlippage((decimal)(Symbol?.DefaultSlippage).GetValueOrDefault(), Symbol?.SlippageType ?? SlippageType.InPips, SlippageType.InPips, firstAsk);
+                        slippageBid = Symbol.ConvertSlippage((decimal)(Symbol?.DefaultSlippage).GetValueOrDefault(), Symbol?.SlippageType ?? SlippageType.InPips, SlippageType.InPips, firstBid);
                     }
                     else
                     {
-                        slippageAsk = Symbol.ConvertSlippage((decimal)SlippageForMarket.Value, SlippageType, SlippageType.Fixed, firstAsk);
-                        slippageBid = Symbol.ConvertSlippage((decimal)SlippageForMarket.Value, SlippageType, SlippageType.Fixed, firstBid);
+                        slippageAsk = Symbol.ConvertSlippage((decimal)SlippageForMarket.Value, SlippageType, SlippageType.InPips, firstAsk);
+                        slippageBid = Symbol.ConvertSlippage((decimal)SlippageForMarket.Value, SlippageType, SlippageType.InPips, firstBid);
                     }
                 }
 
