@@ -525,7 +525,7 @@ namespace ZalraVo.Terminal.BusinessAdapter
             // Symbol stays unset.
             if (transaction.Type != TradeTransactionType.Balance || transaction.Reason == TradeTransactionReason.Dividend)
             {
-                if (transaction.Type != TradeTransactionType.Order && transaction.Type != TradeTransactionType.Unknown)
+                if (transaction.Type != TradeTransactionType.Order && transaction.Type != TradeTransactionType.None)
                 {
                     try
                     {
@@ -554,7 +554,7 @@ namespace ZalraVo.Terminal.BusinessAdapter
 
                 if (trade.Type != TradeTransactionType.Balance || trade.Reason == TradeTransactionReason.Dividend)
                 {
-                    if (trade.Type != TradeTransactionType.Order && trade.Type != TradeTransactionType.Unknown)
+                    if (trade.Type != TradeTransactionType.Order && trade.Type != TradeTransactionType.None)
                     {
                         try
                         {

@@ -428,10 +428,9 @@ namespace ZalraVo.Terminal.DataModel.Components
                                     netPosition.Volume == 0 ? string.Empty : netPosition.Side.ToString());
 
                                 //fire only already exists position
-                                if (e.Report.PosReportType == PosReportType.Replace ||
-                                    e.Report.PosReportType == PosReportType.Status ||
-                                    e.Report.PosReportType == PosReportType.StatusReply ||
-                                    e.Report.PosReportType == PosReportType.StatusReplyUnsubscribe)
+                                if (e.Report.PosReportType == PosReportType.ModifyPosition ||
+                                    e.Report.PosReportType == PosReportType.Login ||
+                                    e.Report.PosReportType == PosReportType.Response)
                                 {
                                     // On an add, only the PutEquity and BeyondEquity conditions
                                     // can fire, and only for report types that describe a position
@@ -493,12 +492,12 @@ namespace ZalraVo.Terminal.DataModel.Components
                                 }
 
                                 // The set of report types here differs from the add case. Close
-                                // and NewTrade count as firing events only when a position is
+                                // and create count as firing events only when a position is
                                 // removed.
-                                if (e.Report.PosReportType == PosReportType.Replace ||
-                                    e.Report.PosReportType == PosReportType.Status ||
-                                    e.Report.PosReportType == PosReportType.Close ||
-                                    e.Report.PosReportType == PosReportType.NewTrade)
+                                if (e.Report.PosReportType == PosReportType.ModifyPosition ||
+                                    e.Report.PosReportType == PosReportType.Login ||
+                                    e.Report.PosReportType == PosReportType.ClosePosition ||
+                                    e.Report.PosReportType == PosReportType.CreatePosition)
                                 {
                                     if (alert.OrderCondition ==
                                         AlertOrderCondition.NetPositionPutEquity ||

@@ -391,10 +391,10 @@ namespace ZalraVo.Terminal.DataModel.Components
                                 case AlertOrderCondition.OrderModified:
                                     // The same position is passed as both the old and the new
                                     // state, so the sample shows no difference between them.
-                                    posArgs = new NetPositionsUpdatedEventArgs(netPosition, netPosition, PosReportType.PositionReplaced, UpdateAction.Replace);
+                                    posArgs = new NetPositionsUpdatedEventArgs(netPosition, netPosition, PosReportType.ModifyPosition, UpdateAction.Replace);
                                     break;
                                 default:
-                                    posArgs = new NetPositionsUpdatedEventArgs(netPosition, netPosition, PosReportType.Trade, UpdateAction.Update);
+                                    posArgs = new NetPositionsUpdatedEventArgs(netPosition, netPosition, PosReportType.ModifyPosition, UpdateAction.Update);
                                     break;
                             }
                             return GetNetPositionAlertInfo(posArgs, true);
@@ -480,7 +480,7 @@ namespace ZalraVo.Terminal.DataModel.Components
                                     TransactionAmount = 100,
                                     TransactionCurrency = asset?.Currency ?? "USD",
                                     TransactionCurrencyPrecision = asset?.CurrencyPrecision ?? 2,
-                                    TransactionType = BalanceTransactionType.Deposit
+                                    TransactionType = BalanceTransactionType.DepositWithdrawal
                                 };
                                 return GetBalanceNotificationAlertInfo(bnl, acInfo4, _loginInfo, TimeCommon.Now(Config.Instance.Trading.TradeTimeKind));
                             }
@@ -495,7 +495,7 @@ namespace ZalraVo.Terminal.DataModel.Components
                                 TransactionAmount = 100,
                                 TransactionCurrency = acInfo4.BalanceCurrency,
                                 TransactionCurrencyPrecision = acInfo4.BalanceCurrencyPrecision,
-                                TransactionType = BalanceTransactionType.Deposit
+                                TransactionType = BalanceTransactionType.DepositWithdrawal
                             };
                             return GetBalanceNotificationAlertInfo(bn, acInfo4, _loginInfo, TimeCommon.Now(Config.Instance.Trading.TradeTimeKind));
                         default:

@@ -326,7 +326,7 @@ namespace ZalraVo.Terminal.DataModel.Components
             // type share the plain deposit and withdrawal labels.
             switch (bn.TransactionType)
             {
-                case BalanceTransactionType.BalanceOperation:
+                case BalanceTransactionType.DepositWithdrawal:
                     // Zero counts as a deposit because the test is greater than or equal to 0.0.
                     // The same sign rule chooses the description resource below, so the label and
                     // the template always agree.

@@ -14,7 +14,7 @@ namespace ZalraVo.Tests
         {
             var transaction = new TradeTransaction
             {
-                Type = TradeTransactionType.MarketIfTouched,
+                Type = TradeTransactionType.OrderActivated,
                 OrderType = OrderType.MarketIfTouched,
                 Price = 1.25,
                 OrderFillPrice = 1.3

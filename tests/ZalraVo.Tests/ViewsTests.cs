@@ -34,7 +34,7 @@ namespace ZalraVo.Tests
             var symbol = new Symbol { MarginCurrency = "EUR", ProfitCurrency = "USD" };
             var buy = new TradeTransaction
             {
-                Type = TradeTransactionType.Trade,
+                Type = TradeTransactionType.OrderFilled,
                 OrderSide = OrderSide.Buy,
                 OrderType = OrderType.Market,
                 OrderLastFillAmount = 1.5,

@@ -754,10 +754,10 @@ namespace ZalraVo.Terminal.AlgoCommon.Extensions
         {
             return type switch
             {
-                PosReportType.New => OrderExecReport.Types.ExecAction.Opened,
-                PosReportType.Replace => OrderExecReport.Types.ExecAction.Modified,
-                PosReportType.Canceled => OrderExecReport.Types.ExecAction.Canceled,
-                PosReportType.Close => OrderExecReport.Types.ExecAction.Closed,
+                PosReportType.CreatePosition => OrderExecReport.Types.ExecAction.Opened,
+                PosReportType.ModifyPosition => OrderExecReport.Types.ExecAction.Modified,
+                PosReportType.CancelPosition => OrderExecReport.Types.ExecAction.Canceled,
+                PosReportType.ClosePosition => OrderExecReport.Types.ExecAction.Closed,
                 PosReportType.Split => OrderExecReport.Types.ExecAction.Splitted,
                 _ => OrderExecReport.Types.ExecAction.None,
             };
@@ -780,7 +780,7 @@ namespace ZalraVo.Terminal.AlgoCommon.Extensions
         {
             return type switch
             {
-                BalanceTransactionType.Deposit => BalanceOperation.Types.Type.DepositWithdrawal,
+                BalanceTransactionType.DepositWithdrawal => BalanceOperation.Types.Type.DepositWithdrawal,
                 BalanceTransactionType.Dividend => BalanceOperation.Types.Type.Dividend,
                 _ => BalanceOperation.Types.Type.DepositWithdrawal,
             };
@@ -887,16 +887,14 @@ namespace ZalraVo.Terminal.AlgoCommon.Extensions
                     return TradeReportInfo.Types.ReportType.OrderCanceled;
                 case TradeTransactionType.OrderExpired:
                     return TradeReportInfo.Types.ReportType.OrderExpired;
-                case TradeTransactionType.OrderModified:
+                case TradeTransactionType.TradeModified:
                     return TradeReportInfo.Types.ReportType.TradeModified;
-                case TradeTransactionType.BalanceTransaction:
+                case TradeTransactionType.Balance:
                     return TradeReportInfo.Types.ReportType.BalanceTransaction;
                 case TradeTransactionType.SwapApplied:
                     return TradeReportInfo.Types.ReportType.TradeModified;
-                case TradeTransactionType.TradeActivated:
+                case TradeTransactionType.PositionOpened:
                     return TradeReportInfo.Types.ReportType.PositionOpened;
-                case TradeTransactionType.TradeCanceled:
-                    return TradeReportInfo.Types.ReportType.OrderCanceled;
                 default:
                     return TradeReportInfo.Types.ReportType.NoType;
             }
@@ -906,17 +904,13 @@ namespace ZalraVo.Terminal.AlgoCommon.Extensions
         {
             switch (reason)
             {
-                case TradeTransactionReason.DoneByClient: return TradeReportInfo.Types.Reason.ClientRequest;
-                case TradeTransactionReason.DoneByDealer: return TradeReportInfo.Types.Reason.DealerDecision;
-                case TradeTransactionReason.DoneByAdmin: return TradeReportInfo.Types.Reason.DealerDecision;
-                case TradeTransactionReason.Stopped: return TradeReportInfo.Types.Reason.StopOut;
-                case TradeTransactionReason.TakeValueModified: return TradeReportInfo.Types.Reason.TakeProfitActivation;
-                case TradeTransactionReason.StopLossValueModified: return TradeReportInfo.Types.Reason.StopLossActivation;
-                case TradeTransactionReason.CalculationOverBalance: return TradeReportInfo.Types.Reason.StopOut;
-                case TradeTransactionReason.ExpirationActivation: return TradeReportInfo.Types.Reason.PendingOrderActivation;
-                case TradeTransactionReason.IocCancelation: return TradeReportInfo.Types.Reason.Expired;
-                case TradeTransactionReason.ExpirationCancelation: return TradeReportInfo.Types.Reason.Expired;
-                case TradeTransactionReason.ClientCloseOut: return TradeReportInfo.Types.Reason.ClientRequest;
+                case TradeTransactionReason.ClientRequest: return TradeReportInfo.Types.Reason.ClientRequest;
+                case TradeTransactionReason.DealerDecision: return TradeReportInfo.Types.Reason.DealerDecision;
+                case TradeTransactionReason.StopOut: return TradeReportInfo.Types.Reason.StopOut;
+                case TradeTransactionReason.TakeProfitActivation: return TradeReportInfo.Types.Reason.TakeProfitActivation;
+                case TradeTransactionReason.StopLossActivation: return TradeReportInfo.Types.Reason.StopLossActivation;
+                case TradeTransactionReason.PendingOrderActivation: return TradeReportInfo.Types.Reason.PendingOrderActivation;
+                case TradeTransactionReason.Expired: return TradeReportInfo.Types.Reason.Expired;
                 default: return TradeReportInfo.Types.Reason.NoReason;
             }
         }
@@ -974,8 +968,6 @@ namespace ZalraVo.Terminal.AlgoCommon.Extensions
             switch (triggerResultState)
             {
                 case TriggerResultState.Successful:
-                    return TriggerReportInfo.Types.TriggerResultState.Successful;
-                case TriggerResultState.Done:
                     return TriggerReportInfo.Types.TriggerResultState.Successful;
                 default:
                     return TriggerReportInfo.Types.TriggerResultState.Failed;
@@ -2131,7 +2123,7 @@ namespace ZalraVo.Terminal.AlgoCommon.Extensions
             switch (type)
             {
                 case TradeReportInfo.Types.ReportType.BalanceTransaction:
-                    return TradeTransactionType.BalanceTransaction;
+                    return TradeTransactionType.Balance;
                 case TradeReportInfo.Types.ReportType.OrderOpened:
                     return TradeTransactionType.OrderOpened;
                 case TradeReportInfo.Types.ReportType.OrderActivated:
@@ -2153,7 +2145,7 @@ namespace ZalraVo.Terminal.AlgoCommon.Extensions
                 case TradeReportInfo.Types.ReportType.TriggerActivated:
                     return TradeTransactionType.ContingentOrderTrigger;
                 default:
-                    return TradeTransactionType.Unknown;
+                    return TradeTransactionType.None;
             }
         }
 
@@ -2161,18 +2153,18 @@ namespace ZalraVo.Terminal.AlgoCommon.Extensions
         {
             switch (reason)
             {
-                case TradeReportInfo.Types.Reason.ClientRequest: return TradeTransactionReason.DoneByClient;
-                case TradeReportInfo.Types.Reason.DealerDecision: return TradeTransactionReason.DoneByDealer;
+                case TradeReportInfo.Types.Reason.ClientRequest: return TradeTransactionReason.ClientRequest;
+                case TradeReportInfo.Types.Reason.DealerDecision: return TradeTransactionReason.DealerDecision;
                 case TradeReportInfo.Types.Reason.DeleteAccount: return TradeTransactionReason.DeleteAccount;
-                case TradeReportInfo.Types.Reason.StopOut: return TradeTransactionReason.Stopped;
-                case TradeReportInfo.Types.Reason.TakeProfitActivation: return TradeTransactionReason.TakeValueModified;
-                case TradeReportInfo.Types.Reason.StopLossActivation: return TradeTransactionReason.StopLossValueModified;
+                case TradeReportInfo.Types.Reason.StopOut: return TradeTransactionReason.StopOut;
+                case TradeReportInfo.Types.Reason.TakeProfitActivation: return TradeTransactionReason.TakeProfitActivation;
+                case TradeReportInfo.Types.Reason.StopLossActivation: return TradeTransactionReason.StopLossActivation;
                 case TradeReportInfo.Types.Reason.Rollover: return TradeTransactionReason.Rollover;
-                case TradeReportInfo.Types.Reason.PendingOrderActivation: return TradeTransactionReason.ExpirationActivation;
+                case TradeReportInfo.Types.Reason.PendingOrderActivation: return TradeTransactionReason.PendingOrderActivation;
                 case TradeReportInfo.Types.Reason.OneCancelsTheOther: return TradeTransactionReason.OneCancelsTheOther;
-                case TradeReportInfo.Types.Reason.Expired: return TradeTransactionReason.ExpirationCancelation;
+                case TradeReportInfo.Types.Reason.Expired: return TradeTransactionReason.Expired;
                 case TradeReportInfo.Types.Reason.TransferMoney: return TradeTransactionReason.TransferMoney;
-                default: return TradeTransactionReason.Unknown;
+                default: return TradeTransactionReason.None;
             }
         }
 

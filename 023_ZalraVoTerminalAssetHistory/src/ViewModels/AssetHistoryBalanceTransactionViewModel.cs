@@ -24,12 +24,12 @@ namespace ZalraVo.Terminal.AssetHistory.ViewModels
             {
                 // The sign of the amount picks deposit or withdrawal; zero counts as a deposit.
                 var common = _transaction.TransactionAmount >= 0 ? Strings.deposit : Strings.withdrawal;
-                if (_transaction.Reason == TradeTransactionReason.TransferFunds)
+                if (_transaction.Reason == TradeTransactionReason.TransferMoney)
                     return string.Format(Strings.fmtStrDepositType, common, Strings.fundsTransfer);
 
                 // For splits the reason goes first in the format; for transfers and dividends it
                 // goes second.
-                if (_transaction.Reason == TradeTransactionReason.AssetSplit)
+                if (_transaction.Reason == TradeTransactionReason.Split)
                     return string.Format(Strings.fmtStrDepositType, Strings.split, common);
 
                 if (_transaction.Reason == TradeTransactionReason.Dividend)

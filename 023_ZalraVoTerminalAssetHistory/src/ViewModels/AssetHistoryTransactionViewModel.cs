@@ -38,7 +38,7 @@ namespace ZalraVo.Terminal.AssetHistory.ViewModels
         {
             get
             {
-                if (_transaction.Type == TradeTransactionType.Order && _transaction.Reason == TradeTransactionReason.SplitAdjustment)
+                if (_transaction.Type == TradeTransactionType.Order && _transaction.Reason == TradeTransactionReason.Split)
                 {
                     // Split adjustments are Order rows whose side gets a "Split_" prefix. This
                     // lets them be told apart from ordinary orders of the same side.
@@ -67,7 +67,7 @@ namespace ZalraVo.Terminal.AssetHistory.ViewModels
                 // copies.
                 try
                 {
-                    if (_transaction.Type == TradeTransactionType.Order && _transaction.Reason == TradeTransactionReason.SplitAdjustment)
+                    if (_transaction.Type == TradeTransactionType.Order && _transaction.Reason == TradeTransactionReason.Split)
                     {
                         return LocalizeDictionary.GetLocalizedString("Strings", "split", null);
                     }
@@ -129,14 +129,14 @@ namespace ZalraVo.Terminal.AssetHistory.ViewModels
                 // reports the requested open price before the Market and Position checks are
                 // reached. All other pending types use StopPrice for Stop and StopLimit orders,
                 // and Price otherwise.
-                if (_isCashAccount && _transaction.OrderType == OrderType.Limit && _transaction.Type == TradeTransactionType.Trade ||
-                    _transaction.OrderType == OrderType.StopLimit && _transaction.Type == TradeTransactionType.ExecOrder)
+                if (_isCashAccount && _transaction.OrderType == OrderType.Limit && _transaction.Type == TradeTransactionType.OrderFilled ||
+                    _transaction.OrderType == OrderType.StopLimit && _transaction.Type == TradeTransactionType.OrderFilled)
                 {
                     val = _transaction.ReqOpenPrice;
                 }
                 else if (_transaction.OrderType == OrderType.Market)
                     val = _transaction.ReqOpenPrice;
-                else if (_transaction.Type == TradeTransactionType.Position)
+                else if (_transaction.Type == TradeTransactionType.PositionClosed)
                     val = _transaction.PositionOpenPrice;
                 else
                     val = _transaction.OrderType == OrderType.Stop || _transaction.OrderType == OrderType.StopLimit ? _transaction.StopPrice : _transaction.Price;
@@ -172,7 +172,7 @@ namespace ZalraVo.Terminal.AssetHistory.ViewModels
                 // stay empty rather than showing 0.
                 if (_transaction.Type == TradeTransactionType.SymbolInfo)
                     return null;
-                if (_transaction.Type == TradeTransactionType.Order && _transaction.Reason == TradeTransactionReason.SplitAdjustment)
+                if (_transaction.Type == TradeTransactionType.Order && _transaction.Reason == TradeTransactionReason.Split)
                     return null;
                 if (_symbol != null)
                     return _symbol.VolumeToLotQtyInDecimal(VolumeFilledValue);
@@ -186,7 +186,7 @@ namespace ZalraVo.Terminal.AssetHistory.ViewModels
             {
                 // A StopLimit ExecOrder fills at its limit Price, so OrderFillPrice is ignored for
                 // it.
-                if (_transaction.OrderType == OrderType.StopLimit && _transaction.Type == TradeTransactionType.ExecOrder)
+                if (_transaction.OrderType == OrderType.StopLimit && _transaction.Type == TradeTransactionType.OrderFilled)
                     return _transaction.Price;
 
                 return _transaction.OrderFillPrice ?? 0;
@@ -198,7 +198,7 @@ namespace ZalraVo.Terminal.AssetHistory.ViewModels
             {
                 if (_transaction.Type == TradeTransactionType.SymbolInfo)
                     return null;
-                if (_transaction.Type == TradeTransactionType.Order && _transaction.Reason == TradeTransactionReason.SplitAdjustment)
+                if (_transaction.Type == TradeTransactionType.Order && _transaction.Reason == TradeTransactionReason.Split)
                     return null;
                 if (_symbol != null)
                     return RateFilledValue.ToDecimalWithTrailingZeros(_symbol.Precision);
@@ -450,7 +450,7 @@ namespace ZalraVo.Terminal.AssetHistory.ViewModels
             {
                 // The ratio is exposed only for split adjustments, even if the transaction holds
                 // another value.
-                if (_transaction.Reason != TradeTransactionReason.SplitAdjustment)
+                if (_transaction.Reason != TradeTransactionReason.Split)
                     return null;
 
                 return _transaction.SplitRatio;

@@ -794,14 +794,14 @@ namespace ZalraVo.Terminal.BusinessAdapter.Fdk2
         {
             switch (type)
             {
-                case FDK.Common.TradeTransactionReportType.OrderActivation: return TradeTransactionType.OrderActivation;
-                case FDK.Common.TradeTransactionReportType.PositionActivated: return TradeTransactionType.PositionActivated;
+                case FDK.Common.TradeTransactionReportType.OrderActivation: return TradeTransactionType.OrderActivated;
+                case FDK.Common.TradeTransactionReportType.PositionActivated: return TradeTransactionType.OrderActivated;
                 case FDK.Common.TradeTransactionReportType.PositionOpened: return TradeTransactionType.PositionOpened;
-                case FDK.Common.TradeTransactionReportType.PositionModified: return TradeTransactionType.PositionModified;
+                case FDK.Common.TradeTransactionReportType.PositionModified: return TradeTransactionType.TradeModified;
                 case FDK.Common.TradeTransactionReportType.PositionClosed: return TradeTransactionType.PositionClosed;
                 case FDK.Common.TradeTransactionReportType.PositionRolloverCancelled: return TradeTransactionType.PositionRolloved;
                 case FDK.Common.TradeTransactionReportType.PositionBooked: return TradeTransactionType.PositionBooked;
-                case FDK.Common.TradeTransactionReportType.BalanceTransaction: return TradeTransactionType.BalanceOperation;
+                case FDK.Common.TradeTransactionReportType.BalanceTransaction: return TradeTransactionType.Balance;
                 case FDK.Common.TradeTransactionReportType.ContingentOrderTrigger: return TradeTransactionType.ContingentOrderTrigger;
                 case FDK.Common.TradeTransactionReportType.AssetTransaction: return TradeTransactionType.ExternalAssetTransaction;
                 default: return (TradeTransactionType)(-1);
@@ -813,17 +813,17 @@ namespace ZalraVo.Terminal.BusinessAdapter.Fdk2
             switch (reason)
             {
                 case FDK.Common.TradeTransactionReason.None: return TradeTransactionReason.None;
-                case FDK.Common.TradeTransactionReason.Mobile: return TradeTransactionReason.Mobile;
-                case FDK.Common.TradeTransactionReason.Web: return TradeTransactionReason.Web;
-                case FDK.Common.TradeTransactionReason.Api: return TradeTransactionReason.Api;
+                case FDK.Common.TradeTransactionReason.Mobile: return TradeTransactionReason.ClientRequest;
+                case FDK.Common.TradeTransactionReason.Web: return TradeTransactionReason.ClientRequest;
+                case FDK.Common.TradeTransactionReason.Api: return TradeTransactionReason.ClientRequest;
                 case FDK.Common.TradeTransactionReason.DealerDecision: return TradeTransactionReason.DealerDecision;
                 case FDK.Common.TradeTransactionReason.StopOut: return TradeTransactionReason.StopOut;
                 case FDK.Common.TradeTransactionReason.Rollover: return TradeTransactionReason.Rollover;
                 case FDK.Common.TradeTransactionReason.StopLossActivation: return TradeTransactionReason.StopLossActivation;
                 case FDK.Common.TradeTransactionReason.TakeProfitActivation: return TradeTransactionReason.TakeProfitActivation;
                 case FDK.Common.TradeTransactionReason.CorporateAction: return TradeTransactionReason.CorporateAction;
-                case FDK.Common.TradeTransactionReason.DividendAccrual: return TradeTransactionReason.DividendAccrual;
-                case FDK.Common.TradeTransactionReason.ExternalAssetTransfer: return TradeTransactionReason.ExternalAssetTransfer;
+                case FDK.Common.TradeTransactionReason.DividendAccrual: return TradeTransactionReason.Dividend;
+                case FDK.Common.TradeTransactionReason.ExternalAssetTransfer: return TradeTransactionReason.TransferMoney;
                 default:
                     return (TradeTransactionReason)(-1);
             }
@@ -919,10 +919,10 @@ namespace ZalraVo.Terminal.BusinessAdapter.Fdk2
         {
             switch (posReportType)
             {
-                case FDK.Common.PosReportType.Forward: return PosReportType.Forward;
-                case FDK.Common.PosReportType.Merged: return PosReportType.Merged;
-                case FDK.Common.PosReportType.ChangingSides: return PosReportType.ChangingSides;
-                case FDK.Common.PosReportType.Zero: return PosReportType.Zero;
+                case FDK.Common.PosReportType.Forward: return PosReportType.ModifyPosition;
+                case FDK.Common.PosReportType.Merged: return PosReportType.ModifyPosition;
+                case FDK.Common.PosReportType.ChangingSides: return PosReportType.ModifyPosition;
+                case FDK.Common.PosReportType.Zero: return PosReportType.ClosePosition;
                 case FDK.Common.PosReportType.Split: return PosReportType.Split;
                 case FDK.Common.PosReportType.Dividend: return PosReportType.Dividend;
                 case FDK.Common.PosReportType.TransferToOut: return PosReportType.TransferToOut;
@@ -948,10 +948,10 @@ namespace ZalraVo.Terminal.BusinessAdapter.Fdk2
         {
             switch (type)
             {
-                case FDK.Common.BalanceTransactionType.Deposit: return BalanceTransactionType.Deposit;
-                case FDK.Common.BalanceTransactionType.Withdrawal: return BalanceTransactionType.Withdrawal;
+                case FDK.Common.BalanceTransactionType.Deposit: return BalanceTransactionType.DepositWithdrawal;
+                case FDK.Common.BalanceTransactionType.Withdrawal: return BalanceTransactionType.DepositWithdrawal;
                 // Any type other than Deposit or Withdrawal is read as a deposit.
-                default: return BalanceTransactionType.Deposit;
+                default: return BalanceTransactionType.DepositWithdrawal;
             }
         }
 
@@ -1353,10 +1353,10 @@ namespace ZalraVo.Terminal.BusinessAdapter.Fdk2
         {
             switch (triggerResultState)
             {
-                case FDK.Common.TriggerResultState.Ok: return TriggerResultState.Ok;
-                case FDK.Common.TriggerResultState.RolledBack: return TriggerResultState.RolledBack;
+                case FDK.Common.TriggerResultState.Ok: return TriggerResultState.Successful;
+                case FDK.Common.TriggerResultState.RolledBack: return TriggerResultState.Failed;
                 // Any result state other than RolledBack is treated as Ok.
-                default: return TriggerResultState.Ok;
+                default: return TriggerResultState.Successful;
             }
         }
         #endregion

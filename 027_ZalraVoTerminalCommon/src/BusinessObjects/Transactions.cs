@@ -5,11 +5,7 @@ namespace ZalraVo.Terminal.Common.BusinessObjects
     public enum BalanceTransactionType
     {
         DepositWithdrawal,
-        Dividend,
-        BalanceOperation,
-        Deposit,
-        Transfer,
-        Withdrawal,
+        Dividend
     }
 
     /// <summary>

@@ -11,14 +11,6 @@ namespace ZalraVo.Terminal.Common.Reports
 		[Description("TriggerResultState_Failed")]
 		Failed,
 		[Description("TriggerResultState_Successful")]
-		Successful,
-		[Description("TriggerResultState_Done")]
-		Done,
-		[Description("TriggerResultState_New")]
-		New,
-		[Description("TriggerResultState_Ok")]
-		Ok,
-		[Description("TriggerResultState_RolledBack")]
-		RolledBack,
+		Successful
 	}
 }

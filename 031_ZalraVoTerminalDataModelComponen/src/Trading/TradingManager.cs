@@ -228,8 +228,8 @@ namespace ZalraVo.Terminal.DataModel.Components.Trading
             string type = string.Empty;
             switch (info.TransactionType)
             {
-                case BalanceTransactionType.Transfer:
-                    // A transfer with a zero or positive amount is labelled a deposit, and a
+                case BalanceTransactionType.DepositWithdrawal:
+                    // A balance change with a zero or positive amount is labelled a deposit, and a
                     // negative one a withdrawal. The amount is then shown as an absolute value.
                     // Any other transaction type leaves the label empty.
                     type = info.TransactionAmount >= 0 ? "Deposit" : "Withdrawal";

@@ -934,7 +934,7 @@ namespace ZalraVo.Terminal.PagesCollection.TnSDialog
                     if (t.FillTime >= fromTime || t.PositionClosed >= fromTime)
                     {
                         if ((treatAsNettingAccount && t.Type == TradeTransactionType.PositionUpdated) ||
-                            ((treatAsCashAccount || treatAsOtcAccount) && t.Type == TradeTransactionType.NewOrder))
+                            ((treatAsCashAccount || treatAsOtcAccount) && t.Type == TradeTransactionType.OrderOpened))
                         {
                             _myItems.Add(t.ToTnsItem(true, treatAsNettingAccount, treatAsOtcAccount, treatAsCashAccount));
                         }

@@ -64,9 +64,9 @@ namespace ZalraVo.Terminal.WPFNevronChart.AlgoIndicators.Providers
             }
             switch (e.Report.PosReportType)
             {
-                case Terminal.Common.Reports.PosReportType.New:
-                case Terminal.Common.Reports.PosReportType.Modified:
-                case Terminal.Common.Reports.PosReportType.Closed:
+                case Terminal.Common.Reports.PosReportType.CreatePosition:
+                case Terminal.Common.Reports.PosReportType.ModifyPosition:
+                case Terminal.Common.Reports.PosReportType.ClosePosition:
                     break;
 
                 default:

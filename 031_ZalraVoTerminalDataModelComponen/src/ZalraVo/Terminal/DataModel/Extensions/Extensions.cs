@@ -1289,7 +1289,7 @@ namespace ZalraVo.Terminal.DataModel.Extensions
             {
                 str = string.Format(WPFLocalizeExtension.Engine.LocalizeDictionary.GetLocalizedString("Strings", "fmtStrPositionSplit"), e.Report.Position.ToOrder().ToLocalizedStringShort());
             }
-            else if (e.Action == UpdateAction.Update && e.Report.PosReportType == PosReportType.Activation)
+            else if (e.Action == UpdateAction.Update && e.Report.PosReportType == PosReportType.ChargedSwap)
             {
                 str = string.Format(WPFLocalizeExtension.Engine.LocalizeDictionary.GetLocalizedString("Strings", "fmtStrPositionModifiedChargedSwap"), e.Report.Position.ToOrder().ToLocalizedStringShort());
             }
@@ -1327,7 +1327,7 @@ namespace ZalraVo.Terminal.DataModel.Extensions
             {
                 return string.Format(WPFLocalizeExtension.Engine.LocalizeDictionary.GetLocalizedString("Strings", "fmtStrPositionSplitAlertName"), symbol);
             }
-            else if (e.Action == UpdateAction.Update && e.Report.PosReportType == PosReportType.Activation)
+            else if (e.Action == UpdateAction.Update && e.Report.PosReportType == PosReportType.ChargedSwap)
             {
                 return string.Format(WPFLocalizeExtension.Engine.LocalizeDictionary.GetLocalizedString("Strings", "fmtStrPositionSwapChargedAlertName"), symbol);
             }
@@ -1377,7 +1377,7 @@ namespace ZalraVo.Terminal.DataModel.Extensions
                         symbol,
                         sym.PriceToFormatString(position.SettlementPrice));
             }
-            else if (e.Action == UpdateAction.Update && e.Report.PosReportType == PosReportType.Activation)
+            else if (e.Action == UpdateAction.Update && e.Report.PosReportType == PosReportType.ChargedSwap)
             {
                 return string.Format(WPFLocalizeExtension.Engine.LocalizeDictionary.GetLocalizedString("Strings", "fmtStrPositionSwapChargedAlertDescription"),
                         position.Side.GetUpperCaseString(),
@@ -1421,7 +1421,7 @@ namespace ZalraVo.Terminal.DataModel.Extensions
             {
                 return WPFLocalizeExtension.Engine.LocalizeDictionary.GetLocalizedString("Strings", "doNotForgetToCheckThePosition");
             }
-            else if (e.Action == UpdateAction.Update && e.Report.PosReportType == PosReportType.Activation)
+            else if (e.Action == UpdateAction.Update && e.Report.PosReportType == PosReportType.ChargedSwap)
             {
                 return WPFLocalizeExtension.Engine.LocalizeDictionary.GetLocalizedString("Strings", "doNotForgetToCheckThePosition");
             }
@@ -1454,7 +1454,7 @@ namespace ZalraVo.Terminal.DataModel.Extensions
                         return new PushNotificationEventInfo(PushNotificationEventType.OpenPos, symbol);
 
                     if (e.Report.PosReportType == PosReportType.InProcess || e.Report.PosReportType == PosReportType.Asynchronous
-                        || e.Report.PosReportType == PosReportType.Split || e.Report.PosReportType == PosReportType.Activation)
+                        || e.Report.PosReportType == PosReportType.Split || e.Report.PosReportType == PosReportType.ChargedSwap)
                     {
                         return new PushNotificationEventInfo(PushNotificationEventType.Modifed, symbol);
                     }
@@ -1490,7 +1490,7 @@ namespace ZalraVo.Terminal.DataModel.Extensions
             {
                 return e.Report.Position.PosModified;
             }
-            else if (e.Action == UpdateAction.Update && e.Report.PosReportType == PosReportType.Activation)
+            else if (e.Action == UpdateAction.Update && e.Report.PosReportType == PosReportType.ChargedSwap)
             {
                 return e.Report.Position.PosModified;
             }

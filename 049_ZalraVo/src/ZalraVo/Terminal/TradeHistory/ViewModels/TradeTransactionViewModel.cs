@@ -82,7 +82,7 @@ public class TradeTransactionViewModel : TransactionViewModel
             {
                 // Position rows describe a close, so the gross branch reads the close request;
                 // other rows read the open request.
-                if (_transaction.Type == TradeTransactionType.Position)
+                if (_transaction.Type == TradeTransactionType.PositionClosed)
                 {
                     return _transaction.ReqCloseQuantity is double closeQuantity ? (_symbol != null ? _symbol.VolumeToLotQtyInDecimal(closeQuantity) : (decimal)closeQuantity) : (decimal?)null;
                 }
@@ -108,7 +108,7 @@ public class TradeTransactionViewModel : TransactionViewModel
         {
             if (_isGrossLogic)
             {
-                if (_transaction.Type == TradeTransactionType.Position)
+                if (_transaction.Type == TradeTransactionType.PositionClosed)
                 {
                     return _symbol != null ? _transaction.ReqClosePrice?.ToDecimalDigitsMoreOrEqualDefined(_symbol.Precision) : (decimal?)_transaction.ReqClosePrice;
                 }
@@ -157,7 +157,7 @@ public class TradeTransactionViewModel : TransactionViewModel
     /// Only pending order types count here. Cancelled or expired market orders still show their
     /// position, price and amount values.
     /// </summary>
-    private bool IsExpairedCancelled => (_transaction.Type == TradeTransactionType.Cancel || _transaction.Type == TradeTransactionType.Expired)
+    private bool IsExpairedCancelled => (_transaction.Type == TradeTransactionType.OrderCanceled || _transaction.Type == TradeTransactionType.OrderExpired)
         && (_transaction.OrderType == OrderType.Stop
             || _transaction.OrderType == OrderType.Limit
             || _transaction.OrderType == OrderType.MarketIfTouched);
@@ -225,8 +225,8 @@ public class TradeTransactionViewModel : TransactionViewModel
 
                 // Cash limit trades and triggered market-if-touched orders show the originally
                 // requested open price instead of the order price.
-                if (_isCashAccount && _transaction.OrderType == OrderType.Limit && _transaction.Type == TradeTransactionType.Trade ||
-                    _transaction.OrderType == OrderType.MarketIfTouched && _transaction.Type == TradeTransactionType.MarketIfTouched)
+                if (_isCashAccount && _transaction.OrderType == OrderType.Limit && _transaction.Type == TradeTransactionType.OrderFilled ||
+                    _transaction.OrderType == OrderType.MarketIfTouched && _transaction.Type == TradeTransactionType.OrderActivated)
                     price = _transaction.ReqOpenPrice;
                 else if (_transaction.OrderType == OrderType.Position)
                     price = _transaction.ReqOpenPrice;
@@ -265,14 +265,14 @@ public class TradeTransactionViewModel : TransactionViewModel
 
             switch (_transaction.Type)
             {
-                case TradeTransactionType.Expired:
-                case TradeTransactionType.Cancel:
-                case TradeTransactionType.MarketIfTouched:
+                case TradeTransactionType.OrderExpired:
+                case TradeTransactionType.OrderCanceled:
+                case TradeTransactionType.OrderActivated:
                 case TradeTransactionType.Split:
                     return _transaction.FillTime;
-                case TradeTransactionType.Position:
+                case TradeTransactionType.PositionClosed:
                     return _transaction.PositionClosed;
-                case TradeTransactionType.Trade:
+                case TradeTransactionType.OrderFilled:
                     // Trades on other account types fall through to default(DateTime).
                     if (_isNewNetAcc)
                         return _transaction.FillTime;
@@ -519,7 +519,7 @@ public class TradeTransactionViewModel : TransactionViewModel
         {
             // A triggered market-if-touched order reports its order price as the fill rate, not
             // the fill price. A missing price gives 0.
-            if (_transaction.OrderType == OrderType.MarketIfTouched && _transaction.Type == TradeTransactionType.MarketIfTouched)
+            if (_transaction.OrderType == OrderType.MarketIfTouched && _transaction.Type == TradeTransactionType.OrderActivated)
                 return _transaction.Price;
             else
                 return _transaction.OrderFillPrice.GetValueOrDefault();
@@ -675,7 +675,7 @@ public class TradeTransactionViewModel : TransactionViewModel
         get
         {
             // A cancelled order is treated as expiring at its fill time.
-            if (_transaction.Type == TradeTransactionType.Cancel)
+            if (_transaction.Type == TradeTransactionType.OrderCanceled)
             {
                 return _transaction.FillTime;
             }
