@@ -30,8 +30,5 @@ namespace ZalraVo.Terminal.DataModel.Components.Validation
         // SLTP
         InvalidStopLoss = 0b00010000_00000000,
         InvalidTakeProfit = 0b00100000_00000000,
-
-        StopPriceNotPassed = 0b01000000_00000000,
-        LimitPricePassedIoc = 0b10000000_00000000,
     }
 }

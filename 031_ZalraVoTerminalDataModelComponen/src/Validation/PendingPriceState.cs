@@ -9,11 +9,6 @@ namespace ZalraVo.Terminal.DataModel.Components.Validation
         Activation,
         FillWithTakerFee,
         Invalid,
-        Value,
-        Entered,
-        NoError,
-        NotValidRelation,
-        InvalidPrice,
         EqualsToBidPrice,
         EqualsToAskPrice,
     }

@@ -18,7 +18,7 @@ namespace ZalraVo.Terminal.PagesCollection.ModelessNewOrder.Converters
 
             if (val != null)
             {
-                if (val == PendingPriceState.InvalidPrice)
+                if (val == PendingPriceState.Invalid)
                     return NegativeValueToRedBrushConverter.RedBrush;
 
                 // A price on the current bid or ask is a warning in gold, not an error.

@@ -2251,13 +2251,13 @@ namespace ZalraVo.Terminal.PagesCollection.ModelessNewOrder.ViewModels
             // Two limit legs are rejected as a pair. An OCO here needs at least one stop leg.
             if (OcoOrder1Vm.IsLimitOrder && OcoOrder2Vm.IsLimitOrder)
             {
-                OcoOrder1Vm.PendingTypeState = PendingPriceState.NotValidRelation;
-                OcoOrder2Vm.PendingTypeState = PendingPriceState.NotValidRelation;
+                OcoOrder1Vm.PendingTypeState = PendingPriceState.Invalid;
+                OcoOrder2Vm.PendingTypeState = PendingPriceState.Invalid;
             }
             else
             {
-                OcoOrder1Vm.PendingTypeState = PendingPriceState.NoError;
-                OcoOrder2Vm.PendingTypeState = PendingPriceState.NoError;
+                OcoOrder1Vm.PendingTypeState = PendingPriceState.Valid;
+                OcoOrder2Vm.PendingTypeState = PendingPriceState.Valid;
             }
 
             // Two stop legs on the same side would trigger together, so that pair is marked
@@ -2284,27 +2284,27 @@ namespace ZalraVo.Terminal.PagesCollection.ModelessNewOrder.ViewModels
                     if ((OcoOrder1Vm.IsPendingOrderBuy && OcoOrder1Vm.PendingPriceValue >= OcoOrder2Vm.PendingPriceValue) ||
                         (OcoOrder2Vm.IsPendingOrderBuy && OcoOrder2Vm.PendingPriceValue >= OcoOrder1Vm.PendingPriceValue))
                     {
-                        OcoOrder1Vm.PendingPriceState = PendingPriceState.NotValidRelation;
-                        OcoOrder2Vm.PendingPriceState = PendingPriceState.NotValidRelation;
+                        OcoOrder1Vm.PendingPriceState = PendingPriceState.Invalid;
+                        OcoOrder2Vm.PendingPriceState = PendingPriceState.Invalid;
                     }
                     else
                     {
-                        OcoOrder1Vm.PendingPriceState = PendingPriceState.NoError;
-                        OcoOrder2Vm.PendingPriceState = PendingPriceState.NoError;
+                        OcoOrder1Vm.PendingPriceState = PendingPriceState.Valid;
+                        OcoOrder2Vm.PendingPriceState = PendingPriceState.Valid;
                     }
                 }
                 else
                 {
-                    OcoOrder1Vm.PendingPriceState = PendingPriceState.NoError;
-                    OcoOrder2Vm.PendingPriceState = PendingPriceState.NoError;
+                    OcoOrder1Vm.PendingPriceState = PendingPriceState.Valid;
+                    OcoOrder2Vm.PendingPriceState = PendingPriceState.Valid;
                 }
             }
             else
             {
                 // Reached when either price is missing or out of range. Each leg is then judged on
                 // its own, so the user sees which leg is wrong.
-                OcoOrder1Vm.PendingPriceState = OcoOrder1Vm.PendingPriceValue > 0 && OcoOrder1Vm.IsPendingPriceInMinMaxRange ? PendingPriceState.NoError : PendingPriceState.NotValidRelation;
-                OcoOrder2Vm.PendingPriceState = OcoOrder2Vm.PendingPriceValue > 0 && OcoOrder2Vm.IsPendingPriceInMinMaxRange ? PendingPriceState.NoError : PendingPriceState.NotValidRelation;
+                OcoOrder1Vm.PendingPriceState = OcoOrder1Vm.PendingPriceValue > 0 && OcoOrder1Vm.IsPendingPriceInMinMaxRange ? PendingPriceState.Valid : PendingPriceState.Invalid;
+                OcoOrder2Vm.PendingPriceState = OcoOrder2Vm.PendingPriceValue > 0 && OcoOrder2Vm.IsPendingPriceInMinMaxRange ? PendingPriceState.Valid : PendingPriceState.Invalid;
             }
 
             RaisePropertyChanged(nameof(IsPlaceOcoEnabled));
@@ -2313,9 +2313,9 @@ namespace ZalraVo.Terminal.PagesCollection.ModelessNewOrder.ViewModels
             OcoDataChanged?.Invoke();
         }
 
-        public bool IsPlaceOcoEnabled => OcoOrder1Vm.IsExpirationValid && !OcoOrder1Vm.IsVolumeHasError && OcoOrder1Vm.PendingPriceState == PendingPriceState.NoError && !OcoOrder1Vm.IsIcebergVolumeHasError
-            && !OcoOrder2Vm.IsIcebergVolumeHasError && OcoOrder2Vm.IsExpirationValid && !OcoOrder2Vm.IsVolumeHasError && OcoOrder2Vm.PendingPriceState == PendingPriceState.NoError
-            && (OcoOrder1Vm.PendingTypeState == PendingPriceState.NoError) && (OcoOrder2Vm.PendingTypeState == PendingPriceState.NoError)
+        public bool IsPlaceOcoEnabled => OcoOrder1Vm.IsExpirationValid && !OcoOrder1Vm.IsVolumeHasError && OcoOrder1Vm.PendingPriceState == PendingPriceState.Valid && !OcoOrder1Vm.IsIcebergVolumeHasError
+            && !OcoOrder2Vm.IsIcebergVolumeHasError && OcoOrder2Vm.IsExpirationValid && !OcoOrder2Vm.IsVolumeHasError && OcoOrder2Vm.PendingPriceState == PendingPriceState.Valid
+            && (OcoOrder1Vm.PendingTypeState == PendingPriceState.Valid) && (OcoOrder2Vm.PendingTypeState == PendingPriceState.Valid)
             && OcoOrder1Vm.IsOrderSideValid && OcoOrder2Vm.IsOrderSideValid && OcoOrder1Vm.IsSlippageValid && OcoOrder2Vm.IsSlippageValid;
 
         public string PlaceOcoTooltip
@@ -2336,7 +2336,7 @@ namespace ZalraVo.Terminal.PagesCollection.ModelessNewOrder.ViewModels
                 if (!OcoOrder1Vm.IsOrderSideValid || !OcoOrder2Vm.IsOrderSideValid)
                     return LocalizeDictionary.GetLocalizedString("Strings", "invalidOrderSide");
 
-                if (OcoOrder1Vm.PendingTypeState != PendingPriceState.NoError || OcoOrder2Vm.PendingTypeState != PendingPriceState.NoError)
+                if (OcoOrder1Vm.PendingTypeState != PendingPriceState.Valid || OcoOrder2Vm.PendingTypeState != PendingPriceState.Valid)
                     return LocalizeDictionary.GetLocalizedString("Strings", "invalidPendingType");
 
                 if (!OcoOrder1Vm.IsSlippageValid || !OcoOrder2Vm.IsSlippageValid)
@@ -2404,8 +2404,8 @@ namespace ZalraVo.Terminal.PagesCollection.ModelessNewOrder.ViewModels
         private void OtaOrder_OnDataChanged()
         {
 
-            OtaOrder1Vm.PendingPriceState = OtaOrder1Vm.PendingPriceValue > 0 && OtaOrder1Vm.IsPendingPriceInMinMaxRange ? PendingPriceState.NoError : PendingPriceState.NotValidRelation;
-            OtaOrder2Vm.PendingPriceState = OtaOrder2Vm.PendingPriceValue > 0 && OtaOrder2Vm.IsPendingPriceInMinMaxRange ? PendingPriceState.NoError : PendingPriceState.NotValidRelation;
+            OtaOrder1Vm.PendingPriceState = OtaOrder1Vm.PendingPriceValue > 0 && OtaOrder1Vm.IsPendingPriceInMinMaxRange ? PendingPriceState.Valid : PendingPriceState.Invalid;
+            OtaOrder2Vm.PendingPriceState = OtaOrder2Vm.PendingPriceValue > 0 && OtaOrder2Vm.IsPendingPriceInMinMaxRange ? PendingPriceState.Valid : PendingPriceState.Invalid;
 
             RaisePropertyChanged(nameof(IsPlaceOtaEnabled));
             RaisePropertyChanged(nameof(PlaceOtaTooltip));
@@ -2428,8 +2428,8 @@ namespace ZalraVo.Terminal.PagesCollection.ModelessNewOrder.ViewModels
         /// The second leg skips the price check when it is a market order. The balance check
         /// applies only to the first leg and only on cash accounts.
         /// </summary>
-        public bool IsPlaceOtaEnabled => OtaOrder1Vm.IsExpirationValid && !OtaOrder1Vm.IsVolumeHasError && OtaOrder1Vm.PendingPriceState == PendingPriceState.NoError && !OtaOrder1Vm.IsIcebergVolumeHasError 
-            && !OtaOrder2Vm.IsIcebergVolumeHasError && (OtaOrder2Vm.PendingPriceState == PendingPriceState.NoError || OtaOrder2Vm.OrderType == OrderType.Market)
+        public bool IsPlaceOtaEnabled => OtaOrder1Vm.IsExpirationValid && !OtaOrder1Vm.IsVolumeHasError && OtaOrder1Vm.PendingPriceState == PendingPriceState.Valid && !OtaOrder1Vm.IsIcebergVolumeHasError 
+            && !OtaOrder2Vm.IsIcebergVolumeHasError && (OtaOrder2Vm.PendingPriceState == PendingPriceState.Valid || OtaOrder2Vm.OrderType == OrderType.Market)
             && OtaOrder1Vm.IsSlippageValid && OtaOrder2Vm.IsSlippageValid && !(OtaOrder1Vm.AvailableBalanceState == AvailableBalanceState.NotEnoughMoney && _dm.IsCashAccount);
 
         public string PlaceOtaTooltip
@@ -2512,19 +2512,19 @@ namespace ZalraVo.Terminal.PagesCollection.ModelessNewOrder.ViewModels
         {
             if (LadderOrderVm.FirstPriceValue > 0 && LadderOrderVm.IsFirstPriceInMinMaxRange)
             {
-                LadderOrderVm.FirstPriceState = PendingPriceState.NoError;
+                LadderOrderVm.FirstPriceState = PendingPriceState.Valid;
             }
             else
             {
-                LadderOrderVm.FirstPriceState = PendingPriceState.NotValidRelation;
+                LadderOrderVm.FirstPriceState = PendingPriceState.Invalid;
             }
             if (LadderOrderVm.LastPriceValue > 0 && LadderOrderVm.IsLastPriceInMinMaxRange)
             {
-                LadderOrderVm.LastPriceState = PendingPriceState.NoError;
+                LadderOrderVm.LastPriceState = PendingPriceState.Valid;
             }
             else
             {
-                LadderOrderVm.LastPriceState = PendingPriceState.NotValidRelation;
+                LadderOrderVm.LastPriceState = PendingPriceState.Invalid;
             }
 
             RaisePropertyChanged(nameof(IsPlaceLadderEnabled));
@@ -2533,7 +2533,7 @@ namespace ZalraVo.Terminal.PagesCollection.ModelessNewOrder.ViewModels
             LadderDataChanged?.Invoke();
         }
 
-        public bool IsPlaceLadderEnabled => LadderOrderVm.FirstPriceState == PendingPriceState.NoError && LadderOrderVm.LastPriceState == PendingPriceState.NoError && !LadderOrderVm.IsVolumeHasError &&
+        public bool IsPlaceLadderEnabled => LadderOrderVm.FirstPriceState == PendingPriceState.Valid && LadderOrderVm.LastPriceState == PendingPriceState.Valid && !LadderOrderVm.IsVolumeHasError &&
             LadderOrderVm.IsVolumeScaledSizeInMinMaxRange && LadderOrderVm.IsNumberOfOrdersInMinMaxRange && LadderOrderVm.IsExpirationValid;
 
         public string PlaceLadderTooltip
@@ -2543,7 +2543,7 @@ namespace ZalraVo.Terminal.PagesCollection.ModelessNewOrder.ViewModels
                 if (IsPlaceLadderEnabled)
                     return null;
 
-                if (LadderOrderVm.FirstPriceState != PendingPriceState.NoError || LadderOrderVm.LastPriceState != PendingPriceState.NoError)
+                if (LadderOrderVm.FirstPriceState != PendingPriceState.Valid || LadderOrderVm.LastPriceState != PendingPriceState.Valid)
                     return LocalizeDictionary.GetLocalizedString("Strings", "invalidPrice");
 
                 if (LadderOrderVm.IsVolumeHasError)
@@ -2612,7 +2612,7 @@ namespace ZalraVo.Terminal.PagesCollection.ModelessNewOrder.ViewModels
         private void ObdOrder_OnDataChanged()
         {
 
-            ObdOrderVm.PendingPriceState = ObdOrderVm.PendingPriceValue > 0 && ObdOrderVm.IsPendingPriceInMinMaxRange ? PendingPriceState.NoError : PendingPriceState.NotValidRelation;
+            ObdOrderVm.PendingPriceState = ObdOrderVm.PendingPriceValue > 0 && ObdOrderVm.IsPendingPriceInMinMaxRange ? PendingPriceState.Valid : PendingPriceState.Invalid;
 
             RaisePropertyChanged(nameof(IsPlaceObdEnabled));
             RaisePropertyChanged(nameof(PlaceObdTooltip));
@@ -2635,7 +2635,7 @@ namespace ZalraVo.Terminal.PagesCollection.ModelessNewOrder.ViewModels
         /// tooltip but do not block placing.
         /// </summary>
         public bool IsPlaceObdEnabled => ObdOrderVm.IsOpenAtTimeValid && ObdOrderVm.IsExpirationValid && !ObdOrderVm.IsVolumeHasError &&
-            (ObdOrderVm.PendingPriceState == PendingPriceState.NoError || ObdOrderVm.IsMarketOrder) && ObdOrderVm.IsSlippageValid &&
+            (ObdOrderVm.PendingPriceState == PendingPriceState.Valid || ObdOrderVm.IsMarketOrder) && ObdOrderVm.IsSlippageValid &&
             ObdOrderVm.IsSlTpValid;
 
         public string PlaceObdTooltip

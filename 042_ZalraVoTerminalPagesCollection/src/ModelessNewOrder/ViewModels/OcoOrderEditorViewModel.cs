@@ -88,7 +88,7 @@ namespace ZalraVo.Terminal.PagesCollection.ModelessNewOrder.ViewModels
         private decimal _pendingPriceIncrement;
         private string _pendingPriceMask;
 
-        private PendingPriceState _pendingPriceState = PendingPriceState.Value;
+        private PendingPriceState _pendingPriceState = PendingPriceState.Valid;
 
         #endregion
 

@@ -72,14 +72,14 @@ namespace ZalraVo.Terminal.PagesCollection.ModelessNewOrder.Views
 
                 // Only legs whose pending price the user has actually entered get a line. A leg
                 // without a price draws nothing.
-                if (_newOrderBodyViewModel.OtaOrder1Vm.PendingPriceState == PendingPriceState.Entered)
+                if (_newOrderBodyViewModel.OtaOrder1Vm.PendingPriceState == PendingPriceState.Valid)
                 {
                     limitLine = GetLineByOcoVm(_newOrderBodyViewModel.OtaOrder1Vm, _symbol);
 
                     _strategyLines.Add(limitLine);
                 }
 
-                if (_newOrderBodyViewModel.OtaOrder2Vm.PendingPriceState == PendingPriceState.Entered)
+                if (_newOrderBodyViewModel.OtaOrder2Vm.PendingPriceState == PendingPriceState.Valid)
                 {
                     limitLine = GetLineByOcoVm(_newOrderBodyViewModel.OtaOrder2Vm, _symbol);
 
@@ -156,7 +156,7 @@ namespace ZalraVo.Terminal.PagesCollection.ModelessNewOrder.Views
         {
             if (_newOrderBodyViewModel.IsPlaceObdEnabled && _tickChart is { } && _symbol is { })
             {
-                if (_newOrderBodyViewModel.ObdOrderVm.PendingPriceState == PendingPriceState.Entered)
+                if (_newOrderBodyViewModel.ObdOrderVm.PendingPriceState == PendingPriceState.Valid)
                 {
                     // Only limit and stop OBD orders have a pending price level worth drawing.
                     // Other order types leave the chart without a strategy line.

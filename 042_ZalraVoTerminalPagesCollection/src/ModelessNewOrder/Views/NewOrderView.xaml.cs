@@ -187,7 +187,7 @@ namespace ZalraVo.Terminal.PagesCollection.ModelessNewOrder.Views
             {
                 // A limit price that would cross the market still enables the button for IOC
                 // orders, because an IOC limit is meant to execute at once.
-                var isEnabled = e.State == OrderValidationState.OK || e.State == OrderValidationState.LimitPricePassedIoc;
+                var isEnabled = e.State == OrderValidationState.OK || e.State == OrderValidationState.TakerFeePrice;
                 _newOrderBodyModel.LimitButtonIsEnabled = isEnabled;
                 DefineIsLimitPriceCorrect(e.State);
             })), DispatcherPriority.Normal);
@@ -197,9 +197,9 @@ namespace ZalraVo.Terminal.PagesCollection.ModelessNewOrder.Views
         {
             this.Dispatcher.BeginInvoke((new Action(() =>
             {
-                // A stop price not yet passed is a valid stop, so the button stays enabled in that
-                // state as well as in Ok.
-                var isEnabled = e.State == OrderValidationState.OK || e.State == OrderValidationState.StopPriceNotPassed;
+                // A stop price that triggers at once is still a valid stop, so the button stays
+                // enabled in that state as well as in OK.
+                var isEnabled = e.State == OrderValidationState.OK || e.State == OrderValidationState.ActivationPrice;
                 _newOrderBodyModel.StopButtonIsEnabled = isEnabled;
                 DefineIsStopPriceCorrect(e.State);
             })), DispatcherPriority.Normal);
