@@ -61,7 +61,9 @@ namespace ZalraVo.Tests
             Assert.Equal(new object[] { btc.MarketOrders[0], eth.MarketOrders[0] }, proxy.Requests);
             Assert.Null(status);
 
-            proxy.Reports(Report(eth.MarketOrders[0].CliendOrderId, OrderStatus.Filled, ExecutionType.Trade));
+            // A filled order whose report has no text of its own: the text of a market fill shows
+            // the volume in the unit Config holds, and Config does not load here.
+            proxy.Reports(Report(eth.MarketOrders[0].CliendOrderId, OrderStatus.Filled, ExecutionType.Calculated));
             Assert.Equal(String.Format(LocalizeDictionary.GetLocalizedString("Strings", "fmtStrSomeRequestedAssetsNotSold", null), "BTC"), status);
         }
 

@@ -360,7 +360,6 @@ namespace ZalraVo.Terminal.PagesCollection.OctManager
         private static bool IsFailed(ExecutionReport er)
         {
             return er.ExecType == ExecutionType.Rejected
-                || er.Order.Status == OrderStatus.Rejected
                 || er.Order.Status == OrderStatus.Rejected;
         }
     }

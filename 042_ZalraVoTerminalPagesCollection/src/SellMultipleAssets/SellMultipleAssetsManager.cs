@@ -172,7 +172,6 @@ namespace ZalraVo.Terminal.PagesCollection.SellMultipleAssets
         {
             return er.ExecType == ExecutionType.Rejected
                 || er.Order.Status == OrderStatus.Rejected
-                || er.Order.Status == OrderStatus.Rejected
                 || er.Order.Status == OrderStatus.Canceled
                 || er.Order.Status == OrderStatus.Expired;
         }
