@@ -100,7 +100,7 @@ namespace ZalraVo.Terminal.PagesCollection
 
             // The mode is re-applied only when it differs from the current one, and the current
             // visibility is passed through unchanged. Any sender other than the two named items
-            // selects Disabled.
+            // selects confirmTradeRequest.
             if (Config.OneClickTrading != mode)
                 ChangeOctMode(IsOctVisible, mode);
         }
