@@ -397,7 +397,7 @@ namespace ZalraVo.Terminal.BusinessAdapter
         {
             ExecutionException executionException = e as ExecutionException;
             if (executionException != null && executionException.Report != null &&
-                FdkConverter.GetExecutionType(executionException.Report) == ExecutionType.Error)
+                FdkConverter.GetExecutionType(executionException.Report) == ExecutionType.Rejected)
                 request.Result = RequestResult.Rejected;
             else
                 request.Result = RequestResult.Failure;
@@ -522,7 +522,7 @@ namespace ZalraVo.Terminal.BusinessAdapter
             // Symbol stays unset.
             if (transaction.Type != TradeTransactionType.Balance || transaction.Reason == TradeTransactionReason.Dividend)
             {
-                if (transaction.Type != TradeTransactionType.Order && transaction.Type != TradeTransactionType.Unknown)
+                if (transaction.Type != TradeTransactionType.Order && transaction.Type != TradeTransactionType.None)
                 {
                     try
                     {
@@ -551,7 +551,7 @@ namespace ZalraVo.Terminal.BusinessAdapter
 
                 if (trade.Type != TradeTransactionType.Balance || trade.Reason == TradeTransactionReason.Dividend)
                 {
-                    if (trade.Type != TradeTransactionType.Order && trade.Type != TradeTransactionType.Unknown)
+                    if (trade.Type != TradeTransactionType.Order && trade.Type != TradeTransactionType.None)
                     {
                         try
                         {

@@ -340,7 +340,7 @@ namespace ZalraVo.Terminal.DataModel.Components
                         {
                             case AlertOrderCondition.OrderPositionModified:
                                 exReport.ExecType = ExecutionType.Replace;
-                                exReport.Order.Status = OrderStatus.Replaced;
+                                exReport.Order.Status = OrderStatus.Calculated;
                                 break;
                             case AlertOrderCondition.OrderPositionClosed:
                                 exReport.ExecType = ExecutionType.Trade;
@@ -357,8 +357,8 @@ namespace ZalraVo.Terminal.DataModel.Components
                                 // shows a partial fill instead.
                                 if(order.IsPending)
                                 {
-                                    exReport.ExecType = ExecutionType.Activated;
-                                    exReport.Order.Status = OrderStatus.PendingActivated;
+                                    exReport.ExecType = ExecutionType.Trade;
+                                    exReport.Order.Status = OrderStatus.Activated;
                                 }
                                 else
                                 {
@@ -389,10 +389,10 @@ namespace ZalraVo.Terminal.DataModel.Components
                                 case AlertOrderCondition.OrderPositionModified:
                                     // The same position is passed as both the old and the new
                                     // state, so the sample shows no difference between them.
-                                    posArgs = new NetPositionsUpdatedEventArgs(netPosition, netPosition, PosReportType.PositionReplaced, UpdateAction.Change);
+                                    posArgs = new NetPositionsUpdatedEventArgs(netPosition, netPosition, PosReportType.ModifyPosition, UpdateAction.Change);
                                     break;
                                 default:
-                                    posArgs = new NetPositionsUpdatedEventArgs(netPosition, netPosition, PosReportType.Trade, UpdateAction.Change);
+                                    posArgs = new NetPositionsUpdatedEventArgs(netPosition, netPosition, PosReportType.ModifyPosition, UpdateAction.Change);
                                     break;
                             }
                             return GetNetPositionAlertInfo(posArgs, true);
@@ -478,7 +478,7 @@ namespace ZalraVo.Terminal.DataModel.Components
                                     TransactionAmount = 100,
                                     TransactionCurrency = asset?.Currency ?? "USD",
                                     TransactionCurrencyPrecision = asset?.CurrencyPrecision ?? 2,
-                                    TransactionType = BalanceTransactionType.Deposit
+                                    TransactionType = BalanceTransactionType.DepositWithdrawal
                                 };
                                 return GetBalanceNotificationAlertInfo(bnl, acInfo4, _loginInfo, TimeCommon.Now(Config.Instance.Trading.TradeTimeKind));
                             }
@@ -493,7 +493,7 @@ namespace ZalraVo.Terminal.DataModel.Components
                                 TransactionAmount = 100,
                                 TransactionCurrency = acInfo4.BalanceCurrency,
                                 TransactionCurrencyPrecision = acInfo4.BalanceCurrencyPrecision,
-                                TransactionType = BalanceTransactionType.Deposit
+                                TransactionType = BalanceTransactionType.DepositWithdrawal
                             };
                             return GetBalanceNotificationAlertInfo(bn, acInfo4, _loginInfo, TimeCommon.Now(Config.Instance.Trading.TradeTimeKind));
                         default:

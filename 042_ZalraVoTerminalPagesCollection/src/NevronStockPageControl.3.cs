@@ -87,20 +87,20 @@ namespace ZalraVo.Terminal.PagesCollection
             OneClickTradingModes mode;
             if (item == _miOneClickTrading)
             {
-                mode = OneClickTradingModes.OneClick;
+                mode = OneClickTradingModes.oneClickTrading;
             }
             else if (item == _miDoubleClickTrading)
             {
-                mode = OneClickTradingModes.DoubleClick;
+                mode = OneClickTradingModes.doubleClickTrading;
             }
             else
             {
-                mode = OneClickTradingModes.Disabled;
+                mode = OneClickTradingModes.confirmTradeRequest;
             }
 
             // The mode is re-applied only when it differs from the current one, and the current
             // visibility is passed through unchanged. Any sender other than the two named items
-            // selects Disabled.
+            // selects confirmTradeRequest.
             if (Config.OneClickTrading != mode)
                 ChangeOctMode(IsOctVisible, mode);
         }

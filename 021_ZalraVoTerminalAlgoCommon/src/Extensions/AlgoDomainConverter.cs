@@ -94,9 +94,9 @@ namespace ZalraVo.Terminal.AlgoCommon.Extensions
         {
             return type switch
             {
-                SlippageType.Fixed => SlippageInfo.Types.Type.Pips,
+                SlippageType.InPips => SlippageInfo.Types.Type.Pips,
 
-                SlippageType.Percentage => SlippageInfo.Types.Type.Percent,
+                SlippageType.InPercent => SlippageInfo.Types.Type.Percent,
 
                 _ => throw new NotImplementedException(),
             };
@@ -433,59 +433,43 @@ namespace ZalraVo.Terminal.AlgoCommon.Extensions
                     return OrderExecReport.Types.CmdResultCode.Timeout;
                 case OrderRejectReason.UnknownOrder:
                     return OrderExecReport.Types.CmdResultCode.OrderNotFound;
-                case OrderRejectReason.NoQuotes:
+                case OrderRejectReason.OffQuotes:
                     return OrderExecReport.Types.CmdResultCode.OffQuotes;
-                case OrderRejectReason.AccountOnThrottling:
+                case OrderRejectReason.ThrottlingLimits:
                     return OrderExecReport.Types.CmdResultCode.ThrottlingError;
                 case OrderRejectReason.CloseOnly:
                     return OrderExecReport.Types.CmdResultCode.CloseOnlyTrading;
-                case OrderRejectReason.AccountBlocked:
+                case OrderRejectReason.TradeNotAllowed:
                     return OrderExecReport.Types.CmdResultCode.TradeNotAllowed;
                 case OrderRejectReason.DealerTimeout:
                     return OrderExecReport.Types.CmdResultCode.DealingTimeout;
-                case OrderRejectReason.ReadOnlyAccount:
+                case OrderRejectReason.SessionIsReadonly:
                     return OrderExecReport.Types.CmdResultCode.ReadOnlyAccount;
                 case OrderRejectReason.OrderIsLocked:
                     return OrderExecReport.Types.CmdResultCode.OrderLocked;
-                case OrderRejectReason.InvalidExpirationDate:
+                case OrderRejectReason.IncorrectExpiration:
                     return OrderExecReport.Types.CmdResultCode.IncorrectExpiration;
-                case OrderRejectReason.InvalidPrice:
+                case OrderRejectReason.IncorrectPrice:
                     return OrderExecReport.Types.CmdResultCode.IncorrectPrice;
-                case OrderRejectReason.MaximumOrders:
+                case OrderRejectReason.OrdersLimitExceeded:
                     return OrderExecReport.Types.CmdResultCode.ExceededOrderLimit;
-                case OrderRejectReason.OffQuotes:
-                    return OrderExecReport.Types.CmdResultCode.OffQuotes;
-                case OrderRejectReason.OcoSymbolMismatch:
+                case OrderRejectReason.IncorrectRelatedOrderSymbol:
                     return OrderExecReport.Types.CmdResultCode.IncorrectSymbol;
-                case OrderRejectReason.PositionsSameSide:
+                case OrderRejectReason.IncorrectCloseBySide:
                     return OrderExecReport.Types.CmdResultCode.IncorrectSide;
-                case OrderRejectReason.InvalidRequest:
+                case OrderRejectReason.InvalidTradeRecordParameters:
                     return OrderExecReport.Types.CmdResultCode.Unsupported;
-                case OrderRejectReason.OcoRelatedToItself:
+                case OrderRejectReason.IncorrectRelatedOrder:
                     return OrderExecReport.Types.CmdResultCode.OcoIncorrectRelatedId;
-                case OrderRejectReason.OcoIsNotSupported:
+                case OrderRejectReason.Unsupported:
                     return OrderExecReport.Types.CmdResultCode.Unsupported;
-                case OrderRejectReason.NettingNoSupportForOcoOrders:
-                    return OrderExecReport.Types.CmdResultCode.Unsupported;
-                case OrderRejectReason.ContingentOrderNotAllowed:
-                    return OrderExecReport.Types.CmdResultCode.IncorrectConditionsForTrigger;
-                case OrderRejectReason.InvalidTriggerTime:
+                case OrderRejectReason.IncorrectTriggerTime:
                     return OrderExecReport.Types.CmdResultCode.IncorrectTriggerTime;
                 case OrderRejectReason.UnknownTriggerOrder:
                     return OrderExecReport.Types.CmdResultCode.IncorrectTriggerOrderId;
-                case OrderRejectReason.ContingentIsNotSupported:
+                case OrderRejectReason.IncorrectTriggerType:
                     return OrderExecReport.Types.CmdResultCode.IncorrectConditionsForTrigger;
-                case OrderRejectReason.NettingNoSupportForContingentOrders:
-                    return OrderExecReport.Types.CmdResultCode.IncorrectConditionsForTrigger;
-                case OrderRejectReason.TriggerTypeIsNotSupported:
-                    return OrderExecReport.Types.CmdResultCode.IncorrectConditionsForTrigger;
-                case OrderRejectReason.ContingentForOcoIsNotSupported:
-                    return OrderExecReport.Types.CmdResultCode.IncorrectConditionsForTrigger;
-                case OrderRejectReason.AmendIsNotSupported:
-                    return OrderExecReport.Types.CmdResultCode.Unsupported;
-                case OrderRejectReason.MaxVisibleAmountIsNotSupported:
-                    return OrderExecReport.Types.CmdResultCode.Unsupported;
-                case OrderRejectReason.CannotModifyAmount:
+                case OrderRejectReason.IncorrectAmountChange:
                     return OrderExecReport.Types.CmdResultCode.Unsupported;
                 case OrderRejectReason.OtherPending:
                     break;
@@ -714,7 +698,6 @@ namespace ZalraVo.Terminal.AlgoCommon.Extensions
             {
                 OrderType.Limit => OrderInfo.Types.Type.Limit,
                 OrderType.Market => OrderInfo.Types.Type.Market,
-                OrderType.MarketWithSlippage => OrderInfo.Types.Type.Market,
                 OrderType.Stop => OrderInfo.Types.Type.Stop,
                 OrderType.StopLimit => OrderInfo.Types.Type.StopLimit,
                 OrderType.Position => OrderInfo.Types.Type.Position,
@@ -768,10 +751,10 @@ namespace ZalraVo.Terminal.AlgoCommon.Extensions
         {
             return type switch
             {
-                PosReportType.New => OrderExecReport.Types.ExecAction.Opened,
-                PosReportType.Replace => OrderExecReport.Types.ExecAction.Modified,
-                PosReportType.Canceled => OrderExecReport.Types.ExecAction.Canceled,
-                PosReportType.Close => OrderExecReport.Types.ExecAction.Closed,
+                PosReportType.CreatePosition => OrderExecReport.Types.ExecAction.Opened,
+                PosReportType.ModifyPosition => OrderExecReport.Types.ExecAction.Modified,
+                PosReportType.CancelPosition => OrderExecReport.Types.ExecAction.Canceled,
+                PosReportType.ClosePosition => OrderExecReport.Types.ExecAction.Closed,
                 PosReportType.Split => OrderExecReport.Types.ExecAction.Splitted,
                 _ => OrderExecReport.Types.ExecAction.None,
             };
@@ -794,7 +777,7 @@ namespace ZalraVo.Terminal.AlgoCommon.Extensions
         {
             return type switch
             {
-                BalanceTransactionType.Deposit => BalanceOperation.Types.Type.DepositWithdrawal,
+                BalanceTransactionType.DepositWithdrawal => BalanceOperation.Types.Type.DepositWithdrawal,
                 BalanceTransactionType.Dividend => BalanceOperation.Types.Type.Dividend,
                 _ => BalanceOperation.Types.Type.DepositWithdrawal,
             };
@@ -901,16 +884,14 @@ namespace ZalraVo.Terminal.AlgoCommon.Extensions
                     return TradeReportInfo.Types.ReportType.OrderCanceled;
                 case TradeTransactionType.OrderExpired:
                     return TradeReportInfo.Types.ReportType.OrderExpired;
-                case TradeTransactionType.OrderModified:
+                case TradeTransactionType.TradeModified:
                     return TradeReportInfo.Types.ReportType.TradeModified;
-                case TradeTransactionType.BalanceTransaction:
+                case TradeTransactionType.Balance:
                     return TradeReportInfo.Types.ReportType.BalanceTransaction;
                 case TradeTransactionType.SwapApplied:
                     return TradeReportInfo.Types.ReportType.TradeModified;
-                case TradeTransactionType.TradeActivated:
+                case TradeTransactionType.PositionOpened:
                     return TradeReportInfo.Types.ReportType.PositionOpened;
-                case TradeTransactionType.TradeCanceled:
-                    return TradeReportInfo.Types.ReportType.OrderCanceled;
                 default:
                     return TradeReportInfo.Types.ReportType.NoType;
             }
@@ -920,17 +901,13 @@ namespace ZalraVo.Terminal.AlgoCommon.Extensions
         {
             switch (reason)
             {
-                case TradeTransactionReason.DoneByClient: return TradeReportInfo.Types.Reason.ClientRequest;
-                case TradeTransactionReason.DoneByDealer: return TradeReportInfo.Types.Reason.DealerDecision;
-                case TradeTransactionReason.DoneByAdmin: return TradeReportInfo.Types.Reason.DealerDecision;
-                case TradeTransactionReason.Stopped: return TradeReportInfo.Types.Reason.StopOut;
-                case TradeTransactionReason.TakeValueModified: return TradeReportInfo.Types.Reason.TakeProfitActivation;
-                case TradeTransactionReason.StopLossValueModified: return TradeReportInfo.Types.Reason.StopLossActivation;
-                case TradeTransactionReason.CalculationOverBalance: return TradeReportInfo.Types.Reason.StopOut;
-                case TradeTransactionReason.ExpirationActivation: return TradeReportInfo.Types.Reason.PendingOrderActivation;
-                case TradeTransactionReason.IocCancelation: return TradeReportInfo.Types.Reason.Expired;
-                case TradeTransactionReason.ExpirationCancelation: return TradeReportInfo.Types.Reason.Expired;
-                case TradeTransactionReason.ClientCloseOut: return TradeReportInfo.Types.Reason.ClientRequest;
+                case TradeTransactionReason.ClientRequest: return TradeReportInfo.Types.Reason.ClientRequest;
+                case TradeTransactionReason.DealerDecision: return TradeReportInfo.Types.Reason.DealerDecision;
+                case TradeTransactionReason.StopOut: return TradeReportInfo.Types.Reason.StopOut;
+                case TradeTransactionReason.TakeProfitActivation: return TradeReportInfo.Types.Reason.TakeProfitActivation;
+                case TradeTransactionReason.StopLossActivation: return TradeReportInfo.Types.Reason.StopLossActivation;
+                case TradeTransactionReason.PendingOrderActivation: return TradeReportInfo.Types.Reason.PendingOrderActivation;
+                case TradeTransactionReason.Expired: return TradeReportInfo.Types.Reason.Expired;
                 default: return TradeReportInfo.Types.Reason.NoReason;
             }
         }
@@ -988,8 +965,6 @@ namespace ZalraVo.Terminal.AlgoCommon.Extensions
             switch (triggerResultState)
             {
                 case TriggerResultState.Successful:
-                    return TriggerReportInfo.Types.TriggerResultState.Successful;
-                case TriggerResultState.Done:
                     return TriggerReportInfo.Types.TriggerResultState.Successful;
                 default:
                     return TriggerReportInfo.Types.TriggerResultState.Failed;
@@ -1337,9 +1312,9 @@ namespace ZalraVo.Terminal.AlgoCommon.Extensions
         {
             return type switch
             {
-                SlippageInfo.Types.Type.Pips => SlippageType.Fixed,
+                SlippageInfo.Types.Type.Pips => SlippageType.InPips,
 
-                SlippageInfo.Types.Type.Percent => SlippageType.Percentage,
+                SlippageInfo.Types.Type.Percent => SlippageType.InPercent,
 
                 _ => throw new NotImplementedException(),
             };
@@ -2145,7 +2120,7 @@ namespace ZalraVo.Terminal.AlgoCommon.Extensions
             switch (type)
             {
                 case TradeReportInfo.Types.ReportType.BalanceTransaction:
-                    return TradeTransactionType.BalanceTransaction;
+                    return TradeTransactionType.Balance;
                 case TradeReportInfo.Types.ReportType.OrderOpened:
                     return TradeTransactionType.OrderOpened;
                 case TradeReportInfo.Types.ReportType.OrderActivated:
@@ -2167,7 +2142,7 @@ namespace ZalraVo.Terminal.AlgoCommon.Extensions
                 case TradeReportInfo.Types.ReportType.TriggerActivated:
                     return TradeTransactionType.ContingentOrderTrigger;
                 default:
-                    return TradeTransactionType.Unknown;
+                    return TradeTransactionType.None;
             }
         }
 
@@ -2175,18 +2150,18 @@ namespace ZalraVo.Terminal.AlgoCommon.Extensions
         {
             switch (reason)
             {
-                case TradeReportInfo.Types.Reason.ClientRequest: return TradeTransactionReason.DoneByClient;
-                case TradeReportInfo.Types.Reason.DealerDecision: return TradeTransactionReason.DoneByDealer;
+                case TradeReportInfo.Types.Reason.ClientRequest: return TradeTransactionReason.ClientRequest;
+                case TradeReportInfo.Types.Reason.DealerDecision: return TradeTransactionReason.DealerDecision;
                 case TradeReportInfo.Types.Reason.DeleteAccount: return TradeTransactionReason.DeleteAccount;
-                case TradeReportInfo.Types.Reason.StopOut: return TradeTransactionReason.Stopped;
-                case TradeReportInfo.Types.Reason.TakeProfitActivation: return TradeTransactionReason.TakeValueModified;
-                case TradeReportInfo.Types.Reason.StopLossActivation: return TradeTransactionReason.StopLossValueModified;
+                case TradeReportInfo.Types.Reason.StopOut: return TradeTransactionReason.StopOut;
+                case TradeReportInfo.Types.Reason.TakeProfitActivation: return TradeTransactionReason.TakeProfitActivation;
+                case TradeReportInfo.Types.Reason.StopLossActivation: return TradeTransactionReason.StopLossActivation;
                 case TradeReportInfo.Types.Reason.Rollover: return TradeTransactionReason.Rollover;
-                case TradeReportInfo.Types.Reason.PendingOrderActivation: return TradeTransactionReason.ExpirationActivation;
+                case TradeReportInfo.Types.Reason.PendingOrderActivation: return TradeTransactionReason.PendingOrderActivation;
                 case TradeReportInfo.Types.Reason.OneCancelsTheOther: return TradeTransactionReason.OneCancelsTheOther;
-                case TradeReportInfo.Types.Reason.Expired: return TradeTransactionReason.ExpirationCancelation;
+                case TradeReportInfo.Types.Reason.Expired: return TradeTransactionReason.Expired;
                 case TradeReportInfo.Types.Reason.TransferMoney: return TradeTransactionReason.TransferMoney;
-                default: return TradeTransactionReason.Unknown;
+                default: return TradeTransactionReason.None;
             }
         }
 

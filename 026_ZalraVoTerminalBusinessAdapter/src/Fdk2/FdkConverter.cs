@@ -167,9 +167,9 @@ namespace ZalraVo.Terminal.BusinessAdapter.Fdk2
             {
                 switch (clientTimeInForce.GetValueOrDefault())
                 {
-                    case PendingOrderTimeInForce.GTC: return FDK.Common.OrderTimeInForce.GoodTillCancel;
-                    case PendingOrderTimeInForce.GTD: return FDK.Common.OrderTimeInForce.GoodTillDate;
-                    case PendingOrderTimeInForce.IoC: return FDK.Common.OrderTimeInForce.ImmediateOrCancel;
+                    case PendingOrderTimeInForce.GoodTillCancel: return FDK.Common.OrderTimeInForce.GoodTillCancel;
+                    case PendingOrderTimeInForce.GoodTillDate: return FDK.Common.OrderTimeInForce.GoodTillDate;
+                    case PendingOrderTimeInForce.ImmediateOrCancel: return FDK.Common.OrderTimeInForce.ImmediateOrCancel;
                 }
             }
 
@@ -482,15 +482,15 @@ namespace ZalraVo.Terminal.BusinessAdapter.Fdk2
             switch (report.ExecutionType)
             {
                 case FDK.Common.ExecutionType.New: return ExecutionType.New;
-                case FDK.Common.ExecutionType.PartialFill: return ExecutionType.PartiallyFilled;
-                case FDK.Common.ExecutionType.Filled: return ExecutionType.Filled;
+                case FDK.Common.ExecutionType.PartialFill: return ExecutionType.Trade;
+                case FDK.Common.ExecutionType.Filled: return ExecutionType.Trade;
                 case FDK.Common.ExecutionType.Expired: return ExecutionType.Expired;
                 case FDK.Common.ExecutionType.Canceled: return ExecutionType.Canceled;
                 case FDK.Common.ExecutionType.Replace: return ExecutionType.Replace;
                 case FDK.Common.ExecutionType.Rejected: return ExecutionType.Rejected;
 
-                case FDK.Common.ExecutionType.CancelRejected: return ExecutionType.CancelRejected;
-                case FDK.Common.ExecutionType.ReplaceRejected: return ExecutionType.ReplaceRejected;
+                case FDK.Common.ExecutionType.CancelRejected: return ExecutionType.Rejected;
+                case FDK.Common.ExecutionType.ReplaceRejected: return ExecutionType.Rejected;
                 case FDK.Common.ExecutionType.Calculated: return ExecutionType.Calculated;
                 case FDK.Common.ExecutionType.DoneForDay: return ExecutionType.DoneForDay;
                 case FDK.Common.ExecutionType.Stopped: return ExecutionType.Stopped;
@@ -527,46 +527,46 @@ namespace ZalraVo.Terminal.BusinessAdapter.Fdk2
             switch (reason)
             {
                 case FDK.Common.RejectReason.None: return OrderRejectReason.None;
-                case FDK.Common.RejectReason.SymbolNotFound: return OrderRejectReason.SymbolNotFound;
+                case FDK.Common.RejectReason.SymbolNotFound: return OrderRejectReason.UnknownSymbol;
 
                 case FDK.Common.RejectReason.Other: return OrderRejectReason.Other;
-                case FDK.Common.RejectReason.IncorrectAmount: return OrderRejectReason.IncorrectAmount;
-                case FDK.Common.RejectReason.PriceNotInBid: return OrderRejectReason.PriceNotInBid;
-                case FDK.Common.RejectReason.PriceNotInAsk: return OrderRejectReason.PriceNotInAsk;
-                case FDK.Common.RejectReason.NoMoney: return OrderRejectReason.InsufficientMoney;
+                case FDK.Common.RejectReason.IncorrectAmount: return OrderRejectReason.IncorrectQuantity;
+                case FDK.Common.RejectReason.PriceNotInBid: return OrderRejectReason.OffQuotes;
+                case FDK.Common.RejectReason.PriceNotInAsk: return OrderRejectReason.OffQuotes;
+                case FDK.Common.RejectReason.NoMoney: return OrderRejectReason.NotEnoughMoney;
                 case FDK.Common.RejectReason.OrderExceedsLimit: return OrderRejectReason.OrderExceedsLImit;
                 case FDK.Common.RejectReason.UnknownOrderId: return OrderRejectReason.UnknownOrder;
-                case FDK.Common.RejectReason.UnknownPosition: return OrderRejectReason.UnknownPosition;
-                case FDK.Common.RejectReason.PositionLocked: return OrderRejectReason.PositionLocked;
-                case FDK.Common.RejectReason.SymbolFrozen: return OrderRejectReason.SymbolFrozen;
+                case FDK.Common.RejectReason.UnknownPosition: return OrderRejectReason.UnknownOrder;
+                case FDK.Common.RejectReason.PositionLocked: return OrderRejectReason.OrderIsLocked;
+                case FDK.Common.RejectReason.SymbolFrozen: return OrderRejectReason.TradeNotAllowed;
                 case FDK.Common.RejectReason.IncorrectStopLoss: return OrderRejectReason.IncorrectStopLoss;
                 case FDK.Common.RejectReason.IncorrectTakeProfit: return OrderRejectReason.IncorrectTakeProfit;
                 case FDK.Common.RejectReason.TradeNotAllowed: return OrderRejectReason.TradeNotAllowed;
-                case FDK.Common.RejectReason.MarketClosed: return OrderRejectReason.MarketClosed;
-                case FDK.Common.RejectReason.NoQuotes: return OrderRejectReason.NoQuotes;
+                case FDK.Common.RejectReason.MarketClosed: return OrderRejectReason.TradeSessionIsClosed;
+                case FDK.Common.RejectReason.NoQuotes: return OrderRejectReason.OffQuotes;
                 case FDK.Common.RejectReason.ReplaceFromMarket: return OrderRejectReason.ReplaceFromMarket;
                 case FDK.Common.RejectReason.ReplaceFromStop: return OrderRejectReason.ReplaceFromStop;
                 case FDK.Common.RejectReason.ReplaceFromLimit: return OrderRejectReason.ReplaceFromLimit;
-                case FDK.Common.RejectReason.IncorrectExpirationTime: return OrderRejectReason.IncorrectExpirationTime;
+                case FDK.Common.RejectReason.IncorrectExpirationTime: return OrderRejectReason.IncorrectExpiration;
                 case FDK.Common.RejectReason.NoHistory: return OrderRejectReason.NoHistory;
-                case FDK.Common.RejectReason.LimitExceeded: return OrderRejectReason.LimitExceeded;
-                case FDK.Common.RejectReason.IncorrectMaxVisibleVolume: return OrderRejectReason.IncorrectMaxVisibleVolume;
+                case FDK.Common.RejectReason.LimitExceeded: return OrderRejectReason.OrderExceedsLImit;
+                case FDK.Common.RejectReason.IncorrectMaxVisibleVolume: return OrderRejectReason.IncorrectMaxVisibleAmount;
                 case FDK.Common.RejectReason.NetOrderRejected: return OrderRejectReason.NetOrderRejected;
-                case FDK.Common.RejectReason.ExceededSingleOrderBalance: return OrderRejectReason.ExceededSingleOrderBalance;
-                case FDK.Common.RejectReason.TooManyRequests: return OrderRejectReason.TooManyRequests;
-                case FDK.Common.RejectReason.TooManyPositions: return OrderRejectReason.TooManyPositions;
-                case FDK.Common.RejectReason.TooManyOrders: return OrderRejectReason.TooManyOrders;
-                case FDK.Common.RejectReason.ClosingOnly: return OrderRejectReason.ClosingOnly;
+                case FDK.Common.RejectReason.ExceededSingleOrderBalance: return OrderRejectReason.OrderExceedsLImit;
+                case FDK.Common.RejectReason.TooManyRequests: return OrderRejectReason.ThrottlingLimits;
+                case FDK.Common.RejectReason.TooManyPositions: return OrderRejectReason.OrdersLimitExceeded;
+                case FDK.Common.RejectReason.TooManyOrders: return OrderRejectReason.OrdersLimitExceeded;
+                case FDK.Common.RejectReason.ClosingOnly: return OrderRejectReason.CloseOnly;
                 case FDK.Common.RejectReason.FIFOViolation: return OrderRejectReason.FIFOViolation;
                 case FDK.Common.RejectReason.HedgingProhibited: return OrderRejectReason.HedgingProhibited;
                 case FDK.Common.RejectReason.InvalidLabel: return OrderRejectReason.InvalidLabel;
                 case FDK.Common.RejectReason.IncorrectSlippage: return OrderRejectReason.IncorrectSlippage;
                 case FDK.Common.RejectReason.MarginCall: return OrderRejectReason.MarginCall;
                 case FDK.Common.RejectReason.StopOut: return OrderRejectReason.StopOut;
-                case FDK.Common.RejectReason.InvalidOrTooSmallQuantity: return OrderRejectReason.InvalidOrTooSmallQuantity;
+                case FDK.Common.RejectReason.InvalidOrTooSmallQuantity: return OrderRejectReason.IncorrectQuantity;
                 case FDK.Common.RejectReason.WrongOrderState: return OrderRejectReason.WrongOrderState;
                 case FDK.Common.RejectReason.InvalidForNetAccount: return OrderRejectReason.InvalidForNetAccount;
-                case FDK.Common.RejectReason.InvalidOCO: return OrderRejectReason.InvalidOCO;
+                case FDK.Common.RejectReason.InvalidOCO: return OrderRejectReason.IncorrectRelatedOrder;
                 // Any reject reason without a mapping falls back to the numeric value 99.
                 default: return (OrderRejectReason)99; // OrderRejectReason.Others
             }
@@ -582,7 +582,7 @@ namespace ZalraVo.Terminal.BusinessAdapter.Fdk2
             execReport.Order = tr.ToClientOrder(tradingData);
             // Trade records only refresh the order cache. They are tagged Pending with status New
             // whatever their real state, so they must not be read as real executions.
-            execReport.ExecType = ExecutionType.Pending; // execution reports for cache updating only
+            execReport.ExecType = ExecutionType.None; // execution reports for cache updating only
             execReport.Order.Status = OrderStatus.New; // execution reports for cache updating only
             return execReport;
         }
@@ -794,14 +794,14 @@ namespace ZalraVo.Terminal.BusinessAdapter.Fdk2
         {
             switch (type)
             {
-                case FDK.Common.TradeTransactionReportType.OrderActivation: return TradeTransactionType.OrderActivation;
-                case FDK.Common.TradeTransactionReportType.PositionActivated: return TradeTransactionType.PositionActivated;
+                case FDK.Common.TradeTransactionReportType.OrderActivation: return TradeTransactionType.OrderActivated;
+                case FDK.Common.TradeTransactionReportType.PositionActivated: return TradeTransactionType.OrderActivated;
                 case FDK.Common.TradeTransactionReportType.PositionOpened: return TradeTransactionType.PositionOpened;
-                case FDK.Common.TradeTransactionReportType.PositionModified: return TradeTransactionType.PositionModified;
+                case FDK.Common.TradeTransactionReportType.PositionModified: return TradeTransactionType.TradeModified;
                 case FDK.Common.TradeTransactionReportType.PositionClosed: return TradeTransactionType.PositionClosed;
                 case FDK.Common.TradeTransactionReportType.PositionRolloverCancelled: return TradeTransactionType.PositionRolloved;
                 case FDK.Common.TradeTransactionReportType.PositionBooked: return TradeTransactionType.PositionBooked;
-                case FDK.Common.TradeTransactionReportType.BalanceTransaction: return TradeTransactionType.BalanceOperation;
+                case FDK.Common.TradeTransactionReportType.BalanceTransaction: return TradeTransactionType.Balance;
                 case FDK.Common.TradeTransactionReportType.ContingentOrderTrigger: return TradeTransactionType.ContingentOrderTrigger;
                 case FDK.Common.TradeTransactionReportType.AssetTransaction: return TradeTransactionType.ExternalAssetTransaction;
                 default: return (TradeTransactionType)(-1);
@@ -813,17 +813,17 @@ namespace ZalraVo.Terminal.BusinessAdapter.Fdk2
             switch (reason)
             {
                 case FDK.Common.TradeTransactionReason.None: return TradeTransactionReason.None;
-                case FDK.Common.TradeTransactionReason.Mobile: return TradeTransactionReason.Mobile;
-                case FDK.Common.TradeTransactionReason.Web: return TradeTransactionReason.Web;
-                case FDK.Common.TradeTransactionReason.Api: return TradeTransactionReason.Api;
+                case FDK.Common.TradeTransactionReason.Mobile: return TradeTransactionReason.ClientRequest;
+                case FDK.Common.TradeTransactionReason.Web: return TradeTransactionReason.ClientRequest;
+                case FDK.Common.TradeTransactionReason.Api: return TradeTransactionReason.ClientRequest;
                 case FDK.Common.TradeTransactionReason.DealerDecision: return TradeTransactionReason.DealerDecision;
                 case FDK.Common.TradeTransactionReason.StopOut: return TradeTransactionReason.StopOut;
                 case FDK.Common.TradeTransactionReason.Rollover: return TradeTransactionReason.Rollover;
                 case FDK.Common.TradeTransactionReason.StopLossActivation: return TradeTransactionReason.StopLossActivation;
                 case FDK.Common.TradeTransactionReason.TakeProfitActivation: return TradeTransactionReason.TakeProfitActivation;
                 case FDK.Common.TradeTransactionReason.CorporateAction: return TradeTransactionReason.CorporateAction;
-                case FDK.Common.TradeTransactionReason.DividendAccrual: return TradeTransactionReason.DividendAccrual;
-                case FDK.Common.TradeTransactionReason.ExternalAssetTransfer: return TradeTransactionReason.ExternalAssetTransfer;
+                case FDK.Common.TradeTransactionReason.DividendAccrual: return TradeTransactionReason.Dividend;
+                case FDK.Common.TradeTransactionReason.ExternalAssetTransfer: return TradeTransactionReason.TransferMoney;
                 default:
                     return (TradeTransactionReason)(-1);
             }
@@ -919,10 +919,10 @@ namespace ZalraVo.Terminal.BusinessAdapter.Fdk2
         {
             switch (posReportType)
             {
-                case FDK.Common.PosReportType.Forward: return PosReportType.Forward;
-                case FDK.Common.PosReportType.Merged: return PosReportType.Merged;
-                case FDK.Common.PosReportType.ChangingSides: return PosReportType.ChangingSides;
-                case FDK.Common.PosReportType.Zero: return PosReportType.Zero;
+                case FDK.Common.PosReportType.Forward: return PosReportType.ModifyPosition;
+                case FDK.Common.PosReportType.Merged: return PosReportType.ModifyPosition;
+                case FDK.Common.PosReportType.ChangingSides: return PosReportType.ModifyPosition;
+                case FDK.Common.PosReportType.Zero: return PosReportType.ClosePosition;
                 case FDK.Common.PosReportType.Split: return PosReportType.Split;
                 case FDK.Common.PosReportType.Dividend: return PosReportType.Dividend;
                 case FDK.Common.PosReportType.TransferToOut: return PosReportType.TransferToOut;
@@ -948,10 +948,10 @@ namespace ZalraVo.Terminal.BusinessAdapter.Fdk2
         {
             switch (type)
             {
-                case FDK.Common.BalanceTransactionType.Deposit: return BalanceTransactionType.Deposit;
-                case FDK.Common.BalanceTransactionType.Withdrawal: return BalanceTransactionType.Withdrawal;
+                case FDK.Common.BalanceTransactionType.Deposit: return BalanceTransactionType.DepositWithdrawal;
+                case FDK.Common.BalanceTransactionType.Withdrawal: return BalanceTransactionType.DepositWithdrawal;
                 // Any type other than Deposit or Withdrawal is read as a deposit.
-                default: return BalanceTransactionType.Deposit;
+                default: return BalanceTransactionType.DepositWithdrawal;
             }
         }
 
@@ -1318,9 +1318,9 @@ namespace ZalraVo.Terminal.BusinessAdapter.Fdk2
             {
                 switch (triggerType.GetValueOrDefault())
                 {
-                    case ContingentOrderTriggerType.OnOpen: return FDK.Common.ContingentOrderTriggerType.OnOpen;
-                    case ContingentOrderTriggerType.OnClose: return FDK.Common.ContingentOrderTriggerType.OnClose;
-                    case ContingentOrderTriggerType.OnPartialClose: return FDK.Common.ContingentOrderTriggerType.OnPartialClose;
+                    case ContingentOrderTriggerType.OnTime: return FDK.Common.ContingentOrderTriggerType.OnOpen;
+                    case ContingentOrderTriggerType.OnPendingOrderExpired: return FDK.Common.ContingentOrderTriggerType.OnClose;
+                    case ContingentOrderTriggerType.OnPendingOrderPartiallyFilled: return FDK.Common.ContingentOrderTriggerType.OnPartialClose;
                 }
             }
             return null;
@@ -1335,28 +1335,28 @@ namespace ZalraVo.Terminal.BusinessAdapter.Fdk2
             {
                 switch (triggerType.GetValueOrDefault())
                 {
-                    case FDK.Common.ContingentOrderTriggerType.OnOpen: return ContingentOrderTriggerType.OnOpen;
-                    case FDK.Common.ContingentOrderTriggerType.OnClose: return ContingentOrderTriggerType.OnClose;
-                    case FDK.Common.ContingentOrderTriggerType.OnPartialClose: return ContingentOrderTriggerType.OnPartialClose;
+                    case FDK.Common.ContingentOrderTriggerType.OnOpen: return ContingentOrderTriggerType.OnTime;
+                    case FDK.Common.ContingentOrderTriggerType.OnClose: return ContingentOrderTriggerType.OnPendingOrderExpired;
+                    case FDK.Common.ContingentOrderTriggerType.OnPartialClose: return ContingentOrderTriggerType.OnPendingOrderPartiallyFilled;
                 }
             }
             return null;
         }
 
         /// <summary>
-        /// When the trigger type has no client mapping, the result defaults to OnClose.
+        /// When the trigger type has no client mapping, the result defaults to OnPendingOrderExpired.
         /// </summary>
         public static ContingentOrderTriggerType ToClientContingentOrderTriggerType(this FDK.Common.ContingentOrderTriggerType triggerType) =>
-            (new FDK.Common.ContingentOrderTriggerType?(triggerType).ToClientContingentOrderTriggerType()).GetValueOrDefault(ContingentOrderTriggerType.OnClose);
+            (new FDK.Common.ContingentOrderTriggerType?(triggerType).ToClientContingentOrderTriggerType()).GetValueOrDefault(ContingentOrderTriggerType.OnPendingOrderExpired);
 
         public static TriggerResultState ToClientTriggerResultState(this FDK.Common.TriggerResultState triggerResultState)
         {
             switch (triggerResultState)
             {
-                case FDK.Common.TriggerResultState.Ok: return TriggerResultState.Ok;
-                case FDK.Common.TriggerResultState.RolledBack: return TriggerResultState.RolledBack;
+                case FDK.Common.TriggerResultState.Ok: return TriggerResultState.Successful;
+                case FDK.Common.TriggerResultState.RolledBack: return TriggerResultState.Failed;
                 // Any result state other than RolledBack is treated as Ok.
-                default: return TriggerResultState.Ok;
+                default: return TriggerResultState.Successful;
             }
         }
         #endregion

@@ -167,7 +167,7 @@ namespace ZalraVo.Terminal.DataModel.Components.Trading
             {
                 // Pending-new reports are routine, so they are logged at debug level. All other
                 // statuses are logged at info level.
-                if (args.ExecReport.Status != ExecutionReportStatus.PendingNew)
+                if (args.ExecReport.Status != ExecutionReportStatus.NewOrderVerified)
                     LoggerClass.Instance.InfoFormat(LogSource.TradeBusinessProxy, "{0}: {1}", Config.Instance.Connection.LastUsedLogin, alert);
                 else
                     LoggerClass.Instance.DebugFormat(LogSource.TradeBusinessProxy, "{0}: {1}", Config.Instance.Connection.LastUsedLogin, alert);
@@ -228,8 +228,8 @@ namespace ZalraVo.Terminal.DataModel.Components.Trading
             string type = string.Empty;
             switch (info.TransactionType)
             {
-                case BalanceTransactionType.Transfer:
-                    // A transfer with a zero or positive amount is labelled a deposit, and a
+                case BalanceTransactionType.DepositWithdrawal:
+                    // A balance change with a zero or positive amount is labelled a deposit, and a
                     // negative one a withdrawal. The amount is then shown as an absolute value.
                     // Any other transaction type leaves the label empty.
                     type = info.TransactionAmount >= 0 ? "Deposit" : "Withdrawal";
@@ -274,13 +274,13 @@ namespace ZalraVo.Terminal.DataModel.Components.Trading
         }
 
         /// <summary>
-        /// Returns TradeDisabled if trading is off. If trading is on but the adapter is inactive,
-        /// it returns the initial NotEnoughMargin. Otherwise it returns the validation result or
-        /// Ok.
+        /// Returns Disabled if trading is off. If trading is on but the adapter is inactive,
+        /// it returns the initial NoMoneyOrNoAsset. Otherwise it returns the validation result or
+        /// Success.
         /// </summary>
         public RequestResult NewOrderRequest(NewOrderRequest request, FeedTick lastTick)
         {
-            RequestResult res = _isTradingEnable ? RequestResult.NotEnoughMargin : RequestResult.TradeDisabled;
+            RequestResult res = _isTradingEnable ? RequestResult.NoMoneyOrNoAsset : RequestResult.Disabled;
 
             if (_businessAdapter.Trade.IsActive && _isTradingEnable)
             {
@@ -292,7 +292,7 @@ namespace ZalraVo.Terminal.DataModel.Components.Trading
                     LogNewOrderRequest(request);
 
                     _businessAdapter.Trade.NewOrder(request);
-                    res = RequestResult.Ok;
+                    res = RequestResult.Success;
                 }
             }
 
@@ -301,12 +301,12 @@ namespace ZalraVo.Terminal.DataModel.Components.Trading
 
         /// <summary>
         /// Each request is validated and sent on its own, so some may be sent while others are
-        /// rejected. The result is Ok if the last request sent, and otherwise the last failure,
+        /// rejected. The result is Success if the last request sent, and otherwise the last failure,
         /// even when earlier requests were sent.
         /// </summary>
         public RequestResult NewOrdersRequest(List<NewOrderRequest> requests, FeedTick lastTick)
         {
-            RequestResult res = _isTradingEnable ? RequestResult.NotEnoughMargin : RequestResult.TradeDisabled;
+            RequestResult res = _isTradingEnable ? RequestResult.NoMoneyOrNoAsset : RequestResult.Disabled;
 
             if (_businessAdapter.Trade.IsActive && _isTradingEnable)
             {
@@ -317,7 +317,7 @@ namespace ZalraVo.Terminal.DataModel.Components.Trading
                         LogNewOrderRequest(request);
 
                         _businessAdapter.Trade.NewOrder(request);
-                        res = RequestResult.Ok;
+                        res = RequestResult.Success;
                     }
                 }
             }
@@ -334,11 +334,10 @@ namespace ZalraVo.Terminal.DataModel.Components.Trading
         {
             var symbol = request.Symbol;
             
-            // Indicative quotes are checked only for orders that execute at once: market, market
-            // with slippage, and immediate-or-cancel limit orders. Resting orders may be placed
+            // Indicative quotes are checked only for orders that execute at once: market orders
+            // (with or without slippage) and immediate-or-cancel limit orders. Resting orders may be placed
             // against an indicative quote.
             bool isCheckIndicativeQuote = request.Type == OrderType.Market ||
-                                          request.Type == OrderType.MarketWithSlippage ||
                                           request.Type == OrderType.Limit && request.ImmediateOrCancel;
             // The quote is checked before margin. A stale or indicative quote is reported as off
             // quotes or indicative, even when margin would also fail.
@@ -383,7 +382,7 @@ namespace ZalraVo.Terminal.DataModel.Components.Trading
 
         /// <summary>
         /// Validates a batch of requests together. errMsg is always set, including when the result
-        /// is Ok.
+        /// is Success.
         /// </summary>
         public bool ValidateNewOrdersMargin(List<NewOrderRequest> requests, out string errMsg)
         {
@@ -392,7 +391,7 @@ namespace ZalraVo.Terminal.DataModel.Components.Trading
             var rresult = Convert(trMtResult.Result);
             errMsg = rresult.ToLocalizedString();
 
-            if (rresult != RequestResult.Ok)
+            if (rresult != RequestResult.Success)
                 return false;
             return true;
         }
@@ -401,9 +400,9 @@ namespace ZalraVo.Terminal.DataModel.Components.Trading
         {
             switch (res)
             {
-                case RequestResult.TickIsBidIndicative:
+                case RequestResult.IndicativeBid:
                     return string.Format(LocalizeDictionary.GetLocalizedString("Strings", "fmtStrBidIsIndicative"), symbol?.DisplayName);
-                case RequestResult.TickIsAskIndicative:
+                case RequestResult.IndicativeAsk:
                     return string.Format(LocalizeDictionary.GetLocalizedString("Strings", "fmtStrAskIsIndicative"), symbol?.DisplayName);
             }
 
@@ -423,7 +422,7 @@ namespace ZalraVo.Terminal.DataModel.Components.Trading
         /// </summary>
         public RequestResult NewOco2OrderRequest(NewOrderRequest request1, NewOrderRequest request2, FeedTick lastTick)
         {
-            RequestResult res = _isTradingEnable ? RequestResult.NotEnoughMargin : RequestResult.TradeDisabled;
+            RequestResult res = _isTradingEnable ? RequestResult.NoMoneyOrNoAsset : RequestResult.Disabled;
 
             if (_businessAdapter.Trade.IsActive && _isTradingEnable)
             {
@@ -434,7 +433,7 @@ namespace ZalraVo.Terminal.DataModel.Components.Trading
                     LogNewOrderRequest(request2);
 
                     _businessAdapter.Trade.NewOcoOrders(request1, request2);
-                    res = RequestResult.Ok;
+                    res = RequestResult.Success;
                 }
             }
 
@@ -449,7 +448,7 @@ namespace ZalraVo.Terminal.DataModel.Components.Trading
             NewOrderRequest limitOrder, NewOrderRequest stopOrder, FeedTick lastTick)
         {
             var res = NewOrderRequest(position, lastTick);
-            if (res == RequestResult.Ok)
+            if (res == RequestResult.Success)
             {
                 lock (_locker)
                 {
@@ -476,9 +475,10 @@ namespace ZalraVo.Terminal.DataModel.Components.Trading
 
             switch (args.ExecReport.Status)
             {
-                // Once any order in a three-order group fills, the group is dropped. A pending OTA
-                // follow-up whose first order fills is also dropped, without being sent.
-                case ExecutionReportStatus.Fill:
+                // Once the position of a three-order group, or the first order of an OTA, is
+                // rejected or expires, its stored follow-up orders are dropped without being sent.
+                case ExecutionReportStatus.NewOrderRejected:
+                case ExecutionReportStatus.PendingOrderExpired:
                     {
                         var oco3Item = GetOco3ItemByAnyId(args.ExecReport.Order.ClientOrderId);
                         if (oco3Item != null)
@@ -493,11 +493,10 @@ namespace ZalraVo.Terminal.DataModel.Components.Trading
                         }
                     }
                     break;
-                // The stored pending orders are sent only when the position is rejected or
-                // expires. In both cases the entry is removed before anything is sent, so a
-                // repeated report cannot send the orders twice.
-                case ExecutionReportStatus.Rejected:
-                case ExecutionReportStatus.Expired:
+                // The stored pending orders are sent once the position's market order is filled.
+                // The entry is removed before anything is sent, so a repeated report cannot send
+                // the orders twice.
+                case ExecutionReportStatus.MarketOrderAccepted:
                     {
                         var oco3Item = GetOco3ItemByPositionId(args.ExecReport.Order.ClientOrderId);
                         if (oco3Item != null)
@@ -526,10 +525,11 @@ namespace ZalraVo.Terminal.DataModel.Components.Trading
                         }
                     }
                     break;
-                // Activation of the first order releases the second one. The entry is removed
-                // before sending, so a repeated activation report cannot send the second order
+                // Placement of the first order releases the second one. The entry is removed
+                // before sending, so a repeated placement report cannot send the second order
                 // again.
-                case ExecutionReportStatus.Activated:
+                case ExecutionReportStatus.NewOrderVerified:
+                case ExecutionReportStatus.PendingOrderPlaced:
                     {
                         var otaItem = GetSecondOtaOrderRequestByFirstClientOrderId(args.ExecReport.Order.ClientOrderId);
                         if (otaItem != null)
@@ -538,7 +538,7 @@ namespace ZalraVo.Terminal.DataModel.Components.Trading
 
                             // Marks the second order as contingent on the first order's server id,
                             // which is only known at this point.
-                            otaItem.TriggerType = ContingentOrderTriggerType.ContingentOrder;
+                            otaItem.TriggerType = ContingentOrderTriggerType.OnPendingOrderPartiallyFilled;
                             otaItem.OrderIdTriggeredBy = args.ExecReport.Order.OrderId;
 
                             LogNewOrderRequest(otaItem);
@@ -564,8 +564,7 @@ namespace ZalraVo.Terminal.DataModel.Components.Trading
         }
 
         /// <summary>
-        /// Assumes both pending orders are non-null. The position lookup handles null pending
-        /// orders, but this lookup does not.
+        /// Either pending order may be null when the position was sent with only S/L or only T/P.
         /// </summary>
         private ThreeOcoNewOrderRequest GetOco3ItemByAnyId(string clientOrderId)
         {
@@ -574,8 +573,8 @@ namespace ZalraVo.Terminal.DataModel.Components.Trading
                 foreach (var item in _threeOcoNewOrderList)
                 {
                     if (item.Position.CliendOrderId == clientOrderId ||
-                        item.Pending1.CliendOrderId == clientOrderId ||
-                        item.Pending2.CliendOrderId == clientOrderId)
+                        item.Pending1?.CliendOrderId == clientOrderId ||
+                        item.Pending2?.CliendOrderId == clientOrderId)
                         return item;
                 }
             }
@@ -607,7 +606,7 @@ namespace ZalraVo.Terminal.DataModel.Components.Trading
         public RequestResult NewOta2OrderRequest(NewOrderRequest request1, NewOrderRequest request2, FeedTick lastTick)
         {
             var res = NewOrderRequest(request1, lastTick);
-            if (res == RequestResult.Ok)
+            if (res == RequestResult.Success)
             {
                 lock (_locker)
                 {
@@ -661,7 +660,7 @@ namespace ZalraVo.Terminal.DataModel.Components.Trading
             LoggerClass.Instance.DebugFormat(LogSource.TradeBusinessProxy, "New order margin validation result: {0}", trMtResult);
             result = Convert(trMtResult.Result);
 
-            if (result != RequestResult.Ok)
+            if (result != RequestResult.Success)
                 return false;
             return true;
         }
@@ -672,33 +671,33 @@ namespace ZalraVo.Terminal.DataModel.Components.Trading
             LoggerClass.Instance.DebugFormat(LogSource.TradeBusinessProxy, "Modify order margin validation result: {0}", trMtResult);
             result = Convert(trMtResult.Result);
 
-            if (result != RequestResult.Ok)
+            if (result != RequestResult.Success)
                 return false;
             return true;
         }
 
         /// <summary>
-        /// Maps account-state validation codes to request results. InvalidSymbol is reported as
-        /// SendingError, and any unlisted code counts as Ok.
+        /// Maps account-state validation codes to request results. Misconfiguration is reported
+        /// as Failure, and any unlisted code counts as Success.
         /// </summary>
         private RequestResult Convert(ValidationResults results)
         {
             switch (results)
             {
                 case ValidationResults.Ok:
-                    return RequestResult.Ok;
+                    return RequestResult.Success;
                 case ValidationResults.NotEnoughMoney:
-                    return RequestResult.NotEnoughMargin;
+                    return RequestResult.NoMoneyOrNoAsset;
                 case ValidationResults.InvalidSide:
-                    return RequestResult.InvalidSide;
-                case ValidationResults.InvalidSymbol:
-                    return RequestResult.SendingError;
+                    return RequestResult.Rejected;
+                case ValidationResults.Misconfiguration:
+                    return RequestResult.Failure;
                 case ValidationResults.SendingError:
-                    return RequestResult.SendingError;
+                    return RequestResult.Failure;
                 case ValidationResults.ModifyingNotAllowed:
-                    return RequestResult.ModifyOrderNotAllowed;
+                    return RequestResult.Rejected;
                 default:
-                    return RequestResult.Ok;
+                    return RequestResult.Success;
             }
         }
 
@@ -748,7 +747,7 @@ namespace ZalraVo.Terminal.DataModel.Components.Trading
         }
 
         /// <summary>
-        /// A null tick always fails with SendingError. A sell is blocked when the bid is
+        /// A null tick always fails with Failure. A sell is blocked when the bid is
         /// indicative, and a buy when the ask is indicative; IndicativeBidAsk blocks both
         /// sides. The indicative checks apply only when isCheckIndicativeQuote is true.
         /// </summary>
@@ -756,7 +755,7 @@ namespace ZalraVo.Terminal.DataModel.Components.Trading
         {
             if (lastTick == null)
             {
-                result = RequestResult.SendingError;
+                result = RequestResult.Failure;
                 return false;
             }
 
@@ -764,7 +763,7 @@ namespace ZalraVo.Terminal.DataModel.Components.Trading
             {
                 if (lastTick.TickType == TickType.IndicativeBid || lastTick.TickType == TickType.IndicativeBidAsk)
                 {
-                    result = RequestResult.TickIsBidIndicative;
+                    result = RequestResult.IndicativeBid;
                     return false;
                 }
             }
@@ -772,7 +771,7 @@ namespace ZalraVo.Terminal.DataModel.Components.Trading
             {
                 if (lastTick.TickType == TickType.IndicativeAsk || lastTick.TickType == TickType.IndicativeBidAsk)
                 {
-                    result = RequestResult.TickIsAskIndicative;
+                    result = RequestResult.IndicativeAsk;
                     return false;
                 }
             }
@@ -783,7 +782,7 @@ namespace ZalraVo.Terminal.DataModel.Components.Trading
 
         public RequestResult CancelOrderRequest(CancelOrderRequest request, FeedTick lastTick)
         {
-            var res = _isTradingEnable ? RequestResult.NotEnoughMargin : RequestResult.TradeDisabled;
+            var res = _isTradingEnable ? RequestResult.NoMoneyOrNoAsset : RequestResult.Disabled;
 
             if (_businessAdapter.Trade.IsActive && _isTradingEnable)
             {
@@ -803,7 +802,7 @@ namespace ZalraVo.Terminal.DataModel.Components.Trading
                     LoggerClass.Instance.DebugFormat(LogSource.TradeBusinessProxy, "Cancel order request: Order ID:{0}", request.OrderId);
 
                     _businessAdapter.Trade.CancelOrder(request);
-                    res = RequestResult.Ok;
+                    res = RequestResult.Success;
                 }
             }
 
@@ -812,7 +811,7 @@ namespace ZalraVo.Terminal.DataModel.Components.Trading
 
         public RequestResult ModifyOrderRequest(ModifyOrderRequest request, FeedTick lastTick)
         {
-            var res = _isTradingEnable ? RequestResult.NotEnoughMargin : RequestResult.TradeDisabled;
+            var res = _isTradingEnable ? RequestResult.NoMoneyOrNoAsset : RequestResult.Disabled;
 
             var symbol = request.Symbol;
 
@@ -845,7 +844,7 @@ namespace ZalraVo.Terminal.DataModel.Components.Trading
                         request.Symbol.DisplayName, request.NewPrice, request.NewTP, request.NewSL, request.NewStopPrice, request.NewSlippage, request.NewComment);
 
                     _businessAdapter.Trade.ModifyOrder(request);
-                    res = RequestResult.Ok;
+                    res = RequestResult.Success;
                 }
             }
 
@@ -854,7 +853,7 @@ namespace ZalraVo.Terminal.DataModel.Components.Trading
 
         public RequestResult CloseOrderRequest(ClosePositionRequest request, FeedTick lastTick)
         {
-            var res = _isTradingEnable ? RequestResult.NotEnoughMargin : RequestResult.TradeDisabled;
+            var res = _isTradingEnable ? RequestResult.NoMoneyOrNoAsset : RequestResult.Disabled;
 
             if (_businessAdapter.Trade.IsActive && _isTradingEnable)
             {
@@ -877,7 +876,7 @@ namespace ZalraVo.Terminal.DataModel.Components.Trading
                         request.Order.Symbol?.DisplayName, request.Order.Price, request.Order.TakeProfit, request.Order.StopLoss, request.Order.Comment);
 
                     _businessAdapter.Trade.ClosePosition(request);
-                    res = RequestResult.Ok;
+                    res = RequestResult.Success;
                 }
             }
 
@@ -886,7 +885,7 @@ namespace ZalraVo.Terminal.DataModel.Components.Trading
 
         public RequestResult CloseByOrderRequest(CloseByPositionRequest request, FeedTick lastTick)
         {
-            var res = _isTradingEnable ? RequestResult.NotEnoughMargin : RequestResult.TradeDisabled;
+            var res = _isTradingEnable ? RequestResult.NoMoneyOrNoAsset : RequestResult.Disabled;
 
             if (_businessAdapter.Trade.IsActive && _isTradingEnable)
             {
@@ -904,7 +903,7 @@ namespace ZalraVo.Terminal.DataModel.Components.Trading
                     LoggerClass.Instance.InfoFormat(LogSource.TradeBusinessProxy, "{0}: {1}", Config.Instance.Connection.LastUsedLogin, request.ToLocalizedString());
 
                     _businessAdapter.Trade.CloseByPosition(request);
-                    res = RequestResult.Ok;
+                    res = RequestResult.Success;
                 }
             }
 

@@ -296,14 +296,13 @@ namespace ZalraVo.Terminal.PagesCollection.OctManager
             catch (Exception ex)
             {
                 LoggerClass.Instance.ErrorFormat(LogSource.Trading, "Error in one-click trading request: {0}", ex);
-                return RequestResult.Error;
+                return RequestResult.Failure;
             }
         }
 
         private void RaiseRequestFailed(RequestResult result)
         {
-            var insufficientFunds = result == RequestResult.NoMoney || result == RequestResult.NotEnoughMoney
-                || result == RequestResult.NotEnoughMargin || result == RequestResult.NoMoneyOrNoAsset;
+            var insufficientFunds = result == RequestResult.NoMoneyOrNoAsset;
             RaiseMessage(result.ToLocalizedString(), insufficientFunds);
         }
 
@@ -361,8 +360,7 @@ namespace ZalraVo.Terminal.PagesCollection.OctManager
         private static bool IsFailed(ExecutionReport er)
         {
             return er.ExecType == ExecutionType.Rejected
-                || er.Order.Status == OrderStatus.Rejected
-                || er.Order.Status == OrderStatus.RejectedByDealer;
+                || er.Order.Status == OrderStatus.Rejected;
         }
     }
 }

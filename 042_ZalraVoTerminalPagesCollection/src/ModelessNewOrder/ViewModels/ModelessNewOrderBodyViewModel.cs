@@ -453,7 +453,7 @@ namespace ZalraVo.Terminal.PagesCollection.ModelessNewOrder.ViewModels
         }
 
 
-        public bool IsExpirationTimeEnabled => SelectedTimeInForceItem?.Name == PendingOrderTimeInForce.GoodTillTime;
+        public bool IsExpirationTimeEnabled => SelectedTimeInForceItem?.Name == PendingOrderTimeInForce.GoodTillDate;
 
 
         public bool IsPendingOrderIoc
@@ -1232,27 +1232,27 @@ namespace ZalraVo.Terminal.PagesCollection.ModelessNewOrder.ViewModels
         {
             // With one-click disabled the single click still sends the order. Confirmation is
             // presumably handled inside the model, as the double-click path only acts in
-            // ByDoubleClick mode. In ByDoubleClick mode single clicks do nothing, so the two
+            // double-click mode. In double-click mode single clicks do nothing, so the two
             // handlers never both send.
-            if (Config.OneClickTrading == OneClickTradingModes.Enabled || Config.OneClickTrading == OneClickTradingModes.Disabled)
+            if (Config.OneClickTrading == OneClickTradingModes.oneClickTrading || Config.OneClickTrading == OneClickTradingModes.confirmTradeRequest)
                 _dm.OnSell();
         }
 
         private void OnSellDblClick()
         {
-            if (Config.OneClickTrading == OneClickTradingModes.ByDoubleClick)
+            if (Config.OneClickTrading == OneClickTradingModes.doubleClickTrading)
                 _dm.OnSell();
         }
 
         private void OnBuy()
         {
-            if (Config.OneClickTrading == OneClickTradingModes.Enabled || Config.OneClickTrading == OneClickTradingModes.Disabled)
+            if (Config.OneClickTrading == OneClickTradingModes.oneClickTrading || Config.OneClickTrading == OneClickTradingModes.confirmTradeRequest)
                 _dm.OnBuy();
         }
 
         private void OnBuyDblClick()
         {
-            if (Config.OneClickTrading == OneClickTradingModes.ByDoubleClick)
+            if (Config.OneClickTrading == OneClickTradingModes.doubleClickTrading)
                 _dm.OnBuy();
         }
 
@@ -1260,12 +1260,12 @@ namespace ZalraVo.Terminal.PagesCollection.ModelessNewOrder.ViewModels
         {
             if (IsLimitEnabled)
             {
-                // One shared rule for all order buttons. Enabled accepts single clicks,
-                // ByDoubleClick accepts only the double-click command, and Disabled accepts
-                // either. In Disabled mode a double click can therefore pass twice.
-                if ((Config.OneClickTrading == OneClickTradingModes.Enabled && isOneClick)
-                    || (Config.OneClickTrading == OneClickTradingModes.ByDoubleClick && isDoubleClick)
-                    || Config.OneClickTrading == OneClickTradingModes.Disabled)
+                // One shared rule for all order buttons. One-click mode accepts single clicks,
+                // double-click mode only the double-click command, and confirmation mode either.
+                // In confirmation mode a double click can therefore pass twice.
+                if ((Config.OneClickTrading == OneClickTradingModes.oneClickTrading && isOneClick)
+                    || (Config.OneClickTrading == OneClickTradingModes.doubleClickTrading && isDoubleClick)
+                    || Config.OneClickTrading == OneClickTradingModes.confirmTradeRequest)
                 {
                     _dm.OnLimit();
                 }
@@ -1293,9 +1293,9 @@ namespace ZalraVo.Terminal.PagesCollection.ModelessNewOrder.ViewModels
         {
             if (IsStopEnabled)
             {
-                if ((Config.OneClickTrading == OneClickTradingModes.Enabled && isOneClick)
-                    || (Config.OneClickTrading == OneClickTradingModes.ByDoubleClick && isDoubleClick)
-                    || Config.OneClickTrading == OneClickTradingModes.Disabled)
+                if ((Config.OneClickTrading == OneClickTradingModes.oneClickTrading && isOneClick)
+                    || (Config.OneClickTrading == OneClickTradingModes.doubleClickTrading && isDoubleClick)
+                    || Config.OneClickTrading == OneClickTradingModes.confirmTradeRequest)
                 {
                     _dm.OnStop();
                 }
@@ -1321,9 +1321,9 @@ namespace ZalraVo.Terminal.PagesCollection.ModelessNewOrder.ViewModels
         {
             if (IsStopLimitEnabled)
             {
-                if ((Config.OneClickTrading == OneClickTradingModes.Enabled && isOneClick)
-                    || (Config.OneClickTrading == OneClickTradingModes.ByDoubleClick && isDoubleClick)
-                    || Config.OneClickTrading == OneClickTradingModes.Disabled)
+                if ((Config.OneClickTrading == OneClickTradingModes.oneClickTrading && isOneClick)
+                    || (Config.OneClickTrading == OneClickTradingModes.doubleClickTrading && isDoubleClick)
+                    || Config.OneClickTrading == OneClickTradingModes.confirmTradeRequest)
                 {
                     _dm.OnStopLimit();
                 }
@@ -2233,9 +2233,9 @@ namespace ZalraVo.Terminal.PagesCollection.ModelessNewOrder.ViewModels
         {
             if (IsPlaceOcoEnabled)
             {
-                if ((Config.OneClickTrading == OneClickTradingModes.Enabled && isOneClick)
-                    || (Config.OneClickTrading == OneClickTradingModes.ByDoubleClick && isDoubleClick)
-                    || Config.OneClickTrading == OneClickTradingModes.Disabled)
+                if ((Config.OneClickTrading == OneClickTradingModes.oneClickTrading && isOneClick)
+                    || (Config.OneClickTrading == OneClickTradingModes.doubleClickTrading && isDoubleClick)
+                    || Config.OneClickTrading == OneClickTradingModes.confirmTradeRequest)
                 {
                     _dm.OnPlaceOco();
                 }
@@ -2254,13 +2254,13 @@ namespace ZalraVo.Terminal.PagesCollection.ModelessNewOrder.ViewModels
             // Two limit legs are rejected as a pair. An OCO here needs at least one stop leg.
             if (OcoOrder1Vm.IsLimitOrder && OcoOrder2Vm.IsLimitOrder)
             {
-                OcoOrder1Vm.PendingTypeState = PendingPriceState.NotValidRelation;
-                OcoOrder2Vm.PendingTypeState = PendingPriceState.NotValidRelation;
+                OcoOrder1Vm.PendingTypeState = PendingPriceState.Invalid;
+                OcoOrder2Vm.PendingTypeState = PendingPriceState.Invalid;
             }
             else
             {
-                OcoOrder1Vm.PendingTypeState = PendingPriceState.NoError;
-                OcoOrder2Vm.PendingTypeState = PendingPriceState.NoError;
+                OcoOrder1Vm.PendingTypeState = PendingPriceState.Valid;
+                OcoOrder2Vm.PendingTypeState = PendingPriceState.Valid;
             }
 
             // Two stop legs on the same side would trigger together, so that pair is marked
@@ -2287,27 +2287,27 @@ namespace ZalraVo.Terminal.PagesCollection.ModelessNewOrder.ViewModels
                     if ((OcoOrder1Vm.IsPendingOrderBuy && OcoOrder1Vm.PendingPriceValue >= OcoOrder2Vm.PendingPriceValue) ||
                         (OcoOrder2Vm.IsPendingOrderBuy && OcoOrder2Vm.PendingPriceValue >= OcoOrder1Vm.PendingPriceValue))
                     {
-                        OcoOrder1Vm.PendingPriceState = PendingPriceState.NotValidRelation;
-                        OcoOrder2Vm.PendingPriceState = PendingPriceState.NotValidRelation;
+                        OcoOrder1Vm.PendingPriceState = PendingPriceState.Invalid;
+                        OcoOrder2Vm.PendingPriceState = PendingPriceState.Invalid;
                     }
                     else
                     {
-                        OcoOrder1Vm.PendingPriceState = PendingPriceState.NoError;
-                        OcoOrder2Vm.PendingPriceState = PendingPriceState.NoError;
+                        OcoOrder1Vm.PendingPriceState = PendingPriceState.Valid;
+                        OcoOrder2Vm.PendingPriceState = PendingPriceState.Valid;
                     }
                 }
                 else
                 {
-                    OcoOrder1Vm.PendingPriceState = PendingPriceState.NoError;
-                    OcoOrder2Vm.PendingPriceState = PendingPriceState.NoError;
+                    OcoOrder1Vm.PendingPriceState = PendingPriceState.Valid;
+                    OcoOrder2Vm.PendingPriceState = PendingPriceState.Valid;
                 }
             }
             else
             {
                 // Reached when either price is missing or out of range. Each leg is then judged on
                 // its own, so the user sees which leg is wrong.
-                OcoOrder1Vm.PendingPriceState = OcoOrder1Vm.PendingPriceValue > 0 && OcoOrder1Vm.IsPendingPriceInMinMaxRange ? PendingPriceState.NoError : PendingPriceState.NotValidRelation;
-                OcoOrder2Vm.PendingPriceState = OcoOrder2Vm.PendingPriceValue > 0 && OcoOrder2Vm.IsPendingPriceInMinMaxRange ? PendingPriceState.NoError : PendingPriceState.NotValidRelation;
+                OcoOrder1Vm.PendingPriceState = OcoOrder1Vm.PendingPriceValue > 0 && OcoOrder1Vm.IsPendingPriceInMinMaxRange ? PendingPriceState.Valid : PendingPriceState.Invalid;
+                OcoOrder2Vm.PendingPriceState = OcoOrder2Vm.PendingPriceValue > 0 && OcoOrder2Vm.IsPendingPriceInMinMaxRange ? PendingPriceState.Valid : PendingPriceState.Invalid;
             }
 
             RaisePropertyChanged(nameof(IsPlaceOcoEnabled));
@@ -2316,9 +2316,9 @@ namespace ZalraVo.Terminal.PagesCollection.ModelessNewOrder.ViewModels
             OcoDataChanged?.Invoke();
         }
 
-        public bool IsPlaceOcoEnabled => OcoOrder1Vm.IsExpirationValid && !OcoOrder1Vm.IsVolumeHasError && OcoOrder1Vm.PendingPriceState == PendingPriceState.NoError && !OcoOrder1Vm.IsIcebergVolumeHasError
-            && !OcoOrder2Vm.IsIcebergVolumeHasError && OcoOrder2Vm.IsExpirationValid && !OcoOrder2Vm.IsVolumeHasError && OcoOrder2Vm.PendingPriceState == PendingPriceState.NoError
-            && (OcoOrder1Vm.PendingTypeState == PendingPriceState.NoError) && (OcoOrder2Vm.PendingTypeState == PendingPriceState.NoError)
+        public bool IsPlaceOcoEnabled => OcoOrder1Vm.IsExpirationValid && !OcoOrder1Vm.IsVolumeHasError && OcoOrder1Vm.PendingPriceState == PendingPriceState.Valid && !OcoOrder1Vm.IsIcebergVolumeHasError
+            && !OcoOrder2Vm.IsIcebergVolumeHasError && OcoOrder2Vm.IsExpirationValid && !OcoOrder2Vm.IsVolumeHasError && OcoOrder2Vm.PendingPriceState == PendingPriceState.Valid
+            && (OcoOrder1Vm.PendingTypeState == PendingPriceState.Valid) && (OcoOrder2Vm.PendingTypeState == PendingPriceState.Valid)
             && OcoOrder1Vm.IsOrderSideValid && OcoOrder2Vm.IsOrderSideValid && OcoOrder1Vm.IsSlippageValid && OcoOrder2Vm.IsSlippageValid;
 
         public string PlaceOcoTooltip
@@ -2339,7 +2339,7 @@ namespace ZalraVo.Terminal.PagesCollection.ModelessNewOrder.ViewModels
                 if (!OcoOrder1Vm.IsOrderSideValid || !OcoOrder2Vm.IsOrderSideValid)
                     return LocalizeDictionary.GetLocalizedString("Strings", "invalidOrderSide");
 
-                if (OcoOrder1Vm.PendingTypeState != PendingPriceState.NoError || OcoOrder2Vm.PendingTypeState != PendingPriceState.NoError)
+                if (OcoOrder1Vm.PendingTypeState != PendingPriceState.Valid || OcoOrder2Vm.PendingTypeState != PendingPriceState.Valid)
                     return LocalizeDictionary.GetLocalizedString("Strings", "invalidPendingType");
 
                 if (!OcoOrder1Vm.IsSlippageValid || !OcoOrder2Vm.IsSlippageValid)
@@ -2388,9 +2388,9 @@ namespace ZalraVo.Terminal.PagesCollection.ModelessNewOrder.ViewModels
         {
             if (IsPlaceOtaEnabled)
             {
-                if ((Config.OneClickTrading == OneClickTradingModes.Enabled && isOneClick)
-                    || (Config.OneClickTrading == OneClickTradingModes.ByDoubleClick && isDoubleClick)
-                    || Config.OneClickTrading == OneClickTradingModes.Disabled)
+                if ((Config.OneClickTrading == OneClickTradingModes.oneClickTrading && isOneClick)
+                    || (Config.OneClickTrading == OneClickTradingModes.doubleClickTrading && isDoubleClick)
+                    || Config.OneClickTrading == OneClickTradingModes.confirmTradeRequest)
                 {
                     _dm.OnPlaceOta();
                 }
@@ -2407,8 +2407,8 @@ namespace ZalraVo.Terminal.PagesCollection.ModelessNewOrder.ViewModels
         private void OtaOrder_OnDataChanged()
         {
 
-            OtaOrder1Vm.PendingPriceState = OtaOrder1Vm.PendingPriceValue > 0 && OtaOrder1Vm.IsPendingPriceInMinMaxRange ? PendingPriceState.NoError : PendingPriceState.NotValidRelation;
-            OtaOrder2Vm.PendingPriceState = OtaOrder2Vm.PendingPriceValue > 0 && OtaOrder2Vm.IsPendingPriceInMinMaxRange ? PendingPriceState.NoError : PendingPriceState.NotValidRelation;
+            OtaOrder1Vm.PendingPriceState = OtaOrder1Vm.PendingPriceValue > 0 && OtaOrder1Vm.IsPendingPriceInMinMaxRange ? PendingPriceState.Valid : PendingPriceState.Invalid;
+            OtaOrder2Vm.PendingPriceState = OtaOrder2Vm.PendingPriceValue > 0 && OtaOrder2Vm.IsPendingPriceInMinMaxRange ? PendingPriceState.Valid : PendingPriceState.Invalid;
 
             RaisePropertyChanged(nameof(IsPlaceOtaEnabled));
             RaisePropertyChanged(nameof(PlaceOtaTooltip));
@@ -2431,8 +2431,8 @@ namespace ZalraVo.Terminal.PagesCollection.ModelessNewOrder.ViewModels
         /// The second leg skips the price check when it is a market order. The balance check
         /// applies only to the first leg and only on cash accounts.
         /// </summary>
-        public bool IsPlaceOtaEnabled => OtaOrder1Vm.IsExpirationValid && !OtaOrder1Vm.IsVolumeHasError && OtaOrder1Vm.PendingPriceState == PendingPriceState.NoError && !OtaOrder1Vm.IsIcebergVolumeHasError 
-            && !OtaOrder2Vm.IsIcebergVolumeHasError && (OtaOrder2Vm.PendingPriceState == PendingPriceState.NoError || OtaOrder2Vm.OrderType == OrderType.Market)
+        public bool IsPlaceOtaEnabled => OtaOrder1Vm.IsExpirationValid && !OtaOrder1Vm.IsVolumeHasError && OtaOrder1Vm.PendingPriceState == PendingPriceState.Valid && !OtaOrder1Vm.IsIcebergVolumeHasError 
+            && !OtaOrder2Vm.IsIcebergVolumeHasError && (OtaOrder2Vm.PendingPriceState == PendingPriceState.Valid || OtaOrder2Vm.OrderType == OrderType.Market)
             && OtaOrder1Vm.IsSlippageValid && OtaOrder2Vm.IsSlippageValid && !(OtaOrder1Vm.AvailableBalanceState == AvailableBalanceState.NotEnoughMoney && _dm.IsCashAccount);
 
         public string PlaceOtaTooltip
@@ -2496,9 +2496,9 @@ namespace ZalraVo.Terminal.PagesCollection.ModelessNewOrder.ViewModels
         {
             if (IsPlaceLadderEnabled)
             {
-                if ((Config.OneClickTrading == OneClickTradingModes.Enabled && isOneClick)
-                    || (Config.OneClickTrading == OneClickTradingModes.ByDoubleClick && isDoubleClick)
-                    || Config.OneClickTrading == OneClickTradingModes.Disabled)
+                if ((Config.OneClickTrading == OneClickTradingModes.oneClickTrading && isOneClick)
+                    || (Config.OneClickTrading == OneClickTradingModes.doubleClickTrading && isDoubleClick)
+                    || Config.OneClickTrading == OneClickTradingModes.confirmTradeRequest)
                 {
                     _dm.OnPlaceLadder();
                 }
@@ -2515,19 +2515,19 @@ namespace ZalraVo.Terminal.PagesCollection.ModelessNewOrder.ViewModels
         {
             if (LadderOrderVm.FirstPriceValue > 0 && LadderOrderVm.IsFirstPriceInMinMaxRange)
             {
-                LadderOrderVm.FirstPriceState = PendingPriceState.NoError;
+                LadderOrderVm.FirstPriceState = PendingPriceState.Valid;
             }
             else
             {
-                LadderOrderVm.FirstPriceState = PendingPriceState.NotValidRelation;
+                LadderOrderVm.FirstPriceState = PendingPriceState.Invalid;
             }
             if (LadderOrderVm.LastPriceValue > 0 && LadderOrderVm.IsLastPriceInMinMaxRange)
             {
-                LadderOrderVm.LastPriceState = PendingPriceState.NoError;
+                LadderOrderVm.LastPriceState = PendingPriceState.Valid;
             }
             else
             {
-                LadderOrderVm.LastPriceState = PendingPriceState.NotValidRelation;
+                LadderOrderVm.LastPriceState = PendingPriceState.Invalid;
             }
 
             RaisePropertyChanged(nameof(IsPlaceLadderEnabled));
@@ -2536,7 +2536,7 @@ namespace ZalraVo.Terminal.PagesCollection.ModelessNewOrder.ViewModels
             LadderDataChanged?.Invoke();
         }
 
-        public bool IsPlaceLadderEnabled => LadderOrderVm.FirstPriceState == PendingPriceState.NoError && LadderOrderVm.LastPriceState == PendingPriceState.NoError && !LadderOrderVm.IsVolumeHasError &&
+        public bool IsPlaceLadderEnabled => LadderOrderVm.FirstPriceState == PendingPriceState.Valid && LadderOrderVm.LastPriceState == PendingPriceState.Valid && !LadderOrderVm.IsVolumeHasError &&
             LadderOrderVm.IsVolumeScaledSizeInMinMaxRange && LadderOrderVm.IsNumberOfOrdersInMinMaxRange && LadderOrderVm.IsExpirationValid;
 
         public string PlaceLadderTooltip
@@ -2546,7 +2546,7 @@ namespace ZalraVo.Terminal.PagesCollection.ModelessNewOrder.ViewModels
                 if (IsPlaceLadderEnabled)
                     return null;
 
-                if (LadderOrderVm.FirstPriceState != PendingPriceState.NoError || LadderOrderVm.LastPriceState != PendingPriceState.NoError)
+                if (LadderOrderVm.FirstPriceState != PendingPriceState.Valid || LadderOrderVm.LastPriceState != PendingPriceState.Valid)
                     return LocalizeDictionary.GetLocalizedString("Strings", "invalidPrice");
 
                 if (LadderOrderVm.IsVolumeHasError)
@@ -2597,9 +2597,9 @@ namespace ZalraVo.Terminal.PagesCollection.ModelessNewOrder.ViewModels
         {
             if (IsPlaceObdEnabled)
             {
-                if ((Config.OneClickTrading == OneClickTradingModes.Enabled && isOneClick)
-                    || (Config.OneClickTrading == OneClickTradingModes.ByDoubleClick && isDoubleClick)
-                    || Config.OneClickTrading == OneClickTradingModes.Disabled)
+                if ((Config.OneClickTrading == OneClickTradingModes.oneClickTrading && isOneClick)
+                    || (Config.OneClickTrading == OneClickTradingModes.doubleClickTrading && isDoubleClick)
+                    || Config.OneClickTrading == OneClickTradingModes.confirmTradeRequest)
                 {
                     _dm.OnPlaceObd();
                 }
@@ -2615,7 +2615,7 @@ namespace ZalraVo.Terminal.PagesCollection.ModelessNewOrder.ViewModels
         private void ObdOrder_OnDataChanged()
         {
 
-            ObdOrderVm.PendingPriceState = ObdOrderVm.PendingPriceValue > 0 && ObdOrderVm.IsPendingPriceInMinMaxRange ? PendingPriceState.NoError : PendingPriceState.NotValidRelation;
+            ObdOrderVm.PendingPriceState = ObdOrderVm.PendingPriceValue > 0 && ObdOrderVm.IsPendingPriceInMinMaxRange ? PendingPriceState.Valid : PendingPriceState.Invalid;
 
             RaisePropertyChanged(nameof(IsPlaceObdEnabled));
             RaisePropertyChanged(nameof(PlaceObdTooltip));
@@ -2638,7 +2638,7 @@ namespace ZalraVo.Terminal.PagesCollection.ModelessNewOrder.ViewModels
         /// tooltip but do not block placing.
         /// </summary>
         public bool IsPlaceObdEnabled => ObdOrderVm.IsOpenAtTimeValid && ObdOrderVm.IsExpirationValid && !ObdOrderVm.IsVolumeHasError &&
-            (ObdOrderVm.PendingPriceState == PendingPriceState.NoError || ObdOrderVm.IsMarketOrder) && ObdOrderVm.IsSlippageValid &&
+            (ObdOrderVm.PendingPriceState == PendingPriceState.Valid || ObdOrderVm.IsMarketOrder) && ObdOrderVm.IsSlippageValid &&
             ObdOrderVm.IsSlTpValid;
 
         public string PlaceObdTooltip
@@ -2696,9 +2696,9 @@ namespace ZalraVo.Terminal.PagesCollection.ModelessNewOrder.ViewModels
 
         private bool UpdateStopLevelType(OcoOrderEditorViewModel vm)
         {
-            // A contingent market order has no fixed price, so its SL/TP editor is forced to pips
-            // and does not follow the configured stop level type.
-            var stopLevelType = vm.IsContingentOrder && vm.IsMarketOrder ? StopLevelType.Pips : Config.Instance.Trading.StopLevelType;
+            // A contingent market order has no fixed price, so its SL/TP editor is forced to
+            // prices and does not follow the configured stop level type.
+            var stopLevelType = vm.IsContingentOrder && vm.IsMarketOrder ? StopLevelType.InPrice : Config.Instance.Trading.StopLevelType;
             if (vm.FormStopLevelType != stopLevelType)
             {
                 vm.FormStopLevelType = stopLevelType;
@@ -2716,7 +2716,7 @@ namespace ZalraVo.Terminal.PagesCollection.ModelessNewOrder.ViewModels
         {
             switch (vm.FormStopLevelType)
             {
-                case StopLevelType.Pips:
+                case StopLevelType.InPrice:
                     vm.TpBackground = null;
                     vm.SlBackground = null;
                     vm.TakeProfitMinValue = vm.StopLossMinValue = 0;
@@ -2727,7 +2727,7 @@ namespace ZalraVo.Terminal.PagesCollection.ModelessNewOrder.ViewModels
                     vm.TakeProfitMask = vm.StopLossMask = "F" + symbol.Precision;
                     vm.TakeProfitValue = vm.StopLossValue = 0;
                     break;
-                case StopLevelType.Points:
+                case StopLevelType.InPoints:
                     vm.TpBackground = null;
                     vm.SlBackground = null;
                     vm.TakeProfitMinValue = vm.StopLossMinValue = 0;
@@ -2736,7 +2736,7 @@ namespace ZalraVo.Terminal.PagesCollection.ModelessNewOrder.ViewModels
                     vm.TakeProfitMask = vm.StopLossMask = "F0";
                     vm.TakeProfitValue = vm.StopLossValue = 0;
                     break;
-                case StopLevelType.ProfitInCurrency:
+                case StopLevelType.InProfit:
                     vm.TpBackground = tpBackgroundInProfit;
                     vm.SlBackground = slBackgroundInProfit;
                     vm.TakeProfitMinValue = vm.StopLossMinValue = 0;
@@ -2766,7 +2766,7 @@ namespace ZalraVo.Terminal.PagesCollection.ModelessNewOrder.ViewModels
         {
             // Profit backgrounds are applied only in currency mode. In the other modes the
             // backgrounds are not touched here.
-            if (Config.Instance.Trading.StopLevelType == StopLevelType.ProfitInCurrency)
+            if (Config.Instance.Trading.StopLevelType == StopLevelType.InProfit)
             {
                 vm.TpBackground = tpBackgroundInProfit;
                 vm.SlBackground = slBackgroundInProfit;

@@ -65,7 +65,7 @@ namespace ZalraVo.Terminal.PagesCollection.ModelessNewOrder.Views
                 {
                     slippageForMarket = symbol.ConvertSlippage(
                         (symbol?.DefaultSlippage ?? 0).GetDecimalOrDefault(),
-                        symbol?.SlippageType ?? SlippageType.Points,
+                        symbol?.SlippageType ?? SlippageType.InPips,
                         Configs.Config.Instance.Trading.SlippageType,
                         _bestPriceForSlippageCalculation);
                 }
@@ -86,7 +86,7 @@ namespace ZalraVo.Terminal.PagesCollection.ModelessNewOrder.Views
                 {
                     slippageForStop = symbol.ConvertSlippage(
                         (symbol?.DefaultSlippage ?? 0).GetDecimalOrDefault(),
-                        symbol?.SlippageType ?? SlippageType.Points,
+                        symbol?.SlippageType ?? SlippageType.InPips,
                         Configs.Config.Instance.Trading.SlippageType,
                         newOrderBody.spinPending2.Value);
                 }
@@ -187,7 +187,7 @@ namespace ZalraVo.Terminal.PagesCollection.ModelessNewOrder.Views
             {
                 // A limit price that would cross the market still enables the button for IOC
                 // orders, because an IOC limit is meant to execute at once.
-                var isEnabled = e.State == OrderValidationState.OK || e.State == OrderValidationState.LimitPricePassedIoc;
+                var isEnabled = e.State == OrderValidationState.OK || e.State == OrderValidationState.TakerFeePrice;
                 _newOrderBodyModel.LimitButtonIsEnabled = isEnabled;
                 DefineIsLimitPriceCorrect(e.State);
             })), DispatcherPriority.Normal);
@@ -197,9 +197,9 @@ namespace ZalraVo.Terminal.PagesCollection.ModelessNewOrder.Views
         {
             this.Dispatcher.BeginInvoke((new Action(() =>
             {
-                // A stop price not yet passed is a valid stop, so the button stays enabled in that
-                // state as well as in Ok.
-                var isEnabled = e.State == OrderValidationState.OK || e.State == OrderValidationState.StopPriceNotPassed;
+                // A stop price that triggers at once is still a valid stop, so the button stays
+                // enabled in that state as well as in OK.
+                var isEnabled = e.State == OrderValidationState.OK || e.State == OrderValidationState.ActivationPrice;
                 _newOrderBodyModel.StopButtonIsEnabled = isEnabled;
                 DefineIsStopPriceCorrect(e.State);
             })), DispatcherPriority.Normal);
@@ -289,7 +289,7 @@ namespace ZalraVo.Terminal.PagesCollection.ModelessNewOrder.Views
                         IsPendingOperation = false;
                         EnableNewOrderBody(true);
 
-                        ShowLocalMessageBox(true, e.Status.ToLocalizedString(), e.Status.Result == RequestResult.NotEnoughMoney);
+                        ShowLocalMessageBox(true, e.Status.ToLocalizedString(), e.Status.Result == RequestResult.NoMoneyOrNoAsset);
                         ShowMessageIfOtaStrategyIsNotDone(e);
                     }
                 })), DispatcherPriority.Normal);
@@ -522,7 +522,6 @@ namespace ZalraVo.Terminal.PagesCollection.ModelessNewOrder.Views
                                 ShowLocalMessageBox(true, er.ToLocalizedString());
                                 break;
                             case OrderStatus.New:
-                            case OrderStatus.Accepted:
                             case OrderStatus.Calculated:
                             case OrderStatus.Activated:
                                 ShowLocalMessageBox(true, er.ToLocalizedString());
@@ -620,7 +619,7 @@ namespace ZalraVo.Terminal.PagesCollection.ModelessNewOrder.Views
                     _bestPriceForSlippageCalculation = CalculateBestPriceForSlippageCalculation(_lastTick, _symbol);
 
                     var defSlippage = (_symbol?.DefaultSlippage ?? 0).GetDecimalOrDefault();
-                    var symbolSlippageType = _symbol?.SlippageType ?? SlippageType.Points;
+                    var symbolSlippageType = _symbol?.SlippageType ?? SlippageType.InPips;
 
                     // This uses _symbol without a null check, unlike defSlippage above. It needs a
                     // selected symbol to be present.
