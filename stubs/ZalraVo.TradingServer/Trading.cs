@@ -484,8 +484,9 @@ namespace ZalraVo.TradingServer
 
         /// <summary>
         /// Notes how the pending order left the book and releases the contingent orders that wait
-        /// for it: placed when that is their trigger (its fill; its expiry for
-        /// OnPendingOrderExpired), cancelled when their trigger can no longer come.
+        /// for it: placed when that is their trigger (its fill; its expiry for OnClose, the
+        /// trigger the terminal sends for OnPendingOrderExpired), cancelled when their trigger can
+        /// no longer come.
         /// </summary>
         private void End(TradingAccount account, OrderRecord order, string how, DateTime now)
         {
@@ -496,7 +497,7 @@ namespace ZalraVo.TradingServer
 
         private void Release(TradingAccount account, OrderRecord held, string how, DateTime now)
         {
-            if (how == (held.TriggerType == "OnPendingOrderExpired" ? "Expired" : "Filled"))
+            if (how == (held.TriggerType == "OnClose" ? "Expired" : "Filled"))
                 Activate(account, held, now);
             else
                 Remove(account, held, "Canceled", "Canceled", now, $"Order #{held.OrderIdTriggeredBy}, which was to trigger it, was {how.ToLowerInvariant()} instead");
