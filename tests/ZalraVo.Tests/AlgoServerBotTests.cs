@@ -8,6 +8,7 @@ using ZalraVo.Terminal.Common;
 using ZalraVo.Terminal.Common.BusinessObjects;
 using ZalraVo.Terminal.DataModel.Components.AlgoServer;
 using Settings = ZalraVo.Tests.AlgoServerTests.Settings;
+using static ZalraVo.Tests.AlgoServerUpdatesTests;
 
 namespace ZalraVo.Tests
 {
@@ -23,20 +24,18 @@ namespace ZalraVo.Tests
         public async Task StartedAndStoppedBot_ReachTheModelWithStatusAndLog()
         {
             await using var server = await AlgoServerHost.StartAsync(0, "trader", "secret");
-            var model = new AlgoServerModel(new AlgoServerConfig { Name = "local" }, new ImmediateSyncContext(), null);
-            var client = AlgoServerClient.Create(model);
-            client.Connect(new Settings("127.0.0.1", server.Port, "trader", "secret"));
-            await WaitFor(() => model.Bots.ContainsKey(BotId), client);
+            var (model, client) = Connect(server.Port);
+            await Until(() => model.Bots.ContainsKey(BotId));
             var bot = model.Bots[BotId];
 
             await client.SubscribeToPluginStatus(new PluginStatusSubscribeRequest { PluginId = BotId });
             await client.SubscribeToPluginLogs(new PluginLogsSubscribeRequest { PluginId = BotId });
             await client.StartPlugin(new StartPluginRequest { PluginId = BotId });
-            await WaitFor(() => bot.Info.State == AlgoPluginState.Running && bot.Status == "Running" && bot.Logs.Any(l => l.Message == "Bot started"), client);
+            await Until(() => bot.Info.State == AlgoPluginState.Running && bot.Status == "Running" && bot.Logs.Any(l => l.Message == "Bot started"));
 
             await client.UnsubscribeToPluginStatus(new PluginStatusUnsubscribeRequest { PluginId = BotId });
             await client.StopPlugin(new StopPluginRequest { PluginId = BotId });
-            await WaitFor(() => bot.Info.State == AlgoPluginState.Stopped && bot.Logs.Any(l => l.Message == "Bot stopped"), client);
+            await Until(() => bot.Info.State == AlgoPluginState.Stopped && bot.Logs.Any(l => l.Message == "Bot stopped"));
             Assert.Equal("Running", bot.Status);
             client.Disconnect();
         }
@@ -60,13 +59,6 @@ namespace ZalraVo.Tests
             Assert.Equal("trader", askedFor);
             Assert.Equal(expected == ClientStates.Offline, client.Only2FAFailed);
             client.Disconnect();
-        }
-
-        private static async Task WaitFor(Func<bool> condition, IAlgoServerClient client)
-        {
-            for (var i = 0; i < 500 && !condition(); i++)
-                await Task.Delay(20);
-            Assert.True(condition(), client.LastError);
         }
     }
 }

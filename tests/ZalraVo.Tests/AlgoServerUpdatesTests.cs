@@ -85,7 +85,7 @@ namespace ZalraVo.Tests
             }
         }
 
-        private static (AlgoServerModel, IAlgoServerClient) Connect(int port)
+        internal static (AlgoServerModel, IAlgoServerClient) Connect(int port)
         {
             var config = new AlgoServerConfig { Name = "local", ServerAddress = "127.0.0.1", Port = (ushort)port, Login = "trader" };
             var model = new AlgoServerModel(config, new ImmediateSyncContext(), null);
@@ -103,7 +103,7 @@ namespace ZalraVo.Tests
                 return actions.Contains(action);
         }
 
-        private static async Task Until(Func<bool> condition)
+        internal static async Task Until(Func<bool> condition)
         {
             for (var waited = 0; !condition(); waited += 50)
             {
