@@ -159,11 +159,14 @@ namespace Microsoft.Xaml.Behaviors
         protected new T AssociatedObject => (T)base.AssociatedObject;
     }
 
-    /// <summary>Executes Command when the trigger fires and the command can execute.</summary>
+    /// <summary>Executes Command when the trigger fires and the command can execute; with PassEventArgsToCommand, the event's args are its parameter.</summary>
     public sealed class InvokeCommandAction : TriggerAction<DependencyObject>
     {
         public static readonly DependencyProperty CommandProperty =
             DependencyProperty.Register("Command", typeof(ICommand), typeof(InvokeCommandAction));
+
+        public static readonly DependencyProperty PassEventArgsToCommandProperty =
+            DependencyProperty.Register("PassEventArgsToCommand", typeof(bool), typeof(InvokeCommandAction));
 
         public ICommand Command
         {
@@ -171,11 +174,18 @@ namespace Microsoft.Xaml.Behaviors
             set { SetValue(CommandProperty, value); }
         }
 
+        public bool PassEventArgsToCommand
+        {
+            get { return (bool)GetValue(PassEventArgsToCommandProperty); }
+            set { SetValue(PassEventArgsToCommandProperty, value); }
+        }
+
         protected override void Invoke(object parameter)
         {
             ICommand command = Command;
-            if (command != null && command.CanExecute(null))
-                command.Execute(null);
+            object argument = PassEventArgsToCommand ? parameter : null;
+            if (command != null && command.CanExecute(argument))
+                command.Execute(argument);
         }
     }
 }
