@@ -241,6 +241,18 @@ namespace DevExpress.Xpf.Grid
         public bool ShowTotalSummary { get; set; }
 
         /// <summary>
+        /// The text a cell shows: the row's value of the column's field, as CustomColumnDisplayText gives it.
+        /// </summary>
+        public string GetCellDisplayText(int rowHandle, GridColumn column)
+        {
+            var row = GetRow(rowHandle);
+            var property = row == null || string.IsNullOrEmpty(column.FieldName) ? null : row.GetType().GetProperty(column.FieldName);
+            var args = new CustomColumnDisplayTextEventArgs { Column = column, Row = row, DisplayText = property?.GetValue(row)?.ToString() ?? string.Empty };
+            CustomColumnDisplayText?.Invoke(this, args);
+            return args.DisplayText;
+        }
+
+        /// <summary>
         /// Rows are not grouped here: every row is at level 0 and no group row has a value.
         /// </summary>
         public int GetRowLevelByRowHandle(int rowHandle)
