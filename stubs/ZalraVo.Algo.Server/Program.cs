@@ -1,5 +1,6 @@
 // Stand-in for the ZalraVo AlgoServer, which is not part of this commit: the program that serves the AlgoServer public API on 127.0.0.1.
 using System;
+using System.Runtime.InteropServices;
 using System.Threading;
 using System.Threading.Tasks;
 
@@ -25,13 +26,21 @@ namespace ZalraVo.Algo.Server
 
             await using (var host = await AlgoServerHost.StartAsync(port, login, password, Arg("--otp")))
             {
-                Console.WriteLine($"AlgoServer stand-in listening on 127.0.0.1:{host.Port}; Ctrl+C stops it");
+                Console.WriteLine($"AlgoServer stand-in listening on 127.0.0.1:{host.Port}; Enter, Ctrl+C or SIGTERM stops it");
                 var stop = new TaskCompletionSource<bool>();
-                Console.CancelKeyPress += (s, e) =>
+                Action<PosixSignalContext> onSignal = context =>
                 {
-                    e.Cancel = true;
+                    context.Cancel = true;
                     stop.TrySetResult(true);
                 };
+                using var interrupt = PosixSignalRegistration.Create(PosixSignal.SIGINT, onSignal);
+                using var terminate = PosixSignalRegistration.Create(PosixSignal.SIGTERM, onSignal);
+                // Without a console (started in the background) the input ends at once: only a signal stops it then.
+                _ = Task.Run(() =>
+                {
+                    if (Console.ReadLine() != null)
+                        stop.TrySetResult(true);
+                });
                 await stop.Task;
             }
             return 0;

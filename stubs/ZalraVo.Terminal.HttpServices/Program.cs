@@ -33,14 +33,15 @@ namespace ZalraVo.Terminal.HttpServices
 
         /// <summary>
         /// A self-signed certificate for 127.0.0.1 and localhost, made on the first start and kept
-        /// beside the program with its .cer, which a client can be told to trust.
+        /// beside the program with its .cer, which a client can be told to trust. Its subject names the
+        /// stand-in and is its own, so that no other certificate made here is taken for its issuer.
         /// </summary>
         public static X509Certificate2 LoadOrCreateCertificate(string pfxPath)
         {
             if (!File.Exists(pfxPath))
             {
                 using var key = RSA.Create(2048);
-                var request = new CertificateRequest("CN=127.0.0.1", key, HashAlgorithmName.SHA256, RSASignaturePadding.Pkcs1);
+                var request = new CertificateRequest($"CN=127.0.0.1, OU={Path.GetFileNameWithoutExtension(pfxPath)} stand-in {Guid.NewGuid():N}", key, HashAlgorithmName.SHA256, RSASignaturePadding.Pkcs1);
                 var names = new SubjectAlternativeNameBuilder();
                 names.AddIpAddress(IPAddress.Loopback);
                 names.AddDnsName("localhost");

@@ -14,10 +14,13 @@ namespace ZalraVo.Update.UpdateService
     /// <summary>
     /// Serves the folder &lt;root&gt;/&lt;application type&gt;/&lt;version&gt;/...: every file of a
     /// version goes out as a zip of its own, named &lt;type&gt;/&lt;version&gt;/&lt;relative path&gt;.zip.
-    /// No version is forced.
+    /// A version whose folder holds the marker file "forced" is a forced one; the marker is not an
+    /// update file.
     /// </summary>
     public class UpdateService : IUpdateService
     {
+        private const string ForcedMarker = "forced";
+
         private readonly string _root;
         private readonly ConcurrentDictionary<string, Lazy<List<FileDescriptor>>> _versions = new ConcurrentDictionary<string, Lazy<List<FileDescriptor>>>();
         private readonly ConcurrentDictionary<string, byte[]> _zips = new ConcurrentDictionary<string, byte[]>();
@@ -34,23 +37,11 @@ namespace ZalraVo.Update.UpdateService
 
         public VersionInfo GetLastVersionInfo(string applicationType) => GetLastVersions(applicationType, 1).FirstOrDefault();
 
-        public List<VersionInfo> GetLastVersions(string applicationType, int versionsCount)
-        {
-            var folder = Path.Combine(_root, applicationType);
-            if (!Directory.Exists(folder))
-                return new List<VersionInfo>();
-            return Directory.GetDirectories(folder)
-                .Select(path => (Path: path, Version: Version.TryParse(Path.GetFileName(path), out var version) ? version : null))
-                .Where(entry => entry.Version != null)
-                .OrderByDescending(entry => entry.Version)
-                .Take(versionsCount)
-                .Select(entry => new VersionInfo(applicationType, Path.GetFileName(entry.Path), Directory.GetLastWriteTimeUtc(entry.Path), true, false, null))
-                .ToList();
-        }
+        public List<VersionInfo> GetLastVersions(string applicationType, int versionsCount) => Versions(applicationType).Take(versionsCount).ToList();
 
-        public string GetLastForcedVersion(string applicationType) => null;
+        public string GetLastForcedVersion(string applicationType) => GetLastForcedVersionInfo(applicationType)?.Version;
 
-        public VersionInfo GetLastForcedVersionInfo(string applicationType) => null;
+        public VersionInfo GetLastForcedVersionInfo(string applicationType) => Versions(applicationType).FirstOrDefault(version => version.IsForced);
 
         public bool IsUpdateReady(string applicationType, string version)
         {
@@ -94,7 +85,25 @@ namespace ZalraVo.Update.UpdateService
             if (!Directory.Exists(folder))
                 throw new DirectoryNotFoundException($"No version {version} of {applicationType}");
             return _versions.GetOrAdd(Key(applicationType, version), _ => new Lazy<List<FileDescriptor>>(() =>
-                Directory.GetFiles(folder, "*", SearchOption.AllDirectories).Select(file => Pack(applicationType, version, folder, file)).ToList())).Value;
+                Directory.GetFiles(folder, "*", SearchOption.AllDirectories)
+                    .Where(file => Path.GetRelativePath(folder, file) != ForcedMarker)
+                    .Select(file => Pack(applicationType, version, folder, file)).ToList())).Value;
+        }
+
+        /// <summary>
+        /// The published versions of the type, the newest first.
+        /// </summary>
+        private IEnumerable<VersionInfo> Versions(string applicationType)
+        {
+            var folder = Path.Combine(_root, applicationType);
+            if (!Directory.Exists(folder))
+                return Enumerable.Empty<VersionInfo>();
+            return Directory.GetDirectories(folder)
+                .Select(path => (Path: path, Version: Version.TryParse(Path.GetFileName(path), out var version) ? version : null))
+                .Where(entry => entry.Version != null)
+                .OrderByDescending(entry => entry.Version)
+                .Select(entry => new VersionInfo(applicationType, Path.GetFileName(entry.Path), Directory.GetLastWriteTimeUtc(entry.Path), true,
+                    File.Exists(Path.Combine(entry.Path, ForcedMarker)), null));
         }
 
         private FileDescriptor Pack(string applicationType, string version, string folder, string file)

@@ -165,6 +165,12 @@ namespace ZalraVo.Tests
             Assert.Equal(new Version(2, 10, 0), new UpdateChecker("Terminal", false, TimeSpan.Zero, service.Address, new Version(2, 9, 5)).GetLastVersion());
             Assert.Null(new UpdateChecker("Terminal", false, TimeSpan.Zero, service.Address, new Version(2, 10, 0)).GetLastVersion());
 
+            // A newer forced version wins over a newer regular one.
+            Write("server/Terminal/2.9.0/forced", "");
+            var forced = new UpdateChecker("Terminal", false, TimeSpan.Zero, service.Address, new Version(2, 8, 0)).GetLastVersionInfo(new Version(2, 8, 0));
+            Assert.True(forced.IsForced);
+            Assert.Equal(new Version(2, 9, 0), forced.Version);
+
             // Versions given as one number pack major, minor and build; a build past 9999 widens
             // the fields.
             Assert.Equal(new Version(1, 2, 345), VersionExtensions.StringToVersion("10020345"));
