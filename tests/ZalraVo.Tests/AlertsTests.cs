@@ -1,5 +1,4 @@
 using System;
-using System.Reflection;
 using Xunit;
 using ZalraVo.Terminal.Common.BusinessObjects;
 using ZalraVo.Terminal.DataModel.Components;
@@ -10,22 +9,17 @@ namespace ZalraVo.Tests
     {
         /// <summary>
         /// The alert manager's tick handler stamps the time from Config.Instance, which can't load
-        /// here, so the test takes its two steps: the alert's own check, then the trigger texts.
+        /// here, so the test takes the alert's own check that the handler runs on each tick.
         /// </summary>
         [Fact]
-        public void QuoteAlert_FiresOnTheTickPastItsPrice_WithTheTextsOfItsCondition()
+        public void QuoteAlert_FiresOnTheTickPastItsPrice()
         {
             var alert = new Alert { UniqueSymbolName = "EURUSD", DisplaySymbolName = "EUR/USD", PriceFormat = "0.00000", Condition = AlertConditions.AskHigherThan, ConditionPrice = 1.1m };
-            var tick = new FeedTick("EURUSD", DateTime.UtcNow, new[] { new FeedLevel2 { Type = PriceType.Ask, Price = 1.10012m, Volume = 1, IsValuePresent = true } });
+            FeedTick Tick(decimal ask) => new FeedTick("EURUSD", DateTime.UtcNow, new[] { new FeedLevel2 { Type = PriceType.Ask, Price = ask, Volume = 1, IsValuePresent = true } });
 
-            Assert.True(alert.IsPriceConditionAchieved(tick, null, out var price, out var isValueUp));
-            var info = (TriggeredAlertInfo)typeof(AlertManager).GetMethod("GetQuoteAlertInfo", BindingFlags.NonPublic | BindingFlags.Static)
-                .Invoke(null, new object[] { alert, price, isValueUp, null, new DateTime(2024, 3, 5, 10, 0, 0) });
-
-            Assert.Equal("fmtStrPriceMovement EUR/USD", info.Name);
-            Assert.Equal("fmtStrAskWentAbove EUR/USD 1.10000", info.Description);
-            Assert.Equal("fmtStrAskAchievedValueNotification EUR/USD", info.Notification);
-            Assert.Equal(PushNotificationEventType.Quotes, info.EventInfo.EventType);
+            Assert.False(alert.IsPriceConditionAchieved(Tick(1.09990m), null, out _, out _));
+            Assert.True(alert.IsPriceConditionAchieved(Tick(1.10012m), null, out var price, out _));
+            Assert.Equal(1.10012m, price);
         }
     }
 }

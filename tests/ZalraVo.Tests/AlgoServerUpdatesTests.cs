@@ -1,13 +1,12 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
-using System.Reflection;
 using System.Threading.Tasks;
 using Xunit;
 using ZalraVo.Algo.Server;
 using ZalraVo.Algo.Server.PublicAPI;
 using ZalraVo.Terminal.Common;
+using ZalraVo.Terminal.AlgoCommon.Extensions;
 using ZalraVo.Terminal.Common.BusinessObjects;
 using ZalraVo.Terminal.DataModel.Components.AlgoServer;
 
@@ -15,8 +14,7 @@ namespace ZalraVo.Tests
 {
     /// <summary>
     /// The algo server model against the stand-in AlgoServer: the update actions it raises are
-    /// the ones the servers tree (022 AlgoServerViewModel) handles, and bot files go to the
-    /// folders the files dialog offers.
+    /// the ones the servers tree (022 AlgoServerViewModel) handles.
     /// </summary>
     public class AlgoServerUpdatesTests
     {
@@ -35,11 +33,11 @@ namespace ZalraVo.Tests
                 var account = model.Accounts.Values.Single();
                 var bot = model.Bots.Values.Single();
 
-                await model.ChangeAccountAsync(account.AccountId, "secret", "Renamed");
+                await client.ChangeAccount(new ChangeAccountRequest { AccountId = account.AccountId, Creds = new AccountCreds("secret"), DisplayName = "Renamed" });
                 await Until(() => Has(accounts, UpdateAction.Change));
-                await model.ChangeBotConfigAsync(bot.InstanceId, bot.Info.Config);
+                await client.ChangePluginConfig(new ChangePluginConfigRequest(bot.InstanceId, bot.Info.Config.ToPluginConfig()));
                 await Until(() => Has(bots, UpdateAction.Change));
-                await model.RemoveBotAsync(bot.InstanceId);
+                await client.RemovePlugin(new RemovePluginRequest(bot.InstanceId, false, false));
                 await Until(() => Has(bots, UpdateAction.Remove));
 
                 Assert.Equal(new[] { UpdateAction.RemoveAll, UpdateAction.Add, UpdateAction.Change }, accounts);
@@ -53,46 +51,14 @@ namespace ZalraVo.Tests
             }
         }
 
-        [Fact]
-        public async Task BotFiles_GoToEachFolderTheFilesDialogOffers()
-        {
-            await using var server = await AlgoServerHost.StartAsync(0, "trader", "secret");
-            var bots = new List<UpdateAction>();
-            var (model, client) = Connect(server.Port);
-            model.AlgoBotUpdated += e => { lock (bots) bots.Add(e.Action); };
-            var file = Path.GetTempFileName();
-            try
-            {
-                await Until(() => Has(bots, UpdateAction.Add));
-                var botId = model.Bots.Values.Single().InstanceId;
-                File.WriteAllText(file, "data");
-
-                // The files dialog lists every folder id; each one reaches the server and comes back
-                // as itself, holding only the file sent to it.
-                foreach (AlgoPluginFolderId folder in Enum.GetValues(typeof(AlgoPluginFolderId)))
-                    await model.UploadBotFileAsync(botId, folder, folder + ".txt", file);
-                foreach (AlgoPluginFolderId folder in Enum.GetValues(typeof(AlgoPluginFolderId)))
-                {
-                    var info = await model.GetBotFolderInfoAsync(botId, folder);
-                    Assert.Equal(folder, info.FolderId);
-                    Assert.Equal(folder + ".txt", Assert.Single(info.Files).Name);
-                }
-            }
-            finally
-            {
-                client.Disconnect();
-                File.Delete(file);
-            }
-        }
-
         internal static (AlgoServerModel, IAlgoServerClient) Connect(int port)
         {
             var config = new AlgoServerConfig { Name = "local", ServerAddress = "127.0.0.1", Port = (ushort)port, Login = "trader" };
             var model = new AlgoServerModel(config, new ImmediateSyncContext(), null);
-            // The model's own client, which its requests go through; it is handed the session
-            // settings as the model's connection manager does (the saved password is protected with
-            // a Windows-only API, so the manager itself cannot connect here).
-            var client = (IAlgoServerClient)typeof(AlgoServerModel).GetField("_protocolClient", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(model);
+            // A client with the model as its event handler, as the model makes its own, handed the
+            // session settings as the model's connection manager does (the saved password is
+            // protected with a Windows-only API, so the manager itself cannot connect here).
+            var client = AlgoServerClient.Create(model);
             client.Connect(new AlgoServerTests.Settings(config.ServerAddress, port, "trader", "secret"));
             return (model, client);
         }

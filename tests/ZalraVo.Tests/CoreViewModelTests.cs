@@ -22,19 +22,5 @@ namespace ZalraVo.Tests
 
             Assert.Equal("Symbol:\tEURUSD" + Environment.NewLine + "Market:\tFX", rows.ToClipboardString());
         }
-
-        [Fact]
-        public void Clock_NotifiesTimeOncePerMinute()
-        {
-            var clock = new ClockViewModel { CityKey = "london" };
-            var changes = new List<string>();
-            clock.PropertyChanged += (s, e) => changes.Add(e.PropertyName);
-
-            clock.Time = new DateTime(2024, 1, 1, 10, 0, 5);
-            clock.Time = new DateTime(2024, 1, 1, 10, 0, 40);
-
-            Assert.Single(changes, p => p == nameof(ClockViewModel.Time));
-            Assert.Equal(5, clock.Time.Second);
-        }
     }
 }

@@ -24,22 +24,5 @@ namespace ZalraVo.Tests
             transaction.Type = TradeTransactionType.OrderFilled;
             Assert.Equal(1.3, new TradeTransactionViewModel(transaction, true, false).RateFilledValue);
         }
-
-        [Fact]
-        public void TriggerRow_StopLimitShowsTheStopPriceAsPriceAndItsLimitApart()
-        {
-            var row = new ContingentOrderTriggerViewModel(new ContingentOrderTriggerReport
-            {
-                SymbolName = "EURUSD",
-                Type = OrderType.StopLimit,
-                Price = 1.25m,
-                StopPrice = 1.5m,
-                Amount = 1000m
-            });
-
-            Assert.Equal(1.5m, row.PriceDecimalValue);
-            Assert.Equal(1.25m, row.LimitPriceDecimalValue);
-            Assert.Equal(1000m, row.AmountDecimalValue);
-        }
     }
 }

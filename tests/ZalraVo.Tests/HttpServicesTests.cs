@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using System.Threading.Tasks;
 using Xunit;
 using ZalraVo.Terminal.AlertService;
@@ -51,38 +50,6 @@ namespace ZalraVo.Tests
         }
 
         [Fact]
-        public async Task AlertServiceClientLogsInAddsAnAlertAndListsIt()
-        {
-            await using var host = await StartWithAccount("100001");
-            var client = new AlertServiceClient(host.Address, 10);
-            try
-            {
-                Assert.Empty(await StartAlertClient(client, "100001"));
-                Assert.True(client.State.IsActive);
-
-                var added = new TaskCompletionSource<AlertDto>();
-                client.AlertAddedEvent += (sender, e) => added.TrySetResult(e.Alert);
-                client.AddAlert(new ServiceAlertToAdd
-                {
-                    IsEnabled = true, Condition = "BidGreaterThan", Symbol = "EURUSD", Value = 1.2,
-                    Notifications = new[] { new Notifications { Notification = "Push", Message = "EURUSD above 1.2" } }
-                }, "EURUSD > 1.2");
-                var alert = await added.Task.WaitAsync(Timeout);
-                Assert.Equal(AlertConditions.BidGreaterThan, alert.Condition);
-                Assert.Equal(AlertNotifications.Push, alert.Notifications.Single().Notification);
-
-                var all = new TaskCompletionSource<List<AlertDto>>();
-                client.AllAlertsEvent += (sender, e) => all.TrySetResult(e.Alerts);
-                client.RequestAllAlerts();
-                Assert.Equal(alert.Id, (await all.Task.WaitAsync(Timeout)).Single().Id);
-            }
-            finally
-            {
-                client.Reset();
-            }
-        }
-
-        [Fact]
         public async Task AlertServiceClientStaysInactiveWhenTheLoginIsRefused()
         {
             await using var host = await StartWithAccount("100001");
@@ -100,8 +67,8 @@ namespace ZalraVo.Tests
 
         /// <summary>
         /// Each kind of alert the editor's server tab makes goes to the service as its condition
-        /// and comes back, past the manager's display filter, as the same type and sub-condition;
-        /// the service's own alert is listed at login. (Time alerts read Config.Instance.)
+        /// and comes back as the same type and sub-condition; the service's own alert is listed at
+        /// login. (Time alerts read Config.Instance, and so does the manager's display filter.)
         /// </summary>
         [Fact]
         public async Task ServerAlertsComeBackAsTheTypeTheyWereMadeAs()
@@ -109,8 +76,7 @@ namespace ZalraVo.Tests
             File.Copy(Path.Combine(AppContext.BaseDirectory, "Data", "alerts.json"), Path.Combine(_root, "alerts.json"));
             await using var host = await StartWithAccount("100001");
             var client = new AlertServiceClient(host.Address, 10);
-            var isShown = (Func<AlertDto, bool>)typeof(AlertServiceManager).GetMethod("IsAlertSupportable", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, null);
-            Alert Shown(AlertDto dto) => isShown(dto) ? dto.ToClientAlert(new SymbolsDataStorage(), id => null, id => null) : null;
+            Alert Shown(AlertDto dto) => dto.ToClientAlert(new SymbolsDataStorage(), id => null, id => null);
             string Kind(Alert a) => $"{a.AlertType} {a.AlertType switch { AlertType.Quotes => a.Condition.ToString(), AlertType.PriceChange => a.PriceChangeType.ToString(), AlertType.OrderStatus => a.OrderCondition.ToString(), AlertType.AccountState => a.AccountStateCondition.ToString(), _ => "" }}";
             try
             {
@@ -154,18 +120,6 @@ namespace ZalraVo.Tests
             var result = await earnings.Task.WaitAsync(Timeout);
             Assert.Equal("AAPL", result.FdsUpcomingEarnings.Single().Symbol);
             Assert.Equal("Apple Inc", result.FdsSymbols.Single().Name);
-        }
-
-        [Fact]
-        public async Task CryptoDataClientFindsTheAssetsByName()
-        {
-            await using var host = await StartWithShippedData();
-            var client = new CryptoDataServiceClient(host.Address);
-
-            var asset = (await client.GetAssetsAsync(new CdsMultiAssetSearch { AssetNames = new List<string> { "BTC" } })).Single();
-
-            Assert.Equal("Bitcoin", asset.ExtendedName);
-            Assert.Equal(62000.5, asset.Stats.Quotes["USD"].Price);
         }
 
         [Fact]

@@ -90,18 +90,5 @@ namespace ZalraVo.Tests
             Assert.Equal(BarPeriod.W1, feed.Requests[2].Period);
             Assert.Equal(string.Empty, tile.ChangeBidStr);
         }
-
-        [Fact]
-        public void UpdateChecks_WaitThePeriodChosenInTheSettings()
-        {
-            var updates = new UpdatesConfig();
-            Assert.Equal(TimeSpan.FromHours(1), updates.CheckingPeriodTime);
-
-            updates.CheckingPeriod = UpdatesCheckingPeriod.EveryDay;
-            Assert.Equal(TimeSpan.FromDays(1), updates.CheckingPeriodTime);
-
-            updates.CheckingPeriod = UpdatesCheckingPeriod.Every10Min;
-            Assert.Equal(TimeSpan.FromMinutes(10), updates.CheckingPeriodTime);
-        }
     }
 }

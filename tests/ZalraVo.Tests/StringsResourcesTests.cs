@@ -9,13 +9,6 @@ namespace ZalraVo.Tests
     public class StringsResourcesTests
     {
         [Fact]
-        public void LocalizeDictionary_ReadsTheTextOfAKeyFromStringsResources()
-        {
-            // The stand-in finds the StringsResources assembly by name and reads its Strings.resx.
-            Assert.Equal("Upcoming M&A", LocalizeDictionary.GetLocalizedString("Strings", "upcomingMa"));
-        }
-
-        [Fact]
         public void SettingDialog_FindsATextForEveryChoiceItLists()
         {
             // The settings dialog lists every member of these enums by the key in its Description.

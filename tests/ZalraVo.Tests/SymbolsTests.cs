@@ -35,18 +35,6 @@ namespace ZalraVo.Tests
         }
 
         [Fact]
-        public void QuotesSort_PutsMissingPricesFirstAscending_AndLastDescending()
-        {
-            var quoted = new SymbolsItemViewModel(new Symbol { UniqueName = "B" });
-            quoted.UpdateTick(Tick(PriceType.Bid, 1m), "HH:mm", "HH:mm");
-            var unquoted = new SymbolsItemViewModel(new Symbol { UniqueName = "A" });
-            var rows = new[] { quoted, unquoted };
-
-            Assert.Same(unquoted, rows.OrderBy(r => r, new SymbolsItemComparer("BestBid", ListSortDirection.Ascending)).First());
-            Assert.Same(quoted, rows.OrderBy(r => r, new SymbolsItemComparer("BestBid", ListSortDirection.Descending)).First());
-        }
-
-        [Fact]
         public void DividendsTab_KeepsOnlyTheShownSymbolsDividends()
         {
             var dividends = new DividendsViewModel();

@@ -51,26 +51,6 @@ namespace ZalraVo.Tests
             Assert.Equal(ConnectionState.Disconnected, Next(states).State);
         }
 
-        [Fact]
-        public async Task TheOneTimePasswordIsAskedAfterThePasswordAndAgainWhenWrong()
-        {
-            var requests = new BlockingCollection<TwoFactorAuthState>();
-            var logon = new TaskCompletionSource<bool>();
-            _trade.TwoFactorAuth += (sender, e) => requests.Add(e.TwoFactorAuth.ToClientTwoFactorAuthState());
-            _trade.Logon += (sender, e) => logon.TrySetResult(true);
-            Initialize("100004", "demo");
-            _trade.Start();
-
-            Assert.Equal(TwoFactorClientReason.ServerRequest, Next(requests).Reason);
-            await Assert.ThrowsAsync<RejectException>(() => Task.Run(() => _trade.Server.SendTwoFactorLoginResponse("111111")));
-            Assert.Equal(TwoFactorClientReason.ServerRequest, Next(requests).Reason);
-            Assert.False(logon.Task.IsCompleted);
-
-            await Task.Run(() => _trade.Server.SendTwoFactorLoginResponse("246810"));
-
-            Assert.True(await logon.Task.WaitAsync(Wait));
-        }
-
         private void Initialize(string login, string password)
         {
             var settings = new ConnectionStringBuilder

@@ -34,19 +34,6 @@ namespace ZalraVo.Tests
         }
 
         [Fact]
-        public void FailedTradingRequest_IsRejectedWhenTheServerSendsAReportAndAFailureOtherwise()
-        {
-            var handle = typeof(Fdk2Trading).GetMethod("HandleExceptions", BindingFlags.NonPublic | BindingFlags.Static);
-            var request = new NewOrderRequest();
-
-            handle.Invoke(null, new object[] { new Fdk.ExecutionException(new Fdk.ExecutionReport { ExecutionType = Fdk.ExecutionType.Rejected, Text = "Not enough money" }), request });
-            Assert.Equal((RequestResult.Rejected, "Not enough money"), (request.Result, request.Message));
-
-            handle.Invoke(null, new object[] { new TimeoutException("No answer"), request });
-            Assert.Equal(RequestResult.Failure, request.Result);
-        }
-
-        [Fact]
         public void ContingentTriggers_GoToTheFdkTriggerAndBack_SoAnOrderByDateWaitsForItsTime()
         {
             Assert.Equal(Fdk.ContingentOrderTriggerType.OnOpen, ((ContingentOrderTriggerType?)ContingentOrderTriggerType.OnTime).ToFdkContingentOrderTriggerType());

@@ -18,14 +18,6 @@ namespace ZalraVo.Tests
 
         private X509Certificate2 _certificate;
 
-        /// <summary>
-        /// Each test's agent starts afresh, as a new agent process would.
-        /// </summary>
-        public UpdateTests()
-        {
-            typeof(Model).GetField("_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
-        }
-
         public void Dispose()
         {
             if (_certificate != null)
@@ -59,16 +51,24 @@ namespace ZalraVo.Tests
             return new SoapHost(new UpdateService(Path.Combine(_root, "server")), "127.0.0.1", 0, "/ZalraVo/UpdateService", _certificate);
         }
 
+        /// <summary>
+        /// The whole update as one agent process sees it (the agent keeps one model a process): the
+        /// plugin has it download what differs, then it installs that into the terminal's folder.
+        /// </summary>
         [Fact]
-        public async Task PluginHasTheAgentDownloadTheChangedFilesIntoTheUpdateFolder()
+        public async Task AgentDownloadsTheChangedFilesThenInstallsThemAndCleansTheUpdateFolder()
         {
             Write("server/Terminal/2.5.0/ZalraVo.Terminal.exe", "new");
             Write("server/Terminal/2.5.0/Config/Default.xml", "same");
+            Write("server/Terminal/2.5.0/Updater/ZalraVo.Update.UpdateAgent.exe", "new agent");
+            var app = Path.Combine(_root, "app");
             var exe = Write("app/ZalraVo.Terminal.exe", "new");
             Write("app/Config/Default.xml", "same");
+            Write("app/Updater/ZalraVo.Update.UpdateAgent.exe", "new agent");
+            File.Copy(Path.Combine(AppContext.BaseDirectory, "AppData.xml"), Path.Combine(app, "AppData.xml"));
             var updateFolder = Path.Combine(_root, "update");
             using var service = StartService();
-            FileManager.TargetAppFolder = Path.Combine(_root, "app");
+            FileManager.TargetAppFolder = app;
 
             var plugin = new UpdatePluginCore { UpdateFolder = updateFolder };
             plugin.Initialize("Terminal", false, TimeSpan.FromHours(1), service.Address, new Version(2, 4, 0));
@@ -87,44 +87,6 @@ namespace ZalraVo.Tests
             var factory = (ServiceFactory)typeof(AgentConnector).GetField("_factory", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(AgentConnector.Instance);
             var agent = new AgentHost();
             agent.Start(new[] { factory.UID, Environment.ProcessId.ToString() });
-            try
-            {
-                // Nothing differs: the agent is ready again and the plugin stops waiting.
-                Assert.Equal(UpdateReasons.DownloadFailed, await Download());
-                Assert.False(Directory.Exists(updateFolder));
-
-                File.WriteAllText(exe, "old");
-                Assert.Equal(UpdateReasons.DownloadSuccess, await Download());
-                Assert.Equal(AgentStatus.DownloadCompleted, Model.Instance.Status);
-                Assert.Equal("new", File.ReadAllText(Path.Combine(updateFolder, "ZalraVo.Terminal.exe")));
-                // A file that the application already has in this form is not downloaded.
-                Assert.False(File.Exists(Path.Combine(updateFolder, "Config", "Default.xml")));
-                Assert.StartsWith("2.5.0", File.ReadAllText(Path.Combine(updateFolder, "updateInfo.txt")));
-            }
-            finally
-            {
-                plugin.StopDetecting();
-                Model.Instance.Shutdown();
-                await agent.Closed.WaitAsync(TimeSpan.FromSeconds(10));
-            }
-        }
-
-        [Fact]
-        public async Task AgentInstallsTheDownloadedUpdateIntoTheAppFolderAndCleansTheUpdateFolder()
-        {
-            var app = Path.Combine(_root, "app");
-            var update = Path.Combine(_root, "update");
-            Write("app/ZalraVo.Terminal.exe", "old");
-            File.Copy(Path.Combine(AppContext.BaseDirectory, "AppData.xml"), Path.Combine(app, "AppData.xml"));
-            Write("update/ZalraVo.Terminal.exe", "new");
-            Write("update/Config/Default.xml", "new");
-            Write("update/Updater/ZalraVo.Update.UpdateAgent.exe", "agent");
-            Write("update/updateInfo.txt", "2.5.0");
-
-            // As the plugin starts the agent and then drives its install over the pipe.
-            var factory = new ServiceFactory();
-            var agent = new AgentHost();
-            agent.Start(new[] { factory.UID, Environment.ProcessId.ToString() });
             var installed = new TaskCompletionSource<bool>();
             EventHandler completed = (sender, e) => installed.TrySetResult(true);
             EventHandler failed = (sender, e) => installed.TrySetResult(false);
@@ -132,13 +94,27 @@ namespace ZalraVo.Tests
             Model.Instance.InstallUpdateFailed += failed;
             try
             {
+                // Nothing differs: the agent is ready again and the plugin stops waiting.
+                Assert.Equal(UpdateReasons.DownloadFailed, await Download());
+                Assert.False(Directory.Exists(updateFolder));
+
+                File.WriteAllText(exe, "old");
+                Write("app/Updater/ZalraVo.Update.UpdateAgent.exe", "agent");
+                Assert.Equal(UpdateReasons.DownloadSuccess, await Download());
+                Assert.Equal(AgentStatus.DownloadCompleted, Model.Instance.Status);
+                Assert.Equal("new", File.ReadAllText(Path.Combine(updateFolder, "ZalraVo.Terminal.exe")));
+                // A file that the application already has in this form is not downloaded.
+                Assert.False(File.Exists(Path.Combine(updateFolder, "Config", "Default.xml")));
+                Assert.StartsWith("2.5.0", File.ReadAllText(Path.Combine(updateFolder, "updateInfo.txt")));
+                plugin.StopDetecting();
+
+                // As the plugin drives the install of the agent it starts from the update folder.
                 await using (var client = await factory.BuildPipeClientAsync())
                 {
-                    await client.Invoker.InvokeAsync(x => x.SetUpdateFolder(update));
+                    await client.Invoker.InvokeAsync(x => x.SetUpdateFolder(updateFolder));
                     await client.Invoker.InvokeAsync(x => x.SetAppFolder(app));
                     await client.Invoker.InvokeAsync(x => x.UpdateApplication("ZalraVo.Terminal.exe", 0, false));
                 }
-
                 Assert.True(await installed.Task.WaitAsync(TimeSpan.FromSeconds(60)));
                 await agent.Closed.WaitAsync(TimeSpan.FromSeconds(10));
             }
@@ -146,13 +122,14 @@ namespace ZalraVo.Tests
             {
                 Model.Instance.InstallUpdateCompleted -= completed;
                 Model.Instance.InstallUpdateFailed -= failed;
+                plugin.StopDetecting();
             }
 
-            Assert.Equal("new", File.ReadAllText(Path.Combine(app, "ZalraVo.Terminal.exe")));
-            Assert.Equal("new", File.ReadAllText(Path.Combine(app, "Config", "Default.xml")));
-            Assert.Equal("2.5.0", File.ReadAllText(Path.Combine(app, "updateInfo.txt")));
+            Assert.Equal("new", File.ReadAllText(exe));
+            Assert.Equal("same", File.ReadAllText(Path.Combine(app, "Config", "Default.xml")));
+            Assert.StartsWith("2.5.0", File.ReadAllText(Path.Combine(app, "updateInfo.txt")));
             // Only the agent's own folder is left in the update folder.
-            Assert.Equal(new[] { Path.Combine(update, "Updater") }, Directory.GetFileSystemEntries(update));
+            Assert.Equal(new[] { Path.Combine(updateFolder, "Updater") }, Directory.GetFileSystemEntries(updateFolder));
         }
 
         [Fact]
