@@ -46,8 +46,6 @@ namespace ZalraVo.Terminal.Common
         ThrottlingPressure = 14,
         [Description("ConnectionStateReason_AccessDenied")]
         AccessDenied = 16,
-        [Description("ConnectionStateReason_CancelPassword")]
-        CancelPassword = 20,
         [Description("ConnectionStateReason_LoginInBanList")]
         LoginInBanList = 25,
         [Description("ConnectionStateReason_NotImplemented")]
@@ -56,12 +54,6 @@ namespace ZalraVo.Terminal.Common
         OtpExpired = 28,
         [Description("ConnectionStateReason_PasswordChanged")]
         PasswordChanged = 29,
-        [Description("ConnectionStateReason_PasswordExpired")]
-        PasswordExpired = 30,
-        [Description("ConnectionStateReason_ResetPassword")]
-        ResetPassword = 31,
-        [Description("ConnectionStateReason_ResetPasswordIPBanned")]
-        ResetPasswordIPBanned = 32,
         [Description("ConnectionStateReason_ServerChanged")]
         ServerChanged = 34,
         [Description("ConnectionStateReason_SoftwareUpdateRequired")]

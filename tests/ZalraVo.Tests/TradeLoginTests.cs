@@ -51,6 +51,33 @@ namespace ZalraVo.Tests
             Assert.Equal(ConnectionState.Disconnected, Next(states).State);
         }
 
+        /// <summary>
+        /// A server that logs the session out for its password or its address gives the reason
+        /// the main window acts on: the change-password dialog, no reconnect, the ban message.
+        /// </summary>
+        [Theory]
+        [InlineData(LogoutReason.ExpirePassword, ConnectionStateReason.MustChangePassword)]
+        [InlineData(LogoutReason.ResetPassword, ConnectionStateReason.PasswordChanged)]
+        [InlineData(LogoutReason.CancelPassword, ConnectionStateReason.PasswordChanged)]
+        [InlineData(LogoutReason.ResetPasswordIPBanned, ConnectionStateReason.LoginInBanList)]
+        public async Task APasswordOrBanLogoutGivesTheReasonTheTerminalReads(LogoutReason logout, ConnectionStateReason expected)
+        {
+            using var manager = new Fdk2ConnectionManager(new TradeSession(_trade));
+            var states = new BlockingCollection<ManagerConnectionStatusEventArgs>();
+            manager.ConnectionStatusEvent += (sender, e) => states.Add(e);
+            Initialize("100001", "demo");
+            Assert.True(await manager.DoStart());
+            Assert.Equal(ConnectionState.Connecting, Next(states).State);
+
+            manager.HandleLogout(new LogoutEventArgs { Reason = logout, Text = "Logged out" });
+
+            ManagerConnectionStatusEventArgs disconnected;
+            do
+                disconnected = Next(states);
+            while (disconnected.State != ConnectionState.Disconnected);
+            Assert.Equal(expected, disconnected.StateReason);
+        }
+
         private void Initialize(string login, string password)
         {
             var settings = new ConnectionStringBuilder

@@ -3,7 +3,9 @@ using System.Reflection;
 using Xunit;
 using ZalraVo.Terminal.BusinessAdapter;
 using ZalraVo.Terminal.BusinessAdapter.Fdk2;
+using ZalraVo.Terminal.Common;
 using ZalraVo.Terminal.Common.BusinessObjects;
+using ZalraVo.Terminal.Common.Reports;
 using ZalraVo.Terminal.Common.Requests;
 using ZalraVo.Terminal.DataModel.Extensions;
 using Fdk = ZalraVo.FDK.Common;
@@ -31,6 +33,29 @@ namespace ZalraVo.Tests
             Assert.Equal((ExecutionReportStatus.NewOrderRejected, OrderRejectReason.NotEnoughMoney), (rejected.Status, rejected.RejectReason));
             Assert.True(rejected.IsInsufficientFundsError());
             Assert.Equal(OrderRejectReason.TradeSessionIsClosed, Convert(Fdk.ExecutionType.Rejected, Fdk.OrderStatus.Rejected, Fdk.OrderType.Limit, Fdk.RejectReason.MarketClosed).RejectReason);
+            // An immediate-or-cancel order done for the day or stopped: the notices the data model raises.
+            Assert.Equal(ExecutionReportStatus.ExecutionReportStatus_DoneForDay, Convert(Fdk.ExecutionType.DoneForDay, Fdk.OrderStatus.DoneForDay, Fdk.OrderType.Limit).Status);
+            Assert.Equal(ExecutionReportStatus.ExecutionReportStatus_Stopped, Convert(Fdk.ExecutionType.Stopped, Fdk.OrderStatus.Stopped, Fdk.OrderType.Limit).Status);
+        }
+
+        /// <summary>
+        /// A net position's reports, as 026 converts them, are the executions the data model
+        /// notifies of, with their push events: a change that opens it, a removal when it closes
+        /// (the texts read the volume unit from Config).
+        /// </summary>
+        [Fact]
+        public void NetPositionReports_AreExecutionsWithTheirPushEvents()
+        {
+            NetPositionsUpdatedEventArgs Update(Fdk.PosReportType type, double buy, UpdateAction action) => new NetPositionsUpdatedEventArgs(
+                new NetPositionReportEventArgs { Report = new Fdk.Position { PosId = "3", Symbol = "EURUSD", BuyAmount = buy, BuyPrice = 1.1, PosReportType = type }.ToClientNetPositionReport(null, new TradingData(), TradeTimeKind.UTC, 0) }, action);
+
+            var moved = Update(Fdk.PosReportType.Forward, 2000, UpdateAction.Change);
+            var closed = Update(Fdk.PosReportType.Zero, 0, UpdateAction.Remove);
+
+            Assert.True(moved.IsOrderExecution());
+            Assert.True(closed.IsOrderExecution());
+            Assert.Equal(PushNotificationEventType.OrderCreated, moved.ToPushNotificationEventInfo().EventType);
+            Assert.Equal(PushNotificationEventType.OrderClosed, closed.ToPushNotificationEventInfo().EventType);
         }
 
         [Fact]

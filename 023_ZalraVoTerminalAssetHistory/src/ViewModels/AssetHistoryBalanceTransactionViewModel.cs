@@ -61,7 +61,7 @@ namespace ZalraVo.Terminal.AssetHistory.ViewModels
         /// Rows of dividend type show no filled volume. Other rows show the signed amount with
         /// CurrencyPrecision applied.
         /// </summary>
-        public override decimal? VolumeFilledDecimalValue => _transaction.Type == TradeTransactionType.Dividend ? null : VolumeFilledValue.ToDecimalDigitsMoreOrEqualDefined(CurrencyPrecision);
+        public override decimal? VolumeFilledDecimalValue => _transaction.Reason == TradeTransactionReason.Dividend ? null : VolumeFilledValue.ToDecimalDigitsMoreOrEqualDefined(CurrencyPrecision);
 
         public override double VolumeFilledValue => _transaction.TransactionAmount;
 

@@ -805,8 +805,9 @@ namespace ZalraVo.Terminal.BusinessAdapter.Fdk2
 
         /// <summary>
         /// Several names change here: Blocked becomes BlockedAccount, WrongLogin becomes
-        /// InvalidCredentials, ApplicationRequested becomes ClientInitiated and Rejected becomes
-        /// SoftwareUpdateRequired. Unknown reasons become ClientInitiated.
+        /// InvalidCredentials, ApplicationRequested becomes ClientInitiated, Rejected becomes
+        /// SoftwareUpdateRequired, an expired password MustChangePassword, a cancelled or reset one
+        /// PasswordChanged and a banned address LoginInBanList. Unknown reasons become ClientInitiated.
         /// </summary>
         public static ConnectionStateReason TcylaNixionStateReason(this ZalraVo.FDK.Common.LogoutReason reason)
         {
@@ -814,14 +815,14 @@ namespace ZalraVo.Terminal.BusinessAdapter.Fdk2
             {
                 case ZalraVo.FDK.Common.LogoutReason.ApplicationRequested: return ConnectionStateReason.ClientInitiated;
                 case ZalraVo.FDK.Common.LogoutReason.Blocked: return ConnectionStateReason.BlockedAccount;
-                case ZalraVo.FDK.Common.LogoutReason.CancelPassword: return ConnectionStateReason.CancelPassword;
-                case ZalraVo.FDK.Common.LogoutReason.ExpirePassword: return ConnectionStateReason.PasswordExpired;
+                case ZalraVo.FDK.Common.LogoutReason.CancelPassword: return ConnectionStateReason.PasswordChanged;
+                case ZalraVo.FDK.Common.LogoutReason.ExpirePassword: return ConnectionStateReason.MustChangePassword;
                 case ZalraVo.FDK.Common.LogoutReason.ExpiredOTP: return ConnectionStateReason.OtpExpired;
                 case ZalraVo.FDK.Common.LogoutReason.NotAuthorized: return ConnectionStateReason.AccessDenied;
                 case ZalraVo.FDK.Common.LogoutReason.NotImplemented: return ConnectionStateReason.NotImplemented;
                 case ZalraVo.FDK.Common.LogoutReason.Rejected: return ConnectionStateReason.SoftwareUpdateRequired;
-                case ZalraVo.FDK.Common.LogoutReason.ResetPassword: return ConnectionStateReason.ResetPassword;
-                case ZalraVo.FDK.Common.LogoutReason.ResetPasswordIPBanned: return ConnectionStateReason.ResetPasswordIPBanned;
+                case ZalraVo.FDK.Common.LogoutReason.ResetPassword: return ConnectionStateReason.PasswordChanged;
+                case ZalraVo.FDK.Common.LogoutReason.ResetPasswordIPBanned: return ConnectionStateReason.LoginInBanList;
                 case ZalraVo.FDK.Common.LogoutReason.ServerChanged: return ConnectionStateReason.ServerChanged;
                 case ZalraVo.FDK.Common.LogoutReason.ServerConnectionError: return ConnectionStateReason.NetworkError;
                 case ZalraVo.FDK.Common.LogoutReason.ServerError: return ConnectionStateReason.ServerError;

@@ -259,6 +259,18 @@ namespace ZalraVo.Terminal.Common.BusinessObjects
                     return ExecutionReportStatus.PendingOrderSplit;
                 }
 
+                // DoneForDay
+                if (ExecType == ExecutionType.DoneForDay)
+                {
+                    return ExecutionReportStatus.ExecutionReportStatus_DoneForDay;
+                }
+
+                // Stopped
+                if (ExecType == ExecutionType.Stopped)
+                {
+                    return ExecutionReportStatus.ExecutionReportStatus_Stopped;
+                }
+
                 // Unknown
                 return ExecutionReportStatus.Unknown;
             }

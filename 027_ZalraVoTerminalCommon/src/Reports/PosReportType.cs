@@ -15,12 +15,8 @@ namespace ZalraVo.Terminal.Common.Reports
 		ClosePosition,
 		Split,
 		ChargedSwap,
-		Asynchronous,
-		Completed,
 		Dividend,
-		InProcess,
 		Mna,
-		PartiallyCompleted,
 		TransferFromIn,
 		TransferToOut,
 	}

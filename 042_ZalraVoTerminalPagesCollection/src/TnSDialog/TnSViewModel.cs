@@ -933,8 +933,8 @@ namespace ZalraVo.Terminal.PagesCollection.TnSDialog
                     // window.
                     if (t.FillTime >= fromTime || t.PositionClosed >= fromTime)
                     {
-                        if ((treatAsNettingAccount && t.Type == TradeTransactionType.PositionUpdated) ||
-                            ((treatAsCashAccount || treatAsOtcAccount) && t.Type == TradeTransactionType.OrderOpened))
+                        if ((treatAsNettingAccount && (t.Type == TradeTransactionType.PositionOpened || t.Type == TradeTransactionType.PositionClosed)) ||
+                            ((treatAsCashAccount || treatAsOtcAccount) && t.Type == TradeTransactionType.PositionOpened))
                         {
                             _myItems.Add(t.ToTnsItem(true, treatAsNettingAccount, treatAsOtcAccount, treatAsCashAccount));
                         }

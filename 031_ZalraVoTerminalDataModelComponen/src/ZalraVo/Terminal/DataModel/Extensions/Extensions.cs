@@ -1242,15 +1242,15 @@ namespace ZalraVo.Terminal.DataModel.Extensions
         }
 
         /// <summary>
-        /// Only position updates and closes that come from in-process or asynchronous reports, plus
-        /// completed or partially completed closes, count as order executions.
+        /// Only a modified position (ModifyPosition), and a position removed by a modifying or a
+        /// closing report (ClosePosition), count as order executions.
         /// </summary>
         public static bool IsOrderExecution(this NetPositionsUpdatedEventArgs e)
         {
             if (e.Action == UpdateAction.Change)
             {
                 //Only In Process, One report in range
-                if (e.Report.PosReportType == PosReportType.InProcess || e.Report.PosReportType == PosReportType.Asynchronous)
+                if (e.Report.PosReportType == PosReportType.ModifyPosition)
                 {
                     return true;
                 }
@@ -1259,8 +1259,7 @@ namespace ZalraVo.Terminal.DataModel.Extensions
             if (e.Action == UpdateAction.Remove)
             {
                 //Only Filled and Partially Filled, can be more then one report in range
-                if (e.Report.PosReportType == PosReportType.InProcess || e.Report.PosReportType == PosReportType.Asynchronous
-                    || e.Report.PosReportType == PosReportType.Completed || e.Report.PosReportType == PosReportType.PartiallyCompleted)
+                if (e.Report.PosReportType == PosReportType.ModifyPosition || e.Report.PosReportType == PosReportType.ClosePosition)
                 {
                     return true;
                 }
@@ -1281,7 +1280,7 @@ namespace ZalraVo.Terminal.DataModel.Extensions
                 return str;
 
             //Only In Process, One report in range
-            if (e.Action == UpdateAction.Change && (e.Report.PosReportType == PosReportType.InProcess || e.Report.PosReportType == PosReportType.Asynchronous))
+            if (e.Action == UpdateAction.Change && (e.Report.PosReportType == PosReportType.ModifyPosition))
             {
                 str = string.Format(e.Report.PreviousPosition == null ? WPFLocalizeExtension.Engine.LocalizeDictionary.GetLocalizedString("Strings", "fmtStrPositionModified") : WPFLocalizeExtension.Engine.LocalizeDictionary.GetLocalizedString("Strings", "fmtStrPositionModified"), e.Report.Position.ToOrder().ToLocalizedStringShort());
             }
@@ -1296,8 +1295,7 @@ namespace ZalraVo.Terminal.DataModel.Extensions
             else if (e.Action == UpdateAction.Remove)
             {
                 //Only Filled and Partially Filled, can be more then one report in range
-                if (e.Report.PosReportType == PosReportType.InProcess || e.Report.PosReportType == PosReportType.Asynchronous
-                    || e.Report.PosReportType == PosReportType.Completed || e.Report.PosReportType == PosReportType.PartiallyCompleted)
+                if (e.Report.PosReportType == PosReportType.ModifyPosition || e.Report.PosReportType == PosReportType.ClosePosition)
                 {
                     // On close, the current position may already be empty, so the previous state
                     // is described when it is available.
@@ -1316,7 +1314,7 @@ namespace ZalraVo.Terminal.DataModel.Extensions
             string symbol = e.Report.Position.Symbol?.DisplayName;
 
             //Only In Process, One report in range
-            if (e.Action == UpdateAction.Change && (e.Report.PosReportType == PosReportType.InProcess || e.Report.PosReportType == PosReportType.Asynchronous))
+            if (e.Action == UpdateAction.Change && (e.Report.PosReportType == PosReportType.ModifyPosition))
             {
                 // A missing previous position means this update opened the position.
                 if (e.Report.PreviousPosition == null)
@@ -1334,8 +1332,7 @@ namespace ZalraVo.Terminal.DataModel.Extensions
             else if (e.Action == UpdateAction.Remove)
             {
                 //Only Filled and Partially Filled, can be more then one report in range
-                if (e.Report.PosReportType == PosReportType.InProcess || e.Report.PosReportType == PosReportType.Asynchronous
-                    || e.Report.PosReportType == PosReportType.Completed || e.Report.PosReportType == PosReportType.PartiallyCompleted)
+                if (e.Report.PosReportType == PosReportType.ModifyPosition || e.Report.PosReportType == PosReportType.ClosePosition)
                 {
                     return string.Format(WPFLocalizeExtension.Engine.LocalizeDictionary.GetLocalizedString("Strings", "fmtStrPositionClosedAlertName"), symbol);
                 }
@@ -1354,7 +1351,7 @@ namespace ZalraVo.Terminal.DataModel.Extensions
             var position = e.Report.Position;
 
             //Only In Process, One report in range
-            if (e.Action == UpdateAction.Change && (e.Report.PosReportType == PosReportType.InProcess || e.Report.PosReportType == PosReportType.Asynchronous))
+            if (e.Action == UpdateAction.Change && (e.Report.PosReportType == PosReportType.ModifyPosition))
             {
                 if (e.Report.PreviousPosition == null)
                     return string.Format(WPFLocalizeExtension.Engine.LocalizeDictionary.GetLocalizedString("Strings", "fmtStrPositionPlacedAlertDescription"),
@@ -1388,8 +1385,7 @@ namespace ZalraVo.Terminal.DataModel.Extensions
             else if (e.Action == UpdateAction.Remove)
             {
                 //Only Filled and Partially Filled, can be more then one report in range
-                if (e.Report.PosReportType == PosReportType.InProcess || e.Report.PosReportType == PosReportType.Asynchronous
-                    || e.Report.PosReportType == PosReportType.Completed || e.Report.PosReportType == PosReportType.PartiallyCompleted)
+                if (e.Report.PosReportType == PosReportType.ModifyPosition || e.Report.PosReportType == PosReportType.ClosePosition)
                 {
                     // The closed description uses the pre-close position's side, volume and
                     // settlement price, while keeping the symbol of the current report.
@@ -1411,7 +1407,7 @@ namespace ZalraVo.Terminal.DataModel.Extensions
                 return null;
 
             //Only In Process, One report in range
-            if (e.Action == UpdateAction.Change && (e.Report.PosReportType == PosReportType.InProcess || e.Report.PosReportType == PosReportType.Asynchronous))
+            if (e.Action == UpdateAction.Change && (e.Report.PosReportType == PosReportType.ModifyPosition))
             {
                 if (e.Report.PreviousPosition == null)
                     return WPFLocalizeExtension.Engine.LocalizeDictionary.GetLocalizedString("Strings", "doNotForgetToControlThePosition");
@@ -1428,8 +1424,7 @@ namespace ZalraVo.Terminal.DataModel.Extensions
             else if (e.Action == UpdateAction.Remove)
             {
                 //Only Filled and Partially Filled, can be more then one report in range
-                if (e.Report.PosReportType == PosReportType.InProcess || e.Report.PosReportType == PosReportType.Asynchronous
-                    || e.Report.PosReportType == PosReportType.Completed || e.Report.PosReportType == PosReportType.PartiallyCompleted)
+                if (e.Report.PosReportType == PosReportType.ModifyPosition || e.Report.PosReportType == PosReportType.ClosePosition)
                 {
                     return WPFLocalizeExtension.Engine.LocalizeDictionary.GetLocalizedString("Strings", "doNotForgetToCheckThePosition");
                 }
@@ -1450,10 +1445,10 @@ namespace ZalraVo.Terminal.DataModel.Extensions
                 if (e.Action == UpdateAction.Change)
                 {
                     //Only In Process, One report in range
-                    if (e.Report.PreviousPosition == null && (e.Report.PosReportType == PosReportType.InProcess || e.Report.PosReportType == PosReportType.Asynchronous))
+                    if (e.Report.PreviousPosition == null && (e.Report.PosReportType == PosReportType.ModifyPosition))
                         return new PushNotificationEventInfo(PushNotificationEventType.OrderCreated, symbol);
 
-                    if (e.Report.PosReportType == PosReportType.InProcess || e.Report.PosReportType == PosReportType.Asynchronous
+                    if (e.Report.PosReportType == PosReportType.ModifyPosition
                         || e.Report.PosReportType == PosReportType.Split || e.Report.PosReportType == PosReportType.ChargedSwap)
                     {
                         return new PushNotificationEventInfo(PushNotificationEventType.OrderModified, symbol);
@@ -1462,8 +1457,7 @@ namespace ZalraVo.Terminal.DataModel.Extensions
                 else if (e.Action == UpdateAction.Remove)
                 {
                     //Only Filled and Partially Filled, can be more then one report in range
-                    if (e.Report.PosReportType == PosReportType.InProcess || e.Report.PosReportType == PosReportType.Asynchronous
-                        || e.Report.PosReportType == PosReportType.Completed || e.Report.PosReportType == PosReportType.PartiallyCompleted)
+                    if (e.Report.PosReportType == PosReportType.ModifyPosition || e.Report.PosReportType == PosReportType.ClosePosition)
                     {
                         return new PushNotificationEventInfo(PushNotificationEventType.OrderClosed, symbol);
                     }
@@ -1482,7 +1476,7 @@ namespace ZalraVo.Terminal.DataModel.Extensions
                 return null;
 
             //Only In Process, One report in range
-            if (e.Action == UpdateAction.Change && (e.Report.PosReportType == PosReportType.InProcess || e.Report.PosReportType == PosReportType.Asynchronous))
+            if (e.Action == UpdateAction.Change && (e.Report.PosReportType == PosReportType.ModifyPosition))
             {
                 return e.Report.Position.PosModified;
             }
@@ -1497,8 +1491,7 @@ namespace ZalraVo.Terminal.DataModel.Extensions
             else if (e.Action == UpdateAction.Remove)
             {
                 //Only Filled and Partially Filled, can be more then one report in range
-                if (e.Report.PosReportType == PosReportType.InProcess || e.Report.PosReportType == PosReportType.Asynchronous
-                    || e.Report.PosReportType == PosReportType.Completed || e.Report.PosReportType == PosReportType.PartiallyCompleted)
+                if (e.Report.PosReportType == PosReportType.ModifyPosition || e.Report.PosReportType == PosReportType.ClosePosition)
                 {
                     return e.Report.Position.PosModified;
                 }
