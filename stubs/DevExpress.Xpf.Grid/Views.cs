@@ -4,7 +4,6 @@ using System.Collections.ObjectModel;
 using System.Windows;
 using System.Windows.Controls;
 using DevExpress.Xpf.Grid.Native;
-using DevExpress.Xpf.Printing;
 
 namespace DevExpress.Xpf.Grid
 {
@@ -20,7 +19,7 @@ namespace DevExpress.Xpf.Grid
         Excel
     }
 
-    public class DataViewBase : Control, IPrintableControl
+    public class DataViewBase : Control
     {
         public static readonly DependencyProperty FocusedRowHandleProperty =
             DependencyProperty.Register("FocusedRowHandle", typeof(int), typeof(DataViewBase),

@@ -52,7 +52,7 @@ namespace ZalraVo.Terminal.Misc.Reports
                     link.ExportToCsv(fileName);
                     break;
                 default:
-                    link.ExportToXlsx(fileName);
+                    link.ExportToXlsx(fileName, exportTo == ExportTo.XlsxValue);
                     break;
             }
         }
