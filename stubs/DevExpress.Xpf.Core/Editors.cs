@@ -189,7 +189,7 @@ namespace DevExpress.Xpf.Editors
                     : EditValue is IConvertible && !(EditValue is string) ? Convert.ChangeType(text, EditValue.GetType(), CultureInfo.InvariantCulture)
                     : text;
             }
-            catch (Exception e) when (e is FormatException || e is OverflowException)
+            catch (Exception e) when (e is FormatException || e is InvalidCastException || e is OverflowException)
             {
             }
         }
