@@ -1,6 +1,10 @@
-// Stand-in for DevExpress WPF, which no registry serves: a flyout that keeps where and whether it is open.
+// Stand-in for DevExpress WPF, which no registry serves: a flyout that shows its content in a popup at its placement target only while it is open.
+using System;
+using System.Globalization;
 using System.Windows;
 using System.Windows.Controls;
+using System.Windows.Controls.Primitives;
+using System.Windows.Data;
 using System.Windows.Markup;
 
 [assembly: XmlnsDefinition("http://schemas.devexpress.com/winfx/2008/xaml/editors/flyout", "DevExpress.Xpf.Editors.Flyout")]
@@ -15,6 +19,10 @@ namespace DevExpress.Xpf.Editors.Flyout
         Bottom
     }
 
+    /// <summary>
+    /// Its template is a popup that holds the content, open while IsOpen, placed beside
+    /// PlacementTarget with the offsets.
+    /// </summary>
     public class FlyoutControl : ContentControl
     {
         public static readonly DependencyProperty IsOpenProperty =
@@ -32,6 +40,13 @@ namespace DevExpress.Xpf.Editors.Flyout
 
         public static readonly DependencyProperty VerticalOffsetProperty =
             DependencyProperty.Register("VerticalOffset", typeof(double), typeof(FlyoutControl), new PropertyMetadata(0d));
+
+        private static readonly ControlTemplate PopupTemplate = CreatePopupTemplate();
+
+        public FlyoutControl()
+        {
+            Template = PopupTemplate;
+        }
 
         public bool IsOpen
         {
@@ -61,6 +76,36 @@ namespace DevExpress.Xpf.Editors.Flyout
         {
             get { return (double)GetValue(VerticalOffsetProperty); }
             set { SetValue(VerticalOffsetProperty, value); }
+        }
+    
+        private static ControlTemplate CreatePopupTemplate()
+        {
+            var popup = new FrameworkElementFactory(typeof(Popup));
+            popup.SetValue(Popup.IsOpenProperty, new TemplateBindingExtension(IsOpenProperty));
+            popup.SetValue(Popup.PlacementTargetProperty, new TemplateBindingExtension(PlacementTargetProperty));
+            popup.SetValue(Popup.HorizontalOffsetProperty, new TemplateBindingExtension(HorizontalOffsetProperty));
+            popup.SetValue(Popup.VerticalOffsetProperty, new TemplateBindingExtension(VerticalOffsetProperty));
+            popup.SetBinding(Popup.PlacementProperty, new Binding(nameof(Placement)) { RelativeSource = RelativeSource.TemplatedParent, Converter = new PlacementConverter() });
+            popup.AppendChild(new FrameworkElementFactory(typeof(ContentPresenter)));
+            var template = new ControlTemplate(typeof(FlyoutControl)) { VisualTree = popup };
+            template.Seal();
+            return template;
+        }
+
+        /// <summary>
+        /// A flyout placement is the popup placement of the same name.
+        /// </summary>
+        private class PlacementConverter : IValueConverter
+        {
+            public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
+            {
+                return Enum.Parse<PlacementMode>(value.ToString());
+            }
+
+            public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
+            {
+                throw new NotSupportedException();
+            }
         }
     }
 }

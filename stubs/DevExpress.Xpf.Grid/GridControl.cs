@@ -1,13 +1,19 @@
-// Stand-in for DevExpress WPF, which no registry serves: the grid control, which keeps its items, selection, columns, view and filters, gives its rows back by handle and saves its column layout to XML.
+// Stand-in for DevExpress WPF, which no registry serves: the grid control, which shows its view, keeps its items through its fixed filter, filter criteria and row filter, keeps its selection in step with the view's rows, runs its own mouse and key bindings for a row, gives its rows back by handle and saves its column layout to XML.
 using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
+using System.Collections.Specialized;
+using System.ComponentModel;
+using System.Globalization;
 using System.Linq;
 using System.Windows;
 using System.Windows.Automation.Peers;
 using System.Windows.Controls;
+using System.Windows.Data;
+using System.Windows.Input;
 using System.Windows.Markup;
+using System.Windows.Media;
 using System.Xml.Linq;
 using DevExpress.Data.Filtering;
 using DevExpress.Xpf.Core.Serialization;
@@ -39,33 +45,36 @@ namespace DevExpress.Xpf.Grid
     public delegate void ItemsSourceChangedEventHandler(object sender, ItemsSourceChangedEventArgs e);
 
     /// <summary>
-    /// Rows are the items of ItemsSource in their order: a row's handle is its index, and every
-    /// row is visible.
+    /// Rows are the items of ItemsSource that pass the fixed filter, the filter criteria and
+    /// CustomRowFilter, in their order: a row's handle is its index among them.
     /// </summary>
     public class DataControlBase : Control
     {
         public static readonly DependencyProperty ItemsSourceProperty =
             DependencyProperty.Register("ItemsSource", typeof(object), typeof(DataControlBase),
-                new PropertyMetadata(null, (d, e) => ((DataControlBase)d).ItemsSourceChanged?.Invoke(d, new ItemsSourceChangedEventArgs(e.OldValue, e.NewValue))));
+                new PropertyMetadata(null, (d, e) => ((DataControlBase)d).OnItemsSourceChanged(e.OldValue, e.NewValue)));
 
         public static readonly DependencyProperty SelectedItemProperty =
             DependencyProperty.Register("SelectedItem", typeof(object), typeof(DataControlBase),
-                new FrameworkPropertyMetadata(null, FrameworkPropertyMetadataOptions.BindsTwoWayByDefault));
+                new FrameworkPropertyMetadata(null, FrameworkPropertyMetadataOptions.BindsTwoWayByDefault, (d, e) => ((DataControlBase)d).OnSelectedItemChanged(e.NewValue)));
 
         public static readonly DependencyProperty SelectedItemsProperty =
-            DependencyProperty.Register("SelectedItems", typeof(IList), typeof(DataControlBase), new PropertyMetadata(null));
+            DependencyProperty.Register("SelectedItems", typeof(IList), typeof(DataControlBase),
+                new PropertyMetadata(null, (d, e) => ((DataControlBase)d).OnSelectedItemsChanged(e.OldValue as INotifyCollectionChanged, e.NewValue as INotifyCollectionChanged)));
 
         public static readonly DependencyProperty SelectionModeProperty =
             DependencyProperty.Register("SelectionMode", typeof(MultiSelectMode), typeof(DataControlBase), new PropertyMetadata(MultiSelectMode.None));
 
         public static readonly DependencyProperty FilterCriteriaProperty =
-            DependencyProperty.Register("FilterCriteria", typeof(CriteriaOperator), typeof(DataControlBase), new PropertyMetadata(null));
+            DependencyProperty.Register("FilterCriteria", typeof(CriteriaOperator), typeof(DataControlBase), new PropertyMetadata(null, (d, e) => ((DataControlBase)d).RefreshData()));
 
         public static readonly DependencyProperty FilterStringProperty =
             DependencyProperty.Register("FilterString", typeof(string), typeof(DataControlBase), new PropertyMetadata(null));
 
         public static readonly DependencyProperty FixedFilterProperty =
-            DependencyProperty.Register("FixedFilter", typeof(CriteriaOperator), typeof(DataControlBase), new PropertyMetadata(null));
+            DependencyProperty.Register("FixedFilter", typeof(CriteriaOperator), typeof(DataControlBase), new PropertyMetadata(null, (d, e) => ((DataControlBase)d).RefreshData()));
+
+        private ICollectionView rows;
 
         public DataControlBase()
         {
@@ -121,19 +130,37 @@ namespace DevExpress.Xpf.Grid
         /// </summary>
         protected AutomationPeer AutomationPeer => UIElementAutomationPeer.FromElement(this);
 
-        protected IList<object> Rows => (ItemsSource as IEnumerable)?.Cast<object>().ToList() ?? new List<object>();
+        protected IList<object> Rows => rows?.Cast<object>().ToList() ?? new List<object>();
 
-        public int VisibleRowCount => Rows.Count;
+        /// <summary>
+        /// The rows the view shows: the items of ItemsSource that pass the filters.
+        /// </summary>
+        internal ICollectionView RowsView => rows;
+
+        /// <summary>
+        /// The view that draws the rows; it follows the grid's rows and selection.
+        /// </summary>
+        internal DataViewBase DataView { get; set; }
+
+        /// <summary>
+        /// Set while the view writes the user's selection to the grid, so the grid does not
+        /// write it back.
+        /// </summary>
+        internal bool SelectionFromRows { get; set; }
+
+        public int VisibleRowCount => rows is CollectionView view ? view.Count : 0;
 
         public object GetRow(int rowHandle)
         {
-            var rows = Rows;
-            return rowHandle >= 0 && rowHandle < rows.Count ? rows[rowHandle] : null;
+            return rows is CollectionView view && rowHandle >= 0 && rowHandle < view.Count ? view.GetItemAt(rowHandle) : null;
         }
 
+        /// <summary>
+        /// The item at the index in ItemsSource, whether the filters show it or not.
+        /// </summary>
         public object GetRowByListIndex(int listSourceRowIndex)
         {
-            return GetRow(listSourceRowIndex);
+            return ItemsSource is IList items && listSourceRowIndex >= 0 && listSourceRowIndex < items.Count ? items[listSourceRowIndex] : null;
         }
 
         public int GetRowHandleByVisibleIndex(int visibleIndex)
@@ -154,6 +181,7 @@ namespace DevExpress.Xpf.Grid
             var row = GetRow(rowHandle);
             if (row != null && SelectedItems != null && !SelectedItems.Contains(row))
                 SelectedItems.Add(row);
+            DataView?.ShowSelection();
         }
 
         public void SelectAll()
@@ -163,16 +191,22 @@ namespace DevExpress.Xpf.Grid
             foreach (var row in Rows)
                 if (!SelectedItems.Contains(row))
                     SelectedItems.Add(row);
+            DataView?.ShowSelection();
         }
 
         public void UnselectAll()
         {
             SelectedItems?.Clear();
             SelectedItem = null;
+            DataView?.ShowSelection();
         }
 
+        /// <summary>
+        /// Filters the items again.
+        /// </summary>
         public void RefreshData()
         {
+            rows?.Refresh();
         }
 
         public void BeginDataUpdate()
@@ -187,22 +221,105 @@ namespace DevExpress.Xpf.Grid
         {
             return true;
         }
+
+        /// <summary>
+        /// Whether the item passes the fixed filter and the filter criteria.
+        /// </summary>
+        internal virtual bool IsRowVisible(object row)
+        {
+            return Fits(FixedFilter, row) && Fits(FilterCriteria, row);
+        }
+
+        /// <summary>
+        /// The value of the row's property that the field names, or null.
+        /// </summary>
+        internal static object GetFieldValue(object row, string fieldName)
+        {
+            return row == null || string.IsNullOrEmpty(fieldName) ? null : row.GetType().GetProperty(fieldName)?.GetValue(row);
+        }
+
+        /// <summary>
+        /// A field equals a value when both are equal or read the same as text (markup and code
+        /// give booleans as "True" and "False"); an or group fits when one of its operands does.
+        /// </summary>
+        private static bool Fits(CriteriaOperator criteria, object row)
+        {
+            switch (criteria)
+            {
+                case BinaryOperator binary:
+                    var value = GetFieldValue(row, binary.PropertyName);
+                    return Equals(value, binary.Value)
+                           || string.Equals(Convert.ToString(value, CultureInfo.InvariantCulture), Convert.ToString(binary.Value, CultureInfo.InvariantCulture));
+                case GroupOperator group:
+                    return group.Operands.Any(o => Fits(o, row));
+                default:
+                    return true;
+            }
+        }
+
+        private void OnItemsSourceChanged(object oldItemsSource, object newItemsSource)
+        {
+            var items = newItemsSource as IEnumerable;
+            rows = items is IList list ? new ListCollectionView(list) : items != null ? new CollectionView(items) : null;
+            if (rows != null)
+                rows.Filter = IsRowVisible;
+            ItemsSourceChanged?.Invoke(this, new ItemsSourceChangedEventArgs(oldItemsSource, newItemsSource));
+            DataView?.ShowRows();
+        }
+
+        /// <summary>
+        /// An item set from outside becomes the only selected one unless it is selected already.
+        /// </summary>
+        private void OnSelectedItemChanged(object item)
+        {
+            if (SelectionFromRows)
+                return;
+            if (SelectedItems != null && !SelectedItems.Contains(item))
+            {
+                SelectedItems.Clear();
+                if (item != null)
+                    SelectedItems.Add(item);
+            }
+            DataView?.ShowSelection();
+        }
+
+        private void OnSelectedItemsChanged(INotifyCollectionChanged oldItems, INotifyCollectionChanged newItems)
+        {
+            if (oldItems != null)
+                oldItems.CollectionChanged -= SelectedItems_CollectionChanged;
+            if (newItems != null)
+                newItems.CollectionChanged += SelectedItems_CollectionChanged;
+            DataView?.ShowSelection();
+        }
+
+        private void SelectedItems_CollectionChanged(object sender, NotifyCollectionChangedEventArgs e)
+        {
+            if (!SelectionFromRows)
+                DataView?.ShowSelection();
+        }
     }
 
+    /// <summary>
+    /// Shows its view, which draws the rows; the view and the columns are its logical children,
+    /// so their bindings read the grid's DataContext.
+    /// </summary>
     public class GridControl : DataControlBase
     {
         public static readonly DependencyProperty ViewProperty =
             DependencyProperty.Register("View", typeof(GridViewBase), typeof(GridControl),
-                new PropertyMetadata(null, (d, e) =>
-                {
-                    if (e.NewValue is GridViewBase view)
-                        view.Grid = (GridControl)d;
-                }));
+                new PropertyMetadata(null, (d, e) => ((GridControl)d).OnViewChanged((GridViewBase)e.OldValue, (GridViewBase)e.NewValue)));
+
+        /// <summary>
+        /// The routed event that CustomRowFilter's arguments carry, so that a handler can mark them handled.
+        /// </summary>
+        private static readonly RoutedEvent CustomRowFilterEvent =
+            EventManager.RegisterRoutedEvent("CustomRowFilter", RoutingStrategy.Direct, typeof(RowFilterEventHandler), typeof(GridControl));
 
         private readonly HashSet<int> expandedGroupRows = new HashSet<int>();
 
         public GridControl()
         {
+            Columns.CollectionChanged += Columns_CollectionChanged;
             View = new TableView();
         }
 
@@ -240,16 +357,101 @@ namespace DevExpress.Xpf.Grid
 
         public bool ShowTotalSummary { get; set; }
 
+        protected override IEnumerator LogicalChildren => new object[] { View }.Where(v => v != null).Concat(Columns).GetEnumerator();
+
+        protected override int VisualChildrenCount => View == null ? 0 : 1;
+
         /// <summary>
         /// The text a cell shows: the row's value of the column's field, as CustomColumnDisplayText gives it.
         /// </summary>
         public string GetCellDisplayText(int rowHandle, GridColumn column)
         {
             var row = GetRow(rowHandle);
-            var property = row == null || string.IsNullOrEmpty(column.FieldName) ? null : row.GetType().GetProperty(column.FieldName);
-            var args = new CustomColumnDisplayTextEventArgs { Column = column, Row = row, DisplayText = property?.GetValue(row)?.ToString() ?? string.Empty };
+            return GetDisplayText(column, row, GetFieldValue(row, column.FieldName));
+        }
+
+        /// <summary>
+        /// The value's text as CustomColumnDisplayText gives it for the column and row.
+        /// </summary>
+        internal string GetDisplayText(GridColumn column, object row, object value)
+        {
+            var args = new CustomColumnDisplayTextEventArgs { Column = column, Row = row, DisplayText = value?.ToString() ?? string.Empty };
             CustomColumnDisplayText?.Invoke(this, args);
             return args.DisplayText;
+        }
+
+        /// <summary>
+        /// A mouse or key gesture on a row runs the grid's own binding for it, which the row would
+        /// otherwise take for its selection.
+        /// </summary>
+        internal void ExecuteInputBinding(InputEventArgs e)
+        {
+            foreach (InputBinding binding in InputBindings)
+            {
+                if (binding.Gesture != null && binding.Gesture.Matches(this, e) && binding.Command != null && binding.Command.CanExecute(binding.CommandParameter))
+                {
+                    binding.Command.Execute(binding.CommandParameter);
+                    e.Handled = true;
+                    return;
+                }
+            }
+        }
+
+        /// <summary>
+        /// After the fixed filter and the criteria, CustomRowFilter may show or hide the row; it
+        /// is given the row's index in ItemsSource.
+        /// </summary>
+        internal override bool IsRowVisible(object row)
+        {
+            var visible = base.IsRowVisible(row);
+            if (CustomRowFilter == null)
+                return visible;
+            var args = new RowFilterEventArgs { RoutedEvent = CustomRowFilterEvent, ListSourceRowIndex = (ItemsSource as IList)?.IndexOf(row) ?? -1, Visible = visible };
+            CustomRowFilter(this, args);
+            return args.Visible;
+        }
+
+        protected override Visual GetVisualChild(int index)
+        {
+            return View;
+        }
+
+        protected override Size MeasureOverride(Size constraint)
+        {
+            View?.Measure(constraint);
+            return View?.DesiredSize ?? default;
+        }
+
+        protected override Size ArrangeOverride(Size arrangeBounds)
+        {
+            View?.Arrange(new Rect(arrangeBounds));
+            return arrangeBounds;
+        }
+
+        private void OnViewChanged(GridViewBase oldView, GridViewBase newView)
+        {
+            if (oldView != null)
+            {
+                RemoveVisualChild(oldView);
+                RemoveLogicalChild(oldView);
+            }
+            if (newView != null)
+            {
+                AddLogicalChild(newView);
+                AddVisualChild(newView);
+                newView.Grid = this;
+            }
+            DataView = newView;
+            InvalidateMeasure();
+        }
+
+        private void Columns_CollectionChanged(object sender, NotifyCollectionChangedEventArgs e)
+        {
+            foreach (var column in e.OldItems?.Cast<object>() ?? Enumerable.Empty<object>())
+                RemoveLogicalChild(column);
+            foreach (var column in e.NewItems?.Cast<object>() ?? Enumerable.Empty<object>())
+                AddLogicalChild(column);
+            View?.ShowColumns();
         }
 
         /// <summary>

@@ -1,8 +1,16 @@
-// Stand-in for DevExpress WPF, which no registry serves: the grid's table view, which keeps its display options and the focused row and moves focus over the grid's rows.
+// Stand-in for DevExpress WPF, which no registry serves: the grid's table view, which draws the grid's rows and columns in a WPF DataGrid, keeps the selection and the focused row in step with it, finds the row and column under a point or element, and shows its row, column and header menus.
 using System;
+using System.Collections;
+using System.Collections.Generic;
 using System.Collections.ObjectModel;
+using System.Collections.Specialized;
+using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
+using System.Windows.Controls.Primitives;
+using System.Windows.Input;
+using System.Windows.Media;
+using DevExpress.Xpf.Bars;
 using DevExpress.Xpf.Grid.Native;
 using DevExpress.Xpf.Printing;
 
@@ -20,6 +28,10 @@ namespace DevExpress.Xpf.Grid
         Excel
     }
 
+    /// <summary>
+    /// Draws the rows of its grid in a DataGrid (its template): one column per visible grid
+    /// column, one RowControl per row, whose DataContext is the row's RowData.
+    /// </summary>
     public class DataViewBase : Control, IPrintableControl
     {
         public static readonly DependencyProperty FocusedRowHandleProperty =
@@ -32,7 +44,18 @@ namespace DevExpress.Xpf.Grid
         public static readonly DependencyProperty NavigationStyleProperty =
             DependencyProperty.Register("NavigationStyle", typeof(GridViewNavigationStyle), typeof(DataViewBase), new PropertyMetadata(GridViewNavigationStyle.Cell));
 
+        private const string RowsPartName = "PART_Rows";
+
+        private static readonly ControlTemplate RowsTemplate = CreateRowsTemplate();
+
         private SelectionStrategyBase selectionStrategy;
+
+        private bool showingSelection;
+
+        public DataViewBase()
+        {
+            Template = RowsTemplate;
+        }
 
         public static bool DisableOptimizedModeVerification { get; set; }
 
@@ -57,6 +80,11 @@ namespace DevExpress.Xpf.Grid
         public bool IsColumnChooserVisible { get; private set; }
 
         internal DataControlBase DataControl { get; set; }
+
+        /// <summary>
+        /// The DataGrid that draws the rows, once the template is applied.
+        /// </summary>
+        private protected DataGrid RowsGrid { get; private set; }
 
         private SelectionStrategyBase SelectionStrategy => selectionStrategy ??= CreateSelectionStrategy();
 
@@ -94,19 +122,117 @@ namespace DevExpress.Xpf.Grid
         }
 
         /// <summary>
-        /// Rows get no elements of their own here.
+        /// The row's RowControl, or null while the row is scrolled out of sight.
         /// </summary>
         public FrameworkElement GetRowElementByRowHandle(int rowHandle)
         {
-            return null;
+            return rowHandle < 0 ? null : RowsGrid?.ItemContainerGenerator.ContainerFromIndex(rowHandle) as FrameworkElement;
         }
 
         public void ScrollIntoView(object row)
         {
+            if (row != null && RowsGrid != null && RowsGrid.Items.Contains(row))
+                RowsGrid.ScrollIntoView(row);
         }
 
         public FrameworkElement GetCellElementByRowHandleAndColumn(int rowHandle, ColumnBase column)
         {
+            var cells = RowsGrid?.Columns.OfType<GridColumnCells>().FirstOrDefault(c => c.Column == column);
+            var content = GetRowElementByRowHandle(rowHandle) is RowControl row ? cells?.GetCellContent(row) : null;
+            return content?.Parent as FrameworkElement ?? content;
+        }
+
+        public override void OnApplyTemplate()
+        {
+            base.OnApplyTemplate();
+            if (RowsGrid != null)
+            {
+                RowsGrid.SelectionChanged -= RowsGrid_SelectionChanged;
+                RowsGrid.CurrentCellChanged -= RowsGrid_CurrentCellChanged;
+            }
+            RowsGrid = GetTemplateChild(RowsPartName) as DataGrid;
+            if (RowsGrid == null)
+                return;
+            RowsGrid.SelectionChanged += RowsGrid_SelectionChanged;
+            RowsGrid.CurrentCellChanged += RowsGrid_CurrentCellChanged;
+            ShowColumns();
+            ShowRows();
+        }
+
+        /// <summary>
+        /// The rows of the grid, as its filters leave them.
+        /// </summary>
+        internal void ShowRows()
+        {
+            if (RowsGrid == null || DataControl == null)
+                return;
+            RowsGrid.SelectionMode = DataControl.SelectionMode == MultiSelectMode.Row ? DataGridSelectionMode.Extended : DataGridSelectionMode.Single;
+            RowsGrid.ItemsSource = DataControl.RowsView;
+            ShowSelection();
+        }
+
+        /// <summary>
+        /// One column of cells for each column of the grid.
+        /// </summary>
+        internal void ShowColumns()
+        {
+            if (RowsGrid == null || DataControl is not GridControl grid)
+                return;
+            RowsGrid.Columns.Clear();
+            foreach (var column in grid.Columns)
+                RowsGrid.Columns.Add(new GridColumnCells(grid, column));
+        }
+
+        /// <summary>
+        /// Selects in the DataGrid the grid's selected items, or its selected item alone.
+        /// </summary>
+        internal void ShowSelection()
+        {
+            if (RowsGrid == null || DataControl == null || DataControl.SelectionFromRows)
+                return;
+            showingSelection = true;
+            try
+            {
+                if (RowsGrid.SelectionMode == DataGridSelectionMode.Single)
+                {
+                    RowsGrid.SelectedItem = DataControl.SelectedItem;
+                }
+                else
+                {
+                    var selected = DataControl.SelectedItems?.Cast<object>().ToList() ?? new List<object>();
+                    if (selected.Count == 0 && DataControl.SelectedItem != null)
+                        selected.Add(DataControl.SelectedItem);
+                    foreach (var item in RowsGrid.SelectedItems.Cast<object>().Except(selected).ToList())
+                        RowsGrid.SelectedItems.Remove(item);
+                    foreach (var item in selected.Where(i => !RowsGrid.SelectedItems.Contains(i) && RowsGrid.Items.Contains(i)))
+                        RowsGrid.SelectedItems.Add(item);
+                }
+            }
+            finally
+            {
+                showingSelection = false;
+            }
+        }
+
+        /// <summary>
+        /// The row and the column of the cell that holds the element, looked for up to this view.
+        /// </summary>
+        private protected TableViewHitInfo CalcHitInfoCore(DependencyObject element)
+        {
+            var row = FindAncestor<RowControl>(element);
+            var rowHandle = row == null || RowsGrid == null ? int.MinValue : RowsGrid.ItemContainerGenerator.IndexFromContainer(row);
+            return new TableViewHitInfo(rowHandle, (FindAncestor<DataGridCell>(element)?.Column as GridColumnCells)?.Column as GridColumn);
+        }
+
+        /// <summary>
+        /// The element or its nearest parent of the type, looked for up to this view.
+        /// </summary>
+        private protected T FindAncestor<T>(DependencyObject element)
+            where T : DependencyObject
+        {
+            for (var current = element; current != null && current != this; current = current is Visual ? VisualTreeHelper.GetParent(current) : LogicalTreeHelper.GetParent(current))
+                if (current is T found)
+                    return found;
             return null;
         }
 
@@ -115,9 +241,70 @@ namespace DevExpress.Xpf.Grid
             return new SelectionStrategyBase(this);
         }
 
+        private static ControlTemplate CreateRowsTemplate()
+        {
+            var rows = new FrameworkElementFactory(typeof(RowsGrid), RowsPartName);
+            var template = new ControlTemplate(typeof(DataViewBase)) { VisualTree = rows };
+            template.Seal();
+            return template;
+        }
+
         private void OnFocusedRowHandleChanged(int oldRowHandle)
         {
             SelectionStrategy.OnFocusedRowHandleChanged(oldRowHandle);
+            var row = DataControl?.GetRow(FocusedRowHandle);
+            if (RowsGrid != null && row != null && !Equals(RowsGrid.CurrentItem, row))
+            {
+                RowsGrid.CurrentItem = row;
+                RowsGrid.ScrollIntoView(row);
+            }
+        }
+
+        /// <summary>
+        /// The user's selection becomes the grid's: the DataGrid's selected item and the items
+        /// added to and removed from its selection.
+        /// </summary>
+        private void RowsGrid_SelectionChanged(object sender, SelectionChangedEventArgs e)
+        {
+            if (showingSelection || e.OriginalSource != RowsGrid || DataControl == null)
+                return;
+            DataControl.SelectionFromRows = true;
+            try
+            {
+                var selectedItems = DataControl.SelectedItems;
+                if (selectedItems != null && !selectedItems.IsReadOnly && !selectedItems.IsFixedSize)
+                {
+                    foreach (var item in e.RemovedItems)
+                        selectedItems.Remove(item);
+                    foreach (var item in e.AddedItems)
+                        if (!selectedItems.Contains(item))
+                            selectedItems.Add(item);
+                }
+                DataControl.SetCurrentValue(DataControlBase.SelectedItemProperty, RowsGrid.SelectedItem);
+            }
+            finally
+            {
+                DataControl.SelectionFromRows = false;
+            }
+        }
+
+        /// <summary>
+        /// The row of the DataGrid's current cell becomes the focused row.
+        /// </summary>
+        private void RowsGrid_CurrentCellChanged(object sender, EventArgs e)
+        {
+            var rowHandle = RowsGrid.CurrentItem == null ? -1 : RowsGrid.Items.IndexOf(RowsGrid.CurrentItem);
+            if (rowHandle < 0 || DataControl == null)
+                return;
+            DataControl.SelectionFromRows = true;
+            try
+            {
+                SetCurrentValue(FocusedRowHandleProperty, rowHandle);
+            }
+            finally
+            {
+                DataControl.SelectionFromRows = false;
+            }
         }
     }
 
@@ -141,16 +328,36 @@ namespace DevExpress.Xpf.Grid
         public DataTemplate PrintGroupRowTemplate { get; set; }
     }
 
+    /// <summary>
+    /// A right click on a column header shows ColumnMenuCustomizations and the items of
+    /// ColumnHeaderContextMenu (unless ShowGridMenu handles it), on a row RowCellMenuCustomizations;
+    /// these items are the view's logical children, so they bind to its DataContext.
+    /// </summary>
     public class TableView : GridViewBase
     {
         public static readonly DependencyProperty AutoWidthProperty =
             DependencyProperty.Register("AutoWidth", typeof(bool), typeof(TableView), new PropertyMetadata(false));
 
         public static readonly DependencyProperty ShowHorizontalLinesProperty =
-            DependencyProperty.Register("ShowHorizontalLines", typeof(bool), typeof(TableView), new PropertyMetadata(true));
+            DependencyProperty.Register("ShowHorizontalLines", typeof(bool), typeof(TableView), new PropertyMetadata(true, (d, e) => ((TableView)d).ShowLines()));
 
         public static readonly DependencyProperty ShowVerticalLinesProperty =
-            DependencyProperty.Register("ShowVerticalLines", typeof(bool), typeof(TableView), new PropertyMetadata(true));
+            DependencyProperty.Register("ShowVerticalLines", typeof(bool), typeof(TableView), new PropertyMetadata(true, (d, e) => ((TableView)d).ShowLines()));
+
+        /// <summary>
+        /// The routed event that ShowGridMenu's arguments carry, so that a handler can mark them handled.
+        /// </summary>
+        private static readonly RoutedEvent ShowGridMenuEvent =
+            EventManager.RegisterRoutedEvent("ShowGridMenu", RoutingStrategy.Direct, typeof(GridMenuEventHandler), typeof(TableView));
+
+        private object columnHeaderContextMenu;
+
+        public TableView()
+        {
+            RowCellMenuCustomizations.CollectionChanged += MenuCustomizations_CollectionChanged;
+            ColumnMenuCustomizations.CollectionChanged += MenuCustomizations_CollectionChanged;
+            MouseRightButtonUp += TableView_MouseRightButtonUp;
+        }
 
         public bool AutoWidth
         {
@@ -201,7 +408,18 @@ namespace DevExpress.Xpf.Grid
         /// <summary>
         /// The menu shown on a column header (a bar manager with its popup menu).
         /// </summary>
-        public object ColumnHeaderContextMenu { get; set; }
+        public object ColumnHeaderContextMenu
+        {
+            get { return columnHeaderContextMenu; }
+            set
+            {
+                if (columnHeaderContextMenu != null)
+                    RemoveLogicalChild(columnHeaderContextMenu);
+                columnHeaderContextMenu = value;
+                if (value != null)
+                    AddLogicalChild(value);
+            }
+        }
 
         public Style RowStyle { get; set; }
 
@@ -215,14 +433,20 @@ namespace DevExpress.Xpf.Grid
 
         public ObservableCollection<object> ColumnMenuCustomizations { get; } = new ObservableCollection<object>();
 
+        protected override IEnumerator LogicalChildren =>
+            RowCellMenuCustomizations.Concat(ColumnMenuCustomizations).Concat(new[] { columnHeaderContextMenu }.Where(m => m != null)).GetEnumerator();
+
+        /// <summary>
+        /// The row and column at the point, which is given relative to the grid (the view fills it).
+        /// </summary>
         public TableViewHitInfo CalcHitInfo(Point point)
         {
-            return new TableViewHitInfo();
+            return CalcHitInfoCore(InputHitTest(point) as DependencyObject);
         }
 
         public TableViewHitInfo CalcHitInfo(DependencyObject element)
         {
-            return new TableViewHitInfo();
+            return CalcHitInfoCore(element);
         }
 
         public void BestFitColumns()
@@ -231,6 +455,58 @@ namespace DevExpress.Xpf.Grid
 
         public void BestFitColumn(GridColumn column)
         {
+        }
+
+        public override void OnApplyTemplate()
+        {
+            base.OnApplyTemplate();
+            ShowLines();
+            if (RowsGrid != null)
+                RowsGrid.HeadersVisibility = ShowColumnHeaders ? DataGridHeadersVisibility.Column : DataGridHeadersVisibility.None;
+        }
+
+        private void ShowLines()
+        {
+            if (RowsGrid != null)
+                RowsGrid.GridLinesVisibility = ShowHorizontalLines
+                    ? ShowVerticalLines ? DataGridGridLinesVisibility.All : DataGridGridLinesVisibility.Horizontal
+                    : ShowVerticalLines ? DataGridGridLinesVisibility.Vertical : DataGridGridLinesVisibility.None;
+        }
+
+        private void MenuCustomizations_CollectionChanged(object sender, NotifyCollectionChangedEventArgs e)
+        {
+            foreach (var item in e.OldItems?.Cast<object>() ?? Enumerable.Empty<object>())
+                RemoveLogicalChild(item);
+            foreach (var item in e.NewItems?.Cast<object>() ?? Enumerable.Empty<object>())
+                AddLogicalChild(item);
+        }
+
+        private void TableView_MouseRightButtonUp(object sender, MouseButtonEventArgs e)
+        {
+            IEnumerable<object> items;
+            var source = e.OriginalSource as DependencyObject;
+            if (FindAncestor<DataGridColumnHeader>(source) != null)
+            {
+                var args = new GridMenuEventArgs { RoutedEvent = ShowGridMenuEvent, MenuType = GridMenuType.Column };
+                ShowGridMenu?.Invoke(this, args);
+                if (args.Handled)
+                    return;
+                var headerMenu = (columnHeaderContextMenu as BarManager)?.Child as PopupMenuBase;
+                items = ColumnMenuCustomizations.Concat(headerMenu?.Items ?? Enumerable.Empty<object>());
+            }
+            else if (FindAncestor<RowControl>(source) != null)
+            {
+                items = RowCellMenuCustomizations;
+            }
+            else
+            {
+                return;
+            }
+            if (items.Any())
+            {
+                PopupMenuBase.ShowMenu(items, this);
+                e.Handled = true;
+            }
         }
     }
 }
