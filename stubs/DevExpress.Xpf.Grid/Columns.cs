@@ -1,4 +1,4 @@
-// Stand-in for DevExpress WPF, which no registry serves: grid columns and summary items as plain elements that keep what markup and code set on them.
+// Stand-in for DevExpress WPF, which no registry serves: grid columns and summary items as plain elements that keep what markup and code set on them; a column's actual width is that of its drawn cells.
 using System;
 using System.Collections.ObjectModel;
 using System.ComponentModel;
@@ -114,9 +114,14 @@ namespace DevExpress.Xpf.Grid
         }
 
         /// <summary>
-        /// Nothing is laid out here, so the rendered width is the width set.
+        /// The width of the column's cells as drawn; the width set while the column is not drawn.
         /// </summary>
-        public double ActualWidth => double.IsNaN(Width.Value) ? 0d : Width.Value;
+        public double ActualWidth => Cells?.ActualWidth ?? (double.IsNaN(Width.Value) ? 0d : Width.Value);
+
+        /// <summary>
+        /// The DataGrid column that draws the column's cells.
+        /// </summary>
+        internal System.Windows.Controls.DataGridColumn Cells { get; set; }
 
         public BaseEditSettings EditSettings
         {

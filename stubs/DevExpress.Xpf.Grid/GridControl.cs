@@ -13,7 +13,6 @@ using System.Windows.Controls;
 using System.Windows.Data;
 using System.Windows.Input;
 using System.Windows.Markup;
-using System.Windows.Media;
 using System.Xml.Linq;
 using DevExpress.Data.Filtering;
 using DevExpress.Xpf.Core.Serialization;
@@ -300,8 +299,8 @@ namespace DevExpress.Xpf.Grid
     }
 
     /// <summary>
-    /// Shows its view, which draws the rows; the view and the columns are its logical children,
-    /// so their bindings read the grid's DataContext.
+    /// Its template shows its view, which draws the rows; the view and the columns are its
+    /// logical children, so their bindings read the grid's DataContext.
     /// </summary>
     public class GridControl : DataControlBase
     {
@@ -315,10 +314,13 @@ namespace DevExpress.Xpf.Grid
         private static readonly RoutedEvent CustomRowFilterEvent =
             EventManager.RegisterRoutedEvent("CustomRowFilter", RoutingStrategy.Direct, typeof(RowFilterEventHandler), typeof(GridControl));
 
+        private static readonly ControlTemplate ViewTemplate = CreateViewTemplate();
+
         private readonly HashSet<int> expandedGroupRows = new HashSet<int>();
 
         public GridControl()
         {
+            Template = ViewTemplate;
             Columns.CollectionChanged += Columns_CollectionChanged;
             View = new TableView();
         }
@@ -358,8 +360,6 @@ namespace DevExpress.Xpf.Grid
         public bool ShowTotalSummary { get; set; }
 
         protected override IEnumerator LogicalChildren => new object[] { View }.Where(v => v != null).Concat(Columns).GetEnumerator();
-
-        protected override int VisualChildrenCount => View == null ? 0 : 1;
 
         /// <summary>
         /// The text a cell shows: the row's value of the column's field, as CustomColumnDisplayText gives it.
@@ -411,38 +411,25 @@ namespace DevExpress.Xpf.Grid
             return args.Visible;
         }
 
-        protected override Visual GetVisualChild(int index)
+        private static ControlTemplate CreateViewTemplate()
         {
-            return View;
-        }
-
-        protected override Size MeasureOverride(Size constraint)
-        {
-            View?.Measure(constraint);
-            return View?.DesiredSize ?? default;
-        }
-
-        protected override Size ArrangeOverride(Size arrangeBounds)
-        {
-            View?.Arrange(new Rect(arrangeBounds));
-            return arrangeBounds;
+            var view = new FrameworkElementFactory(typeof(ContentPresenter));
+            view.SetValue(ContentPresenter.ContentProperty, new TemplateBindingExtension(ViewProperty));
+            var template = new ControlTemplate(typeof(GridControl)) { VisualTree = view };
+            template.Seal();
+            return template;
         }
 
         private void OnViewChanged(GridViewBase oldView, GridViewBase newView)
         {
             if (oldView != null)
-            {
-                RemoveVisualChild(oldView);
                 RemoveLogicalChild(oldView);
-            }
             if (newView != null)
             {
                 AddLogicalChild(newView);
-                AddVisualChild(newView);
                 newView.Grid = this;
             }
             DataView = newView;
-            InvalidateMeasure();
         }
 
         private void Columns_CollectionChanged(object sender, NotifyCollectionChangedEventArgs e)

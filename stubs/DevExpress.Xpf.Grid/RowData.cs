@@ -106,6 +106,7 @@ namespace DevExpress.Xpf.Grid
         {
             this.grid = grid;
             Column = column;
+            column.Cells = this;
             BindingOperations.SetBinding(this, HeaderProperty, new Binding(nameof(ColumnBase.Header)) { Source = column, TargetNullValue = column.FieldName });
             BindingOperations.SetBinding(this, VisibilityProperty, new Binding(nameof(ColumnBase.Visible)) { Source = column, Converter = new BooleanToVisibilityConverter() });
             BindingOperations.SetBinding(this, WidthProperty, new Binding(nameof(ColumnBase.Width)) { Source = column, Converter = new WidthConverter() });
@@ -125,9 +126,10 @@ namespace DevExpress.Xpf.Grid
             }
             else
             {
-                value.Converter = new DisplayTextConverter(grid, Column, dataItem);
+                var text = new MultiBinding { Converter = new DisplayTextConverter(grid, Column, dataItem) };
+                text.Bindings.Add(value);
                 content = new TextBlock();
-                content.SetBinding(TextBlock.TextProperty, value);
+                content.SetBinding(TextBlock.TextProperty, text);
             }
             var border = new Border { Background = Brushes.Transparent, Child = content };
             border.MouseLeftButtonDown += (s, e) => grid.ExecuteInputBinding(e);
@@ -139,7 +141,11 @@ namespace DevExpress.Xpf.Grid
             return GenerateElement(cell, dataItem);
         }
 
-        private class DisplayTextConverter : IValueConverter
+        /// <summary>
+        /// The field's value as text; a field the row lacks gives no value, and the handlers of
+        /// CustomColumnDisplayText may still give the text.
+        /// </summary>
+        private class DisplayTextConverter : IMultiValueConverter
         {
             private readonly GridControl grid;
             private readonly GridColumn column;
@@ -152,12 +158,13 @@ namespace DevExpress.Xpf.Grid
                 this.row = row;
             }
 
-            public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
+            public object Convert(object[] values, Type targetType, object parameter, CultureInfo culture)
             {
-                return grid.GetDisplayText(column, row, string.IsNullOrEmpty(column.FieldName) ? null : value);
+                var value = string.IsNullOrEmpty(column.FieldName) || values[0] == DependencyProperty.UnsetValue ? null : values[0];
+                return grid.GetDisplayText(column, row, value);
             }
 
-            public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
+            public object[] ConvertBack(object value, Type[] targetTypes, object parameter, CultureInfo culture)
             {
                 throw new NotSupportedException();
             }
