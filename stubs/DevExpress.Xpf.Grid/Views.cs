@@ -330,8 +330,9 @@ namespace DevExpress.Xpf.Grid
 
     /// <summary>
     /// A right click on a column header shows ColumnMenuCustomizations and the items of
-    /// ColumnHeaderContextMenu (unless ShowGridMenu handles it), on a row RowCellMenuCustomizations;
-    /// these items are the view's logical children, so they bind to its DataContext.
+    /// ColumnHeaderContextMenu (unless ShowGridMenu handles it), on a row RowCellMenuCustomizations
+    /// (unless the grid has a context menu with items of its own, which then opens); these items
+    /// are the view's logical children, so they bind to its DataContext.
     /// </summary>
     public class TableView : GridViewBase
     {
@@ -494,7 +495,7 @@ namespace DevExpress.Xpf.Grid
                 var headerMenu = (columnHeaderContextMenu as BarManager)?.Child as PopupMenuBase;
                 items = ColumnMenuCustomizations.Concat(headerMenu?.Items ?? Enumerable.Empty<object>());
             }
-            else if (FindAncestor<RowControl>(source) != null)
+            else if (FindAncestor<RowControl>(source) != null && DataControl?.ContextMenu?.HasItems != true)
             {
                 items = RowCellMenuCustomizations;
             }
