@@ -168,6 +168,12 @@ namespace ZalraVo.TradingServer
         public JObject ModifyOrder(TradingAccount account, JObject args, DateTime now)
         {
             var order = Find(account, (string)args["orderId"]);
+            // A link names the other order; an unlink clears the pair on both orders.
+            var oco = order.IsPending ? (bool?)args["oneCancelsTheOther"] : null;
+            var otherId = oco == true ? (string)args["relatedOrderId"] ?? "" : order.RelatedOrderId?.ToString(CultureInfo.InvariantCulture);
+            var other = oco == null || otherId == null ? null : Find(account, otherId);
+            if (other != null && (!other.IsPending || other == order))
+                throw new ServerError("InvalidOCO", $"#{other.OrderId} can't be the other order of the pair");
             if (order.IsPending)
             {
                 order.Price = (double?)args["price"] ?? order.Price;
@@ -184,7 +190,16 @@ namespace ZalraVo.TradingServer
             order.TakeProfit = (double?)args["takeProfit"] ?? order.TakeProfit;
             order.Comment = (string)args["comment"] ?? order.Comment;
             order.Modified = now;
-            Report(account, order, "Replace", order.IsPending ? "New" : "Calculated", now, Record(order));
+            if (other != null)
+            {
+                order.OneCancelsTheOtherFlag = other.OneCancelsTheOtherFlag = oco.Value;
+                order.RelatedOrderId = oco.Value ? long.Parse(other.OrderId) : null;
+                other.RelatedOrderId = oco.Value ? long.Parse(order.OrderId) : null;
+                other.Modified = now;
+            }
+            Report(account, order, "Replace", "Calculated", now, Record(order));
+            if (other != null)
+                Report(account, other, "Replace", "Calculated", now, Record(other));
             return Record(order);
         }
 
@@ -251,7 +266,7 @@ namespace ZalraVo.TradingServer
                         {
                             order.Type = "Limit";
                             order.Modified = now;
-                            Report(account, order, "Replace", "New", now, Record(order));
+                            Report(account, order, "Replace", "Calculated", now, Record(order));
                         }
                         else if (Crosses(order, now))
                             Fill(account, order, order.Type == "Limit" ? order.Price.Value : MarketPrice(order, now), now);
@@ -401,10 +416,12 @@ namespace ZalraVo.TradingServer
 
             if (account.Type == "Gross")
             {
+                // The fill is reported under the order's own type; the record is the position.
+                var filled = order.Copy();
                 order.Type = "Position";
                 order.Price = price;
                 account.Orders[order.OrderId] = order;
-                Report(account, order, "Filled", "Filled", now, Record(order), order.Volume, price);
+                Report(account, filled, "Filled", "Filled", now, Record(order), order.Volume, price);
                 Trade(account, "PositionOpened", order, order.Volume, price, 0, now);
             }
             else
@@ -529,7 +546,7 @@ namespace ZalraVo.TradingServer
             if (order.Type == "Market")
                 placed = Fill(account, order, MarketPrice(order, now), now);
             else
-                Report(account, order, "Replace", "New", now, Record(order));
+                Report(account, order, "Replace", "Calculated", now, Record(order));
 
             var trigger = Prune(new JObject
             {
