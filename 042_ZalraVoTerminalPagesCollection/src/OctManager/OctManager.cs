@@ -223,6 +223,10 @@ namespace ZalraVo.Terminal.PagesCollection.OctManager
 
         private bool CloseOrder(Order order)
         {
+            // A net position has no id of its own: an opposite market order of its amount closes it.
+            if (order.IsPosition && _controller.GetAccountInfo()?.AccountingType == AccountingType.Net)
+                return NewOrderRequest(CreateOppositeMarketRequest(order, order.Amount), null, false) != null;
+
             var octOrder = Track(new OctOrder(order));
             if (order.IsPosition)
                 return Send(() => _controller.RequestClosePosition(new ClosePositionRequest { Order = order }), octOrder);
