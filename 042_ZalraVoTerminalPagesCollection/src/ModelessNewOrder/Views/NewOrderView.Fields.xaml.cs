@@ -505,7 +505,8 @@ namespace ZalraVo.Terminal.PagesCollection.ModelessNewOrder.Views
                 case ButtonClickType2.BuyButton:
                     _newOrder.Type = _newOrder.InitialType = OrderType.Market;
                     _newOrder.Side = clickType == ButtonClickType2.BuyButton ? OrderSide.Buy : OrderSide.Sell;
-                    _newOrder.Price = _newOrder.StopPrice = null;
+                    _newOrder.Price = _newOrder.Side == OrderSide.Buy ? _lastTick?.BestAskPrice : _lastTick?.BestBidPrice;
+                    _newOrder.StopPrice = null;
                     break;
                 case ButtonClickType2.BuyLimitButton:
                 case ButtonClickType2.SellLimitButton:
