@@ -1,6 +1,8 @@
 using System;
+using System.Collections.Generic;
 using System.Drawing;
 using System.Globalization;
+using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using WPFLocalizeExtension.Engine;
@@ -21,6 +23,7 @@ namespace ZalraVo.Terminal.PagesCollection.OrderDialog
         internal Symbol _symbol;
 
         private Order _order;
+        private List<Order> _linkOcoOrders = new List<Order>();
         private IController _controller;
         private GetVolumesBySymbolCallBackHandler _getVolumesBySymbolCallBack;
         private CheckTraderAvailabilityCallBackHandler _checkTraderAvailabilityCallBack;
@@ -39,7 +42,8 @@ namespace ZalraVo.Terminal.PagesCollection.OrderDialog
         /// <summary>
         /// The pane is reused for the next order, so every field is filled again here. Only
         /// Limit, Stop and StopLimit orders have a price to change; a position keeps its price
-        /// box read-only.
+        /// box read-only. Opened to link an OCO pair, it offers the symbol's orders that can be
+        /// the other order of the pair.
         /// </summary>
         public void InitOrderDialog(Order order, IController controller, GetVolumesBySymbolCallBackHandler getVolumesBySymbolCallBack, CheckTraderAvailabilityCallBackHandler checkTraderAvailabilityCallBack, ModifyOrderCallBackHandler modifyOrderCallBack, AddFundsCallBackHandler addFundsCallBack, bool isSelectLinkOcoTab = false)
         {
@@ -52,6 +56,21 @@ namespace ZalraVo.Terminal.PagesCollection.OrderDialog
             _addFundsCallBack = addFundsCallBack;
 
             messageText.Text = string.Empty;
+            _linkOcoOrders = new List<Order>();
+            if (order != null && isSelectLinkOcoTab)
+            {
+                controller.GetLockRoot().ReadLock();
+                try
+                {
+                    _linkOcoOrders = controller.GetOrders().Where(o => order.CanLinkToOcoPair(o)).ToList();
+                }
+                finally
+                {
+                    controller.GetLockRoot().ReadUnlock();
+                }
+            }
+            linkOcoCombo.ItemsSource = _linkOcoOrders.Select(o => o.ToLocalizedStringShort()).ToList();
+            linkOcoLabel.Visibility = linkOcoCombo.Visibility = isSelectLinkOcoTab ? Visibility.Visible : Visibility.Collapsed;
             if (order == null)
                 return;
 
@@ -155,6 +174,11 @@ namespace ZalraVo.Terminal.PagesCollection.OrderDialog
                 request.NewTP = tp ?? 0;
             if (commentText.Text != (_order.Comment ?? string.Empty))
                 request.NewComment = commentText.Text;
+            if (linkOcoCombo.SelectedIndex >= 0)
+            {
+                request.NewOneCancelsTheOtherFlag = true;
+                request.NewRelatedOrderId = _linkOcoOrders[linkOcoCombo.SelectedIndex].OrderId;
+            }
 
             var result = _controller.RequestModifyOrder(request);
             if (result != RequestResult.Success)
