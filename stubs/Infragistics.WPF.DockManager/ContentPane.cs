@@ -1,8 +1,9 @@
-// Stand-in for Infragistics WPF, which no registry serves: a dockable pane; its commands close it, activate it and move it between docked, floating and document places of the layout; focus moved into it activates it.
+// Stand-in for Infragistics WPF, which no registry serves: a dockable pane, its header over its content, filling its place (Themes/Generic.xaml); its commands close it, activate it and move it between docked, floating and document places of the layout; focus moved into it activates it; a right click on its header or tab raises OptionsMenuOpening and shows the items given.
 using System;
 using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
+using System.Windows.Controls.Primitives;
 using System.Windows.Input;
 using Infragistics.Windows.Controls.Events;
 using Infragistics.Windows.DockManager.Events;
@@ -19,9 +20,12 @@ namespace Infragistics.Windows.DockManager
 
         // Where the pane was docked before it was floated, so ToggleDockedState can put it back.
         private FrameworkElement _dockedContainer;
+        // The header of the template, hidden in a tab group, whose tab shows the header.
+        private FrameworkElement _header;
 
         static ContentPane()
         {
+            DefaultStyleKeyProperty.OverrideMetadata(typeof(ContentPane), new FrameworkPropertyMetadata(typeof(ContentPane)));
             foreach (var command in ContentPaneCommands.All)
                 CommandManager.RegisterClassCommandBinding(typeof(ContentPane),
                     new CommandBinding(command, (s, e) => ((ContentPane)s).ExecuteCommand((RoutedCommand)e.Command)));
@@ -89,9 +93,10 @@ namespace Infragistics.Windows.DockManager
             var manager = DockLayout.ManagerOf(this);
             if (manager == null)
                 return false;
-            Visibility = Visibility.Visible;
+            SetCurrentValue(VisibilityProperty, Visibility.Visible);
             if (Parent is TabGroupPane group)
                 group.SelectedItem = this;
+            (DockLayout.RootOf(this)?.Parent as PaneToolWindow)?.Activate();
             manager.SetActivePane(this);
             Focus();
             return true;
@@ -104,6 +109,57 @@ namespace Infragistics.Windows.DockManager
             base.OnIsKeyboardFocusWithinChanged(e);
             if ((bool)e.NewValue)
                 DockLayout.ManagerOf(this)?.SetActivePane(this);
+        }
+
+        public override void OnApplyTemplate()
+        {
+            base.OnApplyTemplate();
+            if (_header != null)
+                _header.ContextMenuOpening -= OnHeaderContextMenuOpening;
+            _header = GetTemplateChild("PART_Header") as FrameworkElement;
+            if (_header != null)
+                _header.ContextMenuOpening += OnHeaderContextMenuOpening;
+            UpdateHeader();
+        }
+
+        protected override void OnVisualParentChanged(DependencyObject oldParent)
+        {
+            base.OnVisualParentChanged(oldParent);
+            UpdateHeader();
+        }
+
+        // A pane shown or collapsed shows or collapses the containers it leaves without a visible pane.
+        protected override void OnPropertyChanged(DependencyPropertyChangedEventArgs e)
+        {
+            base.OnPropertyChanged(e);
+            if (e.Property == VisibilityProperty)
+                DockLayout.UpdateVisibility(Parent as FrameworkElement);
+        }
+
+        // Raises OptionsMenuOpening and shows the items its handlers gave at the mouse; false
+        // when they gave none.
+        internal bool ShowOptionsMenu(UIElement target)
+        {
+            var opening = new PaneOptionsMenuOpeningEventArgs(OptionsMenuOpeningEvent, this);
+            RaiseEvent(opening);
+            if (opening.Items.Count == 0)
+                return false;
+            var menu = new ContextMenu { PlacementTarget = target, Placement = PlacementMode.MousePoint };
+            foreach (var item in opening.Items)
+                menu.Items.Add(item);
+            menu.IsOpen = true;
+            return true;
+        }
+
+        private void OnHeaderContextMenuOpening(object sender, ContextMenuEventArgs e)
+        {
+            e.Handled = ShowOptionsMenu(_header);
+        }
+
+        private void UpdateHeader()
+        {
+            if (_header != null)
+                _header.Visibility = Parent is TabGroupPane ? Visibility.Collapsed : Visibility.Visible;
         }
 
         // Raises ExecutingCommand (which may cancel it), runs the command and raises
@@ -168,10 +224,14 @@ namespace Infragistics.Windows.DockManager
             if (manager != null && manager.ActivePane == this)
                 manager.SetActivePane(null);
             if (CloseAction == PaneCloseAction.CollapsePane)
-                Visibility = Visibility.Collapsed;
+                SetCurrentValue(VisibilityProperty, Visibility.Collapsed);
             else
                 DockLayout.Detach(this);
             RaiseEvent(new PaneClosedEventArgs(ClosedEvent, this));
+            // A pane taken out of the layout no longer routes to its dock manager, which hears of
+            // the close all the same.
+            if (manager != null && DockLayout.ManagerOf(this) == null)
+                manager.RaiseEvent(new PaneClosedEventArgs(ClosedEvent, this));
             return true;
         }
 

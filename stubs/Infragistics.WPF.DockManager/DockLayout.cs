@@ -1,4 +1,4 @@
-// Stand-in for Infragistics WPF, which no registry serves: walks, searches and rearranges the tree of a dock layout.
+// Stand-in for Infragistics WPF, which no registry serves: walks, searches and rearranges the tree of a dock layout, and collapses its containers while all their panes are collapsed.
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows;
@@ -88,6 +88,21 @@ namespace Infragistics.Windows.DockManager
             if (parent is TabGroupPane emptyGroup && emptyGroup.Items.Count == 0
                 || parent is SplitPane emptySplit && emptySplit.Panes.Count == 0)
                 Detach((FrameworkElement)parent);
+        }
+
+        // A split pane or tab group shows while one of its panes does, up to the root, so a docked
+        // root or floating window whose panes are all collapsed takes no room; a tab group whose
+        // selected pane is collapsed selects a visible one.
+        public static void UpdateVisibility(FrameworkElement container)
+        {
+            for (var c = container; c is SplitPane || c is TabGroupPane; c = c.Parent as FrameworkElement)
+            {
+                var panes = c is SplitPane split ? split.Panes : ((TabGroupPane)c).Items.OfType<FrameworkElement>();
+                var visible = panes.FirstOrDefault(p => p.Visibility != Visibility.Collapsed);
+                if (c is TabGroupPane group && visible != null && group.SelectedItem is UIElement selected && selected.Visibility == Visibility.Collapsed)
+                    group.SelectedItem = visible;
+                c.Visibility = visible != null ? Visibility.Visible : Visibility.Collapsed;
+            }
         }
 
         public static void Add(FrameworkElement container, ContentPane pane)

@@ -10,12 +10,16 @@ namespace Infragistics.Windows.DockManager
         Document,
         Floating,
         FloatingOnly,
+        DockedTop,
+        DockedBottom,
     }
 
     public enum InitialPaneLocation
     {
         DockedLeft,
         FloatingOnly,
+        DockedTop,
+        DockedBottom,
     }
 
     public enum PaneCloseAction

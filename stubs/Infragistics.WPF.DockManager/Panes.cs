@@ -1,10 +1,12 @@
-// Stand-in for Infragistics WPF, which no registry serves: the containers of a dock layout (split panes, tab groups, the document host, floating windows); they lay their panes out side by side or as tabs.
+// Stand-in for Infragistics WPF, which no registry serves: the containers of a dock layout (split panes, tab groups, the document host, floating windows); they lay their panes out side by side or as tabs, and show only while one of their panes does; a right click on a pane's tab opens the pane's options menu; the user closing a floating window closes its panes.
 using System;
 using System.Collections.ObjectModel;
 using System.Collections.Specialized;
+using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Data;
+using System.Windows.Interop;
 using System.Windows.Markup;
 using Infragistics.Windows.Controls;
 
@@ -20,7 +22,11 @@ namespace Infragistics.Windows.DockManager
         public SplitPane()
         {
             Panes = new ObservableCollection<FrameworkElement>();
-            Panes.CollectionChanged += (s, e) => SplitLayout.Sync(Children, Panes);
+            Panes.CollectionChanged += (s, e) =>
+            {
+                SplitLayout.Sync(Children, Panes);
+                DockLayout.UpdateVisibility(this);
+            };
         }
 
         public ObservableCollection<FrameworkElement> Panes { get; }
@@ -83,7 +89,16 @@ namespace Infragistics.Windows.DockManager
         {
             base.PrepareContainerForItemOverride(element, item);
             if (element is PaneTabItem tab && item is ContentPane pane)
+            {
                 tab.SetBinding(HeaderedContentControl.HeaderProperty, new Binding("Header") { Source = pane });
+                tab.SetBinding(VisibilityProperty, new Binding("Visibility") { Source = pane });
+            }
+        }
+
+        protected override void OnItemsChanged(NotifyCollectionChangedEventArgs e)
+        {
+            base.OnItemsChanged(e);
+            DockLayout.UpdateVisibility(this);
         }
     }
 
@@ -96,6 +111,14 @@ namespace Infragistics.Windows.DockManager
             if ((bool)e.NewValue && Content is ContentPane pane)
                 DockLayout.ManagerOf(pane)?.SetActivePane(pane);
         }
+
+        protected override void OnContextMenuOpening(ContextMenuEventArgs e)
+        {
+            if (Content is ContentPane pane && pane.ShowOptionsMenu(this))
+                e.Handled = true;
+            else
+                base.OnContextMenuOpening(e);
+        }
     }
 
     public class ContentPanePlaceholder : FrameworkElement
@@ -103,10 +126,53 @@ namespace Infragistics.Windows.DockManager
         public ContentPane Pane { get; set; }
     }
 
-    // The window that holds a floating root split pane.
+    // The window that holds a floating root split pane; the OS frame, if shown, shows the header
+    // of its first pane.
     public class PaneToolWindow : ToolWindow
     {
+        public PaneToolWindow()
+        {
+            SetBinding(TitleProperty, new Binding("Content.Panes[0].Header") { RelativeSource = RelativeSource.Self });
+        }
+
         public SplitPane Pane => Content as SplitPane;
+
+        protected override void OnSourceInitialized(EventArgs e)
+        {
+            base.OnSourceInitialized(e);
+            HwndSource.FromHwnd(new WindowInteropHelper(this).Handle).AddHook(OnMessage);
+        }
+
+        // The user closing the window (its close button, Alt+F4) closes its panes instead: the
+        // window goes with its root, or hides while the root's panes are all collapsed. The dock
+        // manager closes it once its root is no longer floating.
+        private IntPtr OnMessage(IntPtr hwnd, int message, IntPtr wParam, IntPtr lParam, ref bool handled)
+        {
+            const int WM_SYSCOMMAND = 0x0112, SC_CLOSE = 0xF060;
+            if (message == WM_SYSCOMMAND && (wParam.ToInt64() & 0xFFF0) == SC_CLOSE)
+            {
+                handled = true;
+                foreach (var pane in DockLayout.ContentPanes(Pane).ToList())
+                    pane.ExecuteCommand(ContentPaneCommands.Close);
+            }
+            return IntPtr.Zero;
+        }
+
+        // The position and size the user gives the window are the root's floating location and
+        // size, which the layout and the terminal's profile keep.
+        protected override void OnLocationChanged(EventArgs e)
+        {
+            base.OnLocationChanged(e);
+            if (Pane != null && WindowState == WindowState.Normal)
+                XamDockManager.SetFloatingLocation(Pane, new Point(Left, Top));
+        }
+
+        protected override void OnRenderSizeChanged(SizeChangedInfo sizeInfo)
+        {
+            base.OnRenderSizeChanged(sizeInfo);
+            if (Pane != null && WindowState == WindowState.Normal)
+                XamDockManager.SetFloatingSize(Pane, sizeInfo.NewSize);
+        }
     }
 
     internal static class SplitLayout

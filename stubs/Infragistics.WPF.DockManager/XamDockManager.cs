@@ -1,4 +1,4 @@
-// Stand-in for Infragistics WPF, which no registry serves: the dock manager; it keeps the root split panes (floating ones in a PaneToolWindow), the active pane and the activation order, and saves and loads the layout.
+// Stand-in for Infragistics WPF, which no registry serves: the dock manager; it lays its docked root split panes out around its content by their location, shows each floating one in a PaneToolWindow, keeps the active pane and the activation order, and saves and loads the layout.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -8,9 +8,12 @@ using System.IO;
 using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
+using System.Windows.Data;
 using Infragistics.Windows.Controls.Events;
 using Infragistics.Windows.DockManager.Events;
 using Infragistics.Windows.DockManager.Serialization;
+
+[assembly: ThemeInfo(ResourceDictionaryLocation.None, ResourceDictionaryLocation.SourceAssembly)]
 
 namespace Infragistics.Windows.DockManager
 {
@@ -49,11 +52,23 @@ namespace Infragistics.Windows.DockManager
         private readonly Dictionary<SplitPane, PaneToolWindow> _windows = new Dictionary<SplitPane, PaneToolWindow>();
         // Most recently activated first.
         private readonly List<ContentPane> _activation = new List<ContentPane>();
+        // The panel of the template (Themes/Generic.xaml) that docks the roots around the content.
+        private DockPanel _panel;
+
+        static XamDockManager()
+        {
+            DefaultStyleKeyProperty.OverrideMetadata(typeof(XamDockManager), new FrameworkPropertyMetadata(typeof(XamDockManager)));
+        }
 
         public XamDockManager()
         {
             Panes = new ObservableCollection<SplitPane>();
             Panes.CollectionChanged += OnPanesChanged;
+            Loaded += (s, e) =>
+            {
+                foreach (var window in _windows.Values.ToList())
+                    ShowWindow(window);
+            };
         }
 
         public event EventHandler<ExecutingCommandEventArgs> ExecutingCommand
@@ -196,6 +211,15 @@ namespace Infragistics.Windows.DockManager
             Host(root);
         }
 
+        public override void OnApplyTemplate()
+        {
+            base.OnApplyTemplate();
+            var docked = _roots.Where(r => !_windows.ContainsKey(r)).ToList();
+            docked.ForEach(r => _panel?.Children.Remove(r));
+            _panel = GetTemplateChild("PART_Panel") as DockPanel;
+            docked.ForEach(Place);
+        }
+
         protected override IEnumerator LogicalChildren
         {
             get
@@ -218,11 +242,11 @@ namespace Infragistics.Windows.DockManager
         }
 
         // Floating roots live in a PaneToolWindow of their own, docked roots are children of
-        // the dock manager.
+        // the dock manager. Each initial location names the location a root starts in.
         private void Host(SplitPane root)
         {
             if (root.ReadLocalValue(RootLocationProperty) == DependencyProperty.UnsetValue)
-                SetRootLocation(root, GetInitialLocation(root) == InitialPaneLocation.FloatingOnly ? PaneLocation.FloatingOnly : PaneLocation.DockedLeft);
+                SetRootLocation(root, Enum.Parse<PaneLocation>(GetInitialLocation(root).ToString()));
             _roots.Add(root);
             var location = GetRootLocation(root);
             if (location == PaneLocation.Floating || location == PaneLocation.FloatingOnly)
@@ -233,9 +257,13 @@ namespace Infragistics.Windows.DockManager
                 window.Content = root;
                 ApplyFloatingBounds(root, window);
                 RaiseEvent(new PaneToolWindowEventArgs(ToolWindowLoadedEvent, this, window));
+                ShowWindow(window);
             }
             else
+            {
                 AddLogicalChild(root);
+                Place(root);
+            }
         }
 
         private void Unhost(SplitPane root)
@@ -244,11 +272,37 @@ namespace Infragistics.Windows.DockManager
             if (_windows.TryGetValue(root, out var window))
             {
                 _windows.Remove(root);
+                BindingOperations.ClearBinding(window, VisibilityProperty);
                 window.Content = null;
+                window.Close();
                 RemoveLogicalChild(window);
             }
             else
+            {
+                _panel?.Children.Remove(root);
                 RemoveLogicalChild(root);
+            }
+        }
+
+        // A docked root takes its Width or Height at its side, in the order the roots came; the
+        // content fills the rest. A root whose panes are all collapsed is collapsed too.
+        private void Place(SplitPane root)
+        {
+            if (_panel == null)
+                return;
+            var location = GetRootLocation(root);
+            DockPanel.SetDock(root, location == PaneLocation.DockedTop ? Dock.Top : location == PaneLocation.DockedBottom ? Dock.Bottom : Dock.Left);
+            _panel.Children.Insert(_panel.Children.Count - 1, root);
+        }
+
+        // A floating root's window shows once the dock manager is loaded, while one of the root's
+        // panes is visible.
+        private void ShowWindow(PaneToolWindow window)
+        {
+            if (!IsLoaded || BindingOperations.IsDataBound(window, VisibilityProperty))
+                return;
+            window.Owner = Window.GetWindow(this);
+            window.SetBinding(VisibilityProperty, new Binding("Visibility") { Source = window.Pane });
         }
 
         private static void ApplyFloatingBounds(SplitPane root, PaneToolWindow window)

@@ -1,7 +1,7 @@
-// Stand-in for Infragistics WPF, which no registry serves: a floating tool window that keeps its position and window state; MinimizeCommand minimizes it.
+// Stand-in for Infragistics WPF, which no registry serves: a floating tool window, a WPF window of its own with its position, size (NaN: its content's) and window state; without the OS frame its template draws the frame and a drag on it moves the window; MinimizeCommand minimizes it.
 using System.Windows;
-using System.Windows.Controls;
 using System.Windows.Input;
+using System.Windows.Media;
 
 namespace Infragistics.Windows.Controls
 {
@@ -11,18 +11,12 @@ namespace Infragistics.Windows.Controls
         CenterOwnerScreen,
     }
 
-    public class ToolWindow : ContentControl
+    public class ToolWindow : Window
     {
         public static readonly RoutedCommand MinimizeCommand = new RoutedCommand("Minimize", typeof(ToolWindow));
 
-        public static readonly DependencyProperty LeftProperty =
-            DependencyProperty.Register("Left", typeof(double), typeof(ToolWindow), new FrameworkPropertyMetadata(0d));
-
-        public static readonly DependencyProperty TopProperty =
-            DependencyProperty.Register("Top", typeof(double), typeof(ToolWindow), new FrameworkPropertyMetadata(0d));
-
-        public static readonly DependencyProperty WindowStateProperty =
-            DependencyProperty.Register("WindowState", typeof(WindowState), typeof(ToolWindow), new FrameworkPropertyMetadata(WindowState.Normal));
+        private ToolWindowStartupLocation _startupLocation;
+        private bool _useOSNonClientArea = true;
 
         static ToolWindow()
         {
@@ -30,33 +24,52 @@ namespace Infragistics.Windows.Controls
                 new CommandBinding(MinimizeCommand, (s, e) => ((ToolWindow)s).WindowState = WindowState.Minimized));
         }
 
-        public double Left
+        // Takes effect when the window is first shown; until it is set, Left and Top place it.
+        public new ToolWindowStartupLocation WindowStartupLocation
         {
-            get { return (double)GetValue(LeftProperty); }
-            set { SetValue(LeftProperty, value); }
+            get { return _startupLocation; }
+            set
+            {
+                _startupLocation = value;
+                base.WindowStartupLocation = value == ToolWindowStartupLocation.CenterOwner
+                    ? System.Windows.WindowStartupLocation.CenterOwner
+                    : System.Windows.WindowStartupLocation.CenterScreen;
+            }
         }
 
-        public double Top
+        public bool UseOSNonClientArea
         {
-            get { return (double)GetValue(TopProperty); }
-            set { SetValue(TopProperty, value); }
+            get { return _useOSNonClientArea; }
+            set
+            {
+                _useOSNonClientArea = value;
+                WindowStyle = value ? WindowStyle.SingleBorderWindow : WindowStyle.None;
+            }
         }
 
-        public WindowState WindowState
-        {
-            get { return (WindowState)GetValue(WindowStateProperty); }
-            set { SetValue(WindowStateProperty, value); }
-        }
-
-        public ToolWindowStartupLocation WindowStartupLocation { get; set; }
-
-        public bool UseOSNonClientArea { get; set; } = true;
-
-        public bool Activate()
+        public new bool Activate()
         {
             if (WindowState == WindowState.Minimized)
                 WindowState = WindowState.Normal;
-            return Focus();
+            return base.Activate();
+        }
+
+        // A Width or Height of NaN sizes the window to its content that way.
+        protected override void OnPropertyChanged(DependencyPropertyChangedEventArgs e)
+        {
+            base.OnPropertyChanged(e);
+            if (e.Property == WidthProperty || e.Property == HeightProperty)
+                SizeToContent = (double.IsNaN(Width) ? System.Windows.SizeToContent.Width : System.Windows.SizeToContent.Manual)
+                    | (double.IsNaN(Height) ? System.Windows.SizeToContent.Height : System.Windows.SizeToContent.Manual);
+        }
+
+        // Without the OS frame, a drag on the frame the template draws (outside the content) moves the window.
+        protected override void OnMouseLeftButtonDown(MouseButtonEventArgs e)
+        {
+            base.OnMouseLeftButtonDown(e);
+            if (!e.Handled && !UseOSNonClientArea && e.OriginalSource is Visual source
+                && !(Content is Visual content && (content == source || content.IsAncestorOf(source))))
+                DragMove();
         }
     }
 }
