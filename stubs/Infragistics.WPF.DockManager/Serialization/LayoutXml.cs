@@ -1,4 +1,4 @@
-// Stand-in for Infragistics WPF, which no registry serves: writes a dock layout as XML (split panes, tab groups and named content panes with their places) and rebuilds it.
+// Stand-in for Infragistics WPF, which no registry serves: writes a dock layout as XML (split panes with their docked width or height, tab groups and named content panes with their places) and rebuilds it.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -73,6 +73,10 @@ namespace Infragistics.Windows.DockManager.Serialization
             var size = XamDockManager.GetFloatingSize(split);
             if (!size.IsEmpty)
                 element.Add(new XAttribute("width", size.Width), new XAttribute("height", size.Height));
+            if (!double.IsNaN(split.Width))
+                element.Add(new XAttribute("dockedWidth", split.Width));
+            if (!double.IsNaN(split.Height))
+                element.Add(new XAttribute("dockedHeight", split.Height));
             foreach (var pane in split.Panes)
                 element.Add(WritePane(pane));
             return element.HasElements ? element : null;
@@ -103,6 +107,10 @@ namespace Infragistics.Windows.DockManager.Serialization
                 XamDockManager.SetFloatingLocation(split, new Point((double)element.Attribute("left"), (double)element.Attribute("top")));
             if (element.Attribute("width") != null)
                 XamDockManager.SetFloatingSize(split, new Size((double)element.Attribute("width"), (double)element.Attribute("height")));
+            if (element.Attribute("dockedWidth") != null)
+                split.Width = (double)element.Attribute("dockedWidth");
+            if (element.Attribute("dockedHeight") != null)
+                split.Height = (double)element.Attribute("dockedHeight");
             foreach (var child in element.Elements())
                 if (ReadPane(child, known, created) is FrameworkElement pane)
                     split.Panes.Add(pane);
