@@ -86,11 +86,11 @@ namespace ZalraVo.Terminal
 					if (pageControl != null)
 					{
 						var name = string.Empty;
-						var kind = ChartKind.TimeFrame;
+						var kind = ChartKind.Bars;
 						var period = BarPeriod.H1;
 						if (pageControl is NevronStockPageControl stock)
 						{
-							kind = ChartKind.TimeFrame;
+							kind = ChartKind.Bars;
 							period = stock.GraphPeriod;
 							name = stock.Name;
 						}

@@ -148,7 +148,7 @@ namespace ZalraVo.Terminal
                     var barsChart = control as NevronStockPageControl;
                     if (barsChart != null)
                     {
-                        kind = ChartKind.Bar;
+                        kind = ChartKind.Bars;
                         period = barsChart.GraphPeriod;
                         name = barsChart.Name;
                     }
@@ -157,7 +157,7 @@ namespace ZalraVo.Terminal
                         var ticksChart = control as NevronTicksPageControl;
                         if (ticksChart != null)
                         {
-                            kind = ChartKind.Tick;
+                            kind = ChartKind.Ticks;
                             period = BarPeriod.UNDEF;
                             name = ticksChart.Name;
                         }
@@ -306,7 +306,7 @@ namespace ZalraVo.Terminal
 
                     switch (chartProf.Kind)
                     {
-                        case ChartKind.Bar:
+                        case ChartKind.Bars:
                             if (CreateBarsChartCallback != null && CreateBarsChartPageCallback != null)
                             {
                                 var myContent = CreateBarsChartCallback.Invoke(chartProf.UniqueSymbolName, displaySymName, isDisplayNameEmpty, now, true, chartProf.Period, false, chartProf.Template, chartProf.Name);
@@ -323,7 +323,7 @@ namespace ZalraVo.Terminal
                                 e.NewPane.Closed += DocContentOnClosedCallback;
                             }
                             break;
-                        case ChartKind.Tick:
+                        case ChartKind.Ticks:
                             if (CreateTicksChartCallback != null && CreateTicksChartPageCallback != null)
                             {
                                 var myContent = CreateTicksChartCallback.Invoke(chartProf.UniqueSymbolName, displaySymName, isDisplayNameEmpty, now, true, false, chartProf.Template, chartProf.Name);
@@ -649,7 +649,7 @@ namespace ZalraVo.Terminal
             ContentPane contentPane = null;
             switch (profile.Kind)
             {
-                case ChartKind.Bar:
+                case ChartKind.Bars:
                     // When either factory callback is not set, no chart is created and null is
                     // returned.
                     if (CreateBarsChartCallback != null && CreateBarsChartPageCallback != null)
@@ -661,7 +661,7 @@ namespace ZalraVo.Terminal
                         contentPane = cavasPane;
                     }
                     break;
-                case ChartKind.Tick:
+                case ChartKind.Ticks:
                     if (CreateTicksChartCallback != null && CreateTicksChartPageCallback != null)
                     {
                         var chart = CreateTicksChartCallback.Invoke(uniqueSymbolName, displaySymbolName, false, now, true, false, profile.Template, profile.Name);

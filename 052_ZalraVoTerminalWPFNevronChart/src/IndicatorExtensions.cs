@@ -718,7 +718,7 @@ namespace ZalraVo.Terminal.WPFNevronChart
 		}
 
 		/// <summary>
-		/// Median and Typical share the name "Average". Any other price type falls back to "Bid".
+		/// Average gives "Average". Any other price type falls back to "Bid".
 		/// </summary>
 		public static string GetBarToBarMappingName(this ChartPriceType priceType)
 		{
@@ -728,8 +728,7 @@ namespace ZalraVo.Terminal.WPFNevronChart
 					return "Ask";
 				case ChartPriceType.Bid:
 					return "Bid";
-				case ChartPriceType.Median:
-				case ChartPriceType.Typical:
+				case ChartPriceType.Average:
 					return "Average";
 				default:
 					return "Bid";
@@ -762,26 +761,26 @@ namespace ZalraVo.Terminal.WPFNevronChart
 		}
 
 		/// <summary>
-		/// Each listed icon gets its own chart shape. Rectangle and any unlisted icon fall back to
+		/// Each listed icon gets its own chart shape. Square and any unlisted icon fall back to
 		/// Bar.
 		/// </summary>
 		public static PointShape ToChartPointShape(this AlgoMarkerInconType icon)
 		{
 			switch (icon)
 			{
-				case AlgoMarkerInconType.XCross:
+				case AlgoMarkerInconType.Circle:
 					return PointShape.Sphere;
-				case AlgoMarkerInconType.CheckedBox:
+				case AlgoMarkerInconType.UpTriangle:
 					return PointShape.Pyramid;
-				case AlgoMarkerInconType.ThumbsUp:
+				case AlgoMarkerInconType.DownTriangle:
 					return PointShape.InvertedPyramid;
-				case AlgoMarkerInconType.ThumbsDown:
+				case AlgoMarkerInconType.UpArrow:
 					return PointShape.Cone;
-				case AlgoMarkerInconType.Smile:
+				case AlgoMarkerInconType.DownArrow:
 					return PointShape.InvertedCone;
-				case AlgoMarkerInconType.FlagBlue:
+				case AlgoMarkerInconType.Diamond:
 					return PointShape.Star;
-				case AlgoMarkerInconType.Rectangle:
+				case AlgoMarkerInconType.Square:
 					return PointShape.Bar;
 				default:
 					return PointShape.Bar;
@@ -963,7 +962,7 @@ namespace ZalraVo.Terminal.WPFNevronChart
         }
 
 		/// <summary>
-		/// DashDot and DashDotDot both become Histogram, and Histogram maps back to DashDot in
+		/// DashDot and DashDotDot both become LinesDots, and LinesDots maps back to DashDot in
 		/// ToChartLineStyle. So DashDotDot does not survive a round trip.
 		/// </summary>
 		public static AlgoLineStyle ToAlgoLineStyle(this IndicatorLineStyles style)
@@ -973,13 +972,13 @@ namespace ZalraVo.Terminal.WPFNevronChart
 				case IndicatorLineStyles.Solid:
 					return AlgoLineStyle.Solid;
 				case IndicatorLineStyles.Dash:
-					return AlgoLineStyle.Dashed;
+					return AlgoLineStyle.Lines;
 				case IndicatorLineStyles.Dot:
 					return AlgoLineStyle.Dots;
 				case IndicatorLineStyles.DashDot:
-					return AlgoLineStyle.Histogram;
+					return AlgoLineStyle.LinesDots;
 				case IndicatorLineStyles.DashDotDot:
-					return AlgoLineStyle.Histogram;
+					return AlgoLineStyle.LinesDots;
 				default:
 					return AlgoLineStyle.Solid;
 
@@ -1116,7 +1115,7 @@ namespace ZalraVo.Terminal.WPFNevronChart
 		}
 
 		/// <summary>
-		/// Dots, Arrows and Pipe all collapse to Dot, so the original algorithm style cannot be
+		/// Dots, DotsRare and DotsVeryRare all collapse to Dot, so the original algorithm style cannot be
 		/// recovered from the result.
 		/// </summary>
 		public static IndicatorLineStyles ToChartLineStyle(this AlgoLineStyle algoLineStyle)
@@ -1126,12 +1125,12 @@ namespace ZalraVo.Terminal.WPFNevronChart
 				case AlgoLineStyle.Solid:
 					return IndicatorLineStyles.Solid;
 				case AlgoLineStyle.Dots:
-				case AlgoLineStyle.Arrows:
-				case AlgoLineStyle.Pipe:
+				case AlgoLineStyle.DotsRare:
+				case AlgoLineStyle.DotsVeryRare:
 					return IndicatorLineStyles.Dot;
-				case AlgoLineStyle.Histogram:
+				case AlgoLineStyle.LinesDots:
 					return IndicatorLineStyles.DashDot;
-				case AlgoLineStyle.Dashed:
+				case AlgoLineStyle.Lines:
 					return IndicatorLineStyles.Dash;
 				default:
 					return IndicatorLineStyles.Solid;
@@ -1154,7 +1153,7 @@ namespace ZalraVo.Terminal.WPFNevronChart
 						return IndicatorLineTypes.Line;
 					case AlgoPlotType.Histogram:
 						return IndicatorLineTypes.Histogram;
-					case AlgoPlotType.Dots:
+					case AlgoPlotType.Points:
 						return IndicatorLineTypes.Symbols;
 					case AlgoPlotType.DiscontinuousLine:
 						return IndicatorLineTypes.DiscontinuousLine;
@@ -1207,13 +1206,13 @@ namespace ZalraVo.Terminal.WPFNevronChart
 			{
 				case AlgoOutputTarget.Overlay:
 					return 0;
-				case AlgoOutputTarget.CursorLabel:
+				case AlgoOutputTarget.Window1:
 					return 1;
-				case AlgoOutputTarget.CloseLabel:
+				case AlgoOutputTarget.Window2:
 					return 2;
-				case AlgoOutputTarget.Volume:
+				case AlgoOutputTarget.Window3:
 					return 3;
-				case AlgoOutputTarget.Window:
+				case AlgoOutputTarget.Window4:
 					return 4;
 				default:
 					return 0;

@@ -17,7 +17,7 @@ namespace ZalraVo.Tests
             // The mappings as AlgoAgent takes them from the engine.
             var mappings = new PackageStorage().Mappings.ToTerminal();
 
-            var key = mappings.GetBarToDoubleMappingKeyByNameOrDefault(ChartPriceType.Typical.GetBarToDoubleMappingName("High"));
+            var key = mappings.GetBarToDoubleMappingKeyByNameOrDefault(ChartPriceType.Average.GetBarToDoubleMappingName("High"));
 
             Assert.Equal("Average", key.PrimaryReduction.DescriptorId);
             Assert.Equal("High", mappings.GetBarToDoubleMappingInfo(key).DisplayName.GetSecondaryReductionName());

@@ -1038,11 +1038,10 @@ namespace ZalraVo.Terminal.AlgoCommon.Extensions
             {
                 AlgoLineStyle.Solid => Metadata.Types.LineStyle.Solid,
                 AlgoLineStyle.Dots => Metadata.Types.LineStyle.Dots,
-                AlgoLineStyle.Hyphens => Metadata.Types.LineStyle.Lines,
-                AlgoLineStyle.HyphensWithDots => Metadata.Types.LineStyle.LinesDots,
-                AlgoLineStyle.HyphensWithTwoDots => Metadata.Types.LineStyle.LinesDots,
-                AlgoLineStyle.HyphensSpaced => Metadata.Types.LineStyle.Lines,
-                AlgoLineStyle.HyphensWithDotsSpaced => Metadata.Types.LineStyle.LinesDots,
+                AlgoLineStyle.DotsRare => Metadata.Types.LineStyle.DotsRare,
+                AlgoLineStyle.DotsVeryRare => Metadata.Types.LineStyle.DotsVeryRare,
+                AlgoLineStyle.Lines => Metadata.Types.LineStyle.Lines,
+                AlgoLineStyle.LinesDots => Metadata.Types.LineStyle.LinesDots,
                 _ => Metadata.Types.LineStyle.Solid,
             };
         }
@@ -1052,9 +1051,8 @@ namespace ZalraVo.Terminal.AlgoCommon.Extensions
             return markerSize switch
             {
                 AlgoMarkerSize.Small => Metadata.Types.MarkerSize.Small,
-                AlgoMarkerSize.Normal => Metadata.Types.MarkerSize.Medium,
+                AlgoMarkerSize.Medium => Metadata.Types.MarkerSize.Medium,
                 AlgoMarkerSize.Large => Metadata.Types.MarkerSize.Large,
-                AlgoMarkerSize.VeryLarge => Metadata.Types.MarkerSize.Large,
                 _ => Metadata.Types.MarkerSize.Medium,
             };
         }
@@ -1776,8 +1774,8 @@ namespace ZalraVo.Terminal.AlgoCommon.Extensions
             {
                 Metadata.Types.LineStyle.Solid => AlgoLineStyle.Solid,
                 Metadata.Types.LineStyle.Dots => AlgoLineStyle.Dots,
-                Metadata.Types.LineStyle.Lines => AlgoLineStyle.Hyphens,
-                Metadata.Types.LineStyle.LinesDots => AlgoLineStyle.HyphensWithDots,
+                Metadata.Types.LineStyle.Lines => AlgoLineStyle.Lines,
+                Metadata.Types.LineStyle.LinesDots => AlgoLineStyle.LinesDots,
                 Metadata.Types.LineStyle.DotsRare => AlgoLineStyle.DotsRare,
                 Metadata.Types.LineStyle.DotsVeryRare => AlgoLineStyle.DotsVeryRare,
                 Metadata.Types.LineStyle.UnknownLineStyle => AlgoLineStyle.UnknownLineStyle,
@@ -1808,7 +1806,7 @@ namespace ZalraVo.Terminal.AlgoCommon.Extensions
                 Metadata.Types.OutputTarget.Window3 => AlgoOutputTarget.Window3,
                 Metadata.Types.OutputTarget.Window4 => AlgoOutputTarget.Window4,
                 Metadata.Types.OutputTarget.UnknownOutputTarget => AlgoOutputTarget.UnknownOutputTarget,
-                _ => AlgoOutputTarget.MainPane,
+                _ => AlgoOutputTarget.Overlay,
             };
         }
 
@@ -1817,10 +1815,10 @@ namespace ZalraVo.Terminal.AlgoCommon.Extensions
             return markerSize switch
             {
                 Metadata.Types.MarkerSize.Small => AlgoMarkerSize.Small,
-                Metadata.Types.MarkerSize.Medium => AlgoMarkerSize.Normal,
+                Metadata.Types.MarkerSize.Medium => AlgoMarkerSize.Medium,
                 Metadata.Types.MarkerSize.Large => AlgoMarkerSize.Large,
                 Metadata.Types.MarkerSize.UnknownMarkerSize => AlgoMarkerSize.UnknownMarkerSize,
-                _ => AlgoMarkerSize.Normal,
+                _ => AlgoMarkerSize.Medium,
             };
         }
 
@@ -1848,11 +1846,11 @@ namespace ZalraVo.Terminal.AlgoCommon.Extensions
             return icon switch
             {
                 MarkerInfo.Types.IconType.Circle => AlgoMarkerInconType.Circle,
-                MarkerInfo.Types.IconType.UpArrow => AlgoMarkerInconType.ArrowUp,
-                MarkerInfo.Types.IconType.DownArrow => AlgoMarkerInconType.ArrowDown,
-                MarkerInfo.Types.IconType.Square => AlgoMarkerInconType.SquareMark,
-                MarkerInfo.Types.IconType.UpTriangle => AlgoMarkerInconType.TriangleUp,
-                MarkerInfo.Types.IconType.DownTriangle => AlgoMarkerInconType.TriangleDown,
+                MarkerInfo.Types.IconType.UpArrow => AlgoMarkerInconType.UpArrow,
+                MarkerInfo.Types.IconType.DownArrow => AlgoMarkerInconType.DownArrow,
+                MarkerInfo.Types.IconType.Square => AlgoMarkerInconType.Square,
+                MarkerInfo.Types.IconType.UpTriangle => AlgoMarkerInconType.UpTriangle,
+                MarkerInfo.Types.IconType.DownTriangle => AlgoMarkerInconType.DownTriangle,
                 MarkerInfo.Types.IconType.Diamond => AlgoMarkerInconType.Diamond,
                 _ => AlgoMarkerInconType.Circle,
             };

@@ -226,12 +226,9 @@ namespace ZalraVo.Terminal.AlgoCommon.Extensions
             switch (style)
             {
                 case AlgoLineStyle.Solid: return Metadata.Types.LineStyle.Solid;
-                case AlgoLineStyle.Dash: return Metadata.Types.LineStyle.Dash;
-                case AlgoLineStyle.Dot: return Metadata.Types.LineStyle.Dot;
-                case AlgoLineStyle.DashDot: return Metadata.Types.LineStyle.DashDot;
-                case AlgoLineStyle.DashDotDot: return Metadata.Types.LineStyle.DashDotDot;
-                case AlgoLineStyle.Histogram: return Metadata.Types.LineStyle.Histogram;
-                case AlgoLineStyle.Points: return Metadata.Types.LineStyle.Points;
+                case AlgoLineStyle.Lines: return Metadata.Types.LineStyle.Dash;
+                case AlgoLineStyle.Dots: return Metadata.Types.LineStyle.Dot;
+                case AlgoLineStyle.LinesDots: return Metadata.Types.LineStyle.DashDot;
                 default: return Metadata.Types.LineStyle.Solid;
             }
         }
@@ -244,9 +241,8 @@ namespace ZalraVo.Terminal.AlgoCommon.Extensions
             switch (markerSize)
             {
                 case AlgoMarkerSize.Small: return Metadata.Types.MarkerSize.Small;
-                case AlgoMarkerSize.Normal: return Metadata.Types.MarkerSize.Normal;
-                case AlgoMarkerSize.Big: return Metadata.Types.MarkerSize.Big;
-                case AlgoMarkerSize.VeryBig: return Metadata.Types.MarkerSize.VeryBig;
+                case AlgoMarkerSize.Medium: return Metadata.Types.MarkerSize.Normal;
+                case AlgoMarkerSize.Large: return Metadata.Types.MarkerSize.Big;
                 default: return Metadata.Types.MarkerSize.Small;
             }
         }
@@ -568,12 +564,11 @@ namespace ZalraVo.Terminal.AlgoCommon.Extensions
             switch (style)
             {
                 case Metadata.Types.LineStyle.Solid: return AlgoLineStyle.Solid;
-                case Metadata.Types.LineStyle.Dash: return AlgoLineStyle.Dash;
-                case Metadata.Types.LineStyle.Dot: return AlgoLineStyle.Dot;
-                case Metadata.Types.LineStyle.DashDot: return AlgoLineStyle.DashDot;
-                case Metadata.Types.LineStyle.DashDotDot: return AlgoLineStyle.DashDotDot;
-                case Metadata.Types.LineStyle.Histogram: return AlgoLineStyle.Histogram;
-                case Metadata.Types.LineStyle.Points: return AlgoLineStyle.Points;
+                case Metadata.Types.LineStyle.Dash: return AlgoLineStyle.Lines;
+                case Metadata.Types.LineStyle.Dot: return AlgoLineStyle.Dots;
+                case Metadata.Types.LineStyle.DashDot: return AlgoLineStyle.LinesDots;
+                case Metadata.Types.LineStyle.DashDotDot: return AlgoLineStyle.LinesDots;
+                case Metadata.Types.LineStyle.Points: return AlgoLineStyle.Dots;
                 default: return AlgoLineStyle.Solid;
             }
         }
@@ -586,29 +581,23 @@ namespace ZalraVo.Terminal.AlgoCommon.Extensions
         {
             switch (type)
             {
-                case Metadata.Types.PlotType.Area: return AlgoPlotType.Area;
-                case Metadata.Types.PlotType.Column: return AlgoPlotType.Column;
+                case Metadata.Types.PlotType.Column: return AlgoPlotType.Histogram;
                 case Metadata.Types.PlotType.Line: return AlgoPlotType.Line;
                 case Metadata.Types.PlotType.Dot: return AlgoPlotType.Points;
-                case Metadata.Types.PlotType.None: return AlgoPlotType.None;
                 default: return AlgoPlotType.Line;
             }
         }
 
         /// <summary>
-        /// An unlisted target falls back to Overlay. The Countinue spelling appears the same way on
-        /// both enums.
+        /// An unlisted target falls back to Overlay; the server's Secondary is the first window.
         /// </summary>
         public static AlgoOutputTarget ToAlgoOutputTarget(this Metadata.Types.OutputTarget target)
         {
             switch (target)
             {
-                case Metadata.Types.OutputTarget.Primary: return AlgoOutputTarget.Primary;
-                case Metadata.Types.OutputTarget.Secondary: return AlgoOutputTarget.Secondary;
+                case Metadata.Types.OutputTarget.Primary: return AlgoOutputTarget.Overlay;
+                case Metadata.Types.OutputTarget.Secondary: return AlgoOutputTarget.Window1;
                 case Metadata.Types.OutputTarget.Overlay: return AlgoOutputTarget.Overlay;
-                case Metadata.Types.OutputTarget.Countinue: return AlgoOutputTarget.Countinue;
-                case Metadata.Types.OutputTarget.Input: return AlgoOutputTarget.Input;
-                case Metadata.Types.OutputTarget.Workspace: return AlgoOutputTarget.Workspace;
                 default: return AlgoOutputTarget.Overlay;
             }
         }
@@ -618,9 +607,9 @@ namespace ZalraVo.Terminal.AlgoCommon.Extensions
             switch (markerSize)
             {
                 case Metadata.Types.MarkerSize.Small: return AlgoMarkerSize.Small;
-                case Metadata.Types.MarkerSize.Normal: return AlgoMarkerSize.Normal;
-                case Metadata.Types.MarkerSize.Big: return AlgoMarkerSize.Big;
-                case Metadata.Types.MarkerSize.VeryBig: return AlgoMarkerSize.VeryBig;
+                case Metadata.Types.MarkerSize.Normal: return AlgoMarkerSize.Medium;
+                case Metadata.Types.MarkerSize.Big: return AlgoMarkerSize.Large;
+                case Metadata.Types.MarkerSize.VeryBig: return AlgoMarkerSize.Large;
                 default: return AlgoMarkerSize.Small;
             }
         }

@@ -320,10 +320,7 @@ namespace ZalraVo.Terminal.Common.BusinessObjects
     public enum ChartKind // set ijnt values for compatibility
     {
         Bars = 0,
-        Ticks = 1,
-        Bar = 2,
-        Tick = 3,
-        TimeFrame = 4,
+        Ticks = 1
     }
 
     public enum ChartPriceType // set ijnt values for compatibility
@@ -338,17 +335,7 @@ namespace ZalraVo.Terminal.Common.BusinessObjects
         /// BidAsk is labelled with the "all" resource key.
         /// </summary>
         [Description("all")]
-        BidAsk = 3,
-        [Description("ChartPriceType_Both")]
-        Both = 4,
-        [Description("ChartPriceType_Last")]
-        Last = 5,
-        [Description("ChartPriceType_Median")]
-        Median = 6,
-        [Description("ChartPriceType_Mid")]
-        Mid = 7,
-        [Description("ChartPriceType_Typical")]
-        Typical = 8,
+        BidAsk = 3
     }
 
     public enum ChartShowVolumes
@@ -366,8 +353,7 @@ namespace ZalraVo.Terminal.Common.BusinessObjects
         Bar = 0,
         Candle = 1,
         Line = 2,
-        Area = 3,
-        Candlestick = 4,
+        Area = 3
     }
 
     public enum ChartVolumeModes // set ijnt values for compatibility
@@ -375,9 +361,7 @@ namespace ZalraVo.Terminal.Common.BusinessObjects
         [Description("volumeMode_Stacking")]
         Stacking = 0,
         [Description("volumeMode_BarType")]
-        BarType = 1,
-        [Description("volumeMode_Ticks")]
-        Ticks = 2,
+        BarType = 1
     }
 
     public enum AlertOrderType
@@ -421,22 +405,7 @@ namespace ZalraVo.Terminal.Common.BusinessObjects
         DotsRare = 3,
         DotsVeryRare = 4,
         LinesDots = 5,
-        Lines = 6,
-        Arrows = 7,
-        Cross = 8,
-        Dash = 9,
-        DashDot = 10,
-        DashDotDot = 11,
-        Dashed = 12,
-        Dot = 13,
-        Histogram = 14,
-        Hyphens = 15,
-        HyphensSpaced = 16,
-        HyphensWithDots = 17,
-        HyphensWithDotsSpaced = 18,
-        HyphensWithTwoDots = 19,
-        Pipe = 20,
-        Points = 21,
+        Lines = 6
     }
 
     public enum AlgoMarkerInconType // set ijnt values for compatibility
@@ -447,19 +416,7 @@ namespace ZalraVo.Terminal.Common.BusinessObjects
         UpTriangle = 3,
         DownTriangle = 4,
         Diamond = 5,
-        Square = 6,
-        ArrowDown = 7,
-        ArrowUp = 8,
-        CheckedBox = 9,
-        FlagBlue = 10,
-        Rectangle = 11,
-        Smile = 12,
-        SquareMark = 13,
-        ThumbsDown = 14,
-        ThumbsUp = 15,
-        TriangleDown = 16,
-        TriangleUp = 17,
-        XCross = 18,
+        Square = 6
     }
 
     public enum AlgoMarkerSize // set ijnt values for compatibility
@@ -467,11 +424,7 @@ namespace ZalraVo.Terminal.Common.BusinessObjects
         UnknownMarkerSize = 0,
         Large = 1,
         Medium = 2,
-        Small = 3,
-        Big = 4,
-        Normal = 5,
-        VeryBig = 6,
-        VeryLarge = 7,
+        Small = 3
     }
 
     public enum AlgoOutputTarget // set ijnt values for compatibility
@@ -481,27 +434,7 @@ namespace ZalraVo.Terminal.Common.BusinessObjects
         Window1 = 2,
         Window2 = 3,
         Window3 = 4,
-        Window4 = 5,
-        CloseLabel = 6,
-        Countinue = 7,
-        CursorLabel = 8,
-        Input = 9,
-        MainPane = 10,
-        MainPaneNormalized = 11,
-        Output1 = 12,
-        Output2 = 13,
-        Output3 = 14,
-        Output4 = 15,
-        Output5 = 16,
-        OwnScaleWindow = 17,
-        Primary = 18,
-        Secondary = 19,
-        SeparatePane = 20,
-        SeparatePaneZeroLine = 21,
-        StairStepWindow = 22,
-        Volume = 23,
-        Window = 24,
-        Workspace = 25,
+        Window4 = 5
     }
 
     public enum AlgoPlotType // set ijnt values for compatibility
@@ -510,12 +443,7 @@ namespace ZalraVo.Terminal.Common.BusinessObjects
         Line = 1,
         Histogram = 2,
         Points = 3,
-        DiscontinuousLine = 4,
-        Area = 5,
-        Column = 6,
-        Dots = 7,
-        Markers = 8,
-        None = 9,
+        DiscontinuousLine = 4
     }
 
     public enum AlgoPluginFolderId

@@ -247,13 +247,13 @@ namespace ZalraVo.Terminal.DataModel.Components.MobileHub
 
                 switch (mobileSetting.Value)
                 {
-                    case "candlestick": res = ChartType.Candlestick; break;
+                    case "candlestick": res = ChartType.Candle; break;
                     case "bar": res = ChartType.Bar; break;
                     case "line": res = ChartType.Line; break;
                     case "area": res = ChartType.Area; break;
                     // An unrecognised chart type still yields candlestick, but never forced, so
                     // the user's own choice is not overridden.
-                    default: return new DefaultSetting<ChartType>(ChartType.Candlestick, false);
+                    default: return new DefaultSetting<ChartType>(ChartType.Candle, false);
                 }
 
                 return new DefaultSetting<ChartType>(res, mobileSetting.Forced);

@@ -78,7 +78,7 @@ namespace ZalraVo.Terminal.Settings.Templates
             _colorScheme = initTickChart ? (ChartColorScheme)ChartColorScheme.TickChart.Clone() : (ChartColorScheme)ChartColorScheme.GreenAndRed.Clone();
             _candlePriceType = ChartPriceType.Bid;
             _showVolumes = ChartShowVolumes.ShowNoVolumes;
-            _volumeMode = ChartVolumeModes.Ticks;
+            _volumeMode = ChartVolumeModes.Stacking;
             _indicators = new Indicators();
             _indicatorWindows = new IndicatorWindows();
             _objects = new BaseShapeTemplates();

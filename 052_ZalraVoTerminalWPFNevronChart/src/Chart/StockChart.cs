@@ -261,7 +261,7 @@ namespace ZalraVo.Terminal.WPFNevronChart.Chart
             set
             {
                 _upCandleBorderColor = CalcSubs.ConvertToSystemDrawingColor(value);
-                // Both the bid and ask candle series get the colour, so a mid chart shows both
+                // Both the bid and ask candle series get the colour, so a BidAsk chart shows both
                 // sides alike.
                 if (_stockLine != null) _stockLine.UpCandleBorderColor = _upCandleBorderColor;
                 if (_stockAskLine != null) _stockAskLine.UpCandleBorderColor = _upCandleBorderColor;
@@ -411,7 +411,7 @@ namespace ZalraVo.Terminal.WPFNevronChart.Chart
 
         /// <summary>
         /// Removes every main and ask series, then adds only those for the current view; the ask
-        /// series is added only in Mid mode.
+        /// series is added only in BidAsk mode.
         /// </summary>
         private void ApplyChartView(out bool isStock, out bool isBar, out bool isLine, out bool isArea)
         {
@@ -429,7 +429,7 @@ namespace ZalraVo.Terminal.WPFNevronChart.Chart
                     isLine = true;
                     Series.Add(_simpleLine);
                     _mainLine = _simpleLine;
-                    if (CandlePriceType == ChartPriceType.Mid)
+                    if (CandlePriceType == ChartPriceType.BidAsk)
                     {
                         Series.Add(_simpleAskLine);
                         _mainAskLine = _simpleAskLine;
@@ -441,7 +441,7 @@ namespace ZalraVo.Terminal.WPFNevronChart.Chart
                     // The area view also keeps the simple line on top as the area outline.
                     Series.Add(_simpleLine);
                     _mainLine = _areaLine;
-                    if (CandlePriceType == ChartPriceType.Mid)
+                    if (CandlePriceType == ChartPriceType.BidAsk)
                     {
                         Series.Add(_areaAskLine);
                         _mainAskLine = _areaAskLine;
@@ -452,7 +452,7 @@ namespace ZalraVo.Terminal.WPFNevronChart.Chart
                     Series.Add(_stockLine);
                     _stockLine.ChangeView(StockDataMdl.ChartView);
                     _mainLine = _stockLine;
-                    if (CandlePriceType == ChartPriceType.Mid)
+                    if (CandlePriceType == ChartPriceType.BidAsk)
                     {
                         Series.Add(_stockAskLine);
                         _stockAskLine.ChangeView(StockDataMdl.ChartView);
@@ -465,7 +465,7 @@ namespace ZalraVo.Terminal.WPFNevronChart.Chart
                     Series.Add(_stockLine);
                     _stockLine.ChangeView(StockDataMdl.ChartView);
                     _mainLine = _stockLine;
-                    if (CandlePriceType == ChartPriceType.Mid)
+                    if (CandlePriceType == ChartPriceType.BidAsk)
                     {
                         Series.Add(_stockAskLine);
                         _stockAskLine.ChangeView(StockDataMdl.ChartView);
@@ -671,8 +671,8 @@ namespace ZalraVo.Terminal.WPFNevronChart.Chart
             _barLine = new BarSeries();
             _barAskLine = new BarAskSeries();
             Series.Add(_stockLine);
-            // On creation only the candle series are shown, plus the ask series in Mid mode.
-            if (CandlePriceType == ChartPriceType.Mid)
+            // On creation only the candle series are shown, plus the ask series in BidAsk mode.
+            if (CandlePriceType == ChartPriceType.BidAsk)
                 Series.Add(_stockAskLine);
             // Both last-price lines start at 0 and hidden until values and visibility are set.
             LastAskLine = new DynamicLabeledLine(PositionLineType.Horizontal, 0, string.Empty, 0, false)
@@ -749,7 +749,7 @@ namespace ZalraVo.Terminal.WPFNevronChart.Chart
                     if (StockDataMdl.IsStackingVolume)
                         _barAskLine.Update(StockDataMdl);
                 }
-                if (CandlePriceType == ChartPriceType.Mid)
+                if (CandlePriceType == ChartPriceType.BidAsk)
                     _mainAskLine.Update(StockDataMdl);
             }
         }
@@ -924,7 +924,7 @@ namespace ZalraVo.Terminal.WPFNevronChart.Chart
         public void ChangeChartPriceType(ChartPriceType priceType, bool isUpdateDataModel = true)
         {
             CandlePriceType = priceType;
-            // The view is rebuilt because Mid mode adds the ask series and other modes remove it.
+            // The view is rebuilt because BidAsk mode adds the ask series and other modes remove it.
             ApplyChartView(out _, out _, out _, out _);
             ApplyVolumeVisibility();
             UpdateIndicators(isForceRestart: true);

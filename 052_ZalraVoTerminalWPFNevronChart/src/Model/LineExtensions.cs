@@ -15,10 +15,10 @@ namespace ZalraVo.Terminal.WPFNevronChart.Model
             switch (style)
             {
                 case IndicatorLineStyles.Solid: return ZalraVo.Terminal.Common.BusinessObjects.AlgoLineStyle.Solid;
-                case IndicatorLineStyles.Dash: return ZalraVo.Terminal.Common.BusinessObjects.AlgoLineStyle.Dash;
-                case IndicatorLineStyles.Dot: return ZalraVo.Terminal.Common.BusinessObjects.AlgoLineStyle.Dot;
-                case IndicatorLineStyles.DashDot: return ZalraVo.Terminal.Common.BusinessObjects.AlgoLineStyle.DashDotDot;
-                case IndicatorLineStyles.DashDotDot: return ZalraVo.Terminal.Common.BusinessObjects.AlgoLineStyle.DashDotDot;
+                case IndicatorLineStyles.Dash: return ZalraVo.Terminal.Common.BusinessObjects.AlgoLineStyle.Lines;
+                case IndicatorLineStyles.Dot: return ZalraVo.Terminal.Common.BusinessObjects.AlgoLineStyle.Dots;
+                case IndicatorLineStyles.DashDot: return ZalraVo.Terminal.Common.BusinessObjects.AlgoLineStyle.LinesDots;
+                case IndicatorLineStyles.DashDotDot: return ZalraVo.Terminal.Common.BusinessObjects.AlgoLineStyle.LinesDots;
             }
             return ZalraVo.Terminal.Common.BusinessObjects.AlgoLineStyle.Solid;
         }
@@ -140,18 +140,18 @@ namespace ZalraVo.Terminal.WPFNevronChart.Model
 
         /// <summary>
         /// Several algorithm styles collapse onto one chart style, so converting back and forth may
-        /// not return the starting value. Points and Cross both become Dot.
+        /// not return the starting value. Dots, DotsRare and DotsVeryRare all become Dot.
         /// </summary>
         public static IndicatorLineStyles ToChartLineStyle(this ZalraVo.Terminal.Common.BusinessObjects.AlgoLineStyle algoLineStyle)
         {
             switch (algoLineStyle)
             {
                 case ZalraVo.Terminal.Common.BusinessObjects.AlgoLineStyle.Solid: return IndicatorLineStyles.Solid;
-                case ZalraVo.Terminal.Common.BusinessObjects.AlgoLineStyle.Dot: return IndicatorLineStyles.Dot;
-                case ZalraVo.Terminal.Common.BusinessObjects.AlgoLineStyle.Points: return IndicatorLineStyles.Dot;
-                case ZalraVo.Terminal.Common.BusinessObjects.AlgoLineStyle.Cross: return IndicatorLineStyles.Dot;
-                case ZalraVo.Terminal.Common.BusinessObjects.AlgoLineStyle.DashDotDot: return IndicatorLineStyles.DashDot;
-                case ZalraVo.Terminal.Common.BusinessObjects.AlgoLineStyle.Dash: return IndicatorLineStyles.Dash;
+                case ZalraVo.Terminal.Common.BusinessObjects.AlgoLineStyle.Dots: return IndicatorLineStyles.Dot;
+                case ZalraVo.Terminal.Common.BusinessObjects.AlgoLineStyle.DotsRare: return IndicatorLineStyles.Dot;
+                case ZalraVo.Terminal.Common.BusinessObjects.AlgoLineStyle.DotsVeryRare: return IndicatorLineStyles.Dot;
+                case ZalraVo.Terminal.Common.BusinessObjects.AlgoLineStyle.LinesDots: return IndicatorLineStyles.DashDot;
+                case ZalraVo.Terminal.Common.BusinessObjects.AlgoLineStyle.Lines: return IndicatorLineStyles.Dash;
             }
             return IndicatorLineStyles.Solid;
         }
@@ -171,7 +171,7 @@ namespace ZalraVo.Terminal.WPFNevronChart.Model
                     return IndicatorLineTypes.Line;
                 case ZalraVo.Terminal.Common.BusinessObjects.AlgoPlotType.Histogram:
                     return IndicatorLineTypes.Histogram;
-                case ZalraVo.Terminal.Common.BusinessObjects.AlgoPlotType.Dots:
+                case ZalraVo.Terminal.Common.BusinessObjects.AlgoPlotType.Points:
                     return IndicatorLineTypes.Symbols;
                 case ZalraVo.Terminal.Common.BusinessObjects.AlgoPlotType.DiscontinuousLine:
                     return IndicatorLineTypes.DiscontinuousLine;
@@ -207,18 +207,18 @@ namespace ZalraVo.Terminal.WPFNevronChart.Model
         }
 
         /// <summary>
-        /// Output targets are numbered from one, while the pane ids they map to start at zero. An
-        /// unknown target goes to pane 0, the same pane as Output1.
+        /// The overlay is pane 0 and each window its own pane from 1. An unknown target goes to
+        /// pane 0, the same pane as Overlay.
         /// </summary>
         public static int ToOutputWindowId(this ZalraVo.Terminal.Common.BusinessObjects.AlgoOutputTarget target)
         {
             switch (target)
             {
-                case ZalraVo.Terminal.Common.BusinessObjects.AlgoOutputTarget.Output1: return 0;
-                case ZalraVo.Terminal.Common.BusinessObjects.AlgoOutputTarget.Output2: return 1;
-                case ZalraVo.Terminal.Common.BusinessObjects.AlgoOutputTarget.Output3: return 2;
-                case ZalraVo.Terminal.Common.BusinessObjects.AlgoOutputTarget.Output4: return 3;
-                case ZalraVo.Terminal.Common.BusinessObjects.AlgoOutputTarget.Output5: return 4;
+                case ZalraVo.Terminal.Common.BusinessObjects.AlgoOutputTarget.Overlay: return 0;
+                case ZalraVo.Terminal.Common.BusinessObjects.AlgoOutputTarget.Window1: return 1;
+                case ZalraVo.Terminal.Common.BusinessObjects.AlgoOutputTarget.Window2: return 2;
+                case ZalraVo.Terminal.Common.BusinessObjects.AlgoOutputTarget.Window3: return 3;
+                case ZalraVo.Terminal.Common.BusinessObjects.AlgoOutputTarget.Window4: return 4;
             }
             return 0;
         }

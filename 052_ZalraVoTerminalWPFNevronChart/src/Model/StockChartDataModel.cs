@@ -202,9 +202,9 @@ namespace ZalraVo.Terminal.WPFNevronChart.Model
         {
             get 
             {
-                // Volume stacks whenever the user picks Stacking, and also for Both and Last price
-                // types, whatever VolumeMode says.
-                return ((VolumeMode == ChartVolumeModes.Stacking) || (CandlePriceType == ChartPriceType.Both || CandlePriceType == ChartPriceType.Last));
+                // Volume stacks whenever the user picks Stacking, and also for the BidAsk price
+                // type, whatever VolumeMode says.
+                return ((VolumeMode == ChartVolumeModes.Stacking) || (CandlePriceType == ChartPriceType.BidAsk));
             }
         }
 
@@ -849,7 +849,7 @@ namespace ZalraVo.Terminal.WPFNevronChart.Model
             // is not cut off. The Min keeps the loop inside the source when the view is near its
             // end. A negative result becomes zero in the Fill methods.
             int iBarCountInScreen = Math.Min(chartClientWidth/XValueStep + 2, barSource.Count - BeginIndex.Id);
-            if (CandlePriceType == ChartPriceType.Both)
+            if (CandlePriceType == ChartPriceType.BidAsk)
             {
                 double minYMain, maxYMain;
                 FillYvalArrays(barSource, iBarCountInScreen, ChartPriceType.Bid, BeginIndex.Id, ref _arOpenMain, ref _arHighMain, ref _arLowMain, ref _arCloseMain, out minYMain, out maxYMain);
@@ -1084,9 +1084,9 @@ namespace ZalraVo.Terminal.WPFNevronChart.Model
                 _arXValMain[i] = i * valueXZoomStep;
             }
 
-            if (CandlePriceType == ChartPriceType.Both)
+            if (CandlePriceType == ChartPriceType.BidAsk)
             {
-                // In Both mode the ask candle is drawn shifted right of the bid candle by 2 px. At
+                // In BidAsk mode the ask candle is drawn shifted right of the bid candle by 2 px. At
                 // the two highest zoom ids the shift shrinks to 1 and then 0.
                 int iDydramicStepForXAsk = 2; // ид динамического шага компенсации x
                 if (ZoomInfo.CurrentZoomId == StockZoomInfo.ZoomCount - 1)
@@ -1432,13 +1432,13 @@ namespace ZalraVo.Terminal.WPFNevronChart.Model
                         if (idx < 0 || idx >= _arXValMain.Length)
                             continue;
 
-                        if (CandlePriceType == ChartPriceType.Both)
+                        if (CandlePriceType == ChartPriceType.BidAsk)
                         {
-                            #region searching selected stock among the main and extra stock (if CandlePriceType == Both)
+                            #region searching selected stock among the main and extra stock (if CandlePriceType == BidAsk)
 
                             #region main stock
 
-                            // In Both mode the bid box runs from the top of the body down to the
+                            // In BidAsk mode the bid box runs from the top of the body down to the
                             // low. The ask box runs from the high down to the bottom of the body.
                             // Each picks its own half of the overlapping pair.
                             double yTopMain = Math.Max(_arOpenMain[idx], _arCloseMain[idx]);
@@ -1747,9 +1747,9 @@ namespace ZalraVo.Terminal.WPFNevronChart.Model
             if (barSourceId >= 0 && barSourceId < barSource.Count)
             {
                 ChartPriceType priceType;
-                if (CandlePriceType == ChartPriceType.Both)
+                if (CandlePriceType == ChartPriceType.BidAsk)
                 {
-                    // In Both mode the tooltip and crosshair use whichever side of the pair is
+                    // In BidAsk mode the tooltip and crosshair use whichever side of the pair is
                     // currently selected.
                     priceType = _isActiveCandleAsk ? ChartPriceType.Ask : ChartPriceType.Bid;
                 }

@@ -172,7 +172,7 @@ namespace ZalraVo.Terminal.PagesCollection.Algo.Backtester.ChartPage
 
         private static AlgoMarkerInconType GetIconByOrderSide(bool isBuy)
         {
-            return isBuy ? AlgoMarkerInconType.ArrowUp : AlgoMarkerInconType.ArrowDown;
+            return isBuy ? AlgoMarkerInconType.UpArrow : AlgoMarkerInconType.DownArrow;
         }
 
         private static System.Windows.Media.Color GetColorByOpenOrderSide(bool isBuy)
