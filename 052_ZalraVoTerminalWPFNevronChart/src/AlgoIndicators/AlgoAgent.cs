@@ -35,6 +35,7 @@ namespace ZalraVo.Terminal.WPFNevronChart.AlgoIndicators
         private AlgoFeedProvider _feedProvider;
         private AlgoAccountInfoProvider _accountInfoProvider;
         private AlgoPackageStorageAdapter _packageStorage;
+        private PackageStorage _pkgStorage;
 
         public event AlgoAlertsUpdateEventHandler AlgoAlertsUpdateEvent;
 
@@ -58,9 +59,9 @@ namespace ZalraVo.Terminal.WPFNevronChart.AlgoIndicators
             {
                 _controller = controller;
                 _syncContext = new DispatcherSyncContext();
-                var packageStorage = new PackageStorage();
-                _packageStorage = new AlgoPackageStorageAdapter(packageStorage, _syncContext);
-                Mappings = packageStorage.Mappings.ToTerminal();
+                _pkgStorage = new PackageStorage();
+                _packageStorage = new AlgoPackageStorageAdapter(_pkgStorage, _syncContext);
+                Mappings = _pkgStorage.Mappings.ToTerminal();
 
                 _feedProvider = new AlgoFeedProvider(controller);
                 _accountInfoProvider = new AlgoAccountInfoProvider(controller);
@@ -160,7 +161,7 @@ namespace ZalraVo.Terminal.WPFNevronChart.AlgoIndicators
 
         public async Task<IAlgoChartHost> CreateAlgoChartHostAsync(AlgoChartParams chartParams)
         {
-            var proxy = new ChartHostProxy();
+            var proxy = new ChartHostProxy(_pkgStorage, _feedProvider, _feedProvider);
             await proxy.ChangeTimeframe(chartParams.Period.ToAlgo());
             await proxy.ChangeBoundaries(chartParams.BarsCount);
             return new AlgoChartHostAdapter(proxy, chartParams, _syncContext ?? new DispatcherSyncContext());

@@ -4,7 +4,7 @@ using System.Threading.Tasks;
 using ZalraVo.Algo.Domain;
 using ZalraVo.Algo.IndicatorHost;
 using ZalraVo.Terminal.AlgoCommon.Extensions;
-using ZalraVo.Terminal.AlgoCommon.Infrastracture;
+using ZalraVo.Terminal.Common.Interfaces;
 using ZalraVo.Terminal.Common;
 using ZalraVo.Terminal.Common.BusinessObjects;
 using ZalraVo.Terminal.Logger;
@@ -18,14 +18,14 @@ namespace ZalraVo.Terminal.WPFNevronChart.AlgoIndicators.ChartHost
     internal class AlgoChartHostAdapter : IAlgoChartHost, IChartHostObserver
     {
         private readonly ChartHostProxy _chartHostProxy;
-        private readonly DispatcherSyncContext _dispatcherSyncContext;
+        private readonly ISyncContext _dispatcherSyncContext;
         private readonly Dictionary<string, AlgoPluginOutputModel> _indicators = new();
 
         public event AlgoPluginOutputModelUpdatedHandler AlgoPluginOutputModelUpdated;
 
         public AlgoChartParams ChartParams { get; }
 
-        internal AlgoChartHostAdapter(ChartHostProxy chartHostProxy, AlgoChartParams chartParams, DispatcherSyncContext dispatcherSyncContext)
+        internal AlgoChartHostAdapter(ChartHostProxy chartHostProxy, AlgoChartParams chartParams, ISyncContext dispatcherSyncContext)
         {
             _chartHostProxy = chartHostProxy;
             ChartParams = chartParams;
