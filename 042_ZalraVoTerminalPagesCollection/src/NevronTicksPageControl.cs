@@ -190,9 +190,9 @@ namespace ZalraVo.Terminal.PagesCollection
 
         private void MiCrossHairOnClick(object sender, RoutedEventArgs routedEventArgs)
         {
-            // The crosshair item always passes CrossHair, leaving the toggle logic to the chart.
-            // The other items pass the inverse of the current setting.
-            _chart?.MenuItemCrossHair_Click(CursorModes.CrossHair);
+            // The checkable item has already toggled: checked turns the crosshair on, unchecked
+            // goes back to the plain cursor.
+            _chart?.MenuItemCrossHair_Click(_miCrossHair.IsChecked ? CursorModes.CrossHair : CursorModes.Cursor);
         }
 
         private void MiBidLineOnClick(object sender, RoutedEventArgs routedEventArgs)
