@@ -16,6 +16,7 @@ using ZalraVo.Terminal.Settings.Templates.ShapeTemplates;
 using ZalraVo.Terminal.WPFNevronChart.API;
 using ZalraVo.Terminal.WPFNevronChart.Extensions;
 using ZalraVo.Terminal.WPFNevronChart.Model;
+using ZalraVo.Terminal.WPFNevronChart.Shapes;
 using WPFLocalizeExtension.Engine;
 using CursorModes = ZalraVo.Terminal.WPFNevronChart.API.CursorModes;
 
@@ -389,6 +390,14 @@ namespace ZalraVo.Terminal.PagesCollection
 
         private void ShowObjectOnChart(BaseShapeTemplate template)
         {
+            // The chart is centred on the shape's first anchor time. A shape with no time, such as
+            // a horizontal line, spans the whole chart and is left where it is.
+            var shape = template.ToChartMdl();
+            var time = (shape as IParametersRectangle)?.Time?.FirstOrDefault() ?? (shape as IParametersVerticalLine)?.Time;
+            if (_chart == null || time == null || time == default(System.DateTime))
+                return;
+            _chart.MakeDateByCenter(time.Value);
+            _chart.RefreshChartCtrl();
         }
 
         private void ObjectSaveChanges(BaseShapeTemplate template)
