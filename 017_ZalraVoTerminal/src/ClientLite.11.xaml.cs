@@ -145,6 +145,7 @@ namespace ZalraVo.Terminal
 				book.SetPendingOrders(filteredOrders);
 
 			book.OperationSelected += AdvancedBook_OperationSelected;
+			_controller.SubscribeToQuotes(symbol, new Common.Requests.ModuleQuoteSubscribeRequest(this, bookDepth, true));
 
 			return book;
 		}
@@ -169,8 +170,31 @@ namespace ZalraVo.Terminal
 			}
 		}
 
+		private void AddTickToBooks(FeedTick tick)
+		{
+			foreach (var book in _books.ToArray())
+				book.UpdateQuotes(tick);
+		}
+
 		public void OpenAdvancedBookWindow(string symbol)
 		{
+			var book = CreateBook(symbol, Config.Instance.Trading.DepthOfBook);
+			var cp = new Infragistics.Windows.DockManager.ContentPane
+			{
+				Name = ProfileManager.GetWindowUniqueName(ProfileManager.DepthOfMarketWndPrefix, symbol),
+				Content = book,
+				AllowDocking = true,
+				CloseAction = Infragistics.Windows.DockManager.PaneCloseAction.RemovePane
+			};
+			cp.SetHeaderWithUnderscope(AdvancedBook.AdvancedBook.GetHeaderBySymbolName(symbol));
+			SubscribeOnDomPaneEvents(cp);
+
+			var splitPane = new Infragistics.Windows.DockManager.SplitPane();
+			splitPane.Panes.Add(cp);
+			splitPane.SetValue(Infragistics.Windows.DockManager.XamDockManager.InitialLocationProperty, Infragistics.Windows.DockManager.InitialPaneLocation.DockedLeft);
+			splitPane.SetValue(Infragistics.Windows.DockManager.XamDockManager.FloatingSizeProperty, book.InitialControlSize);
+			Infragistics.Windows.DockManager.XamDockManager.SetFloatingLocation(splitPane, GetCenterPosition(book.InitialControlSize));
+			mainDockingManager.Panes.Add(splitPane);
 		}
 
 		private void AdvancedBookClosing(object sender, Infragistics.Windows.DockManager.Events.PaneClosingEventArgs e)

@@ -56,7 +56,7 @@ namespace ZalraVo.Terminal
         }
 
         /// <summary>
-        /// Every tick is fanned out to the four market-watch views in this order.
+        /// Every tick is fanned out to the four market-watch views in this order, then to the open books.
         /// </summary>
         public void OnTick(FeedTick tick)
         {
@@ -64,6 +64,7 @@ namespace ZalraVo.Terminal
             AddTickToHeatMap(tick);
             AddTickToOctPanels(tick);
             AddTickToPulseTab(tick);
+            AddTickToBooks(tick);
         }
 
         public void OnBar(PairBarUpdate pairBarUpdate)
