@@ -392,7 +392,7 @@ namespace ZalraVo.Terminal.AdvancedBook
                 {
                     if (order.IsPending)
                     {
-                        if (order.Status == OrderStatus.Calculated || order.Status == OrderStatus.PendingCancel)
+                        if (order.Status == OrderStatus.New || order.Status == OrderStatus.PendingCancel)
                         {
                             lock (_pendingOrders)
                             {
@@ -448,7 +448,7 @@ namespace ZalraVo.Terminal.AdvancedBook
 
                     if (order.IsPosition)
                     {
-                        if (order.Status == OrderStatus.Calculated || order.Status == OrderStatus.PendingCancel)
+                        if (order.Status == OrderStatus.New || order.Status == OrderStatus.PendingCancel)
                         {
                             lock (_takeProfitOrders)
                             {

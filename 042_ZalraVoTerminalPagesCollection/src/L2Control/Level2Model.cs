@@ -546,7 +546,7 @@ namespace ZalraVo.Terminal.PagesCollection.L2Control
 
                     if (allOrders != null)
                         calculatedOrders = allOrders.Where(ord => ord.Symbol?.UniqueName == _uniqueSymbolName
-                            && (ord.Status == OrderStatus.Calculated || ord.Status == OrderStatus.PartiallyFilled)).ToList();
+                            && (ord.Status == OrderStatus.New || ord.Status == OrderStatus.PartiallyFilled)).ToList();
                 }
                 catch { }
                 finally
