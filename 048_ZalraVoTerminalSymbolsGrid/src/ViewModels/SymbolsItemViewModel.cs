@@ -66,7 +66,7 @@ namespace ZalraVo.Terminal.SymbolsGrid.ViewModels
         public bool IsVisible
         {
             get => _isVisible;
-            set { if (_isVisible == value) return; _isVisible = value; RaisePropertyChanged(nameof(IsVisible)); }
+            set { if (_symbol != null) _symbol.IsVisible = value; if (_isVisible == value) return; _isVisible = value; RaisePropertyChanged(nameof(IsVisible)); }
         }
 
         /// <summary>
@@ -256,6 +256,7 @@ namespace ZalraVo.Terminal.SymbolsGrid.ViewModels
                 return;
 
             _symbol = symbol;
+            _symbol.IsVisible = _isVisible;
             RaisePropertyChanged(string.Empty);
         }
 
