@@ -725,6 +725,10 @@ namespace ZalraVo.Terminal.SymbolsGrid
         /// </summary>
         private void SymbolsGrid_OnSorting(object sender, DataGridSortingEventArgs e)
         {
+            // A group's rows are not the stored order: the DataGrid sorts their view itself.
+            if (symbolsGrid.ItemsSource != ModelSource.SymbolsSource)
+                return;
+
             // Descending flips to Ascending, and None or Ascending flips to Descending, so the
             // first click sorts descending.
             var direction = (e.Column.SortDirection == ListSortDirection.Descending) ? ListSortDirection.Ascending : ListSortDirection.Descending;
