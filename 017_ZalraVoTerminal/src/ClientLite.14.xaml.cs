@@ -169,6 +169,9 @@ public partial class ClientLite : Window, INotifyPropertyChanged, IQuoteSubscrib
                 case MarketWatchAction.SymbolProperties:
                     SymbolsGridMenuClicked(SymbolsGridMenuKeys.SYMBOL_PROPERTIES.ToString(), symbolName);
                     break;
+                case MarketWatchAction.AddSymbol:
+                    SymbolsGridMenuClicked(SymbolsGridMenuKeys.SYMBOL_ADD_TO_FAVORITES.ToString(), symbolName);
+                    break;
             }
         }
 
