@@ -40,6 +40,7 @@ namespace ZalraVo.Terminal.HeatMap.ViewModels
         private SymbolSessionStatus _sessionStatus;
 
         private bool _isCashAccount;
+        private bool _isCompactMode;
         private CompactModePrices _compactModePrice;
 
         private string _bestAskCompactLeftDigits, _bestAskCompactMiddleDigits, _bestAskCompactRightDigits, _bestAskCashCompactLeftDigits, _bestAskCashCompactRightDigits;
@@ -293,7 +294,18 @@ namespace ZalraVo.Terminal.HeatMap.ViewModels
         public bool IsAssetLogosVisible => Config.Instance.MiscellaneousConfig.ShowAssetIcons;
         public bool IsAsset2LogoVisible => Config.Instance.MiscellaneousConfig.ShowStocksAsset2Icons || _symbol.IsAsset2LogoRequired();
 
-        public bool IsCompactMode { get; set; }
+        public bool IsCompactMode
+        {
+            get => _isCompactMode;
+            set
+            {
+                if (_isCompactMode != value)
+                {
+                    _isCompactMode = value;
+                    OnPropertyChanged(nameof(IsCompactMode));
+                }
+            }
+        }
 
         public CompactModePrices CompactModePrice
         {
