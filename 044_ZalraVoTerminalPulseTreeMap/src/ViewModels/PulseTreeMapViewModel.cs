@@ -321,8 +321,9 @@ namespace ZalraVo.Terminal.PulseTreeMap.ViewModels
                 return;
 
             var barPeriod = _period.ToBarPeriod();
-            var utcNow = DateTime.UtcNow;
-            var barStart = BarPerodOperations.GetPeriodStartTime(barPeriod, utcNow);
+            // The request's start and the intraday bar times are in the terminal's time kind.
+            var now = TimeCommon.Now(Settings.Configs.Config.Instance.Trading.TradeTimeKind);
+            var barStart = BarPerodOperations.GetPeriodStartTime(barPeriod, now);
             if (!isTilesOrPeriodChanged && barStart == _closesRequestedFor)
                 return;
 
@@ -339,7 +340,7 @@ namespace ZalraVo.Terminal.PulseTreeMap.ViewModels
                 _closeRequests[requestId] = _period;
             // The last two bars up to now: the bar in progress, if there is one, and the one
             // before it.
-            _controller.RequestBarsHistoryBySymbols(symbols, PriceType.Bid, barPeriod, utcNow, -2, requestId);
+            _controller.RequestBarsHistoryBySymbols(symbols, PriceType.Bid, barPeriod, now, -2, requestId);
         }
 
         /// <summary>
@@ -356,14 +357,14 @@ namespace ZalraVo.Terminal.PulseTreeMap.ViewModels
             }
 
             var barPeriod = period.ToBarPeriod();
-            var utcNowTicks = DateTime.UtcNow.Ticks;
+            var nowTicks = TimeCommon.Now(Settings.Configs.Config.Instance.Trading.TradeTimeKind).Ticks;
             lock (_itemsLocker)
             {
                 foreach (var item in Items)
                 {
                     if (item.Symbol?.UniqueName == null || !e.Report.BarsBySymbols.TryGetValue(item.Symbol.UniqueName, out var bars) || bars == null)
                         continue;
-                    var closedBar = bars.LastOrDefault(b => b != null && barPeriod.GetPeriodEndTimeInTicks(b.Time) <= utcNowTicks);
+                    var closedBar = bars.LastOrDefault(b => b != null && barPeriod.GetPeriodEndTimeInTicks(b.Time) <= nowTicks);
                     if (closedBar == null)
                         continue;
                     item.UpdateCloseBid(closedBar, (int)period);
