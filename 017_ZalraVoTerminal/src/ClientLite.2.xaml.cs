@@ -293,6 +293,7 @@ namespace ZalraVo.Terminal
 
 			_pulseViewModel = new PulseTreeMap.ViewModels.PulseTreeMapViewModel(_controller);
 			_pulseViewModel.GetDailyCloseBidCallBack = GetCloseBid;
+			_pulseViewModel.GetNowCallBack = () => Common.TimeCommon.Now(Config.Instance.Trading.TradeTimeKind);
 			_pulseViewModel.SymbolSelectedChanged += QuotesGroup_SymbolSelected;
 			// Pulse colours are refreshed by the control itself; the view model only holds the
 			// control's method.

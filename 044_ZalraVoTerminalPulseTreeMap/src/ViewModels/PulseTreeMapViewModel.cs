@@ -66,6 +66,12 @@ namespace ZalraVo.Terminal.PulseTreeMap.ViewModels
         /// </summary>
         public Action RefreshColors { get; set; }
 
+        /// <summary>
+        /// The terminal's time in its trade time kind, in which the feed reads a bar request's
+        /// start and gives intraday bar times; UTC until the window sets it.
+        /// </summary>
+        public Func<DateTime> GetNowCallBack { get; set; }
+
         public ICommand TicksChartMenuClickedCommand { get; set; }
         public ICommand StockChartMenuClickedCommand { get; set; }
         public ICommand TnSMenuClickedCommand { get; set; }
@@ -321,8 +327,7 @@ namespace ZalraVo.Terminal.PulseTreeMap.ViewModels
                 return;
 
             var barPeriod = _period.ToBarPeriod();
-            // The request's start and the intraday bar times are in the terminal's time kind.
-            var now = TimeCommon.Now(Settings.Configs.Config.Instance.Trading.TradeTimeKind);
+            var now = GetNowCallBack?.Invoke() ?? DateTime.UtcNow;
             var barStart = BarPerodOperations.GetPeriodStartTime(barPeriod, now);
             if (!isTilesOrPeriodChanged && barStart == _closesRequestedFor)
                 return;
@@ -357,7 +362,7 @@ namespace ZalraVo.Terminal.PulseTreeMap.ViewModels
             }
 
             var barPeriod = period.ToBarPeriod();
-            var nowTicks = TimeCommon.Now(Settings.Configs.Config.Instance.Trading.TradeTimeKind).Ticks;
+            var nowTicks = (GetNowCallBack?.Invoke() ?? DateTime.UtcNow).Ticks;
             lock (_itemsLocker)
             {
                 foreach (var item in Items)
