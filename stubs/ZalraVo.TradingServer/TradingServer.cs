@@ -42,6 +42,7 @@ namespace ZalraVo.TradingServer
         private readonly DateTime _historyStart;
         private CdnHost _cdn;
         private Timer _timer;
+        private string _sessionStatuses;
 
         /// <summary>Loads the data file (accounts, currencies, symbols with their quotes).</summary>
         public TradingServer(string dataFile)
@@ -192,7 +193,7 @@ namespace ZalraVo.TradingServer
                     foreach (var symbol in args["symbols"].Values<string>())
                         client.Bars.Remove(symbol);
                     return true;
-                case "offTimePeriods": return OffTimePeriods(args);
+                case "offTimePeriods": return OffTimePeriods(args, now);
                 case "historyInfo":
                     Model((string)args["symbol"]);
                     return new JObject { ["AvailFrom"] = _historyStart, ["AvailTo"] = now };
@@ -302,19 +303,21 @@ namespace ZalraVo.TradingServer
         }
 
         /// <summary>
-        /// Today's session of each status group in the data file's Sessions, from its daily Open
-        /// to its Close time: a group is open between them unless one of its off-time periods
-        /// that stops trading covers the time. The session spans its groups and is open while one
-        /// of them is.
+        /// The session of each status group in the data file's Sessions, from its daily Open to
+        /// its Close time, today's or, after today's close, tomorrow's: a group is open between
+        /// them unless one of its off-time periods that stops trading covers the time, and the
+        /// features its daily close or off-time period disables are named. The session spans its
+        /// groups and is open while one of them is.
         /// </summary>
         private JObject SessionInfo(DateTime now)
         {
             var groups = new JArray();
             foreach (var session in Sessions())
             {
-                var start = now.Date + TimeSpan.Parse((string)session.Value["Open"], CultureInfo.InvariantCulture);
-                var end = now.Date + TimeSpan.Parse((string)session.Value["Close"], CultureInfo.InvariantCulture);
-                var offTime = OffTime(session.Value).FirstOrDefault(p => (DateTime)p["StartTime"] <= now && now < (DateTime)p["EndTime"]);
+                var day = now >= now.Date + Hours(session.Value, "Close") ? now.Date.AddDays(1) : now.Date;
+                var start = day + Hours(session.Value, "Open");
+                var end = day + Hours(session.Value, "Close");
+                var offTime = OffTime(session.Value).Concat(DailyCloses(session.Value, now, now)).FirstOrDefault(p => (DateTime)p["StartTime"] <= now && now < (DateTime)p["EndTime"]);
                 var features = ((string)offTime?["DisabledFeatures"] ?? "None").Split(',').Select(f => f.Trim()).ToList();
                 var open = now >= start && now < end && !features.Contains("Trade") && !features.Contains("All");
                 groups.Add(new JObject
@@ -346,13 +349,34 @@ namespace ZalraVo.TradingServer
 
         private static IEnumerable<JObject> OffTime(JToken session) => (session["OffTimePeriods"] ?? new JArray()).Cast<JObject>();
 
-        /// <summary>The off-time periods of each asked group that start by the asked time.</summary>
-        private JObject OffTimePeriods(JObject args)
+        private static TimeSpan Hours(JToken session, string name) => TimeSpan.Parse((string)session[name], CultureInfo.InvariantCulture);
+
+        /// <summary>
+        /// The daily closes of a group from yesterday's on, those that start by the time: from
+        /// each day's Close to the next day's Open trading is off. A group open round the clock
+        /// has none.
+        /// </summary>
+        private static IEnumerable<JObject> DailyCloses(JToken session, DateTime now, DateTime to)
+        {
+            var open = Hours(session, "Open");
+            var close = Hours(session, "Close");
+            if (close - open >= TimeSpan.FromDays(1))
+                yield break;
+            for (var day = now.Date.AddDays(-1); day + close <= to; day = day.AddDays(1))
+                yield return new JObject { ["StartTime"] = day + close, ["EndTime"] = day.AddDays(1) + open, ["DisabledFeatures"] = "Trade" };
+        }
+
+        /// <summary>
+        /// The off-time periods of each asked group that start by the asked time, its daily
+        /// closes among them, in time order.
+        /// </summary>
+        private JObject OffTimePeriods(JObject args, DateTime now)
         {
             var to = Trading.Utc((DateTime?)args["to"]);
             var sessions = (JObject)_data["Sessions"] ?? new JObject();
             return new JObject(args["groups"].Values<string>().Distinct().Select(g => new JProperty(g,
-                new JArray(OffTime(sessions[g] ?? new JObject()).Where(p => to == null || (DateTime)p["StartTime"] <= to)))));
+                new JArray((sessions[g] == null ? new JObject[0] : OffTime(sessions[g]).Concat(DailyCloses(sessions[g], now, to ?? now)))
+                    .Where(p => to == null || (DateTime)p["StartTime"] <= to).OrderBy(p => (DateTime)p["StartTime"])))));
         }
 
         /// <summary>
@@ -475,13 +499,24 @@ namespace ZalraVo.TradingServer
             return new JArray((string)args["direction"] == "Backward" ? selected.Reverse() : selected);
         }
 
-        /// <summary>Sends every price step's new quotes, bar updates and order fills.</summary>
+        /// <summary>
+        /// Sends every price step's new quotes, bar updates and order fills, and the session to
+        /// every logged-on connection when a group's status or disabled features change.
+        /// </summary>
         private void OnTimer(object state)
         {
             var now = DateTime.UtcNow;
             lock (_sync)
             {
                 _trading.OnPrices(_accounts.Values, now);
+                var session = SessionInfo(now);
+                var statuses = string.Join(";", session["StatusGroups"].Select(g => $"{g["StatusGroupId"]} {g["Status"]} {g["DisabledFeatures"]}"));
+                if (_sessionStatuses != null && statuses != _sessionStatuses)
+                {
+                    foreach (var client in _clients.Where(c => c.Account != null))
+                        client.Send(new JObject { ["event"] = "session", ["data"] = session });
+                }
+                _sessionStatuses = statuses;
                 foreach (var client in _clients)
                 {
                     foreach (var symbol in client.Quotes.Keys.ToList())
