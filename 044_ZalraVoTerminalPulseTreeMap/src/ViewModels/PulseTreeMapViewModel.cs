@@ -66,6 +66,12 @@ namespace ZalraVo.Terminal.PulseTreeMap.ViewModels
         /// </summary>
         public Action RefreshColors { get; set; }
 
+        /// <summary>
+        /// The terminal's time in its trade time kind, in which the feed reads a bar request's
+        /// start and gives intraday bar times; UTC until the window sets it.
+        /// </summary>
+        public Func<DateTime> GetNowCallBack { get; set; }
+
         public ICommand TicksChartMenuClickedCommand { get; set; }
         public ICommand StockChartMenuClickedCommand { get; set; }
         public ICommand TnSMenuClickedCommand { get; set; }
@@ -321,8 +327,8 @@ namespace ZalraVo.Terminal.PulseTreeMap.ViewModels
                 return;
 
             var barPeriod = _period.ToBarPeriod();
-            var utcNow = DateTime.UtcNow;
-            var barStart = BarPerodOperations.GetPeriodStartTime(barPeriod, utcNow);
+            var now = GetNowCallBack?.Invoke() ?? DateTime.UtcNow;
+            var barStart = BarPerodOperations.GetPeriodStartTime(barPeriod, now);
             if (!isTilesOrPeriodChanged && barStart == _closesRequestedFor)
                 return;
 
@@ -339,7 +345,7 @@ namespace ZalraVo.Terminal.PulseTreeMap.ViewModels
                 _closeRequests[requestId] = _period;
             // The last two bars up to now: the bar in progress, if there is one, and the one
             // before it.
-            _controller.RequestBarsHistoryBySymbols(symbols, PriceType.Bid, barPeriod, utcNow, -2, requestId);
+            _controller.RequestBarsHistoryBySymbols(symbols, PriceType.Bid, barPeriod, now, -2, requestId);
         }
 
         /// <summary>
@@ -356,14 +362,14 @@ namespace ZalraVo.Terminal.PulseTreeMap.ViewModels
             }
 
             var barPeriod = period.ToBarPeriod();
-            var utcNowTicks = DateTime.UtcNow.Ticks;
+            var nowTicks = (GetNowCallBack?.Invoke() ?? DateTime.UtcNow).Ticks;
             lock (_itemsLocker)
             {
                 foreach (var item in Items)
                 {
                     if (item.Symbol?.UniqueName == null || !e.Report.BarsBySymbols.TryGetValue(item.Symbol.UniqueName, out var bars) || bars == null)
                         continue;
-                    var closedBar = bars.LastOrDefault(b => b != null && barPeriod.GetPeriodEndTimeInTicks(b.Time) <= utcNowTicks);
+                    var closedBar = bars.LastOrDefault(b => b != null && barPeriod.GetPeriodEndTimeInTicks(b.Time) <= nowTicks);
                     if (closedBar == null)
                         continue;
                     item.UpdateCloseBid(closedBar, (int)period);
