@@ -1316,6 +1316,8 @@ namespace ZalraVo.Terminal.Controller
 
         public void TradeTransactionsRequest(DateTime? from, DateTime? to, bool isSubscribeToNotifications, bool isSkipCancel)
         {
+            // A new range replaces the rows of the old one.
+            _model.TradingData.ClearTradeTransactions();
             _model.DealingManager.TradeTransactionsRequest(from, to, isSubscribeToNotifications, isSkipCancel);
         }
 
@@ -1341,6 +1343,9 @@ namespace ZalraVo.Terminal.Controller
 
         public void ChangeSkipCanceledOrdersRequest(bool isSkipCancel)
         {
+            // The range is loaded again only when the setting changes; its old rows go first.
+            if (Config.Instance.ToolBox.History.Filter.SkipCanceledOrders != isSkipCancel)
+                _model.TradingData.ClearTradeTransactions();
             _model.DealingManager.ChangeSkipCanceledOrdersRequest(isSkipCancel);
         }
 
