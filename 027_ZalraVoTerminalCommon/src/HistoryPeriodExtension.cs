@@ -78,13 +78,46 @@ namespace ZalraVo.Terminal.Common
                     rangeFromBeggining.Period = DateTimePeriod.Day;
                     rangeFromBeggining.PeriodLength = -3;
                     break;
+                case HistoryPeriod.Days7:
+                    rangeFromBeggining.Period = DateTimePeriod.Day;
+                    rangeFromBeggining.PeriodLength = -6;
+                    break;
+                case HistoryPeriod.Days30:
+                    rangeFromBeggining.Period = DateTimePeriod.Day;
+                    rangeFromBeggining.PeriodLength = -29;
+                    break;
+                case HistoryPeriod.Days90:
+                    rangeFromBeggining.Period = DateTimePeriod.Day;
+                    rangeFromBeggining.PeriodLength = -89;
+                    break;
+                case HistoryPeriod.Days180:
+                    rangeFromBeggining.Period = DateTimePeriod.Day;
+                    rangeFromBeggining.PeriodLength = -179;
+                    break;
+                case HistoryPeriod.Days360:
+                    rangeFromBeggining.Period = DateTimePeriod.Day;
+                    rangeFromBeggining.PeriodLength = -359;
+                    break;
+                case HistoryPeriod.Days720:
+                    rangeFromBeggining.Period = DateTimePeriod.Day;
+                    rangeFromBeggining.PeriodLength = -719;
+                    break;
+                case HistoryPeriod.Min5:
+                    rangeFromBeggining.Period = DateTimePeriod.Min;
+                    rangeFromBeggining.PeriodLength = -5;
+                    break;
+                case HistoryPeriod.Min15:
+                    rangeFromBeggining.Period = DateTimePeriod.Min;
+                    rangeFromBeggining.PeriodLength = -15;
+                    break;
             }
             return rangeFromBeggining.GetTimeDiffFromEnding(histPeriod.GetEnding(from));
         }
 
         /// <summary>
-        /// The end is always the last tick of a day, 23:59:59.999, so a range covers its final day
-        /// in full. AllHistory returns DateTime.MaxValue instead.
+        /// The end is the last tick of a day, 23:59:59.999, so a range covers its final day in
+        /// full. AllHistory returns DateTime.MaxValue instead, and the minute periods end at the
+        /// given time.
         /// </summary>
         public static DateTime GetEnding(this HistoryPeriod histPeriod, DateTime from)
         {
@@ -144,6 +177,10 @@ namespace ZalraVo.Terminal.Common
                     break;
                 case HistoryPeriod.SelectedPeriod:
                     to = _to;
+                    break;
+                case HistoryPeriod.Min5:
+                case HistoryPeriod.Min15:
+                    to = from;
                     break;
             }
             return to;

@@ -60,7 +60,7 @@ namespace ZalraVo.Terminal.PagesCollection
                     case 10: return HistoryPeriod.Min5;
                     case 11: return HistoryPeriod.Min15;
                     case 12: return HistoryPeriod.AllHistory;
-                    default: return HistoryPeriod.Min15;
+                    default: return HistoryPeriod.SelectedPeriod;
                 }
             }
             set
@@ -80,7 +80,7 @@ namespace ZalraVo.Terminal.PagesCollection
                     case HistoryPeriod.Min5: periodCombo.SelectedIndex = 10; break;
                     case HistoryPeriod.Min15: periodCombo.SelectedIndex = 11; break;
                     case HistoryPeriod.AllHistory: periodCombo.SelectedIndex = 12; break;
-                    default: periodCombo.SelectedIndex = 12; break;
+                    default: periodCombo.SelectedIndex = -1; break;
                 }
             }
         }
@@ -105,8 +105,9 @@ namespace ZalraVo.Terminal.PagesCollection
             Config.Instance.ToolBox.History.Filter.From = FromDateTime == null ? null : FromDateTime;
             Config.Instance.ToolBox.History.Filter.To = ToDateTime == null ? null : ToDateTime;
 
-            // AllHistory is the fallback when one date is missing or the dates match no named period.
-            Period = HistoryPeriod.AllHistory;
+            // The chosen dates are the selected period when one date is missing or the dates match
+            // no named period.
+            Period = HistoryPeriod.SelectedPeriod;
 
             if (FromDateTime != null && ToDateTime != null)
             {
