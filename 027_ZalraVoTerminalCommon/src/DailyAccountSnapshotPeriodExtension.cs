@@ -7,8 +7,9 @@ namespace ZalraVo.Terminal.Common
     public static class DailyAccountSnapshotPeriodExtension
     {
         /// <summary>
-        /// Every preset is counted back from the local DateTime.Today, not from the argument; from
-        /// is returned only for SelectedPeriod and for unknown values.
+        /// Every preset is counted back from the local DateTime.Today, not from the argument, and
+        /// AllSessions starts at 1970-01-01; from is returned only for SelectedPeriod and for
+        /// unknown values.
         /// </summary>
         public static DateTime GetBeginning(this DailyAccountSnapshotPeriod period, DateTime from)
         {
@@ -39,6 +40,8 @@ namespace ZalraVo.Terminal.Common
                     return new DateTime(DateTime.Today.Year, 1, 1);
                 case DailyAccountSnapshotPeriod.LastYear:
                     return DateTime.Today.AddYears(-1);
+                case DailyAccountSnapshotPeriod.AllSessions:
+                    return DateTimeRangeToNow.MinDateTime;
                 case DailyAccountSnapshotPeriod.SelectedPeriod:
                 default:
                     return from;
