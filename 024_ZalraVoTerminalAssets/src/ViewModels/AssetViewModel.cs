@@ -303,8 +303,9 @@ namespace ZalraVo.Terminal.Assets.ViewModels
                     return;
                 Model.Rate = value;
                 // Rate, RateAsString and CashRateRoundedDecimalValue are not raised here; only
-                // CashRateAsString is.
+                // CashRateAsString and the amount at the rate are.
                 RaisePropertyChanged(CashRateAsStringPropertyName);
+                RaisePropertyChanged(AssetInCurrencyDecimalValuePropertyName);
             }
         }
 
@@ -610,6 +611,7 @@ namespace ZalraVo.Terminal.Assets.ViewModels
             set
             {
                 Model.RateToAsset = value;
+                RaisePropertyChanged(nameof(RateToAsset));
             }
         }
 

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
+using System.ComponentModel;
 using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
@@ -144,9 +145,9 @@ namespace ZalraVo.Terminal.Assets.ViewModels
         }
 
         /// <summary>
-        /// One slice per asset with a value, sized by its value in the deposit currency, short
-        /// assets by their absolute value. Colors follow the assets' order, so an asset keeps its
-        /// color while the list stays the same.
+        /// One slice per asset with a value, its value in the deposit currency, negative for a short
+        /// asset, which the report charts apart; the share is of the absolute values. Colors follow
+        /// the assets' order, so an asset keeps its color while the list stays the same.
         /// </summary>
         public ObservableCollection<PieChartItem> GetPieChartItems(AccountState accountState)
         {
@@ -158,12 +159,12 @@ namespace ZalraVo.Terminal.Assets.ViewModels
             var total = assets.Sum(a => Math.Abs(a.DepositCurrency));
             for (var i = 0; i < assets.Count; i++)
             {
-                var value = Math.Abs(assets[i].DepositCurrency);
+                var value = assets[i].DepositCurrency;
                 items.Add(new PieChartItem
                 {
                     Title = assets[i].Currency,
                     Value = value,
-                    Percentage = total > 0 ? value / total * 100 : 0,
+                    Percentage = total > 0 ? Math.Abs(value) / total * 100 : 0,
                     Color = Palette[i % Palette.Length]
                 });
             }
@@ -231,16 +232,38 @@ namespace ZalraVo.Terminal.Assets.ViewModels
                     if (row == null)
                     {
                         row = new AssetViewModel(asset.Clone());
+                        row.PropertyChanged += OnAssetPropertyChanged;
                         Items.Add(row);
                     }
 
                     row.UpdateFromModel(asset, maxAssetInCurrency, sumLong, sumShort, out bool isRequestCryptoInfo);
+                    UpdateRateToAsset(row);
                     if (isRequestCryptoInfo)
                         requestCryptoInfo.Add(asset.Currency);
                 }
             }
             UpdateGraphTypesAndAssetValues(assets);
             return requestCryptoInfo;
+        }
+
+        private void OnAssetPropertyChanged(object sender, PropertyChangedEventArgs e)
+        {
+            if (e.PropertyName == nameof(AssetViewModel.RateToAsset))
+                UpdateRateToAsset((AssetViewModel)sender);
+        }
+
+        /// <summary>
+        /// "Amount in": a row whose currency was chosen takes the controller's rate into that
+        /// currency in place of the deposit currency's rate that the account state gives.
+        /// </summary>
+        private void UpdateRateToAsset(AssetViewModel row)
+        {
+            if (_controller == null || string.IsNullOrEmpty(row.RateToAsset))
+                return;
+
+            var rate = new AssetRate { Currency = row.Currency, RateToAsset = row.RateToAsset, Volume = row.Volume };
+            _controller.GetAssetRates(new[] { rate });
+            row.Rate = rate.Rate;
         }
 
         /// <summary>
