@@ -1,8 +1,10 @@
 using System;
+using WPFLocalizeExtension.Engine;
+using System.Text;
 
 namespace ZalraVo.Terminal.Common.BusinessObjects
 {
-  public class RecentEarning : ICloneable
+  public class RecentEarning : ICloneable, Interfaces.IConvertableToCorpAction
   {
     #region Properties
 
@@ -45,6 +47,27 @@ namespace ZalraVo.Terminal.Common.BusinessObjects
       };
     }
     #endregion ICloneable Implementation
+
+    #region Interfaces.IConvertableToCorpAction
+
+    public CorpAction ToCorpAction(CorpActionTypes type)
+    {
+      var description = new StringBuilder();
+      // Builds "fiscalPeriod: X; actualEps: Y; " with localized labels, ending in a separator.
+      description.AppendFormat("{0}: {1}; ", LocalizeDictionary.GetLocalizedString("Strings", "fiscalPeriod"), FiscalPeriod);
+      description.AppendFormat("{0}: {1}; ", LocalizeDictionary.GetLocalizedString("Strings", "actualEps"), ActualEps);
+
+      return new CorpAction
+      {
+        Date = EpsReportDate,
+        Type = type,
+        Symbol = Symbol,
+        Symbols = Symbol?.DisplayName,
+        Description = description.ToString(),
+        LinkToAction = this,
+      };
+    }
+    #endregion
 
     #region Methods
 
