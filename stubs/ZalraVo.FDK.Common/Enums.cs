@@ -181,7 +181,8 @@ namespace ZalraVo.FDK.Common
         PositionBooked,
         BalanceTransaction,
         ContingentOrderTrigger,
-        AssetTransaction
+        AssetTransaction,
+        OrderCanceled
     }
 
     public enum TradeTransactionReason

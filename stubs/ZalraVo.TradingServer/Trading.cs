@@ -479,6 +479,8 @@ namespace ZalraVo.TradingServer
             account.Orders.Remove(order.OrderId);
             order.Modified = now;
             Report(account, order, execution, status, now, null, text: text);
+            if (status == "Canceled")
+                Trade(account, "OrderCanceled", order, 0, order.Price ?? 0, 0, now);
             End(account, order, status, now);
         }
 

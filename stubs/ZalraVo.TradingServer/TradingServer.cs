@@ -223,11 +223,11 @@ namespace ZalraVo.TradingServer
                 case "subscribeTrades":
                     client.TradesSubscribed = true;
                     var from = Trading.Utc((DateTime?)args["from"]);
-                    return new JArray(account.Trades.Where(t => from == null || (DateTime)t["TransactionTime"] >= from));
+                    return new JArray(account.Trades.Where(t => (from == null || (DateTime)t["TransactionTime"] >= from) && !Skipped(t, args["skipCancel"])));
                 case "unsubscribeTrades":
                     client.TradesSubscribed = false;
                     return true;
-                case "tradeHistory": return History(account.Trades, args);
+                case "tradeHistory": return History(account.Trades.Where(t => !Skipped(t, args["skip"])).ToList(), args);
                 case "accountHistory": return AccountHistory(account, args);
                 case "subscribeTriggers":
                     client.TriggersSubscribed = true;
@@ -466,6 +466,9 @@ namespace ZalraVo.TradingServer
             }
             return bars;
         }
+
+        /// <summary>A cancelled order's transaction, when the request skips them.</summary>
+        private static bool Skipped(JObject trade, JToken skipCancel) => ((bool?)skipCancel ?? false) && (string)trade["TradeTransactionReportType"] == "OrderCanceled";
 
         private static JArray History(IEnumerable<JObject> trades, JObject args, string timeField = "TransactionTime")
         {

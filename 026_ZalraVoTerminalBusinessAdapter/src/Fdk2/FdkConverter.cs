@@ -804,6 +804,7 @@ namespace ZalraVo.Terminal.BusinessAdapter.Fdk2
                 case FDK.Common.TradeTransactionReportType.BalanceTransaction: return TradeTransactionType.Balance;
                 case FDK.Common.TradeTransactionReportType.ContingentOrderTrigger: return TradeTransactionType.ContingentOrderTrigger;
                 case FDK.Common.TradeTransactionReportType.AssetTransaction: return TradeTransactionType.ExternalAssetTransaction;
+                case FDK.Common.TradeTransactionReportType.OrderCanceled: return TradeTransactionType.OrderCanceled;
                 default: return (TradeTransactionType)(-1);
             }
         }
