@@ -514,6 +514,15 @@ namespace ZalraVo.Terminal.Core.ViewModels
             RaisePropertyChanged(nameof(SelectedItemIsTradeTransaction));
         }
 
+        /// <summary>
+        /// The grid selects the row that is clicked, so the row a double click acts on is the
+        /// selected one.
+        /// </summary>
+        protected override void SelectionChanged()
+        {
+            CurrentItem = SelectedItem;
+        }
+
         protected virtual void UpdateCommandsOnSelectionChanged()
         {
             // CanExecute is called here for the copy command.
