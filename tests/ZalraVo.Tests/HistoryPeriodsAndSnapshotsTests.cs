@@ -38,15 +38,7 @@ namespace ZalraVo.Tests
             _server.Start("127.0.0.1", 0);
             var logon = new ManualResetEventSlim();
             _trade.Logon += (s, e) => logon.Set();
-            var settings = new ConnectionStringBuilder
-            {
-                Address = "127.0.0.1",
-                OrderEntryPort = _server.OrderEntryPort,
-                TradeCapturePort = _server.TradeCapturePort,
-                Username = login,
-                Password = "demo"
-            };
-            _trade.Initialize(settings.ToString(), null);
+            TradeLoginTests.Initialize(_trade, _server, login);
             _trade.Start();
             Assert.True(logon.Wait(10000));
         }

@@ -80,15 +80,7 @@ namespace ZalraVo.Tests
             _trade.CacheInitialized += (s, e) => logon.Set();
             _trade.ExecutionReport += (s, e) => _reports.Add(e.Report.ToClientExecutionReport(_data));
             _trade.PositionReport += (s, e) => _positions.Add(e.Report);
-            var settings = new ConnectionStringBuilder
-            {
-                Address = "127.0.0.1",
-                OrderEntryPort = _server.OrderEntryPort,
-                TradeCapturePort = _server.TradeCapturePort,
-                Username = login,
-                Password = "demo"
-            };
-            _trade.Initialize(settings.ToString(), null);
+            TradeLoginTests.Initialize(_trade, _server, login);
             _trade.Start();
             Assert.True(logon.Wait(10000));
 

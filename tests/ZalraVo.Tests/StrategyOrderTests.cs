@@ -27,15 +27,7 @@ namespace ZalraVo.Tests
             var logon = new ManualResetEventSlim();
             _trade.Logon += (s, e) => logon.Set();
             _trade.ExecutionReport += (s, e) => _reports.Add(e.Report);
-            var settings = new ConnectionStringBuilder
-            {
-                Address = "127.0.0.1",
-                OrderEntryPort = _server.OrderEntryPort,
-                TradeCapturePort = _server.TradeCapturePort,
-                Username = "100002",
-                Password = "demo"
-            };
-            _trade.Initialize(settings.ToString(), null);
+            TradeLoginTests.Initialize(_trade, _server, "100002");
             _trade.Start();
             Assert.True(logon.Wait(10000));
         }

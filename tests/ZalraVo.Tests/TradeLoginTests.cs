@@ -78,17 +78,22 @@ namespace ZalraVo.Tests
             Assert.Equal(expected, disconnected.StateReason);
         }
 
-        private void Initialize(string login, string password)
+        private void Initialize(string login, string password) => Initialize(_trade, _server, login, password);
+
+        /// <summary>
+        /// Points the trade session's client at the stand-in server's order entry and trade capture.
+        /// </summary>
+        internal static void Initialize(DataTrade trade, TradingServer.TradingServer server, string login, string password = "demo")
         {
             var settings = new ConnectionStringBuilder
             {
-                Address = _server.Address,
-                OrderEntryPort = _server.OrderEntryPort,
-                TradeCapturePort = _server.TradeCapturePort,
+                Address = server.Address,
+                OrderEntryPort = server.OrderEntryPort,
+                TradeCapturePort = server.TradeCapturePort,
                 Username = login,
                 Password = password
             };
-            _trade.Initialize(settings.ToString(), null);
+            trade.Initialize(settings.ToString(), null);
         }
 
         private static T Next<T>(BlockingCollection<T> items)
