@@ -447,11 +447,11 @@ namespace ZalraVo.Terminal.AlgoCommon.Extensions
         {
             switch (type)
             {
-                case PluginDescriptor.Types.PluginType.Unknown: return AlgoPluginType.Unknown;
+                case PluginDescriptor.Types.PluginType.Unknown: return AlgoPluginType.UnknownPluginType;
                 case PluginDescriptor.Types.PluginType.Indicator: return AlgoPluginType.Indicator;
-                case PluginDescriptor.Types.PluginType.Robot: return AlgoPluginType.Robot;
+                case PluginDescriptor.Types.PluginType.Robot: return AlgoPluginType.TradeBot;
 
-                default: return AlgoPluginType.Unknown;
+                default: return AlgoPluginType.UnknownPluginType;
             }
         }
 
@@ -664,20 +664,12 @@ namespace ZalraVo.Terminal.AlgoCommon.Extensions
         }
 
         /// <summary>
-        /// SamePeriod and FittedPeriod map to SameTimeFrame and FittedTimeFrame. Unlisted types
-        /// fall back to SameTimeFrame.
+        /// The server's reduction types (SamePeriod, FittedPeriod, SingleTick, Custom) name none of
+        /// the terminal's bar and quote reductions, so each reads as UnknownReductionType.
         /// </summary>
         public static AlgoReductionType ToAlgoReductionType(this ReductionDescriptor.Types.ReductionType type)
         {
-            switch (type)
-            {
-                case ReductionDescriptor.Types.ReductionType.SamePeriod: return AlgoReductionType.SameTimeFrame;
-                case ReductionDescriptor.Types.ReductionType.FittedPeriod: return AlgoReductionType.FittedTimeFrame;
-                case ReductionDescriptor.Types.ReductionType.SingleTick: return AlgoReductionType.SingleTick;
-                case ReductionDescriptor.Types.ReductionType.Custom: return AlgoReductionType.Custom;
-
-                default: return AlgoReductionType.SameTimeFrame;
-            }
+            return AlgoReductionType.UnknownReductionType;
         }
 
         public static AlgoPluginModelInfo ToAlgoPluginModelInfo(this PluginModelInfo modelInfo)
@@ -697,7 +689,8 @@ namespace ZalraVo.Terminal.AlgoCommon.Extensions
         }
 
         /// <summary>
-        /// An unlisted plugin state is shown as Stopped.
+        /// Restoring reads as Starting, UpgradeFaulted as Faulted and WaitingReconnect as
+        /// Reconnecting. An unlisted plugin state is shown as Stopped.
         /// </summary>
         public static AlgoPluginState ToAlgoPluginState(this PluginModelInfo.Types.PluginState state)
         {
@@ -707,9 +700,9 @@ namespace ZalraVo.Terminal.AlgoCommon.Extensions
                 case PluginModelInfo.Types.PluginState.Running: return AlgoPluginState.Running;
                 case PluginModelInfo.Types.PluginState.Broken: return AlgoPluginState.Broken;
                 case PluginModelInfo.Types.PluginState.Faulted: return AlgoPluginState.Faulted;
-                case PluginModelInfo.Types.PluginState.UpgradeFaulted: return AlgoPluginState.UpgradeFaulted;
-                case PluginModelInfo.Types.PluginState.Restoring: return AlgoPluginState.Restoring;
-                case PluginModelInfo.Types.PluginState.WaitingReconnect: return AlgoPluginState.WaitingReconnect;
+                case PluginModelInfo.Types.PluginState.UpgradeFaulted: return AlgoPluginState.Faulted;
+                case PluginModelInfo.Types.PluginState.Restoring: return AlgoPluginState.Starting;
+                case PluginModelInfo.Types.PluginState.WaitingReconnect: return AlgoPluginState.Reconnecting;
 
                 default: return AlgoPluginState.Stopped;
             }

@@ -544,12 +544,6 @@ namespace ZalraVo.Terminal.Common.BusinessObjects
 		Broken = 5,
         [Description("AlgoPluginState_Reconnecting")]
         Reconnecting = 6,
-		[Description("AlgoPluginState_Restoring")]
-		Restoring = 7,
-		[Description("AlgoPluginState_UpgradeFaulted")]
-		UpgradeFaulted = 8,
-		[Description("AlgoPluginState_WaitingReconnect")]
-		WaitingReconnect = 9,
 	}
 
     public enum AlgoPluginType // set ijnt values for compatibility
@@ -558,9 +552,6 @@ namespace ZalraVo.Terminal.Common.BusinessObjects
         Indicator = 1,
         TradeBot = 2,
         Agent = 3,
-        Copybot = 4,
-        Robot = 5,
-        Unknown = 6,
     }
     
     public enum AlgoPropertyErrorCode
@@ -600,18 +591,7 @@ namespace ZalraVo.Terminal.Common.BusinessObjects
         FullBarToDouble = 2,
         FullBarToBar = 3,
         QuoteToDouble = 4,
-        QuoteToBar = 5,
-        Custom = 6,
-        Equity = 7,
-        FittedTimeFrame = 8,
-        LineSeriesMapping = 9,
-        MarginBalance = 10,
-        NetBalance = 11,
-        SameTimeFrame = 12,
-        SingleTick = 13,
-        Time = 14,
-        Unidirectional = 15,
-        ZigZagTrade = 16,
+        QuoteToBar = 5
     }
 
     public enum AlgoSymbolOrigin
@@ -647,8 +627,7 @@ namespace ZalraVo.Terminal.Common.BusinessObjects
         H4 = 7,
         D1 = 8,
         W1 = 9,
-        MN1 = 10,
-        NotDefined = 11,
+        MN1 = 10
     }
 
     public enum AlgoWarmupUnitTypes

@@ -601,7 +601,7 @@ namespace ZalraVo.Terminal.WPFNevronChart.Model
 
         /// <summary>
         /// Builds the run configuration under the read lock. PerBarClosing sets ModelTimeframe to
-        /// the chart timeframe. Otherwise it is NotDefined, which Update reads back as PerBar.
+        /// the chart timeframe. Otherwise it is Ticks, which Update reads back as RealTick.
         /// Trading is never allowed.
         /// </summary>
         public AlgoPluginConfig CreateAlgoPluginConfig(string symbol, BarPeriod period, ChartPriceType priceType)
@@ -618,7 +618,7 @@ namespace ZalraVo.Terminal.WPFNevronChart.Model
                 {
                     Key = PluginKey?.Clone(),
                     Timeframe = timeframe,
-                    ModelTimeframe = UpdateIndicatorType == AlgoUpdateIndicatorTypes.PerBarClosing ? timeframe : AlgoTimeframe.NotDefined,
+                    ModelTimeframe = UpdateIndicatorType == AlgoUpdateIndicatorTypes.PerBarClosing ? timeframe : AlgoTimeframe.Ticks,
                     MainSymbol = symbolConfig,
                     SelectedMapping = AlgoAgent.Instance.Mappings?.GetBarToBarMappingKeyByNameOrDefault(priceType.GetBarToBarMappingName()),
                     InstanceId = IndGuid,

@@ -349,7 +349,7 @@ namespace ZalraVo.Terminal.PagesCollection.Algo.Setup
 
 		private bool FilerPlugin(AlgoPluginViewModel viewModel)
 		{
-			return viewModel.Type == AlgoPluginType.Robot;
+			return viewModel.Type == AlgoPluginType.TradeBot;
 		}
 
 		/// <summary>

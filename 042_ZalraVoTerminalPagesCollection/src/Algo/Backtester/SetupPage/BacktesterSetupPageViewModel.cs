@@ -309,7 +309,7 @@ namespace ZalraVo.Terminal.PagesCollection.Algo.Backtester.SetupPage
         private void UpdatePlugins()
         {
             var plugins = _packageStorage?.Plugins?.Values
-                .Where(p => p.Descriptor != null && (p.Descriptor.Type == AlgoPluginType.Robot || p.Descriptor.Type == AlgoPluginType.Indicator))
+                .Where(p => p.Descriptor != null && (p.Descriptor.Type == AlgoPluginType.TradeBot || p.Descriptor.Type == AlgoPluginType.Indicator))
                 .OrderBy(p => p.Descriptor.DisplayName)
                 .ToList() ?? new List<AlgoPluginInfo>();
             var selectedKey = SelectedPlugin?.Key;
