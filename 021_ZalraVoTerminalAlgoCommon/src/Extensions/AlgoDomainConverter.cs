@@ -111,6 +111,8 @@ namespace ZalraVo.Terminal.AlgoCommon.Extensions
                 ClientCommissionType.ByPip => CommissonInfo.Types.ValueType.Points,
 
                 ClientCommissionType.Percent => CommissonInfo.Types.ValueType.Percentage,
+                ClientCommissionType.PerMillion => CommissonInfo.Types.ValueType.Percentage,
+                ClientCommissionType.FixedPerTrade => CommissonInfo.Types.ValueType.Money,
                 ClientCommissionType.Spread => CommissonInfo.Types.ValueType.Points,
 
                 _ => throw new NotImplementedException(),
@@ -141,6 +143,8 @@ namespace ZalraVo.Terminal.AlgoCommon.Extensions
                 return SwapInfo.Types.Type.Points;
             if (type == ClientSwapType.PercentPerYear)
                 return SwapInfo.Types.Type.PercentPerYear;
+            if (type == ClientSwapType.Money)
+                return SwapInfo.Types.Type.Points;
             throw new NotImplementedException();
         }
 
@@ -1542,7 +1546,7 @@ namespace ZalraVo.Terminal.AlgoCommon.Extensions
                 case Metadata.Types.ReductionType.UnknownReductionType:
                     return AlgoReductionType.UnknownReductionType;
                 default:
-                    return AlgoReductionType.Unidirectional;
+                    return AlgoReductionType.UnknownReductionType;
             }
         }
 
@@ -1657,7 +1661,7 @@ namespace ZalraVo.Terminal.AlgoCommon.Extensions
                 case Metadata.Types.PluginType.UnknownPluginType:
                     return AlgoPluginType.UnknownPluginType;
                 default:
-                    return AlgoPluginType.Unknown;
+                    return AlgoPluginType.UnknownPluginType;
             }
         }
 
