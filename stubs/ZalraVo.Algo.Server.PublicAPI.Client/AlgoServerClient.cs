@@ -93,7 +93,7 @@ namespace ZalraVo.Algo.Server.PublicAPI
                     Only2FAFailed = response.Error == LoginError.Invalid2FaCode;
                 }
                 if (response.Error != LoginError.None)
-                    throw new InvalidOperationException($"Login failed: {response.Error}");
+                    throw new InvalidOperationException(response.Error.ToString());
                 CheckResult(response.ExecResult);
 
                 _headers = new Grpc.Core.Metadata { { AuthorizationHeader, "Bearer " + response.AccessToken } };

@@ -1,14 +1,19 @@
-// Stand-in for the ZalraVo AlgoServer, which is not part of this commit: the public API over the server's in-memory state. No bot runs here and no trade server is reached: a started bot only changes its state (its status and a log record tell so), and an account test checks the credentials the server holds.
+// Stand-in for the ZalraVo AlgoServer, which is not part of this commit: the public API over the server's in-memory state. No bot runs here: a started bot only changes its state (its status and a log record tell so). An account is checked by logging in to the trade server it names (the trading stand-in) and goes online when its credentials are taken.
 using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Net.Sockets;
+using System.Text.Json;
+using System.Text.Json.Nodes;
 using System.Threading.Tasks;
 using Google.Protobuf;
 using Google.Protobuf.WellKnownTypes;
 using Grpc.Core;
 using ZalraVo.Algo.Server.PublicAPI;
 using Action = ZalraVo.Algo.Server.PublicAPI.Update.Types.Action;
+using AccountState = ZalraVo.Algo.Server.PublicAPI.AccountModelInfo.Types.ConnectionState;
+using ErrorCode = ZalraVo.Algo.Server.PublicAPI.ConnectionErrorInfo.Types.ErrorCode;
 using FolderId = ZalraVo.Algo.Server.PublicAPI.PluginFolderInfo.Types.PluginFolderId;
 using PluginState = ZalraVo.Algo.Server.PublicAPI.PluginModelInfo.Types.PluginState;
 using Status = ZalraVo.Algo.Server.PublicAPI.RequestResult.Types.RequestStatus;
@@ -20,6 +25,10 @@ namespace ZalraVo.Algo.Server
         private const int MajorVersion = 1;
         private const int MinorVersion = 0;
         private const int ExecResultField = 101;
+        /// <summary>
+        /// The trading stand-in's first port (its quote feed), where an account names no port.
+        /// </summary>
+        private const int TradeServerPort = 5041;
 
         private readonly ServerState _state;
 
@@ -42,6 +51,10 @@ namespace ZalraVo.Algo.Server
                 response.AccessToken = _state.OpenSession();
                 response.SessionId = response.AccessToken;
                 response.AccessLevel = ClientClaims.Types.AccessLevel.Admin;
+                List<AccountModelInfo> accounts;
+                lock (_state.Sync)
+                    accounts = _state.Accounts.Values.ToList();
+                Task.Run(() => accounts.ForEach(a => Connect(a)));
             }
             return Task.FromResult(response);
         }
@@ -95,6 +108,7 @@ namespace ZalraVo.Algo.Server
                     return Fail(Status.Reject, "The account exists");
                 _state.AccountCreds[account.AccountId] = request.Creds;
                 _state.PublishAccount(Action.Add, account);
+                Task.Run(() => Connect(account));
                 return null;
             });
         }
@@ -108,6 +122,7 @@ namespace ZalraVo.Algo.Server
                 account.DisplayName = request.DisplayName ?? account.DisplayName;
                 _state.AccountCreds[account.AccountId] = request.Creds ?? _state.AccountCreds[account.AccountId];
                 _state.PublishAccount(Action.Replace, account);
+                Task.Run(() => Connect(account));
                 return null;
             });
         }
@@ -132,9 +147,9 @@ namespace ZalraVo.Algo.Server
             var response = new TestAccountResponse();
             return Reply(response, context, () =>
             {
-                if (!_state.Accounts.ContainsKey(request.AccountId))
+                if (!_state.Accounts.TryGetValue(request.AccountId, out var account))
                     return Fail(Status.Reject, "Unknown account");
-                response.ErrorInfo = new ConnectionErrorInfo();
+                response.ErrorInfo = Connect(account);
                 return null;
             });
         }
@@ -144,9 +159,7 @@ namespace ZalraVo.Algo.Server
             var response = new TestAccountCredsResponse();
             return Reply(response, context, () =>
             {
-                // Only the accounts the server holds are known, with the credentials it holds.
-                var known = _state.AccountCreds.TryGetValue(request.Server + "/" + request.UserId, out var creds) && creds.Equals(request.Creds);
-                response.ErrorInfo = new ConnectionErrorInfo { Code = known ? ConnectionErrorInfo.Types.ErrorCode.None : ConnectionErrorInfo.Types.ErrorCode.InvalidCredentials };
+                response.ErrorInfo = CheckOnTradeServer(request.Server, request.UserId, request.Creds);
                 return null;
             });
         }
@@ -346,6 +359,62 @@ namespace ZalraVo.Algo.Server
             log.Add(record);
             _state.PublishTo(_state.LogSubscribers.GetValueOrDefault(bot.InstanceId), LogOf(bot, new[] { record }));
             return null;
+        }
+
+        /// <summary>
+        /// The account is online when the trade server it names takes its credentials, else
+        /// disconnected; its state and error are published either way.
+        /// </summary>
+        private ConnectionErrorInfo Connect(AccountModelInfo account)
+        {
+            var separator = account.AccountId.LastIndexOf('/');
+            AccountCreds creds;
+            lock (_state.Sync)
+                creds = _state.AccountCreds.GetValueOrDefault(account.AccountId);
+            var error = CheckOnTradeServer(account.AccountId.Substring(0, Math.Max(separator, 0)), account.AccountId.Substring(separator + 1), creds);
+            lock (_state.Sync)
+            {
+                account.ConnectionState = error.Code == ErrorCode.None ? AccountState.Online : AccountState.Disconnected;
+                account.LastError = error;
+                _state.Publish(new AccountStateUpdate { Id = account.AccountId, ConnectionState = account.ConnectionState, LastError = error });
+            }
+            return error;
+        }
+
+        /// <summary>
+        /// Logs in to the trade server ("host" or "host:port") with the password and logs out: a
+        /// wrong login or password is InvalidCredentials, a server that can't be reached
+        /// ConnectionFailed.
+        /// </summary>
+        private static ConnectionErrorInfo CheckOnTradeServer(string server, string userId, AccountCreds creds)
+        {
+            var colon = server?.LastIndexOf(':') ?? -1;
+            var host = colon < 0 ? server : server.Substring(0, colon);
+            try
+            {
+                using var tcp = new TcpClient();
+                if (!tcp.ConnectAsync(host, colon < 0 ? TradeServerPort : int.Parse(server.Substring(colon + 1))).Wait(TimeSpan.FromSeconds(5)))
+                    throw new TimeoutException("The trade server does not answer");
+                using var reader = new StreamReader(tcp.GetStream());
+                using var writer = new StreamWriter(tcp.GetStream()) { AutoFlush = true };
+                var login = new JsonObject { ["id"] = 1, ["op"] = "login", ["role"] = "QuoteFeed", ["user"] = userId, ["password"] = creds?.Secret.GetValueOrDefault("password") };
+                writer.WriteLine(login.ToJsonString());
+                JsonNode answer;
+                do
+                    answer = JsonNode.Parse(reader.ReadLine() ?? throw new IOException("The trade server closed the connection"));
+                while (answer["id"] == null);
+                var reason = (string)answer["error"]?["reason"];
+                if (reason == null)
+                {
+                    writer.WriteLine(new JsonObject { ["id"] = 2, ["op"] = "logout" }.ToJsonString());
+                    return new ConnectionErrorInfo { Code = ErrorCode.None };
+                }
+                return new ConnectionErrorInfo { Code = reason == "WrongLogin" ? ErrorCode.InvalidCredentials : ErrorCode.Unknown, TextMessage = (string)answer["error"]["text"] };
+            }
+            catch (Exception ex) when (ex is SocketException || ex is IOException || ex is TimeoutException || ex is AggregateException || ex is FormatException || ex is ArgumentException || ex is JsonException)
+            {
+                return new ConnectionErrorInfo { Code = ErrorCode.ConnectionFailed, TextMessage = ex.GetBaseException().Message };
+            }
         }
 
         private RequestResult Subscribe(Dictionary<string, HashSet<string>> subscribers, string botId, ServerCallContext context, Func<PluginModelInfo, IMessage> current)
