@@ -22,6 +22,7 @@ namespace ZalraVo.Algo.BacktesterApi
         Days,
         Bars,
         Ticks,
+        Hours,
     }
 
     [Flags]

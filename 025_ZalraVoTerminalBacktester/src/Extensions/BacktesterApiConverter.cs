@@ -149,6 +149,7 @@ namespace ZalraVo.Terminal.Backtester.Extensions
                 case Api.WarmupUnitTypes.Days: return AlgoWarmupUnitTypes.Days;
                 case Api.WarmupUnitTypes.Bars: return AlgoWarmupUnitTypes.Bars;
                 case Api.WarmupUnitTypes.Ticks: return AlgoWarmupUnitTypes.Ticks;
+                case Api.WarmupUnitTypes.Hours: return AlgoWarmupUnitTypes.Hours;
                 default: return AlgoWarmupUnitTypes.Minutes;
             }
         }
@@ -434,6 +435,7 @@ namespace ZalraVo.Terminal.Backtester.Extensions
                 case AlgoWarmupUnitTypes.Days: return Api.WarmupUnitTypes.Days;
                 case AlgoWarmupUnitTypes.Bars: return Api.WarmupUnitTypes.Bars;
                 case AlgoWarmupUnitTypes.Ticks: return Api.WarmupUnitTypes.Ticks;
+                case AlgoWarmupUnitTypes.Hours: return Api.WarmupUnitTypes.Hours;
                 default: return Api.WarmupUnitTypes.Minutes;
             }
         }
