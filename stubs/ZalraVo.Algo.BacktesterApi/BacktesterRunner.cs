@@ -1,10 +1,8 @@
-// Stand-in for the ZalraVo algo engine (ZalraVo.Algo.BacktesterApi), which is not part of this commit: the runner of backtests and the controller of one run. The engine's host program is not part of this commit either, so a run ends at once with a results zip that holds its config and a status telling so.
+// Stand-in for the ZalraVo algo engine (ZalraVo.Algo.BacktesterApi), which is not part of this commit: the runner of backtests and the controller of one run, which runs the emulation in process (in place of the engine's host program) and ends with its results zip.
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.IO.Compression;
 using System.Threading.Tasks;
-using Newtonsoft.Json;
 
 namespace ZalraVo.Algo.BacktesterApi
 {
@@ -134,20 +132,11 @@ namespace ZalraVo.Algo.BacktesterApi
             {
                 OnStateUpdate.Raise(new BacktesterStateUpdate(Emulator.Types.State.Starting));
                 Directory.CreateDirectory(Path.GetDirectoryName(_resultsPath));
-                var status = new ExecutionStatus
-                {
-                    HasError = true,
-                    ResultsNotCorrupted = true,
-                    Details = new[] { "The backtester host program is not part of this build; nothing was emulated." },
-                };
-                using (var zip = ZipFile.Open(_resultsPath, ZipArchiveMode.Create))
-                {
-                    zip.CreateEntryFromFile(_configPath, BacktesterResults.ConfigFileName);
-                    using var writer = new StreamWriter(zip.CreateEntry(BacktesterResults.StatusFileName).Open());
-                    writer.Write(JsonConvert.SerializeObject(status, Formatting.Indented));
-                }
-                OnProgressUpdate.Raise(new BacktesterProgressUpdate(0, 0));
+                var emulation = new BacktesterEmulation(BacktesterConfig.TryLoad(_configPath).ResultValue);
+                OnStateUpdate.Raise(new BacktesterStateUpdate(Emulator.Types.State.Running));
+                emulation.Run((current, total) => OnProgressUpdate.Raise(new BacktesterProgressUpdate(current, total)));
                 OnStateUpdate.Raise(new BacktesterStateUpdate(Emulator.Types.State.Stopping));
+                emulation.WriteResults(_configPath, _resultsPath);
                 OnStateUpdate.Raise(new BacktesterStateUpdate(Emulator.Types.State.Idle));
                 _stopped.TrySetResult(true);
             });
