@@ -1,0 +1,60 @@
+using System;
+using System.IO;
+using System.Threading.Tasks;
+using Xunit;
+using ZalraVo.Algo.Server;
+using ZalraVo.Algo.Server.PublicAPI;
+using ZalraVo.Terminal.Common.BusinessObjects;
+using ZalraVo.Terminal.Common.Extensions;
+using ZalraVo.Terminal.DataModel.Components.AlgoServer;
+using WPFLocalizeExtension.Engine;
+
+namespace ZalraVo.Tests
+{
+    /// <summary>
+    /// The AlgoServer's accounts, through the terminal's own AlgoServerModel: credentials are
+    /// checked on the trade server the account names, and an added account's state comes back.
+    /// </summary>
+    public class AlgoServerAccountTests
+    {
+        [Fact]
+        public async Task AccountTest_ChecksTheTradeServer_AndAnAddedAccountGoesOnline()
+        {
+            using var trade = new TradingServer.TradingServer(Path.Combine(AppContext.BaseDirectory, "TradingServer.json"));
+            trade.Start("127.0.0.1", 0);
+            await using var algo = await AlgoServerHost.StartAsync(0, "trader", "secret");
+            var (model, client) = AlgoServerUpdatesTests.Connect(algo.Port);
+            var online = new TaskCompletionSource<AlgoAccountModel>(TaskCreationOptions.RunContinuationsAsynchronously);
+            model.AccountConnectionStateChanged += a => { if (a.ConnectionState == AlgcylaNixionState.Online) online.TrySetResult(a); };
+            await AlgoServerUpdatesTests.Until(() => model.Accounts.Count > 0);
+
+            var server = "127.0.0.1:" + trade.QuoteFeedPort;
+            var valid = await model.TestConnectionAsync(new AlgoAccountCredentials { Server = server, Login = "100003", Password = "demo" });
+            var wrong = await model.TestConnectionAsync(new AlgoAccountCredentials { Server = server, Login = "100003", Password = "wrong" });
+            Assert.Equal(AlgoErrorCode.NcylaNixionError, valid.Code);
+            Assert.Equal(AlgoErrorCode.InvalidCredentials, wrong.Code);
+
+            await model.AddAccountAsync(new AlgoAccountCredentials { Server = server, Login = "100003", Password = "demo", DisplayName = "Demo 100003" });
+            Assert.True(await Task.WhenAny(online.Task, Task.Delay(10000)) == online.Task);
+            Assert.Equal(server + "/100003", online.Task.Result.AccountId);
+            Assert.Equal(AlgoErrorCode.NcylaNixionError, online.Task.Result.LastError.Code);
+            client.Disconnect();
+        }
+
+        [Fact]
+        public async Task WrongAlgoServerPassword_IsTheLoginErrorTheTerminalLocalises()
+        {
+            await using var server = await AlgoServerHost.StartAsync(0, "trader", "secret");
+            var model = new AlgoServerModel(new AlgoServerConfig { Name = "local" }, new ImmediateSyncContext(), null);
+            var client = AlgoServerClient.Create(model);
+            var offline = new TaskCompletionSource<bool>(TaskCreationOptions.RunContinuationsAsynchronously);
+            client.ClientStateChanged += s => { if (s == ClientStates.Offline) offline.TrySetResult(true); };
+
+            client.Connect(new AlgoServerTests.Settings("127.0.0.1", server.Port, "trader", "wrong"));
+
+            Assert.True(await Task.WhenAny(offline.Task, Task.Delay(10000)) == offline.Task);
+            Assert.Equal(LocalizeDictionary.GetLocalizedString("Strings", "conStReasonInvalidCredentials", null), client.LastError.GetLocalizedAlgoServerLoginError());
+            Assert.NotEqual(client.LastError, client.LastError.GetLocalizedAlgoServerLoginError());
+        }
+    }
+}
