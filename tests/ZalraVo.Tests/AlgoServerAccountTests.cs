@@ -4,6 +4,7 @@ using System.Threading.Tasks;
 using Xunit;
 using ZalraVo.Algo.Server;
 using ZalraVo.Algo.Server.PublicAPI;
+using ZalraVo.Terminal.AlgoCommon.Extensions;
 using ZalraVo.Terminal.Common.BusinessObjects;
 using ZalraVo.Terminal.Common.Extensions;
 using ZalraVo.Terminal.DataModel.Components.AlgoServer;
@@ -29,12 +30,14 @@ namespace ZalraVo.Tests
             await AlgoServerUpdatesTests.Until(() => model.Accounts.Count > 0);
 
             var server = "127.0.0.1:" + trade.QuoteFeedPort;
-            var valid = await model.TestConnectionAsync(new AlgoAccountCredentials { Server = server, Login = "100003", Password = "demo" });
-            var wrong = await model.TestConnectionAsync(new AlgoAccountCredentials { Server = server, Login = "100003", Password = "wrong" });
-            Assert.Equal(AlgoErrorCode.NcylaNixionError, valid.Code);
-            Assert.Equal(AlgoErrorCode.InvalidCredentials, wrong.Code);
+            // The requests the model's account dialog sends, through the client that has the model
+            // as its handler (the model's own client connects only with a Windows-protected password).
+            async Task<AlgoAccountConnectionError> Test(string password) =>
+                (await client.TestAccountCreds(new TestAccountCredsRequest { Server = server, UserId = "100003", Creds = new AccountCreds(password) })).ToAlgoAccountConnectionError();
+            Assert.Equal(AlgoErrorCode.NcylaNixionError, (await Test("demo")).Code);
+            Assert.Equal(AlgoErrorCode.InvalidCredentials, (await Test("wrong")).Code);
 
-            await model.AddAccountAsync(new AlgoAccountCredentials { Server = server, Login = "100003", Password = "demo", DisplayName = "Demo 100003" });
+            await client.AddAccount(new AddAccountRequest { Server = server, UserId = "100003", Creds = new AccountCreds("demo"), DisplayName = "Demo 100003" });
             Assert.True(await Task.WhenAny(online.Task, Task.Delay(10000)) == online.Task);
             Assert.Equal(server + "/100003", online.Task.Result.AccountId);
             Assert.Equal(AlgoErrorCode.NcylaNixionError, online.Task.Result.LastError.Code);
