@@ -77,7 +77,7 @@ namespace ZalraVo.Algo.BacktesterApi
                 }
                 if (_plugin.Type == Metadata.Types.PluginType.Indicator)
                 {
-                    var values = SampleIndicator.MovingAverage(_bars, GetReduction(), GetInt("Period"), GetInt("Shift"));
+                    var values = SampleIndicator.MovingAverage(_bars, GetReduction(), SampleIndicator.GetInt(_config.PluginConfig, _plugin, "Period"), SampleIndicator.GetInt(_config.PluginConfig, _plugin, "Shift"));
                     var points = _bars.Select((b, i) => new OutputPointWire { Time = b.OpenTimeRaw, Value = values[i] }).ToList();
                     foreach (var output in _plugin.Outputs)
                         WriteMessages(zip, BacktesterResults.OutputPrefix + output.Id, points);
@@ -103,19 +103,6 @@ namespace ZalraVo.Algo.BacktesterApi
             {
                 return null;
             }
-        }
-
-        /// <summary>
-        /// The configured value, else the descriptor's default, else 0.
-        /// </summary>
-        private int GetInt(string id)
-        {
-            foreach (var property in _config.PluginConfig.Properties)
-            {
-                if (property.Is(Int32ParameterConfig.Descriptor) && property.Unpack<Int32ParameterConfig>() is var parameter && parameter.PropertyId == id)
-                    return parameter.Value;
-            }
-            return int.TryParse(_plugin.Parameters.FirstOrDefault(p => p.Id == id)?.DefaultValue, out var value) ? value : 0;
         }
 
         /// <summary>

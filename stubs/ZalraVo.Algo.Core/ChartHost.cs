@@ -281,26 +281,12 @@ namespace ZalraVo.Algo.IndicatorHost
                 Symbol = symbol?.Name;
                 Side = mapping?.PrimaryReduction?.DescriptorId ?? "Bid";
                 Reduction = mapping?.SecondaryReduction?.DescriptorId;
-                Period = GetInt(config, descriptor, "Period");
-                Shift = GetInt(config, descriptor, "Shift");
+                Period = SampleIndicator.GetInt(config, descriptor, "Period");
+                Shift = SampleIndicator.GetInt(config, descriptor, "Shift");
                 OutputId = descriptor?.Outputs.FirstOrDefault()?.Id;
             }
 
             public double[] Calculate() => SampleIndicator.MovingAverage(Bars, Reduction, Math.Max(1, Period), Shift);
-
-            /// <summary>
-            /// The configured value, else the descriptor's default, else 0.
-            /// </summary>
-            private static int GetInt(PluginConfig config, PluginDescriptor descriptor, string id)
-            {
-                foreach (var property in config.Properties)
-                {
-                    if (ParameterConfig.TryUnpack(property, out var parameter) && parameter.PropertyId == id && parameter is IParameterConfig value)
-                        return Convert.ToInt32(value.ValObj);
-                }
-                var defaultValue = descriptor?.Parameters.FirstOrDefault(p => p.Id == id)?.DefaultValue;
-                return int.TryParse(defaultValue, out var result) ? result : 0;
-            }
         }
     }
 }

@@ -1,5 +1,7 @@
 // Stand-in for the ZalraVo algo engine (ZalraVo.Algo.Core), which is not part of this commit: the sample package's moving average, computed for the chart host and the backtester.
+using System;
 using System.Collections.Generic;
+using System.Linq;
 using ZalraVo.Algo.Domain;
 
 namespace ZalraVo.Algo.IndicatorHost
@@ -21,6 +23,20 @@ namespace ZalraVo.Algo.IndicatorHost
                 case "Typical": return (bar.High + bar.Low + bar.Close) / 3;
                 default: return bar.Close;
             }
+        }
+
+        /// <summary>
+        /// The plugin's configured whole-number parameter, else the descriptor's default, else 0.
+        /// </summary>
+        public static int GetInt(PluginConfig config, PluginDescriptor descriptor, string id)
+        {
+            foreach (var property in config.Properties)
+            {
+                if (ParameterConfig.TryUnpack(property, out var parameter) && parameter.PropertyId == id && parameter is IParameterConfig value)
+                    return Convert.ToInt32(value.ValObj);
+            }
+            var defaultValue = descriptor?.Parameters.FirstOrDefault(p => p.Id == id)?.DefaultValue;
+            return int.TryParse(defaultValue, out var result) ? result : 0;
         }
 
         /// <summary>
