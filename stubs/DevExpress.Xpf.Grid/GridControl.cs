@@ -232,7 +232,7 @@ namespace DevExpress.Xpf.Grid
         /// <summary>
         /// The value of the row's property that the field names, or null.
         /// </summary>
-        internal static object GetFieldValue(object row, string fieldName)
+        public static object GetFieldValue(object row, string fieldName)
         {
             return row == null || string.IsNullOrEmpty(fieldName) ? null : row.GetType().GetProperty(fieldName)?.GetValue(row);
         }

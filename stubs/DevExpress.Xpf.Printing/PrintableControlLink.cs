@@ -48,7 +48,7 @@ namespace DevExpress.Xpf.Printing
                 if (grid.IsGroupRowHandle(rowHandle))
                     continue;
                 var row = grid.GetRow(rowHandle);
-                rows.Add(columns.Select(c => new ReportCell(grid.GetCellDisplayText(rowHandle, c), FieldValue(row, c.FieldName))).ToArray());
+                rows.Add(columns.Select(c => new ReportCell(grid.GetCellDisplayText(rowHandle, c), GridControl.GetFieldValue(row, c.FieldName))).ToArray());
             }
 
             var showHeaders = !(PrintableControl is TableView view) || view.ShowColumnHeaders;
@@ -100,11 +100,6 @@ namespace DevExpress.Xpf.Printing
                     Bottom = margins.Bottom
                 };
             }
-        }
-
-        private static object FieldValue(object row, string fieldName)
-        {
-            return row == null || string.IsNullOrEmpty(fieldName) ? null : row.GetType().GetProperty(fieldName)?.GetValue(row);
         }
 
         /// <summary>
