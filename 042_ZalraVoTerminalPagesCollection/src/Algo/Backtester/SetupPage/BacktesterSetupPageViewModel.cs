@@ -6,6 +6,7 @@ using ZalraVo.Terminal.Common.BusinessObjects;
 using ZalraVo.Terminal.Common.Interfaces;
 using ZalraVo.Terminal.Common.Interfaces.FeedStorage;
 using ZalraVo.Terminal.Misc.ViewModels;
+using ZalraVo.Terminal.PagesCollection.Algo.Common;
 using ZalraVo.Terminal.Settings.Configs;
 using WPFLocalizeExtension.Engine;
 using DelegateCommand = DevExpress.Mvvm.DelegateCommand;
@@ -25,8 +26,8 @@ namespace ZalraVo.Terminal.PagesCollection.Algo.Backtester.SetupPage
         private List<AlgoPluginInfo> _plugins = new List<AlgoPluginInfo>();
         private AlgoPluginInfo _selectedPlugin;
         private BacktesterPluginSetupViewModel _pluginSetup;
-        private List<string> _symbols = new List<string>();
-        private string _mainSymbol;
+        private List<ISymbolKey> _symbols = new List<ISymbolKey>();
+        private ISymbolKey _mainSymbol;
         private AlgoTimeframe _mainTimeframe = AlgoTimeframe.M1;
         private AlgoTimeframe _modelTimeframe = AlgoTimeframe.M1;
         private AlgoBacktesterMode _mode = AlgoBacktesterMode.Server;
@@ -97,13 +98,13 @@ namespace ZalraVo.Terminal.PagesCollection.Algo.Backtester.SetupPage
 
         public BacktesterPluginSetupViewModel PluginSetup => _pluginSetup;
 
-        public List<string> Symbols
+        public List<ISymbolKey> Symbols
         {
             get => _symbols;
             private set { _symbols = value; RaisePropertyChanged(nameof(Symbols)); }
         }
 
-        public string MainSymbol
+        public ISymbolKey MainSymbol
         {
             get => _mainSymbol;
             set { _mainSymbol = value; RaisePropertyChanged(nameof(MainSymbol)); OnConfigChanged(); }
@@ -178,7 +179,7 @@ namespace ZalraVo.Terminal.PagesCollection.Algo.Backtester.SetupPage
                     return "backtesterNoPlugin";
                 if (PluginSetup == null || !PluginSetup.IsValid)
                     return "backtesterInvalidPluginSetup";
-                if (string.IsNullOrEmpty(MainSymbol))
+                if (MainSymbol == null)
                     return "backtesterNoSymbol";
                 if (EmulateFrom >= EmulateTo)
                     return "backtesterInvalidPeriod";
@@ -213,27 +214,27 @@ namespace ZalraVo.Terminal.PagesCollection.Algo.Backtester.SetupPage
         }
 
         /// <summary>
-        /// Writes the page into a backtester config. The main symbol is emulated from its online
-        /// feed at the model timeframe; the trade server part holds that symbol and the currencies
-        /// the terminal knows.
+        /// Writes the page into a backtester config. The main symbol is emulated from its own feed
+        /// (online or custom) at the model timeframe; the trade server part holds that symbol and
+        /// the currencies the terminal knows.
         /// </summary>
         public void FillConfig(AlgoBacktesterConfig config)
         {
             config.Core.Mode = Mode;
             config.Core.EmulateFrom = EmulateFrom;
             config.Core.EmulateTo = EmulateTo;
-            config.Core.MainSymbol = MainSymbol;
+            config.Core.MainSymbol = MainSymbol.Name;
             config.Core.MainTimeframe = MainTimeframe;
             config.Core.ModelTimeframe = ModelTimeframe;
             config.Core.FeedConfig = new Dictionary<string, IFeedSeriesKey>
             {
-                [MainSymbol] = new FeedSeriesKey(MainSymbol, ModelTimeframe, ModelTimeframe == AlgoTimeframe.Ticks ? (PriceType?)null : PriceType.Bid, AlgoSymbolOrigin.Online)
+                [MainSymbol.Name] = new FeedSeriesKey(MainSymbol.Name, ModelTimeframe, ModelTimeframe == AlgoTimeframe.Ticks ? (PriceType?)null : PriceType.Bid, MainSymbol.Origin)
             };
             AdvancedConfig.Save(config.Core.Advanced);
             AccountConfig.Save(config.Account);
 
-            var symbol = _controller.GetTradedSymbolsCollection(false).FirstOrDefault(s => s.UniqueName == MainSymbol);
-            config.TradeServer.Symbols = symbol == null ? new Dictionary<string, Symbol>() : new Dictionary<string, Symbol> { [MainSymbol] = symbol };
+            var symbol = MainSymbol.Origin == AlgoSymbolOrigin.Online ? _controller.GetTradedSymbolsCollection(false).FirstOrDefault(s => s.UniqueName == MainSymbol.Name) : _controller.GetFeedStorageCatalog().GetSymbol(MainSymbol.Name, MainSymbol.Origin)?.Info;
+            config.TradeServer.Symbols = symbol == null ? new Dictionary<string, Symbol>() : new Dictionary<string, Symbol> { [MainSymbol.Name] = symbol };
             config.TradeServer.Currencies = new Dictionary<string, Currency>(_controller.GetMarketWatchCurrenciesCollection() ?? new Dictionary<string, Currency>());
 
             config.Env.PackagePath = GetPackagePath(SelectedPlugin);
@@ -246,7 +247,7 @@ namespace ZalraVo.Terminal.PagesCollection.Algo.Backtester.SetupPage
             var pluginConfig = PluginSetup?.Config;
             if (pluginConfig != null)
             {
-                pluginConfig.MainSymbol = new AlgoSymbolConfig { Name = MainSymbol, Origin = AlgoSymbolOrigin.Online };
+                pluginConfig.MainSymbol = MainSymbol.ToSymbolConfig();
                 pluginConfig.Timeframe = MainTimeframe;
                 pluginConfig.ModelTimeframe = ModelTimeframe;
             }
@@ -264,7 +265,8 @@ namespace ZalraVo.Terminal.PagesCollection.Algo.Backtester.SetupPage
             EmulateTo = config.Core.EmulateTo;
             MainTimeframe = config.Core.MainTimeframe;
             ModelTimeframe = config.Core.ModelTimeframe;
-            MainSymbol = config.Core.MainSymbol;
+            var feedKey = config.Core.MainSymbol == null ? null : config.Core.FeedConfig?.GetValueOrDefault(config.Core.MainSymbol);
+            MainSymbol = Symbols.FirstOrDefault(s => s.Name == config.Core.MainSymbol && s.Origin == (feedKey?.Origin ?? AlgoSymbolOrigin.Online));
             AdvancedConfig.Load(config.Core.Advanced);
             AccountConfig.Load(config.Account);
 
@@ -297,7 +299,9 @@ namespace ZalraVo.Terminal.PagesCollection.Algo.Backtester.SetupPage
 
         private void UpdateSymbols()
         {
-            Symbols = _controller.GetTradedSymbolsCollection(false).Select(s => s.UniqueName).OrderBy(s => s).ToList();
+            Symbols = _controller.GetTradedSymbolsCollection(false).Select(s => (ISymbolKey)new FeedStorageSymbolKey(s.UniqueName, AlgoSymbolOrigin.Online))
+                .Concat(_controller.GetFeedStorageCatalog().CustomCollection.Symbols.Select(s => new FeedStorageSymbolKey(s.Name, s.Origin)))
+                .OrderBy(s => s).ToList();
             if (MainSymbol == null || !Symbols.Contains(MainSymbol))
                 MainSymbol = Symbols.FirstOrDefault();
         }
@@ -324,9 +328,9 @@ namespace ZalraVo.Terminal.PagesCollection.Algo.Backtester.SetupPage
 
             if (SelectedPlugin != null)
             {
-                var defaultSymbol = MainSymbol == null ? null : new AlgoSymbolConfig { Name = MainSymbol, Origin = AlgoSymbolOrigin.Online };
+                var defaultSymbol = MainSymbol.ToSymbolConfig();
                 var context = new AlgoSetupContextInfo { DefaultTimeFrame = MainTimeframe, DefaultSymbol = defaultSymbol, DefaultMapping = _mappings?.DefaultBarToBarMapping?.Key };
-                var account = new AlgoAccountMetadataInfo { Symbols = Symbols.Select(s => new AlgoSymbolConfig { Name = s, Origin = AlgoSymbolOrigin.Online }).ToList(), DefaultSymbol = defaultSymbol };
+                var account = new AlgoAccountMetadataInfo { Symbols = Symbols.Select(s => s.ToSymbolConfig()).ToList(), DefaultSymbol = defaultSymbol };
                 var api = new AlgoApiMetadataInfo
                 {
                     TimeFrames = AvailableTimeFrames.ToList(),
