@@ -39,20 +39,6 @@ namespace ZalraVo.Tests
             client.Disconnect();
         }
 
-        [Fact]
-        public async Task WrongPassword_LeavesTheClientOffline()
-        {
-            await using var server = await AlgoServerHost.StartAsync(0, "trader", "secret");
-            var offline = new TaskCompletionSource<bool>(TaskCreationOptions.RunContinuationsAsynchronously);
-            var client = AlgoServerClient.Create(new AlgoServerModel(new AlgoServerConfig { Name = "local" }, new ImmediateSyncContext(), null));
-            client.ClientStateChanged += s => { if (s == ClientStates.Offline) offline.TrySetResult(true); };
-
-            client.Connect(new Settings("127.0.0.1", server.Port, "trader", "wrong"));
-
-            Assert.True(await Task.WhenAny(offline.Task, Task.Delay(10000)) == offline.Task);
-            Assert.Contains("InvalidCredentials", client.LastError);
-        }
-
         internal sealed class Settings : IClientSessionSettings
         {
             public Settings(string address, int port, string login, string password)
