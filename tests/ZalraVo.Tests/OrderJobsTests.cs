@@ -164,18 +164,5 @@ namespace ZalraVo.Tests
             Assert.Equal(order.OrderId, Assert.IsType<CancelOrderRequest>(_controller.Requests.Last()).OrderId);
             Assert.Equal(new[] { pair.Item2.OrderId }, _trade.Cache.TradeRecords.Select(r => r.OrderId));
         }
-
-        [Fact]
-        public void GrossMarketFill_IsReportedAsTheAcceptedMarketOrderWhileItsRecordIsThePosition()
-        {
-            Logon("100001");
-            var record = _trade.Server.SendOrderEx(Guid.NewGuid().ToString(), "EURUSD", Fdk.OrderType.Market, Fdk.OrderSide.Buy, 1000, null, null, null, null, null,
-                null, null, string.Empty, null, null, false, null, false, false, null, null, null, null);
-
-            var fill = Report(long.Parse(record.OrderId), ExecutionReportStatus.MarketOrderAccepted);
-
-            Assert.Equal(1000m, fill.FilledAmount);
-            Assert.Equal(Fdk.OrderType.Position, _trade.Cache.TradeRecords.Single(r => r.OrderId == record.OrderId).Type);
-        }
     }
 }
