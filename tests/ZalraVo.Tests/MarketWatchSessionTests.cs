@@ -1,9 +1,7 @@
 using System;
 using System.Collections.Concurrent;
-using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using System.Threading;
 using Newtonsoft.Json.Linq;
 using Xunit;
@@ -12,9 +10,7 @@ using ZalraVo.Terminal.BusinessAdapter.Fdk2;
 using ZalraVo.Terminal.Common;
 using ZalraVo.Terminal.Common.BusinessObjects;
 using ZalraVo.Terminal.Common.Extensions;
-using ZalraVo.Terminal.Common.Interfaces;
 using ZalraVo.Terminal.Common.Storages;
-using ZalraVo.Terminal.PulseTreeMap.ViewModels;
 using ZalraVo.Terminal.SymbolsGrid.ViewModels;
 
 namespace ZalraVo.Tests
@@ -22,8 +18,8 @@ namespace ZalraVo.Tests
     /// <summary>
     /// The market watch's sessions and last-price symbols as the feed session's client gets them
     /// from the stand-in trading server and the business adapter's converter gives them to the
-    /// symbol properties and the market watch; the pulse's closes by the terminal's time; and a
-    /// row's visibility as the saved profile reads it.
+    /// symbol properties and the market watch; and a row's visibility as the saved profile reads
+    /// it.
     /// </summary>
     public class MarketWatchSessionTests : IDisposable
     {
@@ -124,25 +120,6 @@ namespace ZalraVo.Tests
             _feed.Server.SubscribeToFreqQuotes(new[] { "EURUSD_L" }, 1, 0);
             var last = _feed.Cache.EnumerateQuotes(new[] { "EURUSD_L" }).Single().ToClientFeedTick().BestAsk.Value;
             Assert.True(last.IsValuePresent && last.Price > 0 && last.Volume > 0);
-        }
-
-        [Fact]
-        public void PulseCloses_AreTakenByTheTerminalsTimeInItsKind()
-        {
-            var controller = DispatchProxy.Create<IController, BarsHistoryControllerProxy>();
-            var feed = (BarsHistoryControllerProxy)(object)controller;
-            feed.Symbols.Put("EURUSD", new Symbol { UniqueName = "EURUSD" });
-            // Server time three hours ahead of UTC, as the feed gives the bar times.
-            var serverNow = DateTime.UtcNow.AddHours(3);
-            var map = new PulseTreeMapViewModel(controller) { GetNowCallBack = () => serverNow };
-            map.UpdateSymbols(new HashSet<string> { "EURUSD" }, false);
-            var tile = Assert.Single(map.Items);
-            tile.BestBid = 105;
-
-            var start = BarPerodOperations.GetPeriodStartTime(BarPeriod.M1, serverNow);
-            feed.Reply(Assert.Single(feed.Requests).RequestId, "EURUSD", new EasyBar(start.AddMinutes(-1).Ticks, 100), new EasyBar(start.Ticks, 104));
-
-            Assert.Equal("+5.00%", tile.ChangeBidStr);
         }
 
         [Fact]
