@@ -1,6 +1,5 @@
 using System;
 using System.Linq;
-using System.Reflection;
 using System.Threading;
 using Xunit;
 using ZalraVo.FDK.Common;
@@ -9,8 +8,6 @@ using ZalraVo.Terminal.BusinessAdapter;
 using ZalraVo.Terminal.BusinessAdapter.Fdk2;
 using ZalraVo.Terminal.Common;
 using ZalraVo.Terminal.Common.BusinessObjects;
-using ZalraVo.Terminal.Common.Interfaces;
-using ZalraVo.Terminal.News.ViewModels;
 using ZalraVo.Terminal.Settings.Configs;
 using ClientTradeTransactionType = ZalraVo.Terminal.Common.Reports.TradeTransactionType;
 
@@ -20,7 +17,7 @@ namespace ZalraVo.Tests
     /// The history periods the custom period dialog offers, the daily snapshots of all sessions and
     /// the cancelled orders of the history, asked of the stand-in trading server through the
     /// business adapter's converters as the trade session asks (the session itself reads
-    /// Config.Instance and can't run here), and recent earnings among the corporate actions.
+    /// Config.Instance and can't run here).
     /// </summary>
     public class HistoryPeriodsAndSnapshotsTests : IDisposable
     {
@@ -85,20 +82,6 @@ namespace ZalraVo.Tests
 
             Assert.Equal(ClientTradeTransactionType.OrderCanceled, all.Single().Type);
             Assert.Empty(skipped);
-        }
-
-        [Fact]
-        public void RecentEarning_IsListedAmongTheCorporateActionsAndLinksBack()
-        {
-            var controller = DispatchProxy.Create<IController, TradingControllerProxy>();
-            var corpActions = new CorpActionsViewModel(controller, new ToolboxDevExpressGridConfig());
-            var earning = new RecentEarning { Symbol = new Symbol { UniqueName = "EURUSD" }, FiscalPeriod = "Q3 2026", EpsReportDate = new DateTime(2026, 11, 5) };
-
-            corpActions.UpdateItems(CorpActionTypes.RecentEarning, new object[] { earning });
-
-            var action = corpActions.Items.Single().Model;
-            Assert.Equal((CorpActionTypes.RecentEarning, (DateTime?)new DateTime(2026, 11, 5)), (action.Type, action.Date));
-            Assert.Same(earning, action.LinkToAction);
         }
     }
 }

@@ -54,13 +54,19 @@ namespace ZalraVo.Tests
             var actions = new CorpActionsViewModel(null, new ToolboxDevExpressGridConfig());
 
             actions.UpdateItems(CorpActionTypes.UpcomingDividend, new object[] { new Dividend { Id = 1, Time = day.AddDays(7) } });
+            var earning = new RecentEarning { FiscalPeriod = "Q4 2023", EpsReportDate = day.AddDays(-2) };
+            actions.UpdateItems(CorpActionTypes.RecentEarning, new object[] { earning });
             actions.UpdateItems(CorpActionTypes.RecentDividend, new object[] { new Dividend { Id = 2, Time = day } });
             var latest = new Dividend { Id = 3, Time = day.AddDays(1) };
             actions.UpdateItems(CorpActionTypes.RecentDividend, new object[] { latest, null, "no action" });
 
-            Assert.Equal(2, actions.Items.Count);
+            Assert.Equal(3, actions.Items.Count);
             Assert.Same(latest, Assert.Single(actions.Items, a => a.Model.Type == CorpActionTypes.RecentDividend).Model.LinkToAction);
             Assert.Equal(day.AddDays(7), Assert.Single(actions.Items, a => a.Model.Type == CorpActionTypes.UpcomingDividend).Date);
+            // A recent earning is listed on its report date.
+            var listed = Assert.Single(actions.Items, a => a.Model.Type == CorpActionTypes.RecentEarning);
+            Assert.Equal(day.AddDays(-2), listed.Date);
+            Assert.Same(earning, listed.Model.LinkToAction);
         }
     }
 }
