@@ -408,6 +408,7 @@ namespace ZalraVo.TradingServer
                 account.Assets[get] = (account.Assets.TryGetValue(get, out var had) ? had : 0) + (order.IsBuy ? order.Volume : order.Volume * price);
             }
 
+            var other = Other(account, order);
             account.Orders.Remove(order.OrderId);
             order.Filled = now;
             order.Modified = now;
@@ -416,10 +417,13 @@ namespace ZalraVo.TradingServer
 
             if (account.Type == "Gross")
             {
-                // The fill is reported under the order's own type; the record is the position.
+                // The fill is reported under the order's own type; the record is the position,
+                // which is in no OCO pair.
                 var filled = order.Copy();
                 order.Type = "Position";
                 order.Price = price;
+                order.OneCancelsTheOtherFlag = false;
+                order.RelatedOrderId = null;
                 account.Orders[order.OrderId] = order;
                 Report(account, filled, "Filled", "Filled", now, Record(order), order.Volume, price);
                 Trade(account, "PositionOpened", order, order.Volume, price, 0, now);
@@ -432,8 +436,7 @@ namespace ZalraVo.TradingServer
                 _publish(account, new JObject { ["event"] = "account", ["data"] = AccountInfo(account, now) });
             }
 
-            if (order.OneCancelsTheOtherFlag && order.RelatedOrderId.HasValue
-                && account.Orders.TryGetValue(order.RelatedOrderId.Value.ToString(CultureInfo.InvariantCulture), out var other) && other.IsPending)
+            if (other != null)
                 Remove(account, other, "Canceled", "Canceled", now, $"The other order of the pair, #{order.OrderId}, was filled");
             End(account, order, "Filled", now);
             return true;
@@ -491,14 +494,28 @@ namespace ZalraVo.TradingServer
             _publish(account, new JObject { ["event"] = "account", ["data"] = AccountInfo(account, now) });
         }
 
+        /// <summary>
+        /// Takes the pending order out of the book; the other order of its OCO pair goes with it
+        /// (a cancel of one order of a pair deletes the pair, as the terminal warns).
+        /// </summary>
         private void Remove(TradingAccount account, OrderRecord order, string execution, string status, DateTime now, string text)
         {
+            var other = Other(account, order);
             account.Orders.Remove(order.OrderId);
             order.Modified = now;
             Report(account, order, execution, status, now, null, text: text);
             if (status == "Canceled")
                 Trade(account, "OrderCanceled", order, 0, order.Price ?? 0, 0, now);
+            if (other != null)
+                Remove(account, other, "Canceled", "Canceled", now, $"The other order of the pair, #{order.OrderId}, was {status.ToLowerInvariant()}");
             End(account, order, status, now);
+        }
+
+        /// <summary>The pending order that the order's OCO flag pairs it with, if it is still in the book.</summary>
+        private static OrderRecord Other(TradingAccount account, OrderRecord order)
+        {
+            return order.OneCancelsTheOtherFlag && order.RelatedOrderId.HasValue
+                && account.Orders.TryGetValue(order.RelatedOrderId.Value.ToString(CultureInfo.InvariantCulture), out var other) && other.IsPending ? other : null;
         }
 
         /// <summary>

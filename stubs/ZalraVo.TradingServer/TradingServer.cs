@@ -223,24 +223,24 @@ namespace ZalraVo.TradingServer
                     throw new ServerError("Other", "No one-time password is asked for");
                 case "subscribeTrades":
                     client.TradesSubscribed = true;
+                    client.SkipCanceled = (bool?)args["skipCancel"] ?? false;
                     var from = Trading.Utc((DateTime?)args["from"]);
-                    return new JArray(account.Trades.Where(t => (from == null || (DateTime)t["TransactionTime"] >= from) && !Skipped(t, args["skipCancel"])));
+                    return new JArray(account.Trades.Where(t => (from == null || (DateTime)t["TransactionTime"] >= from) && !Skipped(t, client.SkipCanceled)));
                 case "unsubscribeTrades":
                     client.TradesSubscribed = false;
                     return true;
-                case "tradeHistory": return History(account.Trades.Where(t => !Skipped(t, args["skip"])).ToList(), args);
+                case "tradeHistory": return History(account.Trades.Where(t => !Skipped(t, (bool?)args["skip"] ?? false)).ToList(), args);
                 case "accountHistory": return AccountHistory(account, args);
                 case "subscribeTriggers":
                     client.TriggersSubscribed = true;
+                    client.SkipFailed = (bool?)args["skipFailed"] ?? false;
                     var since = Trading.Utc((DateTime?)args["from"]);
-                    var skipFailed = (bool?)args["skipFailed"] ?? false;
-                    return new JArray(account.Triggers.Where(t => (since == null || (DateTime)t["TransactionTime"] >= since) && !(skipFailed && (string)t["TriggerState"] == "RolledBack")));
+                    return new JArray(account.Triggers.Where(t => (since == null || (DateTime)t["TransactionTime"] >= since) && !Failed(t, client.SkipFailed)));
                 case "unsubscribeTriggers":
                     client.TriggersSubscribed = false;
                     return true;
                 case "triggerHistory":
-                    var skip = (bool?)args["skip"] ?? false;
-                    return History(account.Triggers.Where(t => !(skip && (string)t["TriggerState"] == "RolledBack")).ToList(), args);
+                    return History(account.Triggers.Where(t => !Failed(t, (bool?)args["skip"] ?? false)).ToList(), args);
                 case "splits": return _data["Splits"] ?? new JArray();
                 case "dividends": return _data["Dividends"] ?? new JArray();
                 case "mergers": return _data["Mergers"] ?? new JArray();
@@ -492,7 +492,10 @@ namespace ZalraVo.TradingServer
         }
 
         /// <summary>A cancelled order's transaction, when the request skips them.</summary>
-        private static bool Skipped(JObject trade, JToken skipCancel) => ((bool?)skipCancel ?? false) && (string)trade["TradeTransactionReportType"] == "OrderCanceled";
+        private static bool Skipped(JObject trade, bool skipCancel) => skipCancel && (string)trade["TradeTransactionReportType"] == "OrderCanceled";
+
+        /// <summary>A rolled back trigger, when the request skips them.</summary>
+        private static bool Failed(JObject trigger, bool skipFailed) => skipFailed && (string)trigger["TriggerState"] == "RolledBack";
 
         private static JArray History(IEnumerable<JObject> trades, JObject args, string timeField = "TransactionTime")
         {
@@ -563,16 +566,17 @@ namespace ZalraVo.TradingServer
 
         /// <summary>
         /// Sends the event to the account's order entry connections, trade reports and triggers to
-        /// its trade capture ones subscribed to them.
+        /// its trade capture ones subscribed to them, less those their subscription skips.
         /// </summary>
         private void Publish(TradingAccount account, JObject message)
         {
             var capture = message.Remove("capture");
             var trigger = (string)message["event"] == "trigger";
+            var data = message["data"] as JObject;
             foreach (var client in _clients.Where(c => c.Account == account))
             {
-                if (trigger ? client.Role == "TradeCapture" && client.TriggersSubscribed
-                    : capture ? client.Role == "TradeCapture" && client.TradesSubscribed : client.Role == "OrderEntry")
+                if (trigger ? client.Role == "TradeCapture" && client.TriggersSubscribed && !Failed(data, client.SkipFailed)
+                    : capture ? client.Role == "TradeCapture" && client.TradesSubscribed && !Skipped(data, client.SkipCanceled) : client.Role == "OrderEntry")
                     client.Send(message);
             }
         }
@@ -617,6 +621,12 @@ namespace ZalraVo.TradingServer
             public bool TradesSubscribed { get; set; }
 
             public bool TriggersSubscribed { get; set; }
+
+            /// <summary>Whether the trade subscription leaves out cancelled orders.</summary>
+            public bool SkipCanceled { get; set; }
+
+            /// <summary>Whether the trigger subscription leaves out rolled back triggers.</summary>
+            public bool SkipFailed { get; set; }
 
             /// <summary>Subscribed symbols with their depth.</summary>
             public Dictionary<string, int> Quotes { get; } = new Dictionary<string, int>();
