@@ -1,4 +1,4 @@
-// Stand-in for the ZalraVo trading server, which is not part of this commit: the prices of a symbol at any time, from its quote in the data file, and the ticks and bars made of them.
+// Stand-in for the ZalraVo trading server, which is not part of this commit: the prices of a symbol at any time, from its quote in the data file, the trades of its last-price symbol, and the ticks and bars made of them.
 using System;
 using System.Collections.Generic;
 using Newtonsoft.Json.Linq;
@@ -8,26 +8,42 @@ namespace ZalraVo.TradingServer
     /// <summary>
     /// The mid price moves around the data file's quote as a sum of waves plus a noise fixed
     /// for every half second, so history and the live stream agree and a range can be asked for
-    /// in any order. Prices change every TickStep.
+    /// in any order. Prices change every TickStep. A last-price symbol (`<symbol>_L`) has the
+    /// prices of its symbol and trades once in every step in which they changed, at the ask (a
+    /// Buy) when the bid rose, else at the bid (a Sell), for its minimum trade volume and up to 99
+    /// volume steps more, a number fixed for the step as the noise is.
     /// </summary>
     internal sealed class PriceModel
     {
         public static readonly TimeSpan TickStep = TimeSpan.FromMilliseconds(500);
 
+        public const string LastSuffix = "_L";
+
         private readonly ulong _seed;
         private readonly double _bid;
         private readonly double _spread;
         private readonly double _volatility;
+        private readonly PriceModel _traded;
+        private readonly double _minVolume;
+        private readonly double _volumeStep;
 
-        public PriceModel(JObject symbol)
+        /// <summary>A last-price symbol is given the model of the symbol it trades.</summary>
+        public PriceModel(JObject symbol, PriceModel traded = null)
         {
             Name = (string)symbol["Name"];
             Precision = (int?)symbol["Precision"] ?? 5;
+            foreach (var c in Name)
+                _seed = _seed * 31 + c;
+            _traded = traded;
+            if (traded != null)
+            {
+                _minVolume = (double?)symbol["MinTradeVolume"] ?? 1;
+                _volumeStep = (double?)symbol["TradeVolumeStep"] ?? _minVolume;
+                return;
+            }
             _bid = (double)symbol["Bid"];
             _spread = (double)symbol["Ask"] - _bid;
             _volatility = (double?)symbol["Volatility"] ?? 0.002;
-            foreach (var c in Name)
-                _seed = _seed * 31 + c;
         }
 
         public string Name { get; }
@@ -38,6 +54,8 @@ namespace ZalraVo.TradingServer
 
         public double BidAt(DateTime time)
         {
+            if (_traded != null)
+                return _traded.BidAt(time);
             var step = StepOf(time).Ticks / TickStep.Ticks;
             var seconds = step * TickStep.TotalSeconds;
             var phase = _seed % 1000 / 1000.0 * 2 * Math.PI;
@@ -49,11 +67,14 @@ namespace ZalraVo.TradingServer
             return Math.Round(_bid * (1 + _volatility * (wave + noise) / 4), Precision);
         }
 
-        public double AskAt(DateTime time) => Math.Round(BidAt(time) + _spread, Precision);
+        public double AskAt(DateTime time) => _traded?.AskAt(time) ?? Math.Round(BidAt(time) + _spread, Precision);
 
         public double PriceAt(DateTime time, bool ask) => ask ? AskAt(time) : BidAt(time);
 
-        /// <summary>The quote of the tick step the time falls in, as the feed sends it.</summary>
+        /// <summary>
+        /// The quote of the tick step the time falls in, as the feed sends it; a last-price
+        /// symbol's is its trade, on the side it was made.
+        /// </summary>
         public JObject QuoteAt(DateTime time, int depth)
         {
             var at = StepOf(time);
@@ -61,7 +82,16 @@ namespace ZalraVo.TradingServer
             var ask = AskAt(at);
             var bids = new JArray();
             var asks = new JArray();
-            for (var level = 0; level < Math.Max(1, depth); level++)
+            if (_traded != null)
+            {
+                var volume = Math.Round(_minVolume + _volumeStep * Math.Floor((Noise(at.Ticks / TickStep.Ticks) + 1) * 49.5), 8);
+                if (bid > BidAt(at - TickStep))
+                    asks.Add(new JObject { ["Price"] = ask, ["Volume"] = volume });
+                else
+                    bids.Add(new JObject { ["Price"] = bid, ["Volume"] = volume });
+            }
+            var levels = _traded == null ? Math.Max(1, depth) : 0;
+            for (var level = 0; level < levels; level++)
             {
                 var shift = level * _spread;
                 var volume = 1000000 * (level + 1);

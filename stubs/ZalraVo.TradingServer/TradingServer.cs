@@ -49,7 +49,13 @@ namespace ZalraVo.TradingServer
         {
             _data = JObject.Parse(File.ReadAllText(dataFile));
             _symbols = _data["Symbols"].Cast<JObject>().ToDictionary(s => (string)s["Name"]);
-            _prices = _symbols.Values.ToDictionary(s => (string)s["Name"], s => new PriceModel(s));
+            _prices = new Dictionary<string, PriceModel>();
+            // A last-price symbol trades at the prices of its symbol, whose model comes first.
+            foreach (var symbol in _symbols.Values.OrderBy(s => ((string)s["Name"]).EndsWith(PriceModel.LastSuffix)))
+            {
+                var name = (string)symbol["Name"];
+                _prices[name] = new PriceModel(symbol, name.EndsWith(PriceModel.LastSuffix) ? _prices.GetValueOrDefault(name[..^PriceModel.LastSuffix.Length]) : null);
+            }
             _accounts = _data["Accounts"].Select(a => a.ToObject<TradingAccount>(Json)).ToDictionary(a => a.Login);
             _trading = new Trading(_symbols, _prices, Publish);
             _historyStart = DateTime.UtcNow.Date.AddYears(-2);

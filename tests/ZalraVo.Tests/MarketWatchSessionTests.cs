@@ -122,7 +122,10 @@ namespace ZalraVo.Tests
             Assert.Equal("EUR/USD_L", storage.Get("EURUSD_L").DisplayName);
 
             _feed.Server.SubscribeToFreqQuotes(new[] { "EURUSD_L" }, 1, 0);
-            var last = _feed.Cache.EnumerateQuotes(new[] { "EURUSD_L" }).Single().ToClientFeedTick().BestAsk.Value;
+            // One trade a tick: a Buy at the ask or a Sell at the bid, as the market watch reads it.
+            var tick = _feed.Cache.EnumerateQuotes(new[] { "EURUSD_L" }).Single().ToClientFeedTick();
+            var last = (tick.BestAsk ?? tick.BestBid).Value;
+            Assert.True(tick.BestAsk == null || tick.BestBid == null);
             Assert.True(last.IsValuePresent && last.Price > 0 && last.Volume > 0);
         }
 
