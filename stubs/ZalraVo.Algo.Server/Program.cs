@@ -1,7 +1,5 @@
 // Stand-in for the ZalraVo AlgoServer, which is not part of this commit: the program that serves the AlgoServer public API on 127.0.0.1.
 using System;
-using System.Runtime.InteropServices;
-using System.Threading;
 using System.Threading.Tasks;
 
 namespace ZalraVo.Algo.Server
@@ -27,21 +25,7 @@ namespace ZalraVo.Algo.Server
             await using (var host = await AlgoServerHost.StartAsync(port, login, password, Arg("--otp")))
             {
                 Console.WriteLine($"AlgoServer stand-in listening on 127.0.0.1:{host.Port}; Enter, Ctrl+C or SIGTERM stops it");
-                var stop = new TaskCompletionSource<bool>();
-                Action<PosixSignalContext> onSignal = context =>
-                {
-                    context.Cancel = true;
-                    stop.TrySetResult(true);
-                };
-                using var interrupt = PosixSignalRegistration.Create(PosixSignal.SIGINT, onSignal);
-                using var terminate = PosixSignalRegistration.Create(PosixSignal.SIGTERM, onSignal);
-                // Without a console (started in the background) the input ends at once: only a signal stops it then.
-                _ = Task.Run(() =>
-                {
-                    if (Console.ReadLine() != null)
-                        stop.TrySetResult(true);
-                });
-                await stop.Task;
+                await StandInStop.WaitAsync();
             }
             return 0;
         }

@@ -1,4 +1,4 @@
-// Stand-in for the ZalraVo HTTP services, which are not part of this commit: serves them on 127.0.0.1 until Enter is pressed.
+// Stand-in for the ZalraVo HTTP services, which are not part of this commit: serves them on 127.0.0.1 until Enter, Ctrl+C or SIGTERM.
 using System;
 using System.IO;
 using System.Net;
@@ -24,9 +24,9 @@ namespace ZalraVo.Terminal.HttpServices
 
             await using (var host = await HttpServicesHost.StartAsync(dataFolder, port, tlsPort, certificate))
             {
-                Console.WriteLine($"HTTP services at {host.Address} and {host.TlsAddress}, data from {dataFolder}; press Enter to stop.");
+                Console.WriteLine($"HTTP services at {host.Address} and {host.TlsAddress}, data from {dataFolder}; Enter, Ctrl+C or SIGTERM stops them.");
                 Console.WriteLine($"TLS certificate: {Path.ChangeExtension(Path.Combine(AppContext.BaseDirectory, "HttpServices.pfx"), ".cer")}");
-                Console.ReadLine();
+                await StandInStop.WaitAsync();
             }
             return 0;
         }

@@ -1,4 +1,4 @@
-// Stand-in for the ZalraVo trading server, which is not part of this commit: starts the server on 127.0.0.1 with the data file beside it until Enter is pressed.
+// Stand-in for the ZalraVo trading server, which is not part of this commit: starts the server on 127.0.0.1 with the data file beside it until Enter, Ctrl+C or SIGTERM.
 using System;
 using System.IO;
 
@@ -19,8 +19,8 @@ namespace ZalraVo.TradingServer
             {
                 server.Start("127.0.0.1", port);
                 Console.WriteLine($"Trade server at {server.Address}: quote feed {server.QuoteFeedPort}, quote store {server.QuoteStorePort}, " +
-                                  $"order entry {server.OrderEntryPort}, trade capture {server.TradeCapturePort}, bar CDN {server.CdnAddress}; press Enter to stop.");
-                Console.ReadLine();
+                                  $"order entry {server.OrderEntryPort}, trade capture {server.TradeCapturePort}, bar CDN {server.CdnAddress}; Enter, Ctrl+C or SIGTERM stops it.");
+                StandInStop.WaitAsync().Wait();
             }
             return 0;
         }

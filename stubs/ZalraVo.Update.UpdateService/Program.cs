@@ -1,4 +1,4 @@
-// Stand-in for the ZalraVo update service, which is not part of this commit: it serves a folder of versions on 127.0.0.1 until Enter is pressed.
+// Stand-in for the ZalraVo update service, which is not part of this commit: it serves a folder of versions on 127.0.0.1 until Enter, Ctrl+C or SIGTERM.
 using System;
 using System.IO;
 
@@ -24,9 +24,9 @@ namespace ZalraVo.Update.UpdateService
             var certificate = Terminal.HttpServices.Program.LoadOrCreateCertificate(pfxPath);
             using (var host = new SoapHost(new UpdateService(args[0]), "127.0.0.1", port, "/ZalraVo/UpdateService", certificate))
             {
-                Console.WriteLine("Update service at " + host.Address + "; press Enter to stop.");
+                Console.WriteLine("Update service at " + host.Address + "; Enter, Ctrl+C or SIGTERM stops it.");
                 Console.WriteLine("TLS certificate: " + Path.ChangeExtension(pfxPath, ".cer"));
-                Console.ReadLine();
+                StandInStop.WaitAsync().Wait();
             }
             return 0;
         }
