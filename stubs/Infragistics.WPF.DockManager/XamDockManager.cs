@@ -21,7 +21,7 @@ namespace Infragistics.Windows.DockManager
     {
         public static readonly DependencyProperty InitialLocationProperty =
             DependencyProperty.RegisterAttached("InitialLocation", typeof(InitialPaneLocation), typeof(XamDockManager),
-                new FrameworkPropertyMetadata(InitialPaneLocation.DockedLeft));
+                new FrameworkPropertyMetadata(InitialPaneLocation.DockedLeft, OnInitialLocationChanged));
 
         public static readonly DependencyProperty FloatingLocationProperty =
             DependencyProperty.RegisterAttached("FloatingLocation", typeof(Point?), typeof(XamDockManager),
@@ -31,7 +31,8 @@ namespace Infragistics.Windows.DockManager
             DependencyProperty.RegisterAttached("FloatingSize", typeof(Size), typeof(XamDockManager),
                 new FrameworkPropertyMetadata(Size.Empty, OnFloatingBoundsChanged));
 
-        // Where a root split pane sits now; taken from InitialLocation when the pane is added.
+        // Where a root split pane sits now; taken from InitialLocation when the pane is added,
+        // until the user or a layout places it.
         internal static readonly DependencyProperty RootLocationProperty =
             DependencyProperty.RegisterAttached("RootLocation", typeof(PaneLocation), typeof(XamDockManager),
                 new FrameworkPropertyMetadata(PaneLocation.Unknown, OnRootLocationChanged));
@@ -52,6 +53,9 @@ namespace Infragistics.Windows.DockManager
         private readonly Dictionary<SplitPane, PaneToolWindow> _windows = new Dictionary<SplitPane, PaneToolWindow>();
         // Most recently activated first.
         private readonly List<ContentPane> _activation = new List<ContentPane>();
+        // The roots that sit where their InitialLocation put them, which the user or a layout has
+        // not placed since.
+        private readonly HashSet<SplitPane> _initiallyPlaced = new HashSet<SplitPane>();
         // The panel of the template (Themes/Generic.xaml) that docks the roots around the content.
         private DockPanel _panel;
 
@@ -143,6 +147,7 @@ namespace Infragistics.Windows.DockManager
 
         internal static void SetRootLocation(SplitPane root, PaneLocation value)
         {
+            DockLayout.ManagerOf(root)?._initiallyPlaced.Remove(root);
             root.SetValue(RootLocationProperty, value);
         }
 
@@ -246,7 +251,10 @@ namespace Infragistics.Windows.DockManager
         private void Host(SplitPane root)
         {
             if (root.ReadLocalValue(RootLocationProperty) == DependencyProperty.UnsetValue)
+            {
                 SetRootLocation(root, Enum.Parse<PaneLocation>(GetInitialLocation(root).ToString()));
+                _initiallyPlaced.Add(root);
+            }
             _roots.Add(root);
             var location = GetRootLocation(root);
             if (location == PaneLocation.Floating || location == PaneLocation.FloatingOnly)
@@ -269,6 +277,7 @@ namespace Infragistics.Windows.DockManager
         private void Unhost(SplitPane root)
         {
             _roots.Remove(root);
+            _initiallyPlaced.Remove(root);
             if (_windows.TryGetValue(root, out var window))
             {
                 _windows.Remove(root);
@@ -325,6 +334,19 @@ namespace Infragistics.Windows.DockManager
         {
             if (d is SplitPane root && root.Parent is PaneToolWindow window)
                 ApplyFloatingBounds(root, window);
+        }
+
+        // The XAML loader adds a root to Panes before it sets the root's attributes, so the root
+        // first takes the default location; a root still placed from its initial location moves
+        // to the one set now.
+        private static void OnInitialLocationChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
+        {
+            if (d is SplitPane root && DockLayout.ManagerOf(root) is XamDockManager manager && manager._initiallyPlaced.Contains(root))
+            {
+                manager.Unhost(root);
+                root.ClearValue(RootLocationProperty);
+                manager.Host(root);
+            }
         }
 
         // A root that turns from docked to floating or back moves into or out of its window.
