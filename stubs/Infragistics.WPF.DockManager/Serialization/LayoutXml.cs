@@ -24,7 +24,8 @@ namespace Infragistics.Windows.DockManager.Serialization
 
         // Rebuilds the layout. Panes of the current layout are reused by name; the saved panes
         // that are not there are created empty and returned, for the caller to fill. Panes that
-        // the saved layout lacks stay, hidden, in a docked split pane of their own.
+        // the saved layout lacks stay, hidden, in a docked split pane of their own. A pane's
+        // visibility is restored as its current value, so a binding on it stays.
         public static List<ContentPane> Load(XamDockManager manager, Stream stream)
         {
             var saved = XDocument.Load(stream).Root;
@@ -54,7 +55,7 @@ namespace Infragistics.Windows.DockManager.Serialization
                 var split = new SplitPane();
                 foreach (var pane in rest)
                 {
-                    pane.Visibility = Visibility.Collapsed;
+                    pane.SetCurrentValue(UIElement.VisibilityProperty, Visibility.Collapsed);
                     split.Panes.Add(pane);
                 }
                 manager.Panes.Add(split);
@@ -139,7 +140,7 @@ namespace Infragistics.Windows.DockManager.Serialization
                         content = new ContentPane { Name = name };
                         created.Add(content);
                     }
-                    content.Visibility = (bool)element.Attribute("visible") ? Visibility.Visible : Visibility.Collapsed;
+                    content.SetCurrentValue(UIElement.VisibilityProperty, (bool)element.Attribute("visible") ? Visibility.Visible : Visibility.Collapsed);
                     return content;
             }
             return null;
