@@ -1,4 +1,4 @@
-// Stand-in for Infragistics WPF, which no registry serves: walks, searches and rearranges the tree of a dock layout, and collapses its containers while all their panes are collapsed.
+// Stand-in for Infragistics WPF, which no registry serves: walks, searches and rearranges the tree of a dock layout, and collapses its containers while all their panes are collapsed; the document area the program declares stays when it empties.
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows;
@@ -73,7 +73,8 @@ namespace Infragistics.Windows.DockManager
             }
         }
 
-        // Takes the element out of its container; containers left empty go too.
+        // Takes the element out of its container; containers left empty go too, but for the
+        // document area the program declares.
         public static void Detach(FrameworkElement element)
         {
             var parent = element.Parent;
@@ -85,9 +86,16 @@ namespace Infragistics.Windows.DockManager
                 host.Panes.Remove((SplitPane)element);
             else if (parent is XamDockManager || parent is PaneToolWindow)
                 ManagerOf(parent)?.Panes.Remove((SplitPane)element);
-            if (parent is TabGroupPane emptyGroup && emptyGroup.Items.Count == 0
-                || parent is SplitPane emptySplit && emptySplit.Panes.Count == 0)
+            if ((parent is TabGroupPane emptyGroup && emptyGroup.Items.Count == 0
+                || parent is SplitPane emptySplit && emptySplit.Panes.Count == 0) && !IsDeclaredDocumentArea((FrameworkElement)parent))
                 Detach((FrameworkElement)parent);
+        }
+
+        // A named split pane or tab group of the document host is one the program declared and
+        // adds documents to itself; it stays there while empty (collapsed, see UpdateVisibility).
+        public static bool IsDeclaredDocumentArea(FrameworkElement container)
+        {
+            return !string.IsNullOrEmpty(container.Name) && LocationOf(container) == PaneLocation.Document;
         }
 
         // A split pane or tab group shows while one of its panes does, up to the root, so a docked

@@ -25,7 +25,9 @@ namespace Infragistics.Windows.DockManager.Serialization
         // Rebuilds the layout. Panes of the current layout are reused by name; the saved panes
         // that are not there are created empty and returned, for the caller to fill. Panes that
         // the saved layout lacks stay, hidden, in a docked split pane of their own. A pane's
-        // visibility is restored as its current value, so a binding on it stays.
+        // visibility is restored as its current value, so a binding on it stays. The document
+        // area the program declared stays in the document host, emptied and collapsed, before
+        // the saved one.
         public static List<ContentPane> Load(XamDockManager manager, Stream stream)
         {
             var saved = XDocument.Load(stream).Root;
@@ -38,7 +40,14 @@ namespace Infragistics.Windows.DockManager.Serialization
                 DockLayout.Detach(pane);
             }
             manager.Panes.Clear();
-            host?.Panes.Clear();
+            if (host != null)
+                foreach (var split in host.Panes.ToList())
+                {
+                    if (DockLayout.IsDeclaredDocumentArea(split))
+                        DockLayout.TabGroups(split).ToList().ForEach(DockLayout.UpdateVisibility);
+                    else
+                        host.Panes.Remove(split);
+                }
 
             var created = new List<ContentPane>();
             foreach (var element in saved.Element("panes")?.Elements("splitPane") ?? Enumerable.Empty<XElement>())
