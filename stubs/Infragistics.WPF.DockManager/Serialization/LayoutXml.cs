@@ -24,7 +24,10 @@ namespace Infragistics.Windows.DockManager.Serialization
 
         // Rebuilds the layout. Panes of the current layout are reused by name; the saved panes
         // that are not there are created empty and returned, for the caller to fill. Panes that
-        // the saved layout lacks stay, hidden, in a docked split pane of their own.
+        // the saved layout lacks stay, hidden, in a docked split pane of their own. A pane's
+        // visibility is restored as its current value, so a binding on it stays. The document
+        // area the program declared stays in the document host, emptied and collapsed, before
+        // the saved one.
         public static List<ContentPane> Load(XamDockManager manager, Stream stream)
         {
             var saved = XDocument.Load(stream).Root;
@@ -37,7 +40,14 @@ namespace Infragistics.Windows.DockManager.Serialization
                 DockLayout.Detach(pane);
             }
             manager.Panes.Clear();
-            host?.Panes.Clear();
+            if (host != null)
+                foreach (var split in host.Panes.ToList())
+                {
+                    if (DockLayout.IsDeclaredDocumentArea(split))
+                        DockLayout.TabGroups(split).ToList().ForEach(DockLayout.UpdateVisibility);
+                    else
+                        host.Panes.Remove(split);
+                }
 
             var created = new List<ContentPane>();
             foreach (var element in saved.Element("panes")?.Elements("splitPane") ?? Enumerable.Empty<XElement>())
@@ -54,7 +64,7 @@ namespace Infragistics.Windows.DockManager.Serialization
                 var split = new SplitPane();
                 foreach (var pane in rest)
                 {
-                    pane.Visibility = Visibility.Collapsed;
+                    pane.SetCurrentValue(UIElement.VisibilityProperty, Visibility.Collapsed);
                     split.Panes.Add(pane);
                 }
                 manager.Panes.Add(split);
@@ -139,7 +149,7 @@ namespace Infragistics.Windows.DockManager.Serialization
                         content = new ContentPane { Name = name };
                         created.Add(content);
                     }
-                    content.Visibility = (bool)element.Attribute("visible") ? Visibility.Visible : Visibility.Collapsed;
+                    content.SetCurrentValue(UIElement.VisibilityProperty, (bool)element.Attribute("visible") ? Visibility.Visible : Visibility.Collapsed);
                     return content;
             }
             return null;
