@@ -1,4 +1,4 @@
-// Stand-in for DevExpress WPF, which no registry serves: the grid control, which shows its view, keeps its items through its fixed filter, filter criteria and row filter, keeps its selection in step with the view's rows, runs its own mouse and key bindings for a row, gives its rows back by handle and saves its column layout to XML.
+// Stand-in for DevExpress WPF, which no registry serves: the grid control, which shows its view, keeps its items through its fixed filter, filter criteria and row filter (following a binding list's changes too), keeps its selection in step with the view's rows, runs its own mouse and key bindings for a row, gives its rows back by handle and saves its column layout to XML.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -45,7 +45,8 @@ namespace DevExpress.Xpf.Grid
 
     /// <summary>
     /// Rows are the items of ItemsSource that pass the fixed filter, the filter criteria and
-    /// CustomRowFilter, in their order: a row's handle is its index among them.
+    /// CustomRowFilter, in their order: a row's handle is its index among them. An IBindingList's
+    /// rows are filtered again whenever it raises ListChanged.
     /// </summary>
     public class DataControlBase : Control
     {
@@ -256,14 +257,27 @@ namespace DevExpress.Xpf.Grid
             }
         }
 
+        /// <summary>
+        /// A ListCollectionView follows only INotifyCollectionChanged; an IBindingList that raises
+        /// ListChanged instead has its rows made again on each change.
+        /// </summary>
         private void OnItemsSourceChanged(object oldItemsSource, object newItemsSource)
         {
+            if (oldItemsSource is IBindingList oldBindingList && !(oldItemsSource is INotifyCollectionChanged))
+                oldBindingList.ListChanged -= ItemsSource_ListChanged;
             var items = newItemsSource as IEnumerable;
             rows = items is IList list ? new ListCollectionView(list) : items != null ? new CollectionView(items) : null;
             if (rows != null)
                 rows.Filter = IsRowVisible;
+            if (newItemsSource is IBindingList bindingList && !(newItemsSource is INotifyCollectionChanged))
+                bindingList.ListChanged += ItemsSource_ListChanged;
             ItemsSourceChanged?.Invoke(this, new ItemsSourceChangedEventArgs(oldItemsSource, newItemsSource));
             DataView?.ShowRows();
+        }
+
+        private void ItemsSource_ListChanged(object sender, ListChangedEventArgs e)
+        {
+            RefreshData();
         }
 
         /// <summary>
