@@ -1,4 +1,4 @@
-// Stand-in for DevExpress WPF, which no registry serves: grid columns and summary items as plain elements that keep what markup and code set on them; a column's actual width is that of its drawn cells.
+// Stand-in for DevExpress WPF, which no registry serves: grid columns and summary items as plain elements that keep what markup and code set on them; a column's sort order and group index rearrange its grid's rows when they change; a column's actual width is that of its drawn cells.
 using System;
 using System.Collections.ObjectModel;
 using System.ComponentModel;
@@ -89,6 +89,14 @@ namespace DevExpress.Xpf.Grid
         public static readonly DependencyProperty CellTemplateProperty =
             DependencyProperty.Register("CellTemplate", typeof(DataTemplate), typeof(ColumnBase), new PropertyMetadata(null));
 
+        public static readonly DependencyProperty SortOrderProperty =
+            DependencyProperty.Register("SortOrder", typeof(ColumnSortOrder), typeof(ColumnBase),
+                new PropertyMetadata(ColumnSortOrder.None, (d, e) => ((ColumnBase)d).OnArrangementChanged(false)));
+
+        public static readonly DependencyProperty GroupIndexProperty =
+            DependencyProperty.Register("GroupIndex", typeof(int), typeof(ColumnBase),
+                new PropertyMetadata(-1, (d, e) => ((ColumnBase)d).OnArrangementChanged(true)));
+
         public string FieldName
         {
             get { return (string)GetValue(FieldNameProperty); }
@@ -140,9 +148,23 @@ namespace DevExpress.Xpf.Grid
 
         public ColumnSortMode SortMode { get; set; }
 
-        public ColumnSortOrder SortOrder { get; set; }
+        /// <summary>
+        /// The order the grid sorts its rows in by the column's field, None while it does not.
+        /// </summary>
+        public ColumnSortOrder SortOrder
+        {
+            get { return (ColumnSortOrder)GetValue(SortOrderProperty); }
+            set { SetValue(SortOrderProperty, value); }
+        }
 
-        public int GroupIndex { get; set; } = -1;
+        /// <summary>
+        /// The column's place among the columns the grid groups its rows by, -1 while it does not.
+        /// </summary>
+        public int GroupIndex
+        {
+            get { return (int)GetValue(GroupIndexProperty); }
+            set { SetValue(GroupIndexProperty, value); }
+        }
 
         public bool ShowInColumnChooser { get; set; } = true;
 
@@ -161,6 +183,14 @@ namespace DevExpress.Xpf.Grid
         public ColumnSearchMode AllowedSearchModes { get; set; }
 
         public Style PrintCellStyle { get; set; }
+
+        /// <summary>
+        /// The grid whose column this is sorts or groups its rows again.
+        /// </summary>
+        private void OnArrangementChanged(bool grouping)
+        {
+            (Parent as GridControl)?.OnColumnArrangementChanged(grouping);
+        }
     }
 
     public class GridColumn : ColumnBase

@@ -1,15 +1,19 @@
-// Stand-in for DevExpress WPF, which no registry serves: the grid's table view, which draws the grid's rows and columns in a WPF DataGrid, keeps the selection and the focused row in step with it, finds the row and column under a point or element, and shows its row, column and header menus.
+// Stand-in for DevExpress WPF, which no registry serves: the grid's table view, which draws the grid's rows and columns in a WPF DataGrid (each group of rows in an expander headed by its group row), sorts the grid by a column whose header is clicked, keeps the selection and the focused row in step with it, finds the row and column under a point or element, and shows its row, column and header menus.
 using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Collections.Specialized;
+using System.ComponentModel;
+using System.Globalization;
 using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
+using System.Windows.Data;
 using System.Windows.Input;
 using System.Windows.Media;
+using DevExpress.Data;
 using DevExpress.Xpf.Bars;
 using DevExpress.Xpf.Grid.Native;
 
@@ -29,7 +33,8 @@ namespace DevExpress.Xpf.Grid
 
     /// <summary>
     /// Draws the rows of its grid in a DataGrid (its template): one column per visible grid
-    /// column, one RowControl per row, whose DataContext is the row's RowData.
+    /// column, one RowControl per row, whose DataContext is the row's RowData; grouped rows in an
+    /// expander per group, whose header is the group row's text.
     /// </summary>
     public class DataViewBase : Control
     {
@@ -99,7 +104,7 @@ namespace DevExpress.Xpf.Grid
 
         public void MoveNextRow()
         {
-            if (DataControl != null && FocusedRowHandle < DataControl.VisibleRowCount - 1)
+            if (DataControl != null && FocusedRowHandle < DataControl.DataRowCount - 1)
                 FocusedRowHandle++;
         }
 
@@ -117,7 +122,7 @@ namespace DevExpress.Xpf.Grid
         public void MoveLastRow()
         {
             if (DataControl != null)
-                FocusedRowHandle = Math.Max(0, DataControl.VisibleRowCount - 1);
+                FocusedRowHandle = Math.Max(0, DataControl.DataRowCount - 1);
         }
 
         /// <summary>
@@ -125,7 +130,8 @@ namespace DevExpress.Xpf.Grid
         /// </summary>
         public FrameworkElement GetRowElementByRowHandle(int rowHandle)
         {
-            return rowHandle < 0 ? null : RowsGrid?.ItemContainerGenerator.ContainerFromIndex(rowHandle) as FrameworkElement;
+            var row = DataControl?.GetRow(rowHandle);
+            return row == null ? null : RowsGrid?.ItemContainerGenerator.ContainerFromItem(row) as FrameworkElement;
         }
 
         public void ScrollIntoView(object row)
@@ -148,12 +154,17 @@ namespace DevExpress.Xpf.Grid
             {
                 RowsGrid.SelectionChanged -= RowsGrid_SelectionChanged;
                 RowsGrid.CurrentCellChanged -= RowsGrid_CurrentCellChanged;
+                RowsGrid.Sorting -= RowsGrid_Sorting;
             }
             RowsGrid = GetTemplateChild(RowsPartName) as DataGrid;
             if (RowsGrid == null)
                 return;
             RowsGrid.SelectionChanged += RowsGrid_SelectionChanged;
             RowsGrid.CurrentCellChanged += RowsGrid_CurrentCellChanged;
+            RowsGrid.Sorting += RowsGrid_Sorting;
+            if (RowsGrid.GroupStyle.Count == 0)
+                RowsGrid.GroupStyle.Add(CreateGroupStyle());
+            VirtualizingPanel.SetIsVirtualizingWhenGrouping(RowsGrid, true);
             ShowColumns();
             ShowRows();
         }
@@ -167,6 +178,7 @@ namespace DevExpress.Xpf.Grid
                 return;
             RowsGrid.SelectionMode = DataControl.SelectionMode == MultiSelectMode.Row ? DataGridSelectionMode.Extended : DataGridSelectionMode.Single;
             RowsGrid.ItemsSource = DataControl.RowsView;
+            ShowSortOrders();
             ShowSelection();
         }
 
@@ -179,7 +191,19 @@ namespace DevExpress.Xpf.Grid
                 return;
             RowsGrid.Columns.Clear();
             foreach (var column in grid.Columns)
-                RowsGrid.Columns.Add(new GridColumnCells(grid, column));
+                RowsGrid.Columns.Add(new GridColumnCells(grid, column) { CanUserSort = column.AllowSorting });
+            ShowSortOrders();
+        }
+
+        /// <summary>
+        /// Each column's header shows the order the rows are sorted in by it (the DataGrid clears
+        /// it when its items change).
+        /// </summary>
+        internal void ShowSortOrders()
+        {
+            foreach (var cells in RowsGrid?.Columns.OfType<GridColumnCells>() ?? Enumerable.Empty<GridColumnCells>())
+                cells.SortDirection = cells.Column.SortOrder == ColumnSortOrder.Ascending ? ListSortDirection.Ascending
+                    : cells.Column.SortOrder == ColumnSortOrder.Descending ? ListSortDirection.Descending : null;
         }
 
         /// <summary>
@@ -219,7 +243,7 @@ namespace DevExpress.Xpf.Grid
         private protected TableViewHitInfo CalcHitInfoCore(DependencyObject element)
         {
             var row = FindAncestor<RowControl>(element);
-            var rowHandle = row == null || RowsGrid == null ? int.MinValue : RowsGrid.ItemContainerGenerator.IndexFromContainer(row);
+            var rowHandle = row == null || RowsGrid == null ? int.MinValue : RowsGrid.Items.IndexOf(row.Item);
             return new TableViewHitInfo(rowHandle, (FindAncestor<DataGridCell>(element)?.Column as GridColumnCells)?.Column as GridColumn);
         }
 
@@ -238,6 +262,22 @@ namespace DevExpress.Xpf.Grid
         protected virtual SelectionStrategyBase CreateSelectionStrategy()
         {
             return new SelectionStrategyBase(this);
+        }
+
+        /// <summary>
+        /// A group of rows is drawn as an expander, expanded while its group row is: its header is
+        /// the group row's text, its content the rows of the group.
+        /// </summary>
+        private GroupStyle CreateGroupStyle()
+        {
+            var expander = new FrameworkElementFactory(typeof(Expander));
+            expander.SetBinding(DataContextProperty, new Binding { Converter = new GroupRowConverter(this) });
+            expander.SetBinding(HeaderedContentControl.HeaderProperty, new Binding(nameof(GroupRow.Text)));
+            expander.SetBinding(Expander.IsExpandedProperty, new Binding(nameof(GroupRow.IsExpanded)) { Mode = BindingMode.TwoWay });
+            expander.AppendChild(new FrameworkElementFactory(typeof(ItemsPresenter)));
+            var style = new Style(typeof(GroupItem));
+            style.Setters.Add(new Setter(TemplateProperty, new ControlTemplate(typeof(GroupItem)) { VisualTree = expander }));
+            return new GroupStyle { ContainerStyle = style };
         }
 
         private static ControlTemplate CreateRowsTemplate()
@@ -288,6 +328,17 @@ namespace DevExpress.Xpf.Grid
         }
 
         /// <summary>
+        /// A click on a column header sorts the grid's rows by the column (Shift keeps the other
+        /// columns' sort orders), not the DataGrid's items by its own rule.
+        /// </summary>
+        private void RowsGrid_Sorting(object sender, DataGridSortingEventArgs e)
+        {
+            e.Handled = true;
+            if (DataControl is GridControl grid && e.Column is GridColumnCells cells)
+                grid.SortByUser(cells.Column, (Keyboard.Modifiers & ModifierKeys.Shift) != 0);
+        }
+
+        /// <summary>
         /// The row of the DataGrid's current cell becomes the focused row.
         /// </summary>
         private void RowsGrid_CurrentCellChanged(object sender, EventArgs e)
@@ -304,6 +355,29 @@ namespace DevExpress.Xpf.Grid
             {
                 DataControl.SelectionFromRows = false;
             }
+        }
+    }
+
+    /// <summary>
+    /// The group row of a group that the DataGrid draws.
+    /// </summary>
+    internal class GroupRowConverter : IValueConverter
+    {
+        private readonly DataViewBase view;
+
+        public GroupRowConverter(DataViewBase view)
+        {
+            this.view = view;
+        }
+
+        public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
+        {
+            return (view.DataControl as GridControl)?.GetGroupRow(value as CollectionViewGroup);
+        }
+
+        public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
+        {
+            throw new NotSupportedException();
         }
     }
 
