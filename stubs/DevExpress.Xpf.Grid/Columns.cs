@@ -1,5 +1,6 @@
-// Stand-in for DevExpress WPF, which no registry serves: grid columns and summary items as plain elements that keep what markup and code set on them; a column's actual width is that of its drawn cells.
+// Stand-in for DevExpress WPF, which no registry serves: grid columns and summary items as plain elements that keep what markup and code set on them; a column's actual width is that of its drawn cells, and its edit settings are its logical child.
 using System;
+using System.Collections;
 using System.Collections.ObjectModel;
 using System.ComponentModel;
 using System.Globalization;
@@ -84,7 +85,8 @@ namespace DevExpress.Xpf.Grid
             DependencyProperty.Register("Width", typeof(GridColumnWidth), typeof(ColumnBase), new PropertyMetadata(new GridColumnWidth(double.NaN)));
 
         public static readonly DependencyProperty EditSettingsProperty =
-            DependencyProperty.Register("EditSettings", typeof(BaseEditSettings), typeof(ColumnBase), new PropertyMetadata(null));
+            DependencyProperty.Register("EditSettings", typeof(BaseEditSettings), typeof(ColumnBase),
+                new PropertyMetadata(null, (d, e) => ((ColumnBase)d).OnEditSettingsChanged((BaseEditSettings)e.OldValue, (BaseEditSettings)e.NewValue)));
 
         public static readonly DependencyProperty CellTemplateProperty =
             DependencyProperty.Register("CellTemplate", typeof(DataTemplate), typeof(ColumnBase), new PropertyMetadata(null));
@@ -127,6 +129,20 @@ namespace DevExpress.Xpf.Grid
         {
             get { return (BaseEditSettings)GetValue(EditSettingsProperty); }
             set { SetValue(EditSettingsProperty, value); }
+        }
+
+        /// <summary>
+        /// The edit settings are the column's logical child, so their bindings read the grid's
+        /// DataContext.
+        /// </summary>
+        protected override IEnumerator LogicalChildren => new object[] { EditSettings }.Where(s => s != null).GetEnumerator();
+
+        private void OnEditSettingsChanged(BaseEditSettings oldSettings, BaseEditSettings newSettings)
+        {
+            if (oldSettings != null)
+                RemoveLogicalChild(oldSettings);
+            if (newSettings != null)
+                AddLogicalChild(newSettings);
         }
 
         /// <summary>

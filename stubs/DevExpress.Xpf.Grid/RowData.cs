@@ -1,5 +1,6 @@
-// Stand-in for DevExpress WPF, which no registry serves: the data objects behind grid rows, cells and group values, the DataGrid, row elements and cells that draw them, hit information and the detail descriptor.
+// Stand-in for DevExpress WPF, which no registry serves: the data objects behind grid rows, cells and group values, the DataGrid, row elements and cells that draw them (a column's edit settings as their editor, a writable field as a text box while edited), hit information and the detail descriptor.
 using System;
+using System.ComponentModel;
 using System.Globalization;
 using System.Windows;
 using System.Windows.Controls;
@@ -59,15 +60,16 @@ namespace DevExpress.Xpf.Grid
     }
 
     /// <summary>
-    /// The DataGrid of a view: read-only, its rows RowControls. Enter is left to the grid's own
-    /// key bindings.
+    /// The DataGrid of a view, its rows RowControls. A cell is edited only where its column lets
+    /// the row's field be typed in; its row's edit ends with the cell's, and an edit is committed
+    /// when the focus leaves the grid. Enter is left to the grid's own key bindings but while a
+    /// cell is edited.
     /// </summary>
     internal class RowsGrid : DataGrid
     {
         public RowsGrid()
         {
             AutoGenerateColumns = false;
-            IsReadOnly = true;
             CanUserAddRows = false;
             CanUserDeleteRows = false;
             SelectionUnit = DataGridSelectionUnit.FullRow;
@@ -85,18 +87,61 @@ namespace DevExpress.Xpf.Grid
             ((RowControl)element).DataContext = new RowData { Row = item };
         }
 
+        /// <summary>
+        /// Only rows whose view can edit an item are edited.
+        /// </summary>
+        protected override void OnBeginningEdit(DataGridBeginningEditEventArgs e)
+        {
+            if (ItemsSource is not IEditableCollectionView || e.Column is not GridColumnCells cells || !cells.CanEditText(e.Row.Item))
+                e.Cancel = true;
+            base.OnBeginningEdit(e);
+        }
+
+        protected override void OnIsKeyboardFocusWithinChanged(DependencyPropertyChangedEventArgs e)
+        {
+            base.OnIsKeyboardFocusWithinChanged(e);
+            if (!IsKeyboardFocusWithin)
+                CommitEdit(DataGridEditingUnit.Row, true);
+        }
+
         protected override void OnKeyDown(KeyEventArgs e)
         {
-            if (e.Key != Key.Enter)
+            if (e.Key != Key.Enter || IsEditingCell(e.OriginalSource as DependencyObject))
                 base.OnKeyDown(e);
+        }
+
+        /// <summary>
+        /// Once a cell has left its edit, the edit of its row ends too, unless a cell of it is
+        /// edited again by then, so the rows' view is not left in an edit.
+        /// </summary>
+        internal void EndRowEdit()
+        {
+            Dispatcher.BeginInvoke(new Action(() =>
+            {
+                if (CurrentItem == null || !IsEditingCell(CurrentColumn?.GetCellContent(CurrentItem)))
+                    CommitEdit(DataGridEditingUnit.Row, true);
+            }));
+        }
+
+        /// <summary>
+        /// Whether the element is in a cell of this DataGrid that is being edited.
+        /// </summary>
+        private bool IsEditingCell(DependencyObject element)
+        {
+            for (var current = element; current != null && current != this; current = current is Visual ? VisualTreeHelper.GetParent(current) : LogicalTreeHelper.GetParent(current))
+                if (current is DataGridCell cell)
+                    return cell.IsEditing;
+            return false;
         }
     }
 
     /// <summary>
     /// The cells of a grid column: Header (else FieldName), Visible and Width follow the column; a
-    /// cell shows the column's CellTemplate for its EditGridCellData, else the field's text as
-    /// CustomColumnDisplayText gives it. A double click on a cell that nothing inside handled
-    /// runs the grid's mouse binding.
+    /// cell shows the column's CellTemplate for its EditGridCellData, else, where the field can be
+    /// edited, the editor of the column's EditSettings two-way on the field, else the field's text
+    /// as CustomColumnDisplayText gives it, which is edited in a text box where the field can be
+    /// edited and the column has no EditSettings. A double click on a cell that nothing inside
+    /// handled runs the grid's mouse binding.
     /// </summary>
     internal class GridColumnCells : DataGridColumn
     {
@@ -117,14 +162,18 @@ namespace DevExpress.Xpf.Grid
         protected override FrameworkElement GenerateElement(DataGridCell cell, object dataItem)
         {
             var value = new Binding(string.IsNullOrEmpty(Column.FieldName) ? "." : Column.FieldName) { Source = dataItem, Mode = BindingMode.OneWay };
-            FrameworkElement content;
+            FrameworkElement content = null;
             if (Column.CellTemplate != null)
             {
                 var cellData = new EditGridCellData { RowData = new RowData { Row = dataItem } };
                 BindingOperations.SetBinding(cellData, EditableDataObject.ValueProperty, value);
                 content = new ContentPresenter { Content = cellData, ContentTemplate = Column.CellTemplate };
             }
-            else
+            else if (Column.EditSettings != null && CanEdit(dataItem))
+            {
+                content = Column.EditSettings.CreateEditor(dataItem, Column.FieldName);
+            }
+            if (content == null)
             {
                 var text = new MultiBinding { Converter = new DisplayTextConverter(grid, Column, dataItem) };
                 text.Bindings.Add(value);
@@ -136,9 +185,61 @@ namespace DevExpress.Xpf.Grid
             return border;
         }
 
+        /// <summary>
+        /// The field's value in a text box, written to the row when the edit is committed.
+        /// </summary>
         protected override FrameworkElement GenerateEditingElement(DataGridCell cell, object dataItem)
         {
-            return GenerateElement(cell, dataItem);
+            var editor = new TextBox();
+            editor.SetBinding(TextBox.TextProperty, new Binding(Column.FieldName) { Source = dataItem, Mode = BindingMode.TwoWay, UpdateSourceTrigger = UpdateSourceTrigger.Explicit });
+            return editor;
+        }
+
+        protected override object PrepareCellForEdit(FrameworkElement editingElement, RoutedEventArgs editingEventArgs)
+        {
+            editingElement.Focus();
+            (editingElement as TextBox)?.SelectAll();
+            return null;
+        }
+
+        /// <summary>
+        /// Text that does not convert to the field's type keeps the cell in its edit.
+        /// </summary>
+        protected override bool CommitCellEdit(FrameworkElement editingElement)
+        {
+            BindingOperations.GetBindingExpression(editingElement, TextBox.TextProperty)?.UpdateSource();
+            if (Validation.GetHasError(editingElement))
+                return false;
+            (DataGridOwner as RowsGrid)?.EndRowEdit();
+            return true;
+        }
+
+        protected override void CancelCellEdit(FrameworkElement editingElement, object uneditedValue)
+        {
+            base.CancelCellEdit(editingElement, uneditedValue);
+            (DataGridOwner as RowsGrid)?.EndRowEdit();
+        }
+
+        /// <summary>
+        /// Whether the row's field can be edited in this column: the view allows editing cell by
+        /// cell and the row's property of the field can be written.
+        /// </summary>
+        internal bool CanEdit(object row)
+        {
+            var view = grid.View;
+            if (view == null || !view.AllowEditing || view.NavigationStyle != GridViewNavigationStyle.Cell || row == null || string.IsNullOrEmpty(Column.FieldName))
+                return false;
+            var property = TypeDescriptor.GetProperties(row)[Column.FieldName];
+            return property != null && !property.IsReadOnly;
+        }
+
+        /// <summary>
+        /// Whether the cell is edited in a text box: the column has neither a CellTemplate nor
+        /// EditSettings, whose editor takes input itself.
+        /// </summary>
+        internal bool CanEditText(object row)
+        {
+            return Column.CellTemplate == null && Column.EditSettings == null && CanEdit(row);
         }
 
         /// <summary>
