@@ -1,5 +1,6 @@
-// Stand-in for DevExpress WPF, which no registry serves: the data objects behind grid rows, cells and group values, the DataGrid, row elements and cells that draw them (a column's edit settings as their editor, a writable field as a text box while edited), hit information and the detail descriptor.
+// Stand-in for DevExpress WPF, which no registry serves: the data objects behind grid rows, cells and group values, the DataGrid, row elements and cells that draw them (a column's edit settings as their editor, a writable field as a text box while edited, a row's detail grid under the row), hit information and the detail descriptor.
 using System;
+using System.Collections;
 using System.ComponentModel;
 using System.Globalization;
 using System.Windows;
@@ -63,10 +64,13 @@ namespace DevExpress.Xpf.Grid
     /// The DataGrid of a view, its rows RowControls. A cell is edited only where its column lets
     /// the row's field be typed in; its row's edit ends with the cell's, and an edit is committed
     /// when the focus leaves the grid. Enter is left to the grid's own key bindings but while a
-    /// cell is edited.
+    /// cell is edited. Where the grid has a detail descriptor, the selected rows show their detail
+    /// grid under them.
     /// </summary>
     internal class RowsGrid : DataGrid
     {
+        private static readonly DataTemplate DetailsTemplate = CreateDetailsTemplate();
+
         public RowsGrid()
         {
             AutoGenerateColumns = false;
@@ -74,7 +78,13 @@ namespace DevExpress.Xpf.Grid
             CanUserDeleteRows = false;
             SelectionUnit = DataGridSelectionUnit.FullRow;
             HeadersVisibility = DataGridHeadersVisibility.Column;
+            RowDetailsVisibilityMode = DataGridRowDetailsVisibilityMode.VisibleWhenSelected;
         }
+
+        /// <summary>
+        /// The grid whose view this DataGrid draws; none for a detail grid.
+        /// </summary>
+        private GridControl Grid => (TemplatedParent as DataViewBase)?.DataControl as GridControl;
 
         protected override DependencyObject GetContainerForItemOverride()
         {
@@ -85,6 +95,27 @@ namespace DevExpress.Xpf.Grid
         {
             base.PrepareContainerForItemOverride(element, item);
             ((RowControl)element).DataContext = new RowData { Row = item };
+        }
+
+        protected override void OnItemsSourceChanged(IEnumerable oldValue, IEnumerable newValue)
+        {
+            base.OnItemsSourceChanged(oldValue, newValue);
+            RowDetailsTemplate = Grid?.DetailDescriptor?.DataControl is GridControl ? DetailsTemplate : null;
+        }
+
+        /// <summary>
+        /// A row's details are the detail grid's columns over the row's collection that
+        /// ItemsSourcePath names.
+        /// </summary>
+        protected override void OnLoadingRowDetails(DataGridRowDetailsEventArgs e)
+        {
+            base.OnLoadingRowDetails(e);
+            var descriptor = Grid?.DetailDescriptor;
+            if (e.DetailsElement is not RowsGrid details || descriptor?.DataControl is not GridControl detailGrid || details.Columns.Count > 0)
+                return;
+            foreach (var column in detailGrid.Columns)
+                details.Columns.Add(new GridColumnCells(detailGrid, column));
+            details.SetBinding(ItemsSourceProperty, new Binding(descriptor.ItemsSourcePath));
         }
 
         /// <summary>
@@ -132,6 +163,15 @@ namespace DevExpress.Xpf.Grid
                 if (current is DataGridCell cell)
                     return cell.IsEditing;
             return false;
+        }
+
+        private static DataTemplate CreateDetailsTemplate()
+        {
+            var details = new FrameworkElementFactory(typeof(RowsGrid));
+            details.SetValue(MarginProperty, new Thickness(20, 0, 0, 4));
+            var template = new DataTemplate { VisualTree = details };
+            template.Seal();
+            return template;
         }
     }
 
@@ -289,6 +329,10 @@ namespace DevExpress.Xpf.Grid
         }
     }
 
+    /// <summary>
+    /// The detail grid of a master row: DataControl's columns over the row's collection that
+    /// ItemsSourcePath names; the master's selected rows show it under them.
+    /// </summary>
     [ContentProperty("DataControl")]
     public class DataControlDetailDescriptor : DependencyObject
     {
