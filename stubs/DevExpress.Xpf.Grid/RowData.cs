@@ -1,4 +1,4 @@
-// Stand-in for DevExpress WPF, which no registry serves: the data objects behind grid rows, cells and group values, the DataGrid, row elements and cells that draw them (a column's edit settings as their editor, a writable field as a text box while edited, a row's detail grid under the row), hit information and the detail descriptor.
+// Stand-in for DevExpress WPF, which no registry serves: the data objects behind grid rows, cells and group values, the DataGrid, row elements and cells that draw them (a column's edit settings as their editor on a writable field, a row's detail grid under the row), hit information and the detail descriptor.
 using System;
 using System.Collections;
 using System.ComponentModel;
@@ -61,11 +61,9 @@ namespace DevExpress.Xpf.Grid
     }
 
     /// <summary>
-    /// The DataGrid of a view, its rows RowControls. A cell is edited only where its column lets
-    /// the row's field be typed in; its row's edit ends with the cell's, and an edit is committed
-    /// when the focus leaves the grid. Enter is left to the grid's own key bindings but while a
-    /// cell is edited. Where the grid has a detail descriptor, the selected rows show their detail
-    /// grid under them.
+    /// The DataGrid of a view: read-only (an editable cell shows its column's editor itself), its
+    /// rows RowControls. Enter is left to the grid's own key bindings. Where the grid has a detail
+    /// descriptor, the selected rows show their detail grid under them.
     /// </summary>
     internal class RowsGrid : DataGrid
     {
@@ -74,6 +72,7 @@ namespace DevExpress.Xpf.Grid
         public RowsGrid()
         {
             AutoGenerateColumns = false;
+            IsReadOnly = true;
             CanUserAddRows = false;
             CanUserDeleteRows = false;
             SelectionUnit = DataGridSelectionUnit.FullRow;
@@ -118,51 +117,10 @@ namespace DevExpress.Xpf.Grid
             details.SetBinding(ItemsSourceProperty, new Binding(descriptor.ItemsSourcePath));
         }
 
-        /// <summary>
-        /// Only rows whose view can edit an item are edited.
-        /// </summary>
-        protected override void OnBeginningEdit(DataGridBeginningEditEventArgs e)
-        {
-            if (ItemsSource is not IEditableCollectionView || e.Column is not GridColumnCells cells || !cells.CanEditText(e.Row.Item))
-                e.Cancel = true;
-            base.OnBeginningEdit(e);
-        }
-
-        protected override void OnIsKeyboardFocusWithinChanged(DependencyPropertyChangedEventArgs e)
-        {
-            base.OnIsKeyboardFocusWithinChanged(e);
-            if (!IsKeyboardFocusWithin)
-                CommitEdit(DataGridEditingUnit.Row, true);
-        }
-
         protected override void OnKeyDown(KeyEventArgs e)
         {
-            if (e.Key != Key.Enter || IsEditingCell(e.OriginalSource as DependencyObject))
+            if (e.Key != Key.Enter)
                 base.OnKeyDown(e);
-        }
-
-        /// <summary>
-        /// Once a cell has left its edit, the edit of its row ends too, unless a cell of it is
-        /// edited again by then, so the rows' view is not left in an edit.
-        /// </summary>
-        internal void EndRowEdit()
-        {
-            Dispatcher.BeginInvoke(new Action(() =>
-            {
-                if (CurrentItem == null || !IsEditingCell(CurrentColumn?.GetCellContent(CurrentItem)))
-                    CommitEdit(DataGridEditingUnit.Row, true);
-            }));
-        }
-
-        /// <summary>
-        /// Whether the element is in a cell of this DataGrid that is being edited.
-        /// </summary>
-        private bool IsEditingCell(DependencyObject element)
-        {
-            for (var current = element; current != null && current != this; current = current is Visual ? VisualTreeHelper.GetParent(current) : LogicalTreeHelper.GetParent(current))
-                if (current is DataGridCell cell)
-                    return cell.IsEditing;
-            return false;
         }
 
         private static DataTemplate CreateDetailsTemplate()
@@ -179,8 +137,7 @@ namespace DevExpress.Xpf.Grid
     /// The cells of a grid column: Header (else FieldName), Visible and Width follow the column; a
     /// cell shows the column's CellTemplate for its EditGridCellData, else, where the field can be
     /// edited, the editor of the column's EditSettings two-way on the field, else the field's text
-    /// as CustomColumnDisplayText gives it, which is edited in a text box where the field can be
-    /// edited and the column has no EditSettings. A double click on a cell that nothing inside
+    /// as CustomColumnDisplayText gives it. A double click on a cell that nothing inside
     /// handled runs the grid's mouse binding.
     /// </summary>
     internal class GridColumnCells : DataGridColumn
@@ -225,39 +182,9 @@ namespace DevExpress.Xpf.Grid
             return border;
         }
 
-        /// <summary>
-        /// The field's value in a text box, written to the row when the edit is committed.
-        /// </summary>
         protected override FrameworkElement GenerateEditingElement(DataGridCell cell, object dataItem)
         {
-            var editor = new TextBox();
-            editor.SetBinding(TextBox.TextProperty, new Binding(Column.FieldName) { Source = dataItem, Mode = BindingMode.TwoWay, UpdateSourceTrigger = UpdateSourceTrigger.Explicit });
-            return editor;
-        }
-
-        protected override object PrepareCellForEdit(FrameworkElement editingElement, RoutedEventArgs editingEventArgs)
-        {
-            editingElement.Focus();
-            (editingElement as TextBox)?.SelectAll();
-            return null;
-        }
-
-        /// <summary>
-        /// Text that does not convert to the field's type keeps the cell in its edit.
-        /// </summary>
-        protected override bool CommitCellEdit(FrameworkElement editingElement)
-        {
-            BindingOperations.GetBindingExpression(editingElement, TextBox.TextProperty)?.UpdateSource();
-            if (Validation.GetHasError(editingElement))
-                return false;
-            (DataGridOwner as RowsGrid)?.EndRowEdit();
-            return true;
-        }
-
-        protected override void CancelCellEdit(FrameworkElement editingElement, object uneditedValue)
-        {
-            base.CancelCellEdit(editingElement, uneditedValue);
-            (DataGridOwner as RowsGrid)?.EndRowEdit();
+            return GenerateElement(cell, dataItem);
         }
 
         /// <summary>
@@ -271,15 +198,6 @@ namespace DevExpress.Xpf.Grid
                 return false;
             var property = TypeDescriptor.GetProperties(row)[Column.FieldName];
             return property != null && !property.IsReadOnly;
-        }
-
-        /// <summary>
-        /// Whether the cell is edited in a text box: the column has neither a CellTemplate nor
-        /// EditSettings, whose editor takes input itself.
-        /// </summary>
-        internal bool CanEditText(object row)
-        {
-            return Column.CellTemplate == null && Column.EditSettings == null && CanEdit(row);
         }
 
         /// <summary>
