@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Concurrent;
 using System.Linq;
 using System.Threading;
 using Xunit;
@@ -15,9 +16,9 @@ namespace ZalraVo.Tests
 {
     /// <summary>
     /// The history periods the custom period dialog offers, the daily snapshots of all sessions and
-    /// the cancelled orders of the history, asked of the stand-in trading server through the
-    /// business adapter's converters as the trade session asks (the session itself reads
-    /// Config.Instance and can't run here).
+    /// the cancelled orders of the history and of its live subscription, asked of the stand-in
+    /// trading server through the business adapter's converters as the trade session asks (the
+    /// session itself reads Config.Instance and can't run here).
     /// </summary>
     public class HistoryPeriodsAndSnapshotsTests : IDisposable
     {
@@ -73,15 +74,23 @@ namespace ZalraVo.Tests
         {
             LogOn("100001");
             var from = DateTime.UtcNow.AddSeconds(-1);
+            var live = new BlockingCollection<ClientTradeTransactionType>();
+            _trade.TradeTransactionReport += (s, e) => live.Add(e.Report.ToClientTradeTransaction(new TradingData()).Type);
+            _trade.Server.SubscribeTradeTransactionReports(from, true);
             var order = _trade.Server.SendOrderEx(Guid.NewGuid().ToString(), "EURUSD", FDK.Common.OrderType.Limit, FDK.Common.OrderSide.Buy, 1000, null, 0.5,
                 null, null, null, null, null, string.Empty, null, null, false, null, false, false, null, null, null, null);
             _trade.Server.DeletePendingOrder(order.OrderId);
+            _trade.Server.SendOrderEx(Guid.NewGuid().ToString(), "EURUSD", FDK.Common.OrderType.Market, FDK.Common.OrderSide.Buy, 1000, null, null,
+                null, null, null, null, null, string.Empty, null, null, false, null, false, false, null, null, null, null);
 
             var all = _trade.Server.GetTradeTransactionReportsHistory(TimeDirection.Forward, from, null, false).Select(r => r.ToClientTradeTransaction(new TradingData())).ToList();
             var skipped = _trade.Server.GetTradeTransactionReportsHistory(TimeDirection.Forward, from, null, true).Select(r => r.ToClientTradeTransaction(new TradingData())).ToList();
 
-            Assert.Equal(ClientTradeTransactionType.OrderCanceled, all.Single().Type);
-            Assert.Empty(skipped);
+            Assert.Equal(ClientTradeTransactionType.OrderCanceled, all.First().Type);
+            Assert.DoesNotContain(skipped, t => t.Type == ClientTradeTransactionType.OrderCanceled);
+            // A live subscription that skips them gets the fill and not the cancel.
+            Assert.True(live.TryTake(out var first, 5000));
+            Assert.Equal(ClientTradeTransactionType.PositionOpened, first);
         }
     }
 }

@@ -147,6 +147,22 @@ namespace ZalraVo.Tests
         }
 
         [Fact]
+        public void DeleteOcoPair_CancelsTheOtherOrderOfThePairToo()
+        {
+            Logon("100001");
+            var pair = _trade.Server.SendOcoOrders("EURUSD",
+                null, Fdk.OrderType.Limit, Fdk.OrderSide.Buy, 1000, null, 0.5, null, null, null, null, null, string.Empty, null, null, null,
+                null, Fdk.OrderType.Stop, Fdk.OrderSide.Buy, 1000, null, null, 5, null, null, null, null, string.Empty, null, null, null, null, null, null);
+            var order = Report(long.Parse(pair.Item1.OrderId), ExecutionReportStatus.NewOrderVerified).Order;
+
+            _octManager.CloseOrders(new List<Order> { order });
+
+            Report(order.OrderId, ExecutionReportStatus.PendingOrderCanceled);
+            Report(long.Parse(pair.Item2.OrderId), ExecutionReportStatus.PendingOrderCanceled);
+            Assert.Empty(_trade.Cache.TradeRecords);
+        }
+
+        [Fact]
         public void UnlinkOcoAndDelete_CancelsTheOrderOnceItsUnlinkIsReportedAndLeavesTheOtherUnpaired()
         {
             Logon("100002");
