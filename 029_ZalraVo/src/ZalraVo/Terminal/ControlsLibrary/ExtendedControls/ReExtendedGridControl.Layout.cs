@@ -3,6 +3,7 @@ using DevExpress.Xpf.Grid;
 using System;
 using System.Collections.Generic;
 using System.Collections.Specialized;
+using System.ComponentModel;
 using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
@@ -30,6 +31,8 @@ namespace ZalraVo.Terminal.ControlsLibrary.ExtendedControls
 
         private INotifyCollectionChanged _observedItemsSource;
 
+        private IBindingList _observedBindingList;
+
         public Style TxtSearchStyle
         {
             get { return (Style)GetValue(TxtSearchStyleProperty); }
@@ -43,21 +46,32 @@ namespace ZalraVo.Terminal.ControlsLibrary.ExtendedControls
         }
 
         /// <summary>
-        /// Follows the rows of the new source, so BindableVisibleRowCount changes with them.
+        /// Follows the rows of the new source (a binding list's through ListChanged), so
+        /// BindableVisibleRowCount changes with them.
         /// </summary>
         private void ReExtendedGridControl_ItemsSourceChanged(object sender, ItemsSourceChangedEventArgs e)
         {
             if (_observedItemsSource != null)
                 _observedItemsSource.CollectionChanged -= ItemsSource_CollectionChanged;
+            if (_observedBindingList != null)
+                _observedBindingList.ListChanged -= ItemsSource_ListChanged;
 
             _observedItemsSource = e.NewItemsSource as INotifyCollectionChanged;
             if (_observedItemsSource != null)
                 _observedItemsSource.CollectionChanged += ItemsSource_CollectionChanged;
+            _observedBindingList = _observedItemsSource == null ? e.NewItemsSource as IBindingList : null;
+            if (_observedBindingList != null)
+                _observedBindingList.ListChanged += ItemsSource_ListChanged;
 
             dc_VisibleRowCountChanged(this, EventArgs.Empty);
         }
 
         private void ItemsSource_CollectionChanged(object sender, NotifyCollectionChangedEventArgs e)
+        {
+            dc_VisibleRowCountChanged(this, EventArgs.Empty);
+        }
+
+        private void ItemsSource_ListChanged(object sender, ListChangedEventArgs e)
         {
             dc_VisibleRowCountChanged(this, EventArgs.Empty);
         }
