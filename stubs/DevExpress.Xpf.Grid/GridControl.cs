@@ -1,4 +1,4 @@
-// Stand-in for DevExpress WPF, which no registry serves: the grid control, which shows its view, keeps its items through its fixed filter, filter criteria and row filter (following a binding list's changes too), sorts them by its columns' sort orders (through CustomColumnSort for a custom-sorted column), groups them by its grouped columns with each group's summaries from CustomSummary, keeps its selection in step with the view's rows, runs its own mouse and key bindings for a row, gives its rows and group rows back by handle and saves its column layout to XML.
+// Stand-in for DevExpress WPF, which no registry serves: the grid control, which shows its view, keeps its items through its fixed filter, filter criteria and row filter (following a binding list's changes too), sorts them by its columns' sort orders (through CustomColumnSort for a custom-sorted column), groups them by its grouped columns with each group's summaries from CustomSummary, keeps its selection in step with the view's rows, runs its own mouse and key bindings for a row, gives its rows and group rows back by handle, tells its data controller when its rows change and saves its column layout to XML.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -399,6 +399,7 @@ namespace DevExpress.Xpf.Grid
         public GridControl()
         {
             Template = ViewTemplate;
+            DataController = new DataControllerInfo(this);
             Columns.CollectionChanged += Columns_CollectionChanged;
             GroupSummary.CollectionChanged += (s, e) => ShowGroupRows();
             View = new TableView();
@@ -428,7 +429,7 @@ namespace DevExpress.Xpf.Grid
             set { SetValue(ViewProperty, value); }
         }
 
-        public DataControllerInfo DataController => new DataControllerInfo(DataRowCount);
+        public DataControllerInfo DataController { get; }
 
         public GridColumnCollection Columns { get; } = new GridColumnCollection();
 
@@ -666,7 +667,8 @@ namespace DevExpress.Xpf.Grid
         }
 
         /// <summary>
-        /// New rows are sorted and grouped by the columns, and followed for their group rows.
+        /// New rows are sorted and grouped by the columns, and followed for their group rows and
+        /// their count.
         /// </summary>
         private protected override void OnRowsChanged(ICollectionView oldRows)
         {
@@ -681,6 +683,7 @@ namespace DevExpress.Xpf.Grid
         private void Rows_CollectionChanged(object sender, NotifyCollectionChangedEventArgs e)
         {
             ShowGroupRows();
+            DataController.OnVisibleRowCountChanged();
         }
 
         /// <summary>
@@ -1015,13 +1018,25 @@ namespace DevExpress.Xpf.Grid
         }
     }
 
+    /// <summary>
+    /// The count of the grid's data rows, and an event when its rows change.
+    /// </summary>
     public class DataControllerInfo
     {
-        public DataControllerInfo(int visibleListSourceRowCount)
+        private readonly DataControlBase grid;
+
+        public DataControllerInfo(DataControlBase grid)
         {
-            VisibleListSourceRowCount = visibleListSourceRowCount;
+            this.grid = grid;
         }
 
-        public int VisibleListSourceRowCount { get; }
+        public event EventHandler VisibleRowCountChanged;
+
+        public int VisibleListSourceRowCount => grid.DataRowCount;
+
+        internal void OnVisibleRowCountChanged()
+        {
+            VisibleRowCountChanged?.Invoke(this, EventArgs.Empty);
+        }
     }
 }

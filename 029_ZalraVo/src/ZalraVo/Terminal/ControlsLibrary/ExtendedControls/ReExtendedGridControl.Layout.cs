@@ -2,8 +2,6 @@ using DevExpress.Mvvm.UI;
 using DevExpress.Xpf.Grid;
 using System;
 using System.Collections.Generic;
-using System.Collections.Specialized;
-using System.ComponentModel;
 using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
@@ -29,10 +27,6 @@ namespace ZalraVo.Terminal.ControlsLibrary.ExtendedControls
         public static readonly DependencyProperty RestorePropertiesExclusionStringsProperty =
             DependencyProperty.Register("RestorePropertiesExclusionStrings", typeof(string), typeof(ReExtendedGridControl), null);
 
-        private INotifyCollectionChanged _observedItemsSource;
-
-        private IBindingList _observedBindingList;
-
         public Style TxtSearchStyle
         {
             get { return (Style)GetValue(TxtSearchStyleProperty); }
@@ -46,33 +40,13 @@ namespace ZalraVo.Terminal.ControlsLibrary.ExtendedControls
         }
 
         /// <summary>
-        /// Follows the rows of the new source (a binding list's through ListChanged), so
-        /// BindableVisibleRowCount changes with them.
+        /// Follows the grid's rows, so BindableVisibleRowCount changes with them.
         /// </summary>
         private void ReExtendedGridControl_ItemsSourceChanged(object sender, ItemsSourceChangedEventArgs e)
         {
-            if (_observedItemsSource != null)
-                _observedItemsSource.CollectionChanged -= ItemsSource_CollectionChanged;
-            if (_observedBindingList != null)
-                _observedBindingList.ListChanged -= ItemsSource_ListChanged;
+            DataController.VisibleRowCountChanged -= dc_VisibleRowCountChanged;
+            DataController.VisibleRowCountChanged += dc_VisibleRowCountChanged;
 
-            _observedItemsSource = e.NewItemsSource as INotifyCollectionChanged;
-            if (_observedItemsSource != null)
-                _observedItemsSource.CollectionChanged += ItemsSource_CollectionChanged;
-            _observedBindingList = _observedItemsSource == null ? e.NewItemsSource as IBindingList : null;
-            if (_observedBindingList != null)
-                _observedBindingList.ListChanged += ItemsSource_ListChanged;
-
-            dc_VisibleRowCountChanged(this, EventArgs.Empty);
-        }
-
-        private void ItemsSource_CollectionChanged(object sender, NotifyCollectionChangedEventArgs e)
-        {
-            dc_VisibleRowCountChanged(this, EventArgs.Empty);
-        }
-
-        private void ItemsSource_ListChanged(object sender, ListChangedEventArgs e)
-        {
             dc_VisibleRowCountChanged(this, EventArgs.Empty);
         }
 
