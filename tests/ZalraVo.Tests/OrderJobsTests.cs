@@ -99,6 +99,19 @@ namespace ZalraVo.Tests
         }
 
         /// <summary>
+        /// A buy limit and a buy stop of EURUSD placed as an OCO pair: the first, as reported
+        /// placed, and the other's id.
+        /// </summary>
+        private (Order, long) OcoPair()
+        {
+            var pair = _trade.Server.SendOcoOrders("EURUSD",
+                null, Fdk.OrderType.Limit, Fdk.OrderSide.Buy, 1000, null, 0.5, null, null, null, null, null, string.Empty, null, null, null,
+                null, Fdk.OrderType.Stop, Fdk.OrderSide.Buy, 1000, null, null, 5, null, null, null, null, string.Empty, null, null, null, null, null, null);
+            var order = Report(long.Parse(pair.Item1.OrderId), ExecutionReportStatus.NewOrderVerified).Order;
+            return (order, long.Parse(pair.Item2.OrderId));
+        }
+
+        /// <summary>
         /// Hands the reports to the one-click manager, as the controller does, up to the order's
         /// report of the status.
         /// </summary>
@@ -150,15 +163,12 @@ namespace ZalraVo.Tests
         public void DeleteOcoPair_CancelsTheOtherOrderOfThePairToo()
         {
             Logon("100001");
-            var pair = _trade.Server.SendOcoOrders("EURUSD",
-                null, Fdk.OrderType.Limit, Fdk.OrderSide.Buy, 1000, null, 0.5, null, null, null, null, null, string.Empty, null, null, null,
-                null, Fdk.OrderType.Stop, Fdk.OrderSide.Buy, 1000, null, null, 5, null, null, null, null, string.Empty, null, null, null, null, null, null);
-            var order = Report(long.Parse(pair.Item1.OrderId), ExecutionReportStatus.NewOrderVerified).Order;
+            var (order, otherId) = OcoPair();
 
             _octManager.CloseOrders(new List<Order> { order });
 
             Report(order.OrderId, ExecutionReportStatus.PendingOrderCanceled);
-            Report(long.Parse(pair.Item2.OrderId), ExecutionReportStatus.PendingOrderCanceled);
+            Report(otherId, ExecutionReportStatus.PendingOrderCanceled);
             Assert.Empty(_trade.Cache.TradeRecords);
         }
 
@@ -166,11 +176,7 @@ namespace ZalraVo.Tests
         public void UnlinkOcoAndDelete_CancelsTheOrderOnceItsUnlinkIsReportedAndLeavesTheOtherUnpaired()
         {
             Logon("100002");
-            var pair = _trade.Server.SendOcoOrders("EURUSD",
-                null, Fdk.OrderType.Limit, Fdk.OrderSide.Buy, 1000, null, 0.5, null, null, null, null, null, string.Empty, null, null, null,
-                null, Fdk.OrderType.Stop, Fdk.OrderSide.Buy, 1000, null, null, 5, null, null, null, null, string.Empty, null, null, null, null, null, null);
-            var order = Report(long.Parse(pair.Item1.OrderId), ExecutionReportStatus.NewOrderVerified).Order;
-            var otherId = long.Parse(pair.Item2.OrderId);
+            var (order, otherId) = OcoPair();
 
             _octManager.UnlinkOcoAndDelete(order);
 
@@ -178,7 +184,7 @@ namespace ZalraVo.Tests
             Assert.Equal((false, (long?)null), (other.OneCancelsTheOtherFlag, other.RelatedOrderId));
             Report(order.OrderId, ExecutionReportStatus.PendingOrderCanceled);
             Assert.Equal(order.OrderId, Assert.IsType<CancelOrderRequest>(_controller.Requests.Last()).OrderId);
-            Assert.Equal(new[] { pair.Item2.OrderId }, _trade.Cache.TradeRecords.Select(r => r.OrderId));
+            Assert.Equal(new[] { otherId.ToString() }, _trade.Cache.TradeRecords.Select(r => r.OrderId));
         }
     }
 }
