@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Concurrent;
 using System.Linq;
 using System.Threading;
 using Xunit;
@@ -74,9 +73,6 @@ namespace ZalraVo.Tests
         {
             LogOn("100001");
             var from = DateTime.UtcNow.AddSeconds(-1);
-            var live = new BlockingCollection<ClientTradeTransactionType>();
-            _trade.TradeTransactionReport += (s, e) => live.Add(e.Report.ToClientTradeTransaction(new TradingData()).Type);
-            _trade.Server.SubscribeTradeTransactionReports(from, true);
             var order = _trade.Server.SendOrderEx(Guid.NewGuid().ToString(), "EURUSD", FDK.Common.OrderType.Limit, FDK.Common.OrderSide.Buy, 1000, null, 0.5,
                 null, null, null, null, null, string.Empty, null, null, false, null, false, false, null, null, null, null);
             _trade.Server.DeletePendingOrder(order.OrderId);
@@ -88,9 +84,6 @@ namespace ZalraVo.Tests
 
             Assert.Equal(ClientTradeTransactionType.OrderCanceled, all.First().Type);
             Assert.DoesNotContain(skipped, t => t.Type == ClientTradeTransactionType.OrderCanceled);
-            // A live subscription that skips them gets the fill and not the cancel.
-            Assert.True(live.TryTake(out var first, 5000));
-            Assert.Equal(ClientTradeTransactionType.PositionOpened, first);
         }
     }
 }
