@@ -11,6 +11,7 @@ using ZalraVo.Terminal.Common.BusinessObjects;
 using ZalraVo.Terminal.Common.Storages;
 using AlertConditions = ZalraVo.Terminal.Common.AlertService.AlertConditions;
 using ZalraVo.Terminal.DataModel.Components.AlertServiceManager;
+using ZalraVo.Terminal.DataModel.Components.MobileHub;
 using ZalraVo.Terminal.FinancialDataService;
 using ZalraVo.Terminal.FinancialDataService.BusinessObjects.CryptoData;
 using ZalraVo.Terminal.HttpServices;
@@ -122,20 +123,36 @@ namespace ZalraVo.Tests
             Assert.Equal("Apple Inc", result.FdsSymbols.Single().Name);
         }
 
+        /// <summary>
+        /// The manager asks for the settings DefaultSettingNames names and raises them as the
+        /// terminal's DefaultSettings, as at login. The shipped data is served less ChartScheme:
+        /// its conversion reads ChartColorScheme, whose colours are WPF's, which don't load here.
+        /// </summary>
         [Fact]
-        public async Task MobileHubClientReadsEachDefaultSettingAsItsValueType()
+        public async Task MobileHubManagerRaisesTheDefaultSettingsTheTerminalAsksFor()
         {
-            await using var host = await StartWithShippedData();
-            var client = new MobileHubServiceClient();
-            var configurations = new TaskCompletionSource<MobileHubConfigurations>();
-            client.DefaultConfigurationsEvent += (sender, e) => configurations.TrySetResult(e.Configurations);
-            client.Init(host.Address);
+            File.WriteAllLines(Path.Combine(_root, "mobilehub.json"),
+                File.ReadAllLines(Path.Combine(AppContext.BaseDirectory, "Data", "mobilehub.json")).Where(l => !l.Contains("\"ChartScheme\"")));
+            await using var host = await HttpServicesHost.StartAsync(_root, 0);
+            var manager = new MobileHubManager(new SymbolsDataStorage());
+            var arrived = new TaskCompletionSource<DefaultSettings>();
+            manager.DefaultSettingsEvent += (sender, e) => arrived.TrySetResult(e.DefaultSettings);
+            manager.Init(host.Address, "127.0.0.1");
+            try
+            {
+                manager.RequestDefaultSettings("127.0.0.1", new AccountInfo { AccountId = 100001, AccountingType = AccountingType.Gross });
 
-            client.RequestDefaultConfigurations("Default", "Stand-in", 100001, AccountingType.Gross, new List<string> { "DefaultSymbol", "MarketWatchSymbols" });
-
-            var settings = (await configurations.Task.WaitAsync(Timeout)).Settings;
-            Assert.Equal("EURUSD", Assert.IsType<StringMobileHubSetting>(settings[0]).Value);
-            Assert.Equal(4, Assert.IsType<StringListMobileHubSetting>(settings[1]).Value.Count);
+                var settings = await arrived.Task.WaitAsync(Timeout);
+                Assert.Equal(new[] { "EURUSD", "GBPUSD", "USDJPY", "BTCUSD" }, settings.DefaultSymbolsList.Value);
+                Assert.True(settings.ConfirmTradeRequests.Value && settings.ConfirmTradeRequests.Forced);
+                Assert.Equal((BarPeriod.H1, false), (settings.ChartPeriod.Value, settings.ChartPeriod.Forced));
+                Assert.Equal(ChartType.Candle, settings.ChartType.Value);
+                Assert.Equal(50, manager.MaxSymbolsCountInMarketWatch);
+            }
+            finally
+            {
+                manager.Reset();
+            }
         }
     }
 }
