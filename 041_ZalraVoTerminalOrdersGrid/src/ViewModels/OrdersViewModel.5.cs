@@ -493,9 +493,9 @@ namespace ZalraVo.Terminal.OrdersGrid.ViewModels
         {
             get
             {
-                // The strategy total is counted fresh from OrdersItems on every read, so this
-                // header is refreshed only through VisibleStrategyItemsCount. Adding or removing a
-                // strategy order alone does not raise HeaderUpperStr2.
+                // The strategy total is counted fresh from OrdersItems on every read; this header
+                // is raised with VisibleStrategyItemsCount and with each update of the total, so a
+                // strategy order that a filter hides still changes the total shown.
                 int strategyCount = OrdersItems.Count(o => o != null && o.IsStrategy);
                 if (_visibleStrategyItemsCount < strategyCount)
                     return $"{_visibleStrategyItemsCount}/{strategyCount}";
@@ -524,6 +524,7 @@ namespace ZalraVo.Terminal.OrdersGrid.ViewModels
                 // in the header count.
                 TotalItemsCount = _ordersItems.Count(o => o != null && !o.IsContingentOrderFlag);
             }
+            RaisePropertyChanged("HeaderUpperStr2");
         }
 
         private void UpdateVisibleItemsCount()
