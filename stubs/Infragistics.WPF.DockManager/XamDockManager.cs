@@ -53,9 +53,6 @@ namespace Infragistics.Windows.DockManager
         private readonly Dictionary<SplitPane, PaneToolWindow> _windows = new Dictionary<SplitPane, PaneToolWindow>();
         // Most recently activated first.
         private readonly List<ContentPane> _activation = new List<ContentPane>();
-        // The roots that sit where their InitialLocation put them, which the user or a layout has
-        // not placed since.
-        private readonly HashSet<SplitPane> _initiallyPlaced = new HashSet<SplitPane>();
         // The panel of the template (Themes/Generic.xaml) that docks the roots around the content.
         private DockPanel _panel;
 
@@ -147,7 +144,6 @@ namespace Infragistics.Windows.DockManager
 
         internal static void SetRootLocation(SplitPane root, PaneLocation value)
         {
-            DockLayout.ManagerOf(root)?._initiallyPlaced.Remove(root);
             root.SetValue(RootLocationProperty, value);
         }
 
@@ -251,10 +247,7 @@ namespace Infragistics.Windows.DockManager
         private void Host(SplitPane root)
         {
             if (root.ReadLocalValue(RootLocationProperty) == DependencyProperty.UnsetValue)
-            {
                 SetRootLocation(root, Enum.Parse<PaneLocation>(GetInitialLocation(root).ToString()));
-                _initiallyPlaced.Add(root);
-            }
             _roots.Add(root);
             var location = GetRootLocation(root);
             if (location == PaneLocation.Floating || location == PaneLocation.FloatingOnly)
@@ -277,7 +270,6 @@ namespace Infragistics.Windows.DockManager
         private void Unhost(SplitPane root)
         {
             _roots.Remove(root);
-            _initiallyPlaced.Remove(root);
             if (_windows.TryGetValue(root, out var window))
             {
                 _windows.Remove(root);
@@ -337,11 +329,12 @@ namespace Infragistics.Windows.DockManager
         }
 
         // The XAML loader adds a root to Panes before it sets the root's attributes, so the root
-        // first takes the default location; a root still placed from its initial location moves
-        // to the one set now.
+        // first takes the default location; a root still at the location the former initial
+        // location named moves to the one set now.
         private static void OnInitialLocationChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
-            if (d is SplitPane root && DockLayout.ManagerOf(root) is XamDockManager manager && manager._initiallyPlaced.Contains(root))
+            if (d is SplitPane root && DockLayout.ManagerOf(root) is XamDockManager manager && manager._roots.Contains(root)
+                && GetRootLocation(root) == Enum.Parse<PaneLocation>(e.OldValue.ToString()))
             {
                 manager.Unhost(root);
                 root.ClearValue(RootLocationProperty);
