@@ -68,13 +68,13 @@ namespace DevExpress.Xpf.Printing
 
         public bool Landscape { get; set; }
 
-        public int Left { get; set; } = 100;
+        public int Left { get; set; }
 
-        public int Right { get; set; } = 100;
+        public int Right { get; set; }
 
-        public int Top { get; set; } = 100;
+        public int Top { get; set; }
 
-        public int Bottom { get; set; } = 100;
+        public int Bottom { get; set; }
     }
 
     internal static class ReportFile
