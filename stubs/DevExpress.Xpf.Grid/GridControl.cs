@@ -387,8 +387,6 @@ namespace DevExpress.Xpf.Grid
         /// </summary>
         private List<GridColumn> groupedColumns = new List<GridColumn>();
 
-        private bool groupRowsListed;
-
         private List<int> visibleRowHandles;
 
         /// <summary>
@@ -454,7 +452,6 @@ namespace DevExpress.Xpf.Grid
                     return null;
                 if (visibleRowHandles == null)
                 {
-                    ListGroupRows();
                     visibleRowHandles = new List<int>();
                     var dataRowHandle = 0;
                     ListVisibleRows(groups, ref dataRowHandle);
@@ -587,14 +584,12 @@ namespace DevExpress.Xpf.Grid
 
         public void ExpandAllGroups()
         {
-            ListGroupRows();
             foreach (var groupRow in groupRowList)
                 groupRow.IsExpanded = true;
         }
 
         public void CollapseAllGroups()
         {
-            ListGroupRows();
             foreach (var groupRow in groupRowList)
                 groupRow.IsExpanded = false;
         }
@@ -606,12 +601,8 @@ namespace DevExpress.Xpf.Grid
         {
             if (group == null)
                 return null;
-            ListGroupRows();
             if (!groupRows.ContainsKey(group))
-            {
-                groupRowsListed = false;
                 ListGroupRows();
-            }
             return groupRows.TryGetValue(group, out var groupRow) ? groupRow : null;
         }
 
@@ -746,7 +737,6 @@ namespace DevExpress.Xpf.Grid
         /// </summary>
         private void ShowGroupRows()
         {
-            groupRowsListed = false;
             visibleRowHandles = null;
             ListGroupRows();
             foreach (var groupRow in groupRowList)
@@ -819,9 +809,6 @@ namespace DevExpress.Xpf.Grid
         /// </summary>
         private void ListGroupRows()
         {
-            if (groupRowsListed)
-                return;
-            groupRowsListed = true;
             var previous = new Dictionary<CollectionViewGroup, GroupRow>(groupRows);
             groupRows.Clear();
             groupRowList.Clear();
@@ -877,7 +864,6 @@ namespace DevExpress.Xpf.Grid
 
         private GroupRow GetGroupRow(int rowHandle)
         {
-            ListGroupRows();
             var index = -1 - rowHandle;
             return index >= 0 && index < groupRowList.Count ? groupRowList[index] : null;
         }
