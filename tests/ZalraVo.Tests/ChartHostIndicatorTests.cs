@@ -19,10 +19,6 @@ using ZalraVo.Terminal.WPFNevronChart.Model;
 namespace ZalraVo.Tests
 {
     /// <summary>
-    /// A chart's indicator gets its values from the chart host, over the chart's own bars, and the
-    /// chart reads the engine's output targets as its own windows.
-    /// </summary>
-    /// <summary>
     /// The chart's bars, bid and ask, as a feed gives them to the host, and its bar subscription.
     /// </summary>
     internal sealed class BarsFeed : IFeedHistoryProvider, IFeedProvider, IBarSub
@@ -60,6 +56,10 @@ namespace ZalraVo.Tests
         public Task<List<QuoteInfo>> QueryQuotesAsync(string symbol, UtcTicks from, int count, bool level2) => throw new NotSupportedException();
     }
 
+    /// <summary>
+    /// A chart's indicator gets its values from the chart host, over the chart's own bars, and the
+    /// chart reads the engine's output targets as its own windows.
+    /// </summary>
     public class ChartHostIndicatorTests
     {
         private const string Symbol = "EURUSD";
