@@ -107,19 +107,21 @@ namespace ZalraVo.Algo.BacktesterApi
             if (!config)
                 return Task.FromException<BacktesterController>(config.Exception);
             var resultsPath = Path.Combine(WorkDir ?? Path.GetTempPath(), DateTime.Now.ToString("yyyy-MM-dd HH-mm-ss-fff") + ".zip");
-            return Task.FromResult(new BacktesterController(configPath, resultsPath));
+            return Task.FromResult(new BacktesterController(configPath, config.ResultValue, resultsPath));
         }
     }
 
     public class BacktesterController : IDisposable
     {
         private readonly string _configPath;
+        private readonly BacktesterConfig _config;
         private readonly string _resultsPath;
         private readonly TaskCompletionSource<bool> _stopped = new TaskCompletionSource<bool>(TaskCreationOptions.RunContinuationsAsynchronously);
 
-        internal BacktesterController(string configPath, string resultsPath)
+        internal BacktesterController(string configPath, BacktesterConfig config, string resultsPath)
         {
             _configPath = configPath;
+            _config = config;
             _resultsPath = resultsPath;
         }
 
@@ -132,7 +134,7 @@ namespace ZalraVo.Algo.BacktesterApi
             {
                 OnStateUpdate.Raise(new BacktesterStateUpdate(Emulator.Types.State.Starting));
                 Directory.CreateDirectory(Path.GetDirectoryName(_resultsPath));
-                var emulation = new BacktesterEmulation(BacktesterConfig.TryLoad(_configPath).ResultValue);
+                var emulation = new BacktesterEmulation(_config);
                 OnStateUpdate.Raise(new BacktesterStateUpdate(Emulator.Types.State.Running));
                 emulation.Run((current, total) => OnProgressUpdate.Raise(new BacktesterProgressUpdate(current, total)));
                 OnStateUpdate.Raise(new BacktesterStateUpdate(Emulator.Types.State.Stopping));
