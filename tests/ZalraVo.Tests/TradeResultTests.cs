@@ -1,12 +1,10 @@
 using System;
-using System.Reflection;
 using Xunit;
 using ZalraVo.Terminal.BusinessAdapter;
 using ZalraVo.Terminal.BusinessAdapter.Fdk2;
 using ZalraVo.Terminal.Common;
 using ZalraVo.Terminal.Common.BusinessObjects;
 using ZalraVo.Terminal.Common.Reports;
-using ZalraVo.Terminal.Common.Requests;
 using ZalraVo.Terminal.DataModel.Extensions;
 using Fdk = ZalraVo.FDK.Common;
 
