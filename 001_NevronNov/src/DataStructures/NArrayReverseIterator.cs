@@ -33,10 +33,9 @@ namespace Nevron.Nov.DataStructures
 		public NArrayReverseIterator(T[] items, int start, int count)
 		{
 			Items = items;
-			// Starts from the clamped index start + count, so the walk goes down to index 0, not
-			// down to start.
-			StartIndex = NMath.Clamp(0, items.Length - 1, start + count);
-			Length = NMath.Clamp(0, items.Length - StartIndex, count);
+			// Starts from the clamped index start + count - 1, so the walk goes down to start.
+			StartIndex = NMath.Clamp(0, items.Length - 1, start + count - 1);
+			Length = NMath.Clamp(0, StartIndex + 1, System.Math.Min(count, StartIndex - start + 1));
 			Index = StartIndex;
 
 			CurrentItem = default(T);
@@ -44,8 +43,8 @@ namespace Nevron.Nov.DataStructures
 
 		public bool MoveNext()
 		{
-			// Length is not checked here; iteration always runs from StartIndex down to index 0.
-			if(Index >= 0)
+			// Iteration runs from StartIndex down through Length elements.
+			if(Index >= 0 && Index > StartIndex - Length)
 			{
 				CurrentItem = Items[Index--];
 				return true;
