@@ -50,7 +50,7 @@ namespace Nevron.Nov.DataStructures
 
 			// clamp the values
 			StartIndex = NMath.Clamp(0, set.Count - 1, start);
-			EndIndex = NMath.Clamp(0, set.Count - StartIndex, count);
+			EndIndex = NMath.Clamp(0, StartIndex + 1, count);
 
 			NextIndex = StartIndex;
 
@@ -65,8 +65,8 @@ namespace Nevron.Nov.DataStructures
 		/// <returns>True if the iterator could be moved and is pointing to a value, False otherwise</returns>
 		public bool MoveNext()
 		{
-			// Walks down to and including index 0.
-			if (NextIndex >= 0)
+			// Walks down at most EndIndex items, never past index 0.
+			if (NextIndex >= 0 && NextIndex > StartIndex - EndIndex)
 			{
 				// get the current item and move to the next one                
 				CurrentItem = SourceSet[NextIndex--];
@@ -74,7 +74,7 @@ namespace Nevron.Nov.DataStructures
 			}
 			else
 			{
-				// Current falls back to default once the walk passes index 0.
+				// Current falls back to default once the walk ends.
 				CurrentItem = default(T);
 				return false;
 			}
