@@ -98,9 +98,9 @@ namespace Nevron.Nov.Graphics
     /// <returns>Hash code of the object.</returns>
     public override int GetHashCode()
     {
-      // Uses the reference-based hash from object, so two equal descriptors usually hash
-      // differently; hash-based collections will not match them.
-      return base.GetHashCode();
+      // Hash is based on the same fields that Equals compares.
+      int hash = familyName == null ? 0 : familyName.GetHashCode();
+      return (hash * 397) ^ (int)fontVariant;
     }
 
     /// <summary>
@@ -322,8 +322,11 @@ namespace Nevron.Nov.Graphics
     /// <returns>Hash code of the object.</returns>
     public override int GetHashCode()
     {
-      // Reference-based hash, so equal descriptors usually hash differently.
-      return base.GetHashCode();
+      // Hash is based on the same fields that Equals compares.
+      int hash = familyName == null ? 0 : familyName.GetHashCode();
+      hash = (hash * 397) ^ emSize.GetHashCode();
+      hash = (hash * 397) ^ (int)fontStyle;
+      return (hash * 397) ^ (int)rasterizationMode;
     }
 
 
