@@ -180,7 +180,7 @@ namespace Nevron.Nov.Internal
       devicePoint.Y *= renderer.DpiScale;
       // The offset is mapped through the linear part of the transform only, so that it moves the
       // anchor without translating it twice.
-      devicePoint.X += offset.X * transform.M11 + offset.Y * transform.M12;
+      devicePoint.X += offset.X * transform.M11 + offset.Y * transform.M21;
       devicePoint.Y += offset.X * transform.M12 + offset.Y * transform.M22;
       // The anchor is rounded in device pixels, so glyph bitmaps start on whole pixels. It is then
       // brought back through the inverse DPI scale and the inverse transform.
