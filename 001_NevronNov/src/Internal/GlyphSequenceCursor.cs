@@ -316,7 +316,7 @@ namespace Nevron.Nov.Internal
 				target += step;
 			}
 
-			if (count > 1)
+			if ((count > 1) && (step == -1))
 				run.IsRightToLeft = true;
 
 			// EndIndex grows by count - 1 so that the window still ends on the same glyph after
@@ -332,12 +332,12 @@ namespace Nevron.Nov.Internal
 
 			for (int i = 0; i < count; i++)
 			{
-				if (Run.Glyphs[index].flj != glyphs[i])
+				if (index == -1 || Run.Glyphs[index].flj != glyphs[i])
 					return false;
 
 				index = Next();
 				if (index == -1)
-					return false;
+					return (i == (count - 1));
 			}
 
 			return true;
@@ -370,7 +370,7 @@ namespace Nevron.Nov.Internal
 			for (int i = 0; i < count; i++)
 			{
 				ushort glyphClass;
-				if (!map.TryGetGlyph(Run.Glyphs[index].flj, out glyphClass))
+				if (index == -1 || !map.TryGetGlyph(Run.Glyphs[index].flj, out glyphClass))
 					return false;
 
 				ushort expected = classes[i];
@@ -383,7 +383,7 @@ namespace Nevron.Nov.Internal
 				index = Next();
 
 				if (index == -1)
-					return false;
+					return (i == (count - 1));
 			}
 
 			return true;
