@@ -129,7 +129,7 @@ namespace Nevron.Nov.Internal
 								}
 
 								// Get the char position of ellipsis
-								int sChrEllip = GlyphRun.FindBreakPoint(iChrStartEllip, iChrEndEllip, dWidth, out sGlyphIdx, out sGlyphPos);
+								int sChrEllip = runStr.FindBreakPoint(iChrStartEllip, iChrEndEllip, dWidth, out sGlyphIdx, out sGlyphPos);
 
 								sGlyphPos *= Formatter.Font.dpiRatio;
 
@@ -806,7 +806,7 @@ namespace Nevron.Nov.Internal
 		{
 			byte[] result = new byte[count];
 
-			int min = System.Math.Min(count, BufferSize - Position);
+			int min = System.Math.Min(count, BufferLength - Position);
 			Array.Copy(buffer, Position, result, 0, min);
 
 			if (min == count)
@@ -830,6 +830,7 @@ namespace Nevron.Nov.Internal
 
 			if (Position > BufferLength)
 			{
+				Source.Position += Position - BufferLength;
 				Position = 0;
 				BufferLength = 0;
 			}
@@ -840,7 +841,7 @@ namespace Nevron.Nov.Internal
 			int remaining = BufferLength - newPos + size;
 
 			for (int i = 0; i < remaining; i++)
-				buffer[i] = buffer[BufferSize - remaining + i];
+				buffer[i] = buffer[BufferLength - remaining + i];
 
 			BufferLength = remaining + Source.Read(buffer, remaining, BufferSize - remaining);
 
@@ -1078,9 +1079,9 @@ namespace Nevron.Nov.Internal
 		{
 			BufferedStreamReader rdr = CreateReader();
 
-			ushort format = rdr.ReadUInt16BE();
+			ushort format = (ushort)rdr.ReadUInt32BE();
 			uint length = rdr.ReadUInt32BE();
-			uint language = rdr.ReadUInt16BE();
+			uint language = rdr.ReadUInt32BE();
 			First = rdr.ReadUInt32BE();
 			uint count = rdr.ReadUInt32BE();
 			if ((long)count * 2 > rdr.Length - rdr.Offset)
