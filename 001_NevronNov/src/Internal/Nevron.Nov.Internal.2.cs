@@ -642,7 +642,7 @@ namespace Nevron.Nov.Internal
 
 		public override void ArcTo(double x1, double y1, double x2, double y2, double x3, double y3, double x4, double y4)
 		{
-			this.sink.AddCurve(y1, x1, y2, x2, y3, x2, y4, x4);
+			this.sink.AddCurve(y1, x1, y2, x2, y3, x3, y4, x4);
 		}
 
 		public override void EndFigure()
@@ -1335,6 +1335,7 @@ namespace Nevron.Nov.Internal
 					{
 						charIndex++; // Ignore low surrogate
 						bytes[byteIndex++] = this.FallbackByte;
+						continue;
 					}
 					else
 					{
