@@ -468,7 +468,7 @@ namespace Nevron.Nov.Internal
 								index++;
 							}
 						}
-						while (index < end)
+						while (index <= end)
 						{
 							if (positions[index] > limit)
 							{
@@ -485,6 +485,10 @@ namespace Nevron.Nov.Internal
 								return index;
 							}
 							index++;
+						}
+						if (index > end)
+						{
+							index = end;
 						}
 						while (index > start && positions[index] > limit)
 						{
