@@ -27,11 +27,16 @@ namespace Nevron.Nov.Internal
 			SmallKind[] breaks = new SmallKind[length];
 			// A leading Value28 has nothing before it to attach to, so it is treated as Value21
 			// from the start.
+			int start = 1;
 			if (current == SlotIndex.Value28)
 			{
 				current = SlotIndex.Value21;
 			}
-			for (int i = 1; i < length; i++)
+			else if (current == SlotIndex.Value27)
+			{
+				start = SkipCombiningMarks(ref current, classes, breaks, 0, length) + 1;
+			}
+			for (int i = start; i < length; i++)
 			{
 				// After a Value30 character the break is always Value2, whatever follows. The next
 				// character then becomes the new current class.
