@@ -59,12 +59,13 @@ namespace Nevron.Nov.Internal
 			double y = 0;
 			if (xDelta != null)
 			{
-				// A device delta found for the current pixels-per-em is used as the coordinate in
-				// place of the scaled design offset. Each axis falls back on its own.
+				// A device delta found for the current pixels-per-em is added to the scaled design
+				// offset. Each axis falls back on its own.
 				if (!xDelta.TryGetValue((ushort)font.scaler.PixelsPerEm, ref x))
 				{
-					x = font.ScaleX(OffsetX);
+					x = 0;
 				}
+				x += font.ScaleX(OffsetX);
 			}
 			else
 			{
@@ -74,8 +75,9 @@ namespace Nevron.Nov.Internal
 			{
 				if (!yDelta.TryGetValue((ushort)font.scaler.PixelsPerEm, ref y))
 				{
-					y = font.ScaleY(OffsetY);
+					y = 0;
 				}
+				y += font.ScaleY(OffsetY);
 			}
 			else
 			{
@@ -776,7 +778,7 @@ namespace Nevron.Nov.Internal
 			// each base row.
 			baseAnchor = table.Anchors[(int)record.Index];
 			markAnchor = record.Anchor;
-			return true;
+			return baseAnchor != null;
 		}
 
 		internal static MarkToBaseSubtable Create(MaskKind mask, bool markToMark, PairAdjustmentHeader header)
@@ -888,7 +890,7 @@ namespace Nevron.Nov.Internal
 			// ligature's first component, whatever its position.
 			ligatureAnchor = anchors.Sets[0].Anchors[(int)record.Index];
 			markAnchor = record.Anchor;
-			return true;
+			return ligatureAnchor != null;
 		}
 
 		internal static MarkToLigatureSubtable Create(MaskKind mask, ClassPairAdjustment table)
@@ -967,11 +969,11 @@ namespace Nevron.Nov.Internal
 				return false;
 			}
 			Nevron.Nov.TrueType.NGlyphRun run = cursor.Run;
-			// The key packs the second glyph into the high 16 bits and the first into the low 16,
-			// the reverse of the order used when building the map in CreatePairSet and
+			// The key packs the first glyph into the high 16 bits and the second into the low 16,
+			// the same order used when building the map in CreatePairSet and
 			// CreateClassPairs. For example, current glyph 5 followed by glyph 9 gives key
-			// 0x00090005, while the builder stores pair (5, 9) as 0x00050009.
-			uint key = (uint)run.Glyphs[secondIndex].GlyphIndex << 16 | run.Glyphs[firstIndex].GlyphIndex;
+			// 0x00050009, matching the builder's pair (5, 9).
+			uint key = (uint)run.Glyphs[firstIndex].GlyphIndex << 16 | run.Glyphs[secondIndex].GlyphIndex;
 			uint value;
 			if (!pairToRecord.TryGet(key, out value))
 			{
@@ -1066,11 +1068,10 @@ namespace Nevron.Nov.Internal
 					ushort secondClass = second.GlyphIndex;
 					range.Extend(secondGlyph);
 					uint key = (uint)firstGlyph << 16 | secondGlyph;
-					// This value is firstClass * secondCount + secondClass, which has no high
-					// half, so TryApply always reads record 0 and uses it as the entry index. For
-					// example, firstClass 1, secondClass 2 and secondCount 4 give 6, read back as
-					// record 0, entry 6.
-					uint value = (uint)((int)firstClass * secondCount + (int)secondClass);
+					// The high half selects the value record appended after the placeholders, and
+					// the low half is firstClass * Class2Count + secondClass, the entry for this
+					// class pair.
+					uint value = (uint)((format.Class1Count * format.Class2Count) << 16 | ((int)firstClass * format.Class2Count + (int)secondClass));
 					if (!pairMap.Contains(key))
 					{
 						pairMap.Add(key, value);
