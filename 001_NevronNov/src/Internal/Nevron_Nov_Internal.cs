@@ -645,7 +645,7 @@ namespace Nevron.Nov.Internal
 						int rowBase = 178 * (lead - 129);
 						if (b >= 65 && b <= 90)
 						{
-							index = rowBase + (int)b + 65;
+							index = rowBase + (int)b - 65;
 						}
 						else if (b >= 97 && b <= 122)
 						{
@@ -697,7 +697,7 @@ namespace Nevron.Nov.Internal
 						int rowBase = 178 * (lead - 129);
 						if (b >= 65 && b <= 90)
 						{
-							index = rowBase + (int)b + 65;
+							index = rowBase + (int)b - 65;
 						}
 						else if (b >= 97 && b <= 122)
 						{
@@ -799,15 +799,15 @@ namespace Nevron.Nov.Internal
 			{
 				return map;
 			}
-			map = new Nevron.Nov.DataStructures.NMap<uint, int>();
+			Nevron.Nov.DataStructures.NMap<uint, int> result = new Nevron.Nov.DataStructures.NMap<uint, int>();
 			// Codes and indices are parallel arrays, and indices must be at least as long as
 			// codes.
 			for (int count = codes.Length, i = 0; i < count; i++)
 			{
 				uint code = codes[i];
-				if (!map.Contains(code))
+				if (!result.Contains(code))
 				{
-					map.Add(code, indices[i]);
+					result.Add(code, indices[i]);
 				}
 				else if (overridableCodes != null)
 				{
@@ -822,15 +822,16 @@ namespace Nevron.Nov.Internal
 					}
 					if (found)
 					{
-						map[codes[i]] = indices[i];
+						result[codes[i]] = indices[i];
 					}
 				}
 				else
 				{
-					map[codes[i]] = indices[i];
+					result[codes[i]] = indices[i];
 				}
 			}
-			return map;
+			map = result;
+			return result;
 		}
 		protected static Nevron.Nov.DataStructures.NMap<int, uint> BuildIndexToCodeMap(ref Nevron.Nov.DataStructures.NMap<int, uint> map, uint[] codes, int[] indices)
 		{
