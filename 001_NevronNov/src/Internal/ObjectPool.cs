@@ -38,13 +38,14 @@ namespace Nevron.Nov.Internal
 
 		internal void Release(T item)
 		{
-			// Capacity grows 4, 8, 16 and so on. A release that finds the pool full at MaxSize
+			// Capacity grows 4, 8, 16 and so on, up to MaxSize. A release that finds the pool full at MaxSize
 			// drops the item without recycling it.
 			if (FreeCount == Capacity)
 			{
-				if (FreeCount == MaxSize) return;
+				if (FreeCount >= MaxSize) return;
 
 				Capacity = (Capacity == 0) ? 4 : Capacity * 2;
+				if (Capacity > MaxSize) Capacity = MaxSize;
 
 				T[] items = new T[Capacity];
 				Nevron.Nov.DataStructures.NArrayHelpers<T>.Copy(Items, 0, items, 0, FreeCount);
