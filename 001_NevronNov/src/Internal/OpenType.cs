@@ -136,8 +136,8 @@ namespace Nevron.Nov.Internal
 		}
 
 		/// <summary>
-		/// Decodes a sign-magnitude field: the top bit is the sign and the rest is the magnitude.
-		/// Example: binary 11 gives -1 and 01 gives 1. Binary 10 gives 0, not -2.
+		/// Decodes a two's complement field of two bits.
+		/// Example: binary 11 gives -1 and 01 gives 1. Binary 10 gives -2.
 		/// </summary>
 		internal static short ReadTwoBit(int shift, ushort value)
 		{
@@ -146,12 +146,12 @@ namespace Nevron.Nov.Internal
 			if (sign == 0)
 				return (short)value;
 
-			value &= 1;
+			value = (ushort)(4 - value);
 			return (short)(-value);
 		}
 
 		/// <summary>
-		/// Decodes a sign-magnitude field of four bits. Example: 0xF gives -7 and 0x9 gives -1.
+		/// Decodes a two's complement field of four bits. Example: 0xF gives -1 and 0x9 gives -7.
 		/// </summary>
 		internal static short ReadFourBit(int shift, ushort value)
 		{
@@ -160,13 +160,13 @@ namespace Nevron.Nov.Internal
 			if (sign == 0)
 				return (short)value;
 
-			value &= 7;
+			value = (ushort)(16 - value);
 			return (short)(-value);
 		}
 
 		/// <summary>
-		/// Decodes a sign-magnitude field of eight bits. Example: 0x81 gives -1 and 0xFF gives
-		/// -127.
+		/// Decodes a two's complement field of eight bits. Example: 0x81 gives -127 and 0xFF gives
+		/// -1.
 		/// </summary>
 		internal static short ReadEightBit(int shift, ushort value)
 		{
@@ -175,7 +175,7 @@ namespace Nevron.Nov.Internal
 			if (sign == 0)
 				return (short)value;
 
-			value &= 127;
+			value = (ushort)(256 - value);
 			return (short)(-value);
 		}
 
