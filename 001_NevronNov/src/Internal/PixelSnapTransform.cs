@@ -270,10 +270,12 @@ namespace Nevron.Nov.Internal
           // NRectangle is copied out, changed and written back, since it is held in the array by
           // value. Only the first rectCount entries are touched.
           rectangle = rects[index];
+          double right = rectangle.Right;
+          double bottom = rectangle.Bottom;
           rectangle.X = ScaledRoundX(rectangle.X);
           rectangle.Y = ScaledRoundY(rectangle.Y);
-          rectangle.Width = ScaledRoundX(rectangle.Right) - rectangle.X;
-          rectangle.Height = ScaledRoundY(rectangle.Bottom) - rectangle.Y;
+          rectangle.Width = ScaledRoundX(right) - rectangle.X;
+          rectangle.Height = ScaledRoundY(bottom) - rectangle.Y;
           rects[index] = rectangle;
         }
         return;
@@ -281,10 +283,12 @@ namespace Nevron.Nov.Internal
       for (int index = 0; index < rectCount; ++index)
       {
         rectangle = rects[index];
+        double right = rectangle.Right;
+        double bottom = rectangle.Bottom;
         rectangle.X = RoundDeviceX(rectangle.X);
         rectangle.Y = RoundDeviceY(rectangle.Y);
-        rectangle.Width = RoundDeviceX(rectangle.Right) - rectangle.X;
-        rectangle.Height = RoundDeviceY(rectangle.Bottom) - rectangle.Y;
+        rectangle.Width = RoundDeviceX(right) - rectangle.X;
+        rectangle.Height = RoundDeviceY(bottom) - rectangle.Y;
         rects[index] = rectangle;
       }
     }
