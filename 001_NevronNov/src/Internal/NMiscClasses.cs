@@ -415,7 +415,7 @@ namespace Nevron.Nov.Internal
 		{
 			get
 			{
-				return Source.Position - BufferLength + Position - 1;
+				return Source.Position - BufferLength + Position;
 			}
 			set
 			{

@@ -25,7 +25,7 @@ namespace Nevron.Nov.Internal
 				throw new Exception("Format 2 Sub header is invalid");
 			}
 			long position = reader.Offset;
-			reader.Offset = position + IdRangeOffset;
+			reader.Offset = position - 2 + IdRangeOffset;
 			GlyphIndexArray = new ushort[EntryCount];
 			for (int i = 0; i < EntryCount; i++)
 			{
