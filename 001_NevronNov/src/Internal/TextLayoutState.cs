@@ -199,7 +199,7 @@ namespace Nevron.Nov.Internal
 				value = 0;
 				return true;
 			}
-			if (index >= this.Samples.Length)
+			if (this.Samples == null || index >= this.Samples.Length)
 			{
 				value = 0;
 				return false;
@@ -368,7 +368,7 @@ namespace Nevron.Nov.Internal
 				}
 				else
 				{
-					clone.AltOutline = new GlyphOutline2(this);
+					clone.AltOutline = new GlyphOutline2(clone);
 				}
 			}
 
