@@ -10,7 +10,7 @@ namespace Nevron.Nov.Internal
 	{
 		#region Static
 
-		public static TextRotation Identity = new TextRotation(1, 1, 0);
+		public static TextRotation Identity = new TextRotation(1, 0, 0);
 
         #endregion
 
@@ -21,9 +21,9 @@ namespace Nevron.Nov.Internal
             // calculate the angle between shearY and the y axes
             if (shearY != 0)
             {
-                // This takes the tangent of the ratio and subtracts it from pi/2. A scaleX of zero
-                // with a nonzero shearY makes the ratio infinite, and the results become NaN.
-                double tan = Math.Tan(shearY / scaleX);
+                // This takes the arctangent of the ratio and subtracts it from pi/2. A scaleX of zero
+                // with a nonzero shearY makes the ratio infinite, and the arctangent becomes +/- pi/2.
+                double tan = Math.Atan(shearY / scaleX);
                 double angle = Math.PI / 2 - tan;
 
                 this.CosAngle = Math.Cos(angle);
