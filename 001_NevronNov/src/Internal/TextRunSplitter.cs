@@ -38,7 +38,7 @@ namespace Nevron.Nov.Internal
 			// After the loop indexPlus1 equals count, so it is stepped back to the last valid
 			// index.
 			indexPlus1--;
-			if (indexPlus1 > elementBegin + 1)
+			if (indexPlus1 > elementBegin)
 			{
 				elementRanges.Add (new Nevron.Nov.Graphics.NRangeI (elementBegin, indexPlus1));
 			}
@@ -177,11 +177,10 @@ namespace Nevron.Nov.Internal
 
 			if (spaceCount > 0)
 			{
-				// A Value14 run at the end gets the same treatment, except the final character,
-				// which keeps its default of false.
+				// A Value14 run at the end gets the same treatment.
 				for (int spaceCountInner = 1; spaceCountInner <= spaceCount; spaceCountInner++)
 				{
-					possibleLineBreaks[charCountPlus1 - spaceCountInner] = false;
+					possibleLineBreaks[length - spaceCountInner] = false;
 				}
 
 				spaceCount = 0;
