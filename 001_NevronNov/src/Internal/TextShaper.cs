@@ -64,7 +64,6 @@ namespace Nevron.Nov.Internal
 					{
 						mergedValues.Storage[lastClosingRunIndex] = new CharPosition (closingRun, mergedValues.Storage[lastClosingRunIndex].Position);
 						lastCharValue = closingRun;
-						previousClass = currentClass;
 						// The merged character can match again with the next one, so longer chains
 						// fold into one entry.
 						continue;
@@ -135,7 +134,7 @@ namespace Nevron.Nov.Internal
 						if (bracketClass != ScriptFlag.tmo)
 						{
 							// Walks back through the trailing non-zero-class characters and
-							// inserts before the nearest one whose class is at least the new
+							// inserts before the nearest one whose class is greater than the new
 							// class. The walk stops at a class-zero character.
 							for (int j = runs.ItemCount - 1; j >= 0; j--)
 							{
@@ -145,7 +144,7 @@ namespace Nevron.Nov.Internal
 								{
 									break;
 								}
-								else if (bracketClass <= insertRunClass)
+								else if (bracketClass < insertRunClass)
 								{
 									bracketClassInserted = true;
 									runs.Insert (j, open);
