@@ -249,8 +249,8 @@ namespace Nevron.Nov.Internal
 
 		#region static helper funcitons
 		/// <summary>
-		/// Counts a surrogate pair as one code point without checking that the second char is a low
-		/// surrogate.
+		/// Counts a surrogate pair as one code point. A high surrogate followed by any other char
+		/// counts as one, and that char is counted on its own.
 		/// </summary>
 		public static int CountCodePoints(char[] chars, ref int index, int count)
 		{
@@ -269,7 +269,10 @@ namespace Nevron.Nov.Internal
 				{
 					// Its a high surrogate, make sure we have a low surrogate
 					if (index < end)
-						index++;
+					{
+						if (chars[index] >= 0xdc00 && chars[index] <= unchecked((char)0xdfff))
+							index++;
+					}
 					else
 					{
 						// A trailing high surrogate is not counted and index is left on it, so a

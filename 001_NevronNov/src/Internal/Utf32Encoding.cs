@@ -86,9 +86,12 @@ namespace Nevron.Nov.Internal
 				{
 					if (charIndex <= end)
 					{
-						uint iTemp = chars[charIndex++];
+						uint iTemp = chars[charIndex];
 						if (iTemp >= 0xDC00 && iTemp <= 0xDFFF)
+						{
 							iChar = (iTemp - 0xDC00) + ((iChar - 0xD800) << 10) + 0x10000;
+							charIndex++;
+						}
 						else
 							iChar = (uint)fallback;
 					}
