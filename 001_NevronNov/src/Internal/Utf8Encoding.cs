@@ -168,7 +168,8 @@ namespace Nevron.Nov.Internal
 
 							continue;
 						}
-						// Bad surrogate pair, fallback
+						// Bad surrogate pair, fallback; the next char is encoded on its own
+						charIndex--;
 						c = this.FallbackCharacter;
 					}
 					else
