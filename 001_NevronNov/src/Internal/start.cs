@@ -451,7 +451,7 @@ namespace Nevron.Nov.Internal
         {
             BufferedStreamReader reader = CreateReader();
 
-            Offset = reader.ReadUInt16LE();
+            SlotIndex = reader.ReadUInt16BE();
             Flags = reader.ReadUInt16BE();
             ushort count = reader.ReadUInt16BE();
             Items = new ushort[count];
@@ -913,8 +913,11 @@ namespace Nevron.Nov.Internal
             ushort glyphCount = reader.ReadUInt16BE();
             ushort recordCount = reader.ReadUInt16BE();
 
-            InputGlyphs = new ushort[glyphCount];
-            for (int i = 0; i < glyphCount; i++)
+            // glyphCount includes the first position, which has no glyph stored.
+            int inputCount = glyphCount - 1;
+
+            InputGlyphs = new ushort[inputCount];
+            for (int i = 0; i < inputCount; i++)
             {
                 InputGlyphs[i] = reader.ReadUInt16BE();
             }
