@@ -674,7 +674,7 @@ namespace Nevron.Nov.TrueType
 							bitmap = glyph.CreateBitmap(variant);
 						}
 
-						double glyphTop = postOffsets[i] + baseline - glyph.Top * Layout.PixelScale;
+						double glyphTop = YOffsets[i] + baseline - glyph.Top * Layout.PixelScale;
 						double glyphBottom = glyphTop - bitmap.Height * Layout.PixelScale;
 
 						ascent = NMath.Max(ascent, glyphTop);
@@ -1155,6 +1155,7 @@ namespace Nevron.Nov.TrueType
 				subRun.NeedsShaping = NeedsShaping;
 				subRun.HasHiddenGlyphs = HasHiddenGlyphs;
 				subRun.IsReusable = IsReusable;
+				subRun.DefaultLevel = DefaultLevel;
 
 				int count = end - begin + 1;
 
@@ -2132,6 +2133,11 @@ namespace Nevron.Nov.TrueType
 							displacements[from] = -displacements[to];
 							displacements[to] = -val;
 						}
+
+						if (from == to)
+						{
+							displacements[from] = -displacements[from];
+						}
 					}
 				}
 				else
@@ -2594,7 +2600,7 @@ namespace Nevron.Nov.TrueType
 
 				for (int i = 0; i < count; i++)
 				{
-					slice.CopyGlyphFrom(this, i, glyphOrder[i]);
+					slice.CopyGlyphFrom(this, glyphOrder[i] - fromOffset, fromOffset + i);
 				}
 			}
 		}
