@@ -209,7 +209,10 @@ namespace Nevron.Nov.TrueType
             clipRect.Translate(offset2, 0);
             bitmap = ExternalCreateGlyph(size, glyphOutline, clipRect, settings);
             // Converts the origin back from tripled subpixel units to whole pixels.
-            bitmap.m_pntBitmapOrigin.X = (int)(bitmap.m_pntBitmapOrigin.X / 3d);
+            if (bitmap != null)
+            {
+              bitmap.m_pntBitmapOrigin.X = (int)(bitmap.m_pntBitmapOrigin.X / 3d);
+            }
             return bitmap;
           }
       }
