@@ -119,7 +119,7 @@ namespace Nevron.Nov.TrueType
 
     internal bool HasSymbolCharSet
     {
-      get { return m_CmapTable != null; }
+      get { return m_Symbol; }
     }
     internal NPanoseNumber PanoseNumber
     {
@@ -133,7 +133,7 @@ namespace Nevron.Nov.TrueType
     {
       get
       {
-        if (m_Symbol)
+        if (m_Symbol || m_CmapTable == null)
         {
           return false;
         }
