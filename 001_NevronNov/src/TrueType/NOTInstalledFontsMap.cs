@@ -292,7 +292,7 @@ namespace Nevron.Nov.TrueType
 			// Without case sensitivity the first family under the key wins, which is the first one
 			// installed with that spelling.
 			if (!caseSensitive)
-				return families[0];
+				return families.Length > 0 ? families[0] : null;
 
 			int length = families.Length;
 			for (int i = 0; i < length; i++)
