@@ -471,7 +471,7 @@ namespace Infragistics.Controls.Gauges
 		/// <summary>
 		/// Identifies the NeedleStartWidthRatio property.
 		/// </summary>
-        internal const string NeedleStartWidthRatioPropertyName = "NeedleStartWidth";
+        internal const string NeedleStartWidthRatioPropertyName = "NeedleStartWidthRatio";
 		public static readonly DependencyProperty NeedleStartWidthRatioProperty = DependencyProperty.Register(NeedleStartWidthRatioPropertyName,
             typeof(double), typeof(XamRadialGauge), new PropertyMetadata( double.NaN, delegate( DependencyObject o, DependencyPropertyChangedEventArgs e ) { ((XamRadialGauge)o).OnPropertyChanged( NeedleStartWidthRatioPropertyName, e.OldValue, e.NewValue ); } ) );
 
