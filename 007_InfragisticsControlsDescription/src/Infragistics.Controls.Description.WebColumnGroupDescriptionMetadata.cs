@@ -8,8 +8,8 @@ namespace Infragistics.Controls.Description
         private static System.Collections.Generic.Dictionary<string, string> _metadata;
 
         /// <summary>
-        /// Unlike the column version, this registers no nested types. Those come in only through
-        /// the module, which registers the base column first.
+        /// Like the column version, this registers its nested types, so the base column is
+        /// available whether or not registration goes through the module.
         /// </summary>
         private static void EnsureMetadata(Infragistics.Controls.Description.TypeDescriptionContext context)
         {
@@ -25,6 +25,7 @@ namespace Infragistics.Controls.Description
             }
 
             context.MarkSeen(_metadata);
+            Infragistics.Controls.Description.WebColumnDescriptionMetadata.Register(context);
         }
 
         internal static void FillMetadata(System.Collections.Generic.Dictionary<string, string> metadata)

@@ -6,8 +6,7 @@ namespace Infragistics.Controls.Description
     public class WebColumnGroupDescriptionModule
     {
         /// <summary>
-        /// The base column module is registered first, because the group metadata does not register
-        /// the column types itself.
+        /// The base column module is registered first, with the column types the group builds on.
         /// </summary>
         public static void Register(Infragistics.Controls.Description.TypeDescriptionContext context)
         {
