@@ -26,8 +26,9 @@ namespace Infragistics.Controls.Description
 				return;
 			}
 			context.MarkSeen(_metadata);
-			// Only the point type gets registered here. Because of that, SourcePane's split pane
-			// type is not pulled in by registering this type by itself.
+			// The base resize type is registered first so that SourcePane's split pane type is
+			// pulled in, followed by the point type.
+			WebFloatingPaneResizeEventArgsDescriptionMetadata.Register(context);
 			WebDockManagerPointDescriptionMetadata.Register(context);
 		}
 
