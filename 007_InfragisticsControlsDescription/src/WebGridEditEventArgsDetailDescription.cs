@@ -37,8 +37,8 @@ namespace Infragistics.Controls.Description
     { 
         private static Dictionary<String, String> _metadata;
         /// <summary>
-        /// No referenced types are registered here. The inherited property types are registered by
-        /// the edit-done detail's metadata class, not by this one.
+        /// The inherited property types are registered here by registering the edit-done detail's
+        /// metadata class, which registers them.
         /// </summary>
         private static void EnsureMetadata(TypeDescriptionContext context)
         {
@@ -52,6 +52,7 @@ namespace Infragistics.Controls.Description
         		return;
         	}
         	context.MarkSeen(_metadata);
+        	WebGridEditDoneEventArgsDetailDescriptionMetadata.Register(context);
         }
     
         internal static void FillMetadata(Dictionary<String, String> metadata)
