@@ -21,6 +21,7 @@ namespace Infragistics.Controls.Description
             // dictionary.
             if (context.HasMetadata(_metadata)) { return; }
             context.MarkSeen(_metadata);
+            WebContentPaneDescriptionMetadata.Register(context);
         }
         internal static void FillMetadata(Dictionary<string, string> metadata)
         {
