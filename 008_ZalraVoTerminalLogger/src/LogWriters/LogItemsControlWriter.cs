@@ -160,7 +160,7 @@ namespace ZalraVo.Terminal.Logger.LogWriters
 
                     // A batch larger than the cap keeps only the newest MaxItems entries; the rest
                     // are dropped at the Clear below.
-                    if (_itemsToAdd.Count > MaxItems)
+                    if (MaxItems > 0 && _itemsToAdd.Count > MaxItems)
                     {
                         countOfItemsToInsert = MaxItems;
                         itemsToInsert = _itemsToAdd.Take(MaxItems);
