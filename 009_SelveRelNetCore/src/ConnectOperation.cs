@@ -527,13 +527,15 @@ namespace SelveRel.Net.Core
         /// </summary>
         public void Execute(string address)
         {
+            var busyState = default(State?);
             lock (_stateLock)
             {
                 if (!TryChangeStateUnsafe(State.Idle, State.ResolvingDns))
                 {
-                    OnInvalidState();
-                    return;
+                    busyState = _state;
                 }
+                else
+                {
                 // Reset under the lock, together with leaving Idle, so Dispose cannot slip in
                 // between.
                 _idleEvent.Reset();
@@ -546,7 +548,11 @@ namespace SelveRel.Net.Core
                 {
                     OnConnectError(ex, "Execute");
                 }
+                }
             }
+
+            if (busyState != null)
+                OnCompleted?.Invoke(null, null, $"Invalid connector state: {busyState}");
         }
 
         /// <summary>
@@ -800,8 +806,7 @@ namespace SelveRel.Net.Core
                 OnConnectError($"Socks4: Invalid dst_ip length - {dstIpBytes.Length}");
                 return;
             }
-            // The address bytes are reversed before being written to DSTIP.
-            Array.Reverse(dstIpBytes);
+            // The address bytes are already in network order, as DSTIP expects.
 
             var request = new Socks4Request(new byte[Socks4Request.CalculateSize(_options.Username.Length)])
             {
