@@ -26,12 +26,13 @@ namespace SelveRel.Net.Core
 
         public MessageInfo FindMessageInfo(int id)
         {
-            if (id < 0 || id >= MessageInfoTable.Length)
+            if (id < 0)
             {
                 return null;
             }
 
-            return MessageInfoTable[id];
+            MessageInfo messageInfo = MessageInfoTable[id % MessageInfoTable.Length];
+            return messageInfo != null && messageInfo.Id == id ? messageInfo : null;
         }
     }
 }
