@@ -25,7 +25,7 @@ namespace SelveRel.Net.Core
 
         public override void Execute()
         {
-            connection_.sslStream_.BeginAuthenticateAsServer(connection_.options_.ServerCertificate, false, SslProtocols.Tls | SslProtocols.Tls11 | SslProtocols.Tls12, false,
+            connection_.sslStream_.BeginAuthenticateAsServer(connection_.options_.ServerCertificate, false, SslProtocols.Tls12, true,
                 onCompleteInternal_, null);
         }
 
