@@ -547,7 +547,7 @@ namespace SelveRel.Net.Core
 
         #region Constants
 
-        public const SslProtocols EnabledSslProtocols = SslProtocols.Tls12 | SslProtocols.Tls11 | SslProtocols.Tls;
+        public const SslProtocols EnabledSslProtocols = SslProtocols.Tls12;
 
         #endregion
 
