@@ -525,7 +525,7 @@ namespace SelveRel.Net.QuoteStore
 			Notification_Fields[0] = new SelveRel.Net.Core.FieldInfo(8, "Id", SelveRel.Net.Core.FieldType.Guid);
 			Notification_Fields[1] = new SelveRel.Net.Core.FieldInfo(16, "Type", NotificationType);
 			Notification_Fields[2] = new SelveRel.Net.Core.FieldInfo(20, "Severity", NotificationSeverity);
-			Notification_Fields[3] = new SelveRel.Net.Core.FieldInfo(24, "Text", SelveRel.Net.Core.FieldType.Guid);
+			Notification_Fields[3] = new SelveRel.Net.Core.FieldInfo(24, "Text", SelveRel.Net.Core.FieldType.String);
 			Notification_Fields[3].Optional = true;
 
 			// Notification has no parent and carries its own Id, not a RequestId.
