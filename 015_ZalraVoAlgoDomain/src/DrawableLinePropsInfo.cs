@@ -137,9 +137,9 @@ public sealed partial class DrawableLinePropsInfo : pb::IMessage<DrawableLinePro
     if (colorArgb_ != null) {
       _single_colorArgb_codec.WriteTagAndValue(ref output, ColorArgb);
     }
-    // A Thickness of 0 is never written. A receiver then keeps its constructor default of 1, so 0
-    // does not survive a round trip.
-    if (Thickness != 0) {
+    // Thickness is always written, including 0. A receiver would otherwise keep its constructor
+    // default of 1.
+    {
       // Tag 16 is field 2 with wire type 0 (varint). Tag 24 below is field 3, also varint.
       output.WriteRawTag(16);
       output.WriteUInt32(Thickness);
@@ -160,7 +160,7 @@ public sealed partial class DrawableLinePropsInfo : pb::IMessage<DrawableLinePro
     if (colorArgb_ != null) {
       size += _single_colorArgb_codec.CalculateSizeWithTag(ColorArgb);
     }
-    if (Thickness != 0) {
+    {
       // One byte for the tag plus the varint length of the value.
       size += 1 + pb::CodedOutputStream.ComputeUInt32Size(Thickness);
     }
@@ -179,9 +179,8 @@ public sealed partial class DrawableLinePropsInfo : pb::IMessage<DrawableLinePro
       return;
     }
     if (other.colorArgb_ != null) {
-      // A present 0 overwrites only an unset colour. For example, target 5 merged with source 0
-      // stays 5, while target null merged with source 0 becomes 0.
-      if (colorArgb_ == null || other.ColorArgb != 0) {
+      // A present colour, including 0, overwrites the target.
+      {
         ColorArgb = other.ColorArgb;
       }
     }
@@ -213,8 +212,8 @@ public sealed partial class DrawableLinePropsInfo : pb::IMessage<DrawableLinePro
         // nested message.
         case 10: {
           uint? value = _single_colorArgb_codec.Read(ref input);
-          // Same rule as merging: a decoded 0 does not replace an existing colour.
-          if (colorArgb_ == null || value != 0) {
+          // Same rule as merging: a decoded colour, including 0, replaces the existing one.
+          {
             ColorArgb = value;
           }
           break;
