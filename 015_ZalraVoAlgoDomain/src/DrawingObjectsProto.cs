@@ -686,8 +686,8 @@ namespace ZalraVo.Algo.Domain {
           }
           case 18: {
             uint? value = _single_defaultColorArgb_codec.Read(ref input);
-            // A wrapped 0 replaces only a null color, as in MergeFrom.
-            if (defaultColorArgb_ == null || value != 0) {
+            // A wrapped value read from the wire, including 0, replaces the constructor's default.
+            if (value != null) {
               DefaultColorArgb = value;
             }
             break;
@@ -704,8 +704,8 @@ namespace ZalraVo.Algo.Domain {
           }
           case 42: {
             string value = _single_defaultFontFamily_codec.Read(ref input);
-            if (defaultFontFamily_ == null || value != "") {
-              // A wrapped "" replaces only a null font family.
+            if (value != null) {
+              // A wrapped value read from the wire, including "", replaces the constructor's default.
               DefaultFontFamily = value;
             }
             break;
