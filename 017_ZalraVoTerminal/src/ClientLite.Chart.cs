@@ -232,9 +232,9 @@ namespace ZalraVo.Terminal
 
             e.Items.Clear();
 
-            // One MenuItem style is looked up once and shared by every item. If no such style
-            // exists, it is null and the items fall back to the default look.
-            var style = Application.Current.TryFindResource(typeof(MenuItem)) as Style;
+            // One MenuItem style key is shared by every item. If no such style
+            // exists, the items fall back to the default look.
+            var style = typeof(MenuItem);
 
             var chart = cp.Content as NevronStockPageControl;
             if (chart != null)
