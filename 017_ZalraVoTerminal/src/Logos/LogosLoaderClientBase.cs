@@ -271,11 +271,11 @@ namespace ZalraVo.Terminal.Logos
                     {
                         // The target is deleted before the move because File.Move without
                         // overwrite throws if the target exists.
-                        if (File.Exists(targetFile))
+                        if (File.Exists(sourceFile) && File.Exists(targetFile))
                             File.Delete(targetFile);
 
                         // A missing source is skipped silently, so a file that was never
-                        // downloaded leaves the deleted target absent.
+                        // downloaded leaves the existing target in place.
                         if (File.Exists(sourceFile))
                             File.Move(sourceFile, targetFile);
                     }
