@@ -113,6 +113,12 @@ namespace ZalraVo.Terminal.Update
                                 case NewUpdateRestartDialog.RestartDialogResult.Restart:
                                     // Arguments as passed: 10000, true, true;
                                     // UpdateAfterCloseAsync passes 5000, false, true.
+                                    if (_updatePlugin == null)
+                                    {
+                                        _waitingForRestart = false;
+                                        break;
+                                    }
+
                                     await _updatePlugin.StartUpdateAsync(10000, true, true);
                                     _doNotKillUpdatePlugin = true;
                                     _updateAfterClose = false;
@@ -127,7 +133,8 @@ namespace ZalraVo.Terminal.Update
                                 // stops the agent.
                                 default:
                                     _waitingForRestart = false;
-                                    await _updatePlugin.ShutdownAgentAsync();
+                                    if (_updatePlugin != null)
+                                        await _updatePlugin.ShutdownAgentAsync();
                                     break;
                             }
                         }
@@ -332,7 +339,7 @@ namespace ZalraVo.Terminal.Update
         {
             using (await _updatePluginLocker.LockAsync())
             {
-                if (_updateAfterClose)
+                if (_updateAfterClose && _updatePlugin != null)
                     await _updatePlugin.StartUpdateAsync(5000, false, true);
             }
         }
