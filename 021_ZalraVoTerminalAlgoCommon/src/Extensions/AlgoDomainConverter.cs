@@ -227,9 +227,9 @@ namespace ZalraVo.Terminal.AlgoCommon.Extensions
             if (accountInfo == null)
                 return null;
 
-            // For Net accounts the balance is passed as null rather than zero. The net accounting
+            // For Cash accounts the balance is passed as null rather than zero. The cash accounting
             // type carries no single balance.
-            return new AccountInfo(balance: accountInfo.AccountingType == AccountingType.Net ? null : (double)accountInfo.Balance, accountInfo.BalanceCurrency, accountInfo.Assets?.Select(a => a.ToAlgo()) ?? Enumerable.Empty<AssetInfo>())
+            return new AccountInfo(balance: accountInfo.AccountingType == AccountingType.Cash ? null : (double)accountInfo.Balance, accountInfo.BalanceCurrency, accountInfo.Assets?.Select(a => a.ToAlgo()) ?? Enumerable.Empty<AssetInfo>())
             {
                 Id = accountInfo.AccountId.ToString(),
                 Leverage = accountInfo.Leverage,
@@ -242,9 +242,9 @@ namespace ZalraVo.Terminal.AlgoCommon.Extensions
             if (accountInfo == null)
                 return null;
 
-            // This applies the same Net rule as the overload above, but takes the balance and
+            // This applies the same Cash rule as the overload above, but takes the balance and
             // assets from the caller instead of from accountInfo.
-            return new AccountInfo(balance: accountInfo.AccountingType == AccountingType.Net ? null : balance, accountInfo.BalanceCurrency, assets?.Select(a => a.ToAlgo()) ?? Enumerable.Empty<AssetInfo>())
+            return new AccountInfo(balance: accountInfo.AccountingType == AccountingType.Cash ? null : balance, accountInfo.BalanceCurrency, assets?.Select(a => a.ToAlgo()) ?? Enumerable.Empty<AssetInfo>())
             {
                 Id = accountInfo.AccountId.ToString(),
                 Leverage = accountInfo.Leverage,
