@@ -370,7 +370,7 @@ namespace ZalraVo.Terminal.AssetHistory.ViewModels
                             return (-fillVolume.ToDecimalWithTrailingZeros(_symbol.ProfitCurrencyPrecision));
                         }
                         else
-                            return (decimal)(fillVolume);
+                            return (decimal)(-fillVolume);
                     }
                 }
                 else
