@@ -43,9 +43,8 @@ namespace ZalraVo.Terminal.BusinessAdapter.FDKOfflineSource
 
         private void DispatchRequestStatus(RequestStatusEventArgs e)
         {
-            // Raised without a null check, so a status arriving before anyone subscribes to
-            // RequestStatusEvent throws NullReferenceException on the feed's background task.
-            RequestStatusEvent(this, e);
+            // A status arriving before anyone subscribes to RequestStatusEvent is dropped.
+            RequestStatusEvent?.Invoke(this, e);
         }
 
         public bool IsActive => throw new NotImplementedException();
