@@ -72,9 +72,9 @@ namespace ZalraVo.Terminal.BusinessAdapter.FDKSource
 
             res.Symbol = tick.Symbol;
             res.CreatingTime = tick.Time;
-            // Any known tick type marks the quote as indicative; only Unknown leaves the flag
-            // false.
-            res.IndicativeTick = tick.TickType != Common.BusinessObjects.TickType.Unknown;
+            // Only an Unknown tick type marks the quote as indicative; any known type leaves the
+            // flag false.
+            res.IndicativeTick = tick.TickType == Common.BusinessObjects.TickType.Unknown;
             res.TickType = GetTickType(tick.TickType);
 
             // A missing side leaves its list empty instead of adding a zero-priced entry.
