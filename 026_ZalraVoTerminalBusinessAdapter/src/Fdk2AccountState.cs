@@ -73,10 +73,15 @@ namespace ZalraVo.Terminal.BusinessAdapter
         {
             var dataFeed = feed as DataFeed;
             var dataTrade = trade as DataTrade;
-            // If either source is not the expected FDK type, no calculator is created and the
-            // methods that read _stateCalc.Calculator directly will throw.
+            // If either source is not the expected FDK type, no calculator is created.
             if ((dataFeed != null) && (dataTrade != null))
             {
+                if (_stateCalc != null)
+                {
+                    _stateCalc.CalculatorException -= OnCalculatorException;
+                    _stateCalc.StateInfoChanged -= OnStateInfoChanged;
+                    _stateCalc.Dispose();
+                }
                 _stateCalc = new StateCalculator(dataTrade, dataFeed, _subscriptionController);
                 _stateCalc.StateInfoChanged += OnStateInfoChanged;
                 _stateCalc.CalculatorException += OnCalculatorException;
@@ -506,7 +511,7 @@ namespace ZalraVo.Terminal.BusinessAdapter
         /// </summary>
         public TradeRequestValidationResult ValidateNewOrderMargin(NewOrderRequest request)
         {
-            var calc = _stateCalc.Calculator;
+            var calc = _stateCalc?.Calculator;
             if (calc == null)
                 return CalculatorNotReadyValidationResult;
 
@@ -532,7 +537,7 @@ namespace ZalraVo.Terminal.BusinessAdapter
         /// </summary>
         public TradeRequestValidationResult ValidateNewOrdersMargin(List<NewOrderRequest> requests)
         {
-            var calc = _stateCalc.Calculator;
+            var calc = _stateCalc?.Calculator;
             if (calc == null)
                 return CalculatorNotReadyValidationResult;
 
@@ -559,7 +564,7 @@ namespace ZalraVo.Terminal.BusinessAdapter
 
         public TradeRequestValidationResult ValidateModifyOrderMargin(ModifyOrderRequest request)
         {
-            var calc = _stateCalc.Calculator;
+            var calc = _stateCalc?.Calculator;
             if (calc == null)
                 return CalculatorNotReadyValidationResult;
 
@@ -642,12 +647,15 @@ namespace ZalraVo.Terminal.BusinessAdapter
             {
                 var currency = CashBalanceCurrency;
                 StateInfo stateInfo = null;
-                if (_stateCalc != null && _tradingData != null && _tradingData.AccountInfo != null &&
+                if (_tradingData != null && _tradingData.AccountInfo != null &&
                     _tradingData.AccountInfo.AccountingType == AccountingType.Cash && !string.IsNullOrEmpty(currency))
                 {
-                    var calc = _stateCalc.Calculator;
+                    var calc = _stateCalc?.Calculator;
                     if (calc == null)
+                    {
+                        _isUpdateCashBalanceCurrencyWhenInitialized = true;
                         return;
+                    }
                     lock (calc)
                     {
                         if (calc.IsInitialized)
