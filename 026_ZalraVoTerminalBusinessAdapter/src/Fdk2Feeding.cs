@@ -407,6 +407,9 @@ namespace ZalraVo.Terminal.BusinessAdapter
             // are not counted for new-day detection.
             if (IsTickEmpty(e)) return;
 
+            var tickArriveTime = DateTime.UtcNow;
+            DetectQuoteDelay(tickArriveTime, tickArriveTime, e.Tick);
+
             var tickEventArgs = new QuotesEventArgs();
             tickEventArgs.Tick = Fdk2Converter.ToClientFeedTick(e.Tick);
             // FDK delivers UTC. Every tick handed to subscribers is shifted to TradeTimeKind using
@@ -2534,7 +2537,8 @@ namespace ZalraVo.Terminal.BusinessAdapter
         /// Pattern shared by all throttled server calls: wait until the local throttling counter
         /// allows a request, checking the connection each time so a disconnect stops the wait with
         /// NcylaNixionException. A throttling reject from the server leads to a short sleep and a
-        /// retry. Any other reject ends the loop and returns the initial value, and other
+        /// retry. Any other reject ends the loop and returns the initial value (the void
+        /// MakeRequestUsingThrottling passes it to the caller instead), and other
         /// exceptions go to the caller.
         /// </summary>
         private HistoryInfo GetQuotesHistoryInfoWithThrottling(string symbol, bool level2)
@@ -2974,6 +2978,8 @@ namespace ZalraVo.Terminal.BusinessAdapter
                         Thread.Sleep(ThrottlingCounter.DefaultSleepMs);
                         CheckConnection();
                     }
+                    else
+                        throw;
                 }
             } while (requestAgain);
         }
