@@ -1,3 +1,4 @@
+using System;
 using System.Threading.Tasks;
 using System.Collections.Generic;
 
@@ -38,8 +39,23 @@ namespace ZalraVo.Terminal.BusinessAdapter
 
         public void WaitForIdle()
         {
+            Task[] ops;
             lock (_operations)
-                _operations.Clear();
+                ops = _operations.ToArray();
+
+            try
+            {
+                Task.WaitAll(ops);
+            }
+            catch (AggregateException)
+            {
+            }
+
+            lock (_operations)
+            {
+                foreach (var op in ops)
+                    _operations.Remove(op);
+            }
         }
 
         public bool IsStop
