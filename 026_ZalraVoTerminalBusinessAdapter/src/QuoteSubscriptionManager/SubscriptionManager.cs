@@ -331,7 +331,7 @@ namespace ZalraVo.Terminal.BusinessAdapter.QuoteSubscriptionManager
 
         /// <summary>
         /// Stops the timer for the duration of delivery, so runs never overlap; it is restarted
-        /// only if delivery throws nothing.
+        /// after delivery, even if delivery throws.
         /// </summary>
         private void TickUpdateTimerOnElapsed(object sender, ElapsedEventArgs elapsedEventArgs)
         {
@@ -403,12 +403,15 @@ namespace ZalraVo.Terminal.BusinessAdapter.QuoteSubscriptionManager
                     QuoteTimeEvent?.Invoke(this, new DateEventArgs() { Date = syncTime.Value });
                 }
 
-                // Null once Dispose has run, so the timer is not restarted afterwards.
-                _tickUpdateTimer?.Start();
             }
             catch
             {
                 // Timer callback is resilient to any exception type
+            }
+            finally
+            {
+                // Null once Dispose has run, so the timer is not restarted afterwards.
+                _tickUpdateTimer?.Start();
             }
         }
 
