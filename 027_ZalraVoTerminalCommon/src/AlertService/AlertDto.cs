@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 
 namespace ZalraVo.Terminal.Common.AlertService
 {
@@ -49,7 +50,7 @@ namespace ZalraVo.Terminal.Common.AlertService
 
     /// <summary>
     /// Null matches only null. Otherwise equal length and pairwise Equals in order, so reordered
-    /// elements differ. Elements of local must be non-null.
+    /// elements differ.
     /// </summary>
     private bool ArrayEquals<T>(T[] local, T[] other)
     {
@@ -63,7 +64,7 @@ namespace ZalraVo.Terminal.Common.AlertService
 
       for(int i = 0; i < local.Length; ++i)
       {
-        if (!local[i].Equals(other[i]))
+        if (!EqualityComparer<T>.Default.Equals(local[i], other[i]))
           return false;
       }
 
