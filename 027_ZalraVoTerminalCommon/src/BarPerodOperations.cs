@@ -241,7 +241,7 @@ namespace ZalraVo.Terminal.Common
                
                 case BarPeriod.MN1:
                 
-                    return (int)259200;
+                    return (int)2592000;
               
                 default:
                     return (int)1;
