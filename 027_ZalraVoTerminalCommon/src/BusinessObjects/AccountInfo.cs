@@ -49,6 +49,8 @@ namespace ZalraVo.Terminal.Common.BusinessObjects
         {
 			// Derived, not stored on read; e.g. Balance 10 and LockedVolume 4 give 6 available.
 			get => Balance - LockedVolume;
+			// Incoming values are ignored; the amount is always derived.
+			private set { }
         }
 
 
