@@ -1953,9 +1953,9 @@ namespace ZalraVo.Terminal.Common.BusinessObjects
             if (_alertAction != other._alertAction)
                 return false;
 
-            // The guard uses OR, so alerts of different types pass it whenever both are or both
-            // are not time alerts; the comparison below then branches on this alert's type only.
-            if (_alertType == other._alertType || IsTimeCondition == other.IsTimeCondition)
+            // The guard requires both alerts to have the same type; the comparison below then
+            // branches on this alert's type only.
+            if (_alertType == other._alertType && IsTimeCondition == other.IsTimeCondition)
             {
                 // Order-status alerts are compared by order id, or by symbol unique name for net
                 // positions, plus order condition; all other types compare timeout, iteration
