@@ -55,5 +55,15 @@ namespace ZalraVo.Terminal.Common.BusinessObjects
                 LineName == other.LineName &&
                 WindowId == other.WindowId;
         }
+
+        public override bool Equals(object? obj)
+        {
+            return Equals(obj as AlertChartIndicator);
+        }
+
+        public override int GetHashCode()
+        {
+            return HashCode.Combine(ChartName, ChartTitle, IndicatorGuid, IndicatorName, LineId, LineName, WindowId);
+        }
     }
 }
