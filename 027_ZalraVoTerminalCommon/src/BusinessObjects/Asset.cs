@@ -62,6 +62,7 @@ namespace ZalraVo.Terminal.Common.BusinessObjects
                 Rate = Rate,
                 Volume = Volume,
                 LockedVolume = LockedVolume,
+                RateToAsset = RateToAsset,
                 RateToAssetPrecision = RateToAssetPrecision
             };
         }
