@@ -52,7 +52,7 @@ namespace ZalraVo.Terminal.Common.BusinessObjects
     /// </summary>
     public double MinutesInRange
     {
-      get { return (End - Start).TotalMinutes; }
+      get { return Start < End ? (End - Start).TotalMinutes : (End - Start).TotalMinutes + MinutesInDay; }
     }
 
     public override string ToString()
