@@ -151,6 +151,9 @@ namespace ZalraVo.Terminal.Common
                 if (addArray == null || addArray.Count() <= 0)
                     return;
 
+                if (addArray.Count() > _maxCapacity)
+                    addArray = addArray.Skip(addArray.Count() - _maxCapacity).ToList();
+
                 // Trims the oldest items to stay within _maxCapacity.
                 if (_maxCapacity < addArray.Count() + Count)
                     RemoveRange(0, addArray.Count() + Count - _maxCapacity);
@@ -316,7 +319,7 @@ namespace ZalraVo.Terminal.Common
             {
                 TruncateArrays(_maxCapacity);
 
-                notifyArg = new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Add, new[] { item }, 0);
+                notifyArg = new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Add, new[] { item }, Count);
                 base.Add(item);
             }
             finally
@@ -355,9 +358,14 @@ namespace ZalraVo.Terminal.Common
             get
             {
                 ReadLock();
-                var elm = this[0];
-                ReadUnlock();
-                return elm;
+                try
+                {
+                    return this[0];
+                }
+                finally
+                {
+                    ReadUnlock();
+                }
             }
         }
 
