@@ -52,6 +52,8 @@ namespace ZalraVo.Terminal.Common
             TArg arg;
             lock (_sync)
             {
+                if (_disposed)
+                    return;
                 var now = DateTime.UtcNow;
                 // If less than one interval has passed since the last call, the timer is armed
                 // again for a full interval instead of for the time left, so the delay can stretch
