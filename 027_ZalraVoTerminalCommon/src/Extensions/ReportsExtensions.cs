@@ -10,13 +10,13 @@ namespace ZalraVo.Terminal.Common.Extensions
     {
         /// <summary>
         /// A limit with ImmediateOrCancel and an IoC order both show as Market. StopLimit, and any
-        /// non-position order whose initial type is Unknown, report the initial type; everything
+        /// non-position order whose initial type is Market, report the initial type; everything
         /// else keeps its own type.
         /// </summary>
         public static OrderType GetOrderType(this TradeTransaction transaction)
         {
             return transaction.OrderType == OrderType.Limit && transaction.ImmediateOrCancel || transaction.OrderType == OrderType.IoC ? OrderType.Market :
-                transaction.OrderType == OrderType.StopLimit || (transaction.OrderType != OrderType.Position && transaction.InitialOrderType == OrderType.Unknown) ? transaction.InitialOrderType : transaction.OrderType;
+                transaction.OrderType == OrderType.StopLimit || (transaction.OrderType != OrderType.Position && transaction.InitialOrderType == OrderType.Market) ? transaction.InitialOrderType : transaction.OrderType;
         }
 
         public static string GetTypeString(this TradeTransaction transaction)
