@@ -110,7 +110,7 @@ namespace ZalraVo.Terminal.Common
             {
                 _completed = true;
 
-                if (_queue.Count == 0)
+                if (_queue.Count == 0 && !_pending)
                     _completion.TrySetResult(this);
             }
 
