@@ -313,9 +313,9 @@ namespace ZalraVo.Terminal.Common
             // The result rounds away from the trader: up for buys and down for sells, to the given
             // number of digits. Example: 10.333 with 2 digits rounds up to 10.34.
             if (isRoundUp)
-                res = (Math.Ceiling(res * (double)denominator)) / (double)denominator;
+                res = (double)(Math.Ceiling((decimal)res * denominator) / denominator);
             else
-                res = (Math.Floor(res * (double)denominator)) / (double)denominator;
+                res = (double)(Math.Floor((decimal)res * denominator) / denominator);
 
             return res;
         }
