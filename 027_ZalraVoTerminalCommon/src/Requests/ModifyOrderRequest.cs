@@ -79,9 +79,9 @@ namespace ZalraVo.Terminal.Common.Requests
         {
             StringBuilder sb = new StringBuilder();
             sb.Append(base.ToString());
-            // OrderId.Value throws when OrderId is null, so every logged request needs an id,
-            // including those built with the empty constructor.
-            sb.AppendFormat(" (OrderId={0}", this.OrderId.Value);
+            // OrderId is logged as is, so a request without an id, such as one built with the
+            // empty constructor, shows it empty.
+            sb.AppendFormat(" (OrderId={0}", this.OrderId);
             sb.AppendFormat(", Symbol={0}", this.Symbol);
             sb.AppendFormat(", Type={0}", this.Type);
             sb.AppendFormat(", Side={0}", this.Side);
