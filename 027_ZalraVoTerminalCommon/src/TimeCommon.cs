@@ -51,7 +51,7 @@ namespace ZalraVo.Terminal.Common
             // not carry over here. Result: "dd.MM.yyyy HH:mm:ss".
             DateTimeOutputFormat = DateOutputFormat + " " + TimeOutputFormat;
             DateTimeOutputFormat2 = DateOutputFormat + " HH:mm";
-            DateTimeOutputFormat3 = DateOutputFormat + " hh.mm";
+            DateTimeOutputFormat3 = DateOutputFormat + " HH.mm";
             GraphTimeCursorOutputFormat = "dd.MM HH:mm:ss.FFFF";
             GraphFirstTimeOutputFormat = "dd.MM.yyyy";
             GraphTimeOutputFormat = "dd.MM HH:mm";
