@@ -63,6 +63,7 @@ namespace ZalraVo.Terminal.Common.Validators
             // flag.
             lock (_validationLock)
             {
+                _isValidationSuccess = false;
                 HttpWebRequest request = null;
                 try
                 {
