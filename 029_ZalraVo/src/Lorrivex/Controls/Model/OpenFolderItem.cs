@@ -97,6 +97,9 @@ namespace Lorrivex.Controls.Model
             catch (DirectoryNotFoundException)
             {
             }
+            catch (System.IO.IOException)
+            {
+            }
 
             return new ReadOnlyCollection<OpenFolderItem>(new List<OpenFolderItem>(folders));
         }
