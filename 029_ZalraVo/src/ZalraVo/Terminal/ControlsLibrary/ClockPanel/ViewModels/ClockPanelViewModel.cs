@@ -266,9 +266,9 @@ namespace ZalraVo.Terminal.ControlsLibrary.ClockPanel.ViewModels
         private void Update()
         {
             // The timer is stopped while the clocks update and restarted afterwards, so the next
-            // tick comes a full interval after the update finishes. Calling Update after Reset
-            // would fail because the timer is then null.
-            _timer.Stop();
+            // tick comes a full interval after the update finishes. After Reset, or before Init,
+            // the timer is null and is neither stopped nor started.
+            _timer?.Stop();
 
             lock (_locker)
             {
@@ -278,7 +278,7 @@ namespace ZalraVo.Terminal.ControlsLibrary.ClockPanel.ViewModels
                 }
             }
 
-            _timer.Start();
+            _timer?.Start();
         }
     }
 }
