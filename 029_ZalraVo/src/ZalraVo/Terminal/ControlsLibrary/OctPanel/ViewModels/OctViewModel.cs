@@ -72,6 +72,7 @@ namespace ZalraVo.Terminal.ControlsLibrary.OctPanel.ViewModels
             // constructor, on symbol change and on account info updates. The account info callback
             // may be unset, and then null is passed.
             VolumeToolTipVM = new VolumeToolTipViewModel(_dm.Symbol, _dm.GetAccountInfoCallBack?.Invoke(), false);
+            RaisePropertyChanged(() => VolumeToolTipVM);
         }
 
         void UpdateSymbolToolTip()
