@@ -415,7 +415,7 @@ namespace ZalraVo.Terminal.Core.ViewModels
             }
         }
 
-        private string _dateTimeFormat = "dd.MM.yyyy hh:mm";
+        private string _dateTimeFormat = "dd.MM.yyyy HH:mm";
         public string DateTimeFormat
         {
             get { return _dateTimeFormat; }
@@ -501,7 +501,7 @@ namespace ZalraVo.Terminal.Core.ViewModels
 
                 Model.Expired = value;
                 RaisePropertyChanged(ExpiredPropertyName);
-                RaisePropertyChanged("ExpiredAsString");
+                RaisePropertyChanged(() => ExpirationAsString);
             }
         }
 
