@@ -308,7 +308,14 @@ namespace ZalraVo.Terminal.DataModel.Components
                             {
                                 Task.Factory.StartNew(() =>
                                 {
-                                    alertsToRemoveOrDisableCloned.ForEach((e) => DispatchAlertModified(e));
+                                    if (Config.Instance.AlertsConfig.RemoveOldOrderAlerts)
+                                    {
+                                        alertsToRemoveOrDisableCloned.ForEach((e) => DispatchAlertRemoved(e));
+                                    }
+                                    else
+                                    {
+                                        alertsToRemoveOrDisableCloned.ForEach((e) => DispatchAlertModified(e));
+                                    }
                                 });
                             }
 
