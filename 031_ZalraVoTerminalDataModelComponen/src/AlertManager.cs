@@ -331,8 +331,6 @@ namespace ZalraVo.Terminal.DataModel.Components
                 {
                     Alerts.Remove(removedAlert);
                     RemoveQuoteAlertUnsafe(removedAlert);
-                    AlertsUpdatedEvent?.Invoke(new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Remove,
-                        new List<Alert> { removedAlert }));
                     if (_isAccountStateInfoRequired)
                         _isAccountStateInfoRequired = Alerts.Any(a => a.IsAccountStateInfoAlert());
                 }
