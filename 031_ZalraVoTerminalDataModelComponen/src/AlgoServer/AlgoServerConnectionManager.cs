@@ -77,11 +77,15 @@ namespace ZalraVo.Terminal.DataModel.Components.AlgoServer
 
             _machine.Configure(AlgoServerStates.Connecting)
                 .OnEntry(() => StartConnecting())
+                .Permit(Triggers.Disconnect, AlgoServerStates.Disconnecting)
                 .Permit(Triggers.Connected, AlgoServerStates.Connected)
                 .Permit(Triggers.Disconnected, AlgoServerStates.Disconnected);
 
+            // A connect still in flight when the disconnect came reports Online later; the client
+            // ignores a disconnect until then, so it is asked again.
             _machine.Configure(AlgoServerStates.Disconnecting)
                 .OnEntry(() => StartDisconnecting())
+                .PermitReentry(Triggers.Connected)
                 .Permit(Triggers.Disconnected, AlgoServerStates.Disconnected);
 
             _machine.Configure(AlgoServerStates.Connected)
@@ -211,13 +215,13 @@ namespace ZalraVo.Terminal.DataModel.Components.AlgoServer
             return _syncContext.Invoke(() =>
             {
                 IsReconnectRequired = false;
-                // Checked first because Disconnect is only permitted from Connected; while
-                // Disconnected or Connecting only the retry flag is cleared.
+                // Checked first because Disconnect is only permitted from Connected or Connecting;
+                // while Disconnected only the retry flag is cleared.
                 if (_machine.CanFire(Triggers.Disconnect))
                     _machine.Fire(Triggers.Disconnect);
 
-                // From Connecting this waits for the client to report Offline or Online; if it
-                // goes Online the task stays pending until a later disconnect.
+                // From Connecting or Connected this waits for the client to report Offline after
+                // the disconnect.
                 return _stateTracker.WaitAsync(s => s == AlgoServerStates.Disconnected);
             });
         }
