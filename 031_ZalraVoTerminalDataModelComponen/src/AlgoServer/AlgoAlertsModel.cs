@@ -8,8 +8,7 @@ namespace ZalraVo.Terminal.DataModel.Components.AlgoServer
 {
     /// <summary>
     /// Passes the alerts an algo server sends on to the alert views, tagged with the server's
-    /// name. The views stay subscribed across a reconnect: disposing it (on disconnect) keeps
-    /// their handlers.
+    /// name. The views stay subscribed across a reconnect: it is disposed only at shutdown.
     /// </summary>
     internal class AlgoAlertsModel : IAlgoAlertsModel, IDisposable
     {

@@ -796,6 +796,7 @@ namespace ZalraVo.Terminal.DataModel.Components.AlgoServer
                 _connection.StateChangedEvent -= ConnectionOnStateChanged;
                 _connection.ReconnectionStateChangedEvent -= ConnectionOnReconnectionStateChangedEvent;
                 _connection.Dispose();
+                _syncContext.Invoke(() => _alertsModel.Dispose());
             }
             catch (Exception ex)
             {
@@ -874,7 +875,6 @@ namespace ZalraVo.Terminal.DataModel.Components.AlgoServer
                     // other IAlgoBot types are skipped.
                     _bots.Values.ForEach(bot => (bot as AlgoBotModel)?.Dispose());
                     _bots.Clear();
-                    _alertsModel.Dispose();
                     _algoPluginIdProvider.Reset();
                     _apiMetadata = null;
                     _mappings = null;
