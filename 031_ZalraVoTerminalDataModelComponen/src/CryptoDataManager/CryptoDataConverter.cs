@@ -58,6 +58,8 @@ namespace ZalraVo.Terminal.DataModel.Components.CryptoDataManager
         private static CryptoAssetExtendedLinks ToLinksExtended(this List<CdsLinksExtended> inputLinks)
         {
             var links = new CryptoAssetExtendedLinks();
+            if (inputLinks == null)
+                return links;
 
             // Type matching is exact and case-sensitive.
             var messageBoardLink = inputLinks.FirstOrDefault(l => l.Type == MessageBoardKey);
