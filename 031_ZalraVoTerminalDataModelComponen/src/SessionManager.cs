@@ -326,6 +326,15 @@ namespace ZalraVo.Terminal.DataModel.Components
                     return false;
                 }
 
+                // A running adapter is stopped here, after the single notification, so the
+                // reason and the change event are computed against the previous login.
+                if (_businessAdapter.IsActive)
+                {
+                    if (!LogOut())
+                        return false;
+                    _isLogOut = false;
+                }
+
                 LoginInfo prevLogin = _currentLogin;
                 _currentLogin = login;
 
