@@ -716,6 +716,8 @@ namespace ZalraVo.Terminal.DataModel.Components.TraidingData
             var lst = new List<ItemsUpdatedEventArgs<Order>>();
             isPortfolioSymbolsChanged = false;
             WriteLock();
+            try
+            {
             // Deletes run before modifies and adds so that an order missing from the mass report
             // is dropped from the local copy first. The modify and add steps then only see orders
             // the report still contains.
@@ -770,7 +772,11 @@ namespace ZalraVo.Terminal.DataModel.Components.TraidingData
             // A copy is taken under the write lock so the dispatcher callback gets a stable
             // snapshot that later reports cannot change.
             portfolioSymbols = new HashSet<string>(_portfolioSymbols);
-            WriteUnlock();
+            }
+            finally
+            {
+                WriteUnlock();
+            }
 
             return lst;
         }
