@@ -53,14 +53,14 @@ namespace ZalraVo.Terminal.DataModel.Components.Validation
                 }
                 else if (order.StopLoss.Value > 0m)
                 {
-                    // Price.Value is read without a HasValue check, so a stop order with no Price
-                    // and a positive stop loss throws here instead of returning a flag.
-                    if (order.Side == OrderSide.Buy && order.StopLoss.Value > order.Price.Value)
+                    // With no Price, e.g. a stop order, there is nothing to compare against and
+                    // the side check is skipped.
+                    if (order.Price.HasValue && order.Side == OrderSide.Buy && order.StopLoss.Value > order.Price.Value)
                     {
                         state |= OrderValidationState.InvalidStopLoss;
                     }
 
-                    if (order.Side == OrderSide.Sell && order.StopLoss.Value < order.Price.Value)
+                    if (order.Price.HasValue && order.Side == OrderSide.Sell && order.StopLoss.Value < order.Price.Value)
                     {
                         state |= OrderValidationState.InvalidStopLoss;
                     }
@@ -77,12 +77,12 @@ namespace ZalraVo.Terminal.DataModel.Components.Validation
                 }
                 else if (order.TakeProfit.Value > 0m)
                 {
-                    if (order.Side == OrderSide.Buy && order.TakeProfit.Value < order.Price.Value)
+                    if (order.Price.HasValue && order.Side == OrderSide.Buy && order.TakeProfit.Value < order.Price.Value)
                     {
                         state |= OrderValidationState.InvalidTakeProfit;
                     }
 
-                    if (order.Side == OrderSide.Sell && order.TakeProfit.Value > order.Price.Value)
+                    if (order.Price.HasValue && order.Side == OrderSide.Sell && order.TakeProfit.Value > order.Price.Value)
                     {
                         state |= OrderValidationState.InvalidTakeProfit;
                     }
@@ -343,11 +343,11 @@ namespace ZalraVo.Terminal.DataModel.Components.Validation
                     state |= OrderValidationState.InvalidStopLoss;
                 else if (order.StopLoss.Value > 0m)
                 {
-                    // Price.Value throws when Price is null, e.g. a stop request with no Price but
-                    // a positive stop loss.
-                    if (order.Side == OrderSide.Buy && order.StopLoss.Value > order.Price.Value)
+                    // When Price is null, e.g. a stop request with no Price, the side check is
+                    // skipped.
+                    if (order.Price.HasValue && order.Side == OrderSide.Buy && order.StopLoss.Value > order.Price.Value)
                         state |= OrderValidationState.InvalidStopLoss;
-                    if (order.Side == OrderSide.Sell && order.StopLoss.Value < order.Price.Value)
+                    if (order.Price.HasValue && order.Side == OrderSide.Sell && order.StopLoss.Value < order.Price.Value)
                         state |= OrderValidationState.InvalidStopLoss;
                 }
             }
@@ -360,11 +360,11 @@ namespace ZalraVo.Terminal.DataModel.Components.Validation
                 }
                 else if (order.TakeProfit.Value > 0m)
                 {
-                    if (order.Side == OrderSide.Buy && order.TakeProfit.Value < order.Price.Value)
+                    if (order.Price.HasValue && order.Side == OrderSide.Buy && order.TakeProfit.Value < order.Price.Value)
                     {
                         state |= OrderValidationState.InvalidTakeProfit;
                     }
-                    if (order.Side == OrderSide.Sell && order.TakeProfit.Value > order.Price.Value)
+                    if (order.Price.HasValue && order.Side == OrderSide.Sell && order.TakeProfit.Value > order.Price.Value)
                     {
                         state |= OrderValidationState.InvalidTakeProfit;
                     }
