@@ -151,6 +151,10 @@ public static class NewsFeedLoaderExtensions
         try
         {
             var resUrl = new Uri(url);
+            if (resUrl.PathAndQuery == "/")
+            {
+                return resUrl.GetLeftPart(UriPartial.Authority);
+            }
             return url.Replace(resUrl.PathAndQuery, "");
         }
         catch
