@@ -311,9 +311,9 @@ namespace ZalraVo.Terminal.HeatMap.ViewModels
                 // Clearing the old collection before swapping leaves nothing behind in any view
                 // still bound to it, since the reused panels now live in panelsSource.
                 SymbolPanelsSource.Clear();
-                // The replacement collection is not passed to EnableCollectionSynchronization
-                // here, so only the collection created in the constructor is registered with the
-                // binding system.
+                // The replacement collection is registered with the same lock before it is
+                // exposed, so the bound view can read it while feed threads change it.
+                BindingOperations.EnableCollectionSynchronization(panelsSource, _panelColsLocker);
                 SymbolPanelsSource = panelsSource;
                 UpdateMaxChangeBid();
                 IsAnySymbolHidden = isAnySymbolHidden;
