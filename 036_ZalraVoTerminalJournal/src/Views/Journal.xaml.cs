@@ -15,6 +15,8 @@ namespace ZalraVo.Terminal.Journal.Views
     /// </summary>
     public partial class Journal
     {
+        private bool defaultLayoutSaved;
+
         /// <summary>
         /// Saves the default layout right after the XAML columns are built, before any saved user
         /// layout is applied, so the default file matches the column set declared in XAML.
@@ -57,9 +59,10 @@ namespace ZalraVo.Terminal.Journal.Views
             // try save default layout
             try
             {
-                if (this.JournalGridControl != null)
+                if (this.JournalGridControl != null && !this.defaultLayoutSaved)
                 {
                     this.JournalGridControl.SaveLayoutToXml(Config.GetDefaultLayoutFilePathByGridName(this.Name));
+                    this.defaultLayoutSaved = true;
                 }
             }
             catch
