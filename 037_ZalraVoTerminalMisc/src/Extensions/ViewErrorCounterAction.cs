@@ -13,7 +13,7 @@ namespace ZalraVo.Terminal.Misc.Extensions
     {
         public static readonly DependencyProperty ViewErrorCounterProperty =
             DependencyProperty.Register("ViewErrorCounter",
-                typeof(int), typeof(ViewErrorCounterAction), new PropertyMetadata(null));
+                typeof(int), typeof(ViewErrorCounterAction), new PropertyMetadata(0));
 
         public ViewErrorCounterAction()
         {
