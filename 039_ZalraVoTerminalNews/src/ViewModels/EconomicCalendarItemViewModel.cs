@@ -95,8 +95,8 @@ namespace ZalraVo.Terminal.News.ViewModels
         }
 
         /// <summary>
-        /// VolatilityAsString is not raised here, so bindings to it are not told when the model
-        /// changes.
+        /// Raises change notices for every shown property, including VolatilityAsString, so
+        /// bindings are told when the model changes.
         /// </summary>
         public void UpdateAllFields()
         {
@@ -107,6 +107,7 @@ namespace ZalraVo.Terminal.News.ViewModels
             RaisePropertyChanged(nameof(CountryCurrency));
             RaisePropertyChanged(nameof(Event));
             RaisePropertyChanged(nameof(Volatility));
+            RaisePropertyChanged(nameof(VolatilityAsString));
             RaisePropertyChanged(nameof(Actual));
             RaisePropertyChanged(nameof(Consensus));
             RaisePropertyChanged(nameof(Previous));
