@@ -17,6 +17,7 @@ namespace ZalraVo.Terminal.News.Views
     {
         private const string RecentMergersAndAcquisitionsGridName = "RecentMergersAndAcquisitionsGrid";
         private const string UpcomingMergersAndAcquisitionsGridName = "UpcomingMergersAndAcquisitionsGrid";
+        private bool _defaultLayoutSaved;
 
         public MergerAndAcquisitionsGrid()
         {
@@ -45,7 +46,9 @@ namespace ZalraVo.Terminal.News.Views
                 // The default layout is captured before the saved user layout is restored, so it
                 // reflects the column setup and sort order set above; swapping the two steps would
                 // store the user's layout as the default.
-                MergerAndAcquisitionGridControl?.SaveLayoutToXml(Config.GetDefaultLayoutFilePathByGridName(Name));
+                if (!_defaultLayoutSaved)
+                    MergerAndAcquisitionGridControl?.SaveLayoutToXml(Config.GetDefaultLayoutFilePathByGridName(Name));
+                _defaultLayoutSaved = true;
             }
             catch
             {
