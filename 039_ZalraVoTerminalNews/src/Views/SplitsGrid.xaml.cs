@@ -19,6 +19,7 @@ namespace ZalraVo.Terminal.News.Views
     {
         private const string RecentSplitsGridName = "RecentSplitsGrid";
         private const string UpcomingSplitsGridName = "UpcomingSplitsGrid";
+        private bool _defaultLayoutSaved;
         public SplitsGrid()
         {
             InitializeComponent();
@@ -40,13 +41,16 @@ namespace ZalraVo.Terminal.News.Views
                     break;
             }
 
-            // Runs on every load, before the user's file is restored, so the default always
+            // Runs on the first load only, before the user's file is restored, so the default always
             // reflects the markup plus the sort above and never a user change.
             try
             {
                 //save default layout
-                if (SplitsGridControl != null)
+                if (SplitsGridControl != null && !_defaultLayoutSaved)
+                {
+                    _defaultLayoutSaved = true;
                     SplitsGridControl.SaveLayoutToXml(Config.GetDefaultLayoutFilePathByGridName(Name));
+                }
             }
             catch (Exception)
             {
