@@ -345,8 +345,9 @@ namespace ZalraVo.Terminal.OctPanels.ViewModels
                 // sees no stale panels.
                 OctPanelsSource.Clear();
                 // The property is reassigned rather than refilled, so the raised change below is
-                // what makes bindings pick up the new collection; the new collection is not
-                // registered with EnableCollectionSynchronization.
+                // what makes bindings pick up the new collection; the new collection is
+                // registered with EnableCollectionSynchronization under the same lock.
+                BindingOperations.EnableCollectionSynchronization(newSourceCollection, _collectionLocker);
                 OctPanelsSource = newSourceCollection;
 
                 RaisePropertyChanged("OctPanelsSource");
