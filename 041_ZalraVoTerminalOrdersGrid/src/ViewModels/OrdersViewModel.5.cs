@@ -99,30 +99,33 @@ namespace ZalraVo.Terminal.OrdersGrid.ViewModels
         public DelegateCommand DeleteTrailingStopLevelCommand { get { return _deleteTrailingStopLevelCommand; } }
         void OnDeleteTrailingStopLevelCommand()
         {
-            foreach (OrderViewModel selectedOrderVM in SelectedItems)
+            lock (_ordersItemsLockObj)
             {
-                // A null entry ends the whole loop, so any selected orders after it keep their
-                // trailing stops.
-                if (selectedOrderVM == null)
-                    return;
+                foreach (OrderViewModel selectedOrderVM in SelectedItems)
+                {
+                    // A null entry ends the whole loop, so any selected orders after it keep their
+                    // trailing stops.
+                    if (selectedOrderVM == null)
+                        return;
 
-                selectedOrderVM.TrailingStopLastModifiedTime = null;
-                if (selectedOrderVM.TrailingStopLevel != 0)
-                {
-                    selectedOrderVM.TrailingStopLevel = 0;
-                    LoggerClass.Instance.DebugFormat(LogSource.TrailingStop, "Trailing Stop Reset: OrderId {0}", selectedOrderVM.OrderId);
-                }
+                    selectedOrderVM.TrailingStopLastModifiedTime = null;
+                    if (selectedOrderVM.TrailingStopLevel != 0)
+                    {
+                        selectedOrderVM.TrailingStopLevel = 0;
+                        LoggerClass.Instance.DebugFormat(LogSource.TrailingStop, "Trailing Stop Reset: OrderId {0}", selectedOrderVM.OrderId);
+                    }
 
-                RemoveTrailingStopOrder(selectedOrderVM);
-                // Stored ticks are keyed by the view model, while pending items are keyed by
-                // OrderId.
-                if (_trailingStopStoredTicks.ContainsKey(selectedOrderVM))
-                {
-                    _trailingStopStoredTicks.Remove(selectedOrderVM);
-                }
-                if (_trailingStopPendingItems.ContainsKey(selectedOrderVM.OrderId))
-                {
-                    _trailingStopPendingItems.Remove(selectedOrderVM.OrderId);
+                    RemoveTrailingStopOrder(selectedOrderVM);
+                    // Stored ticks are keyed by the view model, while pending items are keyed by
+                    // OrderId.
+                    if (_trailingStopStoredTicks.ContainsKey(selectedOrderVM))
+                    {
+                        _trailingStopStoredTicks.Remove(selectedOrderVM);
+                    }
+                    if (_trailingStopPendingItems.ContainsKey(selectedOrderVM.OrderId))
+                    {
+                        _trailingStopPendingItems.Remove(selectedOrderVM.OrderId);
+                    }
                 }
             }
         }
