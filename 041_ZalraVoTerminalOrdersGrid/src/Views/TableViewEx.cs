@@ -62,7 +62,7 @@ namespace ZalraVo.Terminal.OrdersGrid.Views
                     case Direction.Down:
                         // Selection is locked now, before the hidden handle is accepted, so the
                         // focus changes that follow do not change the selection.
-                        Strategy.SelectionLocked = true;
+                        if (Strategy != null) Strategy.SelectionLocked = true;
                         // The walk is deferred until this coercion has finished, because moving
                         // focus inside the callback would re-enter it.
                         Dispatcher.BeginInvoke((Action)(() =>
@@ -70,11 +70,11 @@ namespace ZalraVo.Terminal.OrdersGrid.Views
                             _fromDirection = true;
                             do
                             {
-                                // Each pass compares against the original hidden handle. If
+                                // Each pass compares against the handle held before the move. If
                                 // MoveNextRow left focus there on a hidden row, the list end was
                                 // reached, so the inner loop walks back until it finds a visible
                                 // row or focus stops moving.
-                                var current = value;
+                                var current = FocusedRowHandle;
                                 MoveNextRow();
                                 if (current == FocusedRowHandle && IsRowInvisible(FocusedRowHandle))
                                 {
@@ -98,17 +98,17 @@ namespace ZalraVo.Terminal.OrdersGrid.Views
                             // The flags are cleared only after the walk, so the coercions it
                             // triggers are not reverted.
                             _fromDirection = false;
-                            Strategy.SelectionLocked = false;
+                            if (Strategy != null) Strategy.SelectionLocked = false;
                         }));
                         break;
                     case Direction.Up:
-                        Strategy.SelectionLocked = true;
+                        if (Strategy != null) Strategy.SelectionLocked = true;
                         Dispatcher.BeginInvoke((Action)(() =>
                         {
                             _fromDirection = true;
                             do
                             {
-                                var current = value;
+                                var current = FocusedRowHandle;
                                 MovePrevRow();
                                 if (current == FocusedRowHandle && IsRowInvisible(FocusedRowHandle))
                                 {
@@ -128,11 +128,11 @@ namespace ZalraVo.Terminal.OrdersGrid.Views
                                 Grid.SelectItem(FocusedRowHandle);
 
                             _fromDirection = false;
-                            Strategy.SelectionLocked = false;
+                            if (Strategy != null) Strategy.SelectionLocked = false;
                         }));
                         break;
                     case Direction.End:
-                        Strategy.SelectionLocked = true;
+                        if (Strategy != null) Strategy.SelectionLocked = true;
                         Dispatcher.BeginInvoke((Action)(() =>
                         {
                             _fromDirection = true;
@@ -141,7 +141,7 @@ namespace ZalraVo.Terminal.OrdersGrid.Views
                             MoveLastRow();
                             do
                             {
-                                var current = value;
+                                var current = FocusedRowHandle;
                                 MovePrevRow();
                                 if (current == FocusedRowHandle && IsRowInvisible(FocusedRowHandle))
                                 {
@@ -161,11 +161,11 @@ namespace ZalraVo.Terminal.OrdersGrid.Views
                                 Grid.SelectItem(FocusedRowHandle);
 
                             _fromDirection = false;
-                            Strategy.SelectionLocked = false;
+                            if (Strategy != null) Strategy.SelectionLocked = false;
                         }));
                         break;
                     case Direction.Home:
-                        Strategy.SelectionLocked = true;
+                        if (Strategy != null) Strategy.SelectionLocked = true;
                         Dispatcher.BeginInvoke((Action)(() =>
                         {
                             _fromDirection = true;
@@ -174,7 +174,7 @@ namespace ZalraVo.Terminal.OrdersGrid.Views
                             MoveFirstRow();
                             do
                             {
-                                var current = value;
+                                var current = FocusedRowHandle;
                                 MoveNextRow();
                                 if (current == FocusedRowHandle && IsRowInvisible(FocusedRowHandle))
                                 {
@@ -194,7 +194,7 @@ namespace ZalraVo.Terminal.OrdersGrid.Views
                                 Grid.SelectItem(FocusedRowHandle);
 
                             _fromDirection = false;
-                            Strategy.SelectionLocked = false;
+                            if (Strategy != null) Strategy.SelectionLocked = false;
                         }));
                         break;
                     default:
