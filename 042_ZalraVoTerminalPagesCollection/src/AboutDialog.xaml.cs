@@ -292,7 +292,7 @@ namespace ZalraVo.Terminal.PagesCollection
         /// Both prefixes are used only by the helpers that turn an address into a Uri.
         /// </summary>
         const string HttpsPrefix = @"https://";
-        const string MailToPrefix = @"mailto://";
+        const string MailToPrefix = @"mailto:";
         public Uri WebLink
         {
             get
