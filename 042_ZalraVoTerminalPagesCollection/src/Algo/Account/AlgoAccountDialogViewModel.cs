@@ -128,7 +128,7 @@ namespace ZalraVo.Terminal.PagesCollection.Algo.Account
                 // share one login list.
                 var loginInfoByServers = Config.Instance.Connection.AccountLogins.Where(a => a.IsValid)
                     .Select(a => new { Address = a.Server.Address, LoginInfo = (LoginInfo)a.Clone() })
-                    .GroupBy(a => a.Address).ToDictionary(g => g.Key, g => g.Select(a => a.LoginInfo).ToList().AsEnumerable(), StringComparer.OrdinalIgnoreCase);
+                    .GroupBy(a => a.Address, StringComparer.OrdinalIgnoreCase).ToDictionary(g => g.Key, g => g.Select(a => a.LoginInfo).ToList().AsEnumerable(), StringComparer.OrdinalIgnoreCase);
 
                 // The copy is built with the default comparer and is not case-insensitive, so
                 // Servers and FilterLogins match server names exactly.
