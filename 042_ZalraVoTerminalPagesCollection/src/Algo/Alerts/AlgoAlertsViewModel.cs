@@ -314,6 +314,9 @@ namespace ZalraVo.Terminal.PagesCollection.Algo.Alerts
 
         private void OnAlgoServerAdded(IAlgoServerModel model)
         {
+            if (!_isAlertsEnabled)
+                return;
+
             SubscribeToAlertsModel(model?.AlertsModel);
         }
 
