@@ -54,7 +54,7 @@ namespace ZalraVo.Terminal.PagesCollection.Algo.Backtester.ChartPage
                                 GetIconByOrderSide(isBuy),
                                 GetColorByOpenOrderSide(isBuy));
 
-                            var algoOutput = new AlgoOutputPoint(MapTimeToBarOpenTime(transaction.OrderCreated, bars), openPrice, tradeTransaction);
+                            var algoOutput = new AlgoOutputPoint(MapTimeToBarOpenTime(transaction.FillTime, bars), openPrice, tradeTransaction);
                             tTransactions.Add(algoOutput);
                         }
                         break;
