@@ -39,12 +39,13 @@ namespace ZalraVo.Terminal.PagesCollection.Algo.FilesManagement
         }
 
         /// <summary>
-        /// This overload does not subscribe to NotificationEvent, so its notices never pop up.
+        /// This overload also subscribes to NotificationEvent, so its notices pop up.
         /// </summary>
         public AlgoFilesManagementDialog(IController controller, string serverName, string botInstanceId, AlgoPluginFolderId folderId)
             : this()
         {
             _viewModel = new AlgoFilesManagementDialogViewModel(controller, serverName, botInstanceId, folderId);
+            _viewModel.NotificationEvent += ViewModelOnNotificationEvent;
 
             DataContext = _viewModel;
         }
