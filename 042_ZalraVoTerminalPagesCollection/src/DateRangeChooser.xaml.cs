@@ -280,7 +280,7 @@ namespace ZalraVo.Terminal.PagesCollection
 
                     foreach (var d in dirsDb)
                     {
-                        string fileName = Path.GetFileNameWithoutExtension(d);
+                        string fileName = Path.GetFileName(d);
                         if (String.IsNullOrEmpty(fileName))
                         {
                             continue;
