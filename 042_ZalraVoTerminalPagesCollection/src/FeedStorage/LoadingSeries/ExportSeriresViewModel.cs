@@ -282,7 +282,7 @@ namespace ZalraVo.Terminal.PagesCollection.FeedStorage.LoadingSeries
             if (_storageSeries.Key.Side != null)
                 fileName = string.Join("_", fileName, _storageSeries.Key.Side);
 
-            SetFileNameWithExtension(fileName);
+            FileName = $"{fileName}.{ExportedFormat.ToString().ToLowerInvariant()}";
         }
 
         private void SetFileNameWithExtension(string fileName)
