@@ -36,6 +36,7 @@ namespace ZalraVo.Terminal.PagesCollection.FeedStorage.SymbolManager
             _symbolNames.Add(symbolName);
             // Raised even when the name was already present and the count did not change.
             RaisePropertyChanged(nameof(SymbolsCount));
+            RaisePropertyChanged(nameof(IsEmpty));
         }
 
         public bool RemoveSymbol(string symbolName)
@@ -44,6 +45,7 @@ namespace ZalraVo.Terminal.PagesCollection.FeedStorage.SymbolManager
             // Raised whether or not the name was found; the return value tells callers if anything
             // was removed.
             RaisePropertyChanged(nameof(SymbolsCount));
+            RaisePropertyChanged(nameof(IsEmpty));
 
             return removeResult;
         }
