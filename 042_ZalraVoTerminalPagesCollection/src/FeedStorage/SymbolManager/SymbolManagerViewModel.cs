@@ -302,6 +302,13 @@ namespace ZalraVo.Terminal.PagesCollection.FeedStorage.SymbolManager
             if (smb?.Info == null)
                 return;
 
+            var dispatcher = Application.Current?.Dispatcher;
+            if (dispatcher != null && !dispatcher.CheckAccess())
+            {
+                dispatcher.BeginInvoke(() => AddSymbol(smb, collectionViewModel));
+                return;
+            }
+
             var smbVm = new SymbolDataViewModel(smb);
             collectionViewModel.AddSymbol(smbVm);
             _allSymbols.Add(smbVm);
@@ -311,6 +318,13 @@ namespace ZalraVo.Terminal.PagesCollection.FeedStorage.SymbolManager
         {
             if (smb?.Info == null)
                 return;
+
+            var dispatcher = Application.Current?.Dispatcher;
+            if (dispatcher != null && !dispatcher.CheckAccess())
+            {
+                dispatcher.BeginInvoke(() => RemoveSymbol(smb, collectionViewModel));
+                return;
+            }
 
             // Only an item that the category collection actually held is taken out of the flat
             // list and disposed. A symbol unknown to the collection is ignored.
