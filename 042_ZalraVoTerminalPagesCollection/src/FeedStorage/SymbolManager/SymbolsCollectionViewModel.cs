@@ -52,6 +52,23 @@ namespace ZalraVo.Terminal.PagesCollection.FeedStorage.SymbolManager
 
             // Re-adding a name replaces the entry, so SymbolsCount stays the number of distinct
             // names.
+            if (_symbolsByName.TryGetValue(vm.Name, out var previous))
+            {
+                foreach (var assetType in previous.AssetTypes)
+                {
+                    if (assetType == null)
+                        continue;
+                    if (_assetTypeGroupsByNames.TryGetValue(assetType, out var previousGroup))
+                    {
+                        previousGroup.RemoveSymbol(previous.Name);
+                        if (previousGroup.IsEmpty)
+                        {
+                            _assetTypeGroups.Remove(previousGroup);
+                            _assetTypeGroupsByNames.Remove(assetType);
+                        }
+                    }
+                }
+            }
             _symbolsByName[vm.Name] = vm;
 
             foreach (var assetType in vm.AssetTypes)
