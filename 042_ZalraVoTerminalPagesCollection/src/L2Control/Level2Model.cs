@@ -196,10 +196,9 @@ namespace ZalraVo.Terminal.PagesCollection.L2Control
                         if (!double.IsNaN(_bids[index].Volume))
                         {
                             _bidVolumeSum += _bids[index].Volume;
-                            // Since the running sum grows with non-negative volumes, this ends as
-                            // the whole side total, not the largest single level, so Volume bars
-                            // are each level's share of the total.
-                            maxBidVolume = Math.Max(_bidVolumeSum, _bids[index].Volume);
+                            // Tracks the largest single level, so Volume bars are each level's
+                            // size relative to the largest one.
+                            maxBidVolume = Math.Max(maxBidVolume, _bids[index].Volume);
                         }
                     }
 
@@ -208,7 +207,7 @@ namespace ZalraVo.Terminal.PagesCollection.L2Control
                         if (!double.IsNaN(_asks[index].Volume))
                         {
                             _askVolumeSum += _asks[index].Volume;
-                            maxAskVolume = Math.Max(_askVolumeSum, _asks[index].Volume);
+                            maxAskVolume = Math.Max(maxAskVolume, _asks[index].Volume);
                         }
                     }
                 }
