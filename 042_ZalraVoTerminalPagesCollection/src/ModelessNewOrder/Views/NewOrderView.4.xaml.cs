@@ -614,6 +614,8 @@ namespace ZalraVo.Terminal.PagesCollection.ModelessNewOrder.Views
                 return;
 
             var order = vm.ToNewOrderRequest(Symbol).ToOrder();
+            if (order == null)
+                return;
             var reduce = order.StopOrderMarginReductionCoefficient() * order.HiddenLimitOrderMarginReductionCoefficient();
 
             if (order.Side == OrderSide.Sell)
