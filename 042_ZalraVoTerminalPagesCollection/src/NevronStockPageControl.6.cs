@@ -434,10 +434,11 @@ namespace ZalraVo.Terminal.PagesCollection
             _tradeLineContextMenu.UpdateDefaultStyle();
             _indicatorContextMenu.UpdateDefaultStyle();
             UpdateContextMenuIcons();
-            _nevronChartControl.Charts.UpdateColors(Config.Instance.ThemeConfig.CurrentTickChartTheme);
+            if (_chart != null)
+                _nevronChartControl.Charts.UpdateColors(Config.Instance.ThemeConfig.CurrentTickChartTheme);
             // Hiding and showing the order panel again forces it to redraw with the new theme
             // colours; a hidden panel is left as it is.
-            if (_chart.StockDataMdl.OctMdl.IsVisible)
+            if (_chart?.StockDataMdl?.OctMdl != null && _chart.StockDataMdl.OctMdl.IsVisible)
             {
                 _chart.StockDataMdl.OctMdl.IsVisible = false;
                 _chart.StockDataMdl.OctMdl.IsVisible = true;
