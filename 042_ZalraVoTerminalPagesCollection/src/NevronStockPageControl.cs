@@ -218,7 +218,7 @@ namespace ZalraVo.Terminal.PagesCollection
                 if (_hcCtl != null)
                     _hcCtl.IsOnline = value;
 
-                if (_chart != null)
+                if (_chart != null && _chart.DataMdl != null)
                     _chart.DataMdl.IsOnline = value;
             }
         }
