@@ -262,8 +262,15 @@ namespace ZalraVo.Terminal.PagesCollection
 
             // Reset the old history controller before replacing it, so it no longer feeds the old
             // chart or source.
+            var oldHtCtl = _htCtl;
             _htCtl?.Reset();
             _htCtl = new NevronHistoryTickController(UniqueSymbolName, _feedDataCtl, _feedCtl, _chart, _source);
+            if (oldHtCtl != null)
+            {
+                oldHtCtl.OnlineModeChanged -= HtCtl_OnlineModeChanged;
+                _htCtl.LastValueSource = oldHtCtl.LastValueSource;
+                _htCtl.OnlineModeChanged += HtCtl_OnlineModeChanged;
+            }
 
             UpdateOrders();
 
