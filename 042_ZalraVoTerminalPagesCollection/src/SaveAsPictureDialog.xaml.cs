@@ -10,13 +10,13 @@ namespace ZalraVo.Terminal.PagesCollection
         {
             InitializeComponent();
 
-            txtWidth.Text = scrSize.Width.ToString();
+            txtWidth.Text = ((int)System.Math.Round(scrSize.Width)).ToString();
             // Tag holds the last non-zero value and is the fallback for empty, zero or unparsable
             // text.
-            txtWidth.Tag = scrSize.Width;
+            txtWidth.Tag = (int)System.Math.Round(scrSize.Width);
 
-            txtHeight.Text = scrSize.Height.ToString();
-            txtHeight.Tag = scrSize.Height;
+            txtHeight.Text = ((int)System.Math.Round(scrSize.Height)).ToString();
+            txtHeight.Tag = (int)System.Math.Round(scrSize.Height);
         }
 
         #region public member
