@@ -1176,7 +1176,10 @@ namespace ZalraVo.Terminal.PagesCollection.SellMultipleAssets.ViewModels
         private void OnAccountStateUpdate(AccountStateUpdatedEventArgs e)
         {
             var accountState = e?.AccountState;
-            UpdateLatestAccountState(accountState);
+            Application.Current?.Dispatcher?.BeginInvoke((Action)(() =>
+            {
+                UpdateLatestAccountState(accountState);
+            }));
         }
 
         private void OnAccountInfo(AccountInfo prevAccInfo, AccountInfo accInfo)
