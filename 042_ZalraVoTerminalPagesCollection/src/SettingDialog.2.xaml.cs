@@ -274,8 +274,9 @@ namespace ZalraVo.Terminal.PagesCollection
                         prc = symbol.VolumeStepPrecision();
                         mostPrecise = symbol;
                     }
-                    if (symbol.MaxTradeVolume > max)
-                        max = symbol.VolumeToLotQty(symbol.MaxTradeVolume);
+                    double symbolMax = symbol.VolumeToLotQty(symbol.MaxTradeVolume);
+                    if (symbolMax > max)
+                        max = symbolMax;
                 }
             }
 
