@@ -35,7 +35,7 @@ namespace ZalraVo.Terminal.PagesCollection.ShapeDialog.ViewModels.TabViewModels
             // The text is built once from the model and then cached. The format writes fixed-point
             // with no trailing zeros, for example 1.5 as "1.5" and 2 as "2". With up to 339
             // decimals, small values never switch to exponent form.
-            get => _value1Str ?? (_value1Str = Value1.ToString("0." + new string('#', 339)));
+            get => _value1Str ?? (_value1Str = Value1.ToString("0." + new string('#', 339), CultureInfo.InvariantCulture));
             set
             {
                 // The raw text is kept even when it does not parse, so a half-typed entry such as
@@ -74,7 +74,7 @@ namespace ZalraVo.Terminal.PagesCollection.ShapeDialog.ViewModels.TabViewModels
 
         public string Value2Str
         {
-            get => _value2Str ?? (_value2Str = Value2.ToString("0." + new string('#', 339)));
+            get => _value2Str ?? (_value2Str = Value2.ToString("0." + new string('#', 339), CultureInfo.InvariantCulture));
             set
             {
                 _value2Str = value;
@@ -98,7 +98,7 @@ namespace ZalraVo.Terminal.PagesCollection.ShapeDialog.ViewModels.TabViewModels
 
         public string ScaleStr
         {
-            get => _scaleStr ?? (_scaleStr = Scale.ToString("0." + new string('#', 339)));
+            get => _scaleStr ?? (_scaleStr = Scale.ToString("0." + new string('#', 339), CultureInfo.InvariantCulture));
             set
             {
                 _scaleStr = value;
