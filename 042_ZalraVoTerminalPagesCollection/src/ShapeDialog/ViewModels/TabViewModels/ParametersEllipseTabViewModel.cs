@@ -34,7 +34,7 @@ namespace ZalraVo.Terminal.PagesCollection.ShapeDialog.ViewModels.TabViewModels
         {
             // Cached after the first read. The format gives plain fixed-point with no exponent and
             // no trailing zeros, so 0.25 shows as "0.25".
-            get => _value1Str ?? (_value1Str = Value1.ToString("0." + new string('#', 339)));
+            get => _value1Str ?? (_value1Str = Value1.ToString("0." + new string('#', 339), CultureInfo.InvariantCulture));
             set
             {
                 // The typed text is stored before parsing, so invalid or partial input stays
@@ -72,7 +72,7 @@ namespace ZalraVo.Terminal.PagesCollection.ShapeDialog.ViewModels.TabViewModels
 
         public string Value2Str
         {
-            get => _value2Str ?? (_value2Str = Value2.ToString("0." + new string('#', 339)));
+            get => _value2Str ?? (_value2Str = Value2.ToString("0." + new string('#', 339), CultureInfo.InvariantCulture));
             set
             {
                 _value2Str = value;
@@ -97,7 +97,7 @@ namespace ZalraVo.Terminal.PagesCollection.ShapeDialog.ViewModels.TabViewModels
 
         public string ScaleStr
         {
-            get => _scaleStr ?? (_scaleStr = Scale.ToString("0." + new string('#', 339)));
+            get => _scaleStr ?? (_scaleStr = Scale.ToString("0." + new string('#', 339), CultureInfo.InvariantCulture));
             set
             {
                 _scaleStr = value;
