@@ -34,7 +34,7 @@ namespace ZalraVo.Terminal.PagesCollection.ShapeDialog.ViewModels.TabViewModels
         {
             // Formatted once, then cached. Fixed-point with up to 339 decimals and no trailing
             // zeros, so 1.10 becomes "1.1".
-            get => _value1Str ?? (_value1Str = Value1.ToString("0." + new string('#', 339)));
+            get => _value1Str ?? (_value1Str = Value1.ToString("0." + new string('#', 339), CultureInfo.InvariantCulture));
             set
             {
                 // Keeping the raw text lets partial input such as "-" or "1." stay in the box
@@ -72,7 +72,7 @@ namespace ZalraVo.Terminal.PagesCollection.ShapeDialog.ViewModels.TabViewModels
 
         public string Value2Str
         {
-            get => _value2Str ?? (_value2Str = Value2.ToString("0." + new string('#', 339)));
+            get => _value2Str ?? (_value2Str = Value2.ToString("0." + new string('#', 339), CultureInfo.InvariantCulture));
             set
             {
                 _value2Str = value;
@@ -108,7 +108,7 @@ namespace ZalraVo.Terminal.PagesCollection.ShapeDialog.ViewModels.TabViewModels
         public string Value3Str
         {
             // Uses the same caching and format as the first two points.
-            get => _value3Str ?? (_value3Str = Value3.ToString("0." + new string('#', 339)));
+            get => _value3Str ?? (_value3Str = Value3.ToString("0." + new string('#', 339), CultureInfo.InvariantCulture));
             set
             {
                 _value3Str = value;
