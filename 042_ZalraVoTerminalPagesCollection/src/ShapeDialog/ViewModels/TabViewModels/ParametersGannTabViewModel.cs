@@ -33,7 +33,7 @@ namespace ZalraVo.Terminal.PagesCollection.ShapeDialog.ViewModels.TabViewModels
         {
             // Cached fixed-point text with no exponent and no trailing zeros, for example 2.0
             // shows as "2".
-            get => _value1Str ?? (_value1Str = Value1.ToString("0." + new string('#', 339)));
+            get => _value1Str ?? (_value1Str = Value1.ToString("0." + new string('#', 339), CultureInfo.InvariantCulture));
             set
             {
                 // The text is stored even when it fails to parse, so the box keeps what the user
