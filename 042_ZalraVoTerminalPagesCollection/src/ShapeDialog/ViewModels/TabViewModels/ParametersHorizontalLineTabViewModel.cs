@@ -20,7 +20,7 @@ namespace ZalraVo.Terminal.PagesCollection.ShapeDialog.ViewModels.TabViewModels
         {
             // Built once and then cached. Fixed-point with no exponent, so 0.0001 shows as
             // "0.0001" rather than "1E-04".
-            get => _valueStr ?? (_valueStr = Value.ToString("0." + new string('#', 339)));
+            get => _valueStr ?? (_valueStr = Value.ToString("0." + new string('#', 339), CultureInfo.InvariantCulture));
             set
             {
                 _valueStr = value;
