@@ -50,7 +50,7 @@ namespace ZalraVo.Terminal.PagesCollection.ShapeDialog.ViewModels.TabViewModels
         {
             // Cached fixed-point text of the angle. Trailing zeros are dropped, so 45.0 shows as
             // "45".
-            get => _angleStr ?? (_angleStr = Angle.ToString("0." + new string('#', 339)));
+            get => _angleStr ?? (_angleStr = Angle.ToString("0." + new string('#', 339), CultureInfo.InvariantCulture));
             set
             {
                 // Keeping the raw text lets a partly typed entry survive an invalid intermediate
