@@ -30,7 +30,7 @@ namespace ZalraVo.Terminal.PagesCollection.ShapeDialog.ViewModels.TabViewModels
         public string ValueStr
         {
             // Cached fixed-point text with up to 339 decimals and no exponent.
-            get => _valueStr ?? (_valueStr = Value.ToString("0." + new string('#', 339)));
+            get => _valueStr ?? (_valueStr = Value.ToString("0." + new string('#', 339), CultureInfo.InvariantCulture));
             set
             {
                 // The raw text is kept first, so input that does not parse stays visible.
