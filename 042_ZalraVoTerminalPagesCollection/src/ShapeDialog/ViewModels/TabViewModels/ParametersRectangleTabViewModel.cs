@@ -32,7 +32,7 @@ namespace ZalraVo.Terminal.PagesCollection.ShapeDialog.ViewModels.TabViewModels
         {
             // Formatted once and cached. Fixed-point with no trailing zeros, so 1.2500 shows as
             // "1.25".
-            get => _value1Str ?? (_value1Str = Value1.ToString("0." + new string('#', 339)));
+            get => _value1Str ?? (_value1Str = Value1.ToString("0." + new string('#', 339), CultureInfo.InvariantCulture));
             set
             {
                 // The text is kept even when it is invalid, so the box is not overwritten while
@@ -70,7 +70,7 @@ namespace ZalraVo.Terminal.PagesCollection.ShapeDialog.ViewModels.TabViewModels
         public string Value2Str
         {
             // Uses the same caching, format and parse rules as Value1Str.
-            get => _value2Str ?? (_value2Str = Value2.ToString("0." + new string('#', 339)));
+            get => _value2Str ?? (_value2Str = Value2.ToString("0." + new string('#', 339), CultureInfo.InvariantCulture));
             set
             {
                 _value2Str = value;
