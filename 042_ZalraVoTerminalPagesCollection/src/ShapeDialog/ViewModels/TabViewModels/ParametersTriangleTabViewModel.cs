@@ -34,7 +34,7 @@ namespace ZalraVo.Terminal.PagesCollection.ShapeDialog.ViewModels.TabViewModels
         {
             // Built once from Value1, then cached; it does not follow later direct changes to
             // Value1.
-            get => _value1Str ?? (_value1Str = Value1.ToString("0." + new string('#', 339)));
+            get => _value1Str ?? (_value1Str = Value1.ToString("0." + new string('#', 339), CultureInfo.InvariantCulture));
             set
             {
                 _value1Str = value;
@@ -70,7 +70,7 @@ namespace ZalraVo.Terminal.PagesCollection.ShapeDialog.ViewModels.TabViewModels
         }
         public string Value2Str
         {
-            get => _value2Str ?? (_value2Str = Value2.ToString("0." + new string('#', 339)));
+            get => _value2Str ?? (_value2Str = Value2.ToString("0." + new string('#', 339), CultureInfo.InvariantCulture));
             set
             {
                 _value2Str = value;
@@ -103,7 +103,7 @@ namespace ZalraVo.Terminal.PagesCollection.ShapeDialog.ViewModels.TabViewModels
         public string Value3Str
         {
             // Same caching and parse rules as the other value texts.
-            get => _value3Str ?? (_value3Str = Value3.ToString("0." + new string('#', 339)));
+            get => _value3Str ?? (_value3Str = Value3.ToString("0." + new string('#', 339), CultureInfo.InvariantCulture));
             set
             {
                 _value3Str = value;
