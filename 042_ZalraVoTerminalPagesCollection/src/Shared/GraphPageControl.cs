@@ -57,9 +57,9 @@ namespace ZalraVo.Terminal.PagesCollection.Shared
         }
         public override void ClearSource()
         {
-            // Unlike Clear and Reset there is no null check here, so this throws
-            // NullReferenceException once _source has been set to null.
-            _source.Clear();
+            // Like Clear and Reset, this does nothing once _source has been set to null.
+            if (_source != null)
+                _source.Clear();
         }
     }
 }
