@@ -571,9 +571,9 @@ namespace ZalraVo.Terminal.PagesCollection.Shared
 				// Points are the price difference times 10 to the power of the precision. For
 				// example, precision 5 and a difference of 0.00123 gives 123 points.
 				var pipFactor = Math.Pow(10, _precision);
-				// The sign follows price minus entry price for every side in the currency and
-				// points modes. Only the percentage mode flips it for sells.
-				var priceDif = slTpPrice - ord.Price.Value;
+				// The sign is flipped for sells, so a gain is positive for every side in every
+				// mode.
+				var priceDif = ord.Side == OrderSide.Buy ? slTpPrice - ord.Price.Value : ord.Price.Value - slTpPrice;
 				string pointsInfoLine;
 
 				switch (profitLossDisplayMode)
