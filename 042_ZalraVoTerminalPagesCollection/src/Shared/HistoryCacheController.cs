@@ -120,8 +120,10 @@ namespace ZalraVo.Terminal.PagesCollection.Shared
             IsOnline = false;
             // The feed may be null, in which case only the local state is cleared.
             _feeding?.UnsubscribeOfQuotes(_symbol, this);
-            // Only the reference is dropped; the handler stays attached to the old collection,
-            // because the Source setter is bypassed.
+            // Detach from the old collection before dropping the reference, because the Source
+            // setter is bypassed.
+            if (_source != null)
+                _source.CollectionChanged -= On_source_CollectionChanged;
             _source = null;
         }
     }
