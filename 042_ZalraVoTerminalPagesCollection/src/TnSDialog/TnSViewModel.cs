@@ -91,7 +91,7 @@ namespace ZalraVo.Terminal.PagesCollection.TnSDialog
                     // live ticks, a full snapshot reload is done instead, so no gap is left before
                     // the first live tick.
                     if (_allItems.Where(item => item.IsHistoryTick).Any())
-                        tickTime = _allItems.Max(item => item.Time);
+                        tickTime = _allItems.Where(item => item.IsHistoryTick).Max(item => item.Time);
                 }
 
                 if (tickTime != null)
@@ -720,10 +720,9 @@ namespace ZalraVo.Terminal.PagesCollection.TnSDialog
         private void RestartTimer()
         {
             if (_refreshTimer == null)
-                InitializeTimer();
-            else
-                _refreshTimer.Stop();
+                return;
 
+            _refreshTimer.Stop();
             _refreshTimer.Start();
         }
 
@@ -731,9 +730,9 @@ namespace ZalraVo.Terminal.PagesCollection.TnSDialog
         {
             if (_refreshTimer != null)
             {
+                _refreshTimer.Stop();
                 _refreshTimer.Tick -= OnRefreshTimerTick;
-                // Dropping the timer without stopping it; RestartTimer would build a new one if
-                // called afterwards.
+                // The timer is stopped and dropped; RestartTimer does nothing once it is gone.
                 _refreshTimer = null;
             }
         }
@@ -918,11 +917,11 @@ namespace ZalraVo.Terminal.PagesCollection.TnSDialog
             var acc = _controller?.GetAccountInfo();
             if (acc != null)
             {
-                // The Cash and Otc flags are assigned crosswise here; both are only read together
-                // and passed to ToTnsItem in that order.
+                // The Cash and Otc flags are set from the matching accounting type and passed to
+                // ToTnsItem in that order.
                 treatAsNettingAccount = acc.AccountingType == AccountingType.Net;
-                treatAsOtcAccount = acc.AccountingType == AccountingType.Cash;
-                treatAsCashAccount = acc.AccountingType == AccountingType.Otc;
+                treatAsOtcAccount = acc.AccountingType == AccountingType.Otc;
+                treatAsCashAccount = acc.AccountingType == AccountingType.Cash;
             }
 
             foreach (var t in transactions)
