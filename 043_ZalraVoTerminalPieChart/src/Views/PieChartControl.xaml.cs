@@ -163,6 +163,7 @@ namespace ZalraVo.Terminal.PieChart.Views
             // A null source clears the series and shows the "No data" text.
             if (ItemsSource == null)
             {
+                _pieChartItems = null;
                 InitChart();
                 return;
             }
