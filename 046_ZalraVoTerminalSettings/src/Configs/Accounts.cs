@@ -44,7 +44,7 @@ namespace ZalraVo.Terminal.Settings.Configs
                 if (string.IsNullOrEmpty(_lastUsedAccountId))
                     return null;
 
-                return _accountsList.Find(acc => acc.Id == _lastUsedAccountId);
+                return _accountsList?.Find(acc => acc.Id == _lastUsedAccountId);
             }
         }
 
@@ -119,12 +119,12 @@ namespace ZalraVo.Terminal.Settings.Configs
 
         public IEnumerator<Account> GetEnumerator()
         {
-            return _accountsList.GetEnumerator();
+            return (_accountsList ?? new List<Account>()).GetEnumerator();
         }
 
         IEnumerator IEnumerable.GetEnumerator()
         {
-            return _accountsList.GetEnumerator();
+            return (_accountsList ?? new List<Account>()).GetEnumerator();
         }
 
         private static readonly object Sync = new object();
