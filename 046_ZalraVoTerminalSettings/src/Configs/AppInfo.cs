@@ -258,7 +258,7 @@ namespace ZalraVo.Terminal.Settings.Configs
                 if (File.Exists(path))
                 {
                     var serializer = new XmlSerializer(typeof(AppInfo));
-                    using (FileStream fileStream = new FileStream(path, FileMode.Open))
+                    using (FileStream fileStream = new FileStream(path, FileMode.Open, FileAccess.Read))
                         Instance = (AppInfo)serializer.Deserialize(fileStream);
                 }
             }
