@@ -1061,7 +1061,7 @@ namespace ZalraVo.Terminal.Settings.Configs
             // non-positive or missing value gives 1 lot.
             if (Instance.Trading.VolumeUsage == VolumeUsage.LastUsed)
             {
-                var minVolume = arVolume[0];
+                var minVolume = arVolume.FirstOrDefault();
                 var defaultVolume = (arVolume.Length > 0) ? arVolume[arVolume.Length - 1] : -1.0M;
                 return (defaultVolume > 0) ? defaultVolume : 1;
             }
