@@ -7,7 +7,7 @@ namespace ZalraVo.Terminal.Settings.Configs
 {
     /// <summary>
     /// Not a BaseConfig, so no LoadDefaults runs; the DeletedCharts getter restores a null list,
-    /// but the enumerators and Add use the field directly.
+    /// and the enumerators and Add go through that getter.
     /// </summary>
     [DataContract(Namespace = "ZalraVo.Terminal")]
     public class DeletedChartsConfig : IEnumerable<ChartProfile>
@@ -23,12 +23,12 @@ namespace ZalraVo.Terminal.Settings.Configs
 
         public IEnumerator<ChartProfile> GetEnumerator()
         {
-            return _deletedCharts.GetEnumerator();
+            return DeletedCharts.GetEnumerator();
         }
 
         IEnumerator IEnumerable.GetEnumerator()
         {
-            return _deletedCharts.GetEnumerator();
+            return DeletedCharts.GetEnumerator();
         }
 
         /// <summary>
@@ -38,7 +38,7 @@ namespace ZalraVo.Terminal.Settings.Configs
         public void Add(ChartProfile chartProfile)
         {
             ChartProfile chartDelete = null;
-            foreach (ChartProfile chart in _deletedCharts)
+            foreach (ChartProfile chart in DeletedCharts)
             {
                 if (chart.UniqueSymbolName == chartProfile.UniqueSymbolName && chart.Period == chartProfile.Period)
                 {
