@@ -17,8 +17,8 @@ namespace ZalraVo.Terminal.Settings.Configs
         {
             ThemeName = "generic",
             ThemeId = 0,
-            ToolTipBackColor = new Color { R = 245, G = 245, B = 245 },
-            ToolTipForeColor = new Color { R = 28, G = 27, B = 29 },
+            ToolTipBackColor = new Color { A = 255, R = 245, G = 245, B = 245 },
+            ToolTipForeColor = new Color { A = 255, R = 28, G = 27, B = 29 },
         };
 
         /// <summary>
@@ -32,8 +32,8 @@ namespace ZalraVo.Terminal.Settings.Configs
             {
                 ThemeName = "dark",
                 ThemeId = 1,
-                ToolTipBackColor = new Color {R = 70, G = 70, B = 70 },
-                ToolTipForeColor = new Color {R = 217, G = 217, B = 217 },
+                ToolTipBackColor = new Color {A = 255, R = 70, G = 70, B = 70 },
+                ToolTipForeColor = new Color {A = 255, R = 217, G = 217, B = 217 },
             },
         };
 
