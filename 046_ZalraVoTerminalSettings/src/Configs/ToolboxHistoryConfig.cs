@@ -534,7 +534,7 @@ namespace ZalraVo.Terminal.Settings.Configs
 
         /// <summary>
         /// The field defaults apply only to fresh instances; deserialization skips constructors, so
-        /// a file without Filter leaves it null and one without AutoScroll leaves it false.
+        /// a file without AutoScroll leaves it false; a missing Filter is filled by LoadDefaults.
         /// </summary>
         public ToolboxHistoryConfig()
         {
@@ -554,6 +554,11 @@ namespace ZalraVo.Terminal.Settings.Configs
 
 
             Columns.LoadDefaults();
+
+            if (_filter == null)
+            {
+                _filter = new ToolboxHistoryFilter();
+            }
         }
     }
 }
