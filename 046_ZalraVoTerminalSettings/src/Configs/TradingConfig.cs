@@ -338,7 +338,7 @@ namespace ZalraVo.Terminal.Settings.Configs
             {
                 return dateTime.ToUniversalTime();
             }
-            return TimeZoneInfo.ConvertTimeToUtc(dateTime, CustomTimeZoneInfo);
+            return TimeZoneInfo.ConvertTimeToUtc(DateTime.SpecifyKind(dateTime, DateTimeKind.Unspecified), CustomTimeZoneInfo);
         }
 
         public DateTime ConvertCustomTimeZoneDateFromUtc(DateTime dateTime)
