@@ -89,8 +89,8 @@ namespace ZalraVo.Terminal.Settings.Profiles
         }
 
         /// <summary>
-        /// The clone shares the same list object, so adding or removing alerts on one changes the
-        /// other.
+        /// The clone gets its own list object holding the same alerts, so adding or removing alerts
+        /// on one does not change the other.
         /// </summary>
         public AlertsProfile Clone()
         {
@@ -98,7 +98,7 @@ namespace ZalraVo.Terminal.Settings.Profiles
             {
                 ServerName = ServerName,
                 LoginName = LoginName,
-                AlertsList = AlertsList
+                AlertsList = new List<Alert>(AlertsList)
             };
         }
     }
