@@ -63,7 +63,7 @@ namespace ZalraVo.Terminal.Settings.Profiles
 
         public void Add(SymbolProfile symbol)
         {
-            _symbolsList?.Add(symbol);
+            SymbolsList.Add(symbol);
         }
 
         public void Remove(SymbolProfile symbol)
@@ -103,16 +103,16 @@ namespace ZalraVo.Terminal.Settings.Profiles
         }
 
         /// <summary>
-        /// Goes to the field directly, not through SymbolsList, so the list must not be null here.
+        /// Goes through SymbolsList, so a missing list yields an empty sequence.
         /// </summary>
         public IEnumerator<SymbolProfile> GetEnumerator()
         {
-            return _symbolsList.GetEnumerator();
+            return SymbolsList.GetEnumerator();
         }
 
         System.Collections.IEnumerator System.Collections.IEnumerable.GetEnumerator()
         {
-            return _symbolsList.GetEnumerator();
+            return SymbolsList.GetEnumerator();
         }
     }
 }
