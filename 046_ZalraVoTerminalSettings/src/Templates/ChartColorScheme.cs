@@ -213,6 +213,8 @@ namespace ZalraVo.Terminal.Settings.Templates
                    (other._area == null || _area == null || (other._area == _area)) &&
                    (other._buyVolumes == null || _buyVolumes == null || (other._buyVolumes == _buyVolumes)) &&
                    (other._sellVolumes == null || _sellVolumes == null || (other._sellVolumes == _sellVolumes)) &&
+                   other._bidLine == _bidLine &&
+                   other._askLine == _askLine &&
                    other._lastAskLine == _lastAskLine &&
                    other._lastBidLine == _lastBidLine &&
                    other._stopLevels == _stopLevels &&
