@@ -494,7 +494,7 @@ namespace ZalraVo.Terminal.Settings.Templates
 
         /// <summary>
         /// Only display settings are compared. _showOCT, indicators, indicator windows and objects
-        /// are not compared, and the histogram must be non-null on this instance.
+        /// are not compared, and a null histogram equals only another null histogram.
         /// </summary>
         public bool Equals(ChartTemplate other)
         {
@@ -519,7 +519,8 @@ namespace ZalraVo.Terminal.Settings.Templates
                 && other._candlePriceType == _candlePriceType
                 && (other._showVolumes ?? ChartShowVolumes.ShowNoVolumes) == (_showVolumes ?? ChartShowVolumes.ShowNoVolumes)
                 && other._volumeMode == _volumeMode
-                && other._histogram.Equals(_histogram))
+                && ((other._histogram == null && _histogram == null)
+                    || (other._histogram != null && other._histogram.Equals(_histogram))))
             {
                 return true;
             }
@@ -608,6 +609,7 @@ namespace ZalraVo.Terminal.Settings.Templates
                 try
                 {
                     template = DataContractXmlSerializer<ChartTemplate>.Deserialize(ChartDefaultTemplateFileName);
+                    InitTemplateFieldsIfNull(ref template);
                 }
                 catch
                 {
