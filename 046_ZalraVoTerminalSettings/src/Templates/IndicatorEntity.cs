@@ -319,7 +319,8 @@ namespace ZalraVo.Terminal.Settings.Templates
 
         /// <summary>
         /// Deep copy: the plugin keys, lines, parameters, inputs, levels and mappings are each
-        /// cloned. Inputs fall back to an empty list and mappings stay null if the source is null.
+        /// cloned. Inputs and lines fall back to an empty list; parameters, levels and mappings stay
+        /// null if the source is null.
         /// </summary>
         public object Clone()
         {
@@ -336,10 +337,10 @@ namespace ZalraVo.Terminal.Settings.Templates
                 _description = _description,
                 _uiDisplayName = _uiDisplayName,
                 _error = _error,
-                _lines = _lines.Select(line => (IndicatorLine)line.Clone()).ToList(),
-                _parameters = _parameters.Select(indicatorParameter => (IndicatorParameter)indicatorParameter.Clone()).ToList(),
+                _lines = _lines?.Select(line => (IndicatorLine)line.Clone()).ToList() ?? new List<IndicatorLine>(),
+                _parameters = _parameters?.Select(indicatorParameter => (IndicatorParameter)indicatorParameter.Clone()).ToList(),
                 _inputs = _inputs?.Select(input => (IndicatorInput)input.Clone()).ToList() ?? new List<IndicatorInput>(),
-                _levels = _levels.Select(level => (IndicatorLevel)level.Clone()).ToList(),
+                _levels = _levels?.Select(level => (IndicatorLevel)level.Clone()).ToList(),
                 _shapeWindowMappings = _shapeWindowMappings?.Select(mapping => (IndicatorWindowMapping)mapping.Clone()).ToList(),
 
                 _isS1Selected = _isS1Selected,
@@ -518,7 +519,7 @@ namespace ZalraVo.Terminal.Settings.Templates
                 _fixedMaximum = _fixedMaximum,
                 _isFixedMinimumEnabled = _isFixedMinimumEnabled,
                 _isFixedMaximumEnabled = _isFixedMaximumEnabled,
-                _outputSeries = new List<string>(_outputSeries)
+                _outputSeries = _outputSeries?.ToList()
             };
         }
 
