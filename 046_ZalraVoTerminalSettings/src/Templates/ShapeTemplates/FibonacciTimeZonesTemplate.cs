@@ -9,6 +9,7 @@ namespace ZalraVo.Terminal.Settings.Templates.ShapeTemplates;
 /// <summary>
 /// Drawing defaults for Fibonacci time zones. Its levels are bar counts, not price ratios.
 /// </summary>
+[DataContract]
 public class FibonacciTimeZonesTemplate : BaseShapeTemplate, ICommonLineProperties, IRectangleParameters, IFiboLevelsProperties
 {
     [DataMember(Name = "Color")]
