@@ -85,15 +85,16 @@ namespace ZalraVo.Terminal.SymbolProperties
         }
 
         /// <summary>
-        /// Counts events whose Updated time is at or after the current time in the configured trade
-        /// time kind. It returns an empty string rather than "0" so the header shows no badge.
+        /// Counts events whose Updated time is at or after the start of the current day in the
+        /// configured trade time kind. It returns an empty string rather than "0" so the header shows
+        /// no badge.
         /// </summary>
         public string HeaderUpperStr
         {
             get
             {
                 DateTime nowTime = TimeCommon.Now(Config.Instance.Trading.TradeTimeKind);
-                int count = Items.Count(d => d.Updated >= nowTime);
+                int count = Items.Count(d => d.Updated >= nowTime.Date);
 
                 if (count > 0)
                 {
