@@ -32,9 +32,8 @@ public class SymbolPropertiesViewModel : ViewModelBase
         if (controller == null || symbol == null)
             return;
 
-        // A new timer replaces any earlier one without stopping it or removing its Tick handler.
-        // An earlier timer that is still running keeps ticking into Timer_Tick until it stops
-        // itself.
+        // An existing timer is kept as it is, running or stopped, so repeated Init calls leave
+        // exactly one timer ticking into Timer_Tick.
         InitTimer();
 
         // Must be captured before Symbol is overwritten. InitStockProperties compares PrevSymbol
@@ -534,6 +533,9 @@ public class SymbolPropertiesViewModel : ViewModelBase
     /// </summary>
     private void InitTimer()
     {
+        if (_timer != null)
+            return;
+
         _timer = new DispatcherTimer();
         _timer.Tick += Timer_Tick;
         _timer.Interval = new TimeSpan(0, 0, 5);
