@@ -1849,7 +1849,7 @@ namespace ZalraVo.Terminal.SymbolsGrid.ViewModels
                         int visibleSymbolCount = SymbolsSource?.Count(s => s.Symbol != null && s.Symbol.IsVisible) ?? 0;
                         int maxSymbolCount = _controller.MaxSymbolsCountInMarketWatch;
 
-                        foreach (var portfolioSymbol in portfolioSymbols)
+                        foreach (var portfolioSymbol in portfolioSymbols ?? Enumerable.Empty<string>())
                         {
                             if (visibleSymbolCount >= maxSymbolCount)
                                 break;
