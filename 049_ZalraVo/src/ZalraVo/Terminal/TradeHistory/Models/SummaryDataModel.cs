@@ -39,6 +39,7 @@ namespace ZalraVo.Terminal.TradeHistory.Models
             CommissionDelta == decimal.Zero &&
             Fee == decimal.Zero &&
             Swap == decimal.Zero &&
+            Rebate == decimal.Zero &&
             Tax == decimal.Zero &&
             Balance == decimal.Zero &&
             NetDividends == decimal.Zero &&
