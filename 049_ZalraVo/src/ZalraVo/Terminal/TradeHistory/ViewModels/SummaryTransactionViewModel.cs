@@ -86,6 +86,16 @@ namespace ZalraVo.Terminal.TradeHistory.ViewModels
 
         public decimal RebateDecimal;
 
+        public SummaryTransactionViewModel()
+        {
+        }
+
+        protected SummaryTransactionViewModel(SummaryTransactionViewModel vm)
+        {
+            _commissionDelta = vm._commissionDelta;
+            RebateDecimal = vm._rebate;
+        }
+
         private decimal _fee;
         public decimal FeeDecimal => _fee;
 
@@ -405,7 +415,7 @@ namespace ZalraVo.Terminal.TradeHistory.ViewModels
         /// Copies a snapshot of the source totals. Deposit, withdrawal, bought and sold arrive as
         /// magnitudes because the source getters take off the sign.
         /// </summary>
-        public SummaryTransactionValueReportViewModel(SummaryTransactionViewModel vm)
+        public SummaryTransactionValueReportViewModel(SummaryTransactionViewModel vm) : base(vm)
         {
             CurrencyPrecision = vm.CurrencyPrecision;
             Currency = vm.Currency;
