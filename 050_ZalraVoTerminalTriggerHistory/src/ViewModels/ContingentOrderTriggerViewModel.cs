@@ -85,12 +85,21 @@ public class ContingentOrderTriggerViewModel : ViewModelBase<ContingentOrderTrig
 
     public void UpdateSymbol(Symbol symbol)
     {
-        // Only IsSymbolAvailable is raised; bindings to the other symbol-derived properties are
-        // not notified here.
+        // All symbol-derived properties are raised so that their bindings are refreshed.
         if (Model.Symbol != symbol)
         {
             Model.Symbol = symbol;
             RaisePropertyChanged(nameof(IsSymbolAvailable));
+            RaisePropertyChanged(nameof(Symbol));
+            RaisePropertyChanged(nameof(SymbolDisplayName));
+            RaisePropertyChanged(nameof(SymbolDescription));
+            RaisePropertyChanged(nameof(SymbolIsin));
+            RaisePropertyChanged(nameof(MarginCurrency));
+            RaisePropertyChanged(nameof(ProfitCurrency));
+            RaisePropertyChanged(nameof(IsAsset2LogoVisible));
+            RaisePropertyChanged(nameof(PriceDecimalValue));
+            RaisePropertyChanged(nameof(LimitPriceDecimalValue));
+            RaisePropertyChanged(nameof(AmountDecimalValue));
         }
     }
 
