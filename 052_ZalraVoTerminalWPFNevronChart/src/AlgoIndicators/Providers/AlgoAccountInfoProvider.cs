@@ -20,6 +20,8 @@ namespace ZalraVo.Terminal.WPFNevronChart.AlgoIndicators.Providers
         private readonly ReaderWriterLockSlim _algoCacheLocker = new ReaderWriterLockSlim();
         private List<OrderInfo> _algoOrders;
         private List<PositionInfo> _algoPositions;
+        private int _algoOrdersVersion;
+        private int _algoPositionsVersion;
 
 
         public event Action<BalanceOperation> BalanceUpdated;
@@ -89,6 +91,8 @@ namespace ZalraVo.Terminal.WPFNevronChart.AlgoIndicators.Providers
             {
                 _algoOrders = null;
                 _algoPositions = null;
+                _algoOrdersVersion++;
+                _algoPositionsVersion++;
             }
         }
 
@@ -97,6 +101,7 @@ namespace ZalraVo.Terminal.WPFNevronChart.AlgoIndicators.Providers
             using (_algoCacheLocker.WriterLock())
             {
                 _algoOrders = null;
+                _algoOrdersVersion++;
             }
         }
 
@@ -105,6 +110,7 @@ namespace ZalraVo.Terminal.WPFNevronChart.AlgoIndicators.Providers
             using (_algoCacheLocker.WriterLock())
             {
                 _algoPositions = null;
+                _algoPositionsVersion++;
             }
         }
 
@@ -129,9 +135,11 @@ namespace ZalraVo.Terminal.WPFNevronChart.AlgoIndicators.Providers
             // Callers receive the cached list itself, so every caller until the next reset shares
             // one instance.
             List<OrderInfo> cachedOrders = null;
+            int ordersVersion = 0;
             using (_algoCacheLocker.ReaderLock())
             {
                 cachedOrders = _algoOrders;
+                ordersVersion = _algoOrdersVersion;
             }
 
             if (cachedOrders == null)
@@ -139,8 +147,7 @@ namespace ZalraVo.Terminal.WPFNevronChart.AlgoIndicators.Providers
                 try
                 {
                     // The fetch runs outside the writer lock so readers are not blocked by
-                    // controller work; a reset during the fetch is later undone by storing this
-                    // older snapshot.
+                    // controller work; a snapshot fetched across a reset is not stored.
                     var orders = _controller.GetCacheOrders();
                     using (_algoCacheLocker.WriterLock())
                     {
@@ -155,7 +162,8 @@ namespace ZalraVo.Terminal.WPFNevronChart.AlgoIndicators.Providers
                                 .Where(ord => ord != null)
                                 .Select(ord => ord.ToAlgo())
                                 .ToList();
-                            _algoOrders = cachedOrders;
+                            if (_algoOrdersVersion == ordersVersion)
+                                _algoOrders = cachedOrders;
                         }
                     }
                 }
@@ -172,9 +180,11 @@ namespace ZalraVo.Terminal.WPFNevronChart.AlgoIndicators.Providers
         public List<PositionInfo> GetPositions()
         {
             List<PositionInfo> cachedPos = null;
+            int positionsVersion = 0;
             using (_algoCacheLocker.ReaderLock())
             {
                 cachedPos = _algoPositions;
+                positionsVersion = _algoPositionsVersion;
             }
 
             if (cachedPos == null)
@@ -192,7 +202,8 @@ namespace ZalraVo.Terminal.WPFNevronChart.AlgoIndicators.Providers
                                 .Where(pos => pos != null)
                                 .Select(pos => pos.ToAlgo())
                                 .ToList();
-                            _algoPositions = cachedPos;
+                            if (_algoPositionsVersion == positionsVersion)
+                                _algoPositions = cachedPos;
                         }
                     }
 
