@@ -1136,7 +1136,8 @@ namespace ZalraVo.Terminal.WPFNevronChart.AlgoIndicators.Providers
                                         for (int i = fromIndex; i <= lastIndex; i++)
                                         {
                                             EasyBar bidBar = source[i]?.BidBar;
-                                            bars.Add(bidBar.ToAlgo(barPeriod, timeKind));
+                                            if (bidBar != null)
+                                                bars.Add(bidBar.ToAlgo(barPeriod, timeKind));
                                         }
                                         return true;
 
@@ -1145,7 +1146,8 @@ namespace ZalraVo.Terminal.WPFNevronChart.AlgoIndicators.Providers
                                         for (int i = fromIndex; i <= lastIndex; i++)
                                         {
                                             EasyBar askBar = source[i]?.AskBar;
-                                            bars.Add(askBar.ToAlgo(barPeriod, timeKind));
+                                            if (askBar != null)
+                                                bars.Add(askBar.ToAlgo(barPeriod, timeKind));
                                         }
                                         return true;
 
