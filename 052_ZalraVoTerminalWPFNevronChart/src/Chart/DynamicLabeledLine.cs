@@ -49,7 +49,7 @@ namespace ZalraVo.Terminal.WPFNevronChart.Chart
                 IsBuy = line.IsBuy;
 
                 LineColor = line.LineColor;
-                TextFont = line.TextFont;
+                TextFont = (Font)line.TextFont?.Clone();
                 TextColor = line.TextColor;
                 IsShow = line.IsShow;
                 LineStyle = line.LineStyle;
