@@ -813,8 +813,9 @@ namespace ZalraVo.Terminal.WPFNevronChart
 		}
 
 		/// <summary>
-		/// DataType is resolved with Type.GetType without throwing. The value is converted with the
-		/// current UI culture. When the type is unknown, the conversion fails, or it yields null,
+		/// DataType is resolved with Type.GetType without throwing. Doubles are converted with the
+		/// invariant culture, matching ConvertToString, and other types with the current UI
+		/// culture. When the type is unknown, the conversion fails, or it yields null,
 		/// the raw Value is returned instead. A null parameter gives null.
 		/// </summary>
 		public static object GetValueConverted(this IndicatorParameterInfo parameter)
@@ -827,7 +828,7 @@ namespace ZalraVo.Terminal.WPFNevronChart
 				{
 					try
 					{
-						convertedVal = parameter.Value == null ? null : Convert.ChangeType(parameter.Value, type, CultureInfo.CurrentUICulture);
+						convertedVal = parameter.Value == null ? null : Convert.ChangeType(parameter.Value, type, type == typeof(double) ? CultureInfo.InvariantCulture : CultureInfo.CurrentUICulture);
 					}
 					catch (Exception) { }
 				}
@@ -905,7 +906,7 @@ namespace ZalraVo.Terminal.WPFNevronChart
 				return true;
 			}
 
-			if (double.TryParse(strValue, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out double doubleValue))
+			if (double.TryParse(strValue, NumberStyles.Float, CultureInfo.InvariantCulture, out double doubleValue))
 			{
 				value = doubleValue;
 				return true;
