@@ -103,15 +103,14 @@ namespace ZalraVo.Terminal.WPFNevronChart.Model
         }
 
         /// <summary>
-        /// The lock covers only creating the enumerator, not the loop over it, so a caller
-        /// iterating while another thread adds or removes alerts gets an InvalidOperationException
-        /// from the list enumerator.
+        /// The enumerator walks a copy of the list taken under the lock, so a caller iterating
+        /// while another thread adds or removes alerts does not see those changes.
         /// </summary>
         public IEnumerator<ChartAlert> GetEnumerator()
         {
             lock (_alertsLocker)
             {
-                return _alerts.GetEnumerator();
+                return _alerts.ToList().GetEnumerator();
             }
         }
 
