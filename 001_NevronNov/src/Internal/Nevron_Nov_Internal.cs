@@ -839,12 +839,13 @@ namespace Nevron.Nov.Internal
 			{
 				return map;
 			}
-			map = new Nevron.Nov.DataStructures.NMap<int, uint>();
+			Nevron.Nov.DataStructures.NMap<int, uint> result = new Nevron.Nov.DataStructures.NMap<int, uint>();
 			for (int count = codes.Length, i = 0; i < count; i++)
 			{
-				map.Add(indices[i], codes[i]);
+				result.Add(indices[i], codes[i]);
 			}
-			return map;
+			map = result;
+			return result;
 		}
 		protected MappingEncodingBase()
 		{
