@@ -1333,7 +1333,8 @@ namespace Nevron.Nov.Internal
 				{
 					if (charIndex < end)
 					{
-						charIndex++; // Ignore low surrogate
+						if (chars[charIndex] >= 56320 && chars[charIndex] <= 57343)
+							charIndex++; // Ignore low surrogate
 						bytes[byteIndex++] = this.FallbackByte;
 						continue;
 					}
