@@ -611,7 +611,8 @@ namespace Nevron.Nov.Internal
                 BacktrackGlyphs[i] = reader.ReadUInt16BE();
             }
 
-            ushort inputCount = reader.ReadUInt16BE();
+            // inputCount includes the first position, which has no entry stored.
+            int inputCount = reader.ReadUInt16BE() - 1;
             InputGlyphs = new ushort[inputCount];
             for (int i = 0; i < inputCount; i++)
             {
@@ -752,7 +753,8 @@ namespace Nevron.Nov.Internal
                 BacktrackClasses[i] = reader.ReadUInt16BE();
             }
 
-            ushort inputCount = reader.ReadUInt16BE();
+            // inputCount includes the first position, which has no entry stored.
+            int inputCount = reader.ReadUInt16BE() - 1;
             InputClasses = new ushort[inputCount];
             for (int i = 0; i < inputCount; i++)
             {
