@@ -37,7 +37,7 @@ public class WebColumnLayoutDescriptionMetadata
 			return;
 		}
 		context.MarkSeen(_metadata);
-		
+		WebColumnGroupDescriptionMetadata.Register(context);
 	}
 
 	/// <summary>
