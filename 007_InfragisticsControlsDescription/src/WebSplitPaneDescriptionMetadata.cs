@@ -19,8 +19,9 @@ namespace Infragistics.Controls.Description
                 return;
             }
             context.MarkSeen(_metadata);
-            // Only the point type is registered here; pane types come through the module, which
-            // registers the base pane first.
+            // The base pane type of the Panes collection is registered here as well as the point
+            // type, so registering this type on its own also describes its panes.
+            WebDockManagerPaneDescriptionMetadata.Register(context);
             WebDockManagerPointDescriptionMetadata.Register(context);
 
         }
