@@ -169,7 +169,7 @@ namespace SelveRel.Net.Core
 
                         try
                         {
-                            authenticateAsClientAsyncResult_ = sslStream_.BeginAuthenticateAsClient(options_.ServerAddress, null, SslProtocols.Tls | SslProtocols.Tls11 | SslProtocols.Tls12, false, null, null);
+                            authenticateAsClientAsyncResult_ = sslStream_.BeginAuthenticateAsClient(options_.ServerAddress, null, SslProtocols.Tls12, false, null, null);
 
                             return false;
                         }
@@ -252,7 +252,7 @@ namespace SelveRel.Net.Core
 
                                 try
                                 {
-                                    authenticateAsClientAsyncResult_ = sslStream_.BeginAuthenticateAsClient(options_.ServerAddress, null, SslProtocols.Tls | SslProtocols.Tls11 | SslProtocols.Tls12, false, null, null);
+                                    authenticateAsClientAsyncResult_ = sslStream_.BeginAuthenticateAsClient(options_.ServerAddress, null, SslProtocols.Tls12, false, null, null);
                                 }
                                 catch
                                 {
