@@ -800,9 +800,8 @@ namespace SelveRel.Net.QuoteFeed
 			fields[0]             = new FieldInfo(8, "Id", FieldType.Integer);
 			fields[1]             = new FieldInfo(16, "Type", NotificationType);
 			fields[2]             = new FieldInfo(20, "Severity", NotificationSeverity);
-			// Text here is typed Integer, unlike the String Text fields in the other messages, and
-			// it is optional.
-			fields[3]             = new FieldInfo(24, "Text", FieldType.Integer);
+			// Text is an optional String, like the Text fields in the other messages.
+			fields[3]             = new FieldInfo(24, "Text", FieldType.String);
 			fields[3].Optional    = true;
 
 			Notification     = new MessageInfo(15, "Notification", 32, fields, null);
