@@ -39,8 +39,8 @@ public sealed class DrawableShapePropsInfo : pb::IMessage<DrawableShapePropsInfo
 
   /// <summary>
   /// Runs before parsing and before the copy constructor's field copies, so a field absent from the
-  /// input keeps these values rather than zero. A thickness of 0 or a null border colour is never
-  /// written, so a reader of such a message sees these defaults instead.
+  /// input keeps these values rather than zero. A null border colour is never written, so a reader
+  /// of such a message sees this default instead.
   /// </summary>
   private void OnConstruction() {
     BorderColorArgb = 0xFF008000;
@@ -179,7 +179,7 @@ public sealed class DrawableShapePropsInfo : pb::IMessage<DrawableShapePropsInfo
     if (borderColorArgb_ != null) {
       _single_borderColorArgb_codec.WriteTagAndValue(ref output, BorderColorArgb);
     }
-    if (BorderThickness != 0) {
+    {
       // 16 is field 2 as a varint, (2 << 3) | 0. Every tag here is below 128 and takes one byte.
       output.WriteRawTag(16);
       output.WriteUInt32(BorderThickness);
@@ -205,7 +205,7 @@ public sealed class DrawableShapePropsInfo : pb::IMessage<DrawableShapePropsInfo
     if (borderColorArgb_ != null) {
       size += _single_borderColorArgb_codec.CalculateSizeWithTag(BorderColorArgb);
     }
-    if (BorderThickness != 0) {
+    {
       size += 1 + pb::CodedOutputStream.ComputeUInt32Size(BorderThickness);
     }
     if (BorderStyle != 0) {
@@ -221,8 +221,8 @@ public sealed class DrawableShapePropsInfo : pb::IMessage<DrawableShapePropsInfo
   }
 
   /// <summary>
-  /// A wrapped value from other replaces this one unless other's is 0 and this one is already set,
-  /// so an explicit 0 only fills an empty slot. Thickness and style copy over only when non-zero,
+  /// A present border colour from other, including 0, replaces this one; a wrapped fill colour
+  /// of 0 only fills an empty slot. Thickness and style copy over only when non-zero,
   /// so a merge never resets them to 0.
   /// </summary>
   [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
@@ -231,7 +231,7 @@ public sealed class DrawableShapePropsInfo : pb::IMessage<DrawableShapePropsInfo
       return;
     }
     if (other.borderColorArgb_ != null) {
-      if (borderColorArgb_ == null || other.BorderColorArgb != 0) {
+      {
         BorderColorArgb = other.BorderColorArgb;
       }
     }
@@ -267,8 +267,8 @@ public sealed class DrawableShapePropsInfo : pb::IMessage<DrawableShapePropsInfo
           break;
         case 10: {
           uint? value = _single_borderColorArgb_codec.Read(ref input);
-          // Same rule as MergeFrom: a wrapped 0 does not replace a value already set.
-          if (borderColorArgb_ == null || value != 0) {
+          // Same rule as MergeFrom: a decoded border colour, including 0, replaces the existing one.
+          {
             BorderColorArgb = value;
           }
           break;
