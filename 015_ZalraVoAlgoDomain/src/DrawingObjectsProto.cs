@@ -587,9 +587,9 @@ namespace ZalraVo.Algo.Domain {
       if (defaultColorArgb_ != null) {
         _single_defaultColorArgb_codec.WriteTagAndValue(ref output, DefaultColorArgb);
       }
-      // This plain scalar is written only when non-zero. A reader parsing into a new instance sees
-      // the constructor's 1 rather than 0.
-      if (DefaultLineThickness != 0) {
+      // This plain scalar is always written, including 0. A reader parsing into a new instance
+      // would otherwise see the constructor's 1 rather than 0.
+      {
         output.WriteRawTag(24);
         output.WriteUInt32(DefaultLineThickness);
       }
@@ -619,7 +619,7 @@ namespace ZalraVo.Algo.Domain {
       if (defaultColorArgb_ != null) {
         size += _single_defaultColorArgb_codec.CalculateSizeWithTag(DefaultColorArgb);
       }
-      if (DefaultLineThickness != 0) {
+      {
         size += 1 + pb::CodedOutputStream.ComputeUInt32Size(DefaultLineThickness);
       }
       if (DefaultLineStyle != global::ZalraVo.Algo.Domain.Metadata.Types.LineStyle.Solid) {
@@ -645,7 +645,7 @@ namespace ZalraVo.Algo.Domain {
       // Levels are appended, not matched by index: 2 levels merged with 3 give 5.
       levels_.Add(other.levels_);
       if (other.defaultColorArgb_ != null) {
-        if (defaultColorArgb_ == null || other.DefaultColorArgb != 0) {
+        {
           DefaultColorArgb = other.DefaultColorArgb;
         }
       }
@@ -656,7 +656,7 @@ namespace ZalraVo.Algo.Domain {
         DefaultLineStyle = other.DefaultLineStyle;
       }
       if (other.defaultFontFamily_ != null) {
-        if (defaultFontFamily_ == null || other.DefaultFontFamily != "") {
+        {
           DefaultFontFamily = other.DefaultFontFamily;
         }
       }
