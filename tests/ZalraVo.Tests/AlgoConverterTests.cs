@@ -4,6 +4,7 @@ using ZalraVo.Algo.Domain;
 using ZalraVo.Terminal.AlgoCommon.Extensions;
 using ZalraVo.Terminal.Common.BusinessObjects;
 using ZalraVo.Terminal.Common.Interfaces;
+using AccountInfo = ZalraVo.Terminal.Common.BusinessObjects.AccountInfo;
 using PublicApi = ZalraVo.Algo.Server.PublicAPI;
 
 namespace ZalraVo.Tests
@@ -72,6 +73,16 @@ namespace ZalraVo.Tests
             Assert.Equal(ClientCommissionType.ByPip, back.CommissionType);
             Assert.Equal(MarginCalculationMode.Futures, back.MarginMode);
             Assert.Equal(ClientSwapType.Points, back.SwapType);
+        }
+
+        [Fact]
+        public void NetAccount_GoesToTheEngineWithItsBalance_CashAccountWithItsAssetsOnly()
+        {
+            var net = new AccountInfo { AccountingType = AccountingType.Net, Balance = 1000m, BalanceCurrency = "USD" }.ToAlgo();
+            var cash = new AccountInfo { AccountingType = AccountingType.Cash, BalanceCurrency = "USD", Assets = new[] { new ClientAssetInfo { Currency = "BTC", Balance = 2 } } }.ToAlgo();
+
+            Assert.Equal(1000, Assert.Single(net.Assets).Balance);
+            Assert.Equal("BTC", Assert.Single(cash.Assets).Currency);
         }
 
         private sealed class NoCurrencies : ICurrencyProvider
