@@ -15,11 +15,11 @@ namespace ZalraVo.Terminal.Common.Extensions
                 return 0;
 
             var vwap = priceTimesVolumeSum / volumeSum;
-            var denominator = Math.Pow(10, digits);
+            var denominator = (decimal)Math.Pow(10, digits);
 
             return isAsk
-                ? Math.Ceiling(vwap * denominator) / denominator
-                : Math.Floor(vwap * denominator) / denominator;
+                ? (double)(Math.Ceiling((decimal)vwap * denominator) / denominator)
+                : (double)(Math.Floor((decimal)vwap * denominator) / denominator);
         }
 
         public static decimal GetVwap(this decimal priceTimesVolumeSum, decimal volumeSum, int digits, bool isAsk)
