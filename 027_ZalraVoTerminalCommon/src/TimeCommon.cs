@@ -43,7 +43,7 @@ namespace ZalraVo.Terminal.Common
         {
             HourMinuteFormat = "HH:mm";
             TimeOutputFormat = "HH:mm:ss";
-            TimeOutputFormatWithMs = "hh:mm:ss.fff";
+            TimeOutputFormatWithMs = "HH:mm:ss.fff";
             TimeOutputFormatWithMs2 = "HH:mm:ss.fff";
             DateTimeOutputFormatWithMs2 = "dd.MM.yyyy HH:mm:ss.fff";
             DateOutputFormat = "dd.MM.yyyy";
