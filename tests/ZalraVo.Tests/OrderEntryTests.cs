@@ -158,5 +158,15 @@ namespace ZalraVo.Tests
             vm.NumberOfOrders = 1;
             Assert.NotNull(errors[nameof(vm.NumberOfOrders)]);
         }
+
+        [Fact]
+        public void Vwap_OfABookOnATickStaysOnThatTick()
+        {
+            var asks = new System.Collections.Generic.List<FeedLevel2> { new FeedLevel2 { Price = 1.1m, Volume = 1 } };
+            var bids = new System.Collections.Generic.List<FeedLevel2> { new FeedLevel2 { Price = 1.15m, Volume = 1 } };
+
+            Assert.Equal(1.1, ZalraVo.Terminal.Common.PriceToStr.CalculateVWAPByArr(1, 2, asks, true, 0, out _));
+            Assert.Equal(1.15, ZalraVo.Terminal.Common.PriceToStr.CalculateVWAPByArr(1, 2, bids, false, 0, out _));
+        }
     }
 }
