@@ -25,5 +25,12 @@ namespace ZalraVo.Tests
             Assert.Equal(new[] { 3.0, 4.0 }, new[] { aggregatedAsks[0].Volume, aggregatedAsks[1].Volume });
             Assert.Equal(1.099m, aggregatedBids[0].Price);
         }
+
+        [Fact]
+        public void FullVwap_OfABookOnATickStaysOnThatTick()
+        {
+            Assert.Equal(1.1, (1.1 * 2).GetVwap(2, 2, isAsk: true));
+            Assert.Equal(1.15, (1.15 * 2).GetVwap(2, 2, isAsk: false));
+        }
     }
 }
