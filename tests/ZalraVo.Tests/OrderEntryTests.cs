@@ -105,6 +105,10 @@ namespace ZalraVo.Tests
             var obd = new Order { Type = OrderType.Stop, Side = OrderSide.Buy, ContingentOrderFlag = true, TriggerType = ContingentOrderTriggerType.OnTime };
             Assert.Equal(OrderValidationState.OK, secondOta.Validate(null, null));
             Assert.Equal(OrderValidationState.OK, obd.Validate(null, null));
+
+            // A stop order has no Price to put its stop loss and take profit against.
+            var stop = new Order { Type = OrderType.Stop, Side = OrderSide.Buy, StopPrice = 101.5m, StopLoss = 99m, TakeProfit = 105m };
+            Assert.Equal(OrderValidationState.OK, stop.Validate(null, Tick(100m, 101m)));
         }
 
         [Fact]
