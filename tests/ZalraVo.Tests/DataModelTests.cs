@@ -8,6 +8,7 @@ using Xunit;
 using ZalraVo.Terminal.Common.BusinessObjects;
 using ZalraVo.Terminal.DataModel.Components.CryptoDataManager;
 using ZalraVo.Terminal.DataModel.Components.NewsHandlers;
+using ZalraVo.Terminal.FinancialDataService.BusinessObjects.CryptoData;
 using ZalraVo.Terminal.HttpServices;
 using ZalraVo.Terminal.Settings.Configs;
 
@@ -68,6 +69,10 @@ namespace ZalraVo.Tests
             var asset = (await assets.Task.WaitAsync(Timeout)).Single();
             Assert.Equal("Bitcoin", asset.ExtendedName);
             Assert.Equal("http://127.0.0.1/btc/blog", asset.ExtendedLinks.Blog);
+
+            // An asset whose description carries no extended links still converts.
+            var plain = new CdsAsset { Name = "ETH", Description = new CdsDescription() }.ToCryptoAsset();
+            Assert.Null(plain.ExtendedLinks.Blog);
         }
     }
 }
