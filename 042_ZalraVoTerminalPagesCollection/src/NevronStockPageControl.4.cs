@@ -485,6 +485,7 @@ namespace ZalraVo.Terminal.PagesCollection
 
             // The old history controller is reset before it is replaced. On the first call _hcCtl
             // is still null, so the null-conditional skips the reset.
+            var oldHcCtl = _hcCtl;
             _hcCtl?.Reset();
 
             var lastSymbol = GeSymbolLastBySymbol(UniqueSymbolName);
@@ -492,6 +493,11 @@ namespace ZalraVo.Terminal.PagesCollection
             // means no volume.
             bool showVolume = chartProps != null && chartProps.ShowVolumes == ChartShowVolumes.ShowTickVolumes;
             _hcCtl = new NevronHistoryStockController(UniqueSymbolName, lastSymbol, showVolume, period, _feedDataCtl, _feedCtl, _chart, _source);
+            if (oldHcCtl != null)
+            {
+                oldHcCtl.OnlineModeChanged -= HcCtl_OnlineModeChanged;
+                _hcCtl.OnlineModeChanged += HcCtl_OnlineModeChanged;
+            }
 
             if (_chart != null)
             {
