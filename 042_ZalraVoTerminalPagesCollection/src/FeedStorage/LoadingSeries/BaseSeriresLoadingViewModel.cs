@@ -217,6 +217,13 @@ namespace ZalraVo.Terminal.PagesCollection.FeedStorage.LoadingSeries
             if (smb?.Info == null || smb.Key == null)
                 return;
 
+            var dispatcher = System.Windows.Application.Current?.Dispatcher;
+            if (dispatcher != null && !dispatcher.CheckAccess())
+            {
+                dispatcher.BeginInvoke(new Action(() => SymbolAdded(smb)));
+                return;
+            }
+
             var vm = new SymbolDataViewModel(smb);
             _allSymbols.Add(vm);
         }
@@ -225,6 +232,13 @@ namespace ZalraVo.Terminal.PagesCollection.FeedStorage.LoadingSeries
         {
             if (smb?.Key == null)
                 return;
+
+            var dispatcher = System.Windows.Application.Current?.Dispatcher;
+            if (dispatcher != null && !dispatcher.CheckAccess())
+            {
+                dispatcher.BeginInvoke(new Action(() => SymbolRemoved(smb)));
+                return;
+            }
 
             // Matches by Key, not by reference, because an updated symbol arrives as a new object.
             var vm = _allSymbols.FirstOrDefault(s => smb.Key.Equals(s.Key));
