@@ -70,7 +70,7 @@ namespace ZalraVo.Terminal.PagesCollection.ShapeDialog.ViewModels.TabViewModels
 
         public string ScaleStr
         {
-            get => _scaleStr ?? (_scaleStr = Scale.ToString("0." + new string('#', 339)));
+            get => _scaleStr ?? (_scaleStr = Scale.ToString("0." + new string('#', 339), CultureInfo.InvariantCulture));
             set
             {
                 _scaleStr = value;
