@@ -50,7 +50,7 @@ namespace ZalraVo.Terminal.PagesCollection.ShapeDialog.ViewModels.TabViewModels
         public string DeviationsStr
         {
             // Cached fixed-point text, so 2.0 shows as "2" and 1.5 as "1.5".
-            get => _deviationsStr ?? (_deviationsStr = Deviations.ToString("0." + new string('#', 339)));
+            get => _deviationsStr ?? (_deviationsStr = Deviations.ToString("0." + new string('#', 339), CultureInfo.InvariantCulture));
             set
             {
                 // The raw text is stored before parsing, so partial input stays in the box.
