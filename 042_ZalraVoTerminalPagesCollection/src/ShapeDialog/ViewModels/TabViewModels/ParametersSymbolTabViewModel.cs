@@ -52,7 +52,7 @@ namespace ZalraVo.Terminal.PagesCollection.ShapeDialog.ViewModels.TabViewModels
         public string ValueStr
         {
             // Cached fixed-point text with no exponent and no trailing zeros.
-            get => _valueStr ?? (_valueStr = Value.ToString("0." + new string('#', 339)));
+            get => _valueStr ?? (_valueStr = Value.ToString("0." + new string('#', 339), CultureInfo.InvariantCulture));
             set
             {
                 _valueStr = value;
