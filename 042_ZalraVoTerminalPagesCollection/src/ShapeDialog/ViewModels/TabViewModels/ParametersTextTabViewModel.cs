@@ -34,7 +34,7 @@ namespace ZalraVo.Terminal.PagesCollection.ShapeDialog.ViewModels.TabViewModels
         {
             // The text is built once from Value and then cached; the format keeps up to 339
             // decimals with no trailing zeros, so 1.5 shows as "1.5" and 2 as "2".
-            get => _valueStr ?? (_valueStr = Value.ToString("0." + new string('#', 339)));
+            get => _valueStr ?? (_valueStr = Value.ToString("0." + new string('#', 339), CultureInfo.InvariantCulture));
             set
             {
                 _valueStr = value;
@@ -64,7 +64,7 @@ namespace ZalraVo.Terminal.PagesCollection.ShapeDialog.ViewModels.TabViewModels
         {
             // Formatted once from Angle and cached; setting Angle directly later does not update
             // this text.
-            get => _angleStr ?? (_angleStr = Angle.ToString("0." + new string('#', 339)));
+            get => _angleStr ?? (_angleStr = Angle.ToString("0." + new string('#', 339), CultureInfo.InvariantCulture));
             set
             {
                 _angleStr = value;
