@@ -34,7 +34,7 @@ namespace ZalraVo.Terminal.PagesCollection.ShapeDialog.ViewModels.TabViewModels
         {
             // The '#' pattern keeps up to 339 decimals and drops trailing zeros, so 0.25 shows as
             // "0.25".
-            get => _value1Str ?? (_value1Str = Value1.ToString("0." + new string('#', 339)));
+            get => _value1Str ?? (_value1Str = Value1.ToString("0." + new string('#', 339), CultureInfo.InvariantCulture));
             set
             {
                 _value1Str = value;
@@ -69,7 +69,7 @@ namespace ZalraVo.Terminal.PagesCollection.ShapeDialog.ViewModels.TabViewModels
         public string Value2Str
         {
             // Cached like Value1Str; a later direct change to Value2 does not reach this text.
-            get => _value2Str ?? (_value2Str = Value2.ToString("0." + new string('#', 339)));
+            get => _value2Str ?? (_value2Str = Value2.ToString("0." + new string('#', 339), CultureInfo.InvariantCulture));
             set
             {
                 _value2Str = value;
