@@ -11,6 +11,7 @@ namespace ZalraVo.Terminal.Settings.Templates.ShapeTemplates
 	/// Fibonacci arcs are stored as two time/price anchors, the IsEllipse and Scale options, and a
 	/// separate colour, width and style for the level lines.
 	/// </summary>
+	[DataContract]
 	public class FibonacciArcsTemplate : BaseShapeTemplate, ICommonLineProperties,
         IArcsParameters, IFiboLevelsProperties
 	{
