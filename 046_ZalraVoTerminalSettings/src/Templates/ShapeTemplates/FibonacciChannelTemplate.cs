@@ -11,6 +11,7 @@ namespace ZalraVo.Terminal.Settings.Templates.ShapeTemplates
 	/// A Fibonacci channel is stored as three time/price anchors, IsRay, and a separate colour,
 	/// width and style for the levels, using the same point layout as EquidistantChannelTemplate.
 	/// </summary>
+	[DataContract]
 	public class FibonacciChannelTemplate : BaseShapeTemplate, ICommonLineProperties,
         IFibonacciChannelParameters, IFiboLevelsProperties
 	{
