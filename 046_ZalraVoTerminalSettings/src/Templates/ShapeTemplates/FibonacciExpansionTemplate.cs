@@ -11,6 +11,7 @@ namespace ZalraVo.Terminal.Settings.Templates.ShapeTemplates;
 /// The DataMember names are the saved keys, so renaming one drops that value from templates already
 /// stored.
 /// </summary>
+[DataContract]
 public class FibonacciExpansionTemplate : BaseShapeTemplate, ICommonLineProperties, IFibonacciChannelParameters, IFiboLevelsProperties
 {
     [DataMember(Name = "Color")]
