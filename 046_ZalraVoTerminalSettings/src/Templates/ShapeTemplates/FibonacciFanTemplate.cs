@@ -9,6 +9,7 @@ namespace ZalraVo.Terminal.Settings.Templates.ShapeTemplates;
 /// <summary>
 /// Drawing defaults for a Fibonacci fan, with two anchor points and the standard fan levels.
 /// </summary>
+[DataContract]
 public class FibonacciFanTemplate : BaseShapeTemplate, ICommonLineProperties, IRectangleParameters, IFiboLevelsProperties
 {
     [DataMember(Name = "Color")]
