@@ -10,6 +10,7 @@ namespace ZalraVo.Terminal.Settings.Templates.ShapeTemplates;
 /// Drawing defaults for a Fibonacci retracement, set by two anchor points, with an optional ray
 /// extension and its own levels.
 /// </summary>
+[DataContract]
 public class FibonacciRetracementTemplate : BaseShapeTemplate, ICommonLineProperties, ITrendLineParameters, IFiboLevelsProperties
 {
     [DataMember(Name = "Color")]
