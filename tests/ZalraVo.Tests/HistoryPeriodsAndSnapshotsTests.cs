@@ -69,6 +69,17 @@ namespace ZalraVo.Tests
         }
 
         [Fact]
+        public void RequestBounds_InACustomZone_AreReadAsThatZonesTime_AlsoALocalTime()
+        {
+            var trading = new TradingConfig { TimeZoneDisplayName = TimeZoneInfo.FindSystemTimeZoneById("Asia/Tokyo").DisplayName };
+
+            // The bound Fdk2Converter.AdjustTimeToUTC hands over for the custom time kind.
+            var utc = trading.ConvertCustomTimeZoneDateToUtc(new DateTime(2026, 12, 14, 12, 0, 0, DateTimeKind.Local));
+
+            Assert.Equal(new DateTime(2026, 12, 14, 3, 0, 0), utc);
+        }
+
+        [Fact]
         public void CancelledOrder_IsInTheHistoryUnlessCancelledOrdersAreSkipped()
         {
             LogOn("100001");
