@@ -325,8 +325,7 @@ namespace ZalraVo.Terminal.WPFNevronChart.Chart
         }
 
         /// <summary>
-        /// Disposes the font this label holds. A font shared by a clone is disposed as well, so a
-        /// clone must not draw after its source is disposed, and the reverse.
+        /// Disposes the font this label holds; a clone holds its own copy.
         /// </summary>
         public void Dispose()
         {
@@ -335,16 +334,16 @@ namespace ZalraVo.Terminal.WPFNevronChart.Chart
         }
 
         /// <summary>
-        /// The clone shares the same Font instance rather than copying it, so disposing either
-        /// label disposes the font for both.
+        /// The clone gets its own copy of the font, so disposing either label leaves the other's
+        /// font intact.
         /// </summary>
         public object Clone()
         {
             // Creating the clone with new first makes a new Tahoma font, which is then replaced by
-            // the shared one and never disposed.
+            // the copy and never disposed.
             var label = new ChartLabel()
             {
-                LabelFont = LabelFont,
+                LabelFont = (Font)LabelFont?.Clone(),
                 ForeColor = ForeColor,
                 BackColor = BackColor,
                 BorderColor = BorderColor,
