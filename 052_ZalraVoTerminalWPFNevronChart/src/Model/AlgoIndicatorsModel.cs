@@ -379,9 +379,9 @@ namespace ZalraVo.Terminal.WPFNevronChart.Model
         {
             lock (_inicatorsLocker)
             {
-                // The lock only covers getting the enumerator. Iterating the list while another
-                // thread changes it throws.
-                return _indicators.GetEnumerator();
+                // The enumerator walks a copy taken under the lock, so iterating the list while
+                // another thread changes it does not throw.
+                return _indicators.ToList().GetEnumerator();
             }
         }
 
