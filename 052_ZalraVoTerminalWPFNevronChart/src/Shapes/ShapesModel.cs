@@ -241,10 +241,10 @@ namespace ZalraVo.Terminal.WPFNevronChart.Shapes
         /// <returns>IEnumerator of ShapeBase instances collection</returns>
         public IEnumerator<ShapeBase> GetEnumerator()
         {
-            // The lock covers only the creation of the enumerator; iteration runs unlocked over
-            // the live list, so an Add or Remove during a foreach makes List's enumerator throw.
+            // The enumerator walks a copy taken under the lock, so an Add or Remove during a
+            // foreach does not make it throw.
             lock (_shapesLocker)
-                return _shapes.GetEnumerator();
+                return _shapes.ToList().GetEnumerator();
         }
         IEnumerator IEnumerable.GetEnumerator()
         {
