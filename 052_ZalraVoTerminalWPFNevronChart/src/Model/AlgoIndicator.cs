@@ -672,9 +672,10 @@ namespace ZalraVo.Terminal.WPFNevronChart.Model
                             switch (param.DataType)
                             {
                                 case "System.Boolean":
-                                    // TryParse uses the current culture for double. For bool, only
-                                    // "True" or "False" in any case is accepted, for example
-                                    // "true" gives true and "1" fails.
+                                    // A double is read as TryParseNullableDouble reads it, the
+                                    // invariant culture first. For bool, only "True" or "False" in
+                                    // any case is accepted, for example "true" gives true and "1"
+                                    // fails.
                                     if (bool.TryParse(param.Value, out var boolValue))
                                     {
                                         var config = new AlgoBoolParameterConfig
@@ -716,12 +717,12 @@ namespace ZalraVo.Terminal.WPFNevronChart.Model
                                         LoggerClass.Instance.Debug(LogSource.UI, $"Failed to parse param {param.Name} value '{param.Value}' ({param.DataType}) for {IndGuid}.");
                                     break;
                                 case "System.Double":
-                                    if (double.TryParse(param.Value, out var doubleValue))
+                                    if (param.Value.TryParseNullableDouble(out var doubleValue) && doubleValue.HasValue)
                                     {
                                         var config = new AlgoDoubleParameterConfig
                                         {
                                             Id = param.Id,
-                                            Value = doubleValue,
+                                            Value = doubleValue.Value,
                                         };
                                         results.Add(config);
                                     }
