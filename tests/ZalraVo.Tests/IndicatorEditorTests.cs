@@ -1,3 +1,4 @@
+using System.Globalization;
 using Xunit;
 using ZalraVo.Terminal.PagesCollection.Indicators.Parameters;
 using ZalraVo.Terminal.Settings.Templates;
@@ -42,6 +43,26 @@ namespace ZalraVo.Tests
             shift.ValueStr = "1e400";
             Assert.Null(shift.Value);
             Assert.Equal("ErrorMessageCode_NumberOverflow", shift.Error.Message);
+        }
+
+        [Fact]
+        public void DoubleParameter_UnderACommaDecimalCulture_ReadsTheStoredDotAndATypedComma()
+        {
+            var culture = CultureInfo.CurrentCulture;
+            CultureInfo.CurrentCulture = CultureInfo.GetCultureInfo("de-DE");
+            try
+            {
+                var volume = new IndicatorDoubleParameterViewModel(new IndicatorParameter { Id = "Volume", DataType = "System.Double", Value = "0.1" });
+                Assert.Equal(0.1, volume.Value);
+
+                volume.ValueStr = "1,5";
+                Assert.Equal(1.5, volume.Value);
+                Assert.True(volume.IsValid);
+            }
+            finally
+            {
+                CultureInfo.CurrentCulture = culture;
+            }
         }
     }
 }
