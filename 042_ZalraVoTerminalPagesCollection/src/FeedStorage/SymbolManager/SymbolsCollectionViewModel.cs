@@ -53,22 +53,7 @@ namespace ZalraVo.Terminal.PagesCollection.FeedStorage.SymbolManager
             // Re-adding a name replaces the entry, so SymbolsCount stays the number of distinct
             // names.
             if (_symbolsByName.TryGetValue(vm.Name, out var previous))
-            {
-                foreach (var assetType in previous.AssetTypes)
-                {
-                    if (assetType == null)
-                        continue;
-                    if (_assetTypeGroupsByNames.TryGetValue(assetType, out var previousGroup))
-                    {
-                        previousGroup.RemoveSymbol(previous.Name);
-                        if (previousGroup.IsEmpty)
-                        {
-                            _assetTypeGroups.Remove(previousGroup);
-                            _assetTypeGroupsByNames.Remove(assetType);
-                        }
-                    }
-                }
-            }
+                RemoveFromAssetTypeGroups(previous, previous.Name);
             _symbolsByName[vm.Name] = vm;
 
             foreach (var assetType in vm.AssetTypes)
@@ -101,26 +86,31 @@ namespace ZalraVo.Terminal.PagesCollection.FeedStorage.SymbolManager
 
                 // Groups are found through the stored view model's asset types, not the passed
                 // symbol's, so removal matches how the symbol was added.
-                foreach (var assetType in vm.AssetTypes)
-                {
-                    if (assetType == null)
-                        continue;
-                    if (_assetTypeGroupsByNames.TryGetValue(assetType, out var assetTypeGroup))
-                    {
-                        assetTypeGroup.RemoveSymbol(symbol.Name);
-                        if (assetTypeGroup.IsEmpty)
-                        {
-                            _assetTypeGroups.Remove(assetTypeGroup);
-                            _assetTypeGroupsByNames.Remove(assetType);
-                        }
-                    }
-                }
+                RemoveFromAssetTypeGroups(vm, symbol.Name);
 
                 RaisePropertyChanged(nameof(SymbolsCount));
                 return vm;
             }
 
             return null;
+        }
+
+        private void RemoveFromAssetTypeGroups(SymbolDataViewModel vm, string name)
+        {
+            foreach (var assetType in vm.AssetTypes)
+            {
+                if (assetType == null)
+                    continue;
+                if (_assetTypeGroupsByNames.TryGetValue(assetType, out var assetTypeGroup))
+                {
+                    assetTypeGroup.RemoveSymbol(name);
+                    if (assetTypeGroup.IsEmpty)
+                    {
+                        _assetTypeGroups.Remove(assetTypeGroup);
+                        _assetTypeGroupsByNames.Remove(assetType);
+                    }
+                }
+            }
         }
 
         public int SymbolsCount => _symbolsByName.Count;
