@@ -71,12 +71,12 @@ namespace ZalraVo.Terminal.WPFNevronChart.Model
                         if (!isForceRestart && _algoChartHost != null && _algoChartHost.ChartParams == chartParams)
                             return; // No changes detected
 
-                        var restart = isForceRestart;
+                        var restart = true;
                         if (!isForceRestart)
                         {
                             // A missing host can only be rebuilt. A host whose params differ in
                             // more than bar count alone or period alone falls through with restart
-                            // still false, so it is also rebuilt.
+                            // still true, so it is also rebuilt.
                             if (_algoChartHost == null)
                             {
                                 restart = true;
