@@ -1114,7 +1114,7 @@ namespace ZalraVo.Terminal.WPFNevronChart.Model
                         if (endIndexOfLine < barSource.Count && _arXValMain.Length != 0)
                         {
                             CalcSubs.FindIndexByTime(lstData, (Source as IList<EasyPairBar>)[endIndexOfLine].Time, out var indicIndex2, out int indicPtIndex2);
-                            if (indicPtIndex2 >= 0 && indicIndex < lstData.Count)
+                            if (indicPtIndex2 >= 0 && indicPtIndex2 < lstData.Count)
                             {
                                 AlgoOutputPoint indicPt2 = lstData[indicPtIndex2];
                                 for (int index = endIndexOfLine; index < barSource.Count; index++)
