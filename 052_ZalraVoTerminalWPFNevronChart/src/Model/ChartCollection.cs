@@ -811,6 +811,7 @@ namespace ZalraVo.Terminal.WPFNevronChart.Model
                 return;
             }
 
+            lock (ChartsLocker)
             lock (DataMdl.DataArrSync)
             {
                 DataMdl.Indicators.Add(indicator);
