@@ -1356,13 +1356,13 @@ namespace ZalraVo.Terminal.WPFNevronChart.Model
                 }
                 else if (isRoundToBorder)
                 {
-                    // This rounds to the first or last bar, but returns absolute source ids, not
-                    // ids relative to BeginIndex as on the other paths.
+                    // This rounds to the first or last bar. A time before the first bar gives 0;
+                    // the last bar's id is relative to BeginIndex, as on the other paths.
                     if (xVal <= barSource[0].Time)
                         return 0;
 
                     if (xVal > barSource.Last().Time)
-                        return barSource.Count - 1;
+                        return barSource.Count - 1 - BeginIndex.Id;
 
                     return null;
                 }
