@@ -243,19 +243,23 @@ namespace ZalraVo.Terminal.WPFNevronChart.Shapes
                 CalcSubs.ConvertCoordsToScale2D(chartControl, charts[WindowId], arr, out Nevron.GraphicsCore.NVector2DD[] pts);
                 {
                     System.DateTime date;
+                    var dates = new System.DateTime[pts.Length];
                     for (var i = 0; i < pts.Length; i++)
                     {
-                        // A failed time lookup returns false part-way, and points already written
-                        // in this loop stay changed.
+                        // A failed time lookup returns false before any point is written.
                         if (charts.DataMdl.GetTimeByPosOnXAxis(pts[i].X, out date))
                         {
-                            Time[i] = date;
-                            Value[i] = GetRoundedDouble(pts[i].Y, charts[WindowId].YLabelFormat);
+                            dates[i] = date;
                         }
                         else
                         {
                             return false;
                         }
+                    }
+                    for (var i = 0; i < pts.Length; i++)
+                    {
+                        Time[i] = dates[i];
+                        Value[i] = GetRoundedDouble(pts[i].Y, charts[WindowId].YLabelFormat);
                     }
                 }
                 IsChanged = true;
