@@ -52,7 +52,7 @@ namespace ZalraVo.Terminal.WPFNevronChart.Shapes
                return;
             }
 
-            _scale = value;
+            _scale = value == 0 ? 1 : value;
          }
       }
 
@@ -145,7 +145,7 @@ namespace ZalraVo.Terminal.WPFNevronChart.Shapes
          // With X scaled by Scale, e.g. 3 candles and 4 price steps at Scale 1 give length 5.
          var length = Math.Sqrt(coordXDiff * coordXDiff * Scale * Scale + coordYDiff * coordYDiff);
 
-         // A Scale of 0 gives an infinite or NaN length here.
+         // Scale is never 0 here, because the setter replaces 0 with 1.
          var normLength = length / Scale;
 
          foreach (var level in LstFiboLevels)
