@@ -116,25 +116,27 @@ namespace ZalraVo.Terminal.WPFNevronChart.Shapes
         /// </summary>
         public override bool Init(NChartControl chartControl, ChartCollection charts, Point pt)
         {
-            // WindowId is used as an index before the range check below, so it must already be a
-            // valid chart index here.
-            var gridRect = charts[WindowId].GridRect;
+            // The window is detected first on a new placement; an index outside the chart range
+            // gives an empty grid rectangle.
+            var isNewPlacement = !_isInitialized || WindowId == -1;
+            if (isNewPlacement)
+                WindowId = charts.GetChartIdByCursorPos(chartControl, pt);
+            var gridRect = WindowId >= 0 && WindowId < charts.Count ? charts[WindowId].GridRect : Rectangle.Empty;
             // The cursor is converted into offsets measured from the anchor corner of the grid.
             var newAnchorPt = ShapeTextLabel.ConvertCursorPtToLblCoord(pt, gridRect, Anchor);
             // The first call, or one with an unset window, only fixes the anchor position. Size is
             // set by later calls.
-            if (!_isInitialized || WindowId == -1)
+            if (isNewPlacement)
             {
-                WindowId = charts.GetChartIdByCursorPos(chartControl, pt);
                 Rect.Location = newAnchorPt;
                 _isInitialized = true;
                 return true;
             }
             if (WindowId >= 0 && WindowId < charts.Count)
             {
-                var width = newAnchorPt.X - pt.X;
-                var height = newAnchorPt.Y - pt.Y;
-                // The size is the anchor-relative offset minus the raw cursor position, clamped at
+                var width = newAnchorPt.X - Rect.X;
+                var height = newAnchorPt.Y - Rect.Y;
+                // The size is the anchor-relative offset minus the stored location, clamped at
                 // zero, so a negative value gives an empty rectangle.
                 Rect.Size = new Size(width > 0 ? width : 0, height > 0 ? height : 0);
                 return true;
@@ -150,9 +152,8 @@ namespace ZalraVo.Terminal.WPFNevronChart.Shapes
         /// <param name="dm"></param>
         public override void DrawOverlay(NChartControl chartControl, ChartCollection charts, Graphics g, BaseDataModel dm)
         {
-            // Only the upper bound is checked; a negative WindowId would still be used as an
-            // index.
-            if (WindowId >= charts.Count)
+            // A WindowId outside the chart range is not drawn.
+            if (WindowId < 0 || WindowId >= charts.Count)
                 return;
             var chart = charts[WindowId];
             // The viewport is recomputed on each overlay draw, so the label stays tied to the grid
