@@ -139,7 +139,7 @@ namespace ZalraVo.Update.UpdateAgent
         public void BreakDownloading()
         {
             _paused = true;
-            _breakDownloading = OnDownloadingInterrupted();
+            _breakDownloading = OnDownloadingInterrupted() && _downloading;
             _paused = false;
         }
     }
