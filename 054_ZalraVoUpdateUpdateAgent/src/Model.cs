@@ -685,10 +685,10 @@ namespace ZalraVo.Update.UpdateAgent
                                 // copyToAppData suppresses the copy progress events, so the
                                 // progress count announced for the main copy stays accurate.
                                 CopyFiles(src, dest, true);
+                                // The source folder is removed after copying, so the data ends up
+                                // only under userDataPath.
+                                Directory.Delete(src, true);
                             }
-                            // The source folder is removed after copying, so the data ends up only
-                            // under userDataPath.
-                            Directory.Delete(src, true);
                         }
                     }
                 }
