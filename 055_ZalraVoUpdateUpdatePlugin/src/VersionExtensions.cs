@@ -15,7 +15,7 @@ namespace ZalraVo.Update.UpdatePlugin
         {
             var minorMultiplier = version.Build < 10000 ? 10000000 : 100000000;
             var buildMultiplier = version.Build < 10000 ? 10000 : 100000;
-            return version.Major * minorMultiplier + version.Minor * buildMultiplier + version.Build;
+            return version.Major * minorMultiplier + version.Minor * buildMultiplier + Math.Max(version.Build, 0);
         }
 
         public static string ToLegacyStringVersion(this Version version)
