@@ -50,7 +50,7 @@ namespace ZalraVo.Terminal.WPFNevronChart.Shapes
                 Color = shapeText.Color;
                 Width = shapeText.Width;
                 Style = shapeText.Style;
-                FontSize = shapeText.FontSize;
+                FontFamilyName = shapeText.FontFamilyName;
                 Text = shapeText.Text;
                 FontSize = shapeText.FontSize;
                 Angle = shapeText.Angle;
