@@ -132,6 +132,45 @@ namespace ZalraVo.Tests
             Assert.Equal(new[] { Path.Combine(updateFolder, "Updater") }, Directory.GetFileSystemEntries(updateFolder));
         }
 
+        /// <summary>
+        /// An agent of its own, so the shared model of the test above keeps its state.
+        /// </summary>
+        private class Agent : Model
+        {
+        }
+
+        /// <summary>
+        /// An install that is not portable moves the data folders the update brought to the user
+        /// data path, also when another of them is not in the application folder.
+        /// </summary>
+        [Fact]
+        public async Task InstallMovesTheDataFoldersToTheUserDataPath()
+        {
+            var app = Path.Combine(_root, "app");
+            var user = Path.Combine(_root, "user");
+            Write("app/AppData.xml", $"<AppData><IsPortable>false</IsPortable><UserDataPath>{user}</UserDataPath></AppData>");
+            Write("update/Templates/Default.xml", "new");
+            FileManager.TargetAppFolder = app;
+            FileManager.TargetUpdateFolder = Path.Combine(_root, "update");
+            // As above, this process stands for the application that asked for the install.
+            var agent = new Agent { AppProcessId = Environment.ProcessId };
+            var installed = new TaskCompletionSource<bool>();
+            agent.InstallUpdateCompleted += (sender, e) => installed.TrySetResult(true);
+            agent.InstallUpdateFailed += (sender, e) => installed.TrySetResult(false);
+            try
+            {
+                agent.UpdateApplication("ZalraVo.Terminal.exe", 0, false);
+                Assert.True(await installed.Task.WaitAsync(TimeSpan.FromSeconds(60)));
+            }
+            finally
+            {
+                FileManager.TargetUpdateFolder = null;
+            }
+
+            Assert.Equal("new", File.ReadAllText(Path.Combine(user, "Templates", "Default.xml")));
+            Assert.False(Directory.Exists(Path.Combine(app, "Templates")));
+        }
+
         [Fact]
         public void OnlyANewerVersionIsReported()
         {
