@@ -51,16 +51,16 @@ namespace ZalraVo.Terminal.DataModel.Components.Validation
                 {
                     state |= OrderValidationState.InvalidStopLoss;
                 }
-                else if (order.StopLoss.Value > 0m)
+                else if (order.StopLoss.Value > 0m && order.Price.HasValue)
                 {
                     // With no Price, e.g. a stop order, there is nothing to compare against and
                     // the side check is skipped.
-                    if (order.Price.HasValue && order.Side == OrderSide.Buy && order.StopLoss.Value > order.Price.Value)
+                    if (order.Side == OrderSide.Buy && order.StopLoss.Value > order.Price.Value)
                     {
                         state |= OrderValidationState.InvalidStopLoss;
                     }
 
-                    if (order.Price.HasValue && order.Side == OrderSide.Sell && order.StopLoss.Value < order.Price.Value)
+                    if (order.Side == OrderSide.Sell && order.StopLoss.Value < order.Price.Value)
                     {
                         state |= OrderValidationState.InvalidStopLoss;
                     }
@@ -75,14 +75,14 @@ namespace ZalraVo.Terminal.DataModel.Components.Validation
                 {
                     state |= OrderValidationState.InvalidTakeProfit;
                 }
-                else if (order.TakeProfit.Value > 0m)
+                else if (order.TakeProfit.Value > 0m && order.Price.HasValue)
                 {
-                    if (order.Price.HasValue && order.Side == OrderSide.Buy && order.TakeProfit.Value < order.Price.Value)
+                    if (order.Side == OrderSide.Buy && order.TakeProfit.Value < order.Price.Value)
                     {
                         state |= OrderValidationState.InvalidTakeProfit;
                     }
 
-                    if (order.Price.HasValue && order.Side == OrderSide.Sell && order.TakeProfit.Value > order.Price.Value)
+                    if (order.Side == OrderSide.Sell && order.TakeProfit.Value > order.Price.Value)
                     {
                         state |= OrderValidationState.InvalidTakeProfit;
                     }
@@ -341,13 +341,13 @@ namespace ZalraVo.Terminal.DataModel.Components.Validation
             {
                 if (order.StopLoss.Value < 0m)
                     state |= OrderValidationState.InvalidStopLoss;
-                else if (order.StopLoss.Value > 0m)
+                else if (order.StopLoss.Value > 0m && order.Price.HasValue)
                 {
                     // When Price is null, e.g. a stop request with no Price, the side check is
                     // skipped.
-                    if (order.Price.HasValue && order.Side == OrderSide.Buy && order.StopLoss.Value > order.Price.Value)
+                    if (order.Side == OrderSide.Buy && order.StopLoss.Value > order.Price.Value)
                         state |= OrderValidationState.InvalidStopLoss;
-                    if (order.Price.HasValue && order.Side == OrderSide.Sell && order.StopLoss.Value < order.Price.Value)
+                    if (order.Side == OrderSide.Sell && order.StopLoss.Value < order.Price.Value)
                         state |= OrderValidationState.InvalidStopLoss;
                 }
             }
@@ -358,13 +358,13 @@ namespace ZalraVo.Terminal.DataModel.Components.Validation
                 {
                     state |= OrderValidationState.InvalidTakeProfit;
                 }
-                else if (order.TakeProfit.Value > 0m)
+                else if (order.TakeProfit.Value > 0m && order.Price.HasValue)
                 {
-                    if (order.Price.HasValue && order.Side == OrderSide.Buy && order.TakeProfit.Value < order.Price.Value)
+                    if (order.Side == OrderSide.Buy && order.TakeProfit.Value < order.Price.Value)
                     {
                         state |= OrderValidationState.InvalidTakeProfit;
                     }
-                    if (order.Price.HasValue && order.Side == OrderSide.Sell && order.TakeProfit.Value > order.Price.Value)
+                    if (order.Side == OrderSide.Sell && order.TakeProfit.Value > order.Price.Value)
                     {
                         state |= OrderValidationState.InvalidTakeProfit;
                     }
