@@ -124,7 +124,7 @@ namespace ZalraVo.Terminal.Settings.Configs
 
         IEnumerator IEnumerable.GetEnumerator()
         {
-            return (_accountsList ?? new List<Account>()).GetEnumerator();
+            return GetEnumerator();
         }
 
         private static readonly object Sync = new object();
