@@ -1,4 +1,4 @@
-// Stand-in for the Infragistics gauges' internal classes, which are not part of this commit: the frames, scalers, ranges and visual data that the gauges of 005 call.
+// Stand-in for the Infragistics gauges' internal classes, which are not part of this commit: the frames, scalers, ranges and visual data that the gauges call.
 using System;
 using System.Windows.Media;
 

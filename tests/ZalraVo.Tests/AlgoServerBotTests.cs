@@ -13,7 +13,7 @@ using static ZalraVo.Tests.AlgoServerUpdatesTests;
 namespace ZalraVo.Tests
 {
     /// <summary>
-    /// A bot on the stand-in AlgoServer as 031's model sees it: its state, status and log, and the
+    /// A bot on the stand-in AlgoServer as the ZalraVo.Terminal.DataModel.Components model sees it: its state, status and log, and the
     /// second factor of a login.
     /// </summary>
     public class AlgoServerBotTests

@@ -14,7 +14,7 @@ namespace ZalraVo.Tests
 {
     /// <summary>
     /// The algo server model against the stand-in AlgoServer: the update actions it raises are
-    /// the ones the servers tree (022 AlgoServerViewModel) handles.
+    /// the ones the servers tree (ZalraVo.Terminal.AlgoServers AlgoServerViewModel) handles.
     /// </summary>
     public class AlgoServerUpdatesTests
     {

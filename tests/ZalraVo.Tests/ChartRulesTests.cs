@@ -10,9 +10,9 @@ using ZalraVo.Terminal.Settings.Templates.ShapeTemplates;
 
 namespace ZalraVo.Tests
 {
-    // The history controllers of 042 can't be built here (their base makes a WPF Border and the
+    // The history controllers of ZalraVo.Terminal.PagesCollection can't be built here (their base makes a WPF Border and the
     // chart interfaces carry WPF colours), so their rules are tested in the cache and range
-    // classes of 027 that they call.
+    // classes of ZalraVo.Terminal.Common that they call.
     public class ChartRulesTests
     {
         private static EasyPairBar Bar(long time) => new EasyPairBar(new EasyBar(time, 1.0), null);

@@ -36,8 +36,8 @@ namespace ZalraVo.Tests
     public class CustomSymbolEditorTests
     {
         /// <summary>
-        /// A new symbol keeps the editor's defaults (commission per million, a money swap); 033
-        /// hands it to the storage as an algo symbol, and the catalog's custom collection lists it
+        /// A new symbol keeps the editor's defaults (commission per million, a money swap);
+        /// ZalraVo.Terminal.FeedStorage hands it to the storage as an algo symbol, and the catalog's custom collection lists it
         /// as the storage reports it back. (The catalog's StartCustomStorage reads Config first,
         /// which can't load here, so the storage is opened as its queued task opens it.)
         /// </summary>

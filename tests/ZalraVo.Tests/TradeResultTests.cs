@@ -37,7 +37,7 @@ namespace ZalraVo.Tests
         }
 
         /// <summary>
-        /// A net position's reports, as 026 converts them, are the executions the data model
+        /// A net position's reports, as ZalraVo.Terminal.BusinessAdapter converts them, are the executions the data model
         /// notifies of, with their push events: a change that opens it, a removal when it closes
         /// (the texts read the volume unit from Config).
         /// </summary>
