@@ -2578,7 +2578,7 @@ namespace Infragistics.Controls.Gauges
 				var endBackingOuterY = centerY + (radius * scaleEndExtent * endBackingSin);
 
 				// Calculate the new oversweep lines/points that go from one corner to another, per oversweep side
-				double inaccuracy1 = startInnerY;
+				double lineStartY1 = startInnerY;
 				double lineStartX1 = startOuterX;
 				// The slope of the radial edge without oversweep defines a line through the outer
 				// oversweep corner; evaluating it at x = centerX gives a second point on that
@@ -2587,26 +2587,26 @@ namespace Infragistics.Controls.Gauges
 				if (startBackingOuterX - startBackingInnerX != 0)
 				{
 					lineStartX1 = centerX;
-					inaccuracy1 = (startBackingOuterY - startBackingInnerY) / (startBackingOuterX - startBackingInnerX) * (centerX - startOuterX) + startOuterY;
+					lineStartY1 = (startBackingOuterY - startBackingInnerY) / (startBackingOuterX - startBackingInnerX) * (centerX - startOuterX) + startOuterY;
 				}
 
 				Tuple<Point, Point> startSide = GeometryUtil.GetCircleIntersection(
-					new Point(lineStartX1, inaccuracy1),
+					new Point(lineStartX1, lineStartY1),
 					new Point(startOuterX, startOuterY),
 					new Point(centerX, centerY),
 					radius * scaleStartExtent);
 
-				double inaccuracy2 = endInnerY;
+				double lineStartY2 = endInnerY;
 				double lineStartX2 = endOuterX;
 				// The same construction is used for the end side, through the outer end corner.
 				if (endBackingOuterX - endBackingInnerX != 0)
 				{
 					lineStartX2 = centerX;
-					inaccuracy2 = (endBackingOuterY - endBackingInnerY) / (endBackingOuterX - endBackingInnerX) * (centerX - endOuterX) + endOuterY;
+					lineStartY2 = (endBackingOuterY - endBackingInnerY) / (endBackingOuterX - endBackingInnerX) * (centerX - endOuterX) + endOuterY;
 				}
 
 				Tuple<Point, Point> endSide = GeometryUtil.GetCircleIntersection(
-					new Point(lineStartX2, inaccuracy2),
+					new Point(lineStartX2, lineStartY2),
 					new Point(endOuterX, endOuterY),
 					new Point(centerX, centerY),
 					radius * scaleStartExtent);
