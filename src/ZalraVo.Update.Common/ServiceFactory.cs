@@ -89,8 +89,7 @@ namespace ZalraVo.Update.Common
         /// <param name="serviceImpl">The endpoint to register</param>
         public IServiceHost BuildPipeServiceHost(ILocalContract serviceImpl, Action<LogLevels, string> logger = null)
         {
-            var host = new NamedPipeServiceHost<ILocalContract>(serviceImpl, PipeName, logger);
-            return host;
+            return new NamedPipeServiceHost<ILocalContract>(serviceImpl, PipeName, logger);
         }
     }
 }

@@ -57,8 +57,7 @@ public class AgentConnector
             client = await BuildClientAsync().ConfigureAwait(false);
             // Any failure while querying is reported as null, the same as a process that is not
             // running.
-            AgentStatus? statusResult = await client.Invoker.InvokeAsync(service => service.GetStatus()).ConfigureAwait(false);
-            return statusResult;
+            return await client.Invoker.InvokeAsync(service => service.GetStatus()).ConfigureAwait(false);
         } catch {
             return null;
         } finally {

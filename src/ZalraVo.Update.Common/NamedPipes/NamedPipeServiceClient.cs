@@ -150,12 +150,11 @@ namespace ZalraVo.Update.Common.NamedPipes
                     }
                 }
 
-                var request = new Request
+                return new Request
                 {
                     MethodName = methodName,
                     Parameters = @params
                 };
-                return request;
             }
 
             private async Task<string?> InvokeAsync(Request request)
