@@ -453,7 +453,7 @@ namespace Infragistics.Controls.Gauges
                 Window parent;
                 parent = Window.GetWindow(mouseArgs.Source as DependencyObject)
                     ??
-                    Application.Current.MainWindow as Window;
+                    Application.Current.MainWindow;
                 
                 Size parentSize = parent.RenderSize;
                 // Near the top edge and also near the right edge, the vertical gap shrinks to 10
