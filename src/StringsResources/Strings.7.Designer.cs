@@ -554,9 +554,9 @@ namespace StringsResources {
             }
         }
         
-        public static string requestResultNcylaNixion {
+        public static string requestResultNoConnection {
             get {
-                return ResourceManager.GetString("requestResultNcylaNixion", resourceCulture);
+                return ResourceManager.GetString("requestResultNoConnection", resourceCulture);
             }
         }
         

@@ -537,7 +537,7 @@ namespace ZalraVo.Terminal.BusinessAdapter
 
             // Missing-connection and unknown-symbol errors are expected during normal use, so they
             // are logged briefly without the inner exception.
-            if (e is NcylaNixionException || e is SymbolNotFoundException)
+            if (e is NoConnectionException || e is SymbolNotFoundException)
             {
                 logStr = $"BusinessAdapter: {e.Message}";
                 logStr += $"\nStackTrace: {e.StackTrace}";
@@ -1064,12 +1064,12 @@ namespace ZalraVo.Terminal.BusinessAdapter
         }
 
         /// <summary>
-        /// Checks the connection state and throws <see cref="NcylaNixionException"/> exception if not online
+        /// Checks the connection state and throws <see cref="NoConnectionException"/> exception if not online
         /// </summary>
         private void CheckConnection()
         {
             if (!IsActive)
-                throw new NcylaNixionException("The Request can not be executed due to no connection");
+                throw new NoConnectionException("The Request can not be executed due to no connection");
         }
         #endregion
 
@@ -2291,7 +2291,7 @@ namespace ZalraVo.Terminal.BusinessAdapter
                                 LogReceivedBars("REQUEST TO SERVER (TIME WASN'T ADJUSTED)", symbol, Fdk2Converter.ToFdkBarPeriod(request.BarPeriod), fdkStartTime, request.Query.Number, barsArr);
                                 barsBySymbols.Add(symbol, barsArr);
                             }
-                            catch (NcylaNixionException)
+                            catch (NoConnectionException)
                             {
                                 // Losing the connection stops the whole loop. Other per-symbol
                                 // errors are logged under a per-symbol request and the loop goes
@@ -2536,7 +2536,7 @@ namespace ZalraVo.Terminal.BusinessAdapter
         /// <summary>
         /// Pattern shared by all throttled server calls: wait until the local throttling counter
         /// allows a request, checking the connection each time so a disconnect stops the wait with
-        /// NcylaNixionException. A throttling reject from the server leads to a short sleep and a
+        /// NoConnectionException. A throttling reject from the server leads to a short sleep and a
         /// retry. Any other reject ends the loop and returns the initial value (the void
         /// MakeRequestUsingThrottling passes it to the caller instead), and other
         /// exceptions go to the caller.
@@ -3360,9 +3360,9 @@ namespace ZalraVo.Terminal.BusinessAdapter
             // still finish.
             if (!IsActive && ConnectionState != Common.ConnectionState.Disconnecting)
             {
-                // The result is set before throwing so the NcylaNixion cause survives.
-                request.Result = RequestResult.NcylaNixion;
-                throw new NcylaNixionException("The Request can not be executed due to no connection");
+                // The result is set before throwing so the NoConnection cause survives.
+                request.Result = RequestResult.NoConnection;
+                throw new NoConnectionException("The Request can not be executed due to no connection");
             }
         }
 

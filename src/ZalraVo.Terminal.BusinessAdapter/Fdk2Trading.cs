@@ -823,8 +823,8 @@ namespace ZalraVo.Terminal.BusinessAdapter
 
                     if (!IsActive)
                     {
-                        request1.Result = RequestResult.NcylaNixion;
-                        request2.Result = RequestResult.NcylaNixion;
+                        request1.Result = RequestResult.NoConnection;
+                        request2.Result = RequestResult.NoConnection;
                         return;
                     }
 
@@ -958,7 +958,7 @@ namespace ZalraVo.Terminal.BusinessAdapter
 
                     if (!IsActive)
                     {
-                        request.Result = RequestResult.NcylaNixion;
+                        request.Result = RequestResult.NoConnection;
                         return;
                     }
 
@@ -1018,7 +1018,7 @@ namespace ZalraVo.Terminal.BusinessAdapter
 
                     if (!IsActive)
                     {
-                        request.Result = RequestResult.NcylaNixion;
+                        request.Result = RequestResult.NoConnection;
                         return;
                     }
 
@@ -1051,7 +1051,7 @@ namespace ZalraVo.Terminal.BusinessAdapter
 
                     if (!IsActive)
                     {
-                        request.Result = RequestResult.NcylaNixion;
+                        request.Result = RequestResult.NoConnection;
                         return;
                     }
 
@@ -1144,7 +1144,7 @@ namespace ZalraVo.Terminal.BusinessAdapter
 
                     if (!IsActive)
                     {
-                        request.Result = RequestResult.NcylaNixion;
+                        request.Result = RequestResult.NoConnection;
                         return;
                     }
 
@@ -1184,7 +1184,7 @@ namespace ZalraVo.Terminal.BusinessAdapter
 
                     if (!IsActive)
                     {
-                        request.Result = RequestResult.NcylaNixion;
+                        request.Result = RequestResult.NoConnection;
                         return;
                     }
 
@@ -1223,7 +1223,7 @@ namespace ZalraVo.Terminal.BusinessAdapter
                 {
                     if (!IsActive)
                     {
-                        reqStatus.Result = RequestResult.NcylaNixion;
+                        reqStatus.Result = RequestResult.NoConnection;
                         return;
                     }
 
@@ -1260,7 +1260,7 @@ namespace ZalraVo.Terminal.BusinessAdapter
                 {
                     if (!IsActive)
                     {
-                        reqStatus.Result = RequestResult.NcylaNixion;
+                        reqStatus.Result = RequestResult.NoConnection;
                         return;
                     }
 
@@ -1299,7 +1299,7 @@ namespace ZalraVo.Terminal.BusinessAdapter
                 {
                     if (!IsActive)
                     {
-                        reqStatus.Result = RequestResult.NcylaNixion;
+                        reqStatus.Result = RequestResult.NoConnection;
                         return;
                     }
 
@@ -1352,7 +1352,7 @@ namespace ZalraVo.Terminal.BusinessAdapter
                 {
                     if (!IsActive)
                     {
-                        request.Result = RequestResult.NcylaNixion;
+                        request.Result = RequestResult.NoConnection;
                         return;
                     }
 
@@ -1390,7 +1390,7 @@ namespace ZalraVo.Terminal.BusinessAdapter
 
                     if (!IsActive)
                     {
-                        request.Result = RequestResult.NcylaNixion;
+                        request.Result = RequestResult.NoConnection;
                         return;
                     }
                 }
@@ -1420,7 +1420,7 @@ namespace ZalraVo.Terminal.BusinessAdapter
 
                     if (!IsActive)
                     {
-                        request.Result = RequestResult.NcylaNixion;
+                        request.Result = RequestResult.NoConnection;
                         return;
                     }
 
@@ -1625,7 +1625,7 @@ namespace ZalraVo.Terminal.BusinessAdapter
 
                     if (!IsActive)
                     {
-                        request.Result = RequestResult.NcylaNixion;
+                        request.Result = RequestResult.NoConnection;
                         return;
                     }
 
@@ -1743,11 +1743,11 @@ namespace ZalraVo.Terminal.BusinessAdapter
                 {
                     CheckRequest(request);
 
-                    // A missing date range is reported as NcylaNixion too. An empty snapshot
+                    // A missing date range is reported as NoConnection too. An empty snapshot
                     // batch is still dispatched, so the waiter receives an answer.
                     if (!IsActive || request.From == null || request.To == null)
                     {
-                        request.Result = RequestResult.NcylaNixion;
+                        request.Result = RequestResult.NoConnection;
                         DispatchDailySnapshots(lstSnapshot);
                         return;
                     }
@@ -1811,7 +1811,7 @@ namespace ZalraVo.Terminal.BusinessAdapter
                 {
                     if (!IsActive)
                     {
-                        request.Result = RequestResult.NcylaNixion;
+                        request.Result = RequestResult.NoConnection;
                         return;
                     }
 
@@ -1843,7 +1843,7 @@ namespace ZalraVo.Terminal.BusinessAdapter
                 {
                     if (!IsActive)
                     {
-                        request.Result = RequestResult.NcylaNixion;
+                        request.Result = RequestResult.NoConnection;
                         return;
                     }
 
@@ -1877,7 +1877,7 @@ namespace ZalraVo.Terminal.BusinessAdapter
                 {
                     if (!IsActive)
                     {
-                        request.Result = RequestResult.NcylaNixion;
+                        request.Result = RequestResult.NoConnection;
                         return;
                     }
 
@@ -1911,7 +1911,7 @@ namespace ZalraVo.Terminal.BusinessAdapter
                 {
                     if (!IsActive)
                     {
-                        request.Result = RequestResult.NcylaNixion;
+                        request.Result = RequestResult.NoConnection;
                         return;
                     }
 
@@ -1982,12 +1982,12 @@ namespace ZalraVo.Terminal.BusinessAdapter
         private void CheckConnection()
         {
             if (!IsActive)
-                throw new NcylaNixionException("The Request can not be executed due to no connection");
+                throw new NoConnectionException("The Request can not be executed due to no connection");
         }
 
         /// <summary>
         /// Waits until the throttling counter allows the request, checking the connection after
-        /// each sleep; NcylaNixionException ends the wait. ServerIsBusy rejects are retried
+        /// each sleep; NoConnectionException ends the wait. ServerIsBusy rejects are retried
         /// indefinitely; other rejects are swallowed.
         /// </summary>
         private void MakeRequestUsingThrottling(Action requst, ClientThrottlingMethod method, int requestsCount = 1)

@@ -34,13 +34,13 @@ namespace ZalraVo.Tests
             // as its handler (the model's own client connects only with a Windows-protected password).
             async Task<AlgoAccountConnectionError> Test(string password) =>
                 (await client.TestAccountCreds(new TestAccountCredsRequest { Server = server, UserId = "100003", Creds = new AccountCreds(password) })).ToAlgoAccountConnectionError();
-            Assert.Equal(AlgoErrorCode.NcylaNixionError, (await Test("demo")).Code);
+            Assert.Equal(AlgoErrorCode.NoConnectionError, (await Test("demo")).Code);
             Assert.Equal(AlgoErrorCode.InvalidCredentials, (await Test("wrong")).Code);
 
             await client.AddAccount(new AddAccountRequest { Server = server, UserId = "100003", Creds = new AccountCreds("demo"), DisplayName = "Demo 100003" });
             Assert.True(await Task.WhenAny(online.Task, Task.Delay(10000)) == online.Task);
             Assert.Equal(server + "/100003", online.Task.Result.AccountId);
-            Assert.Equal(AlgoErrorCode.NcylaNixionError, online.Task.Result.LastError.Code);
+            Assert.Equal(AlgoErrorCode.NoConnectionError, online.Task.Result.LastError.Code);
             client.Disconnect();
         }
 

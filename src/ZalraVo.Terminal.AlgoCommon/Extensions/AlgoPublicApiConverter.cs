@@ -308,7 +308,7 @@ namespace ZalraVo.Terminal.AlgoCommon.Extensions
         {
             switch (code)
             {
-                case ConnectionErrorInfo.Types.ErrorCode.None: return AlgoErrorCode.NcylaNixionError;
+                case ConnectionErrorInfo.Types.ErrorCode.None: return AlgoErrorCode.NoConnectionError;
                 case ConnectionErrorInfo.Types.ErrorCode.Unknown: return AlgoErrorCode.UnknownConnectionError;
                 case ConnectionErrorInfo.Types.ErrorCode.ConnectionFailed: return AlgoErrorCode.NetworkError;
                 case ConnectionErrorInfo.Types.ErrorCode.InvalidCredentials: return AlgoErrorCode.InvalidCredentials;

@@ -55,9 +55,9 @@ namespace ZalraVo.Terminal.AlgoServers.ViewModels
                 // DescriptionAttribute with a matching entry in the Strings dictionary.
                 var baseState = LocalizeDictionary.GetLocalizedString("Strings", Model.ConnectionState.GetAttributeOfType<System.ComponentModel.DescriptionAttribute>().Description, null);
                 string strStatus;
-                // A null error and code NcylaNixionError both show the bare state; an unknown error
+                // A null error and code NoConnectionError both show the bare state; an unknown error
                 // adds its own text unlocalized, and any other code adds its localized description.
-                if (Model.LastError == null || Model.LastError.Code == AlgoErrorCode.NcylaNixionError)
+                if (Model.LastError == null || Model.LastError.Code == AlgoErrorCode.NoConnectionError)
                     strStatus = baseState;
                 else if (Model.LastError.Code == AlgoErrorCode.UnknownConnectionError)
                     strStatus = baseState + " - " + Model.LastError.TextMessage;

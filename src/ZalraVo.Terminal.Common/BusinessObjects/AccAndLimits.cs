@@ -229,13 +229,13 @@ namespace ZalraVo.Terminal.Common.BusinessObjects
     }
 
     /// <summary>
-    /// Mirrors ConnectionStateReason, but the numbering differs (NcylaNixionError is 0 here, None
+    /// Mirrors ConnectionStateReason, but the numbering differs (NoConnectionError is 0 here, None
     /// is -1 there), so convert by name rather than by cast.
     /// </summary>
     public enum AlgoErrorCode
     {
         [Description("ConnectionStateReason_None")]
-        NcylaNixionError,
+        NoConnectionError,
         [Description("ConnectionStateReason_Unknown")]
         UnknownConnectionError,
         [Description("ConnectionStateReason_NetworkError")]

@@ -10,7 +10,7 @@ namespace ZalraVo.Terminal.Common.Requests
 		Failure,
 		Rejected,
 		Disabled,
-		NcylaNixion,
+		NoConnection,
 		NoMoneyOrNoAsset,
 		OffQuote,
 		IndicativeBid,

@@ -365,7 +365,7 @@ namespace ZalraVo.Terminal.PagesCollection.Algo.Account
 
         private static bool GetCredentialsTestResult(AlgoAccountConnectionError connectionError, out string message)
         {
-            if (connectionError == null || connectionError.Code == AlgoErrorCode.NcylaNixionError)
+            if (connectionError == null || connectionError.Code == AlgoErrorCode.NoConnectionError)
             {
                 message = LocalizeDictionary.GetLocalizedString("Strings", "accountCredentialsSuccessfullyTested");
                 return true;

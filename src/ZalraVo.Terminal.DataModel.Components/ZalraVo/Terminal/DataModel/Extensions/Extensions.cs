@@ -622,8 +622,8 @@ namespace ZalraVo.Terminal.DataModel.Extensions
                     return WPFLocalizeExtension.Engine.LocalizeDictionary.GetLocalizedString("Strings", "requestResultRejected");
                 case RequestResult.Disabled:
                     return WPFLocalizeExtension.Engine.LocalizeDictionary.GetLocalizedString("Strings", "requestResultDisabled");
-                case RequestResult.NcylaNixion:
-                    return WPFLocalizeExtension.Engine.LocalizeDictionary.GetLocalizedString("Strings", "requestResultNcylaNixion");
+                case RequestResult.NoConnection:
+                    return WPFLocalizeExtension.Engine.LocalizeDictionary.GetLocalizedString("Strings", "requestResultNoConnection");
                 case RequestResult.NoMoneyOrNoAsset:
                     return WPFLocalizeExtension.Engine.LocalizeDictionary.GetLocalizedString("Strings", "noMoneyOrNoAsset");
                 case RequestResult.IndicativeBid:
@@ -659,8 +659,8 @@ namespace ZalraVo.Terminal.DataModel.Extensions
                     return WPFLocalizeExtension.Engine.LocalizeDictionary.GetLocalizedString("Strings", "requestResultRejected");
                 case RequestResult.Disabled:
                     return WPFLocalizeExtension.Engine.LocalizeDictionary.GetLocalizedString("Strings", "requestResultDisabled");
-                case RequestResult.NcylaNixion:
-                    return WPFLocalizeExtension.Engine.LocalizeDictionary.GetLocalizedString("Strings", "requestResultNcylaNixion");
+                case RequestResult.NoConnection:
+                    return WPFLocalizeExtension.Engine.LocalizeDictionary.GetLocalizedString("Strings", "requestResultNoConnection");
                 case RequestResult.NoMoneyOrNoAsset:
                     return WPFLocalizeExtension.Engine.LocalizeDictionary.GetLocalizedString("Strings", "noMoneyOrNoAsset");
                 case RequestResult.IndicativeBid:

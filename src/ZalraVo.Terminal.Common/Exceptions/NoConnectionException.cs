@@ -5,8 +5,8 @@ namespace ZalraVo.Terminal.Common.Exceptions
     /// <summary>
     /// Carries only a message; there is no inner-exception constructor.
     /// </summary>
-    public sealed class NcylaNixionException : Exception
+    public sealed class NoConnectionException : Exception
     {
-        public NcylaNixionException(string message) : base(message) { }
+        public NoConnectionException(string message) : base(message) { }
     }
 }
