@@ -26,7 +26,7 @@ namespace ZalraVo.Tests
             await using var algo = await AlgoServerHost.StartAsync(0, "trader", "secret");
             var (model, client) = AlgoServerUpdatesTests.Connect(algo.Port);
             var online = new TaskCompletionSource<AlgoAccountModel>(TaskCreationOptions.RunContinuationsAsynchronously);
-            model.AccountConnectionStateChanged += a => { if (a.ConnectionState == AlgcylaNixionState.Online) online.TrySetResult(a); };
+            model.AccountConnectionStateChanged += a => { if (a.ConnectionState == AlgoConnectionState.Online) online.TrySetResult(a); };
             await AlgoServerUpdatesTests.Until(() => model.Accounts.Count > 0);
 
             var server = "127.0.0.1:" + trade.QuoteFeedPort;

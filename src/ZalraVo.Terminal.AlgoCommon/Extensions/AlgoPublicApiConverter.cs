@@ -280,7 +280,7 @@ namespace ZalraVo.Terminal.AlgoCommon.Extensions
             return new AlgoAccountModel()
             {
                 AccountId = account.AccountId,
-                ConnectionState = ToAlgcylaNixionState(account.ConnectionState),
+                ConnectionState = ToAlgoConnectionState(account.ConnectionState),
                 LastError = ToAlgoAccountConnectionError(account.LastError),
                 DisplayName = account.DisplayName,
                 Server = unpackAccount?.Server,
@@ -330,16 +330,16 @@ namespace ZalraVo.Terminal.AlgoCommon.Extensions
         /// <summary>
         /// An unlisted connection state is shown as Offline.
         /// </summary>
-        public static AlgcylaNixionState ToAlgcylaNixionState(this AccountModelInfo.Types.ConnectionState state)
+        public static AlgoConnectionState ToAlgoConnectionState(this AccountModelInfo.Types.ConnectionState state)
         {
             switch (state)
             {
-                case AccountModelInfo.Types.ConnectionState.Disconnected: return AlgcylaNixionState.Offline;
-                case AccountModelInfo.Types.ConnectionState.Connecting: return AlgcylaNixionState.Connecting;
-                case AccountModelInfo.Types.ConnectionState.EstablishingSession: return AlgcylaNixionState.Connecting;
-                case AccountModelInfo.Types.ConnectionState.Online: return AlgcylaNixionState.Online;
+                case AccountModelInfo.Types.ConnectionState.Disconnected: return AlgoConnectionState.Offline;
+                case AccountModelInfo.Types.ConnectionState.Connecting: return AlgoConnectionState.Connecting;
+                case AccountModelInfo.Types.ConnectionState.EstablishingSession: return AlgoConnectionState.Connecting;
+                case AccountModelInfo.Types.ConnectionState.Online: return AlgoConnectionState.Online;
 
-                default: return AlgcylaNixionState.Offline;
+                default: return AlgoConnectionState.Offline;
             }
         }
 

@@ -46,7 +46,7 @@ namespace ZalraVo.Terminal.AlgoServers.ViewModels
 
         public string AccountId => Model.AccountId;
 
-        public AlgcylaNixionState ConnectionState => Model.ConnectionState;
+        public AlgoConnectionState ConnectionState => Model.ConnectionState;
         public string ConnectionStateStr
         {
             get

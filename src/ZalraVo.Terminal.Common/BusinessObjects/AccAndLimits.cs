@@ -216,7 +216,7 @@ namespace ZalraVo.Terminal.Common.BusinessObjects
         AlgoIndicatorHost,
     }
 
-    public enum AlgcylaNixionState
+    public enum AlgoConnectionState
     {
         [Description("disconnectedStatus")]
         Offline,

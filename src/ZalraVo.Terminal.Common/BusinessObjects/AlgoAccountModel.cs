@@ -13,7 +13,7 @@ namespace ZalraVo.Terminal.Common.BusinessObjects
 
         public string Login { get; set; }
 
-        public AlgcylaNixionState ConnectionState { get; set; }
+        public AlgoConnectionState ConnectionState { get; set; }
 
         public AlgoAccountConnectionError LastError { get; set; }
 

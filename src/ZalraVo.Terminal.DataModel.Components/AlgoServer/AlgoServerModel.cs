@@ -468,7 +468,7 @@ namespace ZalraVo.Terminal.DataModel.Components.AlgoServer
                     // A state change for an unknown account is dropped.
                     if (_accounts.TryGetValue(update.Id, out var account))
                     {
-                        account.ConnectionState = update.ConnectionState.ToAlgcylaNixionState();
+                        account.ConnectionState = update.ConnectionState.ToAlgoConnectionState();
                         account.LastError = update.LastError.ToAlgoAccountConnectionError();
                         AccountConnectionStateChanged?.Invoke(account);
                     }
