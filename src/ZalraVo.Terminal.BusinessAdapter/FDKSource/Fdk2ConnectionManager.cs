@@ -173,7 +173,7 @@ namespace ZalraVo.Terminal.BusinessAdapter.FDKSource
                 if (_connectionState == ConnectionState.Disconnected || _connectionState == ConnectionState.Offline)
                     return;
 
-                var reason = Fdk2Converter.TcylaNixionStateReason(e.Reason);
+                var reason = Fdk2Converter.ToConnectionStateReason(e.Reason);
                 // Logouts caused by the user or by credentials must not trigger an automatic
                 // reconnect, because a retry would fail or override the user's intent.
                 bool isReconnectNeeded = reason != ConnectionStateReason.ClientInitiated && reason != ConnectionStateReason.PasswordChanged

@@ -809,7 +809,7 @@ namespace ZalraVo.Terminal.BusinessAdapter.Fdk2
         /// SoftwareUpdateRequired, an expired password MustChangePassword, a cancelled or reset one
         /// PasswordChanged and a banned address LoginInBanList. Unknown reasons become ClientInitiated.
         /// </summary>
-        public static ConnectionStateReason TcylaNixionStateReason(this ZalraVo.FDK.Common.LogoutReason reason)
+        public static ConnectionStateReason ToConnectionStateReason(this ZalraVo.FDK.Common.LogoutReason reason)
         {
             switch (reason)
             {
