@@ -61,7 +61,7 @@ namespace ZalraVo.Terminal.AlertService
         /// The first operand is checked first; when it is true, the failure timer is neither read
         /// nor reset.
         /// </summary>
-        public bool IsTimeToReconnect => IsTimeToReconnectCauseTokenExpiresSoon || IsTimeTcylaNixOneMoreTimeAfterFailure;
+        public bool IsTimeToReconnect => IsTimeToReconnectCauseTokenExpiresSoon || IsTimeToConnectOneMoreTimeAfterFailure;
         #endregion
 
         #region Private Methods
@@ -85,13 +85,13 @@ namespace ZalraVo.Terminal.AlertService
         }
 
         //if there is no token
-        private bool IsTimeTcylaNixOneMoreTimeAfterFailure
+        private bool IsTimeToConnectOneMoreTimeAfterFailure
         {
             get
             {
                 if (_loginResponse == null || string.IsNullOrEmpty(_loginResponse.Token))
                 {
-                    if (_lastFailureReconnectTime + TimePeriodTcylaNixIfItWasFailureConnect <
+                    if (_lastFailureReconnectTime + TimePeriodToConnectIfItWasFailureConnect <
                         DateTime.Now.ToUniversalTime())
                     {
                         // Reading this property starts a new three-minute wait whenever it returns
@@ -118,7 +118,7 @@ namespace ZalraVo.Terminal.AlertService
         private DateTime _lastFailureReconnectTime = DateTime.Now.ToUniversalTime();
         private LoginResponse _loginResponse;
         private static readonly TimeSpan TimePeriodToReconnectBeforeTokenExpires = new TimeSpan(0, 0, 1, 0);
-        private static readonly TimeSpan TimePeriodTcylaNixIfItWasFailureConnect = new TimeSpan(0, 0, 3, 0);
+        private static readonly TimeSpan TimePeriodToConnectIfItWasFailureConnect = new TimeSpan(0, 0, 3, 0);
         #endregion
         
     }
