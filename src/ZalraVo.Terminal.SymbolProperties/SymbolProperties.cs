@@ -122,7 +122,7 @@ namespace ZalraVo.Terminal.SymbolProperties
             {
                 // Only the first selected merger is passed on, even when several rows are
                 // selected.
-                MergerAndAcquisitionViewModel item = ViewModel.MergerAndAcquisitions.SelectedItems[0] as MergerAndAcquisitionViewModel;
+                MergerAndAcquisitionViewModel item = ViewModel.MergerAndAcquisitions.SelectedItems[0];
                 if (item != null)
                 {
                     _showMergerAndAcquisitionDetailsCallBack?.Invoke(item);

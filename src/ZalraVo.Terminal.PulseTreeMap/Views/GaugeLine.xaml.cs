@@ -56,7 +56,7 @@ namespace ZalraVo.Terminal.PulseTreeMap.Views
                 c = (Border)MainGrid.Children[i];
                 c.Background = new System.Windows.Media.SolidColorBrush(lst[i].Color);
                 // This cast relies on the Border, Viewbox, TextBlock nesting built above.
-                txt = (TextBlock)((Viewbox)((Border)c).Child).Child;
+                txt = (TextBlock)((Viewbox)c.Child).Child;
                 // Magnitudes above 0.01 get two decimals (0.5 gives "0.50%"). Smaller ones and
                 // zero use default formatting, so 0.005 stays "0.005%".
                 if (Math.Abs(lst[i].Value) > 0.01)
