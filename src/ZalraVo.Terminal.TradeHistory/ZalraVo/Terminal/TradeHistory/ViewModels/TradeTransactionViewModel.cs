@@ -344,8 +344,7 @@ public class TradeTransactionViewModel : TransactionViewModel
     {
         get
         {
-            var commission = _transaction.Commission;
-            return commission;
+            return _transaction.Commission;
         }
     }
 
