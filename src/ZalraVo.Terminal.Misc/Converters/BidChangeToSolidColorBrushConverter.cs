@@ -69,7 +69,7 @@ namespace ZalraVo.Terminal.Misc.Converters
                 var blue = blue2 + (int)Math.Round(blendValue * (endColor - blue2));
 
                 // Red stays 255 across the whole negative range.
-                return Color.FromArgb(255, 255, (byte)green, (byte)blue);
+                return Color.FromArgb(255, red2, (byte)green, (byte)blue);
             }
         }
 
