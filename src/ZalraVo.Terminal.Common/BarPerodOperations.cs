@@ -209,42 +209,42 @@ namespace ZalraVo.Terminal.Common
                     return 10;
               
                 case BarPeriod.M1:
-                    return (int)60;
+                    return 60;
             
                 case BarPeriod.M5:
                
-                    return (int)300;
+                    return 300;
               
                 case BarPeriod.M15:
                 
-                    return (int)900;
+                    return 900;
                
                 case BarPeriod.M30:
                 
-                    return (int)1800;
+                    return 1800;
                
                 case BarPeriod.H1:
                 
-                    return (int)3600;
+                    return 3600;
               
                 case BarPeriod.H4:
                 
-                    return (int)14400;
+                    return 14400;
                
                 case BarPeriod.D1:
                 
-                    return (int)86400;
+                    return 86400;
               
                 case BarPeriod.W1:
                
-                    return (int)604800;
+                    return 604800;
                
                 case BarPeriod.MN1:
                 
-                    return (int)2592000;
+                    return 2592000;
               
                 default:
-                    return (int)1;
+                    return 1;
             }
         }
 

@@ -146,7 +146,7 @@ namespace ZalraVo.Terminal.BusinessAdapter.BarSubscription
             if (bar == null)
             {
                 if(close != null && update != null && update.From.HasValue)
-                    bar = new EasyBar((long)update.From.Value.Ticks, close.Value);
+                    bar = new EasyBar(update.From.Value.Ticks, close.Value);
                 else
                     return false;
             }

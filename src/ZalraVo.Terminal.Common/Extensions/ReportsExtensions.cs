@@ -29,14 +29,14 @@ namespace ZalraVo.Terminal.Common.Extensions
 
                 // The key is the side's Description followed by the type name; if the lookup
                 // throws, the raw side and type are shown unlocalized instead.
-                try { localized = LocalizeDictionary.GetLocalizedString("Strings", $"{((OrderSide)transaction.OrderSide).GetAttributeOfType<DescriptionAttribute>().Description}{((OrderType)transaction.GetOrderType())}"); }
+                try { localized = LocalizeDictionary.GetLocalizedString("Strings", $"{transaction.OrderSide.GetAttributeOfType<DescriptionAttribute>().Description}{transaction.GetOrderType()}"); }
                 catch { localized = $"{transaction.OrderSide} {transaction.GetOrderType()}"; }
 
                 return localized;
             }
 
             // Not inside the try, so a side without a Description attribute can throw from here.
-            return LocalizeDictionary.GetLocalizedString("Strings", ((OrderSide)transaction.OrderSide).GetAttributeOfType<DescriptionAttribute>().Description);
+            return LocalizeDictionary.GetLocalizedString("Strings", transaction.OrderSide.GetAttributeOfType<DescriptionAttribute>().Description);
         }
 
         public static string GetTypeString(this ContingentOrderTriggerReport report)
@@ -46,13 +46,13 @@ namespace ZalraVo.Terminal.Common.Extensions
                 string localized;
                 // Same key scheme as for transactions, but from the report's own Type, with no
                 // Market or initial-type mapping.
-                try { localized = LocalizeDictionary.GetLocalizedString("Strings", $"{((OrderSide)report.Side).GetAttributeOfType<DescriptionAttribute>().Description}{((OrderType)report.Type)}"); }
+                try { localized = LocalizeDictionary.GetLocalizedString("Strings", $"{report.Side.GetAttributeOfType<DescriptionAttribute>().Description}{report.Type}"); }
                 catch { localized = $"{report.Side} {report.Type}"; }
 
                 return localized;
             }
 
-            return LocalizeDictionary.GetLocalizedString("Strings", ((OrderSide)report.Side).GetAttributeOfType<DescriptionAttribute>().Description);
+            return LocalizeDictionary.GetLocalizedString("Strings", report.Side.GetAttributeOfType<DescriptionAttribute>().Description);
         }
     }
 }
