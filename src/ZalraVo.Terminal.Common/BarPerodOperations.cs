@@ -60,8 +60,7 @@ namespace ZalraVo.Terminal.Common
         public static DateTime GetPeriodEndTime(BarPeriod period, DateTime anyTimeFromPeriod)
         {
             var periodStart = GetPeriodStartTime(period, anyTimeFromPeriod);
-            var endPeriodTime = DateAdd(period, periodStart, 1);
-            return endPeriodTime;
+            return DateAdd(period, periodStart, 1);
         }
 
         /// <summary>

@@ -14,9 +14,7 @@ namespace ZalraVo.Terminal.BusinessAdapter.BarSubscription
             if (modes == null || !modes.Any())
                 return BarSubscriptionMode.ClosedBar;
 
-            var mode = modes.Min();
-
-            return mode;
+            return modes.Min();
         }
     }
 }

@@ -40,8 +40,7 @@ namespace ZalraVo.Terminal.Common.Extensions
             // Reinterprets the uint as raw bytes in machine byte order. On a little-endian system,
             // byte 3 is the top byte, so 0x80FF0000 gives A=0x80, R=0xFF, G=0, B=0.
             var byteSpan = System.Runtime.InteropServices.MemoryMarshal.Cast<uint, byte>(new[] { colorArgb });
-            var windowsColor = System.Windows.Media.Color.FromArgb(byteSpan[3], byteSpan[2], byteSpan[1], byteSpan[0]);
-            return windowsColor;
+            return System.Windows.Media.Color.FromArgb(byteSpan[3], byteSpan[2], byteSpan[1], byteSpan[0]);
         }
 
         /// <summary>

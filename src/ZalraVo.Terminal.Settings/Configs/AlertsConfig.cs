@@ -292,9 +292,7 @@ namespace ZalraVo.Terminal.Settings.Configs
 
             lock (_alertsLocker)
             {
-                var alertProfile = _alerts.FirstOrDefault(x => x.LoginName == currentLogin && x.ServerName == currentServer);
-
-                return alertProfile;
+                return _alerts.FirstOrDefault(x => x.LoginName == currentLogin && x.ServerName == currentServer);
             }
         }
 
@@ -302,9 +300,7 @@ namespace ZalraVo.Terminal.Settings.Configs
         {
             lock (_alertsLocker)
             {
-                var alertProfile = _alerts.FirstOrDefault(x => x.LoginName == login && x.ServerName == server);
-
-                return alertProfile;
+                return _alerts.FirstOrDefault(x => x.LoginName == login && x.ServerName == server);
             }
         }
     }

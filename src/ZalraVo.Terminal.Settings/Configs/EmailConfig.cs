@@ -123,8 +123,7 @@ namespace ZalraVo.Terminal.Settings.Configs
                 {
                     byte[] cryptedBytes = System.Convert.FromBase64String(_emailCryptedPassword);
                     byte[] passwordBytes = ProtectedData.Unprotect(cryptedBytes, CryptoData.Entropy, DataProtectionScope.CurrentUser);
-                    string password = Encoding.UTF32.GetString(passwordBytes);
-                    return password;
+                    return Encoding.UTF32.GetString(passwordBytes);
                 }
                 catch (Exception)
                 {
