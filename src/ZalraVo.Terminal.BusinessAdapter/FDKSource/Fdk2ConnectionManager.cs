@@ -221,7 +221,7 @@ namespace ZalraVo.Terminal.BusinessAdapter.FDKSource
                 _reconnectTimer.Elapsed += ReconnectTimerOnTick;
                 // Reconnect attempts come 10000 ms (10 s) after a qualifying logout or a failed
                 // restart.
-                _reconnectTimer.Interval = 10000;
+                _reconnectTimer.Interval = Constants.FdkReconnectInterval;
             }
         }
 

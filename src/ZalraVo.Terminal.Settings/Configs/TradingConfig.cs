@@ -592,8 +592,8 @@ namespace ZalraVo.Terminal.Settings.Configs
                 // Null becomes 100, then the value is clamped into 1–250. For example, 0 becomes 1
                 // and 400 becomes 250.
                 if (_maxTnSItemsCount == null) _maxTnSItemsCount = DefaultMaxTnSItemsCount;
-                if (_maxTnSItemsCount < 1) _maxTnSItemsCount = 1;
-                if (_maxTnSItemsCount > 250) _maxTnSItemsCount = 250;
+                if (_maxTnSItemsCount < MaxTnSItemsCountMinValue) _maxTnSItemsCount = MaxTnSItemsCountMinValue;
+                if (_maxTnSItemsCount > MaxTnSItemsCountMaxValue) _maxTnSItemsCount = MaxTnSItemsCountMaxValue;
                 return _maxTnSItemsCount.Value;
             }
             set { _maxTnSItemsCount = value; }
