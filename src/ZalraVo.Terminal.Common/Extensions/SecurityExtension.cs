@@ -28,10 +28,10 @@ namespace ZalraVo.Terminal.Common.Extensions
             {
                 // The executing assembly's full name is used as extra entropy, so data protected
                 // here must be unprotected with that same name.
-                var digit = Encoding.ASCII.GetBytes(Assembly.GetExecutingAssembly().FullName);
+                var entropy = Encoding.ASCII.GetBytes(Assembly.GetExecutingAssembly().FullName);
                 // ASCII encoding turns non-ASCII characters into '?', so they do not survive the
                 // round trip; UnicodeProtect keeps them.
-                byte[] protect = ProtectedData.Protect(Encoding.ASCII.GetBytes(str), digit, localMachine ? DataProtectionScope.LocalMachine : DataProtectionScope.CurrentUser);
+                byte[] protect = ProtectedData.Protect(Encoding.ASCII.GetBytes(str), entropy, localMachine ? DataProtectionScope.LocalMachine : DataProtectionScope.CurrentUser);
                 return Convert.ToBase64String(protect);
             }
             catch (Exception) { }
@@ -50,9 +50,9 @@ namespace ZalraVo.Terminal.Common.Extensions
             try
             {
                 byte[] encryptedData = Convert.FromBase64String(str);
-                var digit = Encoding.ASCII.GetBytes(Assembly.GetExecutingAssembly().FullName);
-                var getPlainString = ProtectedData.Unprotect(encryptedData, digit, localMachine ? DataProtectionScope.LocalMachine : DataProtectionScope.CurrentUser);
-                return Encoding.ASCII.GetString(getPlainString);
+                var entropy = Encoding.ASCII.GetBytes(Assembly.GetExecutingAssembly().FullName);
+                var plainBytes = ProtectedData.Unprotect(encryptedData, entropy, localMachine ? DataProtectionScope.LocalMachine : DataProtectionScope.CurrentUser);
+                return Encoding.ASCII.GetString(plainBytes);
             }
             catch { }
             return "";
@@ -68,8 +68,8 @@ namespace ZalraVo.Terminal.Common.Extensions
                 return "";
 
             try {
-                var digit = Encoding.Unicode.GetBytes(Assembly.GetExecutingAssembly().FullName);
-                byte[] protect = ProtectedData.Protect(Encoding.Unicode.GetBytes(str), digit, localMachine ? DataProtectionScope.LocalMachine : DataProtectionScope.CurrentUser);
+                var entropy = Encoding.Unicode.GetBytes(Assembly.GetExecutingAssembly().FullName);
+                byte[] protect = ProtectedData.Protect(Encoding.Unicode.GetBytes(str), entropy, localMachine ? DataProtectionScope.LocalMachine : DataProtectionScope.CurrentUser);
                 return Convert.ToBase64String(protect);
             }
             catch {}
@@ -84,9 +84,9 @@ namespace ZalraVo.Terminal.Common.Extensions
 
             try {
                 byte[] encryptedData = Convert.FromBase64String(str);
-                var digit = Encoding.Unicode.GetBytes(Assembly.GetExecutingAssembly().FullName);
-                var getPlainString = ProtectedData.Unprotect(encryptedData, digit, localMachine ? DataProtectionScope.LocalMachine : DataProtectionScope.CurrentUser);
-                return Encoding.Unicode.GetString(getPlainString);
+                var entropy = Encoding.Unicode.GetBytes(Assembly.GetExecutingAssembly().FullName);
+                var plainBytes = ProtectedData.Unprotect(encryptedData, entropy, localMachine ? DataProtectionScope.LocalMachine : DataProtectionScope.CurrentUser);
+                return Encoding.Unicode.GetString(plainBytes);
             }
             catch {}
 
