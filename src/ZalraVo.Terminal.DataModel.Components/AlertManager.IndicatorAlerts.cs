@@ -447,8 +447,8 @@ namespace ZalraVo.Terminal.DataModel.Components
                         case AlertAccountChange.Status:
                             var acInfo2 = GetAccountInfoCallBack?.Invoke();
                             if (acInfo2 is null) return null;
-                            var asd = acInfo2.IsReadOnly ? "readOnlyAccountStatus" : "notReadOnlyAccountStatus";
-                            var status = LocalizeDictionary.GetLocalizedString("Strings", asd);
+                            var statusKey = acInfo2.IsReadOnly ? "readOnlyAccountStatus" : "notReadOnlyAccountStatus";
+                            var status = LocalizeDictionary.GetLocalizedString("Strings", statusKey);
                             // The same status string is passed as both the old and the new value,
                             // so the sample shows no actual change.
                             return GetAccountStatusCahngeAlertInfo(acInfo2, _loginInfo, status, status, TimeCommon.Now(Config.Instance.Trading.TradeTimeKind));

@@ -507,14 +507,14 @@ namespace ZalraVo.Terminal
 
 			// The custom feed cache folder from the config is the only setting passed to the
 			// custom storage.
-			var antecForNews = new ZalraVo.Terminal.Common.BusinessObjects.CustomFeedStorageSettings()
+			var customFeedStorageSettings = new ZalraVo.Terminal.Common.BusinessObjects.CustomFeedStorageSettings()
 			{
 				FolderPath = Config.CustomFeedCacheDirectory
 			};
 
 			// The null-conditional call skips starting custom feed storage when the controller
 			// returns no catalog, and construction continues.
-			_controller.GetFeedStorageCatalog()?.StartCustomStorage(antecForNews);
+			_controller.GetFeedStorageCatalog()?.StartCustomStorage(customFeedStorageSettings);
 
 			// The window is set as its own binding source last, so XAML bindings first evaluate
 			// against fully set fields and view models.

@@ -548,10 +548,10 @@ namespace ZalraVo.Terminal
                     return true;
                 }
 
-                var certificateBroyerOk = ValidateSslCertificate(UpdateHelper.MakeUpdateAddress(checkAddress, UpdatesConfig.AutoUpdatePortAndPath), true);
+                var certificateUpdateServerOk = ValidateSslCertificate(UpdateHelper.MakeUpdateAddress(checkAddress, UpdatesConfig.AutoUpdatePortAndPath), true);
                 // _messageForDialog holds the text set by the validator handlers for this call
                 // only, since ValidateSslCertificate clears it first.
-                if (!certificateBroyerOk && !GetSolutionOnInvalidCertificate(_messageForDialog))
+                if (!certificateUpdateServerOk && !GetSolutionOnInvalidCertificate(_messageForDialog))
                     return false;
 
                 // check push service cert

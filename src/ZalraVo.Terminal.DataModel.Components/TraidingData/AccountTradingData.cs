@@ -525,22 +525,22 @@ namespace ZalraVo.Terminal.DataModel.Components.TraidingData
             var lst = new List<ItemsUpdatedEventArgs<NetPosition>>();
             isPortfolioSymbolsChanged = false;
             WriteLock();
-            var login = GetPositionsToDelete(positionReports);
+            var positionsToDelete = GetPositionsToDelete(positionReports);
 
-            if (login != null)
-                lst.Add(login);
+            if (positionsToDelete != null)
+                lst.Add(positionsToDelete);
 
-            var lmtp = GetPositionsToModify(positionReports);
-            if (lmtp != null)
-                lst.Add(lmtp);
+            var positionsToModify = GetPositionsToModify(positionReports);
+            if (positionsToModify != null)
+                lst.Add(positionsToModify);
 
-            var lap = GetPositionsToAdd(positionReports);
-            if (lap != null)
-                lst.Add(lap);
+            var positionsToAdd = GetPositionsToAdd(positionReports);
+            if (positionsToAdd != null)
+                lst.Add(positionsToAdd);
 
-            if (login != null)
+            if (positionsToDelete != null)
             {
-                foreach (var position in login.NewItems)
+                foreach (var position in positionsToDelete.NewItems)
                 {
                     // A symbol is dropped from the portfolio only when no remaining net position
                     // shares it. Orders on that symbol are not taken into account here.
@@ -552,9 +552,9 @@ namespace ZalraVo.Terminal.DataModel.Components.TraidingData
                     }
                 }
             }
-            if (lap != null)
+            if (positionsToAdd != null)
             {
-                foreach (var newPos in lap.NewItems)
+                foreach (var newPos in positionsToAdd.NewItems)
                 {
                     if (!_portfolioSymbols.Contains(newPos.Symbol.UniqueName)) 
                     {
@@ -736,9 +736,9 @@ namespace ZalraVo.Terminal.DataModel.Components.TraidingData
             // OTA linking runs after the three diffs because it needs their delete, modify and add
             // lists. Any first order whose flag it flips is reported as an extra Change entry
             // after the Add entry.
-            var lotd = ModifyOtaOrders(ltd, ltm, lta);
-            if (lotd != null)
-                lst.Add(lotd);
+            var otaOrdersToModify = ModifyOtaOrders(ltd, ltm, lta);
+            if (otaOrdersToModify != null)
+                lst.Add(otaOrdersToModify);
             // The amount sync runs last so that a second order reads its first order's amount from
             // the local copy after this report has been applied to it.
             AssignSecondOrderInOtaAmount(execReports);
