@@ -85,8 +85,7 @@ namespace ZalraVo.Terminal.DataModel.Components
                     var loginInfoFromConfig = Config.Instance.Connection.GetLoginInformation(lastLoginId);
                     if (loginInfoFromConfig != null)
                     {
-                        var cloneLoginInfoFromConfig = (LoginInfo)loginInfoFromConfig.Clone();
-                        return cloneLoginInfoFromConfig;
+                        return (LoginInfo)loginInfoFromConfig.Clone();
                     }
                 }
 

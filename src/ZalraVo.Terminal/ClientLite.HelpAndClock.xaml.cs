@@ -182,8 +182,7 @@ namespace ZalraVo.Terminal
         {
             get
             {
-                var address = AppInfoLoader.Instance.AndroidTerminalLink;
-                return address;
+                return AppInfoLoader.Instance.AndroidTerminalLink;
             }
         }
 
@@ -191,8 +190,7 @@ namespace ZalraVo.Terminal
         {
             get
             {
-                var address = AppInfoLoader.Instance.iPhoneTerminalLink;
-                return address;
+                return AppInfoLoader.Instance.iPhoneTerminalLink;
             }
         }
 
@@ -200,8 +198,7 @@ namespace ZalraVo.Terminal
         {
             get
             {
-                var address = AppInfoLoader.Instance.HuaweiTerminalLink;
-                return address;
+                return AppInfoLoader.Instance.HuaweiTerminalLink;
             }
         }
 

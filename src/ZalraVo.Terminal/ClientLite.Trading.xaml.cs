@@ -497,8 +497,7 @@ namespace ZalraVo.Terminal
             get
             {
                 var panes = mainDockingManager.GetPanes(Infragistics.Windows.DockManager.PaneNavigationOrder.ActivationOrder);
-                var newOrderPane = panes.OfType<NewOrderContentPane>().FirstOrDefault();
-                return newOrderPane;
+                return panes.OfType<NewOrderContentPane>().FirstOrDefault();
             }
         }
 

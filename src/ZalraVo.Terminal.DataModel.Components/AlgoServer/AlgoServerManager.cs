@@ -120,8 +120,7 @@ namespace ZalraVo.Terminal.DataModel.Components.AlgoServer
 
         public IEnumerable<string> GetPredefinedServers()
         {
-            var algoServers = new List<string>(_predefinedServers);
-            return algoServers;
+            return new List<string>(_predefinedServers);
         }
 
         #endregion

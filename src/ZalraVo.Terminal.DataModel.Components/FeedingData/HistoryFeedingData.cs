@@ -582,8 +582,7 @@ namespace ZalraVo.Terminal.DataModel.Components.FeedingData
                     PriceType = PriceType.Ask,
                     RequestId = reqId.ToString()
                 };
-                var quotes = await dataFeed.GetQuotesHistoryEnumeratorAsync(dataFeedParams);
-                return quotes;
+                return await dataFeed.GetQuotesHistoryEnumeratorAsync(dataFeedParams);
             }
             catch (Exception ex)
             {
@@ -620,8 +619,7 @@ namespace ZalraVo.Terminal.DataModel.Components.FeedingData
                     PriceType = priceType,
                     RequestId = reqId.ToString()
                 };
-                var range = await dataFeed.GetBarsHistoryInfoAsync(dataFeedParams);
-                return range;
+                return await dataFeed.GetBarsHistoryInfoAsync(dataFeedParams);
             }
             catch (Exception ex)
             {
@@ -651,8 +649,7 @@ namespace ZalraVo.Terminal.DataModel.Components.FeedingData
                     Level2 = level2,
                     RequestId = reqId.ToString()
                 };
-                var range = await dataFeed.GetQuotesHistoryInfoAsync(dataFeedParams);
-                return range;
+                return await dataFeed.GetQuotesHistoryInfoAsync(dataFeedParams);
             }
             catch (Exception ex)
             {

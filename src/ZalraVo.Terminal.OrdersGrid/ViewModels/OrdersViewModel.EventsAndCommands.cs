@@ -563,8 +563,7 @@ namespace ZalraVo.Terminal.OrdersGrid.ViewModels
         {
             get
             {
-                bool res = SelectedItems != null && SelectedItems.Count == 1 && SelectedItems[0].IsStrategy && !IsBasicMode;
-                return res;
+                return SelectedItems != null && SelectedItems.Count == 1 && SelectedItems[0].IsStrategy && !IsBasicMode;
             }
         }
 

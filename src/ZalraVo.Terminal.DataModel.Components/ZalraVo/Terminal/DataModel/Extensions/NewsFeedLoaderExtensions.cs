@@ -175,8 +175,7 @@ public static class NewsFeedLoaderExtensions
             var resUrl = new Uri(url);
             // Returns null when the parameter is absent, but an empty string for null or
             // unparsable input.
-            var paramValue = HttpUtility.ParseQueryString(resUrl.Query).Get(parameterName);
-            return paramValue;
+            return HttpUtility.ParseQueryString(resUrl.Query).Get(parameterName);
         }
         catch
         {

@@ -578,8 +578,7 @@ namespace ZalraVo.Terminal.DataModel.Extensions
                 d2 = Math.Round(d1, 5);
             }
 
-            var vol = d2.ToString(sFormat, CultureInfo.InvariantCulture);
-            return vol;
+            return d2.ToString(sFormat, CultureInfo.InvariantCulture);
         }
 
         public static string VolumeInLotsToSpectialStr(double volume, double lotSize)
