@@ -505,7 +505,7 @@ namespace ZalraVo.Terminal
                     // A servers storage with at least one entry means a login can be attempted;
                     // otherwise the first-run welcome screen is shown.
                     var storage =
-                        ((IStorages) _controller).GetDataStorages().OfType<ServersDataStorage>().FirstOrDefault();
+                        _controller.GetDataStorages().OfType<ServersDataStorage>().FirstOrDefault();
 
                     if (storage != null && storage.ItemsCount > 0)
                     {

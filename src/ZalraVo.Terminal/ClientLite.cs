@@ -672,7 +672,7 @@ namespace ZalraVo.Terminal
                     if (i >= tradingSymbolNames.Count)
                         return;
 
-                    if (((ContentPane)contentPane)?.Content is IToolBarControl chart)
+                    if (contentPane?.Content is IToolBarControl chart)
                     {
                         chart.OnDropSymbol(tradingSymbolNames[i]);
                         i++;
