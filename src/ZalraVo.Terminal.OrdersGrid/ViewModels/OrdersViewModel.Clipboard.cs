@@ -58,7 +58,7 @@ namespace ZalraVo.Terminal.OrdersGrid.ViewModels
             {
                 Clipboard.SetText(ToClipboardString());
             }
-            catch {} // Задача #15796
+            catch {}
         }
 
         //====
