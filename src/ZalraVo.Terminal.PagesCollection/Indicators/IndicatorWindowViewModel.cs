@@ -30,10 +30,10 @@ namespace ZalraVo.Terminal.PagesCollection.Indicators
             }
             // Lines not yet in the saved order are appended in the order they arrive, after all
             // saved ones.
-            foreach (var et in lines)
+            foreach (var line in lines)
             {
-                if (!linesOrder.Contains(et.SeriesName))
-                    linesOrder.Add(et.SeriesName);
+                if (!linesOrder.Contains(line.SeriesName))
+                    linesOrder.Add(line.SeriesName);
             }
             // If two lines share a series name, only the first is picked each time that name comes
             // up.

@@ -323,7 +323,7 @@ namespace ZalraVo.Terminal.PagesCollection.Indicators
                     // The index is taken before removal so the row at the same position can be
                     // selected afterwards.
                     int selectedLineIndex = SelectedLineIndex;
-                    object siblill = null;
+                    object siblingLine = null;
                     if (IndicatorWindows != null)
                     {
                         // Iterates backwards because windows are removed from IndicatorWindows
@@ -372,10 +372,10 @@ namespace ZalraVo.Terminal.PagesCollection.Indicators
                         // example, deleting row 2 of 3 selects the former row 3, and deleting the
                         // last row selects the new last row.
                         if (levelLines.Count > 0)
-                            siblill = selectedLineIndex < levelLines.Count ? levelLines[selectedLineIndex] : levelLines[levelLines.Count - 1];
+                            siblingLine = selectedLineIndex < levelLines.Count ? levelLines[selectedLineIndex] : levelLines[levelLines.Count - 1];
                     }
 
-                    SelectedItem = siblill;
+                    SelectedItem = siblingLine;
                 }
             }
             else if (SelectedIndicatorWindow != null)
@@ -383,19 +383,19 @@ namespace ZalraVo.Terminal.PagesCollection.Indicators
                 WindowDeleted?.Invoke(SelectedIndicatorWindow.Window);
 
                 var selIndex = IndicatorWindows.IndexOf(SelectedIndicatorWindow);
-                object siblin = null;
+                object siblingWindow = null;
 
                 // Only the window view model is removed from the list. Indicators whose lines it
                 // held stay in Indicators.
                 IndicatorWindows.Remove(SelectedIndicatorWindow);
 
                 if (IndicatorWindows.Count > 0)
-                    siblin = selIndex < IndicatorWindows.Count ? IndicatorWindows[selIndex] : IndicatorWindows[IndicatorWindows.Count - 1];
+                    siblingWindow = selIndex < IndicatorWindows.Count ? IndicatorWindows[selIndex] : IndicatorWindows[IndicatorWindows.Count - 1];
 
                 // Raises the notification for the whole collection after the removal so bindings
                 // are refreshed.
                 RaisePropertyChanged(nameof(IndicatorWindows));
-                SelectedItem = siblin;
+                SelectedItem = siblingWindow;
             }
         }
 

@@ -114,9 +114,9 @@ namespace ZalraVo.Terminal.PagesCollection.Indicators
                         ?.GetValue(treeViewItem) as Panel;
                     // Aborts the whole branch when the panel cannot be read.
                     if (panel == null) return false;
-                    foreach (TreeViewItem tvii in panel.Children.OfType<TreeViewItem>())
+                    foreach (TreeViewItem generatedItem in panel.Children.OfType<TreeViewItem>())
                     {
-                        if (CheckTreeViewItem(tvii, selectedValue)) return true;
+                        if (CheckTreeViewItem(generatedItem, selectedValue)) return true;
                     }
                 }
             }
