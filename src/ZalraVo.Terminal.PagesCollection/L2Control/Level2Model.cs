@@ -410,18 +410,18 @@ namespace ZalraVo.Terminal.PagesCollection.L2Control
                 bool isInserted = false;
                 for (var i = 0; i < bids.Count; i++)
                 {
-                    var feedband = bids[i];
-                    if (band.Key == feedband.Price)
+                    var bid = bids[i];
+                    if (band.Key == bid.Price)
                     {
                         // A null band volume never replaces the feed volume; a NaN feed volume is
                         // never replaced, since any comparison with NaN is false.
-                        if (band.Value != null && (double)band.Value > feedband.Volume)
+                        if (band.Value != null && (double)band.Value > bid.Volume)
                         {
                             bids[i] = new FeedLevel2()
                             {
-                                Price = feedband.Price,
-                                IsValuePresent = feedband.IsValuePresent,
-                                Type = feedband.Type,
+                                Price = bid.Price,
+                                IsValuePresent = bid.IsValuePresent,
+                                Type = bid.Type,
                                 Volume = (double)band.Value,
                             };
                         }
@@ -430,7 +430,7 @@ namespace ZalraVo.Terminal.PagesCollection.L2Control
                     }
                     // The first feed price below the band marks the descending insert point.
                     // Otherwise the band is appended as the worst bid.
-                    if (band.Key > feedband.Price)
+                    if (band.Key > bid.Price)
                     {
                         bids.Insert(i, new FeedLevel2()
                         {
@@ -464,16 +464,16 @@ namespace ZalraVo.Terminal.PagesCollection.L2Control
                 bool isInserted = false;
                 for (var i = 0; i < asks.Count; i++)
                 {
-                    var feedband = asks[i];
-                    if (band.Key == feedband.Price)
+                    var ask = asks[i];
+                    if (band.Key == ask.Price)
                     {
-                        if (band.Value != null && (double)band.Value > feedband.Volume)
+                        if (band.Value != null && (double)band.Value > ask.Volume)
                         {
                             asks[i] = new FeedLevel2()
                             {
-                                Price = feedband.Price,
-                                IsValuePresent = feedband.IsValuePresent,
-                                Type = feedband.Type,
+                                Price = ask.Price,
+                                IsValuePresent = ask.IsValuePresent,
+                                Type = ask.Type,
                                 Volume = (double)band.Value,
                             };
                         }
@@ -482,7 +482,7 @@ namespace ZalraVo.Terminal.PagesCollection.L2Control
                     }
                     // Asks mirror bids: insert before the first higher price, else append as the
                     // worst ask.
-                    if (band.Key < feedband.Price)
+                    if (band.Key < ask.Price)
                     {
                         asks.Insert(i, new FeedLevel2()
                         {
