@@ -29,7 +29,7 @@ namespace ZalraVo.Terminal.PagesCollection
             // Fetched before the base call and passed to the undo and delete-window items as their
             // image style. If the resource is missing, the "as" cast yields null and those items
             // get no style from it.
-            var img3 = TryFindResource("ImageStyleDisabledButton") as Style;
+            var disabledButtonStyle = TryFindResource("ImageStyleDisabledButton") as Style;
             // The base call runs first because _miOpen is added to the main menu further down, and
             // that item is not created in this method.
             base.CreateContextMenu();
@@ -305,7 +305,7 @@ namespace ZalraVo.Terminal.PagesCollection
             // Undo is built twice, here for the add-object submenu and at _miShapeUndoDelete for
             // the shape menu. A WPF element can have only one logical parent, so one MenuItem
             // instance cannot sit in two menus.
-            _miShapeUndoDelete2 = CreateMenuItem("shapeUndoDelete", StringsResources.Icons.undo.ToBitmapSource(), MiShapeUndoDeleteClick, false, "Ctrl+Z", true, null, img3);
+            _miShapeUndoDelete2 = CreateMenuItem("shapeUndoDelete", StringsResources.Icons.undo.ToBitmapSource(), MiShapeUndoDeleteClick, false, "Ctrl+Z", true, null, disabledButtonStyle);
             _lstMiH.Add(new MenuItemAndHeader { Mi = _miShapeUndoDelete2, Header = "shapeUndoDelete" });
 
             _miAddObject.Items.Add(_miAddLineObjects);
@@ -553,7 +553,7 @@ namespace ZalraVo.Terminal.PagesCollection
             _miShapeUnselect = CreateMenuItem("shapeUnselect", null, MiShapeUnselectClick);
             _lstMiH.Add(new MenuItemAndHeader { Mi = _miShapeUnselect, Header = "shapeUnselect" });
 
-            _miShapeUndoDelete = CreateMenuItem("shapeUndoDelete", StringsResources.Icons.undo.ToBitmapSource(), MiShapeUndoDeleteClick, false, "Ctrl+Z", true, null, img3);
+            _miShapeUndoDelete = CreateMenuItem("shapeUndoDelete", StringsResources.Icons.undo.ToBitmapSource(), MiShapeUndoDeleteClick, false, "Ctrl+Z", true, null, disabledButtonStyle);
             _lstMiH.Add(new MenuItemAndHeader { Mi = _miShapeUndoDelete, Header = "shapeUndoDelete" });
 
             _shapeContextMenu = new ContextMenu();
@@ -627,7 +627,7 @@ namespace ZalraVo.Terminal.PagesCollection
             _miDeleteIndicator = CreateMenuItem("deleteIndicatorBtn", null, MiDeleteIndicatorOnClick);
             _lstMiH.Add(new MenuItemAndHeader { Mi = _miDeleteIndicator, Header = "deleteIndicatorBtn" });
 
-            _miDeleteIndicatorWindow = CreateMenuItem("deleteIndicatorWindow", StringsResources.Icons.icon_delete_indicator_window.ToBitmapSource(), MiDeleteIndicatorWindowOnClick, false, null, true, null, img3);
+            _miDeleteIndicatorWindow = CreateMenuItem("deleteIndicatorWindow", StringsResources.Icons.icon_delete_indicator_window.ToBitmapSource(), MiDeleteIndicatorWindowOnClick, false, null, true, null, disabledButtonStyle);
             _lstMiH.Add(new MenuItemAndHeader { Mi = _miDeleteIndicatorWindow, Header = "deleteIndicatorWindow" });
 
             // A second instance of the indicators list for the indicator menu, for the same

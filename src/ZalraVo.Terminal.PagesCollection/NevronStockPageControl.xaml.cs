@@ -416,11 +416,11 @@ namespace ZalraVo.Terminal.PagesCollection
 
             var indCategories = AlgoAgent.Instance.GetIndicatorsByCategory();
 
-            foreach (var c2m in indCategories.IndicatorInCategories)
+            foreach (var category in indCategories.IndicatorInCategories)
             {
-                var mi = CreateMenuItem(c2m.Key);
+                var mi = CreateMenuItem(category.Key);
 
-                foreach (var ind in c2m.Value)
+                foreach (var ind in category.Value)
                 {
                     // Inside a category submenu the short name is shown instead of the full
                     // display name.
