@@ -287,8 +287,7 @@ namespace ZalraVo.Terminal.PagesCollection
 
             var liveNewsAnalyticLanguages = Config.GetLiveNewsAnalyticsLanguages().Select(pair =>
             {
-                NewsLanguageItem item = new NewsLanguageItem(pair.Key, pair.Value);
-                return item;
+                return new NewsLanguageItem(pair.Key, pair.Value);
             }).ToList();
             comboBoxLiveNewsAnalyticsLanguage.ItemsSource = liveNewsAnalyticLanguages;
             // The saved language is matched by name. If it is no longer offered, the first
@@ -303,8 +302,7 @@ namespace ZalraVo.Terminal.PagesCollection
             // from the same provider.
             var liveCryptoNewsLanguages = (Constants.UseCryptoPanicNews ? Config.GetCryptoPanicNewsLanguages() : Config.GetLiveNewsAnalyticsLanguages()).Select(pair =>
             {
-                NewsLanguageItem item = new NewsLanguageItem(pair.Key, pair.Value);
-                return item;
+                return new NewsLanguageItem(pair.Key, pair.Value);
             }).ToList();
             comboBoxLiveCryptoNewsLanguage.ItemsSource = liveCryptoNewsLanguages;
             comboBoxLiveCryptoNewsLanguage.SelectedItem =
@@ -314,8 +312,7 @@ namespace ZalraVo.Terminal.PagesCollection
 
             var economicCalendarLanguages = Config.GetEconomicCalendarLanguages().Select(pair =>
             {
-                NewsLanguageItem item = new NewsLanguageItem(pair.Key, pair.Value);
-                return item;
+                return new NewsLanguageItem(pair.Key, pair.Value);
             }).ToList();
             coboBoxEconomicCalendarLanguage.ItemsSource = economicCalendarLanguages;
             coboBoxEconomicCalendarLanguage.SelectedItem =

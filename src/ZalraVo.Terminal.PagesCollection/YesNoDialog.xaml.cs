@@ -83,8 +83,7 @@ namespace ZalraVo.Terminal.PagesCollection
         /// </summary>
         public new bool? ShowDialog()
         {
-            var result = base.ShowDialog();
-            return result;
+            return base.ShowDialog();
         }
 
         /// <summary>

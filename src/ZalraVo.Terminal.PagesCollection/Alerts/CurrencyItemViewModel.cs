@@ -6,8 +6,7 @@ namespace ZalraVo.Terminal.PagesCollection.Alerts
     {
         public static CurrencyItemViewModel CreateCurrencyItem(string currency)
         {
-            var cuurencyItem = new CurrencyItemViewModel {IsAnyCurrency = false, Currency = currency};
-            return cuurencyItem;
+            return new CurrencyItemViewModel {IsAnyCurrency = false, Currency = currency};
         }
         /// <summary>
         /// The localized "any currency" text is only for display in Currency. Use IsAnyCurrency,
