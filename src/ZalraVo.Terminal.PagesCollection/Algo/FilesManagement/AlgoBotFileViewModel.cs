@@ -26,12 +26,12 @@ namespace ZalraVo.Terminal.PagesCollection.Algo.FilesManagement
             // The limits are int products. 1024*1024*1024 still fits in an int, and they are
             // widened to long when compared.
             if (size < (1024 * 1024))
-                return $"{(decimal)size / (decimal)1024:F1} KB";
+                return $"{(decimal)size / _kbyte:F1} KB";
             if (size < (1024 * 1024 * 1024))
-                return $"{(decimal)size / (decimal)1024 / (decimal)1024:F1} MB";
+                return $"{(decimal)size / _kbyte / _kbyte:F1} MB";
 
             // Anything from 1 GiB up is shown in GB, with no larger unit.
-            return $"{(decimal)size / (decimal)1024 / (decimal)1024 / (decimal)1024:F1} GB";
+            return $"{(decimal)size / _kbyte / _kbyte / _kbyte:F1} GB";
         }
     }
 }
