@@ -687,7 +687,7 @@ namespace ZalraVo.Terminal.PagesCollection.ModelessNewOrder.ViewModels
         private void InitPendingPriceBySymbol(Symbol symbol)
         {
             PendingPriceMinValue = 0;
-            PendingPriceMaxValue = new decimal(1000000000);
+            PendingPriceMaxValue = MaxSpinValue;
             // The step is one unit in the last decimal place. For example, a precision of 5 gives
             // 1 / 10^5 = 0.00001 and the mask "F5".
             PendingPriceIncrement = 1 / (decimal)Math.Pow(10, symbol.Precision);
@@ -699,8 +699,8 @@ namespace ZalraVo.Terminal.PagesCollection.ModelessNewOrder.ViewModels
         {
             // Without a symbol the range is symmetric around zero and the price is whole numbers
             // only.
-            PendingPriceMinValue = new decimal(-1000000000);
-            PendingPriceMaxValue = new decimal(1000000000);
+            PendingPriceMinValue = -MaxSpinValue;
+            PendingPriceMaxValue = MaxSpinValue;
             PendingPriceIncrement = 1;
             PendingPriceMask = "F0";
             PendingPriceValue = 0;

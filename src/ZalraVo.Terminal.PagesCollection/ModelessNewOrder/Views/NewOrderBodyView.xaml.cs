@@ -99,7 +99,7 @@ namespace ZalraVo.Terminal.PagesCollection.ModelessNewOrder.Views
 
             spin.Background = null;
             spin.MinValue = 0;
-            spin.MaxValue = 1000000000; //MaxSpinValue
+            spin.MaxValue = MaxSpinValue;
             // The step is one unit of the last decimal place. For example, precision 5 gives an
             // increment of 0.00001 and the mask "F5".
             spin.Increment = 1 / (decimal)Math.Pow(10, symbol.Precision);
@@ -115,7 +115,7 @@ namespace ZalraVo.Terminal.PagesCollection.ModelessNewOrder.Views
         {
             spin.Background = null;
             spin.MinValue = 0;
-            spin.MaxValue = 1000000000;//MaxSpinValue
+            spin.MaxValue = MaxSpinValue;
             spin.Increment = 1;
             spin.Mask = "F0";
             spin.Value = 0;
@@ -126,7 +126,7 @@ namespace ZalraVo.Terminal.PagesCollection.ModelessNewOrder.Views
         {
             SetSpinBackGround(spin, isTp);
             spin.MinValue = 0;
-            spin.MaxValue = 1000000000;//MaxSpinValue
+            spin.MaxValue = MaxSpinValue;
             spin.Increment = 1;
             // When no account state is given, the mask stays whatever the editor had before.
             if (accountState != null)
