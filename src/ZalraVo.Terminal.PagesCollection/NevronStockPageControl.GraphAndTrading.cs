@@ -75,8 +75,8 @@ namespace ZalraVo.Terminal.PagesCollection
             // Old chart handlers go first so the replaced chart no longer raises events into this
             // page.
             UnsubscribeFormChartEvents();
-            var symbolObj = ni.GetSymbolsDataStorage().Get(UniqueSymbolName, true);
-            var symbolProfile = ni.GetSymbolProfileBySymbolName(symbolObj);
+            var symbolObj = _mainController.GetSymbolsDataStorage().Get(UniqueSymbolName, true);
+            var symbolProfile = _mainController.GetSymbolProfileBySymbolName(symbolObj);
             var chart = _nevronChartControl.AddStockChart(UniqueSymbolName, DisplaySymbolName, _source, _symbolFormat, _precision, period, symbolProfile);
 
             if (updateInterval > 0)
@@ -261,9 +261,9 @@ namespace ZalraVo.Terminal.PagesCollection
         public void OnChangePositionRequest(ISelectedMarketLine line)
         {
             if (!(_feedCtl is IController ctl)) return;
-            ni.GetLockRoot().ReadLock();
+            _mainController.GetLockRoot().ReadLock();
             Order order = ctl.GetOrderData(line.OrderId);
-            ni.GetLockRoot().ReadUnlock();
+            _mainController.GetLockRoot().ReadUnlock();
             if (order != null)
                 OCT_ModifyOrderRequest(order, line.Value, line.IsMarketLevel, line.IsSl, line.IsTp, line.IsMoveSlTpAtOnce);
         }
@@ -271,19 +271,19 @@ namespace ZalraVo.Terminal.PagesCollection
         public void OnShowModifyOrderDialogRequest(IDynamicLabeledLine line)
         {
             if (!(_feedCtl is IController ctl)) return;
-            ni.GetLockRoot().ReadLock();
+            _mainController.GetLockRoot().ReadLock();
             var order = ctl.GetOrderData(line.OrderId);
-            ni.GetLockRoot().ReadUnlock();
+            _mainController.GetLockRoot().ReadUnlock();
 
             if (order != null)
                 OCT_ShowModifyOrderDialogRequest(order);
             else if (line.IsMarketLevel)
             {
-                ni.GetLockRoot().ReadLock();
+                _mainController.GetLockRoot().ReadLock();
                 // A market-level line without an order of its own stands for the symbol's net
                 // position, so the dialog is opened for an order built from that position instead.
                 var netPos = UniqueSymbolName != null ? ctl.GetNetPositions().GetOrDefault(UniqueSymbolName) : null;
-                ni.GetLockRoot().ReadUnlock();
+                _mainController.GetLockRoot().ReadUnlock();
                 if (netPos != null)
                     OCT_ShowModifyOrderDialogRequest(netPos.ToOrder(true));
             }
@@ -292,9 +292,9 @@ namespace ZalraVo.Terminal.PagesCollection
         private void OnUnlinkOcoOrderRequest(IDynamicLabeledLine line)
         {
             if (!(_feedCtl is IController ctl)) return;
-            ni.GetLockRoot().ReadLock();
+            _mainController.GetLockRoot().ReadLock();
             var order = ctl.GetOrderData(line.OrderId);
-            ni.GetLockRoot().ReadUnlock();
+            _mainController.GetLockRoot().ReadUnlock();
             if (order != null)
                 OCT_UnlinkOcoOrderRequest(order);
         }
@@ -302,9 +302,9 @@ namespace ZalraVo.Terminal.PagesCollection
         private void OnLinkOcoOrderRequest(IDynamicLabeledLine line)
         {
             if (!(_feedCtl is IController ctl)) return;
-            ni.GetLockRoot().ReadLock();
+            _mainController.GetLockRoot().ReadLock();
             var order = ctl.GetOrderData(line.OrderId);
-            ni.GetLockRoot().ReadUnlock();
+            _mainController.GetLockRoot().ReadUnlock();
             if (order != null)
                 OCT_LinkOcoOrderRequest(order);
         }
@@ -312,9 +312,9 @@ namespace ZalraVo.Terminal.PagesCollection
         private void OnUnlinkOcoAndDeleteOrderRequest(IDynamicLabeledLine line)
         {
             if (!(_feedCtl is IController ctl)) return;
-            ni.GetLockRoot().ReadLock();
+            _mainController.GetLockRoot().ReadLock();
             var order = ctl.GetOrderData(line.OrderId);
-            ni.GetLockRoot().ReadUnlock();
+            _mainController.GetLockRoot().ReadUnlock();
             if (order != null)
                 OCT_UnlinkOcoAndDeleteOrderRequest(order);
         }
@@ -352,9 +352,9 @@ namespace ZalraVo.Terminal.PagesCollection
                         btnTitle = string.Empty;
                         if (nevronLine.IsLimitOrStop)
                         {
-                            ni.GetLockRoot().ReadLock();
+                            _mainController.GetLockRoot().ReadLock();
                             order = ctl.GetOrderData(nevronLine.OrderId);
-                            ni.GetLockRoot().ReadUnlock();
+                            _mainController.GetLockRoot().ReadUnlock();
                             if (order != null)
                             {
                                 btnTitle = string.Format(LocalizeDictionary.GetLocalizedString("Strings", "fmtStrCancelPendingButton", (CultureInfo)null),
@@ -363,23 +363,23 @@ namespace ZalraVo.Terminal.PagesCollection
                         }
                         else if (nevronLine.IsMarketLevel)
                         {
-                            ni.GetLockRoot().ReadLock();
+                            _mainController.GetLockRoot().ReadLock();
                             order = ctl.GetOrderData(nevronLine.OrderId);
-                            ni.GetLockRoot().ReadUnlock();
+                            _mainController.GetLockRoot().ReadUnlock();
                             if (order != null)
                             {
                                 btnTitle = string.Format(LocalizeDictionary.GetLocalizedString("Strings", "fmtStrClosePositionButton", (CultureInfo)null), order.OrderId, order.Side, order.Symbol.VolumeToLotQtyFormatString(order.Amount), order.Symbol?.DisplayName);
                             }
                             else
                             {
-                                ni.GetLockRoot().ReadLock();
+                                _mainController.GetLockRoot().ReadLock();
                                 var netPositions = ctl.GetNetPositions();
                                 if (netPositions != null && netPositions.ContainsKey(UniqueSymbolName))
                                 {
                                     order = netPositions[UniqueSymbolName].ToOrder(false);
                                     btnTitle = string.Format(LocalizeDictionary.GetLocalizedString("Strings", "fmtStrCloseNetPositionButton", (CultureInfo)null), order.Side, order.Symbol.VolumeToLotQtyFormatString(order.Amount), order.Symbol?.DisplayName);
                                 }
-                                ni.GetLockRoot().ReadUnlock();
+                                _mainController.GetLockRoot().ReadUnlock();
                             }
                         }
                         else if (nevronLine.IsSlOrTp)
@@ -413,9 +413,9 @@ namespace ZalraVo.Terminal.PagesCollection
         private void ClosePositionOrResetLimit(IDynamicLabeledLine lineToClose, bool isDoubleClick)
         {
             if (!(_feedCtl is IController ctl)) return;
-            ni.GetLockRoot().ReadLock();
+            _mainController.GetLockRoot().ReadLock();
             Order order = ctl.GetOrderData(lineToClose.OrderId);
-            ni.GetLockRoot().ReadUnlock();
+            _mainController.GetLockRoot().ReadUnlock();
             if (order != null)
             {
                 if (lineToClose.IsMarketLevel)
@@ -430,11 +430,11 @@ namespace ZalraVo.Terminal.PagesCollection
             }
             else if (lineToClose.IsMarketLevel)
             {
-                ni.GetLockRoot().ReadLock();
+                _mainController.GetLockRoot().ReadLock();
                 // Same fallback as the modify dialog: a market-level line with no matching order
                 // closes the symbol's net position, turned into an order first.
                 var netPos = UniqueSymbolName != null ? ctl.GetNetPositions().GetOrDefault(UniqueSymbolName) : null;
-                ni.GetLockRoot().ReadUnlock();
+                _mainController.GetLockRoot().ReadUnlock();
                 if (netPos != null)
                     OCT_CloseOrderPressed(netPos.ToOrder(true), isDoubleClick);
             }
@@ -464,7 +464,7 @@ namespace ZalraVo.Terminal.PagesCollection
         /// </summary>
         public override void OnDropSymbol(string uniqueSymbolName)
         {
-            if (ni.GetSymbolsDataStorage().Get(uniqueSymbolName, false) != null)
+            if (_mainController.GetSymbolsDataStorage().Get(uniqueSymbolName, false) != null)
                 if (uniqueSymbolName != UniqueSymbolName)
                 {
                     // The chart is rebuilt for the new symbol with the current period and
@@ -474,7 +474,7 @@ namespace ZalraVo.Terminal.PagesCollection
                     ChangeSubscriptionDepth();
                     SetContentPaneHeader();
                     ActivePaneChanged?.Invoke();
-                    ni.StockChartClosed(Name);
+                    _mainController.StockChartClosed(Name);
                 }
         }
         #endregion

@@ -330,7 +330,7 @@ namespace ZalraVo.Terminal.PagesCollection
             {
                 _nevronChartControl.DeleteIndicator(indicator.Guid);
                 _chart.UpdateDataModel(new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Reset), false, false);
-                ((IGuiControl)ni).ChartIndicatorClosed(indicator.Guid);
+                ((IGuiControl)_mainController).ChartIndicatorClosed(indicator.Guid);
                 NevronChartControlOnChartPropertiesChanged();
             }
         }

@@ -279,10 +279,10 @@ namespace ZalraVo.Terminal.PagesCollection
         {
             // The menu tag holds the alert as drawn on the chart. The matching alert is looked up
             // by guid in the current alert list, and nothing happens if it no longer exists there.
-            if (!(_alertContextMenu.Tag is ChartAlert alert) || ni == null)
+            if (!(_alertContextMenu.Tag is ChartAlert alert) || _mainController == null)
                 return;
 
-            var searchedAlert = ni.GetAlerts().FirstOrDefault(a => a.AlertGuid == alert.AlertGuid);
+            var searchedAlert = _mainController.GetAlerts().FirstOrDefault(a => a.AlertGuid == alert.AlertGuid);
             if (searchedAlert != null)
             {
                 ModifyAlertEvent?.Invoke(new AlertEventArgs() { Alert = searchedAlert });
@@ -291,23 +291,23 @@ namespace ZalraVo.Terminal.PagesCollection
 
         private void MiAlertDeleteClick(object sender, RoutedEventArgs routedEventArgs)
         {
-            if (!(_alertContextMenu.Tag is ChartAlert alert) || ni == null)
+            if (!(_alertContextMenu.Tag is ChartAlert alert) || _mainController == null)
                 return;
 
-            var searchedAlert = ni.GetAlerts().FirstOrDefault(a => a.AlertGuid == alert.AlertGuid);
+            var searchedAlert = _mainController.GetAlerts().FirstOrDefault(a => a.AlertGuid == alert.AlertGuid);
             if (searchedAlert != null)
-                ni.RemoveAlert(searchedAlert);
+                _mainController.RemoveAlert(searchedAlert);
         }
 
         private void MiAlertDisableClick(object sender, RoutedEventArgs routedEventArgs)
         {
-            if (!(_alertContextMenu.Tag is ChartAlert alert) || ni == null)
+            if (!(_alertContextMenu.Tag is ChartAlert alert) || _mainController == null)
                 return;
 
-            var searchedAlert = ni.GetAlerts().FirstOrDefault(a => a.AlertGuid == alert.AlertGuid);
+            var searchedAlert = _mainController.GetAlerts().FirstOrDefault(a => a.AlertGuid == alert.AlertGuid);
             // Toggles the alert on or off rather than setting one fixed state.
             if (searchedAlert != null)
-                ni.EnableOnOffAlert(searchedAlert);
+                _mainController.EnableOnOffAlert(searchedAlert);
         }
 
 

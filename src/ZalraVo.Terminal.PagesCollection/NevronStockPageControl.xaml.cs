@@ -502,7 +502,7 @@ namespace ZalraVo.Terminal.PagesCollection
 
             var alert = new Alert(true);
             alert.Init(UniqueSymbolName, DisplaySymbolName, expiration, conditions, price);
-            ((IAlert)this.ni).AddAlert(alert);
+            ((IAlert)this._mainController).AddAlert(alert);
         }
 
         private void OnIndicatorAlertActivated(List<string> alerts)
@@ -515,12 +515,12 @@ namespace ZalraVo.Terminal.PagesCollection
             // The chart name is filled in before forwarding so the receiver knows which chart the
             // window change belongs to.
             e.ChartName = this.Name;
-            ((IGuiControl)this.ni).IndicatorLineWindowIdChanged(e);
+            ((IGuiControl)this._mainController).IndicatorLineWindowIdChanged(e);
         }
 
         private void OnIndicatorGuidsChanged(IReadOnlyDictionary<string, string> oldToNewGuidMapping)
         {
-            ((IGuiControl)this.ni).UpdateChartIndicatorGuids(this.Name, oldToNewGuidMapping);
+            ((IGuiControl)this._mainController).UpdateChartIndicatorGuids(this.Name, oldToNewGuidMapping);
         }
 
         /// <summary>

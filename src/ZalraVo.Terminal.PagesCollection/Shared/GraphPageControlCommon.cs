@@ -80,7 +80,7 @@ namespace ZalraVo.Terminal.PagesCollection.Shared
 
 		protected readonly IFeedingData _feedDataCtl;
 		protected readonly IFeeding _feedCtl;
-		protected readonly IController ni;
+		protected readonly IController _mainController;
 		protected readonly ITradingData _tradeData;
 
 		protected readonly NevronChartControl _nevronChartControl;
@@ -108,7 +108,7 @@ namespace ZalraVo.Terminal.PagesCollection.Shared
 			_nevronChartControl.AlertChanged += OnAlertChanged;
 
 			_feedCtl = controller;
-			ni = controller;
+			_mainController = controller;
 			_feedDataCtl = controller;
 			_tradeData = controller;
 			UniqueSymbolName = uniqueSymbolName;
@@ -137,11 +137,11 @@ namespace ZalraVo.Terminal.PagesCollection.Shared
 		{
 			// Only alerts the controller already knows are updated. Drags of unknown alerts are
 			// dropped.
-			var alert = ni.GetAlerts().FirstOrDefault(a => a.AlertGuid == chartAlert.AlertGuid);
+			var alert = _mainController.GetAlerts().FirstOrDefault(a => a.AlertGuid == chartAlert.AlertGuid);
 			if (alert != null)
 			{
 				alert.ConditionPrice = chartAlert.ConditionPrice;
-				ni.ModifyAlert(alert);
+				_mainController.ModifyAlert(alert);
 			}
 		}
 
@@ -556,7 +556,7 @@ namespace ZalraVo.Terminal.PagesCollection.Shared
 
 			try
 			{
-				var acc = ni.GetAccountInfo();
+				var acc = _mainController.GetAccountInfo();
 				if (acc == null)
 					return slTpInfoData;
 
@@ -564,9 +564,9 @@ namespace ZalraVo.Terminal.PagesCollection.Shared
 
 				// The read lock only wraps the order lookup. Any failure later, such as a missing
 				// order, is swallowed and a result with fewer lines is returned.
-				ni.GetLockRoot().ReadLock();
-				var ord = ni.GetOrderData(orderId);
-				ni.GetLockRoot().ReadUnlock();
+				_mainController.GetLockRoot().ReadLock();
+				var ord = _mainController.GetOrderData(orderId);
+				_mainController.GetLockRoot().ReadUnlock();
 
 				// Points are the price difference times 10 to the power of the precision. For
 				// example, precision 5 and a difference of 0.00123 gives 123 points.
@@ -589,7 +589,7 @@ namespace ZalraVo.Terminal.PagesCollection.Shared
 							Volume = (double)(ord.Amount * priceDif)
 						};
 
-						ni.GetAssetRates(assetRate.Yield());
+						_mainController.GetAssetRates(assetRate.Yield());
 
 						var slTp = (decimal)assetRate.Profit;
 
@@ -692,7 +692,7 @@ namespace ZalraVo.Terminal.PagesCollection.Shared
 
 				if (symbol == null)
 				{
-					symbol = ni.GetSymbolsDataStorage().Values.OfType<Symbol>().FirstOrDefault(s => s.DisplayName == uniqueSymbolName);
+					symbol = _mainController.GetSymbolsDataStorage().Values.OfType<Symbol>().FirstOrDefault(s => s.DisplayName == uniqueSymbolName);
 
 					if (symbol != null)
 						UniqueSymbolName = symbol.UniqueName;
@@ -785,42 +785,42 @@ namespace ZalraVo.Terminal.PagesCollection.Shared
 				{
 					_tradeData.UnsubscribeOnOrdersUpdate(OnOrdersChangedEventReceived);
 					_tradeData.UnsubscribeOnNetPositionsUpdate(OnTradingNetPositionsUpdate);
-					ni.UnsubscribeOnExecutionReport(OnExecutionReportReceived);
-					ni.UnsubscribeOnVolumeInLotsChanged(OnVolumeInLotsChanged);
-					ni.UnsubscribeOnConnectionStatusUpdate(OnConnectionStatusChanged);
-					ni.UnsubscribeOnDefaultVolumesChanged(OnDefaultVolumesChanged);
-					ni.UnsubscribeOnOctSettingsChanging(OnOctSettingsChanged);
-					ni.UnsubscribeOnAlertsUpdate(OnAlertsUpdate);
+					_mainController.UnsubscribeOnExecutionReport(OnExecutionReportReceived);
+					_mainController.UnsubscribeOnVolumeInLotsChanged(OnVolumeInLotsChanged);
+					_mainController.UnsubscribeOnConnectionStatusUpdate(OnConnectionStatusChanged);
+					_mainController.UnsubscribeOnDefaultVolumesChanged(OnDefaultVolumesChanged);
+					_mainController.UnsubscribeOnOctSettingsChanging(OnOctSettingsChanged);
+					_mainController.UnsubscribeOnAlertsUpdate(OnAlertsUpdate);
 					// Service alerts and ordinary alerts share the OnAlertsUpdate handler.
-					ni.UnsubscribeOnServiceAlertsUpdate(OnAlertsUpdate);
-					ni.UnsubscribeOnSymbolsUpdate(OnSymbolsUpdate);
-					ni.UnsubscribeOnSlippageControlProfileChanged(OnSlippageControlProfileChanged);
-					ni.UnsubscribeOnThemeChanging(OnThemeChanging);
-					ni.UnsubscribeOnAccountInfo(OnAccountInfo);
-					ni.UnsubscribeOnTradeSessionUpdate(OnTradeSessionUpdate);
-					ni.UnsubscribeOnLevel2DepthChanged(OnLevel2DepthChanged);
-					ni.UnsubscribeOnSymbolSentimentsEvent(OnSymbolSentiments);
-					ni.UnsubscribeOnSplitEvent(OnSplitEvent);
+					_mainController.UnsubscribeOnServiceAlertsUpdate(OnAlertsUpdate);
+					_mainController.UnsubscribeOnSymbolsUpdate(OnSymbolsUpdate);
+					_mainController.UnsubscribeOnSlippageControlProfileChanged(OnSlippageControlProfileChanged);
+					_mainController.UnsubscribeOnThemeChanging(OnThemeChanging);
+					_mainController.UnsubscribeOnAccountInfo(OnAccountInfo);
+					_mainController.UnsubscribeOnTradeSessionUpdate(OnTradeSessionUpdate);
+					_mainController.UnsubscribeOnLevel2DepthChanged(OnLevel2DepthChanged);
+					_mainController.UnsubscribeOnSymbolSentimentsEvent(OnSymbolSentiments);
+					_mainController.UnsubscribeOnSplitEvent(OnSplitEvent);
 
 					if (_onlineMode)
 					{
 						_tradeData.SubscribeOnOrdersUpdate(OnOrdersChangedEventReceived);
 						_tradeData.SubscribeOnNetPositionsUpdate(OnTradingNetPositionsUpdate);
-						ni.SubscribeOnExecutionReport(OnExecutionReportReceived);
-						ni.SubscribeOnVolumeInLotsChanged(OnVolumeInLotsChanged);
-						ni.SubscribeOnConnectionStatusUpdate(OnConnectionStatusChanged);
-						ni.SubscribeOnDefaultVolumesChanged(OnDefaultVolumesChanged);
-						ni.SubscribeOnOctSettingsChanging(OnOctSettingsChanged);
-						ni.SubscribeOnAlertsUpdate(OnAlertsUpdate);
-						ni.SubscribeOnServiceAlertsUpdate(OnAlertsUpdate);
-						ni.SubscribeOnSymbolsUpdate(OnSymbolsUpdate);
-						ni.SubscribeOnSlippageControlProfileChanged(OnSlippageControlProfileChanged);
-						ni.SubscribeOnThemeChanging(OnThemeChanging);
-						ni.SubscribeOnAccountInfo(OnAccountInfo);
-						ni.SubscribeOnTradeSessionUpdate(OnTradeSessionUpdate);
-						ni.SubscribeOnLevel2DepthChanged(OnLevel2DepthChanged);
-						ni.SubscribeOnSymbolSentimentsEvent(OnSymbolSentiments);
-						ni.SubscribeOnSplitEvent(OnSplitEvent);
+						_mainController.SubscribeOnExecutionReport(OnExecutionReportReceived);
+						_mainController.SubscribeOnVolumeInLotsChanged(OnVolumeInLotsChanged);
+						_mainController.SubscribeOnConnectionStatusUpdate(OnConnectionStatusChanged);
+						_mainController.SubscribeOnDefaultVolumesChanged(OnDefaultVolumesChanged);
+						_mainController.SubscribeOnOctSettingsChanging(OnOctSettingsChanged);
+						_mainController.SubscribeOnAlertsUpdate(OnAlertsUpdate);
+						_mainController.SubscribeOnServiceAlertsUpdate(OnAlertsUpdate);
+						_mainController.SubscribeOnSymbolsUpdate(OnSymbolsUpdate);
+						_mainController.SubscribeOnSlippageControlProfileChanged(OnSlippageControlProfileChanged);
+						_mainController.SubscribeOnThemeChanging(OnThemeChanging);
+						_mainController.SubscribeOnAccountInfo(OnAccountInfo);
+						_mainController.SubscribeOnTradeSessionUpdate(OnTradeSessionUpdate);
+						_mainController.SubscribeOnLevel2DepthChanged(OnLevel2DepthChanged);
+						_mainController.SubscribeOnSymbolSentimentsEvent(OnSymbolSentiments);
+						_mainController.SubscribeOnSplitEvent(OnSplitEvent);
 					}
 				}
 
@@ -1173,9 +1173,9 @@ namespace ZalraVo.Terminal.PagesCollection.Shared
 
 		protected void UpdateAlerts(string chartName)
 		{
-			if (ni != null)
+			if (_mainController != null)
 			{
-				foreach (var alert in ni.GetAlerts())
+				foreach (var alert in _mainController.GetAlerts())
 				{
 					if (alert.AlertType.ToChartAlertType() != ChartAlertType.Other && alert.UniqueSymbolName == UniqueSymbolName)
 					{
@@ -1251,7 +1251,7 @@ namespace ZalraVo.Terminal.PagesCollection.Shared
 		{
 			get
 			{
-				var acc = ni.GetAccountInfo();
+				var acc = _mainController.GetAccountInfo();
 				return acc != null && acc.AccountingType == AccountingType.Cash;
 			}
 		}
@@ -1382,7 +1382,7 @@ namespace ZalraVo.Terminal.PagesCollection.Shared
 
 		protected StatusGroupInfo GetGraphSymbolStatusGroupInfo()
 		{
-			var ctrl = ni;
+			var ctrl = _mainController;
 			if (ctrl != null)
 			{
 				var symbol = ctrl.GetSymbolsDataStorage()?.Get(UniqueSymbolName);
