@@ -1919,11 +1919,11 @@ namespace ZalraVo.Terminal.WPFNevronChart
         {
             if (_wfChartHostCtrl._nChartCtrl == null)
                 return;
-            using (var ppvw = new CustomPrintPreviewDialog())
+            using (var preview = new CustomPrintPreviewDialog())
             {
-                ppvw.ShowIcon = false;
-                ppvw.StartPosition = FormStartPosition.CenterParent;
-                ppvw.WindowState = FormWindowState.Maximized;
+                preview.ShowIcon = false;
+                preview.StartPosition = FormStartPosition.CenterParent;
+                preview.WindowState = FormWindowState.Maximized;
                 using (var printDoc = new Printing.PrintDocument())
                 {
                     try
@@ -1933,10 +1933,10 @@ namespace ZalraVo.Terminal.WPFNevronChart
                         // document's default printer.
                         if (printerSett.IsValid)
                             printDoc.PrinterSettings = printerSett;
-                        ppvw.Document = printDoc;
+                        preview.Document = printDoc;
 
                         var parent = new Wpf32Window(wpfWindow);
-                        if (ppvw.ShowDialog(parent) == DialogResult.OK)
+                        if (preview.ShowDialog(parent) == DialogResult.OK)
                         {
                             printDoc.Print();
                         }

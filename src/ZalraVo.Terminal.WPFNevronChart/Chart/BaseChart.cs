@@ -356,8 +356,8 @@ namespace ZalraVo.Terminal.WPFNevronChart.Chart
                 var volAxis = Axis(StandardAxis.SecondaryX);
                 volAxis.ScaleConfigurator.RulerStyle.BorderStyle.Color = _foreColor;
 
-                var ouAxis = Axis(StandardAxis.SecondaryY);
-                ouAxis.ScaleConfigurator.RulerStyle.BorderStyle.Color = _foreColor;
+                var secondaryYAxis = Axis(StandardAxis.SecondaryY);
+                secondaryYAxis.ScaleConfigurator.RulerStyle.BorderStyle.Color = _foreColor;
 
                 var xAxis = Axis(StandardAxis.PrimaryX);
                 xAxis.ScaleConfigurator.RulerStyle.BorderStyle.Color = _foreColor;
@@ -605,9 +605,9 @@ namespace ZalraVo.Terminal.WPFNevronChart.Chart
             InitSecondaryAxis(ref volAxis);
             volAxis.Anchor = new NDockAxisAnchor(AxisDockZone.FrontTop, true);
 
-            var ouAxis = Axis(Nevron.Chart.StandardAxis.SecondaryY);
-            InitSecondaryAxis(ref ouAxis);
-            ouAxis.Anchor = new NDockAxisAnchor(AxisDockZone.FrontLeft, true);
+            var secondaryYAxis = Axis(Nevron.Chart.StandardAxis.SecondaryY);
+            InitSecondaryAxis(ref secondaryYAxis);
+            secondaryYAxis.Anchor = new NDockAxisAnchor(AxisDockZone.FrontLeft, true);
         }
 
         private void InitSecondaryAxis(ref NAxis axis)

@@ -34,23 +34,23 @@ namespace ZalraVo.Terminal.WPFNevronChart.Model
                 string lastTicksTime = isEmptyTime ? string.Empty : new DateTime((long)_latestTime).ToString(TimeCommon.TickGraphTimeOutputFormat);
                 string lastBid = isEmptyBid ? string.Empty : LastBid.ToString(YLabelFormat, System.Globalization.CultureInfo.InvariantCulture);
                 string lastAsk = isEmptyAsk ? string.Empty : LastAsk.ToString(YLabelFormat, System.Globalization.CultureInfo.InvariantCulture);
-                string enest;
+                string title;
 
                 // Last-tick time mode shows only symbol and time; bid and ask appear only when all
                 // three values are known.
                 if (IsShowLastTickTime && !isEmptyTime)
                 {
-                    enest = $"{DisplaySymbolName}, {lastTicksTime}";
+                    title = $"{DisplaySymbolName}, {lastTicksTime}";
                 }
                 else if (isEmptyTime || isEmptyBid || isEmptyAsk)
                 {
-                    enest = $"{DisplaySymbolName}";
+                    title = $"{DisplaySymbolName}";
                 }
                 else
                 {
-                    enest = $"{DisplaySymbolName}, {lastBid}, {lastAsk}, {lastTicksTime}";
+                    title = $"{DisplaySymbolName}, {lastBid}, {lastAsk}, {lastTicksTime}";
                 }
-                return enest;
+                return title;
             }
         }
 

@@ -240,13 +240,13 @@ namespace ZalraVo.Terminal.WPFNevronChart.Shapes
                 return false;
 
             // Extend temporarily plot rectangle to provide an area where it's easier to select/deselect A.
-            Rectangle rectNeverthess = Rectangle.FromLTRB(arrPt[0].X, arrPt[0].Y, arrPt[1].X, arrPt[1].Y);
-            rectNeverthess.Inflate(2, 2);
-            if (rectNeverthess.Contains(new Point(ArViewMain[0].X, ArViewMain[0].Y))
-                || rectNeverthess.Contains(new Point(ArViewMain[0].X, ArViewMain[1].Y))
-                || rectNeverthess.Contains(new Point(ArViewMain[1].X, ArViewMain[0].Y))
-                || rectNeverthess.Contains(new Point(ArViewMain[1].X, ArViewMain[1].Y))
-                || rectNeverthess.Contains(new Point(ArViewMain[0].X + (ArViewMain[1].X - ArViewMain[0].X) / 2, ArViewMain[0].Y + (ArViewMain[1].Y - ArViewMain[0].Y) / 2)))
+            Rectangle hitRect = Rectangle.FromLTRB(arrPt[0].X, arrPt[0].Y, arrPt[1].X, arrPt[1].Y);
+            hitRect.Inflate(2, 2);
+            if (hitRect.Contains(new Point(ArViewMain[0].X, ArViewMain[0].Y))
+                || hitRect.Contains(new Point(ArViewMain[0].X, ArViewMain[1].Y))
+                || hitRect.Contains(new Point(ArViewMain[1].X, ArViewMain[0].Y))
+                || hitRect.Contains(new Point(ArViewMain[1].X, ArViewMain[1].Y))
+                || hitRect.Contains(new Point(ArViewMain[0].X + (ArViewMain[1].X - ArViewMain[0].X) / 2, ArViewMain[0].Y + (ArViewMain[1].Y - ArViewMain[0].Y) / 2)))
                 return true;
 
             return false;

@@ -145,8 +145,8 @@ namespace ZalraVo.Terminal.WPFNevronChart.Shapes
                 if (!IsGridRectIntersectsWithTextRect(gridRect))
                     return;
                 using(System.Drawing.Brush brush = new System.Drawing.SolidBrush(CalcSubs.ConvertToSystemDrawingColor(Color, 255)))
-                using(System.Drawing.Pen cadr = (IsSelected) ? new System.Drawing.Pen(CalcSubs.ConvertToSystemDrawingColor(chart.ForeColor, 255), 1) { DashStyle =  System.Drawing.Drawing2D.DashStyle.Solid} : null)
-                    ChartLabel.DrawText(g, ArViewMain, gridRect, TextRect, IsSelected, brush, cadr, Text, font, Angle, ActivePointPosition);
+                using(System.Drawing.Pen framePen = (IsSelected) ? new System.Drawing.Pen(CalcSubs.ConvertToSystemDrawingColor(chart.ForeColor, 255), 1) { DashStyle =  System.Drawing.Drawing2D.DashStyle.Solid} : null)
+                    ChartLabel.DrawText(g, ArViewMain, gridRect, TextRect, IsSelected, brush, framePen, Text, font, Angle, ActivePointPosition);
                 _isShapeDrawnLastTime = true;
             }
         }

@@ -304,8 +304,8 @@ namespace ZalraVo.Terminal.WPFNevronChart.Shapes
                 if (!IsGridRectIntersectsWithTextRect(gridRect))
                     return;
                 using (System.Drawing.Brush brush = new SolidBrush(CalcSubs.ConvertToSystemDrawingColor(Color, 255)))
-                using (System.Drawing.Pen cadr = (IsSelected) ? new System.Drawing.Pen(CalcSubs.ConvertToSystemDrawingColor(chart.ForeColor, 255), 1) { DashStyle = System.Drawing.Drawing2D.DashStyle.Solid } : null)
-                    ChartLabel.DrawLabel(g, ArViewMain, gridRect, TextRect, IsSelected, brush, cadr, Text, font, Angle, (int)Anchor);
+                using (System.Drawing.Pen framePen = (IsSelected) ? new System.Drawing.Pen(CalcSubs.ConvertToSystemDrawingColor(chart.ForeColor, 255), 1) { DashStyle = System.Drawing.Drawing2D.DashStyle.Solid } : null)
+                    ChartLabel.DrawLabel(g, ArViewMain, gridRect, TextRect, IsSelected, brush, framePen, Text, font, Angle, (int)Anchor);
                 _isShapeDrawnLastTime = true;
             }            
         }

@@ -40,9 +40,9 @@ namespace ZalraVo.Terminal.WPFNevronChart.AlgoIndicators.Providers
 
         internal void OnBalanceNotification(BalanceNotification info)
         {
-            var operInt = info.ToAlgo();
-            if (operInt != null)
-                BalanceUpdated?.Invoke(operInt);
+            var operation = info.ToAlgo();
+            if (operation != null)
+                BalanceUpdated?.Invoke(operation);
         }
 
         internal void OnExecutionReport(ExecutionReport executionReport)
