@@ -1241,7 +1241,7 @@ namespace ZalraVo.Terminal.WPFNevronChart
 						{
 							Color = ToShapeColor(algoShape.LineProps.ColorArgb),
 							Style = ToChartShapeLineStyle(algoShape.LineProps.Style),
-							Width = ToChartShapeLineWidths((uint)algoShape.LineProps.Thickness),
+							Width = ToChartShapeLineWidths(algoShape.LineProps.Thickness),
 						};
 						// Without an anchor the line keeps its default time.
 						if (algoShape.Anchors.Count > 0)
@@ -1252,7 +1252,7 @@ namespace ZalraVo.Terminal.WPFNevronChart
 						{
 							Color = ToShapeColor(algoShape.LineProps.ColorArgb),
 							Style = ToChartShapeLineStyle(algoShape.LineProps.Style),
-							Width = ToChartShapeLineWidths((uint)algoShape.LineProps.Thickness),
+							Width = ToChartShapeLineWidths(algoShape.LineProps.Thickness),
 						};
 						if (algoShape.Anchors.Count > 0)
 							((ShapeHorizontalLine)resultShape).Value = algoShape.Anchors[0].Price;
@@ -1267,7 +1267,7 @@ namespace ZalraVo.Terminal.WPFNevronChart
 							{
 								Color = ToShapeColor(algoShape.LineProps.ColorArgb),
 								Style = ToChartShapeLineStyle(algoShape.LineProps.Style),
-								Width = ToChartShapeLineWidths((uint)algoShape.LineProps.Thickness),
+								Width = ToChartShapeLineWidths(algoShape.LineProps.Thickness),
 								IsRaw = algoShape.SpecialProps.RayMode != LineRayMode.Ray,
 								Angle = (double)algoShape.SpecialProps.Angle,
 							};
@@ -1289,7 +1289,7 @@ namespace ZalraVo.Terminal.WPFNevronChart
 							{
 								Color = ToShapeColor(algoShape.LineProps.ColorArgb),
 								Style = ToChartShapeLineStyle(algoShape.LineProps.Style),
-								Width = ToChartShapeLineWidths((uint)algoShape.LineProps.Thickness),
+								Width = ToChartShapeLineWidths(algoShape.LineProps.Thickness),
 								IsRaw = algoShape.SpecialProps.RayMode != LineRayMode.Ray,
 							};
 							if (algoShape.Anchors.Count > 1)
@@ -1339,7 +1339,7 @@ namespace ZalraVo.Terminal.WPFNevronChart
 						{
 							Color = ToShapeColor(algoShape.ShapeProps.BorderColorArgb),
 							Style = ToChartShapeLineStyle(algoShape.ShapeProps.BorderStyle),
-							Width = ToChartShapeLineWidths((uint)algoShape.ShapeProps.BorderThickness),
+							Width = ToChartShapeLineWidths(algoShape.ShapeProps.BorderThickness),
 							IsDrawAsBackground = algoShape.IsBackground,
 						};
 						// Both corners are set only when two anchors exist. With fewer, the shape
@@ -1357,7 +1357,7 @@ namespace ZalraVo.Terminal.WPFNevronChart
 						{
 							Color = ToShapeColor(algoShape.ShapeProps.BorderColorArgb),
 							Style = ToChartShapeLineStyle(algoShape.ShapeProps.BorderStyle),
-							Width = ToChartShapeLineWidths((uint)algoShape.ShapeProps.BorderThickness),
+							Width = ToChartShapeLineWidths(algoShape.ShapeProps.BorderThickness),
 							IsDrawAsBackground = algoShape.IsBackground,
 							Scale = algoShape.SpecialProps.Scale ?? ShapeEllipse.DefaultScale,
 						};
@@ -1374,7 +1374,7 @@ namespace ZalraVo.Terminal.WPFNevronChart
 						{
 							Color = ToShapeColor(algoShape.ShapeProps.BorderColorArgb),
 							Style = ToChartShapeLineStyle(algoShape.ShapeProps.BorderStyle),
-							Width = ToChartShapeLineWidths((uint)algoShape.ShapeProps.BorderThickness),
+							Width = ToChartShapeLineWidths(algoShape.ShapeProps.BorderThickness),
 							IsDrawAsBackground = algoShape.IsBackground,
 						};
 						// All three points are set only when at least three anchors exist.
@@ -1393,7 +1393,7 @@ namespace ZalraVo.Terminal.WPFNevronChart
 						{
 							Color = ToShapeColor(algoShape.LineProps.ColorArgb),
 							Style = ToChartShapeLineStyle(algoShape.LineProps.Style),
-							Width = ToChartShapeLineWidths((uint)algoShape.LineProps.Thickness),
+							Width = ToChartShapeLineWidths(algoShape.LineProps.Thickness),
 							IsRaw = algoShape.SpecialProps.RayMode != LineRayMode.Ray,
 						};
 						// Only anchor times are copied, because the channel's prices come from
@@ -1413,7 +1413,7 @@ namespace ZalraVo.Terminal.WPFNevronChart
 						{
 							Color = ToShapeColor(algoShape.LineProps.ColorArgb),
 							Style = ToChartShapeLineStyle(algoShape.LineProps.Style),
-							Width = ToChartShapeLineWidths((uint)algoShape.LineProps.Thickness),
+							Width = ToChartShapeLineWidths(algoShape.LineProps.Thickness),
 							IsRaw = algoShape.SpecialProps.RayMode != LineRayMode.Ray,
 							Deviations = algoShape.SpecialProps.Deviation ?? 1.0,
 						};
@@ -1433,7 +1433,7 @@ namespace ZalraVo.Terminal.WPFNevronChart
 						{
 							Color = ToShapeColor(algoShape.LineProps.ColorArgb),
 							Style = ToChartShapeLineStyle(algoShape.LineProps.Style),
-							Width = ToChartShapeLineWidths((uint)algoShape.LineProps.Thickness),
+							Width = ToChartShapeLineWidths(algoShape.LineProps.Thickness),
 							IsRaw = algoShape.SpecialProps.RayMode != LineRayMode.Ray,
 						};
 						if (algoShape.Anchors.Count > 2)
@@ -1451,7 +1451,7 @@ namespace ZalraVo.Terminal.WPFNevronChart
 						{
 							Color = ToShapeColor(algoShape.LineProps.ColorArgb),
 							Style = ToChartShapeLineStyle(algoShape.LineProps.Style),
-							Width = ToChartShapeLineWidths((uint)algoShape.LineProps.Thickness),
+							Width = ToChartShapeLineWidths(algoShape.LineProps.Thickness),
 							IsRaw = algoShape.SpecialProps.RayMode != LineRayMode.Ray,
 						};
 						if (algoShape.Anchors.Count > 2)
@@ -1472,7 +1472,7 @@ namespace ZalraVo.Terminal.WPFNevronChart
 						{
 							Color = ToShapeColor(algoShape.LineProps.ColorArgb),
 							Style = ToChartShapeLineStyle(algoShape.LineProps.Style),
-							Width = ToChartShapeLineWidths((uint)algoShape.LineProps.Thickness),
+							Width = ToChartShapeLineWidths(algoShape.LineProps.Thickness),
 							IsRaw = algoShape.SpecialProps.RayMode != LineRayMode.Ray,
 						};
 						// The second anchor supplies only a time; its price is not copied. Scale
@@ -1491,7 +1491,7 @@ namespace ZalraVo.Terminal.WPFNevronChart
 						{
 							Color = ToShapeColor(algoShape.LineProps.ColorArgb),
 							Style = ToChartShapeLineStyle(algoShape.LineProps.Style),
-							Width = ToChartShapeLineWidths((uint)algoShape.LineProps.Thickness),
+							Width = ToChartShapeLineWidths(algoShape.LineProps.Thickness),
 							IsRaw = algoShape.SpecialProps.RayMode != LineRayMode.Ray,
 						};
 						// Same anchor rule as the Gann line: the price of the second anchor is not
@@ -1509,7 +1509,7 @@ namespace ZalraVo.Terminal.WPFNevronChart
 						{
 							Color = ToShapeColor(algoShape.LineProps.ColorArgb),
 							Style = ToChartShapeLineStyle(algoShape.LineProps.Style),
-							Width = ToChartShapeLineWidths((uint)algoShape.LineProps.Thickness),
+							Width = ToChartShapeLineWidths(algoShape.LineProps.Thickness),
 						};
 						// The second anchor's price is not used here either. This case reads
 						// SpecialProps without a null check, so a missing SpecialProps throws into
@@ -1527,7 +1527,7 @@ namespace ZalraVo.Terminal.WPFNevronChart
 						{
 							Color = ToShapeColor(algoShape.LineProps.ColorArgb),
 							Style = ToChartShapeLineStyle(algoShape.LineProps.Style),
-							Width = ToChartShapeLineWidths((uint)algoShape.LineProps.Thickness),
+							Width = ToChartShapeLineWidths(algoShape.LineProps.Thickness),
 							IsRaw = algoShape.SpecialProps.RayMode != LineRayMode.Ray,
 						};
 						if (algoShape.Anchors.Count > 1)
@@ -1544,7 +1544,7 @@ namespace ZalraVo.Terminal.WPFNevronChart
 						{
 							Color = ToShapeColor(algoShape.LineProps.ColorArgb),
 							Style = ToChartShapeLineStyle(algoShape.LineProps.Style),
-							Width = ToChartShapeLineWidths((uint)algoShape.LineProps.Thickness),
+							Width = ToChartShapeLineWidths(algoShape.LineProps.Thickness),
 						};
 						if (algoShape.Anchors.Count > 1)
 						{
@@ -1560,7 +1560,7 @@ namespace ZalraVo.Terminal.WPFNevronChart
 						{
 							Color = ToShapeColor(algoShape.LineProps.ColorArgb),
 							Style = ToChartShapeLineStyle(algoShape.LineProps.Style),
-							Width = ToChartShapeLineWidths((uint)algoShape.LineProps.Thickness),
+							Width = ToChartShapeLineWidths(algoShape.LineProps.Thickness),
 						};
 						if (algoShape.Anchors.Count > 1)
 						{
@@ -1576,7 +1576,7 @@ namespace ZalraVo.Terminal.WPFNevronChart
 						{
 							Color = ToShapeColor(algoShape.LineProps.ColorArgb),
 							Style = ToChartShapeLineStyle(algoShape.LineProps.Style),
-							Width = ToChartShapeLineWidths((uint)algoShape.LineProps.Thickness),
+							Width = ToChartShapeLineWidths(algoShape.LineProps.Thickness),
 							Scale = algoShape.SpecialProps?.Scale ?? ShapeGannLine.DefaultScale,
 							IsEllipse = algoShape.SpecialProps.FiboArcsFullEllipse,
 						};
@@ -1594,7 +1594,7 @@ namespace ZalraVo.Terminal.WPFNevronChart
 						{
 							Color = ToShapeColor(algoShape.LineProps.ColorArgb),
 							Style = ToChartShapeLineStyle(algoShape.LineProps.Style),
-							Width = ToChartShapeLineWidths((uint)algoShape.LineProps.Thickness),
+							Width = ToChartShapeLineWidths(algoShape.LineProps.Thickness),
 						};
 						if (algoShape.Anchors.Count > 2)
 						{
@@ -1657,7 +1657,7 @@ namespace ZalraVo.Terminal.WPFNevronChart
 						{
 							Color = ToShapeColor(algoShape.LineProps.ColorArgb),
 							Style = ToChartShapeLineStyle(algoShape.LineProps.Style),
-							Width = ToChartShapeLineWidths((uint)algoShape.LineProps.Thickness),
+							Width = ToChartShapeLineWidths(algoShape.LineProps.Thickness),
 						};
 						if (algoShape.Anchors.Count > 1)
 						{
@@ -1672,7 +1672,7 @@ namespace ZalraVo.Terminal.WPFNevronChart
 						{
 							Color = ToShapeColor(algoShape.LineProps.ColorArgb),
 							Style = ToChartShapeLineStyle(algoShape.LineProps.Style),
-							Width = ToChartShapeLineWidths((uint)algoShape.LineProps.Thickness),
+							Width = ToChartShapeLineWidths(algoShape.LineProps.Thickness),
 						};
 						if (algoShape.Anchors.Count > 2)
 						{
@@ -1694,7 +1694,7 @@ namespace ZalraVo.Terminal.WPFNevronChart
 							Anchor = ToChartShapeAnchor(algoShape.ControlProps.ZeroPosition),
 							BackColor = ToShapeColor(algoShape.ShapeProps.FillColorArgb),
 							Color = ToShapeColor(algoShape.ShapeProps.BorderColorArgb),
-							Width = ToChartShapeLineWidths((uint)algoShape.ShapeProps.BorderThickness),
+							Width = ToChartShapeLineWidths(algoShape.ShapeProps.BorderThickness),
 							Style = ToChartShapeLineStyle(algoShape.ShapeProps.BorderStyle),
 						};
 						break;
@@ -1705,7 +1705,7 @@ namespace ZalraVo.Terminal.WPFNevronChart
 							Anchor = ToChartShapeAnchor(algoShape.ControlProps.ZeroPosition),
 							BackColor = ToShapeColor(algoShape.ShapeProps.FillColorArgb),
 							Color = ToShapeColor(algoShape.ShapeProps.BorderColorArgb),
-							Width = ToChartShapeLineWidths((uint)algoShape.ShapeProps.BorderThickness),
+							Width = ToChartShapeLineWidths(algoShape.ShapeProps.BorderThickness),
 							Style = ToChartShapeLineStyle(algoShape.ShapeProps.BorderStyle),
 							Text = algoShape.TextProps.Content,
 							TextColor = ToShapeColor(algoShape.TextProps.ColorArgb),
@@ -1801,7 +1801,7 @@ namespace ZalraVo.Terminal.WPFNevronChart
 			if (colorArgb == null)
 				return System.Windows.Media.Colors.Red;
 			else
-				return ((uint)colorArgb.Value).ToWindowsColor();
+				return colorArgb.Value.ToWindowsColor();
 		}
 		/// <summary>
 		/// Returns DateTime.MinValue when the time is UtcTicks.Default, so unset anchors stay

@@ -245,7 +245,7 @@ namespace ZalraVo.Terminal.WPFNevronChart.Shapes
                                 // being placed, and the selected state.
                                 if (cntInitializedPt < 3 || IsSelected)
                                 {
-                                    penEditing = new Pen(CalcSubs.ConvertToSystemDrawingColor(Color, 255)) { DashStyle = DashStyle.Solid, Width = (int)1 };
+                                    penEditing = new Pen(CalcSubs.ConvertToSystemDrawingColor(Color, 255)) { DashStyle = DashStyle.Solid, Width = 1 };
                                 }
                                 else
                                     penEditing = null;
