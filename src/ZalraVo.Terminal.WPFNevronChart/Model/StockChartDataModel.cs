@@ -1919,8 +1919,6 @@ namespace ZalraVo.Terminal.WPFNevronChart.Model
 
         private AlgoChartParams CreateAlgoChartParams()
         {
-            AlgoChartParams result;
-
             var priceType = CandlePriceType.ToPriceType();
 
             int barCount = 0;
@@ -1945,9 +1943,7 @@ namespace ZalraVo.Terminal.WPFNevronChart.Model
                 }
             }
 
-            result = new AlgoChartParams(UniqueSymbolName, Periodicity, CandlePriceType, barCount);
-
-            return result;
+            return new AlgoChartParams(UniqueSymbolName, Periodicity, CandlePriceType, barCount);
         }
         #endregion
     }
