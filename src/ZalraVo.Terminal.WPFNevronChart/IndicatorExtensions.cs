@@ -928,7 +928,7 @@ namespace ZalraVo.Terminal.WPFNevronChart
 		/// </summary>
 		public static string GetIndicatorSeriesName(string indicatorGuid, string outputId)
 		{
-			return String.Join("^", "Indicator", indicatorGuid, outputId);
+			return String.Join(AlgoIndicator.IndicatorNameSeparator, AlgoIndicator.IndicatorNamePrefix, indicatorGuid, outputId);
 		}
 
 		/// <summary>

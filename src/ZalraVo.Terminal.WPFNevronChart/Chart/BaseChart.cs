@@ -1198,7 +1198,7 @@ namespace ZalraVo.Terminal.WPFNevronChart.Chart
                 if (!(Series[i] is IMainSeries s)) continue;
                 // Only series whose name starts with "Indicator" are removed. The trade history
                 // series ("TradeHistory_...") and the price series stay in place.
-                if (s.Name.StartsWith("Indicator"))
+                if (s.Name.StartsWith(AlgoIndicator.IndicatorNamePrefix))
                     Series.Remove(s);
             }
 
