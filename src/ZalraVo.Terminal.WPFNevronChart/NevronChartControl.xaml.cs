@@ -1753,7 +1753,7 @@ namespace ZalraVo.Terminal.WPFNevronChart
                         }
                         else
                         {
-                            e.WindowId = -2;
+                            e.WindowId = Model.WindowIdConstants.RemovedWindowId;
                         }
                     }
                     else

@@ -66,7 +66,7 @@ namespace ZalraVo.Terminal.WPFNevronChart.Model
                 foreach (int windowId in _drawablesWindowIdMappings.Keys.ToArray())
                 {
                     var wndMapping = _drawablesWindowIdMappings[windowId];
-                    if (wndMapping.TargetWindowId == -2)
+                    if (wndMapping.TargetWindowId == WindowIdConstants.RemovedWindowId)
                         _drawablesWindowIdMappings.Remove(windowId);
                     else
                         wndMapping.HasShapes = false;
@@ -445,9 +445,9 @@ namespace ZalraVo.Terminal.WPFNevronChart.Model
                 else
                 {
                     needToAddWindow = true;
-                    if (shape.WindowId != -2)
+                    if (shape.WindowId != WindowIdConstants.RemovedWindowId)
                     {
-                        shape.WindowId = -2;
+                        shape.WindowId = WindowIdConstants.RemovedWindowId;
                         return true;
                     }
                     return false;

@@ -569,7 +569,7 @@ namespace ZalraVo.Terminal.WPFNevronChart.Model
                                         // -2 marks a line or object whose pane was closed. The
                                         // indicator is deleted only when everything it has points
                                         // to -2, or it has no mappings at all.
-                                        line.WindowId = -2;
+                                        line.WindowId = WindowIdConstants.RemovedWindowId;
                                     }
                                 }
                             }

@@ -62,7 +62,7 @@ namespace ZalraVo.Terminal.WPFNevronChart.Model
                 foreach (T iWindowId in list)
                 {
                     if (iWindowId.WindowId == wndId1)
-                        iWindowId.WindowId = -1;
+                        iWindowId.WindowId = WindowIdConstants.ReplacementValue;
                 }
 
                 foreach (T iWindowId in list)
@@ -73,7 +73,7 @@ namespace ZalraVo.Terminal.WPFNevronChart.Model
 
                 foreach (T iWindowId in list)
                 {
-                    if (iWindowId.WindowId == -1)
+                    if (iWindowId.WindowId == WindowIdConstants.ReplacementValue)
                         iWindowId.WindowId = wndId2;
                 }
             }
