@@ -92,7 +92,7 @@ namespace ZalraVo.Terminal.WPFNevronChart
 			var result = new List<IndicatorParameter>();
 			foreach (var parameter in parameters)
 			{
-				var setting = new IndicatorParameter
+				var converted = new IndicatorParameter
 				{
 					Id = parameter.Id,
 					Name = parameter.Name,
@@ -105,7 +105,7 @@ namespace ZalraVo.Terminal.WPFNevronChart
 					FileFilters = parameter.FileFilters
 				};
 
-				result.Add(setting);
+				result.Add(converted);
 			}
 			return result;
 		}
@@ -115,7 +115,7 @@ namespace ZalraVo.Terminal.WPFNevronChart
 			var result = new List<IndicatorInput>();
 			foreach (var input in inputs)
 			{
-				var setting = new IndicatorInput
+				var converted = new IndicatorInput
 				{
 					Id = input.Id,
 					Name = input.Name,
@@ -124,7 +124,7 @@ namespace ZalraVo.Terminal.WPFNevronChart
 					Reduction = input.Reduction
 				};
 
-				result.Add(setting);
+				result.Add(converted);
 			}
 			return result;
 		}
@@ -134,7 +134,7 @@ namespace ZalraVo.Terminal.WPFNevronChart
 			var result = new List<IndicatorLine>();
 			foreach (var line in lines)
 			{
-				var setting = new IndicatorLine
+				var converted = new IndicatorLine
 				{
 					Id = line.Id,
 					Name = line.Name,
@@ -149,7 +149,7 @@ namespace ZalraVo.Terminal.WPFNevronChart
 					WindowId = line.WindowId,
 					DefaultType = line.DefaultType.ToSettings(),
 				};
-				result.Add(setting);
+				result.Add(converted);
 			}
 			return result;
 		}
@@ -159,7 +159,7 @@ namespace ZalraVo.Terminal.WPFNevronChart
 			var result = new List<IndicatorLevel>();
 			foreach (var level in levels)
 			{
-				var setting = new IndicatorLevel
+				var converted = new IndicatorLevel
 				{
 					Value = level.Value,
 					Name = level.Name,
@@ -168,7 +168,7 @@ namespace ZalraVo.Terminal.WPFNevronChart
 					Style = level.Style.ToSettings(),
 					WindowId = level.WindowId
 				};
-				result.Add(setting);
+				result.Add(converted);
 			}
 
 			return result;
@@ -375,7 +375,7 @@ namespace ZalraVo.Terminal.WPFNevronChart
 			var result = new List<IndicatorParameterInfo>();
 			foreach (var parameter in parameters)
 			{
-				var setting = new IndicatorParameterInfo
+				var converted = new IndicatorParameterInfo
 				{
 					Id = parameter.Id,
 					Name = parameter.Name,
@@ -387,7 +387,7 @@ namespace ZalraVo.Terminal.WPFNevronChart
 					FileFilters = parameter.FileFilters,
 				};
 
-				result.Add(setting);
+				result.Add(converted);
 			}
 			return result;
 		}
@@ -397,7 +397,7 @@ namespace ZalraVo.Terminal.WPFNevronChart
 			var result = new List<IndicatorInputInfo>();
 			foreach (var input in inputs)
 			{
-				var setting = new IndicatorInputInfo
+				var converted = new IndicatorInputInfo
 				{
 					Id = input.Id,
 					Name = input.Name,
@@ -406,7 +406,7 @@ namespace ZalraVo.Terminal.WPFNevronChart
 					Reduction = input.Reduction
 				};
 
-				result.Add(setting);
+				result.Add(converted);
 			}
 			return result;
 		}
@@ -416,7 +416,7 @@ namespace ZalraVo.Terminal.WPFNevronChart
 			var result = new List<AlgoIndicatorLine>();
 			foreach (var line in sLines)
 			{
-				var setting = new AlgoIndicatorLine
+				var converted = new AlgoIndicatorLine
 				{
 					Id = line.Id,
 					Name = line.Name,
@@ -430,7 +430,7 @@ namespace ZalraVo.Terminal.WPFNevronChart
 					WindowId = line.WindowId
 				};
 
-				result.Add(setting);
+				result.Add(converted);
 			}
 			return result;
 		}
@@ -440,7 +440,7 @@ namespace ZalraVo.Terminal.WPFNevronChart
 			var result = new List<AlgoIndicatorLevel>();
 			foreach (var level in sLevels)
 			{
-				var setting = new AlgoIndicatorLevel
+				var converted = new AlgoIndicatorLevel
 				{
 					Value = level.Value,
 					Name = level.Name,
@@ -449,7 +449,7 @@ namespace ZalraVo.Terminal.WPFNevronChart
 					Style = level.Style.ToChartMdl(),
 					WindowId = level.WindowId
 				};
-				result.Add(setting);
+				result.Add(converted);
 			}
 
 			return result;
