@@ -65,8 +65,8 @@ namespace ZalraVo.Terminal.PagesCollection
 
             // The three trading-mode items are checkable and share one click handler. Keeping them
             // mutually exclusive is left to that handler, as nothing here groups them.
-            _miСonfirmTradeRequest = CreateMenuItem("confirmTradeRequest", null, MiOctModeOnClick, true);
-            _lstMiH.Add(new MenuItemAndHeader { Mi = _miСonfirmTradeRequest, Header = "confirmTradeRequest" });
+            _miConfirmTradeRequest = CreateMenuItem("confirmTradeRequest", null, MiOctModeOnClick, true);
+            _lstMiH.Add(new MenuItemAndHeader { Mi = _miConfirmTradeRequest, Header = "confirmTradeRequest" });
 
             _miOneClickTrading = CreateMenuItem("oneClickTrading", null, MiOctModeOnClick, true);
             _lstMiH.Add(new MenuItemAndHeader { Mi = _miOneClickTrading, Header = "oneClickTrading" });
@@ -74,7 +74,7 @@ namespace ZalraVo.Terminal.PagesCollection
             _miDoubleClickTrading = CreateMenuItem("doubleClickTrading", null, MiOctModeOnClick, true);
             _lstMiH.Add(new MenuItemAndHeader { Mi = _miDoubleClickTrading, Header = "doubleClickTrading" });
 
-            _miOneClickTradingMainItem.Items.Add(_miСonfirmTradeRequest);
+            _miOneClickTradingMainItem.Items.Add(_miConfirmTradeRequest);
             _miOneClickTradingMainItem.Items.Add(_miOneClickTrading);
             _miOneClickTradingMainItem.Items.Add(_miDoubleClickTrading);
 

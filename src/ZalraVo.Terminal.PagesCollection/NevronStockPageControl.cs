@@ -37,7 +37,7 @@ namespace ZalraVo.Terminal.PagesCollection
         private MenuItem _miAddAlertAsk;
         private MenuItem _miNewOrder2;
         private MenuItem _miOneClickTradingMainItem;
-        private MenuItem _miСonfirmTradeRequest;
+        private MenuItem _miConfirmTradeRequest;
         private MenuItem _miOneClickTrading;
         private MenuItem _miDoubleClickTrading;
         private MenuItem _miChartType;

@@ -249,7 +249,7 @@ namespace ZalraVo.Terminal.PagesCollection
                 _miAddAlertBid.InputGestureText = _miAddAlertAsk.InputGestureText = price.ToString(_symbolFormat, CultureInfo.InvariantCulture);
             }
 
-            _miСonfirmTradeRequest.IsChecked = Config.OneClickTrading == OneClickTradingModes.confirmTradeRequest;
+            _miConfirmTradeRequest.IsChecked = Config.OneClickTrading == OneClickTradingModes.confirmTradeRequest;
             _miOneClickTrading.IsChecked = Config.OneClickTrading == OneClickTradingModes.oneClickTrading;
             _miDoubleClickTrading.IsChecked = Config.OneClickTrading == OneClickTradingModes.doubleClickTrading;
 

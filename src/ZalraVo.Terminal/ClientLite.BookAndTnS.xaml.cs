@@ -33,8 +33,8 @@ namespace ZalraVo.Terminal
 			vm.AddFileFilterExtension("Template Files (*.tpl)");
 			vm.AddFileFilterExtension("All Files (*.*)");
 			vm.SelectedFileFilterExtension = "Template Files (*.tpl)";
-			var СurrRoomDir = new Lorrivex.Controls.Model.OpenFolderItem(chartTemplateDir);
-			vm.SelectedFolder = СurrRoomDir;
+			var CurrRoomDir = new Lorrivex.Controls.Model.OpenFolderItem(chartTemplateDir);
+			vm.SelectedFolder = CurrRoomDir;
 			vm.CancelText = LocalizeDictionary.GetLocalizedString("Strings", "cancel");
 			vm.SaveText = LocalizeDictionary.GetLocalizedString("Strings", "save");
 			vm.FileNameText = LocalizeDictionary.GetLocalizedString("Strings", "fileNameColon");

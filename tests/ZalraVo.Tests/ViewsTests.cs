@@ -19,12 +19,12 @@ namespace ZalraVo.Tests
             var ofProfile = new AlertViewModel(new Alert { ProfileName = "Scalping" });
             var ofNone = new AlertViewModel(new Alert());
 
-            ofProfile.СurrentProfileName = "Default";
-            ofNone.СurrentProfileName = "Default";
+            ofProfile.CurrentProfileName = "Default";
+            ofNone.CurrentProfileName = "Default";
             Assert.False(ofProfile.IsVisibleInCurrentProfile);
             Assert.True(ofNone.IsVisibleInCurrentProfile);
 
-            ofProfile.СurrentProfileName = "Scalping";
+            ofProfile.CurrentProfileName = "Scalping";
             Assert.True(ofProfile.IsVisibleInCurrentProfile);
         }
 

@@ -245,7 +245,7 @@ namespace ZalraVo.Terminal.AlertsGrid.ViewModels
         /// The first letter of this name is a Cyrillic character, not a Latin C; bindings and
         /// nameof references must use the same spelling or they will not resolve.
         /// </summary>
-        public string СurrentProfileName
+        public string CurrentProfileName
         {
             get => _currentProfileName;
             set
@@ -266,7 +266,7 @@ namespace ZalraVo.Terminal.AlertsGrid.ViewModels
         /// An alert with no profile name belongs to every profile and stays visible whatever
         /// profile is current.
         /// </summary>
-        public bool IsVisibleInCurrentProfile => string.IsNullOrEmpty(Model.ProfileName) || Model.ProfileName == СurrentProfileName;
+        public bool IsVisibleInCurrentProfile => string.IsNullOrEmpty(Model.ProfileName) || Model.ProfileName == CurrentProfileName;
 
         public override void OnModelChanged(Alert oldValue, Alert newValue)
         {

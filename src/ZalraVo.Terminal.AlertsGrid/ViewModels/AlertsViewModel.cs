@@ -120,7 +120,7 @@ namespace ZalraVo.Terminal.AlertsGrid.ViewModels
                         {
                             // New rows take the current profile so the fixed filter judges them at
                             // once.
-                            AlertViewModel viewModelNewItem = new AlertViewModel(newItem) { СurrentProfileName = _currentProfileName };
+                            AlertViewModel viewModelNewItem = new AlertViewModel(newItem) { CurrentProfileName = _currentProfileName };
                             UpdateAlertViewModel(ref viewModelNewItem);
                             _alertsItems.Add(viewModelNewItem);
                         }
@@ -288,7 +288,7 @@ namespace ZalraVo.Terminal.AlertsGrid.ViewModels
 
             lock (_alertsItemsLockObj)
                 foreach (var position in AlertsItems)
-                    position.СurrentProfileName = profileName;
+                    position.CurrentProfileName = profileName;
         }
 
         #endregion

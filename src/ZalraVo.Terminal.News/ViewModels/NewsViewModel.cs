@@ -45,7 +45,7 @@ namespace ZalraVo.Terminal.News.ViewModels
         private RecentIposViewModel _recentIposViewModel;
         private UpcomingEarningsViewModel _upcomingEarningsViewModel;
         private RecentEarningsViewModel _recentEarningsViewModel;
-        private CorpActionsViewModel _сorpActionsViewModel;
+        private CorpActionsViewModel _corpActionsViewModel;
 
         public RssNewsFeedViewModel LiveNewsViewModel => _liveNewsViewModel;
         public RssNewsFeedViewModel LiveCryptoNewsViewModel => _liveCryptoNewsViewModel;
@@ -61,7 +61,7 @@ namespace ZalraVo.Terminal.News.ViewModels
         public RecentIposViewModel RecentIposViewModel => _recentIposViewModel;
         public UpcomingEarningsViewModel UpcomingEarningsViewModel => _upcomingEarningsViewModel;
         public RecentEarningsViewModel RecentEarningsViewModel => _recentEarningsViewModel;
-        public CorpActionsViewModel CorpActionsViewModel => _сorpActionsViewModel;
+        public CorpActionsViewModel CorpActionsViewModel => _corpActionsViewModel;
 
 
         #endregion
@@ -202,9 +202,9 @@ namespace ZalraVo.Terminal.News.ViewModels
             _recentEarningsViewModel.RefreshEvent += OnRecentEarningsViewModel_RefreshEvent;
             _recentEarningsViewModel.OpenFdsSettingsEvent += OnOpenFdsSettingsEvent;
 
-            _сorpActionsViewModel = new CorpActionsViewModel(controller);
-            _сorpActionsViewModel.RefreshEvent += OnCorpActionsViewModel_RefreshEvent;
-            _сorpActionsViewModel.OpenFdsSettingsEvent += OnOpenFdsSettingsEvent;
+            _corpActionsViewModel = new CorpActionsViewModel(controller);
+            _corpActionsViewModel.RefreshEvent += OnCorpActionsViewModel_RefreshEvent;
+            _corpActionsViewModel.OpenFdsSettingsEvent += OnOpenFdsSettingsEvent;
 
             InitTimer();
         }
@@ -642,7 +642,7 @@ namespace ZalraVo.Terminal.News.ViewModels
         /// </summary>
         private void CorpActionUpdateIsLoading()
         {
-            _сorpActionsViewModel.IsLoading = 
+            _corpActionsViewModel.IsLoading = 
                 _recentDividendsViewModel.IsLoading ||
                 _upcomingDividendsViewModel.IsLoading ||
                 _recentSplitsViewModel.IsLoading ||
