@@ -493,8 +493,8 @@ namespace Infragistics.Controls.Gauges
       }
       // A new copy is measured so the live label is never moved out of its canvas, since an
       // element may have only one parent.
-      var tbTmp = new TextBlock { Text = tb.Text, Style = tb.Style };
       // This statement will use the control theme if set.
+      var tbTmp = new TextBlock { Text = tb.Text, Style = tb.Style };
       // With no style set, the gauge's font settings are copied so the measured size matches how
       // the label is drawn.
       if (tbTmp.Style == null)
