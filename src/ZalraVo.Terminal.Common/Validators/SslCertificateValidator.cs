@@ -9,8 +9,8 @@ namespace ZalraVo.Terminal.Common.Validators
     public static class Constants
     {
         /// <summary>
-        /// A certificate whose subject contains this text skips the host name mismatch check in the
-        /// validation callback.
+        /// A certificate whose subject's common name is exactly this one skips the host name
+        /// mismatch check in the validation callback.
         /// </summary>
         public const string CertificateValidSubject = "CN=*.vendor.example";
 
@@ -142,9 +142,9 @@ namespace ZalraVo.Terminal.Common.Validators
                 cert = new X509Certificate2(certificate);
 
                 var certName = cert?.SubjectName?.Name;
-                // This is a substring match: the text may appear anywhere in the distinguished
-                // name.
-                if (certName != null && certName.Contains(Constants.CertificateValidSubject))
+                // The common name must match whole; text found elsewhere in the distinguished
+                // name, or a longer name that merely contains it, does not count.
+                if (certName != null && "CN=" + cert.GetNameInfo(X509NameType.SimpleName, false) == Constants.CertificateValidSubject)
                 {
                     checkCommonName = false;
                 }
