@@ -8,16 +8,13 @@ namespace Nevron.Nov
 
 		public const double PI2 = Math.PI * 2.0;
 
-		/// <summary>
-		/// PIAndHalf and PI3Div4 both evaluate to 3π/2.
-		/// </summary>
 		public const double PIAndHalf = Math.PI * 2.0 - Math.PI / 2.0;
 
 		public const double PIHalf = Math.PI / 2.0;
 
 		public const double PIQuarter = Math.PI / 4.0;
 
-		public const double PI3Div4 = Math.PI * 2.0 - Math.PI / 2.0;
+		public const double PI3Div4 = Math.PI * 3.0 / 4.0;
 
 		internal const double Epsilon = 1E-10;
 
