@@ -132,9 +132,7 @@ namespace Nevron.Nov.TrueType
             m_GlyphLoaderAllocationList = new TextLayoutState();
             MaximumProfileTable maxProfile = m_FontTable.m_MaxProfileTable;
             TextLayoutState layoutState = m_GlyphLoaderAllocationList;
-            // Reads MaxStorage before the null check on maxProfile below, so a null profile throws
-            // here.
-            ushort maxStorage = maxProfile.MaxStorage;
+            ushort maxStorage = maxProfile != null ? maxProfile.MaxStorage : (ushort)0;
             int maxTwilightPoints;
             if (maxProfile != null)
             {
@@ -157,7 +155,7 @@ namespace Nevron.Nov.TrueType
               {
                 // Buffer is resized to the font's declared maximum stack depth before running the
                 // font program.
-                m_FontInstance.m_JrFsGlpfList.ResetWithCapacity(maxProfile.MaxStackDepth);
+                m_FontInstance.m_JrFsGlpfList.ResetWithCapacity(maxProfile != null ? maxProfile.MaxStackDepth : 0);
                 try
                 {
                   // Exceptions from the font program are swallowed; the layout state is still kept
