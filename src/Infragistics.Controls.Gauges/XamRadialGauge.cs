@@ -3216,7 +3216,7 @@ namespace Infragistics.Controls.Gauges
 					formatValue = Math.Round( value * 100 ) / 100;
 				}
 
-				e1.Label = formatValue.ToString( );
+				e1.Label = this.BindingFormatter != null ? string.Format( this.LabelFormat, value ) : formatValue.ToString( );
 
 				if (this.FormatLabel != null)
 				{
