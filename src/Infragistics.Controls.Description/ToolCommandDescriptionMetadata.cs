@@ -25,6 +25,8 @@ namespace Infragistics.Controls.Description
             }
 
             context.MarkSeen(_metadata);
+            // The argument items of ArgumentsList are built from this type.
+            ToolCommandArgumentDescriptionMetadata.Register(context);
         }
 
         /// <summary>
