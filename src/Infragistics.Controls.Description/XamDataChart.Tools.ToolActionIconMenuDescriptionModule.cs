@@ -7,12 +7,12 @@ namespace Infragistics.Controls.Description
     [DontObfuscate]
     public class ToolActionIconMenuDescriptionModule
     {
-        /// <summary>
-        /// Unlike the other tool action modules, this one does not call the base module first.
-        /// </summary>
         public static void Register(TypeDescriptionContext context)
         {
-            // Registers only the icon menu type itself.
+            // Registers the base and the menu base first so the inherited types and events are
+            // known before the subclass.
+            ToolActionDescriptionModule.Register(context);
+            ToolActionMenuBaseDescriptionMetadata.Register(context);
             ToolActionIconMenuDescriptionMetadata.Register(context);
         }
     }
