@@ -169,10 +169,11 @@ namespace ZalraVo.Terminal.Update
             {
                 if (e.LastVersion.IsForced)
                 {
-                    // Invoke with an async lambda returns at the first await; e.Download may be
-                    // set after this handler has returned.
+                    // The plugin reads e.Download as soon as this handler returns, so both
+                    // branches wait for the lambda's task. The event comes on the checker's
+                    // thread, never the dispatcher's, so the lambda's continuations still run.
                     _dispatcher.Invoke(
-                        new Action(
+                        new Func<Task>(
                             async () =>
                             {
                                 _isForcedDiscovered = true;
@@ -208,12 +209,12 @@ namespace ZalraVo.Terminal.Update
                                     _waitingForDownload = true;
                                     _downloadingVersion = e.LastVersion.Version;
                                 }
-                            }));
+                            })).WaitAndUnwrapException();
                     return;
                 }
 
                 _dispatcher.Invoke(
-                    new Action(
+                    new Func<Task>(
                         async () =>
                         {
                             using (await _updatePluginLocker.LockAsync())
@@ -277,7 +278,7 @@ namespace ZalraVo.Terminal.Update
 
                                 _checkedAtStartup = false;
                             }
-                        }));
+                        })).WaitAndUnwrapException();
             }
             catch
             {
