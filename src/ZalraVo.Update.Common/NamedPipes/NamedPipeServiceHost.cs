@@ -31,10 +31,10 @@ namespace ZalraVo.Update.Common.NamedPipes
 
             if (RuntimeInformation.IsOSPlatform(OSPlatform.Windows))
             {
-                // Allow to connect from user clients
+                // Allow to connect only from clients of the agent's own user (the terminal that
+                // started it runs as that user when the elevation was a consent of the same user)
                 var users = new System.IO.Pipes.PipeAccessRule(
-                    new System.Security.Principal.SecurityIdentifier(
-                        System.Security.Principal.WellKnownSidType.WorldSid, null),
+                    System.Security.Principal.WindowsIdentity.GetCurrent().User,
                     System.IO.Pipes.PipeAccessRights.ReadWrite,
                     System.Security.AccessControl.AccessControlType.Allow);
                 _pipeServer.AddAccessRules(users);
