@@ -18,7 +18,7 @@ namespace ZalraVo.Terminal.Common
     {
         private FeedTick _lastTick;
         private readonly int _maxCapacity;
-        private bool _externalLocked;
+        private readonly ThreadLocal<bool> _externalLocked = new ThreadLocal<bool>();
         private readonly ReaderWriterLockSlim _locker = new ReaderWriterLockSlim();
 
         /// <summary>
@@ -408,19 +408,19 @@ namespace ZalraVo.Terminal.Common
 
         /// <summary>
         /// While an external lock is held, ReadLock, WriteLock and their unlocks do nothing, so
-        /// internal operations run under the caller's lock. The flag is shared by all threads, not
-        /// tracked per thread.
+        /// internal operations run under the caller's lock. The flag is kept per thread, so other
+        /// threads still lock.
         /// </summary>
         public void ExternalWriteLock()
         {
             _locker.TryEnterWriteLock(-1);
-            _externalLocked = true;
+            _externalLocked.Value = true;
         }
 
         public void ExternalReadLock()
         {
             _locker.TryEnterReadLock(-1);
-            _externalLocked = true;
+            _externalLocked.Value = true;
         }
 
         /// <summary>
@@ -428,26 +428,26 @@ namespace ZalraVo.Terminal.Common
         /// </summary>
         public void ExternalWriteUnLock()
         {
-            _externalLocked = false;
+            _externalLocked.Value = false;
             _locker.ExitWriteLock();
         }
 
         public void ExternalReadUnLock()
         {
-            _externalLocked = false;
+            _externalLocked.Value = false;
             _locker.ExitReadLock();
         }
 
-        public void ReadLock() { if (!_externalLocked) _locker.TryEnterReadLock(-1); }
-        public void ReadUnlock() { if (!_externalLocked) _locker.ExitReadLock(); }
+        public void ReadLock() { if (!_externalLocked.Value) _locker.TryEnterReadLock(-1); }
+        public void ReadUnlock() { if (!_externalLocked.Value) _locker.ExitReadLock(); }
         /// <summary>
         /// The Try and Is methods ignore the external flag and act on the lock directly.
         /// </summary>
         public bool TryReadLock() { return _locker.TryEnterReadLock(0); }
         public bool IsReadLocked() { return _locker.IsReadLockHeld; }
 
-        public void WriteLock() { if (!_externalLocked) _locker.TryEnterWriteLock(-1); }
-        public void WriteUnlock() { if (!_externalLocked) _locker.ExitWriteLock(); }
+        public void WriteLock() { if (!_externalLocked.Value) _locker.TryEnterWriteLock(-1); }
+        public void WriteUnlock() { if (!_externalLocked.Value) _locker.ExitWriteLock(); }
         public bool TryWriteLock() { return _locker.TryEnterWriteLock(0); }
         public bool IsWriteLocked() { return _locker.IsWriteLockHeld; }
     }

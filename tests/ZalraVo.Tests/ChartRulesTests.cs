@@ -2,6 +2,7 @@ using System;
 using System.Collections.Specialized;
 using System.Globalization;
 using System.Linq;
+using System.Threading.Tasks;
 using Xunit;
 using ZalraVo.Terminal.Common;
 using ZalraVo.Terminal.Common.Comparers;
@@ -45,6 +46,20 @@ namespace ZalraVo.Tests
 
             Assert.Equal(new long[] { 1, 2, 3, 4, 5, 6 }, cache.Select(b => b.Time));
             Assert.Same(storedFour, cache[3]);
+        }
+
+        [Fact]
+        public void HistoryCache_AnotherThreadsAddWaitsForTheExternalReadLock()
+        {
+            var cache = new CacheItemsArray<EasyPairBar>(100);
+            cache.ExternalReadLock();
+
+            var add = Task.Run(() => cache.Add(Bar(1)));
+
+            Assert.False(add.Wait(200));
+            cache.ExternalReadUnLock();
+            Assert.True(add.Wait(5000));
+            Assert.Single(cache);
         }
 
         [Fact]
