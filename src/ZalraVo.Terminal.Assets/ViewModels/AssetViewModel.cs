@@ -201,9 +201,9 @@ namespace ZalraVo.Terminal.Assets.ViewModels
                 if (Model.DepositCurrency == value)
                     return;
                 Model.DepositCurrency = value;
-                // Only the absolute value is notified here; DepositCurrencyIsPositive and
-                // DepositCurrencyDecimalValue are not raised by this setter.
                 RaisePropertyChanged(DepositCurrencyAbsPropertyName);
+                RaisePropertyChanged(DepositCurrencyIsPositivePropertyName);
+                RaisePropertyChanged(nameof(DepositCurrencyDecimalValue));
             }
         }
 
