@@ -141,10 +141,9 @@ namespace ZalraVo.Terminal.Common.Validators
             {
                 cert = new X509Certificate2(certificate);
 
-                var certName = cert?.SubjectName?.Name;
                 // The common name must match whole; text found elsewhere in the distinguished
                 // name, or a longer name that merely contains it, does not count.
-                if (certName != null && "CN=" + cert.GetNameInfo(X509NameType.SimpleName, false) == Constants.CertificateValidSubject)
+                if ("CN=" + cert.GetNameInfo(X509NameType.SimpleName, false) == Constants.CertificateValidSubject)
                 {
                     checkCommonName = false;
                 }
