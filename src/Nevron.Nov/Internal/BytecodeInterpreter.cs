@@ -2323,12 +2323,12 @@ namespace Nevron.Nov.Internal
 
 							if ((selector & 2) != 0 && environment.Metrics.IsRotated)
 							{
-								result |= 128;
+								result |= 256;
 							}
 
 							if ((selector & 4) != 0 && environment.Metrics.IsStretched)
 							{
-								result |= 256;
+								result |= 512;
 							}
 
 							if ((selector & 32) != 0 && environment.Metrics.IsGrayscale)
