@@ -2596,8 +2596,8 @@ namespace Nevron.Nov.Internal
 										lmi2.TransformedX[pointIndex] = lmi1.TransformedX[referenceIndex] + Rounding.RoundTo64ths(axisM * environment.OffsetVector.X);
 										lmi2.TransformedY[pointIndex] = lmi1.TransformedY[referenceIndex] + Rounding.RoundTo64ths(axisM * environment.OffsetVector.Y);
 
-										lmi2.OriginalX[pointIndex] = lmi1.OriginalX[pointIndex];
-										lmi2.OriginalY[pointIndex] = lmi1.OriginalY[pointIndex];
+										lmi2.OriginalX[pointIndex] = lmi2.TransformedX[pointIndex];
+										lmi2.OriginalY[pointIndex] = lmi2.TransformedY[pointIndex];
 									}
 
 									previousGc = Rounding.RoundTo64ths(lmi2.GetOriginalDistanceExact(pointIndex) - lmi1.GetOriginalDistanceExact(referenceIndex));
