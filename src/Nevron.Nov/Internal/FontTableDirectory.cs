@@ -57,7 +57,7 @@ namespace Nevron.Nov.Internal
 		public override void Read()
 		{
 			BufferedStreamReader reader = font;
-			Version = new FontVersion(reader.ReadUInt32LE());
+			Version = new FontVersion(reader.ReadUInt32BE());
 			TableCount = reader.ReadUInt16BE();
 			SearchRange = reader.ReadUInt16BE();
 			EntrySelector = reader.ReadUInt16BE();
