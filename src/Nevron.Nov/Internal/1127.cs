@@ -896,8 +896,8 @@ namespace Nevron.Nov.Internal
 							CoordinateTable coordinateTable = reader.CoordinateTable;
 							MaximumProfileTable maximumProfile = reader.MaximumProfile;
 							RawTable preProgram = reader.PreProgram;
-							this.cachedRun = this.font.LayoutState.Clone(true);
-							this.cachedRun.SetMetricsAndSamples(this.scaler, (coordinateTable == null) ? null : coordinateTable.Coordinates, (maximumProfile == null) ? 0 : maximumProfile.MaxTwilightPoints);
+							TextLayoutState run = this.font.LayoutState.Clone(true);
+							run.SetMetricsAndSamples(this.scaler, (coordinateTable == null) ? null : coordinateTable.Coordinates, (maximumProfile == null) ? 0 : maximumProfile.MaxTwilightPoints);
 							if (preProgram != null)
 							{
 								IndexBuffer stack = InterpreterResources.Stack;
@@ -913,7 +913,7 @@ namespace Nevron.Nov.Internal
 									// works with whatever state the program left behind.
 									try
 									{
-										BytecodeInterpreter.Execute(null, this.cachedRun, stack.Items, ref stack.Count, preProgram.Data, 0);
+										BytecodeInterpreter.Execute(null, run, stack.Items, ref stack.Count, preProgram.Data, 0);
 									}
 									catch (Exception)
 									{
@@ -924,6 +924,7 @@ namespace Nevron.Nov.Internal
 									Monitor.Exit(stackLock);
 								}
 							}
+							this.cachedRun = run;
 						}
 					}
 					finally
