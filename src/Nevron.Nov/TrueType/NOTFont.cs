@@ -129,9 +129,8 @@ namespace Nevron.Nov.TrueType
           System.Threading.Monitor.Enter(font);
           try
           {
-            m_GlyphLoaderAllocationList = new TextLayoutState();
             MaximumProfileTable maxProfile = m_FontTable.m_MaxProfileTable;
-            TextLayoutState layoutState = m_GlyphLoaderAllocationList;
+            TextLayoutState layoutState = new TextLayoutState();
             ushort maxStorage = maxProfile != null ? maxProfile.MaxStorage : (ushort)0;
             int maxTwilightPoints;
             if (maxProfile != null)
@@ -160,7 +159,7 @@ namespace Nevron.Nov.TrueType
                 {
                   // Exceptions from the font program are swallowed; the layout state is still kept
                   // and returned.
-                  BytecodeInterpreter.Execute(null, m_GlyphLoaderAllocationList, buffer.Items, ref buffer.Count, programTable.RawData, 0);
+                  BytecodeInterpreter.Execute(null, layoutState, buffer.Items, ref buffer.Count, programTable.RawData, 0);
                 }
                 catch (Exception)
                 {
@@ -171,6 +170,7 @@ namespace Nevron.Nov.TrueType
                 System.Threading.Monitor.Exit(sync);
               }
             }
+            m_GlyphLoaderAllocationList = layoutState;
           }
           finally
           {
