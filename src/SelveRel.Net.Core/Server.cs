@@ -201,6 +201,7 @@ namespace SelveRel.Net.Core
                 }
                 catch
                 {
+                    connection.Close();
                     log_.Close();
                     log_.Join();
                     throw;
