@@ -362,6 +362,18 @@ namespace SelveRel.Net.Core
 
             try
             {
+                // A failed handshake closes its socket and counts as a failed connect attempt.
+                if (error != null)
+                {
+                    lock (stateMutex_)
+                    {
+                        _socketWrapper.Close();
+                    }
+
+                    OnSocketConnectError(error.Message);
+                    return;
+                }
+
                 lock (stateMutex_)
                 {
                     if (state_ == SessionBase.State.Connecting)

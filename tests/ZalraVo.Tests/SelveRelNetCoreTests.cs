@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
+using System.Threading;
 using System.Threading.Tasks;
 using SelveRel.Net.Core;
 using Xunit;
@@ -105,6 +106,34 @@ namespace ZalraVo.Tests
             Stop(server, client);
         }
 
+        [Fact]
+        public void ClientCountsAFailedSecureHandshakeAsAFailedConnectAttempt()
+        {
+            var clientEvents = new ClientEvents();
+            // A peer that closes each connection at once fails the TLS handshake of each attempt.
+            var peer = new TcpListener(IPAddress.Loopback, 0);
+            peer.Start();
+            port = ((IPEndPoint)peer.LocalEndpoint).Port;
+            int accepted = 0;
+            Task.Run(() =>
+            {
+                for (; ; )
+                {
+                    TcpClient socket = peer.AcceptTcpClient();
+                    Interlocked.Increment(ref accepted);
+                    socket.Close();
+                }
+            });
+            ClientSession client = ConnectClient(NewProtocol(1, 0), clientEvents, ConnectionType.SecureSocket, 2);
+
+            Reason reason = Wait(clientEvents.ConnectError);
+            Assert.Equal(ReasonCode.ConnectError, reason.Code);
+            Assert.Equal(2, Volatile.Read(ref accepted));
+
+            Assert.True(Task.Run(() => client.Dispose()).Wait(Timeout), "Dispose did not end");
+            peer.Stop();
+        }
+
         public void Dispose()
         {
             try
@@ -146,9 +175,11 @@ namespace ZalraVo.Tests
             return server;
         }
 
-        private ClientSession ConnectClient(Protocol protocol, ClientSessionListener listener)
+        private ClientSession ConnectClient(Protocol protocol, ClientSessionListener listener,
+            ConnectionType connectionType = ConnectionType.Socket, int connectMaxCount = 1)
         {
-            var client = new ClientSession("client", protocol, new ClientSessionOptions(port) { Log = new ClientSessionLogOptions(logDirectory) });
+            var client = new ClientSession("client", protocol, new ClientSessionOptions(port)
+                { ConnectionType = connectionType, ConnectMaxCount = connectMaxCount, Log = new ClientSessionLogOptions(logDirectory) });
             client.Listener = listener;
             client.Connect("127.0.0.1");
             return client;
