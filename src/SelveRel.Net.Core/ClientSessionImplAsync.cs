@@ -552,7 +552,7 @@ namespace SelveRel.Net.Core
             {
                 if (state_ == SessionBase.State.Initializing)
                 {
-                    if (lastReceiveTickCount_ + receiveTimeout_ < Environment.TickCount)
+                    if (Environment.TickCount - lastReceiveTickCount_ > receiveTimeout_)
                     {
                         log_.LogError(MessageTimeoutReached);
                         StartDisconnectFromState(SessionBase.State.Initializing);
@@ -564,7 +564,7 @@ namespace SelveRel.Net.Core
                     // server's heartbeat interval has passed since the last send. Queued data
                     // already counts as traffic.
                     if (_sendQueue.BytesPending == 0 &&
-                        lastSendTickCount_ + serverHeartbeatInterval_ < Environment.TickCount)
+                        Environment.TickCount - lastSendTickCount_ > serverHeartbeatInterval_)
                     {
                         HeartbeatMessage heartbeatMsg = new HeartbeatMessage(0);
                         SendMessageInternal(heartbeatMsg);
@@ -572,7 +572,7 @@ namespace SelveRel.Net.Core
 
                     // The timeout check uses the last receive time of any kind. Each OnReceive*
                     // handler refreshes it under the lock.
-                    if (lastReceiveTickCount_ + receiveTimeout_ < Environment.TickCount)
+                    if (Environment.TickCount - lastReceiveTickCount_ > receiveTimeout_)
                     {
                         log_.LogError(MessageTimeoutReached);
 
@@ -580,8 +580,8 @@ namespace SelveRel.Net.Core
                         StartDisconnectFromState(SessionBase.State.Active);
                     }
                 }
-                else if (state_ == SessionBase.State.Finalizing && lastReceiveTickCount_ + receiveTimeout_ <
-                         Environment.TickCount)
+                else if (state_ == SessionBase.State.Finalizing && Environment.TickCount - lastReceiveTickCount_ >
+                         receiveTimeout_)
                 {
                     log_.LogError(MessageTimeoutReached);
 

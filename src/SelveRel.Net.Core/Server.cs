@@ -1420,10 +1420,9 @@ namespace SelveRel.Net.Core
                     {
                         case State.Initializing:
                             {
-                                // TickCount wraps roughly every 24.9 days. The comparison uses
-                                // plain addition, so around the wrap the sum can overflow and
-                                // trigger or delay the timeout.
-                                if (lastReceiveTickCount_ + receiveTimeout_ < Environment.TickCount)
+                                // TickCount wraps roughly every 24.9 days. The elapsed time is
+                                // the wrapping difference, so the timeout holds across the wrap.
+                                if (Environment.TickCount - lastReceiveTickCount_ > receiveTimeout_)
                                 {
                                     log_.LogError("Message timeout has been reached");
 
@@ -1442,13 +1441,13 @@ namespace SelveRel.Net.Core
                                 // A heartbeat is sent only when the send buffer is empty and the
                                 // client's interval has passed without any send. Any outgoing data
                                 // already proves the link is alive.
-                                if (sendDataSize_ == 0 && lastSendTickCount_ + clientHeartbeatInterval_ < Environment.TickCount)
+                                if (sendDataSize_ == 0 && Environment.TickCount - lastSendTickCount_ > clientHeartbeatInterval_)
                                 {
                                     HeartbeatMessage heartbeatMessage = new HeartbeatMessage(0);
                                     SendMessageInternal(heartbeatMessage);
                                 }
 
-                                if (lastReceiveTickCount_ + receiveTimeout_ < Environment.TickCount)
+                                if (Environment.TickCount - lastReceiveTickCount_ > receiveTimeout_)
                                 {
                                     log_.LogError("Message timeout has been reached");
 
@@ -1471,7 +1470,7 @@ namespace SelveRel.Net.Core
                                 // waitDisconnectMessage_ is set only by a server-initiated
                                 // Disconnect. This timer therefore bounds how long the server
                                 // waits for the client's echo, and it fires at most once.
-                                if (waitDisconnectMessage_ && disconnectTickCount_ + server_.options_.DisconnectTimeout < Environment.TickCount)
+                                if (waitDisconnectMessage_ && Environment.TickCount - disconnectTickCount_ > server_.options_.DisconnectTimeout)
                                 {
                                     waitDisconnectMessage_ = false;
 
@@ -1490,7 +1489,7 @@ namespace SelveRel.Net.Core
                                     return false;
                                 }
 
-                                if (lastReceiveTickCount_ + receiveTimeout_ < Environment.TickCount)
+                                if (Environment.TickCount - lastReceiveTickCount_ > receiveTimeout_)
                                 {
                                     log_.LogError("Message timeout has been reached");
 
