@@ -632,15 +632,14 @@ namespace ZalraVo.Terminal.PagesCollection.Algo.Setup
 				return;
 			}
 			bool selectedReplaced = false;
-			if (e.Action == UpdateAction.Change)
+			if (e.Action == UpdateAction.Change || e.Action == UpdateAction.Remove)
 			{
 				IEnumerable<AlgoPluginInfo> oldItems = e.OldItems;
-				// A change counts only if the selected plugin's key is among the old items.
+				// A change or removal counts only if the selected plugin's key is among the old items.
 				selectedReplaced = oldItems != null && oldItems.Any((AlgoPluginInfo p) => p.Key.Equals(SelectedPlugin.Key));
 			}
-			if (selectedReplaced || e.Action == UpdateAction.Remove)
+			if (selectedReplaced)
 			{
-				// Removal of any plugin closes the dialog, not only removal of the selected one.
 				this.CloseEvent?.Invoke(this, EventArgs.Empty);
 				return;
 			}
