@@ -402,6 +402,8 @@ namespace ZalraVo.Terminal.PagesCollection.Algo.Setup
 						_metadataAccount = selectedAccount;
 					}
 				}
+				// A cached result also ends the loading that a superseded fetch left set.
+				IsLoading = false;
 				AlgoPluginViewModel selectedPlugin = SelectedPlugin;
 				// Without metadata or a plugin the old Setup is kept but marked uninitialized,
 				// which keeps CanOk false.
