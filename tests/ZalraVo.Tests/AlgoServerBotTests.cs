@@ -4,9 +4,11 @@ using System.Threading.Tasks;
 using Xunit;
 using ZalraVo.Algo.Server;
 using ZalraVo.Algo.Server.PublicAPI;
+using ZalraVo.Terminal.AlgoCommon.Extensions;
 using ZalraVo.Terminal.Common;
 using ZalraVo.Terminal.Common.BusinessObjects;
 using ZalraVo.Terminal.DataModel.Components.AlgoServer;
+using ZalraVo.Terminal.PagesCollection.Algo.Status;
 using Settings = ZalraVo.Tests.AlgoServerTests.Settings;
 using static ZalraVo.Tests.AlgoServerUpdatesTests;
 
@@ -58,6 +60,31 @@ namespace ZalraVo.Tests
             Assert.Equal(expected, settled.Task.Result);
             Assert.Equal("trader", askedFor);
             Assert.Equal(expected == ClientStates.Offline, client.Only2FAFailed);
+            client.Disconnect();
+        }
+
+        [Fact]
+        public async Task StatusDialog_ClosesOnlyWhenItsOwnBotIsRemoved()
+        {
+            await using var server = await AlgoServerHost.StartAsync(0, "trader", "secret");
+            var (model, client) = Connect(server.Port);
+            await Until(() => model.Bots.ContainsKey(BotId));
+            var config = model.Bots[BotId].Info.Config.ToPluginConfig();
+            config.InstanceId = "Moving Average Bot 2";
+            await client.AddPlugin(new AddPluginRequest { AccountId = model.Bots[BotId].Info.AccountId, Config = config });
+            await Until(() => model.Bots.ContainsKey("Moving Average Bot 2"));
+            var closed = 0;
+            var removed = 0;
+            var dialog = new AlgoBotStatusDialogViewModel(model, BotId);
+            dialog.CloseEvent += (s, e) => closed++;
+            // Raised after the dialog's own handler, which subscribed first.
+            model.AlgoBotUpdated += e => { if (e.Action == UpdateAction.Remove) removed++; };
+
+            await client.RemovePlugin(new RemovePluginRequest("Moving Average Bot 2", false, false));
+            await Until(() => removed == 1);
+            Assert.Equal(0, closed);
+            await client.RemovePlugin(new RemovePluginRequest(BotId, false, false));
+            await Until(() => closed == 1);
             client.Disconnect();
         }
     }

@@ -81,9 +81,8 @@ public class AlgoBotStatusDialogViewModel : ZalraVo.Terminal.Misc.ViewModels.Vie
 
     private void ServerModel_AlgoBotUpdated(ItemsUpdatedEventArgs<IAlgoBot> e)
     {
-        // Any Remove closes the dialog without checking which bot left, so removing an unrelated
-        // bot also closes it.
-        if (e.Action == UpdateAction.Remove)
+        // A Remove closes the dialog only when its own bot is among the removed ones.
+        if (e.Action == UpdateAction.Remove && e.OldItems?.Any(b => b.InstanceId == _botId) == true)
         {
             Close();
         }
