@@ -41,8 +41,9 @@ namespace ZalraVo.Terminal.PagesCollection.Indicators
         public void Hide()
         {
             // Hiding is stored as a line type, so it ends up in the model rather than in a
-            // separate flag.
-            Type = SetType.None;
+            // separate flag. It is set on the line itself, as the Type setter refuses None for a
+            // marker line.
+            Line.Type = SetType.None;
             RaisePropertyChanged(nameof(IsVisible));
         }
 
