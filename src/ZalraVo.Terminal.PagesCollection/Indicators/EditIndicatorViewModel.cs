@@ -445,6 +445,7 @@ namespace ZalraVo.Terminal.PagesCollection.Indicators
                 catch (Exception e)
                 {
                     LoggerClass.Instance.Debug(LogSource.Indicator, e.ToString());
+                    MessageBox.Show(LocalizeDictionary.GetLocalizedString("Strings", "serializationException", Config.Instance.CurrentCulture), "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
                 }
             }
         }
