@@ -134,12 +134,13 @@ namespace ZalraVo.Terminal
             // When the history filter period already covers what the panes need, the mass history
             // load feeds them; otherwise MyTradesRequest fetches on its own.
             var isSatisfyTnsNeeds = Config.Instance.ToolBox.History.Filter.Period.GetIsSatisfyTnsNeeds();
-            if (!isSatisfyTnsNeeds || e?.Transactions == null || e.Transactions.Count < 1)
+            if (!isSatisfyTnsNeeds || e?.Transactions == null)
                 return;
 
-            // The loading flag is cleared only after a non-empty batch; an empty or skipped batch
-            // leaves it as it was.
-            ProcessHistoryTransactions(e.Transactions);
+            // An empty batch feeds no pane but still clears the loading flag that MyTradesRequest
+            // set; a skipped batch leaves it as it was.
+            if (e.Transactions.Count > 0)
+                ProcessHistoryTransactions(e.Transactions);
 
             SetIsMyDataLoading(false);
         }
