@@ -501,11 +501,11 @@ namespace ZalraVo.Terminal
                                 Config.Instance.Trading.SetIsVolumeInLots(defaultSettings.IsVolumeInLots.Value, isCashAccount);
                                 _controller.IsVolumeInLots = defaultSettings.IsVolumeInLots.Value;
                                 isChanged = true;
-                                // Marks that the lots setting came from the broker defaults, so
-                                // the account-type fallback after the try block does not override
-                                // it.
-                                isVolumeInLotsDefaultSettingApplied = true;
                             }
+                            // Marks that the lots setting came from the broker defaults, also when
+                            // the config already held it, so the account-type fallback after the
+                            // try block does not override it.
+                            isVolumeInLotsDefaultSettingApplied = true;
                         }
 
                         if (VerifyDefaultSetting(defaultSettings.SlTpWarningDistance, isDefaultSettingsApplied))
