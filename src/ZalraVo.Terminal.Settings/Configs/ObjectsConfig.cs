@@ -26,7 +26,7 @@ namespace ZalraVo.Terminal.Settings.Configs
 
         internal override void LoadDefaults()
         {
-            _magnetSensitivity = DefaultMagnetSensitivity;
+            if (_magnetSensitivity == null) _magnetSensitivity = DefaultMagnetSensitivity;
             if (_selectObjectBySingleClick == null) _selectObjectBySingleClick = false;
         }
     }
