@@ -8,13 +8,13 @@ namespace ZalraVo.Update.UpdatePlugin
     {
         /// <summary>
         /// Packs major, minor and build into one integer; for example 1.2.345 gives 1*10000000 +
-        /// 2*10000 + 345 = 10020345. Build values of 10000 and above widen each field by a factor
-        /// of ten.
+        /// 2*10000 + 345 = 10020345. Build values of 10000 and above, and major values of 10 and
+        /// above, widen each field by a factor of ten.
         /// </summary>
         public static int ToLegacyIntVersion(this Version version)
         {
-            var minorMultiplier = version.Build < 10000 ? 10000000 : 100000000;
-            var buildMultiplier = version.Build < 10000 ? 10000 : 100000;
+            var minorMultiplier = version.Build < 10000 && version.Major < 10 ? 10000000 : 100000000;
+            var buildMultiplier = version.Build < 10000 && version.Major < 10 ? 10000 : 100000;
             return version.Major * minorMultiplier + version.Minor * buildMultiplier + Math.Max(version.Build, 0);
         }
 

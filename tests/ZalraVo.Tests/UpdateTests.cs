@@ -187,10 +187,11 @@ namespace ZalraVo.Tests
             Assert.True(forced.IsForced);
             Assert.Equal(new Version(2, 9, 0), forced.Version);
 
-            // Versions given as one number pack major, minor and build; a build past 9999 widens
-            // the fields.
+            // Versions given as one number pack major, minor and build; a build past 9999 or a
+            // major past 9 widens the fields.
             Assert.Equal(new Version(1, 2, 345), VersionExtensions.StringToVersion("10020345"));
             Assert.Equal(new Version(1, 2, 10345), VersionExtensions.IntToVersion(new Version(1, 2, 10345).ToLegacyIntVersion()));
+            Assert.Equal(new Version(10, 2, 345), VersionExtensions.IntToVersion(new Version(10, 2, 345).ToLegacyIntVersion()));
         }
     }
 }
