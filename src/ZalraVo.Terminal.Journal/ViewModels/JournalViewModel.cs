@@ -23,6 +23,7 @@ namespace ZalraVo.Terminal.Journal.ViewModels
         private readonly TimeSpan _blinkingTimeSpan = TimeSpan.FromMilliseconds(4700);
         #region Private members
         private readonly LogItemsControlWriter _logGuiWriter;
+        private readonly Common.Interfaces.IController _controller;
         private readonly DelegateCommand _changeAutoArrangeGridCommand;
         private readonly DelegateCommand _changeGridLinesVisibilityCommand;
         private readonly DelegateCommand _copySelectionToClipboardCommand;
@@ -56,6 +57,7 @@ namespace ZalraVo.Terminal.Journal.ViewModels
             // add writers
             LoggerClass.Instance.SubscribeLogEvent(LoggingLevel.Debug, _logGuiWriter);
 
+            _controller = controller;
             controller.SubscribeOnExecutionReport(OnExecutionReportReceived);
 
             _changeAutoArrangeGridCommand = new DelegateCommand(OnChangeAutoArrangeGridCommand);
@@ -78,6 +80,8 @@ namespace ZalraVo.Terminal.Journal.ViewModels
         protected override void OnDispose()
         {
             base.OnDispose();
+            LoggerClass.Instance.UnSubscribeAllLogEvents(_logGuiWriter);
+            _controller.UnsubscribeOnExecutionReport(OnExecutionReportReceived);
             // Stops the timer and unhooks its Tick handler, so a pending tick cannot touch this
             // instance after disposal.
             ResetBlinkingTimer();
