@@ -242,8 +242,8 @@ namespace ZalraVo.Terminal.Assets.ViewModels
                 if (_depositCurrencyInPercentage == value)
                     return;
                 _depositCurrencyInPercentage = value;
-                // Only the full tooltip string is notified; DepositCurrencyInPercentageStr gets no
-                // notification from this setter.
+                RaisePropertyChanged(nameof(DepositCurrencyInPercentage));
+                RaisePropertyChanged(nameof(DepositCurrencyInPercentageStr));
                 RaisePropertyChanged("DepositCurrencyInPercentageFullStr");
             }
         }
