@@ -182,7 +182,7 @@ namespace ZalraVo.Terminal.ControlsLibrary.OctPanel.Models
                 }
             }
             // A null template is ignored. The volume goes through VolumeStr, so it is checked
-            // against the limits and step just assigned above it.
+            // against the limits and step just assigned above it and converted for the symbol.
             set
             {
                 if (value != null)
@@ -191,6 +191,7 @@ namespace ZalraVo.Terminal.ControlsLibrary.OctPanel.Models
                     MaxTradeVolume= value.MaxTradeVolume;
                     TradeAmountStep = value.TradeAmountStep;
                     IsEnabled = value.IsEnabled;
+                    Symbol = value.Symbol;
                     VolumeStr = value.Volume.ToString(CultureInfo.InvariantCulture);
                     ArVolume = value.ArrVolume;
                     LastSymbolName = value.LastSymbolName;
@@ -198,7 +199,6 @@ namespace ZalraVo.Terminal.ControlsLibrary.OctPanel.Models
                     ContractSize = value.ContractSize;
                     VolumeFormat = value.VolumeFormat;
                     SymbolPriceFormat = value.SymbolPriceFormat;
-                    Symbol = value.Symbol;
 
                     lock(_slippageLock)
                     {
