@@ -591,10 +591,10 @@ namespace ZalraVo.Terminal.WPFNevronChart.Shapes
 				Color = shapeTrendline.Color;
 				Width = shapeTrendline.Width;
 				Style = shapeTrendline.Style;
-				// The arrays are shared with the source shape, not copied, so later edits to one
-				// change the other.
-				Time = shapeTrendline.Time;
-				Value = shapeTrendline.Value;
+				// The arrays are copied, so later edits to one shape leave the other's points
+				// unchanged; a null array stays null.
+				Time = shapeTrendline.Time?.ToArray();
+				Value = shapeTrendline.Value?.ToArray();
 				IsRaw = shapeTrendline.IsRaw;
 				_isShapeDrawnLastTime = false;
 				// The view cache is dropped so hit testing waits for this shape's own next Draw.
