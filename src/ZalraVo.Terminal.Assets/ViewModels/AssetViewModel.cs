@@ -333,6 +333,9 @@ namespace ZalraVo.Terminal.Assets.ViewModels
             set
             {
                 Model.Volume = value;
+                RaisePropertyChanged(VolumeDecimalValuePropertyName);
+                RaisePropertyChanged(nameof(CashVolumeDecimalValue));
+                RaisePropertyChanged(nameof(AvailableVolumeDecimalValue));
             }
         }
 
