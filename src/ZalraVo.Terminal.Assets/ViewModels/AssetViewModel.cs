@@ -303,7 +303,8 @@ namespace ZalraVo.Terminal.Assets.ViewModels
                     return;
                 Model.Rate = value;
                 // Rate, RateAsString and CashRateRoundedDecimalValue are not raised here; only
-                // CashRateAsString and the amount at the rate are.
+                // the decimal rate, CashRateAsString and the amount at the rate are.
+                RaisePropertyChanged(RateDecimalValuePropertyName);
                 RaisePropertyChanged(CashRateAsStringPropertyName);
                 RaisePropertyChanged(AssetInCurrencyDecimalValuePropertyName);
             }
