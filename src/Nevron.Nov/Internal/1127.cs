@@ -996,10 +996,6 @@ namespace Nevron.Nov.Internal
 							if (glyph == null)
 							{
 								glyph = new GlyphInfo(this, glyphId);
-								// The entry is cached before the outline loads, so a second lookup
-								// of the same id under the lock returns this object instead of
-								// starting another load.
-								this.glyphCache[(int)glyphId] = glyph;
 								bool loaded = false;
 								StateStack stack = new StateStack();
 								GlyphOutlineState state = new GlyphOutlineState();
@@ -1038,6 +1034,9 @@ namespace Nevron.Nov.Internal
 								glyph.MaxX = state.maxX;
 								glyph.MaxY = state.maxY;
 								glyph.Complete();
+								// The entry is cached only once its outline and bounds are filled,
+								// so the unlocked read above never returns a half-built glyph.
+								this.glyphCache[(int)glyphId] = glyph;
 							}
 						}
 						finally
