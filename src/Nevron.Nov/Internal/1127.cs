@@ -1067,8 +1067,8 @@ namespace Nevron.Nov.Internal
 			return new NSizeI((int)width, (int)height);
 		}
 		/// <summary>
-		/// Same load as LoadGlyphs, but fully under the lock. A load failure is traced and null is
-		/// returned.
+		/// Same load as LoadGlyphs, but fully under the lock. A load failure is traced, nothing is
+		/// cached, and null is returned.
 		/// </summary>
 		internal GlyphInfo GetGlyph(ushort glyphId)
 		{
@@ -1085,7 +1085,6 @@ namespace Nevron.Nov.Internal
 				else
 				{
 					glyph = new GlyphInfo(this, glyphId);
-					this.glyphCache[(int)glyphId] = glyph;
 					bool loaded = false;
 					StateStack stack = new StateStack();
 					GlyphOutlineState state = new GlyphOutlineState();
@@ -1131,6 +1130,7 @@ namespace Nevron.Nov.Internal
 					glyph.MaxX = state.maxX;
 					glyph.MaxY = state.maxY;
 					glyph.Complete();
+					this.glyphCache[(int)glyphId] = glyph;
 					result = glyph;
 				}
 			}
