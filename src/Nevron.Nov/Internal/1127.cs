@@ -145,27 +145,28 @@ namespace Nevron.Nov.Internal
 				top--;
 				x0 = xs[top];
 				y0 = ys[top];
-				// A piece counts as flat when its end-to-end span is under one pixel in x or in y.
-				// One short axis is enough, because a curve narrower than a pixel in either
-				// direction cannot cover more than one pixel column or row.
+				// A piece counts as flat when the span of its three points is under one pixel in x
+				// or in y. The curve lies within the hull of its points, so one short axis is
+				// enough: a curve narrower than a pixel in either direction cannot cover more than
+				// one pixel column or row.
 				bool flat;
 				if (x2 <= x0)
 				{
-					flat = x0 - x2 < tolX;
+					flat = Math.Max(x0, x1) - Math.Min(x2, x1) < tolX;
 				}
 				else
 				{
-					flat = x2 - x0 < tolX;
+					flat = Math.Max(x2, x1) - Math.Min(x0, x1) < tolX;
 				}
 				if (!flat)
 				{
 					if (y2 <= y0)
 					{
-						flat = y0 - y2 < tolY;
+						flat = Math.Max(y0, y1) - Math.Min(y2, y1) < tolY;
 					}
 					else
 					{
-						flat = y2 - y0 < tolY;
+						flat = Math.Max(y2, y1) - Math.Min(y0, y1) < tolY;
 					}
 				}
 				if (!flat)
