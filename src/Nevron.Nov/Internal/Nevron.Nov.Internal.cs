@@ -716,12 +716,14 @@ namespace Nevron.Nov.Internal
 	{
 		private Nevron.Nov.DataStructures.NMap<ushort, MarkAnchorRecord> markRecords;
 		private Nevron.Nov.DataStructures.NMap<ushort, AnchorTable2> baseAnchors;
+		private bool isMarkToMark;
 		// Constructors
 		public MarkToBaseSubtable(MaskKind mask, GlyphRange range, bool markToMark, Nevron.Nov.DataStructures.NMap<ushort, MarkAnchorRecord> marks, Nevron.Nov.DataStructures.NMap<ushort, AnchorTable2> bases):
 			base(mask, range)
 		{
 			markRecords = marks;
 			baseAnchors = bases;
+			isMarkToMark = markToMark;
 		}
 
 		internal override bool TryApply(GlyphSequenceCursor cursor)
@@ -729,9 +731,10 @@ namespace Nevron.Nov.Internal
 			GlyphAnchor baseAnchor = null;
 			GlyphAnchor markAnchor = null;
 			int markIndex = cursor.CurrentIndex;
-			// The mark attaches to the nearest earlier glyph that is not a mark. With no such
-			// glyph, the rule does not apply.
-			int baseIndex = cursor.PreviousNonMarkIndex;
+			// The mark attaches to the nearest earlier glyph that is not a mark, or, for mark to
+			// mark, to the preceding glyph the lookup flags keep. With no such glyph, the rule
+			// does not apply.
+			int baseIndex = isMarkToMark ? cursor.Previous() : cursor.PreviousNonMarkIndex;
 			if (baseIndex == -1)
 			{
 				return false;
