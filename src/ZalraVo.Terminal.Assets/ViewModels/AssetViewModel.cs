@@ -462,6 +462,7 @@ namespace ZalraVo.Terminal.Assets.ViewModels
             RaisePropertyChanged(nameof(BlueRectLength));
             RaisePropertyChanged(nameof(RedRectLength));
             RaisePropertyChanged(nameof(TransparentRectLength));
+            RaisePropertyChanged(nameof(GraphColumnToolTip));
         }
 
         /// <summary>
